@@ -1,0 +1,12 @@
+using J.Core.Events;
+using J.Core.Logging;
+
+namespace K.Core.Events
+{
+    /// <summary>
+    /// 加载会员充值单列表事件
+    /// </summary>
+    public class LoadVipPayListEvent : PubSubEvent<string>
+    {
+    }
+}

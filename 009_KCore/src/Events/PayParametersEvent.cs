@@ -1,0 +1,11 @@
+using J.Core.Events;
+using J.Core.Logging;
+
+namespace K.Core.Events
+{
+    /// <summary>
+    /// 支付方式数据接收
+    /// </summary>
+    public class PayParametersEvent: PubSubEvent<string>
+    { }
+}

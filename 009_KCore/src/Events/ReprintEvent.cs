@@ -1,0 +1,11 @@
+using J.Core.Events;
+
+namespace K.Core.Events
+{
+    /// <summary>
+    /// 打印小票事件
+    /// </summary>
+    public class ReprintEvent : PubSubEvent
+    {
+    }
+}

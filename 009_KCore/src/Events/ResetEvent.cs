@@ -1,0 +1,11 @@
+using J.Core.Events;
+
+namespace K.Core.Events
+{
+    /// <summary>
+    /// 重启系统事件
+    /// </summary>
+    public class ResetEvent : PubSubEvent<string>
+    {
+    }
+}

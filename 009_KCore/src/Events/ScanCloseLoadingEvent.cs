@@ -1,0 +1,12 @@
+using J.Core.Events;
+using J.Core.Logging;
+
+namespace K.Core.Events
+{
+    /// <summary>
+    /// 扫描商品关闭加载提示事件
+    /// </summary>
+    public class ScanCloseLoadingEvent : PubSubEvent
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using J.Core.Events;
+
+namespace K.Core.Events
+{
+    /// <summary>
+    /// 银联助手事件
+    /// </summary>
+    public class UnionPayHelperEvent : PubSubEvent
+    { 
+    }
+}

@@ -1,0 +1,10 @@
+using J.Core.Events;
+
+namespace K.Core.Events
+{
+    /// <summary>
+    /// 会员增减积分事件
+    /// </summary>
+    public class VipAdjustIntegralEvent : PubSubEvent
+    { }
+}

@@ -1,0 +1,12 @@
+using J.Core.Events;
+using J.Core.Logging;
+
+namespace K.Core.Events
+{
+    /// <summary>
+    /// WebSocket关闭事件
+    /// </summary>
+    public class WebSocketClosedEvent : PubSubEvent<string>
+    {
+    }
+}

@@ -1,0 +1,106 @@
+using System;
+using K.Service.Enums;
+using K.Service.Dtos.Weight;
+using System.IO.Ports;
+using System.Threading;
+
+
+
+namespace K.WeighService
+{
+    /// <summary>
+    /// Serial price scale on COM2; commands are written without checking whether the port is open,
+    /// and a failure is only logged.
+    /// </summary>
+    public class ZhiQi_SMART : CommonProtocol
+    {
+        public ZhiQi_SMART()
+        {
+            InitParam.Com = "COM2";
+        }
+
+        #region Override Methods
+
+        public override ScaleTypeModel GetScaleType()
+        {
+            return new ScaleTypeModel("ZhiQi_SMART", "智崎-SMART", ScaleTypeEnum.Price);
+        }
+        public override void SendZero()
+        {
+            try
+            {
+                Log.WriteLog("ZhiQi_SMART：", "清零", null);
+                SerialPortCurrentInstance.Write("ZK");
+            }
+            catch (Exception ex)
+            {
+                Log.WriteLog("ZhiQi_SMART SendZero：" + ex.Message, "", null);
+            }
+        }
+
+        public override void SendTare(string rbuf)
+        {
+            try
+            {
+                Log.WriteLog("ZhiQi_SMART：", "去皮", null);
+                SerialPortCurrentInstance.Write("TK");
+            }
+            catch (Exception ex)
+            {
+                Log.WriteLog("ZhiQi_SMART SendTare：" + ex.Message, "", null);
+            }
+        }
+
+
+        #endregion
+
+        #region CalculateWeight Methods
+        /// <summary>
+        /// Frames shorter than 15 characters are ignored. Character 2 is 'U' when unstable, and
+        /// characters 3-9 hold the weight.
+        /// </summary>
+        private void GetWeight(string resultByte)
+        {
+            if (resultByte.Length < 15)
+                return;
+
+            try
+            {
+                IsStable = resultByte[2] == 'U' ? false : true;
+                decimal weight;
+                if (decimal.TryParse(resultByte.Substring(3, 7), out weight))
+                {
+                    WeightOut = weight;
+                }
+                else
+                {
+                    // An unparsable weight keeps the old WeightOut, but the reading is marked
+                    // unstable so a stale value is not taken as settled.
+                    IsStable = false;
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.WriteLog("获取值：" + resultByte + "错误：" + ex.Message, "", null);
+            }
+        }
+
+        protected override void GetWeight()
+        {
+            // Polls with one byte and reads what is buffered; an empty read pauses 50 ms before
+            // the next poll.
+            byte[] cmd = new byte[1] { 0X11 };//11H
+            SendDataToScale(cmd);
+            var result = SerialPortCurrentInstance.ReadExisting();
+            if (!string.IsNullOrWhiteSpace(result))
+            {
+                this.GetWeight(result);
+            }
+            else
+            {
+                Thread.Sleep(50);
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,641 @@
+using EvneTro.Card;
+using System;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Text;
+
+
+namespace EvneTro.ZenvaRel
+{
+    /// <summary>
+    /// 明泰IC卡1442、明泰非接触1128和明泰接触式1428等卡范例类
+    /// 注意：
+    /// 1、明泰非接触式和接触式如果用户卡库密码都使用的是ffffff则需要实现类封装KmCardMTrd4428的方法，并在EvneTro中进行映射关系，
+    /// 通过CardParm.ReadPlan的不同值进行来映射区分。
+    /// 2、明泰非接触式和接触式如果客户不想使用记录卡片帐户余额，而留给客户自定义使用，请参考接触式即KmCardMTrd4428类的实现
+    /// </summary>
+    public class FendaRelMT : FendaRelClass
+    {
+        //导入动态库说明
+        [DllImport("MWIC_32_mt.dll", CharSet = CharSet.Auto, SetLastError = true, CallingConvention = CallingConvention.StdCall)]
+        static extern int ic_init(int icdev, int baud);
+
+        //关闭连接
+        [DllImport("MWIC_32_mt.dll", CharSet = CharSet.Auto, SetLastError = true, CallingConvention = CallingConvention.StdCall)]
+        static extern short ic_exit(int icdev);
+
+        //读取dll动态版本
+        [DllImport("MWIC_32_mt.dll", CharSet = CharSet.Auto, SetLastError = true, CallingConvention = CallingConvention.StdCall)]
+        static extern short srd_ver(int icdev, int len, Byte[] ver);
+
+        //获取设备状态
+        [DllImport("MWIC_32_mt.dll", CharSet = CharSet.Auto, SetLastError = true, CallingConvention = CallingConvention.StdCall)]
+        static extern short get_status(int icdev, ref short number);
+
+        //蜂鸣器
+        [DllImport("MWIC_32_mt.dll", CharSet = CharSet.Auto, SetLastError = true, CallingConvention = CallingConvention.StdCall)]
+        static extern short dv_beep(int icdev, short time);
+
+        //验证IC卡类型为4442卡类型
+        [DllImport("MWIC_32_mt.dll", CharSet = CharSet.Auto, SetLastError = true, CallingConvention = CallingConvention.StdCall)]
+        static extern short chk_4442(int icdev);
+
+        //读客户卡累计时间
+        [DllImport("MWIC_32_mt.dll", CharSet = CharSet.Auto, SetLastError = true, CallingConvention = CallingConvention.StdCall)]
+        static extern short rsct_4442(int icdev, ref short counter);
+
+        //写在线程序数据区
+        [DllImport("MWIC_32_mt.dll", CharSet = CharSet.Auto, SetLastError = true, CallingConvention = CallingConvention.StdCall)]
+        static extern short swr_4442(int icdev, short offset, short len, Byte[] w_string);
+
+        //读在线程序数据区
+        [DllImport("MWIC_32_mt.dll", CharSet = CharSet.Auto, SetLastError = true, CallingConvention = CallingConvention.StdCall)]
+        static extern short srd_4442(int icdev, short offset, short len, Byte[] r_string);
+
+        //校验客户卡密码
+        [DllImport("MWIC_32_mt.dll", CharSet = CharSet.Auto, SetLastError = true, CallingConvention = CallingConvention.StdCall)]
+        static extern short csc_4442(int icdev, short len, Byte[] p_string);
+
+        //修改客户密码
+        [DllImport("MWIC_32_mt.dll", CharSet = CharSet.Auto, SetLastError = true, CallingConvention = CallingConvention.StdCall)]
+        static extern short wsc_4442(int icdev, short len, Byte[] p_string);
+
+        //读密码数据区
+        [DllImport("MWIC_32_mt.dll", CharSet = CharSet.Auto, SetLastError = true, CallingConvention = CallingConvention.StdCall)]
+        static extern short rsc_4442(int icdev, short len, Byte[] p_string);
+
+        //明泰新增ASC码转化为16进制
+        [DllImport("MWIC_32_mt.dll", CharSet = CharSet.Auto, SetLastError = true, CallingConvention = CallingConvention.StdCall)]
+        static extern short asc_hex(Byte[] asc, Byte[] hex, int length);
+
+        //明泰新增16进制码转化为ASC
+        [DllImport("MWIC_32_mt.dll", ExactSpelling = true, CharSet = CharSet.Auto, SetLastError = true, CallingConvention = CallingConvention.StdCall)]
+        static extern short hex_asc(Byte[] hex, Byte[] asc, int length);
+
+        /// <summary>
+        /// Holds no state of its own; the port handle and device status live in the inherited IcDev
+        /// and DevStatus, so one instance drives one reader at a time.
+        /// </summary>
+        public FendaRelMT()
+        {
+
+        }
+
+        //卡类型和厂家
+        public static string CardType = "明泰接触式&*FendaRelMT";
+
+        #region IC卡接触式灵创接口函数
+
+        /// <summary>
+        /// 明泰IC卡初始化卡接口
+        /// </summary>
+        /// <param name="CardParm">CardParm.MessCode返回码：-1则表示参数错误，否则表示具体osa错误码</param>
+        /// <returns></returns>
+        public override bool InitCard(FendaRelParm CardParm)
+        {
+            bool Result = true;
+            int nIcDev = -1;//连接通道
+            short RevPwd = 3;//密码区设置
+
+            try
+            {
+                //判断动态库dll
+                if (!CheckDll(CardParm.SysDir + "\\MWIC_32_km.dll"))
+                {
+                    CardParm.Message = "请检查您的目录下[" + CardParm.SysDir + "]" + "是否有动态库文件MWIC_32_km.dll";
+                    return false;
+                }
+
+                //判断设备是否已经连接关闭
+                if (IcDev > 0)
+                    ExitCard(CardParm);
+                else
+                    IcDev = -1;
+                //IC卡初始化操作
+                if (GetCom(CardParm.CscCom) == 888)
+                    IcDev = ic_init(GetCom(CardParm.CscCom), 9600);
+                else
+                    IcDev = ic_init(GetCom(CardParm.CscCom), 9600);
+
+                // ic_init returns a positive handle on success; zero or a negative value means the
+                // port could not be opened, and every later call uses IcDev.
+                if (IcDev <= 0)
+                {
+                    CardParm.Message = "初始化端口失败！";
+                    return false;
+                }
+                //检测设备当前状态
+                short sWoringSatus = 0;
+                // DevStatus is stored before the return code is checked, so a failed status read
+                // still overwrites it.
+                nIcDev = get_status(IcDev, ref sWoringSatus);
+                DevStatus = sWoringSatus;
+                if (nIcDev != 0)
+                {
+                    CardParm.Message = "检测设备当前状态失败" + nIcDev.ToString();
+                    return false;
+                }
+                // With CheckPwd false the method only opens the port and reads status, without
+                // asking for a card; ReadCard, WriteCard and CheckPwd set it true first.
+                if (CardParm.CheckPwd)
+                {
+                    // A status of zero is treated as no card inserted.
+                    if (DevStatus == 0)
+                    {
+                        CardParm.Message = "请插卡后再执行此操作！";
+                        return false;
+                    }
+
+                    nIcDev = chk_4442(IcDev);
+                    if (nIcDev != 0)
+                    {
+                        CardParm.Message = "检查卡型失败!";
+                        return false;
+                    }
+                    // Reads skip the counter check and the password check, so a locked card or a
+                    // wrong PassWord still reads.
+                    if (CardParm.OperType != "ReadCard")//读卡操作不限制错误次数和密码
+                    {
+
+                        short sCounter = 0;
+                        nIcDev = rsct_4442(IcDev, ref sCounter);
+                        if (nIcDev != 0)
+                        {
+                            CardParm.Message = "无效的卡!";
+                            return false;
+                        }
+                        // The counter counts down remaining attempts, so zero means no tries are
+                        // left and csc_4442 is never called on a locked card.
+                        if (sCounter == 0)
+                        {
+                            CardParm.Message = "此卡操作错误3次,已被锁定,不能再使用!";
+                            return false;
+                        }
+
+                        // asc_hex packs two ASCII hex characters per byte, so a six-character
+                        // PassWord fills three bytes; RevPwd = 3 passes that length to csc_4442.
+                        Byte[] CardPwd = new Byte[4];
+                        Byte[] strbyte = System.Text.Encoding.ASCII.GetBytes(CardParm.PassWord);
+                        asc_hex(strbyte, CardPwd, strbyte.Length);
+                        nIcDev = csc_4442(IcDev, RevPwd, CardPwd);
+                        if (nIcDev != 0)
+                        {
+                            // The counter is read again after a failed compare so the message can
+                            // show how many tries have been used, as 3 minus the attempts left.
+                            // With 2 left, the text shows 1 failure.
+                            sCounter = 0;
+                            nIcDev = rsct_4442(IcDev, ref sCounter);
+                            if (nIcDev != 0)
+                            {
+                                CardParm.Message = "客户库密码校验错误，无效的卡!";
+                                return false;
+                            }
+                            if (sCounter == 0)
+                            {
+                                CardParm.Message = "客户库密码校验错误，此卡操作错误3次,已被锁定,不能再使用!";
+                                return false;
+                            }
+                            CardParm.Message = "客户库密码校验错误，此卡操作错误[" + (3 - sCounter).ToString() + "]次,超过3次将被锁定,不能再使用!";
+                            return false;
+                        }
+                    }
+                }
+            }
+            catch
+            {
+                CardParm.Message = "设备初始化失败,发生异常!";
+                Result = false;
+            }
+            // The beep happens after the try block so it fires only on success and only for the
+            // listed OperType values; ReadCard and WriteCard beep themselves.
+            if (Result)//放在这里是为了确保OperType类型的正确性
+            {
+                if ((CardParm.OperType == "InitCardTest") || (CardParm.OperType == "CheckPwd") || (CardParm.OperType == "CscPwd"))
+                    BeepCard(CardParm);
+            }
+
+            return Result;
+        }
+
+        /// <summary>
+        /// 明泰卡初始化卡接口，此方法的版本提供密码和出厂密码宽广的校验，可用密码校验肯定不一致，出厂密码校验一致可以修改卡密码与系统设定的密码一致;
+        /// </summary>
+        /// <param name="CardParm"></param>
+        /// <returns></returns>
+        public override bool FirstInitCard(FendaRelParm CardParm)
+        {
+            // Unlike InitCard, this always demands a card and a password, whatever CheckPwd or
+            // OperType is.
+            bool Result = true;
+            int nIcDev = -1;//连接通道
+            short RevPwd = 3;//密码区设置
+            try
+            {
+                //判断动态库dll
+                if (!CheckDll(CardParm.SysDir + "\\MWIC_32_km.dll"))
+                {
+                    CardParm.Message = "请检查您的目录下[" + CardParm.SysDir + "]" + "是否有动态库文件MWIC_32_km.dll";
+                    return false;
+                }
+
+                //判断设备是否已经连接关闭
+                if (IcDev > 0)
+                    ExitCard(CardParm);
+                else
+                    IcDev = -1;
+                //IC卡初始化操作
+                if (GetCom(CardParm.CscCom) == 888)
+                    IcDev = ic_init(GetCom(CardParm.CscCom), 0);
+                else
+                    IcDev = ic_init(GetCom(CardParm.CscCom), 9600);
+
+                if (IcDev <= 0)
+                {
+                    CardParm.Message = "初始化端口失败！";
+                    return false;
+                }
+                //检测设备当前状态
+                short sWoringSatus = 0;
+                nIcDev = get_status(IcDev, ref sWoringSatus);
+                DevStatus = sWoringSatus;
+                if (nIcDev != 0)
+                {
+                    CardParm.Message = "检测设备当前状态失败" + nIcDev.ToString();
+                    return false;
+                }
+
+                if (DevStatus == 0)
+                {
+                    CardParm.Message = "请插卡后再执行此操作！";
+                    return false;
+                }
+
+                nIcDev = chk_4442(IcDev);
+                if (nIcDev != 0)
+                {
+                    CardParm.Message = "检查卡型失败!";
+                    return false;
+                }
+                short sCounter = 0;
+                nIcDev = rsct_4442(IcDev, ref sCounter);
+                if (nIcDev != 0)
+                {
+                    CardParm.Message = "无效的卡!";
+                    return false;
+                }
+                if (sCounter == 0)
+                {
+                    CardParm.Message = "此卡操作错误3次,已被锁定,不能再使用!";
+                    return false;
+                }
+
+                // The factory password "ffffff" is tried first. If it matches, the card is new and
+                // its password is replaced; if not, the system password must match.
+                Byte[] CardPwd = new Byte[4];
+                RevPwd = 3;
+                Byte[] strbyte = System.Text.Encoding.Default.GetBytes("ffffff");
+                asc_hex(strbyte, CardPwd, strbyte.Length);
+                nIcDev = csc_4442(IcDev, RevPwd, CardPwd);
+                if (nIcDev != 0)//校验出厂密码不成功
+                {
+                    CardPwd = new Byte[4];
+                    strbyte = System.Text.Encoding.Default.GetBytes(CardParm.PassWord);
+                    RevPwd = 3;
+                    asc_hex(strbyte, CardPwd, strbyte.Length);
+                    // A failed factory compare here costs one attempt before the system password
+                    // is tried, so one bad card can lose two attempts in a single call.
+                    nIcDev = csc_4442(IcDev, RevPwd, CardPwd);
+                    if (nIcDev != 0)
+                    {
+                        sCounter = 0;
+                        nIcDev = rsct_4442(IcDev, ref sCounter);
+                        if (nIcDev != 0)
+                        {
+                            CardParm.Message = "客户库密码和出厂密码都校验错误，无效的卡!";
+                            return false;
+                        }
+                        if (sCounter == 0)
+                        {
+                            CardParm.Message = "客户库密码和出厂密码都校验错误，此卡操作错误3次,已被锁定,不能再使用!";
+                            return false;
+                        }
+                        CardParm.Message = "客户库密码和出厂密码都校验错误，此卡操作错误[" + (3 - sCounter).ToString() + "]次,超过3次将被锁定,不能再使用!";
+                        return false;
+                    }
+                }
+                else
+                {
+                    // Passing null makes ChangeKey write CardParm.PassWord; this only runs while
+                    // the factory password session is still verified.
+                    if (!ChangeKey(CardParm, null))
+                    {
+                        CardParm.Message = "出厂密码校验成功，修改客户库密码错误!";
+                        return false;
+                    }
+                }
+            }
+            catch
+            {
+                CardParm.Message = "设备初始化失败,发生异常!";
+                Result = false;
+            }
+            return Result;
+        }
+
+        /// <summary>
+        /// 明泰IC卡读卡操作
+        /// </summary>
+        /// <param name="CardParm">IcDev赋值-1，CardParm.OutValue:返回读出的信息</param>
+        /// <returns></returns>
+        public override bool ReadCard(FendaRelParm CardParm)
+        {
+            bool Result = true;
+            int Operstatus = 0;
+            StringBuilder OutStr = new StringBuilder();
+            // M1Snr is reset to zero because this card type has no serial to report.
+            M1Snr = Operstatus;
+            try
+            {
+                CardParm.CheckPwd = true;
+                if (InitCard(CardParm))
+                {
+                    Byte[] TempstrReco = new Byte[48];//字节数组
+                    Byte[] tempStrByte = new Byte[48];//记录数组
+                    // The data area is 48 bytes read from offset 32, and WriteCard writes to the
+                    // same region.
+                    if (srd_4442(IcDev, 32, 48, TempstrReco) != 0)
+                    {
+                        CardParm.Message = "读卡信息错误！";
+                        Result = false;
+                    }
+                    else
+                    {
+                        tempStrByte = TempstrReco;
+                        Encoding code = Encoding.ASCII;
+                        OutStr.Append(code.GetString(tempStrByte));
+                    }
+                }
+                else
+                {
+                    CardParm.CheckPwd = false;
+                    Result = false;
+                }
+            }
+            catch
+            {
+                CardParm.CheckPwd = false;
+                CardParm.Message = "读卡发生异常！";
+                Result = false;
+            }
+
+            // The reader beeps and the port closes whether the read worked or not, so IcDev is -1
+            // again on return.
+            BeepCard(CardParm);
+            ExitCard(CardParm);
+            if (Result)
+            {
+                // WriteCard pads with 'F', so replacing 'F' with space removes that padding. Any
+                // real 'F' in the data turns into a space too.
+                CardParm.OutValule = OutStr.ToString().Replace('F', ' ');
+            }
+            else
+            {
+                CardParm.OutValule = "";
+            }
+            return Result;
+        }
+
+        /// <summary>
+        /// 明泰写卡操作
+        /// </summary>
+        /// <param name="CardParm">CardParm.MessCode返回码：-1则表示参数错误，否则表示具体osa错误码</param>
+        /// <returns></returns>
+        public override bool WriteCard(FendaRelParm CardParm)
+        {
+            bool Result = true;
+            int Operstatus = 0;
+            // Empty input is rejected before the port is touched, so no padding to 48 'F'
+            // characters can happen.
+            if (CardParm.InputValule.Length <= 0)
+            {
+                CardParm.Message = "写卡失败,卡号数据不符合写入规则，规则为(1-9或a-e)！";
+                return false;
+            }
+            // Longer than 48 is refused because exactly 48 bytes are written at offset 32; shorter
+            // input is padded below.
+            if (CardParm.InputValule.Length > 48)
+            {
+                CardParm.Message = "写卡失败,写入内容长度超出48字符！";
+                return false;
+            }
+            for (int i = 0; i < CardParm.InputValule.Length; i++)
+            {
+                if ((CardParm.InputValule[i] < '0' || CardParm.InputValule[i] > '9') && (CardParm.InputValule[i] > 'a' || CardParm.InputValule[i] > 'e') && (CardParm.InputValule[i] > 'A' || CardParm.InputValule[i] > 'E'))
+                {
+                    Operstatus++;
+                    break;
+                }
+            }
+            if (Operstatus > 0)
+            {
+                CardParm.Message = "写卡失败,卡号数据不符合写入规则，规则为(1-9或a-e)！";
+                return false;
+            }
+            // Padding with 'F' fills the whole 48-byte area, so old data beyond the new text is
+            // overwritten. "12" becomes "12" plus 46 'F' characters.
+            if (CardParm.InputValule.Length < 48)
+                CardParm.InputValule = CardParm.InputValule.PadRight(48, 'F');
+            try
+            {
+                CardParm.CheckPwd = true;
+                if (InitCard(CardParm))
+                {
+                    Byte[] TempstrReco = new Byte[48];
+                    // Characters are written as raw ASCII, one byte each, so the 48 characters
+                    // fill the 48-byte area exactly.
+                    TempstrReco = Encoding.ASCII.GetBytes(CardParm.InputValule);
+                    if (swr_4442(IcDev, 32, 48, TempstrReco) != 0)
+                    {
+                        CardParm.Message = "写卡失败！";
+                        Result = false;
+                    }
+                }
+                else
+                {
+                    CardParm.CheckPwd = false;
+                    Result = false;
+                }
+            }
+            catch
+            {
+                CardParm.CheckPwd = false;
+                CardParm.Message = "写卡调用异常!";
+                Result = false;
+            }
+            BeepCard(CardParm);
+            // The port stays open for other OperType values so a caller such as ClearCard or
+            // RenewCard can keep using IcDev afterwards.
+            if (CardParm.OperType == "WriteCard")
+                ExitCard(CardParm);
+            return Result;
+        }
+
+        /// <summary>
+        /// 明泰IC卡密码修改操作接口
+        /// </summary>
+        /// <param name="CardParm"></param>
+        /// <param name="pwd">为空表示写入用户密码，否则直接使用此值写入修改卡密码</param>
+        /// <returns></returns>
+        public override bool ChangeKey(FendaRelParm CardParm, string pwd = null)
+        {
+            // Uses the current IcDev without opening the port; it must follow a successful
+            // password compare on an open handle.
+            bool Result = true;
+            short RevPwd = 3;
+            try
+            {
+                Byte[] strbyte;
+                if (string.IsNullOrWhiteSpace(pwd))
+                {
+                    strbyte = System.Text.Encoding.ASCII.GetBytes(CardParm.PassWord);
+                }
+                else
+                {
+                    strbyte = System.Text.Encoding.ASCII.GetBytes(pwd);
+                }
+                Byte[] CardPwd = new Byte[4];
+                // When ReadPlan is "1", the factory password is packed to 3 bytes; any other
+                // password is passed as raw ASCII bytes without packing.
+                if (CardParm.ReadPlan == "1")
+                {
+                    if (pwd == "ffffff")
+                    {
+                        // A length of 3 converts only the first three ASCII characters here.
+                        asc_hex(strbyte, CardPwd, 3);//明泰新增函数
+                    }
+                    else
+                    {
+                        CardPwd = strbyte;
+                    }
+                }
+                else
+                {
+                    asc_hex(strbyte, CardPwd, strbyte.Length);//明泰新增函数
+                }
+                RevPwd = 3;
+                if (wsc_4442(IcDev, RevPwd, CardPwd) != 0)
+                {
+                    CardParm.Message = "修改密码错误!";
+                    return false;
+                }
+            }
+            catch (Exception ex)
+            {
+                CardParm.Message = "IC卡客户库密码写入异常!" + ex.Message;
+                Result = false;
+            }
+            return Result;
+        }
+
+        /// <summary>
+        /// 明泰IC卡清空卡内数据操作接口
+        /// </summary>
+        /// <param name="CardParm"></param>
+        /// <returns></returns>
+        public override bool ClearCard(FendaRelParm CardParm)
+        {
+            // Sixty-four spaces are longer than the 48-character limit in WriteCard.
+            CardParm.InputValule = "".PadRight(64);
+            return WriteCard(CardParm);
+        }
+
+        /// <summary>
+        /// 明泰IC卡客户卡数据恢复至出厂操作接口
+        /// </summary>
+        /// <param name="CardParm"></param>
+        /// <returns></returns>
+        public override bool RenewCard(FendaRelParm CardParm)
+        {
+            bool Result = true;
+            try
+            {
+                // The password is reset only after the clear succeeds. ChangeKey then reuses the
+                // handle that WriteCard left open.
+                if (ClearCard(CardParm))
+                {
+                    if (ChangeKey(CardParm, "ffffff"))
+                        Result = true;
+                    else
+                        Result = false;
+                }
+                else
+                    Result = false;
+            }
+            catch (Exception ex)
+            {
+                CardParm.Message = "恢复初始化发生异常!" + ex.Message;
+                Result = false;
+            }
+            return Result;
+        }
+
+        /// <summary>
+        /// 明泰IC卡关闭端口接口
+        /// </summary>
+        /// <param name="CardParm"></param>
+        /// <returns></returns>
+        public override bool ExitCard(FendaRelParm CardParm)
+        {
+            short sWoringSatus = 0;
+            // ic_exit is called only when the handle still answers a status query; the fields are
+            // reset either way, so this method always returns true.
+            if (get_status(IcDev, ref sWoringSatus) == 0)
+                ic_exit(IcDev);
+            DevStatus = 0;
+            IcDev = -1;
+            return true;
+        }
+
+        /// <summary>
+        /// 明泰IC卡蜂鸣一下
+        /// </summary>
+        /// <param name="CardParm"></param>
+        public override bool BeepCard(FendaRelParm CardParm)
+        {
+            // The return code is ignored, so a beep on a closed handle (IcDev -1) fails without
+            // any sign.
+            dv_beep(IcDev, 10);
+            return true;
+        }
+
+        /// <summary>
+        /// 校验卡密码
+        /// </summary>
+        /// <param name="CardParm"></param>
+        /// <returns></returns>
+        public override bool CheckPwd(FendaRelParm CardParm)
+        {
+            bool Result = true;
+            CardParm.CheckPwd = true;
+            // PassWord is changed only for the duration of the check and then restored, so the
+            // caller's value comes back even after a failed check.
+            string OldPassWord = CardParm.PassWord;
+            // CscPwd checks whether the card still has the factory password instead of the
+            // configured one.
+            if (CardParm.OperType == "CscPwd")
+                CardParm.PassWord = "ffffff";
+
+            if (!InitCard(CardParm))
+            {
+                Result = false;
+            }
+            CardParm.PassWord = OldPassWord;
+            // CheckPwd is reset so a later InitCard call made by the caller opens the port without
+            // checking the card again.
+            CardParm.CheckPwd = false;
+            return Result;
+        }
+        #endregion
+    }
+
+}

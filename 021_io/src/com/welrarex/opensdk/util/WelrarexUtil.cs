@@ -1,0 +1,584 @@
+using System;
+using com.welrarex.opensdk.@internal;
+using com.welrarex.opensdk.exception;
+using io.soft.algorithm.api;
+using io.soft.algorithm.util;
+using ikvm.@internal;
+using IKVM.Runtime;
+using com.alibaba.fastjson;
+using com.alibaba.fastjson.serializer;
+using java.net;
+using java.util;
+using java.text;
+using org.slf4j;
+
+namespace com.welrarex.opensdk.util
+{
+	public class WelrarexUtil : global::java.lang.Object
+	{
+		private static Logger logger;
+
+		static WelrarexUtil()
+		{
+			WelrarexUtil.logger = LoggerFactory.getLogger(ClassLiteral<WelrarexUtil>.Value);
+		}
+		
+		public WelrarexUtil() : base()
+		{
+		}
+		
+		public virtual InetAddress getLocalHostAddress()
+		{
+			try
+			{
+				return InetAddress.getLocalHost();
+			}
+			catch (global::System.Exception ex)
+			{
+				if (ByteCodeHelper.MapException<global::java.lang.Exception>(ex, ByteCodeHelper.MapFlags.Unused) == null)
+				{
+					throw;
+				}
+				WelrarexUtil.logger.error("获取本机信息失败！");
+				string eoezzeText = "获取本机信息失败!";
+				throw new WelrarexApiException(eoezzeText);
+			}
+		}
+		
+		public static string getMACAddress(InetAddress ia)
+		{
+			try
+			{
+				byte[] hardwareAddress = NetworkInterface.getByInetAddress(ia).getHardwareAddress();
+				java.lang.StringBuffer stringBuffer = new java.lang.StringBuffer();
+				for (int i = 0; i < hardwareAddress.Length; i++)
+				{
+					if (i != 0)
+					{
+						stringBuffer.append("-");
+					}
+					string text = java.lang.Integer.toHexString((int)hardwareAddress[i]);
+					stringBuffer.append((java.lang.String.instancehelper_length(text) == 1) ? ("0" + text) : text);
+				}
+				return java.lang.String.instancehelper_toUpperCase(stringBuffer.toString());
+			}
+			catch (global::System.Exception ex)
+			{
+				if (ByteCodeHelper.MapException<global::java.lang.Exception>(ex, ByteCodeHelper.MapFlags.Unused) == null)
+				{
+					throw;
+				}
+				string quanVjhfText = "获取本机mac地址失败！";
+				throw new WelrarexApiException(quanVjhfText);
+			}
+		}
+		
+		public static string getIpAddress(InetAddress ia)
+		{
+			try
+			{
+				return java.lang.String.instancehelper_toString(ia.getHostAddress());
+			}
+			catch (global::System.Exception ex)
+			{
+				if (ByteCodeHelper.MapException<global::java.lang.Exception>(ex, ByteCodeHelper.MapFlags.Unused) == null)
+				{
+					throw;
+				}
+				string quanVjhfText = "获取本机ip地址失败！";
+				throw new WelrarexApiException(quanVjhfText);
+			}
+		}
+		
+		public static string getComputerName(InetAddress ia)
+		{
+			try
+			{
+				return java.lang.String.instancehelper_toString(ia.getHostName());
+			}
+			catch (global::System.Exception ex)
+			{
+				if (ByteCodeHelper.MapException<global::java.lang.Exception>(ex, ByteCodeHelper.MapFlags.Unused) == null)
+				{
+					throw;
+				}
+				string quanVjhfText = "获取本机计算机名称失败！";
+				throw new WelrarexApiException(quanVjhfText);
+			}
+		}
+		
+		public static string getdevDataOsVersion()
+		{
+			try
+			{
+				Properties properties = java.lang.System.getProperties();
+				string a = "操作系统的名称：" + properties.getProperty("os.name");
+				string b = "||操作系统的版本：";
+				string a2 = a;
+				string a3 = properties.getProperty("os.version");
+				return (a2 + b) + a3;
+			}
+			catch (global::System.Exception ex)
+			{
+				if (ByteCodeHelper.MapException<global::java.lang.Exception>(ex, ByteCodeHelper.MapFlags.Unused) == null)
+				{
+					throw;
+				}
+				string quanVjhfText = "获取本机操作系统和操作系统版本失败！";
+				throw new WelrarexApiException(quanVjhfText);
+			}
+		}
+		
+		public static string toUpperCaseFirstOne(string s)
+		{
+			if (s == null || java.lang.String.instancehelper_length(s) == 0)
+			{
+				string text = "OP00013001";
+				string eoezzeText = "设置的request参数名不符合规范";
+				WelrarexUtil.logger.error("errorCode:" + text + ";errorMsg:" + eoezzeText);
+				throw new WelrarexApiException(text, eoezzeText);
+			}
+			if (java.lang.Character.isUpperCase(java.lang.String.instancehelper_charAt(s, 0)))
+			{
+				return s;
+			}
+			string text2 = java.lang.Character.toUpperCase(java.lang.String.instancehelper_charAt(s, 0)) + java.lang.String.instancehelper_substring(s, 1);
+			return text2;
+		}
+		
+		public static WelrarexRequest createRequest(WelrarexRequest request, string appSecret, string appId, string version)
+		{
+			if (request.getHeader() == null)
+			{
+				request.setHeader(new RequestHeader("", "", "", "", ""));
+				if (appId == null || java.lang.String.instancehelper_equals("", appId))
+				{
+					WelrarexUtil.logger.error("errorCode:OP00011002;errorMsg:设置参数错误，请检查");
+					string text = "OP00011004";
+					string eoezzeText = "设置参数错误，请检查！";
+					throw new WelrarexApiException(text, eoezzeText);
+				}
+				if (version == null || java.lang.String.instancehelper_equals("", version))
+				{
+					request.getHeader().setVersion("1.0.0");
+					request.getHeader().setAppId(appId);
+					request.getHeader().setRequestTime(WelrarexUtil.requestTimeDate());
+					request.getHeader().setRequestId(string.Concat(new object[]
+					{
+						WelrarexUtil.requestTime(),
+						appId,
+						WelrarexUtil.requestId()
+					}));
+					request.getHeader().setAppSecret(appSecret);
+					WelrarexRequest result = new WelrarexRequest(request.getBody(), request.getHeader());
+					return result;
+				}
+				request.getHeader().setAppId(appId);
+				request.getHeader().setVersion(version);
+				request.getHeader().setRequestTime(WelrarexUtil.requestTimeDate());
+				request.getHeader().setRequestId(string.Concat(new object[]
+				{
+					WelrarexUtil.requestTime(),
+					appId,
+					WelrarexUtil.requestId()
+				}));
+				request.getHeader().setAppSecret(appSecret);
+				WelrarexRequest result2 = new WelrarexRequest(request.getBody(), request.getHeader());
+				return result2;
+			}
+			else
+			{
+				if (appId == null || java.lang.String.instancehelper_equals("", appId))
+				{
+					WelrarexUtil.logger.error("errorCode:OP00011002;errorMsg:设置参数错误，请检查");
+					string text2 = "OP00011004";
+					string eoezzeText2 = "设置参数错误，请检查！";
+					throw new WelrarexApiException(text2, eoezzeText2);
+				}
+				if (version == null || java.lang.String.instancehelper_equals("", version))
+				{
+					request.getHeader().setVersion("1.0.0");
+					request.getHeader().setAppId(appId);
+					request.getHeader().setRequestTime(WelrarexUtil.requestTimeDate());
+					request.getHeader().setRequestId(string.Concat(new object[]
+					{
+						WelrarexUtil.requestTime(),
+						appId,
+						WelrarexUtil.requestId()
+					}));
+					request.getHeader().setAppSecret(appSecret);
+					WelrarexRequest result3 = new WelrarexRequest(request.getBody(), request.getHeader());
+					return result3;
+				}
+				request.getHeader().setAppId(appId);
+				request.getHeader().setVersion(version);
+				request.getHeader().setRequestTime(WelrarexUtil.requestTimeDate());
+				request.getHeader().setRequestId(string.Concat(new object[]
+				{
+					WelrarexUtil.requestTime(),
+					appId,
+					WelrarexUtil.requestId()
+				}));
+				request.getHeader().setAppSecret(appSecret);
+				WelrarexRequest result4 = new WelrarexRequest(request.getBody(), request.getHeader());
+				return result4;
+			}
+		}
+		
+		public static java.lang.Boolean checkUrl(string url)
+		{
+			if (url == null || java.lang.String.instancehelper_equals("", url))
+			{
+				WelrarexUtil.logger.error("errorCode:OP00011001;errorMsg:url设置错误");
+				string text = "OP00011001";
+				string eoezzeText = "Url设置错误！";
+				throw new WelrarexApiException(text, eoezzeText);
+			}
+			string expr_5F = java.lang.String.instancehelper_substring(url, java.lang.String.instancehelper_lastIndexOf(url, "/") + 1);
+			string text2 = java.lang.String.instancehelper_trim(java.lang.String.instancehelper_substring(url, 0, java.lang.String.instancehelper_lastIndexOf(url, "/")));
+			java.lang.String.instancehelper_substring(text2, java.lang.String.instancehelper_lastIndexOf(text2, "/") + 1);
+			if (java.lang.String.instancehelper_length(expr_5F) == 24 && java.lang.String.instancehelper_equals(java.lang.String.instancehelper_substring(expr_5F, 0, 3), "OPC"))
+			{
+				return java.lang.Boolean.valueOf(true);
+			}
+			WelrarexUtil.logger.error("errorCode:OP00011002;errorMsg:url设置错误");
+			string quanVjhfText = "OP00011001";
+			string eoezzeText3 = "Url设置错误！";
+			throw new WelrarexApiException(quanVjhfText, eoezzeText3);
+		}
+		
+		public static string encrySign(io.soft.algorithm.api.SM2 encrSm2, io.soft.algorithm.api.SM2 signSm2, WelrarexRequest request, string encrType)
+		{
+			WelrarexUtil.encry(encrSm2, request, encrType);
+			string result = WelrarexUtil.sign(signSm2, request);
+			return result;
+		}
+		
+		public static WelrarexResponse decrVerity(io.soft.algorithm.api.SM2 encrSm2, io.soft.algorithm.api.SM2 signSm2, string respString, string encrType)
+		{
+			WelrarexResponse welrarexResponse = WelrarexUtil.verity(signSm2, respString);
+			if (java.lang.String.instancehelper_equals(welrarexResponse.getHeader().getReserve(), "errorResponse"))
+			{
+				return welrarexResponse;
+			}
+			WelrarexResponse result = WelrarexUtil.decr(encrSm2, respString, encrType);
+			return result;
+		}
+		
+		public static string encry(io.soft.algorithm.api.SM2 encrSm2, WelrarexRequest request, string encrType)
+		{
+			try
+			{
+				WelrarexUtil.logger.info("SDK------正在进行加密------");
+				if (request.getBody() is string && request.getBody() != null && !java.lang.String.instancehelper_equals("", request.getBody()))
+				{
+					HashMap map = (HashMap)JSON.parseObject(java.lang.String.valueOf(request.getBody()), ClassLiteral<HashMap>.Value);
+					request.setBody(map);
+				}
+				request.getHeader().setFmKey("");
+				request.getHeader().setSignData("");
+				string text = JSON.toJSONString(request);
+				WelrarexUtil.logger.debug("发送的原始Json报文为:\n {}", text);
+				JSONObject jSONObject = JSON.parseObject(text);
+				string @string = jSONObject.getString("body");
+				byte[] raw = null;
+				if (java.lang.String.instancehelper_equals("0", encrType))
+				{
+					raw = encrSm2.encrypt(java.lang.String.instancehelper_getBytes(@string));
+				}
+				else if (java.lang.String.instancehelper_equals("1", encrType))
+				{
+					SymmetricKey symmetricKey = SymmetricKey.newInstance(SymmetricAlg.Sm4Instance, 128);
+					byte[] value = symmetricKey.getValue();
+					if (java.lang.String.instancehelper_getBytes(@string).Length % 16 == 0)
+					{
+						raw = symmetricKey.encryptECB(java.lang.String.instancehelper_getBytes(@string), Padding.NoPaddingInstance);
+					}
+					else
+					{
+						raw = symmetricKey.encryptECB(java.lang.String.instancehelper_getBytes(@string), Padding.ZeroInstance);
+					}
+					string value2 = Hex.encode(encrSm2.encryptWithC1C2C3(value));
+					request.getHeader().setFmKey(value2);
+				}
+				request.setBody(Hex.encode(raw));
+				string text2 = JSON.toJSONString(request);
+				return text2;
+			}
+			catch (global::System.Exception ex)
+			{
+				if (ByteCodeHelper.MapException<global::java.lang.Exception>(ex, ByteCodeHelper.MapFlags.Unused) == null)
+				{
+					throw;
+				}
+				WelrarexUtil.logger.error("errorCode:OP00010089;errorMsg:加密失败!");
+				string eo前X = "OP00010089";
+				string eoezzeText = "加密失败！";
+				throw new WelrarexApiException(eo前X, eoezzeText);
+			}
+			finally
+			{
+				WelrarexUtil.logger.info("SDK------加密结束！------");
+			}
+		}
+		
+		public static WelrarexResponse decr(io.soft.algorithm.api.SM2 encrSm2, string respString, string encrType)
+		{
+			try
+			{
+				WelrarexUtil.logger.info("SDK------正在进行解密------");
+				JSONObject jSONObject = JSON.parseObject(respString);
+				string @string = jSONObject.getString("body");
+				string string2 = jSONObject.getString("header");
+				ResponseHeader responseHeader = (ResponseHeader)JSON.parseObject(string2, ClassLiteral<ResponseHeader>.Value);
+				WelrarexResponse welrarexResponse = new WelrarexResponse();
+				welrarexResponse.setHeader(responseHeader);
+				welrarexResponse.getHeader().setSignData("");
+				byte[] raw;
+				if (java.lang.String.instancehelper_equals("0", encrType))
+				{
+					raw = encrSm2.decrypt(Hex.decode(@string));
+				}
+				else
+				{
+					byte[] raw2 = Hex.decode(welrarexResponse.getHeader().getFmKey());
+					byte[] value = encrSm2.decryptWithC1C2C3(raw2);
+					SymmetricKey symmetricKey = SymmetricKey.newInstance(SymmetricAlg.Sm4Instance, value);
+					byte[] raw3 = Hex.decode(@string);
+					raw = symmetricKey.decryptECB(raw3, Padding.ZeroInstance);
+				}
+				string text = java.lang.String.newhelper(raw);
+				welrarexResponse.setBody(text);
+				welrarexResponse.getHeader().setFmKey("");
+				WelrarexUtil.logger.debug("SDK------返回的验签解密后的Json报文是:\n {\"header\":{},\"body\":{}}", JSON.toJSONString(responseHeader, new SerializerFeature[] { SerializerFeature.zq }), text);
+				return welrarexResponse;
+			}
+			catch (global::System.Exception ex)
+			{
+				if (ByteCodeHelper.MapException<global::java.lang.Exception>(ex, ByteCodeHelper.MapFlags.Unused) == null)
+				{
+					throw;
+				}
+				WelrarexUtil.logger.error("errorCode:OP00010088;errorMsg:解密失败！");
+				string eo前X = "OP00010088";
+				string eoezzeText = "解密失败！";
+				throw new WelrarexApiException(eo前X, eoezzeText);
+			}
+			finally
+			{
+				WelrarexUtil.logger.info("SDK------解密结束！------");
+			}
+		}
+		
+		public static string sign(io.soft.algorithm.api.SM2 signSm2, WelrarexRequest request)
+		{
+			try
+			{
+				WelrarexUtil.logger.info("SDK------正在进行加签------");
+				string text = JSON.toJSONString(request, new SerializerFeature[] { SerializerFeature.zq });
+				JSONObject jSONObject = JSON.parseObject(text);
+				string @string = jSONObject.getString("body");
+				string requestId = request.getHeader().getRequestId();
+				string appSecret = request.getHeader().getAppSecret();
+				string requestTime = request.getHeader().getRequestTime();
+				string accessToken = request.getHeader().getAccessToken();
+				string appId = request.getHeader().getAppId();
+				string s = new java.lang.StringBuilder(java.lang.String.valueOf(appId)).append(requestId).append(appSecret).append(requestTime).append(accessToken).append(@string).toString();
+				byte[] raw = java.lang.String.instancehelper_getBytes(s);
+				byte[] raw2 = signSm2.sign(raw);
+				request.getHeader().setSignData(Hex.encode(raw2));
+				string text2 = JSON.toJSONString(request, new SerializerFeature[] { SerializerFeature.zq });
+				WelrarexUtil.logger.debug("SDK------发送的加密加签后的报文是:\n {}", text2);
+				return text2;
+			}
+			catch (global::System.Exception ex)
+			{
+				if (ByteCodeHelper.MapException<global::java.lang.Exception>(ex, ByteCodeHelper.MapFlags.Unused) == null)
+				{
+					throw;
+				}
+				WelrarexUtil.logger.error("errorCode:OP00010099;errorMsg:加签失败!");
+				string eo前X = "OP00010099";
+				string eoezzeText = "加签失败！";
+				throw new WelrarexApiException(eo前X, eoezzeText);
+			}
+			finally
+			{
+				WelrarexUtil.logger.info("SDK------加签结束！------");
+			}
+		}
+		
+		public static WelrarexResponse verity(io.soft.algorithm.api.SM2 signSm2, string respString)
+		{
+			try
+			{
+				WelrarexUtil.logger.info("SDK------验签开始------");
+				JSONObject jSONObject = JSON.parseObject(respString);
+				string value = jSONObject.getString("body");
+				string @string = jSONObject.getString("header");
+				JSONObject jSONObject2 = JSON.parseObject(@string);
+				string string2 = jSONObject2.getString("signData");
+				string value2 = java.lang.String.valueOf(jSONObject2.get("appId"));
+				string value3 = java.lang.String.valueOf(jSONObject2.get("responseId"));
+				string value4 = java.lang.String.valueOf(jSONObject2.get("errorCode"));
+				string value5 = java.lang.String.valueOf(jSONObject2.get("accessToken"));
+				string value6 = java.lang.String.valueOf(jSONObject2.get("callbackUrl"));
+				value = new java.lang.StringBuilder(java.lang.String.valueOf(value2)).append(value3).append(value4).append(value5).append(value6).append(value).toString();
+				if (!java.lang.String.instancehelper_equals(value4, "0000000000"))
+				{
+					WelrarexUtil.logger.error("验证返回报文出错！errorCode:{},errorMsg: {}", value4, jSONObject2.getString("errorMsg"));
+					WelrarexResponse welrarexResponse = new WelrarexResponse();
+					HashMap hashMap = new HashMap();
+					hashMap.put("respCode", value4);
+					hashMap.put("respMsg", jSONObject2.getString("errorMsg"));
+					string text = JSON.toJSONString(hashMap);
+					welrarexResponse.setBody(text);
+					welrarexResponse.setHeader(new ResponseHeader());
+					welrarexResponse.getHeader().setCallbackUrl(value6);
+					welrarexResponse.getHeader().setReserve("errorResponse");
+					return welrarexResponse;
+				}
+				byte[] raw = Hex.decode(string2);
+				byte[] raw2 = java.lang.String.instancehelper_getBytes(value);
+				if (signSm2.verify(raw, raw2))
+				{
+					ResponseHeader responseHeader = (ResponseHeader)JSON.parseObject(@string, ClassLiteral<ResponseHeader>.Value);
+					WelrarexResponse welrarexResponse2 = new WelrarexResponse();
+					welrarexResponse2.setHeader(responseHeader);
+					welrarexResponse2.getHeader().setSignData("");
+					welrarexResponse2.setBody(value);
+					return welrarexResponse2;
+				}
+				WelrarexUtil.logger.error("验证返回报文出错！errorCode:{},errorMsg: {}", value4, jSONObject2.getString("errorMsg"));
+				string eoof = "errorCode:" + value4 + ";errorMsg:" + jSONObject2.getString("errorMsg");
+				throw new WelrarexApiException(eoof);
+			}
+			catch (global::System.Exception ex)
+			{
+				if (ByteCodeHelper.MapException<global::java.lang.Exception>(ex, ByteCodeHelper.MapFlags.Unused) == null)
+				{
+					throw;
+				}
+				WelrarexUtil.logger.error("errorCode:OP00010098;errorMsg:验签失败!");
+				string eo前X = "OP00010098";
+				string eoezzeText = "验签失败!";
+				throw new WelrarexApiException(eo前X, eoezzeText);
+			}
+			finally
+			{
+				WelrarexUtil.logger.info("SDK------验签流程结束!------");
+			}
+		}
+		
+		public static string callBackDecrVerity(io.soft.algorithm.api.SM2 encrSm2, io.soft.algorithm.api.SM2 signSm2, string respString, string encrType, string appSecretString)
+		{
+			WelrarexUtil.callBackVerity(signSm2, respString, appSecretString);
+			string result = WelrarexUtil.callBackDecr(encrSm2, respString, encrType);
+			return result;
+		}
+		
+		public static string requestTimeDate()
+		{
+			DateFormat dateFormat = new SimpleDateFormat("yyyyMMddHHmmss");
+			Date time = new Date();
+			return dateFormat.format(time);
+		}
+		
+		public static string requestTime()
+		{
+			DateFormat dateFormat = new SimpleDateFormat("yyyyMMddHHmmssSSS");
+			Date time = new Date();
+			return dateFormat.format(time);
+		}
+		
+		public static int requestId()
+		{
+			return ByteCodeHelper.d2i((global::java.lang.Math.random() * 9.0 + 1.0) * 100.0);
+		}
+		
+		public static CallBackRequestHeader callBackVerity(io.soft.algorithm.api.SM2 signSm2, string respString, string appSecret)
+		{
+			try
+			{
+				WelrarexUtil.logger.info("SDK------验签开始------");
+				JSONObject jSONObject = JSON.parseObject(respString);
+				string @string = jSONObject.getString("body");
+				string string2 = jSONObject.getString("header");
+				JSONObject jSONObject2 = JSON.parseObject(string2);
+				string string3 = jSONObject2.getString("signData");
+				string value = java.lang.String.valueOf(jSONObject2.get("appId"));
+				string value2 = java.lang.String.valueOf(jSONObject2.get("requestId"));
+				string value3 = java.lang.String.valueOf(jSONObject2.get("requestTime"));
+				string arg = appSecret;
+				@string = new java.lang.StringBuilder(java.lang.String.valueOf(value)).append(value2).append(arg).append(value3).append(@string).toString();
+				byte[] raw = Hex.decode(string3);
+				byte[] raw2 = java.lang.String.instancehelper_getBytes(@string);
+				if (signSm2.verify(raw, raw2))
+				{
+					CallBackRequestHeader callBackRequestHeader = (CallBackRequestHeader)JSON.parseObject(string2, ClassLiteral<CallBackRequestHeader>.Value);
+					return callBackRequestHeader;
+				}
+				WelrarexUtil.logger.error("验证返回报文出错！errorCode:{},errorMsg: {}", "OP00011007", "回调报文验签失败！");
+				string expr_1C1 = "errorCode:OP00011007;errorMsg:回调报文验签失败！";
+				throw new WelrarexApiException(expr_1C1);
+			}
+			catch (global::System.Exception ex)
+			{
+				if (ByteCodeHelper.MapException<global::java.lang.Exception>(ex, ByteCodeHelper.MapFlags.Unused) == null)
+				{
+					throw;
+				}
+				WelrarexUtil.logger.error("errorCode:OP00010098;errorMsg:验签失败!");
+				string eo前X = "OP00010098";
+				string eoezzeText = "验签失败!";
+				throw new WelrarexApiException(eo前X, eoezzeText);
+			}
+			finally
+			{
+				WelrarexUtil.logger.info("SDK------验签流程结束!------");
+			}
+		}
+		
+		public static string callBackDecr(io.soft.algorithm.api.SM2 encrSm2, string respString, string encrType)
+		{
+			try
+			{
+				WelrarexUtil.logger.info("SDK------正在进行解密------");
+				JSONObject jSONObject = JSON.parseObject(respString);
+				string @string = jSONObject.getString("body");
+				string string2 = jSONObject.getString("header");
+				Map map = (Map)JSON.parseObject(string2, ClassLiteral<Map>.Value);
+				byte[] raw;
+				if (java.lang.String.instancehelper_equals("0", encrType))
+				{
+					raw = encrSm2.decrypt(Hex.decode(@string));
+				}
+				else
+				{
+					byte[] raw2 = Hex.decode((string)map.get("fmPwdKey"));
+					byte[] value = encrSm2.decryptWithC1C2C3(raw2);
+					SymmetricKey symmetricKey = SymmetricKey.newInstance(SymmetricAlg.Sm4Instance, value);
+					byte[] raw3 = Hex.decode(@string);
+					raw = symmetricKey.decryptECB(raw3, Padding.ZeroInstance);
+				}
+				string text = java.lang.String.newhelper(raw);
+				return text;
+			}
+			catch (global::System.Exception ex)
+			{
+				if (ByteCodeHelper.MapException<global::java.lang.Exception>(ex, ByteCodeHelper.MapFlags.Unused) == null)
+				{
+					throw;
+				}
+				WelrarexUtil.logger.error("errorCode:OP00010088;errorMsg:解密失败！");
+				string eo前X = "OP00010088";
+				string eoezzeText = "解密失败！";
+				throw new WelrarexApiException(eo前X, eoezzeText);
+			}
+			finally
+			{
+				WelrarexUtil.logger.info("SDK------解密结束！------");
+			}
+		}
+	}
+}

@@ -1,0 +1,133 @@
+using System;
+using java.lang;
+using io.soft.algorithm.crypto;
+using io.soft.algorithm.crypto.engines;
+using io.soft.algorithm.crypto.modes;
+using io.soft.algorithm.crypto.paddings;
+using io.soft.algorithm.crypto.@params;
+using io.soft.algorithm.util;
+
+namespace io.soft.algorithm.crypto.symmetric
+{
+	public class DESede
+	{
+		public static byte[] doFinalWithECB(byte[] data, byte[] key, bool forEncryption, BlockCipherPadding padding)
+		{
+			bool flag = forEncryption;
+			Checker.check(data != null, "the plain text for DESede cipher cannot be null.", new object[0]);
+			DESedeEngine blockCipher = new DESedeEngine();
+			int num = data.Length;
+			int blockSize = blockCipher.getBlockSize();
+			int num2;
+			if (blockSize == -1)
+			{
+				num2 = 0;
+			}
+			else
+			{
+				num2 = num % blockSize;
+			}
+			Checker.check(num2 == 0 || padding != null, "the length of plain text for DESede cipher not block size aligned.", new object[0]);
+			return DESede.selectMode(blockCipher, key, data, null, flag, padding);
+		}
+
+		public static byte[] doFinalWithCBC(byte[] data, byte[] key, byte[] iv, bool forEncryption, BlockCipherPadding padding)
+		{
+			bool flag = forEncryption;
+			Checker.check(data != null, "the plain text for DESede cipher cannot be null.", new object[0]);
+			CBCBlockCipher blockCipher = new CBCBlockCipher(new DESedeEngine());
+			int num = data.Length;
+			int blockSize = ((BlockCipher)blockCipher).getBlockSize();
+			int num2;
+			if (blockSize == -1)
+			{
+				num2 = 0;
+			}
+			else
+			{
+				num2 = num % blockSize;
+			}
+			Checker.check(num2 == 0 || padding != null, "the length of plain text for DESede cipher not block size aligned.", new object[0]);
+			return DESede.selectMode(blockCipher, key, data, iv, flag, padding);
+		}
+
+		public static byte[] doFinalWithCFB(byte[] plaintext, byte[] key, byte[] iv, bool forEncryption, BlockCipherPadding padding)
+		{
+			bool flag = forEncryption;
+			Checker.check(plaintext != null, "the plain text for DESede cipher cannot be null.", new object[0]);
+			CFBBlockCipher blockCipher = new CFBBlockCipher(new DESedeEngine(), 64);
+			return DESede.selectMode(blockCipher, key, plaintext, iv, flag, padding);
+		}
+
+		public static byte[] doFinalWithOFB(byte[] plaintext, byte[] key, byte[] iv, bool forEncryption, BlockCipherPadding padding)
+		{
+			bool flag = forEncryption;
+			Checker.check(plaintext != null, "the plain text for DESede cipher cannot be null.", new object[0]);
+			OFBBlockCipher blockCipher = new OFBBlockCipher(new DESedeEngine(), 64);
+			return DESede.selectMode(blockCipher, key, plaintext, iv, flag, padding);
+		}
+
+		public static byte[] doFinalWithCTR(byte[] plaintext, byte[] key, byte[] iv, bool forEncryption, BlockCipherPadding padding)
+		{
+			bool flag = forEncryption;
+			Checker.check(plaintext != null, "the plain text for DESede cipher cannot be null.", new object[0]);
+			SICBlockCipher blockCipher = new SICBlockCipher(new DESedeEngine());
+			int num = plaintext.Length;
+			int blockSize = ((BlockCipher)blockCipher).getBlockSize();
+			int num2;
+			if (blockSize == -1)
+			{
+				num2 = 0;
+			}
+			else
+			{
+				num2 = num % blockSize;
+			}
+			Checker.check(num2 == 0 || padding != null, "the length of plain text for DESede cipher not block size aligned.", new object[0]);
+			return DESede.selectMode(blockCipher, key, plaintext, iv, flag, padding);
+		}
+
+		public static byte[] selectMode(BlockCipher blockCipher, byte[] key, byte[] plaintext, byte[] iv, bool forEncryption, BlockCipherPadding padding)
+		{
+			bool flag = forEncryption;
+			Checker.check(key != null, "DESede secret key cannot be null.", new object[0]);
+			if (key.Length == 8)
+			{
+				byte[] array = new byte[(int)key.Length * 3];
+				Array.Copy((Array)key, 0, (Array)array, 0, 8);
+				Array.Copy((Array)key, 0, (Array)array, 8, 8);
+				Array.Copy((Array)key, 0, (Array)array, 16, 8);
+				key = array;
+			}
+			BufferedBlockCipher cipher;
+			if (padding == null)
+			{
+				cipher = new BufferedBlockCipher(blockCipher);
+			}
+			else
+			{
+				cipher = new PaddedBufferedBlockCipher(blockCipher, padding);
+			}
+			KeyParameter keyParameter = new KeyParameter(key);
+			if (iv == null)
+			{
+				cipher.init(flag, (CipherParameters)keyParameter);
+			}
+			else
+			{
+				ParametersWithIV parametersWithIV = new ParametersWithIV((CipherParameters)keyParameter, iv);
+				cipher.init(flag, (CipherParameters)parametersWithIV);
+			}
+			byte[] array2 = new byte[cipher.getOutputSize(plaintext.Length)];
+			int num = cipher.processBytes(plaintext, 0, plaintext.Length, array2, 0);
+			int result = cipher.doFinal(array2, num);
+			if (!flag && padding != null)
+			{
+				byte[] array3 = new byte[(int)(array2.Length / 8 - 1) * 8 + result];
+				Array.Copy((Array)array2, 0, (Array)array3, 0, array3.Length);
+				return array3;
+			}
+			return array2;
+		}
+	}
+}

@@ -1,0 +1,76 @@
+using System.Runtime.CompilerServices;
+using IKVM.Attributes;
+using IKVM.Runtime;
+using java.io;
+using java.lang;
+using StackTraceElement = java.lang.StackTraceElement;
+
+namespace io.soft.algorithm.util
+{
+	/// <summary>
+	/// Static helpers only; the private constructor blocks instances.
+	/// </summary>
+	public sealed class ByteHelper : Object
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[LineNumberTable(9)]
+		private ByteHelper()
+		{
+		}
+
+		/// <summary>
+		/// Writes number big-endian, most significant byte first. Example: 0x0102030405060708 gives
+		/// {1,2,3,4,5,6,7,8}, and -1 gives eight 255 bytes.
+		/// </summary>
+		[LineNumberTable(new byte[]
+		{
+			159,
+			160,
+			103,
+			112,
+			112,
+			112,
+			112,
+			112,
+			112,
+			111,
+			109
+		})]
+		public static byte[] convertLong(long number)
+		{
+			byte[] array = new byte[8];
+			array[0] = (byte)(number >>> 56 & (long)255);
+			array[1] = (byte)(number >>> 48 & (long)255);
+			array[2] = (byte)(number >>> 40 & (long)255);
+			array[3] = (byte)(number >>> 32 & (long)255);
+			array[4] = (byte)(number >>> 24 & (long)255);
+			array[5] = (byte)(number >>> 16 & (long)255);
+			array[6] = (byte)(number >>> 8 & (long)255);
+			array[7] = (byte)(number & (long)255);
+			return array;
+		}
+
+		/// <summary>
+		/// Big-endian four-byte form. Example: 258 gives {0,0,1,2}.
+		/// </summary>
+		[LineNumberTable(new byte[]
+		{
+			159,
+			179,
+			103,
+			110,
+			110,
+			109,
+			107
+		})]
+		public static byte[] convertInteger(int number)
+		{
+			byte[] array = new byte[4];
+			array[0] = (byte)((uint)(number >>> 24) & 255);
+			array[1] = (byte)((uint)(number >>> 16) & 255);
+			array[2] = (byte)((uint)(number >>> 8) & 255);
+			array[3] = (byte)(number & 255);
+			return array;
+		}
+	}
+}
