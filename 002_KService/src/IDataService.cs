@@ -338,7 +338,7 @@ namespace K.Service
         /// </summary>
         /// <param name="orderRefundModel"></param>
         /// <returns></returns>
-        Response<OrderRefundDataModel> OrderRefund(OrderRefundModel orderRefundModel);
+        Response<K.Model.Responses.OrderRefundDataModel> OrderRefund(OrderRefundModel orderRefundModel);
         #endregion
         #region 查询
         /// <summary>

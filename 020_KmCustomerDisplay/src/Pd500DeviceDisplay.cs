@@ -264,7 +264,7 @@ namespace KmCustomerDisplay
                 // Init runs before Open, which matches the order the device DLL expects. Open then
                 // calls DisplayItems again, so this method re-enters itself once.
                 Init();
-                Open(comName);
+                Open(comName ?? CustomerDisplayInfo.PortName);
             }
             if (t == null)
             {

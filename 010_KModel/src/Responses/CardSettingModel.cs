@@ -18,5 +18,7 @@ namespace K.Model.Responses
         public string  CscHeader{get;set;}
         public string  CscFooter{get;set;}
         public string  CscRemovelen{get;set;}
+        public string  PostUrl{get;set;}
+        public string  CscRead{get;set;}
     }
 }
