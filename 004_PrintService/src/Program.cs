@@ -117,7 +117,6 @@ namespace PrintService
             {
                 string buffer = sr.ReadToEnd();
                 Console.WriteLine("读取数据:" + buffer);
-                CmdData data = JsonConvert.DeserializeObject<CmdData>(buffer);
                 // 打开打印机设置
                 string printname = string.Empty;
                 string com = string.Empty;
@@ -128,6 +127,7 @@ namespace PrintService
                 int interval = 100;
                 try
                 {
+                    CmdData data = JsonConvert.DeserializeObject<CmdData>(buffer);
                     // data.Data is expected to be a JSON object. Its keys select the printer, the
                     // drawer command and a byte-array "buffer".
                     if (data != null && !string.IsNullOrEmpty(data.Data.ToString()))
@@ -188,7 +188,7 @@ namespace PrintService
 
             }
             // The job file is deleted even when parsing or printing failed, so a failed job is
-            // never retried. An exception thrown before the try escapes to monitor and leaves the
+            // never retried. An exception while reading the file escapes to monitor and leaves the
             // file in place.
             File.Delete(filename);
         }

@@ -10,7 +10,7 @@ namespace PrintService
     /// </summary>
     public static class Share
     {
-        public static void WriteLog(string errorSource, string errorMethod, Exception e)
+        public static void WriteLog(string errorSource, string errorMethod, Exception e = null)
         {
             string path = AppDomain.CurrentDomain.BaseDirectory + "\\logs\\Print";
 

@@ -56,7 +56,6 @@ namespace CashBoxService
             string a = "-1";
             string s_answer = IniHelper.Read("default", "answer", a);
             int.TryParse(s_answer, out index);
-            monitor();
             Task.Factory.StartNew(() =>
             {
                 while (true)
@@ -66,6 +65,7 @@ namespace CashBoxService
                     Thread.Sleep(1000);
                 }
             });
+            monitor();
         }
 
         /// <summary>
@@ -125,7 +125,6 @@ namespace CashBoxService
             {
                 string str = sr.ReadToEnd();//读取所有数据
                 Console.WriteLine("读取数据:" + str);
-                CmdData cmd = JsonConvert.DeserializeObject<CmdData>(str);
                 string printType = string.Empty;
                 string printName = string.Empty;
                 string com = string.Empty;
@@ -135,6 +134,7 @@ namespace CashBoxService
                 int interval = 100;
                 try
                 {
+                    CmdData cmd = JsonConvert.DeserializeObject<CmdData>(str);
                     // Newtonsoft turns the object-typed Data into a JSON token. Its text is parsed
                     // again as a flat string dictionary with case-sensitive keys. A null Data
                     // throws here, and the catch below logs it.

@@ -1,6 +1,5 @@
 namespace PrintService.Print
 {
-    using PrintService.Print.P_GPIO;
     using System;
 
     /// <summary>

@@ -6,7 +6,6 @@ namespace PrintService.Print
     using System.Runtime.InteropServices;
     using System.Text;
     using System.Threading.Tasks;
-    using PrintService.Print.P_GPIO;
 
     /// <summary>
     /// Holds the selected printer back end, sends raw jobs to it, and routes cash-drawer opening to

@@ -1,0 +1,32 @@
+using System.IO;
+using KPos.Tests.Helpers;
+using Xunit;
+
+namespace KPos.Tests.Print
+{
+    /// <summary>Job: PrintService prints raw receipts on a Com printer (a pty behind COM9), kicking the drawer first.</summary>
+    public class PrintServiceTests
+    {
+        const string Printer = "\"printtype\":\"Com\",\"printname\":\"receipt\",\"com\":\"COM9\",\"moneyDictate\":\"27,112,0,60,255\"";
+
+        [Fact]
+        public void Two_receipts_arrive_byte_for_byte_after_the_drawer_kick()
+        {
+            using (var run = new ServiceRun("PrintService.exe", "print.ini", "print"))
+            using (var printer = new Pty().LinkAs(run.Dir, "COM9"))
+            {
+                Assert.True(ServiceRun.WaitFor(() => run.IniValue("answer") == "0", 15000));
+
+                Assert.True(run.Send(0, "{\"Key\":\"print\",\"Data\":{" + Printer + ",\"buffer\":[27,64,72,105,10,255,0]}}"));
+                Assert.Equal(new byte[] { 27, 112, 0, 60, 255, 27, 64, 72, 105, 10, 255, 0 }, printer.ReadAll());
+
+                Assert.True(run.Send(1, "{\"Key\":\"print\",\"Data\":{" + Printer + ",\"buffer\":\"[27,64,65,10]\"}}"));
+                Assert.Equal(new byte[] { 27, 112, 0, 60, 255, 27, 64, 65, 10 }, printer.ReadAll());
+
+                Assert.Equal("2", run.IniValue("answer"));
+                Assert.False(File.Exists(run.RequestFile(0)));
+                Assert.False(File.Exists(run.RequestFile(1)));
+            }
+        }
+    }
+}
