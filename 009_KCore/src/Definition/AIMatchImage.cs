@@ -1,4 +1,3 @@
-using J.Core.Utils;
 using System.IO;
 
 namespace K.Core.Definition

@@ -1,5 +1,4 @@
 using J.Core.Events;
-using J.Core.Logging;
 
 namespace K.Core.Events
 {

@@ -1,4 +1,3 @@
-using J.Core.Utils;
 using K.Core.Cache;
 using K.Core.Common;
 using K.Core.Models;

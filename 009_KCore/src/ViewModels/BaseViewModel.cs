@@ -14,6 +14,13 @@ namespace K.Core.ViewModels {
     public abstract class BaseViewModel : INotifyPropertyChanged, IDisposable {
         public event PropertyChangedEventHandler PropertyChanged;
 
+        protected BaseViewModel(IContainerExtension containerExtension) {
+            this.containerExtension = containerExtension;
+            eventAggregator = containerExtension.Resolve<IEventAggregator>();
+            logger = containerExtension.Resolve<ILogger>();
+            DialogService = containerExtension.Resolve<IDialogService>();
+        }
+
         protected void OnPropertyChanged(string propertyName) {
             if (PropertyChanged != null) {
                 PropertyChanged(this, new PropertyChangedEventArgs(propertyName));

@@ -1,0 +1,17 @@
+namespace K.Service
+{
+    /// <summary>
+    /// Text overlay on the camera picture through the overlay box named by the VideoSuperposer_*
+    /// settings (K.VideoSuperposerService.VideoSuperposerServicelmpl).
+    /// </summary>
+    public interface IVideoSuperposerService
+    {
+        bool Init();
+
+        bool SetWord(string txt);
+
+        void Clear();
+
+        void Exit();
+    }
+}
