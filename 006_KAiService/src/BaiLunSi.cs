@@ -1,4 +1,3 @@
-using K.Core.Utils;
 using K.Service.Dtos.Ai;
 using K.AiService.dtos;
 using Newtonsoft.Json;
@@ -11,7 +10,6 @@ using System.Net;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading.Tasks;
-using K.Core.Extension;
 
 namespace K.AiService
 {

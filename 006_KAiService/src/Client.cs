@@ -7,11 +7,7 @@ using K.AiService.dtos;
 using K.AiService.helpers;
 using K.Service;
 using System.Linq;
-using K.Core.Extension;
 using K.Service.Dtos.Ai;
-using K.Service.Dtos.UserSecond;
-using K.Core.Models.KposService;
-using K.Core.Models.KposService.dtos.KposDtos;
 using System.Threading.Tasks;
 using K.Core.Common;
 
@@ -416,7 +412,7 @@ namespace K.AiService
             _session.AIImagesAdaptor(aiItems);
         }
 
-        public void PreLearning(List<AiItem> aiItems)
+        public void PreLearning(List<Model.Responses.AiItem> aiItems)
         {
             if (_session == null) throw new Exception("请先连接Ai服务");
             _session.PreLearning(aiItems);

@@ -53,13 +53,13 @@ namespace K.AiService
 
         void AIManage();
 
-        void AIImagesAdaptor(List<AiItem> aiItems);
+        void AIImagesAdaptor(List<Model.Responses.AiItem> aiItems);
 
         /// <summary>
         /// reAdaptor chooses whether images already processed are done again.
         /// </summary>
         void AIImagesAdaptorByTask(string path, bool reAdaptor);
 
-        void PreLearning(List<AiItem> aiItems);
+        void PreLearning(List<Model.Responses.AiItem> aiItems);
     }
 }

@@ -9,7 +9,6 @@ using System.Threading.Tasks;
 using System.Web;
 using K.AiService.dtos;
 using K.AiService.exceptions;
-using K.AiService.extensions;
 using K.AiService.helpers;
 using K.Core;
 using K.Core.Common;
@@ -744,7 +743,7 @@ namespace K.AiService
                     proc.Kill();
                 }
                 Log.WriteLog("结束进程结束", "");
-                KmZip.UnZip(dest, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, AiName, version));
+                KmZip.UnZip(dest, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, AiName, version), "");
                 Log.WriteLog("解压结束", "");
             }
         }

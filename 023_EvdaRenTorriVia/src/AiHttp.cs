@@ -22,8 +22,8 @@ namespace EvdaRen.TorriVia
         public Client.HttpClient AiClient = new Client.HttpClient("127.0.0.1", "8787");
 
         /// <summary>
-        /// Stays false throughout the shown code, so the crash recovery branch in StartedEvent is
-        /// skipped unless something else sets it.
+        /// Set after the first start, so a later restart (after a crash) replays init and product
+        /// sync in StartedEvent.
         /// </summary>
         private volatile bool rebootCallInit = false;
 
@@ -143,6 +143,8 @@ namespace EvdaRen.TorriVia
 
                         log.Info("AI进程崩溃，重新传秤成功");
                     }
+
+                    rebootCallInit = true;
                 };
 
                 aiProcess.ExitEvent = () =>

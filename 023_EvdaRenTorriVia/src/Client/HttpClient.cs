@@ -103,11 +103,13 @@ namespace EvdaRen.TorriVia.Client
 
             // Throws WebException for non-success HTTP statuses and connection failures; every
             // public method catches that and turns it into an ErrUnknown reply.
-            var response = (HttpWebResponse)request.GetResponse();
+            using (var response = (HttpWebResponse)request.GetResponse())
+            {
             var responseByte = this.ReadStream(response.GetResponseStream());
             // An empty or non-JSON body makes this return null or throw, so a caller can receive
             // null rather than a reply object.
             return JsonConvert.DeserializeObject<F>(Encoding.UTF8.GetString(responseByte), ConverterJSON.Settings);
+            }
         }
 
         /// <summary>

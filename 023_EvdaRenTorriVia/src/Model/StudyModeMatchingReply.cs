@@ -25,7 +25,7 @@ namespace EvdaRen.TorriVia.Model
 		/// imgData;
 		/// </summary>
 		[JsonProperty("imgData", NullValueHandling = NullValueHandling.Ignore)]
-		public byte ImgData { get; set; }
+		public byte[] ImgData { get; set; }
 
 		public override string ToString()
 		{
@@ -33,7 +33,7 @@ namespace EvdaRen.TorriVia.Model
 		}
 
 		/// <summary>
-		/// IdentifyID and ImgData are value types, so they are always written; 0 appears as 0.
+		/// IdentifyID is a value type, so it is always written; 0 appears as 0.
 		/// </summary>
 		public virtual string ToJson()
 		{
