@@ -55,17 +55,17 @@ namespace K.Controls.Controls
         }
 
         /// <summary>
-        /// Private per-instance store of the last text accepted by RegexStr; it starts empty, so
+        /// Per-instance store (read by TextBoxErr) of the last text accepted by RegexStr; it starts empty, so
         /// the first rejected entry clears the box.
         /// </summary>
         private  static readonly DependencyProperty PreTextProperty = DependencyProperty.RegisterAttached("PreText", typeof(string), typeof(BorderTextBox), new PropertyMetadata(""));
 
-        private static string GetPreText(DependencyObject obj)
+        internal static string GetPreText(DependencyObject obj)
         {
             return (string)obj.GetValue(PreTextProperty);
         }
 
-        private static void SetPreText(DependencyObject obj, string value)
+        internal static void SetPreText(DependencyObject obj, string value)
         {
             obj.SetValue(PreTextProperty, value);
         }

@@ -18,21 +18,21 @@ namespace K.Controls.Controls
         /// <summary>
         /// Title, Txt and MaskTxt have no change callbacks. They only store values for bindings.
         /// </summary>
-        public static DependencyProperty TitleProperty = DependencyProperty.Register("Title", typeof(String), typeof(QueryDialog));
+        public static DependencyProperty TitleProperty = DependencyProperty.Register("Title", typeof(String), typeof(ExchangeGoodsQueryView));
         public String Title
         {
             get { return (String)GetValue(TitleProperty); }
             set { SetValue(TitleProperty, value); }
         }
 
-        public static DependencyProperty TxtProperty = DependencyProperty.Register("Txt", typeof(String), typeof(QueryDialog));
+        public static DependencyProperty TxtProperty = DependencyProperty.Register("Txt", typeof(String), typeof(ExchangeGoodsQueryView));
         public String Txt
         {
             get { return (String)GetValue(TxtProperty); }
             set { SetValue(TxtProperty, value); }
         }
 
-        public static DependencyProperty TxtErrProperty = DependencyProperty.Register("TxtErr", typeof(String), typeof(QueryDialog), new PropertyMetadata(TxtErrChange));
+        public static DependencyProperty TxtErrProperty = DependencyProperty.Register("TxtErr", typeof(String), typeof(ExchangeGoodsQueryView), new PropertyMetadata(TxtErrChange));
         public String TxtErr
         {
             get { return (String)GetValue(TxtErrProperty); }
@@ -43,7 +43,7 @@ namespace K.Controls.Controls
 
         /// <summary>
         /// The error style is applied only when the new value is non-empty and the instance is a
-        /// QueryDialog. An empty value leaves the current style in place.
+        /// ExchangeGoodsQueryView. An empty value leaves the current style in place.
         /// </summary>
         public static void TxtErrChange(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -51,14 +51,14 @@ namespace K.Controls.Controls
             if (!String.IsNullOrEmpty(e.NewValue.ToString()))
             {
                 
-                    QueryDialog ctrl = d as QueryDialog;
+                    ExchangeGoodsQueryView ctrl = d as ExchangeGoodsQueryView;
                     if (ctrl != null)
                     {
                         ctrl.txt.Style = Application.Current.Resources["TextBoxBaseStyle_Error"] as Style;
                     }
             }
         }
-        public static DependencyProperty MaskTxtProperty = DependencyProperty.Register("MaskTxt", typeof(String), typeof(QueryDialog));
+        public static DependencyProperty MaskTxtProperty = DependencyProperty.Register("MaskTxt", typeof(String), typeof(ExchangeGoodsQueryView));
         public String MaskTxt
         {
             get { return (String)GetValue(MaskTxtProperty); }

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
-using K.Controls.ViewModel;
 
 namespace K.Controls.Controls
 {

@@ -24,7 +24,7 @@ using K.Core.Definition;
 using K.DataService;
 using K.DoubleScreenModule;
 using K.LoginModule;
-using K.PrinterService;
+using PrintService.Print;
 using K.Service;
 using K.SystemInitModule;
 using K.VideoSuperposerService;
@@ -74,6 +74,7 @@ namespace K.WindowShell
                 {
                     LoggerHelper.WriteLog("升级程序存在，不允许在此期间打开程序");
                     Current.Shutdown();
+                    return null;
                 }
             }
             // These steps run before any window is created, so render mode and menu alignment

@@ -1,7 +1,6 @@
 using K.Core.Common;
 using K.Core.Definition;
 using K.Service;
-using K.Service.Pos;
 using K.WindowShell.ViewModels.Dialogs;
 using System.Windows;
 using System.Windows.Controls;

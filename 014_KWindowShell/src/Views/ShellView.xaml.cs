@@ -1,27 +1,19 @@
-using CloudPOS.CashierModule.Commands;
-using CloudPOS.CashierModule.Dao;
-using CloudPOS.CashierModule.ViewModels;
 using J.Core.Events;
 using J.Core.Ioc;
 using J.Core.Modularity;
-using J.Wpf.Events;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
 using K.CardDeviceService.DevExt;
 using K.Controls;
 using K.Controls.Controls;
-using K.Controls.Controls.Dialogs;
 using K.Controls.Controls.Helper;
 using K.Controls.Tools;
 using K.Core.Common;
-using K.Core.Data;
 using K.Core.Definition;
 using K.Core.Events;
 using K.Core.Extensions;
 using K.Core.Tools;
 using K.Model;
-using K.Model.Dtos.OnlineSales;
-using K.Model.Extensions;
 using K.Model.Requests;
 using K.Model.Responses;
 using K.Service;
@@ -39,7 +31,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using DataAccess = CloudPOS.CashierModule.Dao.DataAccess;
 
 namespace K.WindowShell.Views
 {
@@ -71,6 +62,7 @@ namespace K.WindowShell.Views
             logger = containerExtension.Resolve<ILogger>();
             voiceService = containerExtension.Resolve<IVoiceService>();
             show = new TaskerView(() => { Application.Current.MainWindow.WindowState = WindowState.Maximized; }, containerExtension);
+            show.DataContext = containerExtension.Resolve<ViewModels.TaskerViewModel>();
             // The reset payload is either empty, which clears the saved credentials, or a
             // "#`"-separated string handled by Reset; the practice border is refreshed before the
             // service restarts.

@@ -1,8 +1,6 @@
 using J.Core.Commands;
 using J.Core.Common;
-using J.Core.Helpers;
 using J.Core.Ioc;
-using J.Core.Logs;
 using J.Core.Mvvm;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;

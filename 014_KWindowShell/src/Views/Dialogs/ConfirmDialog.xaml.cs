@@ -1,6 +1,5 @@
 using K.Controls.Controls;
 using K.Controls.Controls.Helper;
-using K.WindowShell.Models.Enums;
 using K.WindowShell.ViewModels.Dialogs;
 using System.Windows;
 using System.Windows.Controls;

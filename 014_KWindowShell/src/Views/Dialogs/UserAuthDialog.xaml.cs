@@ -1,9 +1,7 @@
 using K.Controls.Controls;
 using K.Controls.Controls.Helper;
-using K.DataService.IServices;
 using K.Model.Requests;
 using K.Model.Responses;
-using K.WindowShell.Models.Enums;
 using K.WindowShell.ViewModels.Dialogs;
 using System.Threading.Tasks;
 using System.Windows;

@@ -1,0 +1,4 @@
+using System.Windows;
+
+// Default styles live in Themes/Generic.xaml.
+[assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
