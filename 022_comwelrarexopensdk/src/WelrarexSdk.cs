@@ -130,16 +130,16 @@ namespace com.welrarex.opensdk
 				string requestId = header.getString("requestId");
 				string key = io.soft.algorithm.util.Hex.encode(java.lang.String.instancehelper_getBytes(requestTime, "UTF-8"));
 				string str = new java.lang.StringBuilder().append(java.lang.String.valueOf(java.lang.String.valueOf(appId))).append(requestId).toString();
-				io.soft.algorithm.api.SymmetricKey prik = io.soft.algorithm.api.SymmetricKey.newInstance(io.soft.algorithm.api.SymmetricAlg.aid, 128);
+				io.soft.algorithm.api.SymmetricKey prik = io.soft.algorithm.api.SymmetricKey.newInstance(io.soft.algorithm.api.SymmetricAlg.SM4, 128);
 				int remainder = java.lang.String.instancehelper_getBytes(str, "UTF-8").Length % 16;
 				byte[] ciphertext;
 				if (remainder == 0)
 				{
-					ciphertext = prik.encryptECB(java.lang.String.instancehelper_getBytes(str, "UTF-8"), io.soft.algorithm.api.Padding.ahr);
+					ciphertext = prik.encryptECB(java.lang.String.instancehelper_getBytes(str, "UTF-8"), io.soft.algorithm.api.Padding.NoPadding);
 				}
 				else
 				{
-					ciphertext = prik.encryptECB(java.lang.String.instancehelper_getBytes(str, "UTF-8"), io.soft.algorithm.api.Padding.ahn);
+					ciphertext = prik.encryptECB(java.lang.String.instancehelper_getBytes(str, "UTF-8"), io.soft.algorithm.api.Padding.ZeroPadding);
 				}
 				string result2 = io.soft.algorithm.util.Hex.encode(ciphertext);
 				string keyvalue = io.soft.algorithm.util.Hex.encode(prik.getValue());
@@ -379,7 +379,7 @@ namespace com.welrarex.opensdk
 			}
 			string result4 = doPostSSL(url, com.alibaba.fastjson.JSON.toJSONString((object)welrarexRequest2, new com.alibaba.fastjson.serializer.SerializerFeature[1]
 			{
-				com.alibaba.fastjson.serializer.SerializerFeature.abe
+				com.alibaba.fastjson.serializer.SerializerFeature.WriteMapNullValue
 			}));
 			WelrarexResponse response = (WelrarexResponse)com.alibaba.fastjson.JSON.parseObject(result4, ikvm.@internal.ClassLiteral<WelrarexResponse>.Value);
 			return response;
@@ -408,6 +408,12 @@ namespace com.welrarex.opensdk
 		public static void setMAX_TIMEOUT(int mAX_TIMEOUT)
 		{
 			MAX_TIMEOUT = mAX_TIMEOUT;
+			org.apache.http.client.config.RequestConfig.Builder builder = org.apache.http.client.config.RequestConfig.custom();
+			builder.setConnectTimeout(MAX_TIMEOUT);
+			builder.setSocketTimeout(MAX_TIMEOUT);
+			builder.setConnectionRequestTimeout(MAX_TIMEOUT);
+			builder.setStaleConnectionCheckEnabled(true);
+			requestConfig = builder.build();
 		}
 
 		public static void setProxy(string proxy, string proxyP)

@@ -117,7 +117,7 @@ namespace io {
               }
               try
               {
-                PaddingMap[Padding.Iso10126d2Instance.ordinal()] = 7;
+                PaddingMap[Padding.Iso10126Instance.ordinal()] = 7;
               }
               catch (java.lang.NoSuchFieldError)
               {

@@ -20,11 +20,10 @@ namespace com.welrarex.opensdk
 
 		public virtual string getBodyString()
 		{
-			global::com.alibaba.fastjson.JSON.toJSONString(this.body, new global::com.alibaba.fastjson.serializer.SerializerFeature[]
+			return global::org.apache.commons.text.StringEscapeUtils.unescapeJava(global::com.alibaba.fastjson.JSON.toJSONString(this.body, new global::com.alibaba.fastjson.serializer.SerializerFeature[]
 			{
 				global::com.alibaba.fastjson.serializer.SerializerFeature.PrettyFormat
-			});
-			throw new global::java.lang.NoClassDefFoundError("org.apache.commons.text.StringEscapeUtils");
+			}));
 		}
 
 		public virtual global::com.welrarex.opensdk.@internal.ResponseHeader getHeader()
@@ -99,11 +98,10 @@ namespace com.welrarex.opensdk
 
 		public virtual string getHeaderString()
 		{
-			global::com.alibaba.fastjson.JSON.toJSONString(this.header, new global::com.alibaba.fastjson.serializer.SerializerFeature[]
+			return global::org.apache.commons.text.StringEscapeUtils.unescapeJava(global::com.alibaba.fastjson.JSON.toJSONString(this.header, new global::com.alibaba.fastjson.serializer.SerializerFeature[]
 			{
 				global::com.alibaba.fastjson.serializer.SerializerFeature.WriteMapNullValue
-			});
-			throw new global::java.lang.NoClassDefFoundError("org.apache.commons.text.StringEscapeUtils");
+			}));
 		}
 
 		public virtual void setHeader(global::com.welrarex.opensdk.@internal.ResponseHeader header)

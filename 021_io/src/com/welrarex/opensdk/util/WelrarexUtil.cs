@@ -350,7 +350,7 @@ namespace com.welrarex.opensdk.util
 				string text = java.lang.String.newhelper(raw);
 				welrarexResponse.setBody(text);
 				welrarexResponse.getHeader().setFmKey("");
-				WelrarexUtil.logger.debug("SDK------返回的验签解密后的Json报文是:\n {\"header\":{},\"body\":{}}", JSON.toJSONString(responseHeader, new SerializerFeature[] { SerializerFeature.zq }), text);
+				WelrarexUtil.logger.debug("SDK------返回的验签解密后的Json报文是:\n {\"header\":{},\"body\":{}}", JSON.toJSONString(responseHeader, new SerializerFeature[] { SerializerFeature.WriteMapNullValue }), text);
 				return welrarexResponse;
 			}
 			catch (global::System.Exception ex)
@@ -375,7 +375,7 @@ namespace com.welrarex.opensdk.util
 			try
 			{
 				WelrarexUtil.logger.info("SDK------正在进行加签------");
-				string text = JSON.toJSONString(request, new SerializerFeature[] { SerializerFeature.zq });
+				string text = JSON.toJSONString(request, new SerializerFeature[] { SerializerFeature.WriteMapNullValue });
 				JSONObject jSONObject = JSON.parseObject(text);
 				string @string = jSONObject.getString("body");
 				string requestId = request.getHeader().getRequestId();
@@ -387,7 +387,7 @@ namespace com.welrarex.opensdk.util
 				byte[] raw = java.lang.String.instancehelper_getBytes(s);
 				byte[] raw2 = signSm2.sign(raw);
 				request.getHeader().setSignData(Hex.encode(raw2));
-				string text2 = JSON.toJSONString(request, new SerializerFeature[] { SerializerFeature.zq });
+				string text2 = JSON.toJSONString(request, new SerializerFeature[] { SerializerFeature.WriteMapNullValue });
 				WelrarexUtil.logger.debug("SDK------发送的加密加签后的报文是:\n {}", text2);
 				return text2;
 			}

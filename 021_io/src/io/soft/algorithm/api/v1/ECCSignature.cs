@@ -24,7 +24,7 @@ namespace io.soft.algorithm.api.v1
 		
 		private string curve;
 		
-		private Digest digest;
+		private io.soft.algorithm.crypto.Digest digest;
 		
 		private Algorithm alg;
 

@@ -121,7 +121,7 @@ namespace io.soft.algorithm.api.v1
             }
             try
             {
-                PaddingOrdinals[Padding.age.ordinal()] = 8;
+                PaddingOrdinals[Padding.Iso10126Instance.ordinal()] = 8;
             }
             catch (NoSuchFieldError ex)
             {

@@ -58,7 +58,7 @@ namespace io.soft.algorithm.api.v1
 
 	public class MAC
 	{
-		public Digest digest;
+		public io.soft.algorithm.crypto.Digest digest;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[LineNumberTable(new byte[]

@@ -46,7 +46,7 @@ namespace io.soft.algorithm.api.v1
         /// One digest engine per instance, reset after every call, so an instance must not be
         /// shared across threads.
         /// </summary>
-        private Digest Digest;
+        private io.soft.algorithm.crypto.Digest Digest;
         
         private int DIGEST_LENGTH;
 

@@ -1,0 +1,128 @@
+using System;
+using java.lang;
+using io.soft.algorithm.crypto;
+using io.soft.algorithm.crypto.engines;
+using io.soft.algorithm.crypto.modes;
+using io.soft.algorithm.crypto.paddings;
+using io.soft.algorithm.crypto.@params;
+using io.soft.algorithm.util;
+
+namespace io.soft.algorithm.crypto.symmetric
+{
+	/// <summary>
+	/// AES in the modes SM4 offers, with the same argument checks; keys are 16, 24 or 32 bytes.
+	/// </summary>
+	public class AES
+	{
+		public static byte[] doFinalWithECB(byte[] data, byte[] key, bool forEncryption, BlockCipherPadding padding)
+		{
+			bool flag = forEncryption;
+			Checker.check(data != null, "the plain text for AES cipher cannot be null.", new object[0]);
+			int num = data.Length;
+			int num2 = 16;
+			int num3;
+			if (16 == -1)
+			{
+				num3 = 0;
+			}
+			else
+			{
+				num3 = num % num2;
+			}
+			Checker.check(num3 == 0 || padding != null, "the length of plain text for AES cipher not block size aligned.", new object[0]);
+			AESEngine blockCipher = new AESEngine();
+			return AES.selectMode(blockCipher, key, data, null, flag, padding);
+		}
+
+		public static byte[] doFinalWithCBC(byte[] data, byte[] key, byte[] iv, bool forEncryption, BlockCipherPadding padding)
+		{
+			bool flag = forEncryption;
+			Checker.check(data != null, "the plain text for AES cipher cannot be null.", new object[0]);
+			int num = data.Length;
+			int num2 = 16;
+			int num3;
+			if (16 == -1)
+			{
+				num3 = 0;
+			}
+			else
+			{
+				num3 = num % num2;
+			}
+			Checker.check(num3 == 0 || padding != null, "the length of plain text for AES cipher not block size aligned.", new object[0]);
+			CBCBlockCipher blockCipher = new CBCBlockCipher(new AESEngine());
+			return AES.selectMode(blockCipher, key, data, iv, flag, padding);
+		}
+
+		public static byte[] doFinalWithCFB(byte[] plaintext, byte[] key, byte[] iv, bool forEncryption, BlockCipherPadding padding)
+		{
+			bool flag = forEncryption;
+			Checker.check(plaintext != null, "the plain text for AES cipher cannot be null.", new object[0]);
+			CFBBlockCipher blockCipher = new CFBBlockCipher(new AESEngine(), 128);
+			return AES.selectMode(blockCipher, key, plaintext, iv, flag, padding);
+		}
+
+		public static byte[] doFinalWithOFB(byte[] plaintext, byte[] key, byte[] iv, bool forEncryption, BlockCipherPadding padding)
+		{
+			bool flag = forEncryption;
+			Checker.check(plaintext != null, "the plain text for AES cipher cannot be null.", new object[0]);
+			OFBBlockCipher blockCipher = new OFBBlockCipher(new AESEngine(), 128);
+			return AES.selectMode(blockCipher, key, plaintext, iv, flag, padding);
+		}
+
+		public static byte[] doFinalWithCTR(byte[] plaintext, byte[] key, byte[] iv, bool forEncryption, BlockCipherPadding padding)
+		{
+			bool flag = forEncryption;
+			Checker.check(plaintext != null, "the plain text for AES cipher cannot be null.", new object[0]);
+			int num = plaintext.Length;
+			int num2 = 16;
+			int num3;
+			if (16 == -1)
+			{
+				num3 = 0;
+			}
+			else
+			{
+				num3 = num % num2;
+			}
+			Checker.check(num3 == 0 || padding != null, "the length of plain text for AES cipher not block size aligned.", new object[0]);
+			SICBlockCipher blockCipher = new SICBlockCipher(new AESEngine());
+			return AES.selectMode(blockCipher, key, plaintext, iv, flag, padding);
+		}
+
+		public static byte[] doFinalWithGCM(byte[] input, byte[] key, byte[] iv, byte[] aad, bool forEncryption)
+		{
+			bool flag = forEncryption;
+			Checker.check(key != null, "AES secret key cannot be null.", new object[0]);
+			Checker.check((key.Length == 16 || key.Length == 24 || key.Length == 32), "the aes key for GCM mode must be 16, 24 or 32 byte.", new object[0]);
+			Checker.check(input != null, "the data for aes cipher with gcm mode can not be null.", new object[0]);
+			GCMBlockCipher gCMBlockCipher = new GCMBlockCipher((BlockCipher)new AESEngine());
+			KeyParameter keyParameter = new KeyParameter(key);
+			AEADParameters parameters = new AEADParameters(keyParameter, 128, iv, aad);
+			((AEADBlockCipher)gCMBlockCipher).init(flag, (CipherParameters)(object)parameters);
+			byte[] array = new byte[((AEADBlockCipher)gCMBlockCipher).getOutputSize(input.Length)];
+			int num = ((AEADBlockCipher)gCMBlockCipher).processBytes(input, 0, input.Length, array, 0);
+			((AEADBlockCipher)gCMBlockCipher).doFinal(array, num);
+			return array;
+		}
+
+		public static byte[] selectMode(BlockCipher blockCipher, byte[] key, byte[] plaintext, byte[] iv, bool forEncryption, BlockCipherPadding padding)
+		{
+			Checker.check(key != null, "AES secret key cannot be null.", new object[0]);
+			Checker.check(key.Length == 16 || key.Length == 24 || key.Length == 32, "AES secret key error, must be 16, 24 or 32 bytes.", new object[0]);
+			BufferedBlockCipher cipher = padding == null ? new BufferedBlockCipher(blockCipher) : new PaddedBufferedBlockCipher(blockCipher, padding);
+			KeyParameter keyParameter = new KeyParameter(key);
+			cipher.init(forEncryption, iv == null ? (CipherParameters)keyParameter : new ParametersWithIV(keyParameter, iv));
+			byte[] array = new byte[cipher.getOutputSize(plaintext.Length)];
+			int num = cipher.processBytes(plaintext, 0, plaintext.Length, array, 0);
+			int result = cipher.doFinal(array, num);
+			if (!forEncryption && padding != null)
+			{
+				byte[] array2 = new byte[(int)(array.Length / 16 - 1) * 16 + result];
+				Array.Copy(array, 0, array2, 0, array2.Length);
+				return array2;
+			}
+			return array;
+		}
+	}
+}

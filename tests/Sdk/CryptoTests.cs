@@ -1,0 +1,40 @@
+using System.Text;
+using io.soft.algorithm.api;
+using io.soft.algorithm.util;
+using Xunit;
+
+namespace KPos.Tests.Sdk
+{
+    /// <summary>Job 1: the national-crypto API (SM2 sign/verify and encrypt/decrypt, SM3, SM4).</summary>
+    public class CryptoTests
+    {
+        // The GM/T 0003.5 sample key pair that SM2.sign/verify's doc comment names (user id "1234567812345678",
+        // data "message digest"); the comment's own copy of the keys is garbled (odd-length hex).
+        const string Pub = "09f9df311e5421a150dd7d161e4bc5c672179fad1833fc076bb08ff356f35020ccea490ce26775a52dc6ea718cc1aa600aed05fbf35e084a6632f6072da9ad13";
+        const string Priv = "3945208f7b2144b13f36e38ac6d39f95889393692860b51a42fb81ef4df7c5b8";
+
+        [Fact]
+        public void Sm2_signs_verifies_and_encrypts_and_sm3_sm4_give_the_standard_results()
+        {
+            var sm2 = SM2.newInstance(Hex.decode("04" + Pub), Hex.decode(Priv));
+            byte[] data = Encoding.ASCII.GetBytes("message digest"), id = Encoding.ASCII.GetBytes("1234567812345678");
+            byte[] sig = sm2.sign(data, id);
+            Assert.Equal(64, sig.Length);
+            Assert.True(sm2.verify(sig, data, id));
+            Assert.True(sm2.verifyWithDer(sm2.signWithDer(data), data));
+            sig[10] ^= 1;
+            Assert.False(sm2.verify(sig, data, id));
+            Assert.False(sm2.verify(sm2.sign(data, id), Encoding.ASCII.GetBytes("message digesT"), id));
+
+            Assert.Equal("encryption standard", Encoding.UTF8.GetString(sm2.decrypt(sm2.encrypt(Encoding.UTF8.GetBytes("encryption standard")))));
+            Assert.Equal("C1C2C3", Encoding.UTF8.GetString(sm2.decryptWithC1C2C3(sm2.encryptWithC1C2C3(Encoding.UTF8.GetBytes("C1C2C3")))));
+
+            Assert.Equal("66c7f0f462eeedd9d1f2d46bdc10e4e24167c4875cf2f7a2297da02b8f4ba8e0",
+                Hex.encode(Digest.digest(Encoding.ASCII.GetBytes("abc"), DigestAlg.SM3)).ToLowerInvariant());
+            var sm4 = SymmetricKey.newInstance(SymmetricAlg.SM4, Hex.decode("0123456789abcdeffedcba9876543210"));
+            byte[] block = sm4.encryptECB(Hex.decode("0123456789abcdeffedcba9876543210"), Padding.NoPadding);
+            Assert.Equal("681edf34d206965e86b3e94f536e4246", Hex.encode(block).ToLowerInvariant());
+            Assert.Equal("0123456789abcdeffedcba9876543210", Hex.encode(sm4.decryptECB(block, Padding.NoPadding)).ToLowerInvariant());
+        }
+    }
+}
