@@ -1,7 +1,6 @@
 using System;
 using K.Service.Dtos.Weight;
 using K.Service.Enums;
-using OPOSScaleLib;
 
 namespace K.WeighService
 {

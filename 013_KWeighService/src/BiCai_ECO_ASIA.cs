@@ -46,7 +46,7 @@ namespace K.WeighService
             }
             catch (Exception ex)
             {
-                Log.WriteLog($"{ScaleProtocolCode.BiCai_ECO_ASIA.ToString()}命令{nameof(this.GetScaleReturnParams)}", $"返回电子秤解析后的数据失败: {ex}");
+                Log.WriteLog($"{ScaleProtocolCode.BiCai_ECO_ASIA.ToString()}命令{nameof(GetWeight)}", $"返回电子秤解析后的数据失败: {ex}");
             }
         }
 

@@ -1,4 +1,3 @@
-using K.Service.Constant;
 using K.Service.Dtos.Weight;
 using K.Service.Enums;
 using System;

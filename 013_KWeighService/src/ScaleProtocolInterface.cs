@@ -6,8 +6,6 @@ using System.Threading;
 using K.Service.Dtos.Weight;
 using K.Service.Enums;
 using System.Runtime.InteropServices;
-using J.Utility;
-using J.Model;
 using J.Core;
 using System.IO.Ports;
 using System.Drawing;
@@ -390,13 +388,13 @@ namespace K.WeighService
                         if (!string.IsNullOrEmpty(returnWeight))
                             weight = Convert.ToDecimal(returnWeight);
                         // When the matched line is the last piece of the split, nothing is carried
-                        // over; otherwise that line is kept in _saveData.
+                        // over; otherwise the unfinished last piece is kept in _saveData.
                         if (resultWeight.Length - i <= 1)
                             break;
-                        _saveData = resultWeight[i];
+                        _saveData = resultWeight[resultWeight.Length - 1];
                         break;
                     }
-                    _saveData = resultWeight.ToString();
+                    _saveData = resultWeight[resultWeight.Length - 1];
                 }
                 Log.WriteLog("GetWeight", " SaveData保存: " + _saveData);
                 Log.WriteLog("GetWeight", " weight: " + weight.ToString());

@@ -27,6 +27,19 @@ namespace K.WeighService
         }
 
 
+        /// <summary>
+        /// Opens, claims and enables the OPOS logical device; true only when all three succeed.
+        /// </summary>
+        public static bool Open(string deviceName)
+        {
+            if (s.Open(deviceName) != 0 || s.ClaimDevice(2000) != 0)
+            {
+                return false;
+            }
+            s.DeviceEnabled = true;
+            return s.DeviceEnabled;
+        }
+
         public static void SendZero()
         {
             s.ZeroScale();

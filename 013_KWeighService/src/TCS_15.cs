@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using System.IO.Ports;
 using K.Core.Extensions;
-using K.WeighService.Model;
 using K.Service.Enums;
 using K.Core;
 

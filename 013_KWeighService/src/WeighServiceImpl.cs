@@ -116,9 +116,10 @@ namespace K.WeighService
             }
             catch (Exception ex)
             {
-                // After a failure _scale stays set, so later Open calls return early until Close
-                // is called.
+                // After a failure the scale is closed again and none is selected, so ReadWeight
+                // answers null and a later Open can try again.
                 Log.WriteLog("Open", $"[{deviceType}]称打开失败,参数{comParams}", ex);
+                Close();
             }
         }
 

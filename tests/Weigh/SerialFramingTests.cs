@@ -1,0 +1,32 @@
+using System.IO;
+using System.Text;
+using KPos.Tests.Helpers;
+using Xunit;
+
+namespace KPos.Tests.Weigh
+{
+    /// <summary>How serial drivers join the lines their scales stream between polls.</summary>
+    public class SerialFramingTests
+    {
+        static byte[] Line(string text) => Encoding.ASCII.GetBytes(text + "\r\n");
+
+        [Fact]
+        public void LinLuo_follows_the_weight_line_by_line_and_joins_a_line_split_across_polls()
+        {
+            var dir = Scale.TempDir();
+            using (var device = new Pty().LinkAs(dir, "COM2"))
+            {
+                var weigh = Scale.Service();
+                weigh.Open("LinLuoAcs_15", Scale.Port(Path.Combine(dir, "COM2")));
+                Assert.Equal(1.0m, Scale.Read(weigh, device, Line("ST,GS,+  1.000kg,    0.00")).Weight);
+                Assert.Equal(1.1m, Scale.Read(weigh, device, Line("ST,GS,+  1.100kg,    0.00")).Weight);
+
+                var r = Scale.Read(weigh, device, Encoding.ASCII.GetBytes("ST,GS,+  1.200kg,    0.00\r\nUS,GS,+  1"));
+                Assert.Equal((1.2m, true), (r.Weight, r.IsStable));
+                r = Scale.Read(weigh, device, Line(".300kg,    0.00"));
+                Assert.Equal((1.3m, false), (r.Weight, r.IsStable));
+                weigh.Close();
+            }
+        }
+    }
+}
