@@ -18,4 +18,6 @@ while IFS=: read -r lib names sources flags; do
   done
 done < "$here/native/libs.txt"
 sys=/etc/mono/config
-{ echo "<configuration>"; printf '%s' "$maps"; sed '1d' "$sys"; } > "$out/mono.config"
+# Our maps go after Mono's own: the later map wins, and Mono's config already maps kernel32.dll
+# (to its CopyMemory helpers), which would otherwise hide DllImport("kernel32.dll").
+{ grep -v '</configuration>' "$sys"; printf '%s' "$maps"; echo "</configuration>"; } > "$out/mono.config"

@@ -137,10 +137,7 @@ namespace EvneTro
                         Rt = true;
                         break;
                     case "ChangeRestCard":
-                        // This case tests FendaRelFactory.Reasult, while the other Change cases test
-                        // ChangeCardFactory.Reasult, even though the instance here came from
-                        // ChangeCardFactory.
-                        if (FendaRelFactory.Reasult == 1)
+                        if (ChangeCardFactory.Reasult == 1)
                         {
                             if (!ChangeTheClass.RenewCard(CardParm))
                             {
@@ -938,9 +935,7 @@ namespace EvneTro
                 kmi.IniWriteValue("DEVICE", "CscFooter", FendaRelCommon.KCFun.KCParm.CscFooterSet);
                 kmi.IniWriteValue("DEVICE", "CscSupCK", CscSupCK);
                 kmi.IniWriteValue("DEVICE", "CscComCK", FendaRelCommon.KCFun.KCParm.CscComCKSet);
-                // The key written here is "Csc_Removelen", while SetupCard writes "CscRemovelen",
-                // so the two paths save the length under different keys.
-                kmi.IniWriteValue("DEVICE", "Csc_Removelen", FendaRelCommon.KCFun.KCParm.CscRemovelenCKSet);
+                kmi.IniWriteValue("DEVICE", "CscRemovelen", FendaRelCommon.KCFun.KCParm.CscRemovelenCKSet);
                 #endregion
                 string CscRead = "0";
                 DataTable dt = FendaRelFactory.GetCardTypeTable();

@@ -1,6 +1,7 @@
 using K.CardDeviceService;
 using K.Core.Common;
 using K.Core.IniConfig;
+using K.Core.Tools;
 using K.Model.Responses;
 using System;
 using System.Collections.Generic;
@@ -77,7 +78,7 @@ namespace K.CardDeviceService.Tools
             dic.Add("ErpVersionActuality", ErpVersionActuality);
 
             // 3000 is passed as the timeout for the post; a null model means no usable reply.
-            var model = HttpHelper.PostResponseEx<CardResultDataModel>(CardSetting.PostUrl, dic, 3000);
+            var model = HttpHelper.PostResponse<CardResultDataModel>(CardSetting.PostUrl, dic, 3000);
 
             if (ErpVersion == "ZHJ")
             {
@@ -94,7 +95,7 @@ namespace K.CardDeviceService.Tools
                         {
                             //再次读取
                             dic["PDKey"] = GetEncString3("NoPWD");
-                            model = HttpHelper.PostResponseEx<CardResultDataModel>(CardSetting.PostUrl, dic, 3000);
+                            model = HttpHelper.PostResponse<CardResultDataModel>(CardSetting.PostUrl, dic, 3000);
                         }
                     }
                 }
@@ -123,7 +124,7 @@ namespace K.CardDeviceService.Tools
             dic.Add("ErpVersionActuality", ErpVersionActuality);
 
             // Success means only that the service answered; RetCode is not checked.
-            var model = HttpHelper.PostResponseEx<CardResultDataModel>(CardSetting.PostUrl, dic, 3000);
+            var model = HttpHelper.PostResponse<CardResultDataModel>(CardSetting.PostUrl, dic, 3000);
             return model != null;
         }
 
@@ -167,13 +168,13 @@ namespace K.CardDeviceService.Tools
         public static string HandleCardString(string str)
         {
             var val_str = str;
-            // CPU cards take the fixed-width path and magnetic cards the header/footer path; any
+            // IC cards take the fixed-width path and magnetic cards the header/footer path; any
             // other type returns the string unchanged.
-            if (CardSetting?.CardType == IniEnumCardTypeCode.CPU.ToString())
+            if (CardSetting?.CardType == IniEnumCardTypeCode.IC.ToString())
             {
                 return GetICCardHandleString(str);
             }
-            if (CardSetting?.CardType == IniEnumCardTypeCode.Magnetic.ToString())
+            if (CardSetting?.CardType == IniEnumCardTypeCode.CK.ToString())
             {
                 val_str = GetCKCardHandleString(str);
             }
@@ -321,7 +322,7 @@ namespace K.CardDeviceService.Tools
             CardSetting.CardType = IniCardConfig.GetCardTypeByIniType(cardConfig);
             CardSetting.CscSup = IniCardConfig.ReadCardValueByKey("CscSup", "");
             CardSetting.CscCom = IniCardConfig.ReadCardValueByKey("CscCom", "");
-            CardSetting.CscM1sector = IniCardConfig.ReadCardValueByKey("CscM1sector", "");
+            CardSetting.CscM1sector = int.TryParse(IniCardConfig.ReadCardValueByKey("CscM1sector", ""), out var sector) ? sector : 0;
             CardSetting.CscHeader = IniCardConfig.ReadCardValueByKey("CscHeader", "");
             CardSetting.CscFooter = IniCardConfig.ReadCardValueByKey("CscFooter", "");
             CardSetting.CscSupCK = IniCardConfig.ReadCardValueByKey("CscSupCK", "");
@@ -376,7 +377,7 @@ namespace K.CardDeviceService.Tools
             dic.Add("ErpVersion", ErpVersion);
             dic.Add("ErpVersionActuality", ErpVersionActuality);
 
-            var model = HttpHelper.PostResponseEx<ChangeCardResultDataModel>(CardSetting.PostUrl, dic, 3000);
+            var model = HttpHelper.PostResponse<ChangeCardResultDataModel>(CardSetting.PostUrl, dic, 3000);
 
             if (ErpVersion == "ZHJ")
             {
@@ -387,7 +388,7 @@ namespace K.CardDeviceService.Tools
                     if (model?.RetCode != "0")
                     {
                         dic["PDKey"] = GetEncString3("NoPWD");
-                        model = HttpHelper.PostResponseEx<ChangeCardResultDataModel>(CardSetting.PostUrl, dic, 3000);
+                        model = HttpHelper.PostResponse<ChangeCardResultDataModel>(CardSetting.PostUrl, dic, 3000);
                     }
                 }
             }

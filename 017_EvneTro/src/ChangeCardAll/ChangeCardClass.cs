@@ -293,9 +293,8 @@ namespace EvneTro.ChangeCardAll
                     strBuff[2] = strBuff[2].Substring(1, strBuff[2].Length - 2);
 
                 CardParm.ChangeCardNo = strBuff[0];
-                // Integer division by 100 discards the cents before formatting. For example, 12345
-                // gives "123.00".
-                CardParm.ChangeCardAmt = (KmConverHelper.StrToLong(strBuff[2]) / 100).ToString("0.00");
+                // The amount is held in cents: 12345 gives "123.45".
+                CardParm.ChangeCardAmt = (KmConverHelper.StrToLong(strBuff[2]) / 100m).ToString("0.00");
             }
             catch (System.Exception ex)
             {
@@ -324,7 +323,7 @@ namespace EvneTro.ChangeCardAll
                 CardParm.ChangeCardNo = strBuff[0].Substring(0, 8);//卡号
                 // A block shorter than 17 characters throws here. The card number is already set
                 // when that happens, and only a log entry records the failure.
-                CardParm.ChangeCardAmt = (KmConverHelper.StrToLong(strBuff[0].Substring(9, 8)) / 100).ToString("0.00");//余额
+                CardParm.ChangeCardAmt = (KmConverHelper.StrToLong(strBuff[0].Substring(9, 8)) / 100m).ToString("0.00");//余额
             }
             catch (System.Exception ex)
             {
@@ -368,7 +367,7 @@ namespace EvneTro.ChangeCardAll
                     strBuff[1] = strBuff[1].Substring(0, pos);
 
                 CardParm.ChangeCardNo = strBuff[0].Substring(0, 8);//卡号
-                CardParm.ChangeCardAmt = (KmConverHelper.StrToLong(strBuff[0].Substring(9, 8)) / 100).ToString("0.00");//余额
+                CardParm.ChangeCardAmt = (KmConverHelper.StrToLong(strBuff[0].Substring(9, 8)) / 100m).ToString("0.00");//余额
             }
             catch (System.Exception ex)
             {
@@ -411,7 +410,7 @@ namespace EvneTro.ChangeCardAll
 
         /// <summary>
         /// Fills one field per call. "cardno" sets the number from block 1, and any other value
-        /// sets the amount from block 2 in hundredths, with the cents dropped.
+        /// sets the amount from block 2 in hundredths, kept with its cents.
         /// </summary>
         public virtual bool ReadCardZbw2(FendaRelParm CardParm, string[] strBuff, string type)
         {
@@ -432,7 +431,7 @@ namespace EvneTro.ChangeCardAll
                     if (pos >= 0)
                         strBuff[2] = strBuff[2].Substring(0, pos);
 
-                    CardParm.ChangeCardAmt = (KmConverHelper.StrToLong(strBuff[2]) / 100).ToString("0.00");
+                    CardParm.ChangeCardAmt = (KmConverHelper.StrToLong(strBuff[2]) / 100m).ToString("0.00");
                 }
             }
             catch (System.Exception ex)

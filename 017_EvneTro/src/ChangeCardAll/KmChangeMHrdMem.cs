@@ -105,7 +105,7 @@ namespace EvneTro.ChangeCardAll
         /// <summary>
         /// 卡片名称
         /// </summary>
-        public static string CardType = "明华KRD-EB-MEM&*FendaRelMHrdMem";//卡名称
+        public static string CardType = "明华KRD-EB-MEM&*KmChangeMHrdMem";//卡名称
 
         #region 外部函数声明
         [DllImport("mwic_krdebmem_km.dll", SetLastError = true, CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Auto)]

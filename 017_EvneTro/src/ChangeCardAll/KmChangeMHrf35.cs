@@ -201,7 +201,7 @@ namespace EvneTro.ChangeCardAll
         /// <summary>
         /// 卡片名称
         /// </summary>
-        public static string CardType = "明华奥汉URF-35&*FendaRelMHrf35";//卡名称
+        public static string CardType = "明华奥汉URF-35&*KmChangeMHrf35";//卡名称
 
         #region 外部函数声明
         [DllImport("mwohurf35_km.dll", SetLastError = true, CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Auto)]

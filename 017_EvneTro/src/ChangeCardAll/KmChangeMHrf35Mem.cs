@@ -1,4 +1,3 @@
-using Km_ConfigLibrary;
 using System;
 using System.Linq;
 using System.Text;

@@ -1,4 +1,3 @@
-using Km_ConfigLibrary;
 using System;
 using System.Linq;
 using System.Text;
@@ -395,6 +394,6 @@ namespace EvneTro.ChangeCardAll
         /// <summary>
         /// The text after "&amp;*" is the type name.
         /// </summary>
-        public static string CardType = "明华奥汉URF-35-N&*" + "FendaRelMHrf35n";
+        public static string CardType = "明华奥汉URF-35-N&*" + "KmChangeMHrf35n";
     }
 }

@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.IO.Ports;
 using System.Data;
-using Vallanor.Classess.DAO;
 
 namespace EvneTro.ZenvaRel
 {

@@ -1,4 +1,3 @@
-using IDCardLib.KmSzJsjLib;
 using System;
 using System.Runtime.InteropServices;
 using System.Text;

@@ -1,4 +1,3 @@
-using EvneTro.Card;
 using System;
 using System.Linq;
 using System.Runtime.InteropServices;

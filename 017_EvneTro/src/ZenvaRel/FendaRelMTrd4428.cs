@@ -1,5 +1,3 @@
-using EvneTro.Card;
-using EvneTro.Common;
 using System;
 using System.Linq;
 using System.Text;

@@ -1,0 +1,37 @@
+using K.CardDeviceService.Tools;
+using K.Core.Common;
+using K.Model.Responses;
+using Xunit;
+
+namespace KPos.Tests.Card
+{
+    /// <summary>Job 2: the card key is set, checked and restored to the blank key.</summary>
+    public class CardKeyTests
+    {
+        [Fact]
+        public void The_card_key_is_set_checked_and_restored()
+        {
+            using (new CardReaderRun(CardIssueTests.IcReader, CardReaderRun.BlankCard(3)))
+            {
+                GlobalClass.User = null;
+                GlobalClass.Config = new ConfigModel { Pos_Card_Pwd = "135790" };
+                Assert.True(Util.CheckService(true));
+
+                Assert.Equal("0", Util.GetICCardData("CscPwd").RetCode);          // blank key
+                Assert.Equal("0", Util.GetICCardData("PasswordCard").RetCode);
+                Assert.Equal("0", Util.GetICCardData("CheckPwd").RetCode);
+                Assert.Equal("校验密码失败！", Util.GetICCardData("CscPwd").Message);
+
+                GlobalClass.Config.Pos_Card_Pwd = "000000";
+                CardResultDataModel wrong = Util.GetICCardData("CheckPwd");
+                Assert.Equal(new[] { "-1", "校验密码失败！" }, new[] { wrong.RetCode, wrong.Message });
+                Assert.Equal("-1", Util.GetICCardData("RestCard").RetCode);        // needs the card's key
+
+                GlobalClass.Config.Pos_Card_Pwd = "135790";
+                Assert.Equal("0", Util.GetICCardData("RestCard").RetCode);
+                Assert.Equal("0", Util.GetICCardData("CscPwd").RetCode);
+                Assert.Equal("-1", Util.GetICCardData("CheckPwd").RetCode);
+            }
+        }
+    }
+}
