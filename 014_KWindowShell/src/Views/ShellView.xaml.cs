@@ -3,7 +3,6 @@ using J.Core.Ioc;
 using J.Core.Modularity;
 using J.Wpf.Regions;
 using J.Wpf.Services.Dialogs;
-using K.CardDeviceService.DevExt;
 using K.Controls;
 using K.Controls.Controls;
 using K.Controls.Controls.Helper;
