@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using veltaren.Common;
 using Microsoft.Win32;
-using veltaren.DataDao;
 namespace veltaren
 {
     public partial class Km_BalanceForm : Form
@@ -86,6 +85,9 @@ namespace veltaren
             page3.TopLevel = false;
             page3.Show();
             page3.Parent = tabPage3;
+            // Mono creates a form on a hidden tab page (and runs its Load) only when that tab is
+            // shown: show tabs 2 and 3 once so their Load runs here, as it does on Windows.
+            tabControl1.SelectedTab = tabPage2; tabControl1.SelectedTab = tabPage3; tabControl1.SelectedTab = tabPage1;
 
             // Defaults are written only when no export_balance_set.txt exists in FileDir.
             if (!System.IO.File.Exists(Km_BalanceParm.FileDir + "\\export_balance_set.txt"))
@@ -603,6 +605,7 @@ namespace veltaren
                 Km_BalanceParm.ProxyUrl = "mq.example";
                 Km_BalanceParm.ProxyPwd = "PROXY_PASSWORD_3";
             }
+            Km_BalanceParm.ProxyUrl = ini.ReadString("app_env", "ProxyUrl", Km_BalanceParm.ProxyUrl);
             if (string.IsNullOrEmpty(Km_BalanceParm.Bs_dhplulen5)) {
                 ini.WriteString("app_env", "bs_dhplulen5", "0");
             }

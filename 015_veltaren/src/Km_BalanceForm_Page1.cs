@@ -334,14 +334,14 @@ namespace veltaren
                 {
                     if (!string.IsNullOrWhiteSpace(Km_BalanceParm.SheetNo))
                     {
-                        reqUrl = Km_BalanceParm.WebUrl + "/api/goods/scale/item/list/v1?MerchantId=" + Km_BalanceParm.merchanId +  "&BranchId =" + req_branchNo + "&ItemClsId=" + req_classNo + "&SupplierId=" + req_supNo + "&BarCode=" + Km_BalanceParm.SheetNo + "&Type=SheetNo";
+                        reqUrl = Km_BalanceParm.WebUrl + "/api/goods/scale/item/list/v1?MerchantId=" + Km_BalanceParm.merchanId +  "&BranchId=" + req_branchNo + "&ItemClsId=" + req_classNo + "&SupplierId=" + req_supNo + "&BarCode=" + Km_BalanceParm.SheetNo + "&Type=SheetNo";
                         Km_BalanceParm.SheetNo = "";//获取数据以后要置为空
                     }
                     else if (Km_BalanceParm.NewData == "1")
                     {
                         //本地点位文件是一个字符串
                         string timestamp = km_IniFile.ReadStringByFile(Km_BalanceParm.IniFileName, "app_env", "wx_point_num", "0");
-                        reqUrl = Km_BalanceParm.WebUrl + "/api/goods/scale/item/list/v1?MerchantId=" + Km_BalanceParm.merchanId + "&BranchId =" + req_branchNo + "&ItemClsId=" + req_classNo + "&SupplierId=" + req_supNo + "&timestamp=" + timestamp + "&Type=addTrans";
+                        reqUrl = Km_BalanceParm.WebUrl + "/api/goods/scale/item/list/v1?MerchantId=" + Km_BalanceParm.merchanId + "&BranchId=" + req_branchNo + "&ItemClsId=" + req_classNo + "&SupplierId=" + req_supNo + "&timestamp=" + timestamp + "&Type=addTrans";
                     }
                     else
                     {

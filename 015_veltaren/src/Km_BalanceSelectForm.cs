@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Text;
 using System.Windows.Forms;
-using Km_SqlHelper;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 
@@ -368,8 +367,8 @@ namespace veltaren
             {
                 AddDGVC(dtItem, "item_clsno", "商品类别", 150, true);
                 AddDGVC(dtItem, "item_clsname", "类别名称", 230, true);
-                // Parentid is kept in the table but hidden with zero width.
-                AddDGVC(dtItem, "Parentid", "", 0, false);
+                // Parentid is kept in the table but hidden (at the grid's minimum width: a width below 5 throws).
+                AddDGVC(dtItem, "Parentid", "", 5, false);
             }
             else if (mode == "S")
             {

@@ -87,7 +87,7 @@ namespace veltaren
         /// <param name="def"></param>
         /// <param name="strValue"></param>
         /// <returns></returns>
-        public string ReadString(string section, string name, string def)
+        public string ReadString(string section, string name, string def = "")
         {
             // The buffer holds 2048 chars including the terminator, so longer values come back cut
             // to 2047 chars.
@@ -205,7 +205,7 @@ namespace veltaren
         /// <param name="name"></param>
         /// <param name="def"></param>
         /// <returns></returns>
-        public string ReadStringByFile(string iniFile, string section, string name, string def)
+        public string ReadStringByFile(string iniFile, string section, string name, string def = "")
         {
             StringBuilder temp = new StringBuilder(2048);
             try

@@ -100,7 +100,7 @@ namespace veltaren
             {
                 Directory.CreateDirectory(path);
                 // A newly created log folder gets a Write allow rule for Everyone.
-                SetPathAccessPower(path, "Everyone", "Write");
+                try { SetPathAccessPower(path, "Everyone", "Write"); } catch (PlatformNotSupportedException) { }
                 dir = new DirectoryInfo(path);
             }
             return dir;

@@ -7,7 +7,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.IO;
 using System.Threading;
-using VELVIVEL.Balance;
 using veltaren.Model;
 
 namespace veltaren.TelvaTo

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
-using KmDataCommon;
 
 namespace veltaren.TelvaTo
 {

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.IO;
 using System.Data;
 using System.Runtime.InteropServices;
-using KmDll;
 using System.Diagnostics;
 using System.Xml;
 namespace veltaren.TelvaTo

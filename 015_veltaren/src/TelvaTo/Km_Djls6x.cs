@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using motorVectorListClass;
 using System.Runtime.InteropServices;
 using System.IO;
-using SHOWFORM;
 using System.Collections.Concurrent;
 using System.Windows.Forms;
 using System.Data;
-using motorVectorListClass.Log;
 namespace veltaren.TelvaTo
 {
     public class Km_Djls6x : VeltaRenlass

@@ -6,7 +6,7 @@ using System.Data;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using veltaren.Model;
-using veltaren.Helper;
+using Helper = veltaren;
 
 namespace veltaren.TelvaTo
 {

@@ -1,4 +1,3 @@
-using KmDataCommon;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -8,7 +8,7 @@ using System.Text;
 
 namespace veltaren.TelvaTo
 {
-    public class Km_Ys1001 : Km_ProxyBalance.VeltaRenlass
+    public class Km_Ys1001 : VeltaRenlass
     {
         /// <summary>
         /// 1001:友声TM(JB)

@@ -68,6 +68,17 @@ namespace veltaren.TelvaTo
             SW.Close();
         }
         /// <summary>
+        /// 智能识别秤只有服务器地址：地址已填时作为一台已选的秤返回，传称循环才会调用 Balance_Trans
+        /// </summary>
+        public override List<IPModle> GetIpByIniFile()
+        {
+            List<IPModle> list = new List<IPModle>();
+            string url = new Km_IniFile(DefaultIpFile).ReadString("CONFIG", "url", "");
+            if (!string.IsNullOrWhiteSpace(url))
+                list.Add(new IPModle { IsChoose = "1", IPAddress = url, Port = "", BalanceName = "1880", BalanceType = BalanceType.Substring(0, BalanceType.IndexOf("*")) });
+            return list;
+        }
+        /// <summary>
         /// 传称到智能识别秤
         /// </summary>
         /// <param name="dt">商品数据</param>
@@ -139,7 +150,7 @@ namespace veltaren.TelvaTo
             // The sync path is appended to the configured server address as it stands.
             url += "/erp/sync";
 
-            string retMessage = Km_HttpHelper.SendPost(url, "PSOT", sendJson, "application/json");
+            string retMessage = Km_HttpHelper.SendPost(url, "POST", sendJson, "application/json");
             // An empty reply counts as success. Only a reply whose status is 1 is reported as a
             // failure, with the server's own message.
             if (!string.IsNullOrWhiteSpace(retMessage))

@@ -1,0 +1,52 @@
+using System.IO;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using veltaren;
+using Xunit;
+
+namespace KPos.Tests.Veltaren
+{
+    /// <summary>Job 4: transfer to the 1880 scale server, and PLU files for two other scale types.</summary>
+    public class TransferTests
+    {
+        const string Ini = "[app_env]\nkey=BLD\nwcf_addr={url}\nbs_branchno=01\nBalanceTypeList={types}\n[outfile]\n0104=plu0104.txt\n1001=plu1001.txt\n";
+
+        public static void ScanAndTransfer(Ui ui)
+        {
+            ui.Click(ui.Form.page1, "btnScan");
+            ui.OnDialog = f => { if (f is Km_ChooseIPForm) { f.DialogResult = DialogResult.Yes; return true; } return false; };
+            ui.Click(ui.Form.page1, "btnTranfer");
+            ui.WaitFor(() => !Ui.F<bool>(ui.Form.page1, "btrans"), 30000);
+            Thread.Sleep(500);
+        }
+
+        public static void ScanAndExport(Ui ui)
+        {
+            ui.Click(ui.Form.page1, "btnScan");
+            ui.Click(ui.Form.page1, "btnExport");
+        }
+
+        [Fact]
+        public void ScaleServerReceivesTheItemsAndPluFilesAreWritten()
+        {
+            using (var run = new VeltRun(Ini.Replace("{types}", "1880:智能识别秤")))
+            {
+                File.WriteAllText(Path.Combine(run.Dir, "intelligence.ini"), "[CONFIG]\r\nurl=" + run.Url + "\r\n");
+                run.Run(ScanAndTransfer);
+                string sync = run.Get("/_test/sync");
+                Assert.Contains("\"plu_code\": \"1001\", \"name\": \"苹果\", \"price\": 1250", sync);
+                Assert.Contains("\"plu_code\": \"2001\"", sync);
+
+                File.WriteAllText(Path.Combine(run.Dir, "balance.ini"), Ini.Replace("{url}", run.Url).Replace("{types}", "0104:托利多bPlus|1001:友声TM(JB)").Replace("\n", "\r\n"));
+                var r = run.Run(ScanAndExport);
+                Assert.Contains("导出完成", r["messages"]);
+                string bplus = File.ReadAllText(Path.Combine(run.Dir, "plu0104.txt"), Encoding.UTF8);
+                string ys = File.ReadAllText(Path.Combine(run.Dir, "plu1001.txt"), Encoding.UTF8);
+                Assert.Contains("苹果", bplus);
+                Assert.Contains("面包", bplus);
+                Assert.Contains("PLU\t1001\t1001\t\t苹果\t12.5\t", ys);
+            }
+        }
+    }
+}
