@@ -4,6 +4,7 @@ using System.Data;
 using System.Windows.Forms;
 using midevel.MideVelModel;
 using midevel.LoadingControl;
+using veltaren;
 
 namespace midevel
 {

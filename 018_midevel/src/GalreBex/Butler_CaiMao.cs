@@ -15,6 +15,7 @@ namespace midevel.GalreBex
     /// </summary>
     public class Butler_CaiMao : GalbeDorlass
     {
+        public static string FinanceType = "管家婆财贸系列*Butler_CaiMao";
         public static string iniFileStr = MideVelParm.FileDir + "\\MideVel.ini";
 
         private readonly MideVelIniFile Ini = new MideVelIniFile(iniFileStr);
@@ -49,6 +50,7 @@ namespace midevel.GalreBex
         /// <returns></returns>
         public override bool Export(DataGridView dgv)
         {
+            AppKey = Ini.ReadString("app_env", "AppKey", "");
             if (GetSignKey() < 0)
             {
                 return false;

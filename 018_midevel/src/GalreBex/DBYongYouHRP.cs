@@ -525,7 +525,7 @@ namespace midevel.GalreBex
         /// </summary>
         public static string FinanceType = "用友NC_V5*YongYou_NC";
         // 配置ini
-        public static string iniFileStr = GalreBex.MideVelParm.FileDir + "\\MideVel.ini";
+        public static string iniFileStr = MideVelParm.FileDir + "\\MideVel.ini";
         public static string nc_url = "";
         public static string nc_company = "";
         public static string nc_enter = "";

@@ -9,7 +9,6 @@ using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
 using OfficeOpenXml;
-using Org.Mentalis.Files;
 using System.Diagnostics;
 using midevel.EasImport;
 
@@ -430,13 +429,13 @@ namespace midevel.GalreBex
             HSSFWorkbook wk = new HSSFWorkbook();
             ISheet sheet = wk.CreateSheet(xlstablename);
             HSSFCellStyle style = (HSSFCellStyle)wk.CreateCellStyle();
-            style.Alignment = HorizontalAlignment.Center;
+            style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
             IFont font = wk.CreateFont();
             // Font height is in twentieths of a point, so 260 gives 13 pt.
             font.FontHeight = 260;
             style.SetFont(font);
             HSSFCellStyle styletime = (HSSFCellStyle)wk.CreateCellStyle();
-            styletime.Alignment = HorizontalAlignment.Center;
+            styletime.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
             using (FileStream sf = new FileStream(sfile, FileMode.Create))
             {
                 if (headflag == "1")

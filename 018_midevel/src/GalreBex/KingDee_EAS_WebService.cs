@@ -155,8 +155,7 @@ namespace midevel.GalreBex
             }
             MessageBox.Show("上传[金蝶EAS]服务器成功！", "提示信息");
 
-            // This returns false even after a successful upload.
-            return false;
+            return true;
         }
     }
 }

@@ -1,4 +1,3 @@
-using midevel.CSVClass;
 using System;
 using System.Collections.Generic;
 using System.Data.OleDb;

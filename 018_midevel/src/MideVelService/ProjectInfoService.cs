@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Data;
-using midevel.CSVClass;
 using midevel.MideVelModel;
 
 namespace midevel.MideVelService

@@ -1,4 +1,3 @@
-using midevel.CSVClass;
 using midevel.MideVelModel;
 using System.Collections.Generic;
 using System.Data;

@@ -1,0 +1,61 @@
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace KPos.Tests.Midevel
+{
+    /// <summary>Job 5: the Yonyou HRP interface posts each voucher to the HRP voucher service.</summary>
+    public class HrpUploadTests
+    {
+        /// <summary>Stand-in of the HRP voucher service: success only for the configured user and password.</summary>
+        static string Hrp(string path, string body)
+        {
+            JObject v = JObject.Parse(body);
+            bool known = path == "/uapws/rest/voucher/insert" && (string)v["usercode"] == "hrp" && (string)v["password"] == "pw";
+            return known ? "{\"success\":true,\"message\":\"保存成功\",\"num\":\"" + v["num"] + "\"}" : "{\"success\":false,\"message\":\"用户名或密码错误\"}";
+        }
+
+        [Fact]
+        public void Each_voucher_is_posted_with_its_lines_and_the_auxiliary_customer()
+        {
+            using (var cloud = MidevelSetup.Cloud())
+            using (var hrp = new LocalHttp(Hrp))
+            using (var ui = new MidevelUi(dir => MidevelSetup.Ini(cloud, dir) +
+                "HRP_url=" + hrp.Url + "\nHRP_usercode=hrp\nHRP_password=pw\nHRP_orgcode=0101\nHRP_hrpsystem=GL\nHRP_accbookcode=0101-01\n"))
+            {
+                Assert.True(ui.WaitFor(() => ui.Main.Page1.IsOpened));
+                ui.On(() =>
+                {
+                    VoucherGrid.Fill(ui.Main, "用友HRP");
+                    ui.Main.Vouchers.Rows[0].Cells["fclsname1"].Value = "KH";
+                    return 0;
+                });
+                Assert.True(ui.On(() => ui.Main.DoExport()));
+                Assert.Contains(ui.Messages, m => m.Contains("上传[用友HRP]服务器成功"));
+                var sent = hrp.Requests.Select(r => JObject.Parse(r.Body)).ToList();
+                Assert.Equal(new[] { "1", "2" }, sent.Select(v => (string)v["num"]));
+                Assert.Equal(new[] { "0101", "0101" }, sent.Select(v => (string)v["orgcode"]));
+                Assert.Equal(new[] { "1001", "6001" }, sent[0]["detail"].Select(d => (string)d["accountCode"]));
+                Assert.Equal("35.50", (string)sent[1]["detail"][0]["localdebitamount"]);
+                Assert.Equal("客商档案/C01", (string)sent[0]["detail"][0]["ass"][0]["checkvaluedoc"] + "/" + sent[0]["detail"][0]["ass"][0]["checkvaluecode"]);
+            }
+        }
+
+        [Fact]
+        public void A_refused_voucher_shows_the_reply_beside_the_voucher_and_stops_the_upload()
+        {
+            using (var cloud = MidevelSetup.Cloud())
+            using (var hrp = new LocalHttp(Hrp))
+            using (var ui = new MidevelUi(dir => MidevelSetup.Ini(cloud, dir) + "HRP_url=" + hrp.Url + "\nHRP_usercode=hrp\nHRP_password=old\n"))
+            {
+                Assert.True(ui.WaitFor(() => ui.Main.Page1.IsOpened));
+                ui.On(() => { VoucherGrid.Fill(ui.Main, "用友HRP"); return 0; });
+                Assert.False(ui.On(() => ui.Main.DoExport()));
+                Assert.Single(hrp.Requests);
+                string shown = Assert.Single(ui.Messages);
+                Assert.Contains("用户名或密码错误", shown);
+                Assert.Contains("\"num\":\"1\"", shown);
+            }
+        }
+    }
+}
