@@ -30,7 +30,7 @@ namespace KPos.Tests.Card
             if (Directory.Exists(Dir)) Directory.Delete(Dir, true);
             Directory.CreateDirectory(Dir);
             string bin = AppDomain.CurrentDomain.BaseDirectory;
-            foreach (var f in new[] { "km_readcard.exe", "EvneTro.dll", "Newtonsoft.Json.dll" })
+            foreach (var f in new[] { "km_readcard.exe", "EvneTro.dll", "veltaren.exe", "Newtonsoft.Json.dll" })
                 File.Copy(Path.Combine(bin, f), Path.Combine(Dir, f));
             File.Copy(Process.GetCurrentProcess().MainModule.FileName, Path.Combine(Dir, "km_readcard"));
             string stubs = Path.GetDirectoryName(Environment.GetEnvironmentVariable("MONO_CONFIG"));
