@@ -87,6 +87,7 @@ namespace Km_CalculateWeightScale
         /// <returns></returns>
         public static CalulateWeight GetInstance(string weightScaleType = "", string[] comParams = null)
         {
+            Returns = 1;
             try
             {
                 // After the first successful creation, later calls return the cached instance and
@@ -137,9 +138,6 @@ namespace Km_CalculateWeightScale
                 Km_ScaleLog.WriteLog("GetInstance 获取称对象异常:", ex.Message.ToString());
             }
 
-            // Returns is set to 1 on every path that reaches here, including after the catch, so
-            // callers cannot detect the exception through Returns.
-            Returns = 1;
             return scales;
         }
 

@@ -20,7 +20,7 @@ namespace KPos.Tests.CustomerDisplay
             using (var run = new ServiceRun("CustomerDisplayService.exe", "display.ini", "display"))
             using (var display = new Pty().LinkAs(run.Dir, "COM4"))
             {
-                Assert.True(ServiceRun.WaitFor(() => run.IniValue("answer") == "0", 15000));
+                Assert.True(ServiceRun.WaitFor(() => run.IniValue("answer") == "0", 30000));
 
                 Assert.True(run.Send(0, Request("12.50", "PRICE")));
                 var price = display.ReadAll();

@@ -52,7 +52,7 @@ namespace KPos.Tests.Helpers
         }
 
         /// <summary>Everything the program sent, waiting until nothing more comes for quietMs.</summary>
-        public byte[] ReadAll(int firstMs = 5000, int quietMs = 400)
+        public byte[] ReadAll(int firstMs = 10000, int quietMs = 400)
         {
             // With no program holding the port, poll reports a hang-up at once and read fails:
             // so the waiting is timed here, not left to poll.

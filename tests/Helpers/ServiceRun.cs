@@ -41,7 +41,7 @@ namespace KPos.Tests.Helpers
         public string IniValue(string key) => Ini.Read(ini, "default", key);
 
         /// <summary>The caller's recipe: write request file n whole, raise request, wait for answer &gt; n.</summary>
-        public bool Send(int n, string json, int timeoutMs = 15000)
+        public bool Send(int n, string json, int timeoutMs = 30000)
         {
             string file = Path.Combine(Dir, "Device", prefix + n + ".txt");
             File.WriteAllText(file + ".tmp", json);

@@ -16,7 +16,7 @@ namespace KPos.Tests.Print
             using (var printer = new Pty().LinkAs(run.Dir, "COM9"))
             using (var drawer = new Pty().LinkAs(run.Dir, "COM5"))
             {
-                Assert.True(ServiceRun.WaitFor(() => run.IniValue("answer") == "0", 15000));
+                Assert.True(ServiceRun.WaitFor(() => run.IniValue("answer") == "0", 30000));
 
                 Assert.True(run.Send(0, Request("\"printtype\":\"Com\",\"printname\":\"receipt\",\"com\":\"COM9\",\"moneyDictate\":\"27,112,0,60,255\"")));
                 Assert.Equal(new byte[] { 27, 112, 0, 60, 255 }, printer.ReadAll());

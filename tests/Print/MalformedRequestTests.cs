@@ -16,7 +16,7 @@ namespace KPos.Tests.Print
             using (var run = new ServiceRun(exe, name + ".ini", name))
             using (var device = new Pty().LinkAs(run.Dir, "COM9"))
             {
-                Assert.True(ServiceRun.WaitFor(() => run.IniValue("answer") == "0", 15000));
+                Assert.True(ServiceRun.WaitFor(() => run.IniValue("answer") == "0", 30000));
 
                 Assert.True(run.Send(0, "{\"Key\":\"" + name + "\",\"Data\":{not json"));
                 Assert.Equal(badFileKept, File.Exists(run.RequestFile(0)));

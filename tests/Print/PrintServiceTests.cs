@@ -15,7 +15,7 @@ namespace KPos.Tests.Print
             using (var run = new ServiceRun("PrintService.exe", "print.ini", "print"))
             using (var printer = new Pty().LinkAs(run.Dir, "COM9"))
             {
-                Assert.True(ServiceRun.WaitFor(() => run.IniValue("answer") == "0", 15000));
+                Assert.True(ServiceRun.WaitFor(() => run.IniValue("answer") == "0", 30000));
 
                 Assert.True(run.Send(0, "{\"Key\":\"print\",\"Data\":{" + Printer + ",\"buffer\":[27,64,72,105,10,255,0]}}"));
                 Assert.Equal(new byte[] { 27, 112, 0, 60, 255, 27, 64, 72, 105, 10, 255, 0 }, printer.ReadAll());

@@ -408,7 +408,7 @@ namespace Km_CalculateWeightScale.BarcodePrint
         /// <param name="oi"></param>
         /// <param name="it"></param>
         /// <returns></returns>
-        public static string CreatePrint(UcEditItem.OperInfo oi,LocalItemInfo it)
+        public static string CreatePrint(AIScale20.UcEditItem.OperInfo oi,LocalItemInfo it)
         {
             // When no rule is loaded, or the unit cannot be converted, the plain item sub-number
             // is returned and no label is written.
@@ -463,7 +463,7 @@ namespace Km_CalculateWeightScale.BarcodePrint
         /// 生成商品标签码
         /// </summary>
         /// <returns></returns>
-        private static string CreateSXCode(string itemSubno, string  unitName, int ItemType,UcEditItem.OperInfo oi)
+        private static string CreateSXCode(string itemSubno, string  unitName, int ItemType,AIScale20.UcEditItem.OperInfo oi)
         {
             double qnty = ConvertHelper.VarToFloat(oi.Qnty, 3);
             double price = ConvertHelper.VarToFloat(oi.Price, 2);

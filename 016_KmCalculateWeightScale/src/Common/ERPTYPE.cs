@@ -28,6 +28,11 @@ namespace Km_CalculateWeightScale.Common
         /// <summary>
         /// 其他
         /// </summary>
-        OTHERS//增加 通用sdk
+        OTHERS,//增加 通用sdk
+
+        /// <summary>
+        /// 调试(嵌入式显示)
+        /// </summary>
+        DebugExt
     }
 }

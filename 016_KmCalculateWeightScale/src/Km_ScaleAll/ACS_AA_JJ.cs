@@ -46,6 +46,15 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 
 
         /// <summary>
+        /// 打开端口: read_port opens the port on each poll, so there is nothing to open here.
+        /// </summary>
+        public override void Open()
+        {
+            Messages = "";
+            Returns = (int)ReturnEnum.Succee;
+        }
+
+        /// <summary>
         /// 获取电子秤返回数据
         /// </summary>
         /// <param name="dictParams"></param>

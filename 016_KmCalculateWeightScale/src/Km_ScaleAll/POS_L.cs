@@ -91,6 +91,16 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         }
 
 
+        /// <summary>
+        /// 打开端口: the DLL opens the port on each call, so opening only marks the scale open.
+        /// </summary>
+        public override void Open()
+        {
+            isOpen = true;
+            Messages = "";
+            Returns = 1;
+        }
+
         public override void Close()
         {
             Messages = "";

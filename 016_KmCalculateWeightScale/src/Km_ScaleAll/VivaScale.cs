@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO.Ports;
-using Lib_Common.Km_Common;
 
 
 namespace Km_CalculateWeightScale.Km_ScaleAll
@@ -294,7 +293,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             }
             catch
             {
-                string SendParams = Lib_Common.Km_Common.CharTranslateUtil.BytesToString(buffer);
+                string SendParams = CharTranslateUtil.BytesToString(buffer);
                 Km_ScaleLog.WriteLog("VivaScale的发送命令状态：", "命令发送失败" + SendParams, null);
                 Messages = "VivaScale的发送命令状态：命令发送失败" + SendParams;
                 Returns = -1;
@@ -474,7 +473,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // frames. That is why GetWeight merges it with the saved remainder. An exception
                 // here (port never opened, for example) leaves weight at 0 and the flags as they
                 // were.
-                byte[] resultByte = Lib_Common.Km_Common.CharTranslateUtil.StrToAsciiByte(SerialPortCurrentInstance.ReadExisting());
+                byte[] resultByte = CharTranslateUtil.StrToAsciiByte(SerialPortCurrentInstance.ReadExisting());
                 // WeightOut and the local copy get the same parsed value, so "Weight" in the
                 // dictionary matches what the base class exposes.
                 weight = WeightOut = GetWeight(resultByte);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO.Ports;
-using Lib_Common.Km_Common;
 
 namespace Km_CalculateWeightScale.Km_ScaleAll
 {
@@ -245,7 +244,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             }
             catch
             {
-                string SendParams = Lib_Common.Km_Common.CharTranslateUtil.BytesToString(buffer);
+                string SendParams = CharTranslateUtil.BytesToString(buffer);
                 Km_ScaleLog.WriteLog("VIVA3111的发送命令状态：", "命令发送失败" + SendParams, null);
                 Messages = "VIVA3111的发送命令状态：命令发送失败" + SendParams;
                 Returns = -1;
@@ -268,7 +267,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 System.Threading.Thread.Sleep(50);
                 string inputData = SerialPortCurrentInstance.ReadExisting();
                 Km_ScaleLog.WriteLog("获取数据：" +inputData, null, null);
-                byte[] bytes = Lib_Common.Km_Common.CharTranslateUtil.StrToAsciiByte(inputData);
+                byte[] bytes = CharTranslateUtil.StrToAsciiByte(inputData);
                 // Only a buffer that is exactly one frame is parsed: it starts with byte 2, ends
                 // with byte 3, and is 26 bytes long. A read holding a partial frame or two frames
                 // is discarded whole, and the last good values remain.
@@ -278,7 +277,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     for (int i = 0; i < 1; i++)
                     {
                         bytes[i] = 2;
-                        string str = Lib_Common.Km_Common.CharTranslateUtil.AsciiByteToStr(new byte[] { bytes[i + 6], bytes[i + 7], bytes[i + 8], bytes[i + 9], bytes[i + 10] });  //取称重重量
+                        string str = CharTranslateUtil.AsciiByteToStr(new byte[] { bytes[i + 6], bytes[i + 7], bytes[i + 8], bytes[i + 9], bytes[i + 10] });  //取称重重量
                         string str1 = str.Substring(0, 2);
                         string str2 = str.Substring(2, 3);
                         str = str1 + "." + str2;

@@ -930,7 +930,7 @@ namespace Km_CalculateWeightScale.AIScale20.AIFactory
         /// </summary>
         /// <param name="items">本地onsale商品信息</param>
         /// <returns></returns>
-        public override int SysnItem(List<Entity.ItemImaPath> items)
+        public override int SysnItem(List<ItemImaPath> items)
         {
             string Msg;
             const int CODE = -8007;

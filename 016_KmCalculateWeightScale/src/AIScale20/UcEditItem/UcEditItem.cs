@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Km_CalculateWeightScale.Common;
-using Km_ScaleCommon;
+using static Km_CalculateWeightScale.Km_ScaleCommon;
 
 namespace Km_CalculateWeightScale.AIScale20.UcEditItem
 {

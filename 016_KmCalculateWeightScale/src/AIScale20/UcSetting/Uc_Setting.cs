@@ -70,12 +70,12 @@ namespace Km_CalculateWeightScale.AIScale20.UcSetting
             this.ucPriceunit.Checked =Km_WmAceSetting.PriceWithUnitg;
             // DebugExt shows the embedded-display option. Otherwise, with SysCs, the money display
             // and announcement options are hidden.
-            if (Km_WmAceSetting.ErpFlag == ErpFlag.DebugExt)
+            if (Km_WmAceSetting.ErpFlag == ERPTYPE.DebugExt)
             {
                 this.ucScale25.Checked =Km_WmAceSetting.AI25FLag;
                 this.ucScale25.Visible = true;
             }
-            else if (Km_WmAceSetting.SysCs && Km_WmAceSetting.ErpFlag != ErpFlag.DebugExt)
+            else if (Km_WmAceSetting.SysCs && Km_WmAceSetting.ErpFlag != ERPTYPE.DebugExt)
             {
                 this.ucShowMoney.Visible = false;
                 this.ucSpeedMoney.Visible = false;
@@ -119,7 +119,7 @@ namespace Km_CalculateWeightScale.AIScale20.UcSetting
             this.txtStatus.Text = "正在获取激活状态，请稍候......";
             // Forces the waiting text to paint before the worker thread starts.
             this.Update();
-            Thread thread = new Thread(delegate
+            Thread thread = new Thread((ThreadStart)delegate
             {
                 try
                 {
@@ -922,7 +922,7 @@ namespace Km_CalculateWeightScale.AIScale20.UcSetting
             {
                 this.UcDownClicked(0, "正在下载算法SDK文件包，请稍候......");
             }
-            this.trDown = new Thread(delegate
+            this.trDown = new Thread((ThreadStart)delegate
             {
                 string msg;
                 if (IOT_Job.DownSdk(downParm, out msg))
@@ -978,7 +978,7 @@ namespace Km_CalculateWeightScale.AIScale20.UcSetting
             {
                 this.UcDownClicked(0, "正在下载最新版本，请稍候......");
             }
-            this.trDown = new Thread(delegate
+            this.trDown = new Thread((ThreadStart)delegate
             {
                 string msg;
                 if (IOT_Job.UpdateOnline(response, out msg))
@@ -1160,7 +1160,7 @@ namespace Km_CalculateWeightScale.AIScale20.UcSetting
             {
                 this.UcDownClicked(0, "正在下载标签打印模块，请稍候......");
             }
-            this.trDown = new Thread(delegate
+            this.trDown = new Thread((ThreadStart)delegate
             {
                 string msg;
                 if (IOT_Job.DownSdk(downParm, out msg))

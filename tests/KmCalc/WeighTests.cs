@@ -1,0 +1,100 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Km_CalculateWeightScale;
+using KPos.Tests.Helpers;
+using Xunit;
+
+namespace KPos.Tests.KmCalc
+{
+    /// <summary>Job 1: the till weighs through Km_CalculateWeightScale's drivers.</summary>
+    public class WeighTests
+    {
+        internal const string SerialIni = "[Scale]\nScaleType=BaoHuoLi_CL5000\nWeighPort=COM5\nBaudRate=57600\nDataLength=8\nStopLength=1\nOddEven=0\n";
+
+        /// <summary>A CL5000 weight frame: SOH, status (bit 0 stable), "50", signed weight in g, EOT.</summary>
+        internal static byte[] Frame(bool stable, string grams) => Encoding.ASCII.GetBytes("\x01x" + (stable ? "1" : "0") + "50" + grams + "\x04");
+
+        /// <summary>The scale after its start command: it sends the current frame every 100 ms.</summary>
+        internal sealed class Streaming : IDisposable
+        {
+            public volatile byte[] Current;
+            volatile bool stop;
+            readonly Thread thread;
+
+            public Streaming(Pty pty, byte[] first)
+            {
+                Current = first;
+                thread = new Thread(() => { while (!stop) { pty.Write(Current); Thread.Sleep(100); } }) { IsBackground = true };
+                thread.Start();
+            }
+
+            public void Dispose() { stop = true; thread.Join(2000); }
+        }
+
+        static string Parm(KmHost host) => host.Ui(() => Km_ScaleCommon.km_scalefun.ScaleParm.Weight + "/" + Km_ScaleCommon.km_scalefun.ScaleParm.Stable);
+
+        [Fact]
+        public void SerialScaleReadsStableAndUnstableWeightAndTakesZeroAndTare()
+        {
+            using (var pty = new Pty())
+            using (var host = new KmHost(SerialIni + "[AIScale]\nproductcode=NONE\n", dir => pty.LinkAs(dir, "COM5")))
+            {
+                Assert.Equal("\x01" + "0A\x04\x01" + "60\x04", Encoding.ASCII.GetString(pty.ReadAll(5000, 300)));
+                using (var scale = new Streaming(pty, Frame(true, "+0001250")))
+                {
+                    Assert.True(ServiceRun.WaitFor(() => Parm(host) == "1.250/True", 10000), Parm(host));
+                    scale.Current = Frame(false, "+0000980");
+                    Assert.True(ServiceRun.WaitFor(() => Parm(host) == "0.980/False", 10000), Parm(host));
+                    host.Click("置零");
+                    Assert.Equal("\x01" + "65\x04", Encoding.ASCII.GetString(pty.ReadAll(3000, 300)));
+                    host.Click("去皮");
+                    Assert.Equal("\x01" + "66\x04", Encoding.ASCII.GetString(pty.ReadAll(3000, 300)));
+                }
+            }
+        }
+
+        [Fact]
+        public void TcpScaleReadsFromItsLoopbackService()
+        {
+            // The TaiHang weight service on 127.0.0.1:1688: each connection gets the current
+            // weight line "STX 1 0 weight,?,zero,stable,tare ETX CR LF".
+            var listener = new TcpListener(IPAddress.Loopback, 1688);
+            listener.Start();
+            var serve = new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                        using (var c = listener.AcceptTcpClient())
+                        {
+                            var line = Encoding.ASCII.GetBytes("\x02" + "10" + "2.345,0,0,1,0.000\x03\r\n");
+                            c.GetStream().Write(line, 0, line.Length);
+                            Thread.Sleep(50);
+                        }
+                }
+                catch (Exception) { }
+            }) { IsBackground = true };
+            serve.Start();
+            try
+            {
+                using (var host = new KmHost("[Scale]\nScaleType=TaiHang_ASC_L_Pos\n[AIScale]\nproductcode=NONE\n"))
+                    Assert.True(ServiceRun.WaitFor(() => Parm(host) == "2.345/True", 15000), Parm(host));
+            }
+            finally { listener.Stop(); }
+        }
+
+        [Fact]
+        public void UnknownScaleTypeIsReportedAndNotPolled()
+        {
+            using (var host = new KmHost("[Scale]\nScaleType=NoSuchScale\n[AIScale]\nproductcode=NONE\n"))
+            {
+                Assert.StartsWith("秤打开失败: NoSuchScale", host.Ui(() => host.Host.Status));
+                Assert.Null(weightCalculateFactory.scales);
+                Assert.Throws<NullReferenceException>(() => weightCalculateFactory.GetScaleReturnParams("NoSuchScale", out _));
+            }
+        }
+    }
+}
