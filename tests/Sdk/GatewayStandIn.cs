@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
+using System.Security.Authentication;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using Newtonsoft.Json.Linq;
@@ -11,33 +14,35 @@ using Org.BouncyCastle.Crypto.Engines;
 using Org.BouncyCastle.Crypto.Generators;
 using Org.BouncyCastle.Crypto.Parameters;
 using Org.BouncyCastle.Crypto.Signers;
+using Org.BouncyCastle.Pkcs;
 using Org.BouncyCastle.Security;
 using Org.BouncyCastle.Utilities.Encoders;
 
 namespace KPos.Tests.Sdk
 {
     /// <summary>
-    /// Stand-in for the open-API gateway on 127.0.0.1 (written on BouncyCastle, independently of the SDK):
+    /// Stand-in for the open-API gateway over HTTPS on 127.0.0.1 (written on BouncyCastle, independently of the SDK):
     /// it checks the app, the SM2 signature and decrypts the SM4 body, then answers an echo signed with
     /// its openV key and encrypted to the app's appD key. It grants nothing: an unknown app gets an error code.
+    /// While it runs, the test trusts its self-signed certificate (and only that one) as its own CA.
     /// </summary>
     public sealed class GatewayStandIn : IDisposable
     {
         public const string AppId = "APP0001", AppSecret = "0123456789abcdef0123456789abcdef0123";
         static readonly ECDomainParameters Curve = new ECDomainParameters(GMNamedCurves.GetByName("sm2p256v1"));
         readonly AsymmetricCipherKeyPair openE = NewKey(), openV = NewKey(), appD = NewKey(), appS = NewKey();
-        readonly HttpListener listener = new HttpListener();
+        static readonly X509Certificate2 Cert = SelfSigned();
+        readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        readonly RemoteCertificateValidationCallback trustedBefore = ServicePointManager.ServerCertificateValidationCallback;
         public readonly string Domain;
         public bool BreakReplySignature;
         public string LastRequestBody;
 
         public GatewayStandIn()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0); probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port; probe.Stop();
-            Domain = "http://127.0.0.1:" + port + "/open-gate";
-            listener.Prefixes.Add(Domain + "/");
             listener.Start();
+            Domain = "https://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/open-gate";
+            ServicePointManager.ServerCertificateValidationCallback = (s, c, chain, errors) => c != null && c.GetCertHashString() == Cert.Thumbprint;
             new Thread(Serve) { IsBackground = true }.Start();
         }
 
@@ -92,18 +97,48 @@ namespace KPos.Tests.Sdk
             return new JObject { ["header"] = header, ["body"] = body }.ToString();
         }
 
+        // A self-signed RSA certificate for CN=127.0.0.1, loaded with its private key from an in-memory PKCS#12.
+        static X509Certificate2 SelfSigned()
+        {
+            var g = new RsaKeyPairGenerator(); g.Init(new KeyGenerationParameters(new SecureRandom(), 2048)); var k = g.GenerateKeyPair();
+            var name = new Org.BouncyCastle.Asn1.X509.X509Name("CN=127.0.0.1");
+            var b = new Org.BouncyCastle.X509.X509V3CertificateGenerator();
+            b.SetSerialNumber(Org.BouncyCastle.Math.BigInteger.One); b.SetIssuerDN(name); b.SetSubjectDN(name); b.SetPublicKey(k.Public);
+            b.SetNotBefore(DateTime.UtcNow.AddDays(-1)); b.SetNotAfter(DateTime.UtcNow.AddDays(1));
+            var cert = b.Generate(new Org.BouncyCastle.Crypto.Operators.Asn1SignatureFactory("SHA256WITHRSA", k.Private));
+            var store = new Pkcs12StoreBuilder().Build(); var ms = new MemoryStream();
+            store.SetKeyEntry("gateway", new AsymmetricKeyEntry(k.Private), new[] { new X509CertificateEntry(cert) });
+            store.Save(ms, "gw".ToCharArray(), new SecureRandom());
+            return new X509Certificate2(ms.ToArray(), "gw", X509KeyStorageFlags.Exportable);
+        }
+
+        // One HTTP/1.1 request per TLS connection: headers, a Content-Length body, a reply with Connection: close.
         void Serve()
         {
-            while (listener.IsListening)
+            while (true)
             {
-                HttpListenerContext ctx;
-                try { ctx = listener.GetContext(); } catch (Exception) { return; }
-                string reply;
-                try { reply = Answer(new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd(), ctx.Request.Headers["apiType"]); }
-                catch (Exception e) { reply = Error("OP99999999", e.Message); }
-                var b = Encoding.UTF8.GetBytes(reply);
-                ctx.Response.ContentType = "application/json; charset=utf-8";
-                ctx.Response.OutputStream.Write(b, 0, b.Length); ctx.Response.Close();
+                TcpClient client;
+                try { client = listener.AcceptTcpClient(); } catch (Exception) { return; }
+                try
+                {
+                    using (client)
+                    using (var tls = new SslStream(client.GetStream()))
+                    {
+                        tls.AuthenticateAsServer(Cert, false, SslProtocols.Tls12, false);
+                        var head = new StringBuilder();
+                        while (!head.ToString().EndsWith("\r\n\r\n")) { int c = tls.ReadByte(); if (c < 0) break; head.Append((char)c); }
+                        string Header(string n) { foreach (var l in head.ToString().Split('\n')) if (l.StartsWith(n + ":", StringComparison.OrdinalIgnoreCase)) return l.Substring(n.Length + 1).Trim(); return null; }
+                        var body = new byte[int.Parse(Header("Content-Length") ?? "0")];
+                        for (int n = 0, r; n < body.Length; n += r) if ((r = tls.Read(body, n, body.Length - n)) <= 0) break;
+                        string reply;
+                        try { reply = Answer(Encoding.UTF8.GetString(body), Header("apiType")); }
+                        catch (Exception e) { reply = Error("OP99999999", e.Message); }
+                        var b = Encoding.UTF8.GetBytes(reply);
+                        var h = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: application/json; charset=utf-8\r\nContent-Length: " + b.Length + "\r\nConnection: close\r\n\r\n");
+                        tls.Write(h, 0, h.Length); tls.Write(b, 0, b.Length); tls.Flush();
+                    }
+                }
+                catch (Exception e) { Console.Error.WriteLine("gateway stand-in: " + e.Message); }
             }
         }
 
@@ -128,6 +163,6 @@ namespace KPos.Tests.Sdk
             return new JObject { ["header"] = rh, ["body"] = rbody }.ToString();
         }
 
-        public void Dispose() { listener.Stop(); listener.Close(); }
+        public void Dispose() { listener.Stop(); ServicePointManager.ServerCertificateValidationCallback = trustedBefore; }
     }
 }
