@@ -16,90 +16,52 @@ namespace io.soft.algorithm.crypto.symmetric
 	{
 		public static byte[] doFinalWithECB(byte[] data, byte[] key, bool forEncryption, BlockCipherPadding padding)
 		{
-			bool flag = forEncryption;
-			Checker.check(data != null, "the plain text for AES cipher cannot be null.", new object[0]);
-			int num = data.Length;
-			int num2 = 16;
-			int num3;
-			if (16 == -1)
-			{
-				num3 = 0;
-			}
-			else
-			{
-				num3 = num % num2;
-			}
-			Checker.check(num3 == 0 || padding != null, "the length of plain text for AES cipher not block size aligned.", new object[0]);
-			AESEngine blockCipher = new AESEngine();
-			return AES.selectMode(blockCipher, key, data, null, flag, padding);
+			CheckAligned(data, padding);
+			return AES.selectMode(new AESEngine(), key, data, null, forEncryption, padding);
 		}
 
 		public static byte[] doFinalWithCBC(byte[] data, byte[] key, byte[] iv, bool forEncryption, BlockCipherPadding padding)
 		{
-			bool flag = forEncryption;
-			Checker.check(data != null, "the plain text for AES cipher cannot be null.", new object[0]);
-			int num = data.Length;
-			int num2 = 16;
-			int num3;
-			if (16 == -1)
-			{
-				num3 = 0;
-			}
-			else
-			{
-				num3 = num % num2;
-			}
-			Checker.check(num3 == 0 || padding != null, "the length of plain text for AES cipher not block size aligned.", new object[0]);
-			CBCBlockCipher blockCipher = new CBCBlockCipher(new AESEngine());
-			return AES.selectMode(blockCipher, key, data, iv, flag, padding);
+			CheckAligned(data, padding);
+			return AES.selectMode(new CBCBlockCipher(new AESEngine()), key, data, iv, forEncryption, padding);
 		}
 
 		public static byte[] doFinalWithCFB(byte[] plaintext, byte[] key, byte[] iv, bool forEncryption, BlockCipherPadding padding)
 		{
-			bool flag = forEncryption;
 			Checker.check(plaintext != null, "the plain text for AES cipher cannot be null.", new object[0]);
-			CFBBlockCipher blockCipher = new CFBBlockCipher(new AESEngine(), 128);
-			return AES.selectMode(blockCipher, key, plaintext, iv, flag, padding);
+			return AES.selectMode(new CFBBlockCipher(new AESEngine(), 128), key, plaintext, iv, forEncryption, padding);
 		}
 
 		public static byte[] doFinalWithOFB(byte[] plaintext, byte[] key, byte[] iv, bool forEncryption, BlockCipherPadding padding)
 		{
-			bool flag = forEncryption;
 			Checker.check(plaintext != null, "the plain text for AES cipher cannot be null.", new object[0]);
-			OFBBlockCipher blockCipher = new OFBBlockCipher(new AESEngine(), 128);
-			return AES.selectMode(blockCipher, key, plaintext, iv, flag, padding);
+			return AES.selectMode(new OFBBlockCipher(new AESEngine(), 128), key, plaintext, iv, forEncryption, padding);
 		}
 
 		public static byte[] doFinalWithCTR(byte[] plaintext, byte[] key, byte[] iv, bool forEncryption, BlockCipherPadding padding)
 		{
-			bool flag = forEncryption;
-			Checker.check(plaintext != null, "the plain text for AES cipher cannot be null.", new object[0]);
-			int num = plaintext.Length;
-			int num2 = 16;
-			int num3;
-			if (16 == -1)
-			{
-				num3 = 0;
-			}
-			else
-			{
-				num3 = num % num2;
-			}
-			Checker.check(num3 == 0 || padding != null, "the length of plain text for AES cipher not block size aligned.", new object[0]);
-			SICBlockCipher blockCipher = new SICBlockCipher(new AESEngine());
-			return AES.selectMode(blockCipher, key, plaintext, iv, flag, padding);
+			CheckAligned(plaintext, padding);
+			return AES.selectMode(new SICBlockCipher(new AESEngine()), key, plaintext, iv, forEncryption, padding);
+		}
+
+		/// <summary>
+		/// The text must be present, and a whole number of 16-byte blocks unless a padding is given.
+		/// </summary>
+		private static void CheckAligned(byte[] data, BlockCipherPadding padding)
+		{
+			Checker.check(data != null, "the plain text for AES cipher cannot be null.", new object[0]);
+			Checker.check(data.Length % 16 == 0 || padding != null, "the length of plain text for AES cipher not block size aligned.", new object[0]);
 		}
 
 		public static byte[] doFinalWithGCM(byte[] input, byte[] key, byte[] iv, byte[] aad, bool forEncryption)
 		{
-			bool flag = forEncryption;
 			Checker.check(key != null, "AES secret key cannot be null.", new object[0]);
 			Checker.check((key.Length == 16 || key.Length == 24 || key.Length == 32), "the aes key for GCM mode must be 16, 24 or 32 byte.", new object[0]);
 			Checker.check(input != null, "the data for aes cipher with gcm mode can not be null.", new object[0]);
 			GCMBlockCipher gCMBlockCipher = new GCMBlockCipher((BlockCipher)new AESEngine());
 			KeyParameter keyParameter = new KeyParameter(key);
 			AEADParameters parameters = new AEADParameters(keyParameter, 128, iv, aad);
-			((AEADBlockCipher)gCMBlockCipher).init(flag, (CipherParameters)(object)parameters);
+			((AEADBlockCipher)gCMBlockCipher).init(forEncryption, (CipherParameters)(object)parameters);
 			byte[] array = new byte[((AEADBlockCipher)gCMBlockCipher).getOutputSize(input.Length)];
 			int num = ((AEADBlockCipher)gCMBlockCipher).processBytes(input, 0, input.Length, array, 0);
 			((AEADBlockCipher)gCMBlockCipher).doFinal(array, num);
