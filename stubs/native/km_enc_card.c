@@ -1,8 +1,10 @@
 /* Stand-in for km_enc_card.dll (the card-service request cipher used by K.CardDeviceService and
  * EvneTro): EncStringCard / DecStringCard / DecStringCardStd / FreeMemory. Not the vendor's
- * cipher: a salted XOR stream written as upper-case hex, so that Dec really reverses Enc and a
- * tampered or foreign string fails to decode. Outputs are malloc'd, NUL-terminated, freed by
- * FreeMemory. Return 0 on success, -1 on bad input (the output is then an empty string). */
+ * cipher: a salted XOR stream written as upper-case hex (a salt byte, then the text), so that Dec
+ * really reverses Enc. Dec refuses only what is not that form (a non-hex character, an odd length,
+ * no salt byte); a changed digit still decodes, to other text. Outputs are malloc'd,
+ * NUL-terminated, freed by FreeMemory. Return 0 on success, -1 on bad input (the output is then
+ * an empty string). */
 #include <stdlib.h>
 #include <string.h>
 #include <time.h>

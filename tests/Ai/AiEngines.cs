@@ -4,12 +4,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using J.Unity;
 using K.AiService;
 using K.Core.Common;
+using K.DataService;
 using K.Model.Responses;
 using K.Service;
 using KPos.Tests.Ai.Engines;
@@ -53,7 +52,7 @@ namespace KPos.Tests.Ai
             GlobalClass.DeviceId = "0123456789abcdef0123456789abcdef";
             GlobalClass.User = new UserModel { Company_Name = "测试公司", Branch_Name = "测试门店", Pos_Id = "01", Token = "" };
             var container = new UnityContainerExtension();
-            container.RegisterInstance(typeof(IDataService), new NoDataService().GetTransparentProxy());
+            container.RegisterInstance(typeof(IDataService), new DataServiceImpl());
             var client = new Client(container);
             client.AddSessions(new List<string> { "0", "1", "2", "3" });
             client.Connect(type);
@@ -77,14 +76,6 @@ namespace KPos.Tests.Ai
         {
             _servers.ForEach(s => s.Dispose());
             try { Directory.Delete(WorkDir, true); } catch (IOException) { }
-        }
-
-        /// <summary>The cloud data service is not used by these jobs: any call fails.</summary>
-        private class NoDataService : RealProxy
-        {
-            public NoDataService() : base(typeof(IDataService)) { }
-            public override IMessage Invoke(IMessage msg) =>
-                new ReturnMessage(new NotSupportedException("no data service in these tests"), (IMethodCallMessage)msg);
         }
     }
 }
