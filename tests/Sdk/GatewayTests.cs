@@ -1,5 +1,6 @@
 using com.welrarex.opensdk;
 using com.welrarex.opensdk.exception;
+using SdkGateway;
 using Xunit;
 
 namespace KPos.Tests.Sdk

@@ -1,3 +1,4 @@
+// Stands in for the open-API gateway the SDK (021/022) posts to; Program.cs runs it as a program.
 using System;
 using System.IO;
 using System.Net;
@@ -18,20 +19,21 @@ using Org.BouncyCastle.Pkcs;
 using Org.BouncyCastle.Security;
 using Org.BouncyCastle.Utilities.Encoders;
 
-namespace KPos.Tests.Sdk
+namespace SdkGateway
 {
     /// <summary>
     /// Stand-in for the open-API gateway over HTTPS on 127.0.0.1 (written on BouncyCastle, independently of the SDK):
     /// it checks the app, the SM2 signature and decrypts the SM4 body, then answers an echo signed with
     /// its openV key and encrypted to the app's appD key. It grants nothing: an unknown app gets an error code.
-    /// While it runs, the test trusts its self-signed certificate (and only that one) as its own CA.
+    /// While it runs, its own process trusts its self-signed certificate (and only that one) as its own CA:
+    /// the tests call it in-process; the example's user trusts the certificate Program.cs writes.
     /// </summary>
     public sealed class GatewayStandIn : IDisposable
     {
         public const string AppId = "APP0001", AppSecret = "0123456789abcdef0123456789abcdef0123";
         static readonly ECDomainParameters Curve = new ECDomainParameters(GMNamedCurves.GetByName("sm2p256v1"));
         readonly AsymmetricCipherKeyPair openE = NewKey(), openV = NewKey(), appD = NewKey(), appS = NewKey();
-        static readonly X509Certificate2 Cert = SelfSigned();
+        public static readonly X509Certificate2 Cert = SelfSigned();
         readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         readonly RemoteCertificateValidationCallback trustedBefore = ServicePointManager.ServerCertificateValidationCallback;
         public readonly string Domain;
