@@ -99,11 +99,12 @@ namespace SdkGateway
             return new JObject { ["header"] = header, ["body"] = body }.ToString();
         }
 
-        // A self-signed RSA certificate for CN=127.0.0.1, loaded with its private key from an in-memory PKCS#12.
+        // A self-signed RSA certificate for CN=127.0.0.1, loaded with its private key from an in-memory PKCS#12. Its OU differs at
+        // each start: a trust store keeps certificates of one name as one file, which cert-sync would replace and then remove.
         static X509Certificate2 SelfSigned()
         {
             var g = new RsaKeyPairGenerator(); g.Init(new KeyGenerationParameters(new SecureRandom(), 2048)); var k = g.GenerateKeyPair();
-            var name = new Org.BouncyCastle.Asn1.X509.X509Name("CN=127.0.0.1");
+            var name = new Org.BouncyCastle.Asn1.X509.X509Name("CN=127.0.0.1,OU=" + DateTime.UtcNow.Ticks);
             var b = new Org.BouncyCastle.X509.X509V3CertificateGenerator();
             b.SetSerialNumber(Org.BouncyCastle.Math.BigInteger.One); b.SetIssuerDN(name); b.SetSubjectDN(name); b.SetPublicKey(k.Public);
             b.SetNotBefore(DateTime.UtcNow.AddDays(-1)); b.SetNotAfter(DateTime.UtcNow.AddDays(1));
