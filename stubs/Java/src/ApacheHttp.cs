@@ -207,7 +207,6 @@ namespace org.apache.commons.codec.digest
 {
     public static class DigestUtils
     {
-        public static string md5Hex(string s) => md5Hex(Encoding.UTF8.GetBytes(s));
         public static string md5Hex(byte[] b)
         {
             using (var md5 = System.Security.Cryptography.MD5.Create())

@@ -24,7 +24,6 @@ namespace IKVM.Attributes
     public sealed class ModifiersAttribute : Attribute
     {
         public ModifiersAttribute(Modifiers modifiers) { }
-        public ModifiersAttribute(Modifiers modifiers, bool isEnum) { }
     }
 
     [AttributeUsage(AttributeTargets.All)]

@@ -24,9 +24,6 @@ namespace java.io
             try { using (new System.IO.FileStream(Path, System.IO.FileMode.CreateNew)) { } return true; }
             catch (System.IO.IOException e) { throw new IOException(e.Message); }
         }
-        public long length() => isFile() ? new System.IO.FileInfo(Path).Length : 0;
-        public string getName() => System.IO.Path.GetFileName(Path);
-        public string getPath() => Path;
         public override string toString() => Path;
     }
 
@@ -40,7 +37,6 @@ namespace java.io
             for (; i < len; i++) { int c = read(); if (c < 0) break; b[off + i] = (byte)c; }
             return i == 0 && len > 0 ? -1 : i;
         }
-        public virtual int available() => 0;
         public virtual void close() { }
         public void Dispose() => close();
         /// <summary>This stream as a System.IO.Stream (for the BouncyCastle adapters).</summary>
@@ -72,7 +68,6 @@ namespace java.io
             int n = stream.Read(b, off, len);
             return n == 0 ? -1 : n;
         }
-        public override int available() => stream.CanSeek ? (int)Math.Min(int.MaxValue, stream.Length - stream.Position) : 0;
         public override void close() => stream.Dispose();
         public override System.IO.Stream AsStream() => stream;
     }
@@ -100,7 +95,6 @@ namespace java.io
         public BufferedInputStream(InputStream inner) { this.inner = inner; }
         public override int read() => inner.read();
         public override int read(byte[] b, int off, int len) => inner.read(b, off, len);
-        public override int available() => inner.available();
         public override void close() => inner.close();
         public override System.IO.Stream AsStream() => inner.AsStream();
     }
@@ -119,8 +113,6 @@ namespace java.io
     {
         readonly System.IO.FileStream fs;
         public FileOutputStream(File f) : this(f.Path, false) { }
-        public FileOutputStream(File f, bool append) : this(f.Path, append) { }
-        public FileOutputStream(string path) : this(path, false) { }
         public FileOutputStream(string path, bool append)
         {
             try { fs = new System.IO.FileStream(path, append ? System.IO.FileMode.Append : System.IO.FileMode.Create, System.IO.FileAccess.Write); }
@@ -146,31 +138,23 @@ namespace java.io
     public class ByteArrayOutputStream : OutputStream
     {
         readonly System.IO.MemoryStream ms = new System.IO.MemoryStream();
-        public ByteArrayOutputStream() { }
-        public ByteArrayOutputStream(int size) { }
         public override void write(int b) => ms.WriteByte((byte)b);
         public override void write(byte[] b, int off, int len) => ms.Write(b, off, len);
         public byte[] toByteArray() => ms.ToArray();
         public int size() => (int)ms.Length;
-        public void reset() => ms.SetLength(0);
     }
 
     public class PrintStream : java.lang.Object
     {
         readonly System.IO.TextWriter w;
         public PrintStream(System.IO.TextWriter w) { this.w = w; }
-        public void println(object o) => w.WriteLine(java.lang.String.valueOf(o));
         public void println(string s) => w.WriteLine(s ?? "null");
-        public void println() => w.WriteLine();
-        public void print(object o) => w.Write(java.lang.String.valueOf(o));
     }
 
     [Serializable] public class IOException : java.lang.Exception
     {
-        public IOException() { }
         public IOException(string m) : base(m) { }
         public IOException(string m, System.Exception c) : base(m, c) { }
-        public IOException(System.Exception c) : base(c) { }
         protected IOException(SerializationInfo i, StreamingContext c) : base(i, c) { }
     }
     [Serializable] public class FileNotFoundException : IOException { public FileNotFoundException(string m) : base(m) { } }

@@ -11,7 +11,6 @@ namespace java.lang
     {
         public virtual string toString() => GetType().FullName + "@" + GetHashCode().ToString("x");
         public virtual bool equals(object o) => Equals(o);
-        public virtual int hashCode() => GetHashCode();
         public override string ToString() => toString();
         public static Class instancehelper_getClass(object o) => Class.of(o.GetType());
         public static string instancehelper_toString(object o) => o is Object j ? j.toString() : o.ToString();
@@ -27,7 +26,6 @@ namespace java.lang
         public static string valueOf(int i) => i.ToString();
         public static string newhelper(byte[] b) => Encoding.UTF8.GetString(b);
         public static string newhelper(byte[] b, string charset) => Enc(charset).GetString(b);
-        public static string newhelper(char[] c) => new string(c);
         public static string newhelper(string s) => s;
         public static string format(string format, params object[] args)
         {
@@ -41,7 +39,6 @@ namespace java.lang
         public static byte[] instancehelper_getBytes(string s) => Encoding.UTF8.GetBytes(s);
         public static byte[] instancehelper_getBytes(string s, string charset) => Enc(charset).GetBytes(s);
         public static int instancehelper_lastIndexOf(string s, string t) => s.LastIndexOf(t, StringComparison.Ordinal);
-        public static int instancehelper_lastIndexOf(string s, int c) => s.LastIndexOf((char)c);
         public static int instancehelper_length(string s) => s.Length;
         public static bool instancehelper_matches(string s, string regex) => util.regex.Pattern.compile(regex).matcher(s).matches();
         public static string instancehelper_replaceAll(string s, string regex, string repl) => util.regex.Pattern.compile(regex).Regex.Replace(s, repl);
@@ -74,10 +71,7 @@ namespace java.lang
         public StringBuilder(string s) { sb = new global::System.Text.StringBuilder(s); }
         public StringBuilder append(object o) { sb.Append(String.valueOf(o)); return this; }
         public StringBuilder append(string s) { sb.Append(s ?? "null"); return this; }
-        public StringBuilder append(char c) { sb.Append(c); return this; }
         public StringBuilder append(int i) { sb.Append(i); return this; }
-        public StringBuilder append(long i) { sb.Append(i); return this; }
-        public StringBuilder append(bool b) { sb.Append(b ? "true" : "false"); return this; }
         public int length() => sb.Length;
         public override string toString() => sb.ToString();
     }
@@ -87,13 +81,9 @@ namespace java.lang
         readonly global::System.Text.StringBuilder sb = new global::System.Text.StringBuilder();
         public StringBuffer() { }
         public StringBuffer(string s) { sb.Append(s); }
-        public StringBuffer append(object o) { sb.Append(String.valueOf(o)); return this; }
         public StringBuffer append(string s) { sb.Append(s ?? "null"); return this; }
         public StringBuffer append(char c) { sb.Append(c); return this; }
-        public StringBuffer append(int i) { sb.Append(i); return this; }
-        public StringBuffer insert(int offset, object o) { sb.Insert(offset, String.valueOf(o)); return this; }
         public StringBuffer insert(int offset, char c) { sb.Insert(offset, c); return this; }
-        public int length() => sb.Length;
         public override string toString() => sb.ToString();
     }
 
@@ -132,7 +122,6 @@ namespace java.lang
     public static class System
     {
         public static readonly io.PrintStream @out = new io.PrintStream(Console.Out);
-        public static readonly io.PrintStream err = new io.PrintStream(Console.Error);
         public static util.Properties getProperties()
         {
             var p = new util.Properties();
@@ -215,7 +204,6 @@ namespace java.lang
     {
         public RuntimeException() { }
         public RuntimeException(string m) : base(m) { }
-        public RuntimeException(string m, global::System.Exception c) : base(m, c) { }
         public RuntimeException(global::System.Exception c) : base(c) { }
         protected RuntimeException(SerializationInfo i, StreamingContext c) : base(i, c) { }
     }
@@ -223,31 +211,25 @@ namespace java.lang
     {
         public IllegalArgumentException() { }
         public IllegalArgumentException(string m) : base(m) { }
-        public IllegalArgumentException(string m, global::System.Exception c) : base(m, c) { }
-        public IllegalArgumentException(global::System.Exception c) : base(c) { }
-        protected IllegalArgumentException(SerializationInfo i, StreamingContext c) : base(i, c) { }
     }
     [Serializable] public class IllegalStateException : RuntimeException
     {
-        public IllegalStateException() { }
         public IllegalStateException(string m) : base(m) { }
-        public IllegalStateException(string m, global::System.Exception c) : base(m, c) { }
         public IllegalStateException(global::System.Exception c) : base(c) { }
         protected IllegalStateException(SerializationInfo i, StreamingContext c) : base(i, c) { }
     }
     [Serializable] public class NumberFormatException : IllegalArgumentException { public NumberFormatException(string m) : base(m) { } }
-    [Serializable] public class NullPointerException : RuntimeException { public NullPointerException() { } public NullPointerException(string m) : base(m) { } }
-    [Serializable] public class ClassCastException : RuntimeException { public ClassCastException() { } public ClassCastException(string m) : base(m) { } protected ClassCastException(SerializationInfo i, StreamingContext c) : base(i, c) { } }
+    [Serializable] public class NullPointerException : RuntimeException { public NullPointerException() { } }
+    [Serializable] public class ClassCastException : RuntimeException { public ClassCastException(string m) : base(m) { } protected ClassCastException(SerializationInfo i, StreamingContext c) : base(i, c) { } }
     [Serializable] public class ArithmeticException : RuntimeException { public ArithmeticException(string m) : base(m) { } }
     [Serializable] public class IndexOutOfBoundsException : RuntimeException { public IndexOutOfBoundsException() { } public IndexOutOfBoundsException(string m) : base(m) { } }
     [Serializable] public class ArrayIndexOutOfBoundsException : IndexOutOfBoundsException { public ArrayIndexOutOfBoundsException() { } }
     [Serializable] public class StringIndexOutOfBoundsException : IndexOutOfBoundsException { public StringIndexOutOfBoundsException(string m) : base(m) { } }
     [Serializable] public class ReflectiveOperationException : Exception { public ReflectiveOperationException(string m) : base(m) { } public ReflectiveOperationException(global::System.Exception c) : base(c) { } }
     [Serializable] public class NoSuchMethodException : ReflectiveOperationException { public NoSuchMethodException(string m) : base(m) { } }
-    [Serializable] public class Error : Throwable { public Error() { } public Error(string m) : base(m) { } public Error(string m, global::System.Exception c) : base(m, c) { } }
-    [Serializable] public class AssertionError : Error { public AssertionError() { } public AssertionError(object detail) : base(String.valueOf(detail)) { } }
-    [Serializable] public class NoClassDefFoundError : Error { public NoClassDefFoundError(string m) : base(m) { } }
-    [Serializable] public class NoSuchFieldError : Error { public NoSuchFieldError() { } public NoSuchFieldError(string m) : base(m) { } }
+    [Serializable] public class Error : Throwable { public Error() { } public Error(string m) : base(m) { } }
+    [Serializable] public class AssertionError : Error { public AssertionError(object detail) : base(String.valueOf(detail)) { } }
+    [Serializable] public class NoSuchFieldError : Error { }
 
     public sealed class StackTraceElement : Object { }
 }

@@ -11,13 +11,12 @@ using Org.BouncyCastle.Security;
 namespace java.math
 {
     /// <summary>java.math.BigInteger over BouncyCastle's BigInteger (converts both ways implicitly).</summary>
-    public sealed class BigInteger : java.lang.Object, IComparable<BigInteger>
+    public sealed class BigInteger : java.lang.Object
     {
         internal readonly Bc.Math.BigInteger V;
         BigInteger(Bc.Math.BigInteger v) { V = v; }
         public BigInteger(string s) : this(new Bc.Math.BigInteger(s)) { }
         public BigInteger(string s, int radix) : this(new Bc.Math.BigInteger(s, radix)) { }
-        public BigInteger(byte[] b) : this(new Bc.Math.BigInteger(b)) { }
         public BigInteger(int signum, byte[] magnitude) : this(new Bc.Math.BigInteger(signum, magnitude)) { }
         public static implicit operator Bc.Math.BigInteger(BigInteger b) => b?.V;
         public static implicit operator BigInteger(Bc.Math.BigInteger b) => b == null ? null : new BigInteger(b);
@@ -29,12 +28,9 @@ namespace java.math
         public BigInteger mod(BigInteger o) => V.Mod(o.V);
         public BigInteger modInverse(BigInteger o) => V.ModInverse(o.V);
         public int compareTo(BigInteger o) => V.CompareTo(o.V);
-        public int CompareTo(BigInteger o) => compareTo(o);
         public int signum() => V.SignValue;
         public int bitLength() => V.BitLength;
-        public int intValue() => V.IntValue;
         public byte[] toByteArray() => V.ToByteArray();
-        public string toString(int radix) => V.ToString(radix);
         public override string toString() => V.ToString();
         public override bool Equals(object o) => o is BigInteger b && V.Equals(b.V);
         public override int GetHashCode() => V.GetHashCode();
@@ -130,7 +126,6 @@ namespace java.security
             return new KeyPairGenerator();
         }
         public void initialize(int keysize) { bits = keysize; }
-        public void initialize(int keysize, SecureRandom r) { bits = keysize; random = r; }
         public KeyPair generateKeyPair()
         {
             var g = new Bc.Crypto.Generators.RsaKeyPairGenerator();
@@ -192,7 +187,6 @@ namespace java.security
     [Serializable] public class GeneralSecurityException : java.lang.Exception { public GeneralSecurityException(string m) : base(m) { } }
     [Serializable] public class NoSuchAlgorithmException : GeneralSecurityException { public NoSuchAlgorithmException(string m) : base(m) { } }
     [Serializable] public class KeyStoreException : GeneralSecurityException { public KeyStoreException(string m) : base(m) { } }
-    [Serializable] public class InvalidKeyException : GeneralSecurityException { public InvalidKeyException(string m) : base(m) { } }
 }
 
 namespace java.security.cert
@@ -201,8 +195,6 @@ namespace java.security.cert
     {
         public readonly Bc.X509.X509Certificate Value;
         public Certificate(Bc.X509.X509Certificate c) { Value = c; }
-        public byte[] getEncoded() => Value.GetEncoded();
-        public PublicKey getPublicKey() => new BcKey(Value.GetPublicKey());
     }
 }
 
@@ -237,7 +229,7 @@ namespace javax.crypto
 
     public sealed class Cipher : java.lang.Object
     {
-        public const int ENCRYPT_MODE = 1, DECRYPT_MODE = 2;
+        public const int ENCRYPT_MODE = 1;
         readonly string transformation; IBufferedCipher c;
         Cipher(string t, IBufferedCipher c) { transformation = t; this.c = c; }
         public static Cipher getInstance(string transformation)
@@ -272,7 +264,6 @@ namespace javax.crypto
             return new KeyGenerator(algorithm);
         }
         public void init(int keysize) { bits = keysize; }
-        public void init(int keysize, java.security.SecureRandom r) { bits = keysize; random = r; }
         public SecretKey generateKey() { var b = new byte[bits / 8]; random.NextBytes(b); return new spec.SecretKeySpec(b, alg); }
     }
 
@@ -284,10 +275,9 @@ namespace javax.crypto.spec
 {
     public class SecretKeySpec : java.lang.Object, SecretKey
     {
-        readonly byte[] key; readonly string alg;
-        public SecretKeySpec(byte[] key, string alg) { this.key = (byte[])key.Clone(); this.alg = alg; }
+        readonly byte[] key;
+        public SecretKeySpec(byte[] key, string alg) { this.key = (byte[])key.Clone(); }
         public byte[] getEncoded() => (byte[])key.Clone();
-        public string getAlgorithm() => alg;
     }
 }
 

@@ -10,9 +10,6 @@ namespace java.util
     {
         object get(object key);
         object put(object key, object value);
-        int size();
-        bool containsKey(object key);
-        IEnumerable<object> keys();
     }
 
     /// <summary>An insertion-ordered map (the order keeps the JSON text the SDK signs).</summary>
@@ -27,20 +24,17 @@ namespace java.util
             if (i < 0) { items.Add(new KeyValuePair<object, object>(key, value)); return null; }
             var old = items[i].Value; items[i] = new KeyValuePair<object, object>(key, value); return old;
         }
-        public virtual int size() => items.Count;
-        public virtual bool containsKey(object key) => IndexOf(key) >= 0;
         public IEnumerable<object> keys() => items.Select(p => p.Key);
         public override string toString() => "{" + string.Join(", ", items.Select(p => java.lang.String.valueOf(p.Key) + "=" + java.lang.String.valueOf(p.Value))) + "}";
     }
 
-    public interface List { object get(int index); int size(); bool contains(object o); }
+    public interface List { object get(int index); bool contains(object o); }
 
     public class ArrayList : java.lang.Object, List
     {
         internal readonly System.Collections.Generic.List<object> items = new System.Collections.Generic.List<object>();
         public bool add(object o) { items.Add(o); return true; }
         public object get(int index) => items[index];
-        public int size() => items.Count;
         public bool contains(object o) => items.Contains(o);
     }
 
@@ -49,13 +43,12 @@ namespace java.util
         public static List unmodifiableList(List list) => list;
     }
 
-    public interface Enumeration { bool hasMoreElements(); object nextElement(); }
+    public interface Enumeration { object nextElement(); }
 
     internal sealed class EnumerationOf : Enumeration
     {
         readonly IEnumerator<object> e; bool has;
         public EnumerationOf(IEnumerable<object> items) { e = items.GetEnumerator(); has = e.MoveNext(); }
-        public bool hasMoreElements() => has;
         public object nextElement() { if (!has) throw new NoSuchElementException(); var v = e.Current; has = e.MoveNext(); return v; }
     }
     public static class Enumerations { public static Enumeration Of(IEnumerable<object> items) => new EnumerationOf(items); }

@@ -15,14 +15,11 @@ namespace io.soft.algorithm.crypto
         string getAlgorithmName();
         int getBlockSize();
         int processBlock(byte[] @in, int inOff, byte[] @out, int outOff);
-        void reset();
     }
 
     public interface AsymmetricBlockCipher
     {
         void init(bool forEncryption, CipherParameters @params);
-        int getInputBlockSize();
-        int getOutputBlockSize();
         byte[] processBlock(byte[] @in, int inOff, int len);
     }
 
@@ -115,11 +112,8 @@ namespace io.soft.algorithm.crypto
         public BufferedBlockCipher(BlockCipher cipher) : this(new Org.BouncyCastle.Crypto.BufferedBlockCipher(Shade.Bc(cipher))) { }
         public void init(bool forEncryption, CipherParameters p) => Shade.Run(() => Inner.Init(forEncryption, Shade.Bc(p)));
         public int getOutputSize(int len) => Inner.GetOutputSize(len);
-        public int getUpdateOutputSize(int len) => Inner.GetUpdateOutputSize(len);
-        public int getBlockSize() => Inner.GetBlockSize();
         public int processBytes(byte[] @in, int inOff, int len, byte[] @out, int outOff) => Shade.Run(() => Inner.ProcessBytes(@in, inOff, len, @out, outOff));
         public int doFinal(byte[] @out, int outOff) => Shade.Run(() => Inner.DoFinal(@out, outOff));
-        public void reset() => Inner.Reset();
     }
 
     /// <summary>SM2 key exchange (GM/T 0003.3) on BouncyCastle's SM2KeyExchange.</summary>
@@ -127,7 +121,6 @@ namespace io.soft.algorithm.crypto
     {
         readonly Org.BouncyCastle.Crypto.Agreement.SM2KeyExchange inner;
         public SM2KeyExchange() { inner = new Org.BouncyCastle.Crypto.Agreement.SM2KeyExchange(); }
-        public SM2KeyExchange(Digest digest) { inner = new Org.BouncyCastle.Crypto.Agreement.SM2KeyExchange(Shade.Bc(digest)); }
         public void init(CipherParameters p) => Shade.Run(() => inner.Init(Shade.Bc(p)));
         public byte[] calculateKey(int kLen, CipherParameters pub) => Shade.Run(() => inner.CalculateKey(kLen, Shade.Bc(pub)));
     }
@@ -147,16 +140,12 @@ namespace io.soft.algorithm.crypto.@params
     public class KeyParameter : ParamsBase
     {
         public KeyParameter(byte[] key) : base(new BcP.KeyParameter(key)) { }
-        public KeyParameter(byte[] key, int off, int len) : base(new BcP.KeyParameter(key, off, len)) { }
         public byte[] getKey() => ((BcP.KeyParameter)BcValue).GetKey();
     }
 
     public class ParametersWithIV : ParamsBase
     {
-        readonly CipherParameters parameters;
-        public ParametersWithIV(CipherParameters p, byte[] iv) : base(new BcP.ParametersWithIV(Shade.Bc(p), iv)) { parameters = p; }
-        public byte[] getIV() => ((BcP.ParametersWithIV)BcValue).GetIV();
-        public CipherParameters getParameters() => parameters;
+        public ParametersWithIV(CipherParameters p, byte[] iv) : base(new BcP.ParametersWithIV(Shade.Bc(p), iv)) { }
     }
 
     public class ParametersWithRandom : ParamsBase
@@ -178,7 +167,6 @@ namespace io.soft.algorithm.crypto.@params
     public class AsymmetricKeyParameter : ParamsBase
     {
         internal AsymmetricKeyParameter(Org.BouncyCastle.Crypto.AsymmetricKeyParameter v) : base(v) { }
-        public bool isPrivate() => ((Org.BouncyCastle.Crypto.AsymmetricKeyParameter)BcValue).IsPrivate;
         internal static AsymmetricKeyParameter From(Org.BouncyCastle.Crypto.AsymmetricKeyParameter k)
         {
             switch (k)
@@ -197,19 +185,14 @@ namespace io.soft.algorithm.crypto.@params
         internal readonly BcP.ECDomainParameters V;
         internal ECDomainParameters(BcP.ECDomainParameters v) { V = v; }
         public ECDomainParameters(ECCurve curve, ECPoint g, java.math.BigInteger n) : this(new BcP.ECDomainParameters(curve.V, g.V, n)) { }
-        public ECDomainParameters(ECCurve curve, ECPoint g, java.math.BigInteger n, java.math.BigInteger h) : this(new BcP.ECDomainParameters(curve.V, g.V, n, h)) { }
         public ECDomainParameters(ECCurve curve, ECPoint g, java.math.BigInteger n, java.math.BigInteger h, byte[] seed) : this(new BcP.ECDomainParameters(curve.V, g.V, n, h, seed)) { }
         public ECCurve getCurve() => ECCurve.Of(V.Curve);
         public ECPoint getG() => ECPoint.Of(V.G);
-        public java.math.BigInteger getN() => V.N;
-        public java.math.BigInteger getH() => V.H;
-        public byte[] getSeed() => V.GetSeed();
     }
 
     public class ECKeyParameters : AsymmetricKeyParameter
     {
         internal ECKeyParameters(BcP.ECKeyParameters v) : base(v) { }
-        public ECDomainParameters getParameters() => new ECDomainParameters(((BcP.ECKeyParameters)BcValue).Parameters);
     }
 
     public class ECPrivateKeyParameters : ECKeyParameters
@@ -231,7 +214,6 @@ namespace io.soft.algorithm.crypto.@params
         internal RSAKeyParameters(BcP.RsaKeyParameters v) : base(v) { }
         public RSAKeyParameters(bool isPrivate, java.math.BigInteger modulus, java.math.BigInteger exponent) : base(new BcP.RsaKeyParameters(isPrivate, modulus, exponent)) { }
         public java.math.BigInteger getModulus() => ((BcP.RsaKeyParameters)BcValue).Modulus;
-        public java.math.BigInteger getExponent() => ((BcP.RsaKeyParameters)BcValue).Exponent;
     }
 
     public class RSAPrivateCrtKeyParameters : RSAKeyParameters
@@ -240,13 +222,6 @@ namespace io.soft.algorithm.crypto.@params
         public RSAPrivateCrtKeyParameters(java.math.BigInteger modulus, java.math.BigInteger publicExponent, java.math.BigInteger privateExponent,
             java.math.BigInteger p, java.math.BigInteger q, java.math.BigInteger dP, java.math.BigInteger dQ, java.math.BigInteger qInv)
             : base(new BcP.RsaPrivateCrtKeyParameters(modulus, publicExponent, privateExponent, p, q, dP, dQ, qInv)) { }
-        BcP.RsaPrivateCrtKeyParameters C => (BcP.RsaPrivateCrtKeyParameters)BcValue;
-        public java.math.BigInteger getPublicExponent() => C.PublicExponent;
-        public java.math.BigInteger getP() => C.P;
-        public java.math.BigInteger getQ() => C.Q;
-        public java.math.BigInteger getDP() => C.DP;
-        public java.math.BigInteger getDQ() => C.DQ;
-        public java.math.BigInteger getQInv() => C.QInv;
     }
 
     public class KeyGenerationParameters : java.lang.Object

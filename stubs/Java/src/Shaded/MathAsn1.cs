@@ -13,10 +13,6 @@ namespace io.soft.algorithm.math.ec
         internal static ECCurve Of(BcEC.ECCurve v) => v == null ? null : new ECCurve(v);
         public ECPoint createPoint(java.math.BigInteger x, java.math.BigInteger y) => ECPoint.Of(V.CreatePoint(x, y));
         public ECPoint decodePoint(byte[] encoded) => io.soft.algorithm.crypto.Shade.Run(() => ECPoint.Of(V.DecodePoint(encoded)));
-        public ECFieldElement getA() => new ECFieldElement(V.A);
-        public ECFieldElement getB() => new ECFieldElement(V.B);
-        public int getFieldSize() => V.FieldSize;
-        public ECPoint getInfinity() => ECPoint.Of(V.Infinity);
         public override bool Equals(object o) => o is ECCurve c && V.Equals(c.V);
         public override int GetHashCode() => V.GetHashCode();
 
@@ -31,8 +27,6 @@ namespace io.soft.algorithm.math.ec
         internal readonly BcEC.ECFieldElement V;
         internal ECFieldElement(BcEC.ECFieldElement v) { V = v; }
         public java.math.BigInteger toBigInteger() => V.ToBigInteger();
-        public byte[] getEncoded() => V.GetEncoded();
-        public int getFieldSize() => V.FieldSize;
 
         public class Fp : ECFieldElement
         {
@@ -45,22 +39,11 @@ namespace io.soft.algorithm.math.ec
         internal readonly BcEC.ECPoint V;
         internal ECPoint(BcEC.ECPoint v) { V = v; }
         internal static ECPoint Of(BcEC.ECPoint v) => v == null ? null : new ECPoint(v);
-        public ECCurve getCurve() => ECCurve.Of(V.Curve);
         public ECPoint multiply(java.math.BigInteger k) => Of(V.Multiply(k));
         public ECPoint add(ECPoint p) => Of(V.Add(p.V));
-        public ECPoint subtract(ECPoint p) => Of(V.Subtract(p.V));
-        public ECPoint negate() => Of(V.Negate());
-        public ECPoint normalize() => Of(V.Normalize());
-        public bool isInfinity() => V.IsInfinity;
-        public bool isValid() => V.IsValid();
         /// <summary>The affine coordinates (the point is normalised first, as the old Java API did).</summary>
         public ECFieldElement getX() => new ECFieldElement(V.Normalize().AffineXCoord);
         public ECFieldElement getY() => new ECFieldElement(V.Normalize().AffineYCoord);
-        public ECFieldElement getXCoord() => new ECFieldElement(V.XCoord);
-        public ECFieldElement getYCoord() => new ECFieldElement(V.YCoord);
-        public ECFieldElement getAffineXCoord() => new ECFieldElement(V.AffineXCoord);
-        public ECFieldElement getAffineYCoord() => new ECFieldElement(V.AffineYCoord);
-        public byte[] getEncoded() => V.GetEncoded(false);
         public byte[] getEncoded(bool compressed) => V.GetEncoded(compressed);
         public override bool Equals(object o) => o is ECPoint p && V.Equals(p.V);
         public override int GetHashCode() => V.GetHashCode();
@@ -106,7 +89,6 @@ namespace io.soft.algorithm.asn1
     {
         internal ASN1Integer(Bc1.DerInteger v) : base(v) { }
         public ASN1Integer(java.math.BigInteger value) : base(new Bc1.DerInteger((Org.BouncyCastle.Math.BigInteger)value)) { }
-        public ASN1Integer(long value) : base(new Bc1.DerInteger(value)) { }
         public java.math.BigInteger getValue() => ((Bc1.DerInteger)V).Value;
     }
 
@@ -114,7 +96,6 @@ namespace io.soft.algorithm.asn1
     {
         internal ASN1Sequence(Bc1.Asn1Sequence v) : base(v) { }
         Bc1.Asn1Sequence S => (Bc1.Asn1Sequence)V;
-        public int size() => S.Count;
         public ASN1Encodable getObjectAt(int i) => Of(S[i].ToAsn1Object());
         public java.util.Enumeration getObjects() => java.util.Enumerations.Of(S.Cast<Bc1.Asn1Encodable>().Select(e => (object)Of(e.ToAsn1Object())));
     }
@@ -129,21 +110,17 @@ namespace io.soft.algorithm.asn1
     {
         internal readonly Bc1.Asn1EncodableVector V = new Bc1.Asn1EncodableVector();
         public void add(ASN1Encodable e) => V.Add(e.ToBc());
-        public int size() => V.Count;
     }
 
-    public class ASN1InputStream : java.lang.Object, System.IDisposable
+    public class ASN1InputStream : java.lang.Object
     {
         readonly Bc1.Asn1InputStream s;
         public ASN1InputStream(java.io.InputStream input) { s = new Bc1.Asn1InputStream(input.AsStream()); }
-        public ASN1InputStream(byte[] input) { s = new Bc1.Asn1InputStream(input); }
         public ASN1Primitive readObject()
         {
             try { return ASN1Primitive.Of(s.ReadObject()); }
             catch (System.IO.IOException e) { throw new java.io.IOException(e.Message); }
         }
-        public void close() => s.Dispose();
-        public void Dispose() => close();
     }
 
     public class X9ECParameters : java.lang.Object
@@ -168,9 +145,8 @@ namespace io.soft.algorithm.jce
 
     public class ECNamedCurveParameterSpec : java.lang.Object
     {
-        readonly Bc1.X9.X9ECParameters v; readonly string name;
-        internal ECNamedCurveParameterSpec(string name, Bc1.X9.X9ECParameters v) { this.name = name; this.v = v; }
-        public string getName() => name;
+        readonly Bc1.X9.X9ECParameters v;
+        internal ECNamedCurveParameterSpec(Bc1.X9.X9ECParameters v) { this.v = v; }
         public ECCurve getCurve() => ECCurve.Of(v.Curve);
         public ECPoint getG() => ECPoint.Of(v.G);
         public java.math.BigInteger getN() => v.N;
@@ -183,7 +159,7 @@ namespace io.soft.algorithm.jce
         public static ECNamedCurveParameterSpec getParameterSpec(string name)
         {
             var p = Bc1.X9.ECNamedCurveTable.GetByName(name);
-            return p == null ? null : new ECNamedCurveParameterSpec(name, p);
+            return p == null ? null : new ECNamedCurveParameterSpec(p);
         }
     }
 }
@@ -194,12 +170,10 @@ namespace io.soft.algorithm.util
     {
         public static bool areEqual(byte[] a, byte[] b) => Org.BouncyCastle.Utilities.Arrays.AreEqual(a, b);
         public static java.util.List asList(params object[] items) { var l = new java.util.ArrayList(); foreach (var i in items) l.add(i); return l; }
-        public static byte[] clone(byte[] a) => Org.BouncyCastle.Utilities.Arrays.Clone(a);
     }
 
     public static class BigIntegers
     {
         public static byte[] asUnsignedByteArray(java.math.BigInteger v) => Org.BouncyCastle.Utilities.BigIntegers.AsUnsignedByteArray(v);
-        public static byte[] asUnsignedByteArray(int length, java.math.BigInteger v) => Org.BouncyCastle.Utilities.BigIntegers.AsUnsignedByteArray(length, v);
     }
 }

@@ -39,7 +39,6 @@ namespace io.soft.algorithm.crypto.engines
         public string getAlgorithmName() => Inner.AlgorithmName;
         public int getBlockSize() => Inner.GetBlockSize();
         public int processBlock(byte[] @in, int inOff, byte[] @out, int outOff) => Shade.Run(() => Inner.ProcessBlock(@in, inOff, @out, outOff));
-        public virtual void reset() { }
     }
     public class AESEngine : BlockCipherAdapter { public AESEngine() : base(new BcE.AesEngine()) { } }
     public class DESedeEngine : BlockCipherAdapter { public DESedeEngine() : base(new BcE.DesEdeEngine()) { } }
@@ -49,8 +48,6 @@ namespace io.soft.algorithm.crypto.engines
         internal readonly IAsymmetricBlockCipher Inner;
         protected AsymmetricAdapter(IAsymmetricBlockCipher inner) { Inner = inner; }
         public void init(bool forEncryption, CipherParameters p) => Shade.Run(() => Inner.Init(forEncryption, Shade.Bc(p)));
-        public int getInputBlockSize() => Inner.GetInputBlockSize();
-        public int getOutputBlockSize() => Inner.GetOutputBlockSize();
         public byte[] processBlock(byte[] @in, int inOff, int len) => Shade.Run(() => Inner.ProcessBlock(@in, inOff, len));
     }
     public class RSAEngine : AsymmetricAdapter { public RSAEngine() : base(new BcE.RsaEngine()) { } }
@@ -61,7 +58,6 @@ namespace io.soft.algorithm.crypto.paddings
     public class PKCS1Encoding : engines.AsymmetricAdapter { public PKCS1Encoding(AsymmetricBlockCipher c) : base(new Org.BouncyCastle.Crypto.Encodings.Pkcs1Encoding(Shade.Bc(c))) { } }
     public class OAEPEncoding : engines.AsymmetricAdapter
     {
-        public OAEPEncoding(AsymmetricBlockCipher c) : base(new Org.BouncyCastle.Crypto.Encodings.OaepEncoding(Shade.Bc(c))) { }
         public OAEPEncoding(AsymmetricBlockCipher c, Digest hash, Digest mgf1Hash, byte[] encodingParams)
             : base(new Org.BouncyCastle.Crypto.Encodings.OaepEncoding(Shade.Bc(c), Shade.Bc(hash), Shade.Bc(mgf1Hash), encodingParams)) { }
     }
@@ -78,10 +74,8 @@ namespace io.soft.algorithm.crypto.modes
     {
         void init(bool forEncryption, CipherParameters p);
         int getOutputSize(int len);
-        int getUpdateOutputSize(int len);
         int processBytes(byte[] @in, int inOff, int len, byte[] @out, int outOff);
         int doFinal(byte[] @out, int outOff);
-        void processAADBytes(byte[] @in, int inOff, int len);
     }
 
     public class GCMBlockCipher : java.lang.Object, AEADBlockCipher
@@ -90,10 +84,8 @@ namespace io.soft.algorithm.crypto.modes
         public GCMBlockCipher(BlockCipher c) { inner = new BcM.GcmBlockCipher(Shade.Bc(c)); }
         public void init(bool forEncryption, CipherParameters p) => Shade.Run(() => inner.Init(forEncryption, Shade.Bc(p)));
         public int getOutputSize(int len) => inner.GetOutputSize(len);
-        public int getUpdateOutputSize(int len) => inner.GetUpdateOutputSize(len);
         public int processBytes(byte[] @in, int inOff, int len, byte[] @out, int outOff) => Shade.Run(() => inner.ProcessBytes(@in, inOff, len, @out, outOff));
         public int doFinal(byte[] @out, int outOff) => Shade.Run(() => inner.DoFinal(@out, outOff));
-        public void processAADBytes(byte[] @in, int inOff, int len) => inner.ProcessAadBytes(@in, inOff, len);
     }
 }
 
@@ -105,19 +97,16 @@ namespace io.soft.algorithm.crypto.paddings
         readonly BcPad.IBlockCipherPadding inner;
         protected PaddingAdapter(BcPad.IBlockCipherPadding inner) { this.inner = inner; }
         public BcPad.IBlockCipherPadding ToBc() => inner;
-        public string getPaddingName() => inner.PaddingName;
     }
     public class PKCS7Padding : PaddingAdapter { public PKCS7Padding() : base(new BcPad.Pkcs7Padding()) { } }
     public class ZeroBytePadding : PaddingAdapter { public ZeroBytePadding() : base(new BcPad.ZeroBytePadding()) { } }
     public class X923Padding : PaddingAdapter { public X923Padding() : base(new BcPad.X923Padding()) { } }
     public class ISO7816d4Padding : PaddingAdapter { public ISO7816d4Padding() : base(new BcPad.ISO7816d4Padding()) { } }
     public class ISO10126d2Padding : PaddingAdapter { public ISO10126d2Padding() : base(new BcPad.ISO10126d2Padding()) { } }
-    public class TBCPadding : PaddingAdapter { public TBCPadding() : base(new BcPad.TbcPadding()) { } }
 
     public class PaddedBufferedBlockCipher : BufferedBlockCipher
     {
         public PaddedBufferedBlockCipher(BlockCipher c, BlockCipherPadding padding) : base(new BcPad.PaddedBufferedBlockCipher(Shade.Mode(c), padding.ToBc())) { }
-        public PaddedBufferedBlockCipher(BlockCipher c) : base(new BcPad.PaddedBufferedBlockCipher(Shade.Mode(c))) { }
     }
 }
 
@@ -129,8 +118,6 @@ namespace io.soft.algorithm.crypto.macs
         protected MacAdapter(IMac inner) { this.inner = inner; }
         public void init(CipherParameters p) => Shade.Run(() => inner.Init(Shade.Bc(p)));
         public int getMacSize() => inner.GetMacSize();
-        public string getAlgorithmName() => inner.AlgorithmName;
-        public void update(byte b) => inner.Update(b);
         public void update(byte[] @in, int inOff, int len) => Shade.Run(() => inner.BlockUpdate(@in, inOff, len));
         public int doFinal(byte[] @out, int outOff) => Shade.Run(() => inner.DoFinal(@out, outOff));
         public void reset() => inner.Reset();
@@ -138,7 +125,6 @@ namespace io.soft.algorithm.crypto.macs
     public class HMac : MacAdapter { public HMac(Digest d) : base(new Org.BouncyCastle.Crypto.Macs.HMac(Shade.Bc(d))) { } }
     public class CMac : MacAdapter
     {
-        public CMac(BlockCipher c) : base(new Org.BouncyCastle.Crypto.Macs.CMac(Shade.Bc(c))) { }
         public CMac(BlockCipher c, int macSizeInBits) : base(new Org.BouncyCastle.Crypto.Macs.CMac(Shade.Bc(c), macSizeInBits)) { }
     }
 }
@@ -155,11 +141,9 @@ namespace io.soft.algorithm.crypto.signers
         readonly ISigner inner;
         protected SignerAdapter(ISigner inner) { this.inner = inner; }
         public void init(bool forSigning, CipherParameters p) => Shade.Run(() => inner.Init(forSigning, Shade.Bc(p)));
-        public void update(byte b) => inner.Update(b);
         public void update(byte[] @in, int off, int len) => inner.BlockUpdate(@in, off, len);
         public byte[] generateSignature() => Shade.Run(() => inner.GenerateSignature());
         public bool verifySignature(byte[] signature) => Shade.Run(() => inner.VerifySignature(signature));
-        public void reset() => inner.Reset();
     }
     public class DSADigestSigner : SignerAdapter { public DSADigestSigner(ECDSASigner s, Digest d) : base(new Org.BouncyCastle.Crypto.Signers.DsaDigestSigner(s.Inner, Shade.Bc(d))) { } }
     public class RSADigestSigner : SignerAdapter { public RSADigestSigner(Digest d) : base(new Org.BouncyCastle.Crypto.Signers.RsaDigestSigner(Shade.Bc(d))) { } }
