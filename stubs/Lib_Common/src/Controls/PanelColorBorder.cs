@@ -11,12 +11,12 @@ namespace Lib_Common.Controls
         public bool BorderBV { get; set; } = true;
         public bool BorderLV { get; set; } = true;
         public bool BorderRV { get; set; } = true;
-        public Color BorderColor { get; set; } = Color.LightGray;
+        private readonly Color borderColor = Color.LightGray;
 
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            using (Pen p = new Pen(BorderColor))
+            using (Pen p = new Pen(borderColor))
             {
                 int r = Width - 1, b = Height - 1;
                 if (BorderTV) e.Graphics.DrawLine(p, 0, 0, r, 0);
