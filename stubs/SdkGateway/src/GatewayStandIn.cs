@@ -1,3 +1,4 @@
+// Stands in for the open-API gateway the SDK (021/022) posts to; Program.cs runs it as a program.
 using System;
 using System.IO;
 using System.Net;
@@ -18,20 +19,21 @@ using Org.BouncyCastle.Pkcs;
 using Org.BouncyCastle.Security;
 using Org.BouncyCastle.Utilities.Encoders;
 
-namespace KPos.Tests.Sdk
+namespace SdkGateway
 {
     /// <summary>
     /// Stand-in for the open-API gateway over HTTPS on 127.0.0.1 (written on BouncyCastle, independently of the SDK):
     /// it checks the app, the SM2 signature and decrypts the SM4 body, then answers an echo signed with
     /// its openV key and encrypted to the app's appD key. It grants nothing: an unknown app gets an error code.
-    /// While it runs, the test trusts its self-signed certificate (and only that one) as its own CA.
+    /// While it runs, its own process trusts its self-signed certificate (and only that one) as its own CA:
+    /// the tests call it in-process; the example's user trusts the certificate Program.cs writes.
     /// </summary>
     public sealed class GatewayStandIn : IDisposable
     {
         public const string AppId = "APP0001", AppSecret = "0123456789abcdef0123456789abcdef0123";
         static readonly ECDomainParameters Curve = new ECDomainParameters(GMNamedCurves.GetByName("sm2p256v1"));
         readonly AsymmetricCipherKeyPair openE = NewKey(), openV = NewKey(), appD = NewKey(), appS = NewKey();
-        static readonly X509Certificate2 Cert = SelfSigned();
+        public static readonly X509Certificate2 Cert = SelfSigned();
         readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         readonly RemoteCertificateValidationCallback trustedBefore = ServicePointManager.ServerCertificateValidationCallback;
         public readonly string Domain;
@@ -97,11 +99,12 @@ namespace KPos.Tests.Sdk
             return new JObject { ["header"] = header, ["body"] = body }.ToString();
         }
 
-        // A self-signed RSA certificate for CN=127.0.0.1, loaded with its private key from an in-memory PKCS#12.
+        // A self-signed RSA certificate for CN=127.0.0.1, loaded with its private key from an in-memory PKCS#12. Its OU differs at
+        // each start: a trust store keeps certificates of one name as one file, which cert-sync would replace and then remove.
         static X509Certificate2 SelfSigned()
         {
             var g = new RsaKeyPairGenerator(); g.Init(new KeyGenerationParameters(new SecureRandom(), 2048)); var k = g.GenerateKeyPair();
-            var name = new Org.BouncyCastle.Asn1.X509.X509Name("CN=127.0.0.1");
+            var name = new Org.BouncyCastle.Asn1.X509.X509Name("CN=127.0.0.1,OU=" + DateTime.UtcNow.Ticks);
             var b = new Org.BouncyCastle.X509.X509V3CertificateGenerator();
             b.SetSerialNumber(Org.BouncyCastle.Math.BigInteger.One); b.SetIssuerDN(name); b.SetSubjectDN(name); b.SetPublicKey(k.Public);
             b.SetNotBefore(DateTime.UtcNow.AddDays(-1)); b.SetNotAfter(DateTime.UtcNow.AddDays(1));
