@@ -98,7 +98,9 @@ namespace midevel
                 MessageBox.Show(MideVel_Factory.Messages ?? "没有找到财务接口【" + name + "】", "提示信息");
                 return null;
             }
-            if (changed) { finance.CreateGridView(ref Vouchers); }
+            // With the current cell on the new row, Mono keeps that row through column changes with
+            // its old cells and then fails painting it; with no current cell it gets a new one.
+            if (changed) { Vouchers.CurrentCell = null; finance.CreateGridView(ref Vouchers); }
             return finance;
         }
 

@@ -17,6 +17,7 @@ namespace KPos.Tests.Midevel
             using (var ui = new MidevelUi(dir => MidevelSetup.Ini(cloud, dir) + EasIni(eas, "pw")))
             {
                 Assert.True(ui.WaitFor(() => ui.Main.Page1.IsOpened));
+                ui.On(() => ui.Main.Tabs.SelectedIndex = 2);
                 ui.On(() => { VoucherGrid.Fill(ui.Main, "金蝶EAS(WebService)接口"); return 0; });
                 Assert.True(ui.On(() => ui.Main.DoExport()));
                 Assert.Contains(ui.Messages, m => m.Contains("上传[金蝶EAS]服务器成功"));
@@ -31,6 +32,7 @@ namespace KPos.Tests.Midevel
                 Assert.False(ui.On(() => ui.Main.DoExport()));
                 Assert.Contains(ui.Messages, m => m.Contains("验证登录失败，请核对参数！"));
                 Assert.Equal(new[] { "login" }, eas.Calls.Select(c => c.Op));
+                Assert.Equal(2, ui.On(() => { ui.Main.Refresh(); return ui.Main.Tabs.SelectedIndex; })); // still running, 凭证 still shown and drawn
             }
         }
     }

@@ -24,6 +24,7 @@ namespace KPos.Tests.Midevel
                 "HRP_url=" + hrp.Url + "\nHRP_usercode=hrp\nHRP_password=pw\nHRP_orgcode=0101\nHRP_hrpsystem=GL\nHRP_accbookcode=0101-01\n"))
             {
                 Assert.True(ui.WaitFor(() => ui.Main.Page1.IsOpened));
+                ui.On(() => ui.Main.Tabs.SelectedIndex = 2);
                 ui.On(() =>
                 {
                     VoucherGrid.Fill(ui.Main, "用友HRP");
@@ -38,6 +39,7 @@ namespace KPos.Tests.Midevel
                 Assert.Equal(new[] { "1001", "6001" }, sent[0]["detail"].Select(d => (string)d["accountCode"]));
                 Assert.Equal("35.50", (string)sent[1]["detail"][0]["localdebitamount"]);
                 Assert.Equal("客商档案/C01", (string)sent[0]["detail"][0]["ass"][0]["checkvaluedoc"] + "/" + sent[0]["detail"][0]["ass"][0]["checkvaluecode"]);
+                Assert.Equal(2, ui.On(() => { ui.Main.Refresh(); return ui.Main.Tabs.SelectedIndex; })); // still running, 凭证 still shown and drawn
             }
         }
 
@@ -49,12 +51,14 @@ namespace KPos.Tests.Midevel
             using (var ui = new MidevelUi(dir => MidevelSetup.Ini(cloud, dir) + "HRP_url=" + hrp.Url + "\nHRP_usercode=hrp\nHRP_password=old\n"))
             {
                 Assert.True(ui.WaitFor(() => ui.Main.Page1.IsOpened));
+                ui.On(() => ui.Main.Tabs.SelectedIndex = 2);
                 ui.On(() => { VoucherGrid.Fill(ui.Main, "用友HRP"); return 0; });
                 Assert.False(ui.On(() => ui.Main.DoExport()));
                 Assert.Single(hrp.Requests);
                 string shown = Assert.Single(ui.Messages);
                 Assert.Contains("用户名或密码错误", shown);
                 Assert.Contains("\"num\":\"1\"", shown);
+                Assert.Equal(2, ui.On(() => { ui.Main.Refresh(); return ui.Main.Tabs.SelectedIndex; })); // still running, 凭证 still shown and drawn
             }
         }
     }

@@ -17,6 +17,7 @@ namespace KPos.Tests.Midevel
             using (var ui = new MidevelUi(dir => MidevelSetup.Ini(cloud, dir) + "FilePath=" + dir + "/\nFileName=pz\n"))
             {
                 Assert.True(ui.WaitFor(() => ui.Main.Page1.IsOpened));
+                ui.On(() => ui.Main.Tabs.SelectedIndex = 2);
                 ui.On(() => { VoucherGrid.Fill(ui.Main, "用友通T系列"); ui.Main.FileType.SelectedItem = ".CSV"; return 0; });
                 Assert.True(ui.On(() => ui.Main.DoExport()));
                 string csv = Path.Combine(ui.Dir, "pz.csv");
@@ -38,6 +39,7 @@ namespace KPos.Tests.Midevel
                     Assert.Equal("100.00", sheet.GetRow(1).GetCell(18).StringCellValue);
                     Assert.Equal(new[] { "1/1", "1/2", "2/1", "2/2" }, Enumerable.Range(1, 4).Select(r => sheet.GetRow(r).GetCell(3).StringCellValue + "/" + sheet.GetRow(r).GetCell(4).StringCellValue));
                 }
+                Assert.Equal(2, ui.On(() => { ui.Main.Refresh(); return ui.Main.Tabs.SelectedIndex; })); // still running, 凭证 still shown and drawn
             }
         }
 
@@ -48,6 +50,7 @@ namespace KPos.Tests.Midevel
             using (var ui = new MidevelUi(dir => MidevelSetup.Ini(cloud, dir) + "FilePath=" + dir + "/\nFileName=pz\n"))
             {
                 Assert.True(ui.WaitFor(() => ui.Main.Page1.IsOpened));
+                ui.On(() => ui.Main.Tabs.SelectedIndex = 2);
                 ui.On(() => { VoucherGrid.Fill(ui.Main, "金蝶2000标准版V7.00"); ui.Main.FileType.SelectedItem = ".DBF"; ui.Main.SheetType.SelectedItem = "ItemSale"; return 0; });
                 Assert.True(ui.On(() => ui.Main.DoExport()));
                 Assert.Equal("LS", midevel.MideVelParm.SheetType);
@@ -62,6 +65,7 @@ namespace KPos.Tests.Midevel
                 Assert.Contains("采购付款", third);
                 Assert.Contains("2202", third);
                 Assert.Contains("35.50", third);
+                Assert.Equal(2, ui.On(() => { ui.Main.Refresh(); return ui.Main.Tabs.SelectedIndex; })); // still running, 凭证 still shown and drawn
             }
         }
     }
