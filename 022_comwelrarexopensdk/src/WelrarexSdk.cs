@@ -160,12 +160,7 @@ namespace com.welrarex.opensdk
 
 		static WelrarexSdk()
 		{
-			org.apache.http.client.config.RequestConfig.Builder builder = org.apache.http.client.config.RequestConfig.custom();
-			builder.setConnectTimeout(MAX_TIMEOUT);
-			builder.setSocketTimeout(MAX_TIMEOUT);
-			builder.setConnectionRequestTimeout(MAX_TIMEOUT);
-			builder.setStaleConnectionCheckEnabled(true);
-			requestConfig = builder.build();
+			setMAX_TIMEOUT(MAX_TIMEOUT);
 		}
 
 		public virtual void resetDomainName()
