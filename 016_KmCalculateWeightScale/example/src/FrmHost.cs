@@ -56,7 +56,7 @@ namespace KmScaleHost
 
         private static string Ini(string section, string key, string def)
         {
-            return new Km_ScaleIniFile(Path.Combine(Application.StartupPath, "kmjxc.ini")).ReadString(section, key, def);
+            return new veltaren.Km_IniFile(Path.Combine(Application.StartupPath, "kmjxc.ini")).ReadString(section, key, def);
         }
 
         /// <summary>Settings, scale, items, AI engine: the till's start-up.</summary>
