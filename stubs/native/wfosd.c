@@ -7,7 +7,7 @@
  *   at <x> <y>                                 where the text is placed
  *   <text>                                     the bytes as sent, at most <n> lines of them
  * The text comes without its length, so it ends at its first NUL byte, as a C string.
- * WFOSD_clear leaves only the box line: the box shows nothing.
+ * WFOSD_clear empties the file: the box shows nothing.
  * Calls answer as changqi reads them: initWfSDK 1 (online), WFOSD_set 1 when shown, WFOSD_clear 1;
  * -1 when the box can't be reached (its folder can't be written).
  */
@@ -23,13 +23,11 @@ static const char *box_dir(void)
     return dir && *dir ? dir : ".";
 }
 
-static FILE *box_file(const char *ip, unsigned int port, const char *code)
+static FILE *open_box(void)
 {
     char path[4096];
     snprintf(path, sizeof path, "%s/osd", box_dir());
-    FILE *f = fopen(path, "w");
-    if (f) fprintf(f, "box %s:%u %s lines %u\n", ip ? ip : "", port, code ? code : "", line_count);
-    return f;
+    return fopen(path, "w");
 }
 
 int initWfSDK(void) { return 1; }
@@ -45,9 +43,9 @@ int WFOSD_setOsdDisplayLineNum(unsigned int lines)
 int WFOSD_set(const char *ip, unsigned int port, const unsigned char *text, unsigned int x, unsigned int y,
               const char *code)
 {
-    FILE *f = box_file(ip, port, code);
+    FILE *f = open_box();
     if (!f) return -1;
-    fprintf(f, "at %u %u\n", x, y);
+    fprintf(f, "box %s:%u %s lines %u\nat %u %u\n", ip ? ip : "", port, code ? code : "", line_count, x, y);
     unsigned int shown = 0;
     for (const unsigned char *p = text; p && *p && shown < line_count; p++) {
         fputc(*p, f);
@@ -59,7 +57,7 @@ int WFOSD_set(const char *ip, unsigned int port, const unsigned char *text, unsi
 
 int WFOSD_clear(const char *ip, unsigned int port, const char *code)
 {
-    FILE *f = box_file(ip, port, code);
+    FILE *f = open_box();
     if (!f) return -1;
     return fclose(f) == 0 ? 1 : -1;
 }

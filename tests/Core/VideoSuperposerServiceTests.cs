@@ -28,7 +28,7 @@ namespace KPos.Tests.Core
                 Assert.True(overlay.SetWord("合计 12.50"));
                 Assert.Equal("box 127.0.0.1:8000 01 lines 1\nat 0 0\n合计 12.50", File.ReadAllText(box));
                 overlay.Clear();
-                Assert.Equal("box 127.0.0.1:8000 01 lines 1\n", File.ReadAllText(box));
+                Assert.Equal("", File.ReadAllText(box));
             }
             finally
             {
