@@ -10,7 +10,7 @@ using Xunit;
 
 namespace KPos.Tests.Core
 {
-    /// <summary>Job: spoken payment amounts reach the clips named for the amount and payment.</summary>
+    /// <summary>Job: spoken payment amounts play the clips named for the amount and payment.</summary>
     public class VoiceServiceTests
     {
         static readonly string Voice = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "xdd_data", "voice");
@@ -52,16 +52,22 @@ namespace KPos.Tests.Core
                 System.Threading.Thread.Sleep(300);
                 Assert.DoesNotContain(log.Logs, l => l.Contains("语音文件"));
 
+                string played = Path.GetTempFileName();
+                Environment.SetEnvironmentVariable("WINMM_OUT", played);
                 voice.Launch(true);
                 voice.Speaking("12.5", voice.ToEnum("微信"));
                 // 12.5 is spoken as ring, WeChat, 壹拾贰点伍, 元: the clips are joined in that order and
-                // the joined file goes to NAudio's player, which stops here at Windows' wave-out device.
-                Assert.True(WaitFor(() => log.Logs.Any(l => l.StartsWith("语音播报SpeakVoices方法:"))), string.Join("\n", log.Logs));
+                // the joined file is played to its end on the wave-out device, then deleted.
+                Assert.True(WaitFor(() => log.Logs.Any(l => l.StartsWith("语音播放完毕: ")) && Directory.GetFiles(Path.Combine(Voice, "..", "cache")).Length == 0), string.Join("\n", log.Logs));
                 var joined = log.Logs.Where(l => l.StartsWith("合成语音文件: ")).Select(l => Path.GetFileNameWithoutExtension(l.Substring(8))).ToArray();
                 Assert.Equal(clips, joined);
                 Assert.Contains(log.Logs, l => l.StartsWith("开始播放语音文件: ") && l.Contains("cache"));
-                Assert.Contains("winmm", log.Logs.Last());
-                Assert.Empty(Directory.GetFiles(Path.Combine(Voice, "..", "cache")));
+                Assert.DoesNotContain(log.Logs, l => l.StartsWith("语音播报SpeakVoices方法:"));
+                // Each clip decodes to 4 frames of 1152 stereo 16-bit samples; the device is handed
+                // whole buffers of 150 ms (NAudio's 300 ms latency over two buffers), the last one padded.
+                int decoded = clips.Length * 4 * 1152 * 4, buffer = 44100 * 4 * 150 / 1000;
+                Assert.Equal((decoded + buffer - 1) / buffer * buffer, new FileInfo(played).Length);
+                File.Delete(played);
             }
             finally
             {
