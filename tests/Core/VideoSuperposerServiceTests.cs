@@ -8,6 +8,18 @@ namespace KPos.Tests.Core
     /// <summary>Job: text on the camera picture through the overlay box (changqi, wfOsd stand-in).</summary>
     public class VideoSuperposerServiceTests
     {
+        // The service in an AppDomain of its own, reading tests.dll.config as the shell's process reads
+        // its config: in this test process, the first SOAP call (midevel's EAS tests) swaps Mono's
+        // configuration system for System.Web's, whose appSettings are empty.
+        public class Overlay : MarshalByRefObject
+        {
+            readonly VideoSuperposerServicelmpl service = new VideoSuperposerServicelmpl();
+            public bool Init() => service.Init();
+            public bool SetWord(string txt) => service.SetWord(txt);
+            public void Clear() => service.Clear();
+            public void Exit() => service.Exit();
+        }
+
         [Fact]
         public void Texts_show_on_the_box_in_turn_and_Clear_empties_it_and_nothing_is_sent_before_Init()
         {
@@ -16,7 +28,8 @@ namespace KPos.Tests.Core
             var box = Path.Combine(dir, "osd");
             Directory.CreateDirectory(dir);
             Environment.SetEnvironmentVariable("WFOSD_DIR", dir);
-            var overlay = new VideoSuperposerServicelmpl();
+            var domain = AppDomain.CreateDomain("overlay", null, AppDomain.CurrentDomain.SetupInformation);
+            var overlay = (Overlay)domain.CreateInstanceAndUnwrap(typeof(Overlay).Assembly.FullName, typeof(Overlay).FullName);
             try
             {
                 Assert.False(overlay.SetWord("苹果\t3.80元"));
@@ -33,6 +46,7 @@ namespace KPos.Tests.Core
             finally
             {
                 overlay.Exit();
+                AppDomain.Unload(domain);
                 Environment.SetEnvironmentVariable("WFOSD_DIR", null);
                 Directory.Delete(dir, true);
             }
