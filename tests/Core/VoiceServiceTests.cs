@@ -68,6 +68,7 @@ namespace KPos.Tests.Core
                 int decoded = clips.Length * 4 * 1152 * 4, buffer = 44100 * 4 * 150 / 1000;
                 Assert.Equal((decoded + buffer - 1) / buffer * buffer, new FileInfo(played).Length);
                 File.Delete(played);
+                Environment.SetEnvironmentVariable("WINMM_OUT", null);
             }
             finally
             {
