@@ -29,16 +29,14 @@ typedef struct {
     uintptr_t reserved;
 } WAVEHDR;
 
-typedef struct {
-    uint32_t volume; /* left in the low word, right in the high word */
-} device_t;
+/* A device handle is only a token: the stand-in keeps nothing per device. */
+typedef void device_t;
 
 int waveOutOpen(device_t **device, uintptr_t id, const void *format, void *callback, void *instance, uint32_t flags)
 {
     if (!device || !format)
         return MMSYSERR_INVALPARAM;
-    *device = calloc(1, sizeof **device);
-    (*device)->volume = 0xFFFFFFFF;
+    *device = malloc(1);
     return MMSYSERR_NOERROR;
 }
 
@@ -81,12 +79,10 @@ int waveOutUnprepareHeader(device_t *device, WAVEHDR *header, uint32_t size)
     return MMSYSERR_NOERROR;
 }
 
+/* There is no speaker to turn up or down. */
 int waveOutSetVolume(device_t *device, uint32_t volume)
 {
-    if (!device)
-        return MMSYSERR_INVALHANDLE;
-    device->volume = volume;
-    return MMSYSERR_NOERROR;
+    return device ? MMSYSERR_NOERROR : MMSYSERR_INVALHANDLE;
 }
 
 /* Nothing is ever left queued, so there is nothing to hand back. */
