@@ -57,7 +57,8 @@ namespace KPos.Tests.Helpers
             var sw = Stopwatch.StartNew();
             while (sw.ElapsedMilliseconds < timeoutMs)
             {
-                if (done()) return true;
+                // A window list read off its UI thread may change under the reader: read it again.
+                try { if (done()) return true; } catch (InvalidOperationException) { }
                 Thread.Sleep(100);
             }
             return done();

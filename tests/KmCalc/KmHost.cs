@@ -95,6 +95,18 @@ namespace KPos.Tests.KmCalc
         {
             try { Host.BeginInvoke(new Action(() => Host.Close())); } catch { }
             ui.Join(15000);
+            // The till's UnInit ends the SF plug-in with QUIT, but one still starting then misses it
+            // and would keep the plug-in's fixed port from what runs next: it is ended here. (The
+            // OS service is left running by design and adopted by the next till.)
+            foreach (string proc in Directory.GetDirectories("/proc"))
+                try
+                {
+                    if (!File.ReadAllText(Path.Combine(proc, "cmdline")).Contains(Path.Combine(Dir, "ScaleAIFileSF"))) continue;
+                    var p = Process.GetProcessById(int.Parse(Path.GetFileName(proc)));
+                    p.Kill();
+                    p.WaitForExit(5000);
+                }
+                catch { }
             Environment.CurrentDirectory = oldCwd;
             mono_runtime_set_main_args(oldArgs.Length, oldArgs);
             if (Environment.GetEnvironmentVariable("KMCALC_KEEP") == null) try { Directory.Delete(Dir, true); } catch { }
