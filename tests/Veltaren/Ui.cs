@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using veltaren;
@@ -19,6 +20,11 @@ namespace KPos.Tests.Veltaren
         /// <summary>Gets the other dialogs the code opens (choose-IP, print preview); returns true when handled.</summary>
         public Func<Form, bool> OnDialog = f => false;
         readonly ManualResetEvent shown = new ManualResetEvent(false);
+
+        /// <summary>Ends the process at once, once its lines are written: in a normal shutdown Mono's
+        /// WinForms finalizers (DoubleBuffer, DestroyOffscreenDrawable) can throw and turn a finished
+        /// run into a crash.</summary>
+        [DllImport("libc")] static extern void _exit(int status);
 
         public static int Main(string[] args)
         {
@@ -43,14 +49,14 @@ namespace KPos.Tests.Veltaren
                 ui.Put("messages", string.Join(" | ", ui.Messages));
                 try { ui.Do(() => ui.Form.page2?.CloseMessage()); } catch { }
                 Console.Out.Flush();
-                Environment.Exit(0);
+                _exit(0);
             }
             catch (Exception ex)
             {
                 ui.Put("messages", string.Join(" | ", ui.Messages));
                 ui.Put("error", (ex.InnerException ?? ex).ToString().Replace("\n", " "));
                 Console.Out.Flush();
-                Environment.Exit(3);
+                _exit(3);
             }
             return 0;
         }
