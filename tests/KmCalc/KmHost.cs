@@ -105,6 +105,9 @@ namespace KPos.Tests.KmCalc
                     var p = Process.GetProcessById(int.Parse(Path.GetFileName(proc)));
                     p.Kill();
                     p.WaitForExit(5000);
+                    // The code's watcher then logs the exit, reading the command line that
+                    // mono_runtime_set_main_args below frees: let it finish first.
+                    Thread.Sleep(1000);
                 }
                 catch { }
             Environment.CurrentDirectory = oldCwd;
