@@ -95,21 +95,23 @@ namespace KPos.Tests.KmCalc
         {
             try { Host.BeginInvoke(new Action(() => Host.Close())); } catch { }
             ui.Join(15000);
-            // The till's UnInit ends the SF plug-in with QUIT, but one still starting then misses it
-            // and would keep the plug-in's fixed port from what runs next: it is ended here. (The
-            // OS service is left running by design and adopted by the next till.)
+            // The till's UnInit ends the SF plug-in with QUIT, but the plug-in may still be exiting
+            // when the window has closed, and what runs next may want its fixed port: it is ended
+            // and waited for here. (The OS service is left running by design and adopted by the
+            // next till.)
+            string sf = Path.Combine(Dir, "ScaleAIFileSF");
             foreach (string proc in Directory.GetDirectories("/proc"))
                 try
                 {
-                    if (!File.ReadAllText(Path.Combine(proc, "cmdline")).Contains(Path.Combine(Dir, "ScaleAIFileSF"))) continue;
+                    if (!File.ReadAllText(Path.Combine(proc, "cmdline")).Contains(sf)) continue;
                     var p = Process.GetProcessById(int.Parse(Path.GetFileName(proc)));
                     p.Kill();
                     p.WaitForExit(5000);
-                    // The code's watcher then logs the exit, reading the command line that
-                    // mono_runtime_set_main_args below frees: let it finish first.
-                    Thread.Sleep(1000);
                 }
                 catch { }
+            // The code's watcher logs the plug-in's exit, reading the command line that
+            // mono_runtime_set_main_args below frees: let it finish first.
+            if (Directory.Exists(sf)) Thread.Sleep(1000);
             Environment.CurrentDirectory = oldCwd;
             mono_runtime_set_main_args(oldArgs.Length, oldArgs);
             if (Environment.GetEnvironmentVariable("KMCALC_KEEP") == null) try { Directory.Delete(Dir, true); } catch { }
