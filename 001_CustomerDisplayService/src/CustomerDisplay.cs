@@ -81,6 +81,10 @@ namespace CustomerDisplayService
                     // The open flag is only set when the driver reports success; an exception
                     // leaves it false, so the next call tries again.
                     customer_Display_IsOpenPort = CurrentInstance.Open(Customer_Display_PortName);
+                    if (customer_Display_IsOpenPort)
+                    {
+                        customer_Display_IsClosePort = false;
+                    }
                     if (!customer_Display_IsOpenPort)
                     {
                     }
@@ -99,8 +103,8 @@ namespace CustomerDisplayService
         /// <returns></returns>
         public bool ClosePort()
         {
-            // Once a close has succeeded this flag is never cleared, so later calls skip the
-            // driver and keep returning true.
+            // Once a close has succeeded this flag stays set until the next successful open, so
+            // later calls skip the driver and keep returning true.
             if (!customer_Display_IsClosePort && Customer_Display_IsActive)
             {
                 try
