@@ -65,20 +65,19 @@ namespace CustomerDisplayService
 
         static void monitor()
         {
-            try
+            while (true)
             {
-                while (true)
+                try
                 {
                     Exec();
-                    Thread.Sleep(100);
                 }
-            }
-            catch (Exception ex)
-            {
-                Console.WriteLine("监听异常:" + ex.Message);
-                // Restarts the loop after an exception. Each failure adds another stack frame, so
-                // a long run of failures keeps deepening the stack.
-                monitor();
+                catch (Exception ex)
+                {
+                    Console.WriteLine("监听异常:" + ex.Message);
+                    // The loop goes on after an exception without adding stack frames, and waits
+                    // as after any pass.
+                }
+                Thread.Sleep(100);
             }
         }
         static void Exec()
