@@ -42,6 +42,7 @@ namespace PrintService.Print
             }
             catch (Exception)
             {
+                isOpen = false;
             }
         }
 
@@ -62,9 +63,10 @@ namespace PrintService.Print
             if (Conected && data != null)
             {
                 this.print.Write(data, 0, data.Length);
-                // isOpen stays true after this close, so a second WriteRaw without a reconnect
-                // would throw.
+                // The port is closed after each job, so a reconnect is needed before the next
+                // WriteRaw.
                 this.print.Close();
+                isOpen = false;
             }
         }
     }
