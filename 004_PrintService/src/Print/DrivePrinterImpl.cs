@@ -166,6 +166,7 @@ namespace PrintService.Print
             }
             catch (Exception)
             {
+                throw;
             }
             finally
             {
@@ -215,6 +216,7 @@ namespace PrintService.Print
                             if (string.IsNullOrEmpty(item.content))
                             {
                                 imageEx = ByteArrayToBitmap(item.bmpData);
+                                if (imageEx == null) continue;
                                 var bitScale = ((decimal)imageEx.Width) / imageEx.Height;
                                 // Images are scaled to 160 px wide with the aspect ratio kept. For
                                 // example, 320x160 becomes 160x80.
@@ -266,6 +268,7 @@ namespace PrintService.Print
                             }
 
                             font = new Font(fontFamily, y2, font_Style);
+                            size = e.Graphics.MeasureString(item.content, font);
                             if (y2 == y3)
                             {
                                 StringFormat stringFormat = new StringFormat();
