@@ -10,7 +10,7 @@ namespace PrintService.Print
         public string Ip { get; set; }
         public int Port { get; set; }
         /// <summary>
-        /// isOpen is never set, so Conected stays false and Disconnect never calls ClosePrinterEx.
+        /// isOpen is set when OpenPrinter succeeds, so Disconnect calls ClosePrinterEx only for an open session.
         /// </summary>
         public bool Conected
         {
@@ -45,6 +45,7 @@ namespace PrintService.Print
         public void Connect(string printerName, string com, string baudRateStr)
         {
             PrinterStatus = OpenPrinter();
+            this.isOpen = (PrinterStatus == 240);
             // The result text is computed but not used. Open failures are not reported.
             string uResult = (PrinterStatus.ToString() == "240") ? "成功" : "失败";
         }
@@ -55,6 +56,7 @@ namespace PrintService.Print
             if (ret)
             {
                 PrinterStatus = ClosePrinterEx();
+                this.isOpen = false;
                 string uResult = (PrinterStatus.ToString() == "240") ? "成功" : "失败";
             }
         }
