@@ -179,7 +179,7 @@ namespace PrintService.Print
                 bool bIsWriteOK = WriteFile(this.iHandle, send, len, out WriteNum, out overLap);
                 Console.WriteLine($"WriteBytes: {bIsWriteOK}");
                 Share.WriteLog("LPTController", $"WriteBytes: {bIsWriteOK}");
-                if (!bIsWriteOK)
+                if (!bIsWriteOK || WriteNum <= 0)
                 {
                     long ss = GetLastError();
                     Console.WriteLine($"{ss}");
