@@ -1,6 +1,7 @@
 namespace PrintService.Print
 {
     using System;
+    using System.ComponentModel;
     using System.Runtime.InteropServices;
 
     /// <summary>
@@ -71,16 +72,29 @@ namespace PrintService.Print
             Marshal.Copy(data, 0, pUnmanagedBytes, data.Length);
 
             // Send the unmanaged bytes to the printer.
-            StartDocPrinter((IntPtr)printerHandle, 1, di);
-            // The calls must nest as StartDoc, StartPage, Write, EndPage, EndDoc. Their results
-            // are not checked, so a failed step raises no error.
-            StartPagePrinter((IntPtr)printerHandle);
-            bool bSuccess = WritePrinter((IntPtr)printerHandle, pUnmanagedBytes, data.Length, out dwWritten);
-            bool bSuccess2 = EndPagePrinter((IntPtr)printerHandle);
-            bool bSuccess1 = EndDocPrinter((IntPtr)printerHandle);
+            bool bSuccess = StartDocPrinter((IntPtr)printerHandle, 1, di);
+            int error = bSuccess ? 0 : Marshal.GetLastWin32Error();
+            if (bSuccess)
+            {
+                // The calls must nest as StartDoc, StartPage, Write, EndPage, EndDoc. A failed
+                // step raises an error after the open document and page are closed.
+                bSuccess = StartPagePrinter((IntPtr)printerHandle);
+                if (bSuccess)
+                {
+                    bSuccess = WritePrinter((IntPtr)printerHandle, pUnmanagedBytes, data.Length, out dwWritten) && dwWritten == data.Length;
+                    if (!bSuccess) error = Marshal.GetLastWin32Error();
+                    bool bSuccess2 = EndPagePrinter((IntPtr)printerHandle);
+                    if (bSuccess && !bSuccess2) { bSuccess = false; error = Marshal.GetLastWin32Error(); }
+                }
+                else error = Marshal.GetLastWin32Error();
+                bool bSuccess1 = EndDocPrinter((IntPtr)printerHandle);
+                if (bSuccess && !bSuccess1) { bSuccess = false; error = Marshal.GetLastWin32Error(); }
+            }
 
             // Free the unmanaged memory that you allocated earlier.
             Marshal.FreeCoTaskMem(pUnmanagedBytes);
+            if (!bSuccess)
+                throw new Win32Exception(error);
         }
 
         /// <summary>
