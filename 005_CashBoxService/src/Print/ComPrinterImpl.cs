@@ -62,6 +62,9 @@ namespace CashBoxService.Print
         /// </summary>
         public void Connect(string printerName, string com,string baudRateStr)
         {
+            if (print != null && print.IsOpen)
+                print.Close();
+            isOpen = false;
             print = new SerialPort();
             try
             {
@@ -108,6 +111,7 @@ namespace CashBoxService.Print
                 // The port is closed after this single write. Each request runs Connect again,
                 // which creates a new SerialPort.
                 print.Close();
+                isOpen = false;
                 return true;
             }
             else
