@@ -31,6 +31,10 @@ namespace KPos.Tests.Print
                 Assert.Empty(printer.ReadAll(1000));
                 Assert.True(File.Exists(run.RequestFile(2)));
 
+                // A drawer port that cannot be opened is a failure: the file stays.
+                Assert.True(run.Send(3, Request("\"moneyBoxPort\":\"COM7\",\"moneyDictate\":\"27,112,0,25,250\"")));
+                Assert.True(File.Exists(run.RequestFile(3)));
+
                 string time = run.IniValue("time");
                 Assert.True(long.TryParse(time, out _));
                 Assert.True(ServiceRun.WaitFor(() => run.IniValue("time") != time, 3000));

@@ -265,7 +265,7 @@ namespace CashBoxService.Print
                         {
                             failmsg = ex.Message;
                             issuccess = false;
-                            return true;
+                            return false;
                         }
                     }
                 }
@@ -273,13 +273,13 @@ namespace CashBoxService.Print
                 {
                     if (!issuccess)
                     {
-                        return true;
+                        return false;
                     }
                 }
             }
             catch (Exception)
             {
-                return true;
+                return false;
             }
             finally
             {
