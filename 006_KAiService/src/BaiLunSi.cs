@@ -154,9 +154,9 @@ namespace K.AiService
             if (!File.Exists(exeFile))
                 return; //无法找到文件 直接关闭
 
-            // Matching is by process name, so any running process named privoxy counts as already
-            // started.
-            if (Process.GetProcessesByName(ProcessName).Length == 0)
+            // Matching is by process name, so any running process named like the executable counts
+            // as already started.
+            if (Process.GetProcessesByName(Path.GetFileNameWithoutExtension(exeFile)).Length == 0)
                 Process.Start(exeFile); //通过进程名称匹配 启动 AI摄像流进程
         }
 
