@@ -934,8 +934,8 @@ namespace K.AiService
 
         /// <summary>
         /// Picks the highest version folder under the server directory that contains the exe.
-        /// Folder names must have 3 or 4 dot-separated parts. The comparison is ordinal on strings,
-        /// so "1.10.0" sorts below "1.9.0".
+        /// Folder names must have 3 or 4 dot-separated parts. Numeric names are compared part by
+        /// part, so "1.10.0" sorts above "1.9.0".
         /// </summary>
         private string GetMaxServerVersionInPath()
         {
@@ -957,7 +957,7 @@ namespace K.AiService
                     }
                     else
                     {
-                        if(string.Compare(name, versionList,System.StringComparison.Ordinal)>0)
+                        if(CompareVersionName(name, versionList)>0)
                         {
                             var file = Path.Combine(serverPath, name, ExeName);
                             if (File.Exists(file))
@@ -972,6 +972,16 @@ namespace K.AiService
             // "0.0.0" is only the starting value, so returning it means no usable folder was
             // found. An empty string is returned instead.
             return versionList == "0.0.0" ? "" : versionList;
+        }
+
+        private static int CompareVersionName(string a, string b)
+        {
+            Version va, vb;
+            if (Version.TryParse(a, out va) && Version.TryParse(b, out vb))
+            {
+                return va.CompareTo(vb);
+            }
+            return string.Compare(a, b, System.StringComparison.Ordinal);
         }
     }
 }
