@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using ICSharpCode.SharpZipLib.Zip;
 using K.AiService.exceptions;
+using K.Core.Common;
 using K.Service.Dtos.Ai;
 using K.Service.Exceptions;
 using Xunit;
@@ -136,6 +137,22 @@ namespace KPos.Tests.Ai
             Assert.Equal(3, Width(files[0]));
             Assert.Equal(2, Width(files[1]));
             Assert.False(File.Exists(files[2]));
+        }
+
+        [Fact]
+        public void A_product_matched_first_without_an_image_gets_it_from_a_later_match()
+        {
+            var ym = _e.Connect("1");
+            var file = Path.Combine(ym.CurrentAiType().MatchPath, "3004.png");
+            File.Delete(file);
+            for (var i = 0; i < 50 && !GlobalClass.AiMatchImages.Any(x => x.Key == "3004"); i++, Thread.Sleep(200))
+                if (i % 10 == 0) ym.AIImagesAdaptor(Items("3004_Lime"));
+            Assert.Contains(GlobalClass.AiMatchImages, x => x.Key == "3004");
+
+            using (var png = new Bitmap(4, 1)) png.Save(Path.Combine(_e.ImageDir, "3004.png"));
+            for (var i = 0; i < 50 && Width(file) < 0; i++, Thread.Sleep(200))
+                if (i % 10 == 0) ym.AIImagesAdaptor(Items("3004_Lime"));
+            Assert.Equal(4, Width(file));
         }
     }
 }

@@ -63,7 +63,9 @@ namespace K.AiService.helpers
                         {
                             if (GlobalClass.AiMatchImages.Any(p => p.Key == x.ProductNumber))
                             {
-                                GlobalClass.AiMatchImages.FirstOrDefault(p => p.Key == x.ProductNumber).Path = localPath;
+                                var existing = GlobalClass.AiMatchImages.FirstOrDefault(p => p.Key == x.ProductNumber);
+                                existing.Path = localPath;
+                                existing.Url = x.Url;
                             }
                             else
                             {
