@@ -21,7 +21,7 @@ namespace K.CardDeviceService
         /// <param name="writeData">写入信息</param>
         /// <returns></returns>
         [DllImport("hce300_api.dll", CharSet = CharSet.Auto, SetLastError = true, CallingConvention = CallingConvention.StdCall)]
-        public static extern int HCE300_Write(int trackNo, out string writeData);
+        public static extern int HCE300_Write(int trackNo, [MarshalAs(UnmanagedType.LPStr)] string writeData);
 
         /// <summary>
         /// HCE300读写器读磁道数据
