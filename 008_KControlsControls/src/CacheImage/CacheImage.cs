@@ -164,6 +164,10 @@ namespace K.Controls.Controls.CacheImage
         private System.Windows.Controls.Image _image;
         private bool LoadEventFlag = false;
         /// <summary>
+        /// Cache key of the load whose image may still be shown. Read and written on the UI thread.
+        /// </summary>
+        private string _currentKey;
+        /// <summary>
         /// Keys are "CacheGroup_url". With the default group and url "a.png", the key is
         /// "AsyncImage_Default_a.png". Values hold undecoded bytes, so every hit decodes again at
         /// the caller's pixel width.
@@ -211,12 +215,22 @@ namespace K.Controls.Controls.CacheImage
                 var cacheKey = string.Format("{0}_{1}", CacheGroup, url);
                 // The loading state is shown only when the key is not cached yet.
                 IsLoading = !ImageCacheList.ContainsKey(cacheKey);
+                _currentKey = cacheKey;
                 Task.Factory.StartNew(() =>
                 {
                     var result = LoadImage(url, pixelWidth, isCache, cacheKey);
-                    if (!result&&!string.IsNullOrEmpty(DefaultCacheKey)&&ImageCacheList.ContainsKey(DefaultCacheKey))
+                    if (!result)
                     {
-                        LoadDefaultImage();
+                        this.Dispatcher.BeginInvoke(new Action(() =>
+                        {
+                            // A newer load has started, so this result no longer decides the image.
+                            if (_currentKey != cacheKey || string.IsNullOrEmpty(DefaultUrl))
+                            {
+                                return;
+                            }
+                            _currentKey = string.Format("{0}_{1}", CacheGroup, DefaultUrl);
+                            LoadDefaultImage();
+                        }));
                     }
                 }).ContinueWith(r =>
                 {
@@ -261,7 +275,7 @@ namespace K.Controls.Controls.CacheImage
             {
                 Tuple<ImageType, byte[]> item = ImageCacheList[cacheKey];
                 var source = LoadStaticImage(item.Item2, pixelWidth, item.Item1);
-                SetSouce(source);
+                SetSouce(source, cacheKey);
                 return true;
             }
             var pathType = ValidatePathType(url);
@@ -296,21 +310,25 @@ namespace K.Controls.Controls.CacheImage
                 imgBytes = null;
                 return false;
             }
-            // Gif returns true without setting a source.
-            if (imageType != ImageType.Gif)
+            // Gif is decoded like the other formats, which shows its first frame.
             {
                 var source = LoadStaticImage(cacheKey, imgBytes, pixelWidth, isCache, imageType);
-                SetSouce(source);
+                SetSouce(source, cacheKey);
             }
             return true;
         }
 
-        private void SetSouce(ImageSource source)
+        private void SetSouce(ImageSource source, string cacheKey)
         {
             // The source is frozen in LoadStaticImage, so an image decoded on the worker thread
             // can be assigned on the UI thread.
             System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
+                // A result whose load has been replaced by a newer one is not shown.
+                if (cacheKey != _currentKey)
+                {
+                    return;
+                }
                 ImageSource = source;
                 _image.Source = source;
             }));
