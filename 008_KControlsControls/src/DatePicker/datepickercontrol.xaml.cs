@@ -127,7 +127,12 @@ namespace K.Controls.Controls.DatePicker
             }
             private set
             {
-                SelectedValues = value;
+                for (int i = 0; i < Tumblers.Count && i < value.Count; i++)
+                {
+                    int index = Tumblers[i].Values.ToList().IndexOf(value[i] as DataEx);
+                    if (index >= 0)
+                        Tumblers[i].SelectedValueIndex = index;
+                }
                 this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("SelectedValues"));
             }
         }
@@ -379,8 +384,8 @@ namespace K.Controls.Controls.DatePicker
                     }
                 }
                 string selmonthu = (Tumblers[1].SelectedValue as DataEx)?.Name.Replace("月", "");
-                // Uses the year and month selected at entry. On a year change, this count sizes
-                // the new day list.
+                // Uses the year and month selected at entry. On a year change into January, this
+                // count sizes the new day list.
                 int day = DateTime.DaysInMonth(Convert.ToInt32((Tumblers[0].SelectedValue as DataEx)?.Name.Replace("年", "")), Convert.ToInt32(selmonthu));
                 if (isChangeMounth)
                 {
@@ -479,7 +484,8 @@ namespace K.Controls.Controls.DatePicker
                             df.Name = string.Format("{0:d2}", 12) + "月";
                             Tumblers[1].Values.Add(df);
                             int xh = 0;
-                            for (int n = 1; n <= day; n++)//天
+                            int decDays = DateTime.DaysInMonth(Convert.ToInt32(selyear), 12);
+                            for (int n = 1; n <= decDays; n++)//天
                             {
                                 if (n >= Convert.ToInt32(now))
                                 {
