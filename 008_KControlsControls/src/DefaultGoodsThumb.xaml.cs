@@ -64,7 +64,9 @@ namespace K.Controls.Controls
         /// </summary>
         public DefaultGoodsThumb()
         {
+            windowHook = new HwndSourceHook(WindowProc);
             Loaded += new RoutedEventHandler(MouseDownButton_Loaded);
+            Unloaded += new RoutedEventHandler(MouseDownButton_Unloaded);
             // Passing true runs the handler even after Thumb marks the press handled. Clearing
             // Handled then lets later handlers see the press.
             this.AddHandler(Thumb.MouseLeftButtonDownEvent, new MouseButtonEventHandler(this.Button_MouseDown), true);
@@ -84,10 +86,34 @@ namespace K.Controls.Controls
             // Loaded.
             if (hWndSource != null)
             {
+                if (hookedSource != null)
+                {
+                    hookedSource.RemoveHook(windowHook);
+                }
                 // 客制化窗口过程
-                hWndSource.AddHook(new HwndSourceHook(WindowProc));
+                hWndSource.AddHook(windowHook);
+                hookedSource = hWndSource;
             }
         }
+
+        private void MouseDownButton_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (hookedSource != null)
+            {
+                hookedSource.RemoveHook(windowHook);
+                hookedSource = null;
+            }
+        }
+
+        private bool IsPointerOverTile()
+        {
+            Point p = Mouse.GetPosition(this);
+            return p.X >= 0 && p.Y >= 0 && p.X < ActualWidth && p.Y < ActualHeight;
+        }
+
+        private readonly HwndSourceHook windowHook;
+        private HwndSource hookedSource;
+        private bool isPressed = false;
         private double canvasLeft;
         private double canvasTop;
         private const int WM_LBUTTONDOWN = 0x0201; // Left mousebutton dow
@@ -108,8 +134,9 @@ namespace K.Controls.Controls
             switch (msg)
             {
                 case WM_LBUTTONDOWN:
-                    if (ParentControl != null)
+                    if (ParentControl != null && IsPointerOverTile())
                     {
+                        isPressed = true;
                         // Saves the parent's Canvas position at press time so button up can tell a
                         // tap from a drag. If Left or Top was never set these are NaN, and the
                         // equality test at button up never holds.
@@ -141,7 +168,9 @@ namespace K.Controls.Controls
                         // the press, the press lasted under 500 ms, and the tile is enabled. Any
                         // drag that changes Canvas.Left or Top suppresses MouseDownClick, which is
                         // raised with null args.
-                        if (this.IsEnabled && Canvas.GetLeft(ParentControl) == canvasLeft && Canvas.GetTop(ParentControl) == canvasTop && stopwatch.ElapsedMilliseconds < 500)
+                        bool wasPressed = isPressed;
+                        isPressed = false;
+                        if (wasPressed && this.IsEnabled && Canvas.GetLeft(ParentControl) == canvasLeft && Canvas.GetTop(ParentControl) == canvasTop && stopwatch.ElapsedMilliseconds < 500)
                         {
                             if (MouseDownClick != null)
                             {
