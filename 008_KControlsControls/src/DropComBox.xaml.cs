@@ -30,7 +30,7 @@ namespace K.Controls.Controls
             {
                 SetValue(ItemsSourceProperty, value);
                 // Runs only when the property is set from code. A data binding sets the dependency
-                // property directly, which skips list and Calc. The value must also be an
+                // property directly, and the change callback then sets list and runs Calc. The value must also be an
                 // IEnumerable<object>, or this cast throws.
                 list = (IEnumerable<object>)value;
                 Calc();
@@ -123,13 +123,18 @@ namespace K.Controls.Controls
 
         public static void OnPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-
+            var ctl = d as DropComBox;
+            if (ctl != null)
+            {
+                ctl.list = e.NewValue as IEnumerable<object>;
+                ctl.Calc();
+            }
         }
 
         /// <summary>
         /// The first ShowSize items become radio buttons and the rest go into the drop-down. With 5
         /// items and ShowSize 3, that is 3 buttons and 2 drop-down entries. With Count at or below
-        /// ShowSize, neither ItemsSource is assigned.
+        /// ShowSize, every item becomes a radio button and the drop-down is empty.
         /// </summary>
         private void Calc()
         {
@@ -140,6 +145,8 @@ namespace K.Controls.Controls
             if (list == null)
             {
                 cblist.ItemsSource = null;
+                itemscontrol.ItemsSource = null;
+                IsLoadData = false;
                 return;
             }
             if (list.Count() > ShowSize)
@@ -246,6 +253,11 @@ namespace K.Controls.Controls
                 // until cblist's template has been applied.
                 UserControl_Loaded(null, null);
             }
+            else
+            {
+                itemscontrol.ItemsSource = list;
+                cblist.ItemsSource = null;
+            }
             FindVisualChild<RadioButton>(this);
             IsLoadData = false;
         }
@@ -268,7 +280,9 @@ namespace K.Controls.Controls
                 {
                     // Must come before the Check loop. Any SelectionChanged it raises checks the
                     // first drop-down item, and the loop below clears that again.
+                    IsLoadData = true;
                     cblist.SelectedIndex = 0;
+                    IsLoadData = false;
                     if (list as IEnumerable<DropInfo> != null)
                     {
                         foreach (var item in list as IEnumerable<DropInfo>)
