@@ -48,7 +48,7 @@ namespace K.Controls.Controls
         public static void TxtErrChange(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
            
-            if (!String.IsNullOrEmpty(e.NewValue.ToString()))
+            if (!String.IsNullOrEmpty(e.NewValue as String))
             {
                 
                     ExchangeGoodsQueryView ctrl = d as ExchangeGoodsQueryView;
