@@ -65,7 +65,7 @@ namespace K.Controls.Controls
         {
             if (_timer == null) return;
             LoadSeconds = DefaultSeconds;
-            if (this.Visibility != Visibility.Visible)
+            if (!this.IsVisible)
             {
                 _timer.Stop();
                 return;
@@ -85,7 +85,7 @@ namespace K.Controls.Controls
         }
         private void LoadingControl_Unloaded(object sender, RoutedEventArgs e)
         {
-            this.LoadSeconds = 60;
+            this.LoadSeconds = DefaultSeconds;
             _timer.Stop();
             _timer.Enabled = false;
             _timer.Dispose();
