@@ -203,7 +203,7 @@ DependencyProperty.Register("TextAlignment", typeof(TextAlignment), typeof(Numbe
             tbtxt.Visibility = Visibility.Hidden;
             bd.BorderBrush = BorderDefBrush;
 
-            string[] spamt = TbAmt.Split('.');
+            string[] spamt = (TbAmt ?? "").Split('.');
             if (spamt != null)
             {
                 symbol.Text = TbSymbol;
@@ -254,7 +254,7 @@ DependencyProperty.Register("TextAlignment", typeof(TextAlignment), typeof(Numbe
             if (IsFocus)
             {
                 decimal d = 0;
-                decimal.TryParse(tbtxt.Text.Replace(TbSymbol, ""), out d);
+                decimal.TryParse(string.IsNullOrEmpty(TbSymbol) ? tbtxt.Text : tbtxt.Text.Replace(TbSymbol, ""), out d);
                 TbAmt = d.ToString();
             }
         }
