@@ -28,27 +28,33 @@ namespace K.Controls.Controls
         public static Action RefreshAction;
         public TextBlockEx()
         {
+            Action refresh = null;
             this.Loaded += (o, e) =>
                {
-                   // A handler is added on each load; it only ever sets strikethrough and never
-                   // clears it when IsOcr turns false.
-                   RefreshAction += () =>
+                   // A handler is added on each load; it sets strikethrough to match IsOcr and
+                   // clears only the strikethrough it set, so other decorations stay.
+                   RefreshAction -= refresh;
+                   refresh = () =>
                      {
                          if (IsOcr)
                          {
                              this.TextDecorations = System.Windows.TextDecorations.Strikethrough;
                          }
+                         else if (this.TextDecorations == System.Windows.TextDecorations.Strikethrough)
+                         {
+                             this.TextDecorations = null;
+                         }
                      };
+                   RefreshAction += refresh;
+                   refresh();
                };
             this.Unloaded += (o, e) =>
                  {
                      if (RefreshAction!=null)
                      {
-                         // Removes every subscriber, including those of instances still loaded.
-                         foreach (var d in RefreshAction.GetInvocationList())
-                         {
-                             RefreshAction -= d as Action;
-                         }
+                         // Removes only this instance's subscriber.
+                         RefreshAction -= refresh;
+                         refresh = null;
                      }
                  };
         }
