@@ -23,8 +23,8 @@ namespace K.Controls.Controls
     public class TextBoxEx : TextBox
     {
         /// <summary>
-        /// Shared by every instance. Each Loaded adds one more handler, any instance's IsOcr change
-        /// runs all of them, and any instance's Unloaded removes all of them.
+        /// Shared by every instance. Each loaded instance adds one handler, any instance's IsOcr
+        /// change runs all of them, and an instance's Unloaded removes only its own handler.
         /// </summary>
         public static Action RefreshAction;
 
@@ -58,27 +58,32 @@ namespace K.Controls.Controls
                 this.SearchClick?.Invoke(this, null);
             }));
 
-            // Loaded can fire more than once, and each time it adds another handler to the shared
-            // RefreshAction.
+            // Loaded can fire more than once, and each time it puts this instance's single handler
+            // on the shared RefreshAction.
+            Action refresh = () =>
+            {
+                // Sets strikethrough to match IsOcr and clears only the strikethrough it set, so
+                // other decorations stay.
+                if (this.IsOcr)
+                {
+                    this.TextDecorations = System.Windows.TextDecorations.Strikethrough;
+                }
+                else if (this.TextDecorations == System.Windows.TextDecorations.Strikethrough)
+                {
+                    this.TextDecorations = null;
+                }
+            };
             this.Loaded += (o, e) =>
             {
-                RefreshAction += () =>
-                {
-                    // The handler only ever sets strikethrough, so clearing IsOcr later leaves an
-                    // existing decoration in place.
-                    if (this.IsOcr)
-                    {
-                        this.TextDecorations = System.Windows.TextDecorations.Strikethrough;
-                    }
-                };
+                RefreshAction -= refresh;
+                RefreshAction += refresh;
+                refresh();
             };
 
-            // Removes every subscriber, including those of other instances that are still loaded.
+            // Removes only this instance's handler.
             this.Unloaded += (o, e) =>
             {
-                if (RefreshAction != null)
-                    foreach (Action d in RefreshAction.GetInvocationList())
-                        RefreshAction -= d;
+                RefreshAction -= refresh;
             };
         }
         /// <summary>
@@ -464,12 +469,12 @@ namespace K.Controls.Controls
 
         double fontSize = 1;
         /// <summary>
-        /// Filtering and shrinking run before base.OnTextChanged raises TextChanged, so the masking
-        /// handler only ever sees text that has already been filtered.
+        /// Filtering and shrinking run before base.OnTextChanged raises TextChanged. In password
+        /// mode the masking handler filters the real characters instead.
         /// </summary>
         protected override void OnTextChanged(TextChangedEventArgs e)
         {
-            if (!string.IsNullOrEmpty(this.RegexStr))
+            if (!string.IsNullOrEmpty(this.RegexStr) && !this.IsPasswordBox)
             {
                 if (!this.IsReadOnly)
                 {
@@ -536,6 +541,11 @@ namespace K.Controls.Controls
                 // Masking works by rewriting Text on every change, while PasswordStr keeps the
                 // real characters.
                 this.TextChanged += SJTextBox_TextChanged;
+                // Switched on at runtime: the text already shown becomes the start of PasswordStr,
+                // so the change offsets line up with it.
+                if (this.IsInitialized)
+                    this.PasswordStr = this.Text;
+                this.IsResponseChange = this.IsInitialized;
             }
             else
             {
@@ -545,8 +555,8 @@ namespace K.Controls.Controls
 
 
         /// <summary>
-        /// False until OnInitialized sets it, and only when IsPasswordBox is already true at that
-        /// point. While it is false the masking handler ignores changes.
+        /// False until OnInitialized sets it with IsPasswordBox already true, or IsPasswordBox turns
+        /// true after initialization. While it is false the masking handler ignores changes.
         /// </summary>
         private bool IsResponseChange;
         private StringBuilder PasswordBuilder;
@@ -565,17 +575,21 @@ namespace K.Controls.Controls
                 return;
             }
 
+            string clear = this.PasswordStr;
             foreach (TextChange item in e.Changes)
             {
-                this.PasswordStr = this.PasswordStr.Remove(item.Offset, item.RemovedLength);
-                this.PasswordStr = this.PasswordStr.Insert(item.Offset, this.Text.Substring(item.Offset, item.AddedLength));
+                clear = clear.Remove(item.Offset, item.RemovedLength);
+                clear = clear.Insert(item.Offset, this.Text.Substring(item.Offset, item.AddedLength));
                 lastOffset = item.Offset;
             }
+            // A result that fails RegexStr is dropped and the previous characters are kept.
+            if (this.IsReadOnly || string.IsNullOrEmpty(this.RegexStr) || clear.Length == 0 || Regex.IsMatch(clear, this.RegexStr))
+                this.PasswordStr = clear;
 
             // Blocks the TextChanged raised by this assignment so the mask characters are not
             // copied into PasswordStr.
             this.IsResponseChange = false;
-            this.Text = ConvertToPasswordChar(this.Text.Length);
+            this.Text = ConvertToPasswordChar(this.PasswordStr.Length);
             this.IsResponseChange = true;
             // Replacing Text moves the caret, so it is put back at the end. Edits in the middle
             // therefore end with the caret at the end.
