@@ -33,6 +33,15 @@ namespace K.Controls.Controls
             InitializeComponent();
             this.IsVisibleChanged += TimerButton_IsVisibleChanged;
             this.Unloaded += TimerButton_Unloaded; ;
+            this.Loaded += TimerButton_Loaded;
+        }
+
+        private void TimerButton_Loaded(object sender, RoutedEventArgs e)
+        {
+            this.IsVisibleChanged -= TimerButton_IsVisibleChanged;
+            this.IsVisibleChanged += TimerButton_IsVisibleChanged;
+            if (this.IsVisible && ReturnTimer == null)
+                TimerButton_IsVisibleChanged(this, default(DependencyPropertyChangedEventArgs));
         }
 
         private void TimerButton_Unloaded(object sender, RoutedEventArgs e)
@@ -41,7 +50,7 @@ namespace K.Controls.Controls
         {
             // Each showing restarts the timer, so a full second passes before the first decrement.
             // TimeStr is not reset here, so the countdown continues from its current value.
-            if (this.Visibility == Visibility.Visible)
+            if (this.IsVisible)
             {
                 if (ReturnTimer == null)
                     ReturnTimer = new DispatcherTimer();
