@@ -44,7 +44,7 @@ namespace K.Core.Tools
             StringBuilder builder = new StringBuilder();
             PropertyInfo[] infos = model.GetType().GetProperties();
             foreach (var item in infos) {
-                if (filers == null || filers.Contains(item.Name))
+                if (filers != null && filers.Contains(item.Name))
                     continue;
                 builder.Append(string.Format("{0}={1}&", item.Name, item.GetValue(model, null)));
             }
@@ -55,7 +55,7 @@ namespace K.Core.Tools
             StringBuilder builder = new StringBuilder();
             if (model != null && model.Count() > 0) {
                 foreach (var item in model) {
-                    if (filers == null || filers.Contains(item.Key))
+                    if (filers != null && filers.Contains(item.Key))
                         continue;
                     builder.Append(item.Key + "=" + item.Value + "&");
                 }
@@ -85,6 +85,8 @@ namespace K.Core.Tools
             Dictionary<string, string> _new = new Dictionary<string, string>();
             foreach (var item in kvs) {
                 kv = item.Split('=');
+                if (kv.Length < 2)
+                    continue;
                 _new.Add(kv[0], kv[1]);
             }
             Assembly ass = Assembly.GetAssembly(typeof(T));
@@ -102,7 +104,7 @@ namespace K.Core.Tools
         }
 
         static object GetObject(PropertyInfo p, string value) {
-            switch (p.Name.ToString().ToLower()) {
+            switch (p.PropertyType.Name.ToLower()) {
                 case "int16":
                     return Convert.ToInt16(value);
 
