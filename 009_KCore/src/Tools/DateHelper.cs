@@ -35,7 +35,7 @@ namespace K.Core.Tools
         {
             Stop();
             DateTime dt = DateTime.Now;
-            DateTime.TryParse(str, out dt);
+            if (!DateTime.TryParse(str, out dt)) dt = DateTime.Now;
             _dt = dt;
             timer.Change(0, intervalTime);
         }
