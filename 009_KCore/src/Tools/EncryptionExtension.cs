@@ -77,7 +77,7 @@ namespace K.Core.Tools
                             returnStream.Write(tempBytes, 0, size);
                         }
                         returnStream.ToArray();
-                        return System.Convert.ToBase64String(returnStream.ToArray());
+                        return Encoding.UTF8.GetString(returnStream.ToArray());
                     }
                 }
             }
