@@ -72,8 +72,8 @@ namespace K.Core.Tools
                 var content = new StringContent(GetParameter(sendData));
                 content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
                 HttpClient httpClient = new HttpClient();
-                var message = httpClient.PostAsync(url, content);//将body放入请求体中
-                return true;
+                var message = httpClient.PostAsync(url, content).Result;//将body放入请求体中
+                return message.IsSuccessStatusCode;
             }
             catch (Exception)
             {
@@ -134,8 +134,8 @@ namespace K.Core.Tools
                 }
                 HttpClient client = new HttpClient();
                 client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
-                var result = client.GetAsync(url, HttpCompletionOption.ResponseContentRead);
-                return true;
+                var result = client.GetAsync(url, HttpCompletionOption.ResponseContentRead).Result;
+                return result.IsSuccessStatusCode;
             }
             catch (Exception)
             {
