@@ -56,7 +56,7 @@ namespace K.Core.Tools
                             if (cutsStrCout < charWidth)
                             {
                                 int leftMarginWidth = (charWidth - cutsStrCout) / 2;
-                                var appStr = new string(' ', leftMarginWidth) + str + new string(' ', charWidth - leftMarginWidth - cutsStrCout);
+                                var appStr = new string(' ', leftMarginWidth) + cutStr + new string(' ', charWidth - leftMarginWidth - cutsStrCout);
                                 sb.Append(appStr);
                             }
                             else
@@ -140,7 +140,7 @@ namespace K.Core.Tools
                 for (int row = 0; row < 2; row++)
                 {
                     string cutStr = CommHelper.CutString(str, flag, charWidth);
-                    if (!string.IsNullOrEmpty(cutStr))
+                    if (!string.IsNullOrEmpty(cutStr) || row == 1)
                     {
                         var cutsStrCout = StrLen(cutStr);
                         //第二行
@@ -153,7 +153,7 @@ namespace K.Core.Tools
                             }
                             else
                             {
-                                sb.Append(cutStr + new string(' ', charWidth - cutsStrCout - strCountLen - strLen2 + 1) + str2 + "\r\n");
+                                sb.Append(cutStr + strCount + new string(' ', charWidth - cutsStrCout - strCountLen - strLen2 + 1) + str2 + "\r\n");
                             }
                         }
                         else
