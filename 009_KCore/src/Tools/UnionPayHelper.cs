@@ -114,11 +114,11 @@ namespace K.Core.Tools
                 result.FlowNo = km_unionpay_com.Km_UnionCommon.km_payfun.PayStrParm.CardNo;
                 result.PayNo = PayNoConverter(km_unionpay_com.Km_UnionCommon.km_payfun.PayStrParm.PayMemo);
 
-                // CardNo from the library is used as the flow number. When it is empty, a new flow
-                // number is generated, distinct from the one passed to OpenIni.
+                // CardNo from the library is used as the flow number. When it is empty, the flow
+                // number passed to OpenIni is used.
                 if (string.IsNullOrEmpty(result.FlowNo))
                 {
-                    result.FlowNo = CommHelper.GetFlowNo();
+                    result.FlowNo = flowNo;
                 }
                 result.Amt = km_unionpay_com.Km_UnionCommon.km_payfun.PayStrParm.TradeAmount;
 
