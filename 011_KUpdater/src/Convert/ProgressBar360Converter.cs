@@ -16,7 +16,7 @@ namespace K.Updater.Convert
             // Near-complete progress returns exactly 360. Otherwise e.g. 0.5 gives 180.
             if (progress >= 0.9998999834060669)
             {
-                return 360;
+                return 360.0;
             }
             return 360 * progress;
         }
