@@ -177,10 +177,9 @@ namespace K.Updater
                 userStateToLifetime[taskId] = asyncOp;
             }
             WorkerEventHandler workerDelegate = FileCopyWorker;
-            // The worker is called directly, so the copy runs on the caller's thread and CopyAsync
-            // returns only when it finishes. Progress and completion are still posted through
-            // asyncOp.
-            workerDelegate(sourcePath, asyncOp);
+            // The worker runs on a thread-pool thread, so CopyAsync returns at once. Progress and
+            // completion are posted through asyncOp.
+            ThreadPool.QueueUserWorkItem(state => workerDelegate(sourcePath, asyncOp));
         }
 
         /// <summary>
