@@ -533,10 +533,13 @@ namespace K.Updater
             try
             {
                 //还原文件
-                string destFolder = Path.Combine(Path.GetFullPath("."));
-                CopyFolder(backupFilePath, destFolder);
+                string destFolder = Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory);
+                int result = CopyFolder(backupFilePath, destFolder);
                 //完成还原文件后删除备份目录
-                Directory.Delete(backupFilePath, true);
+                if (result == 1)
+                {
+                    Directory.Delete(backupFilePath, true);
+                }
             }
             catch (Exception ex)
             {
@@ -585,9 +588,9 @@ namespace K.Updater
         public int CopyFolder(string sourceFolder, string destFolder)
         {
             // Recursive copy that overwrites existing files and skips names in NoBackUpFiles. A
-            // file that fails to copy is only logged. The result is 0 only when creating or
-            // listing a folder fails, after a message box; a failing subfolder does not change its
-            // parent's result.
+            // file that fails to copy is logged and makes the result 0, as does a failing
+            // subfolder; creating or listing a folder that fails shows a message box first.
+            int result = 1;
             try
             {
                 //判断目标目录是否存在，如果不存在，就进行创建
@@ -622,6 +625,7 @@ namespace K.Updater
                         catch (Exception e)
                         {
                             Share.WriteLog("文件复制失败,源文件路径sourceFolder：" + sourceFolder + ",目标文件路径destFolder：" + destFolder, "File.Copy", e);
+                            result = 0;
                         }
 
                     }
@@ -641,10 +645,13 @@ namespace K.Updater
                     // into its own backup. The comparison is an exact string match.
                     if (srcSourceFile != backupFilePath)
                     {
-                        CopyFolder(srcSourceFile, destFile);
+                        if (CopyFolder(srcSourceFile, destFile) == 0)
+                        {
+                            result = 0;
+                        }
                     }
                 }
-                return 1;
+                return result;
             }
             catch (Exception ex)
             {
