@@ -38,6 +38,10 @@ namespace K.Updater.Models
                 return;
             }
             var dir1 = Path.Combine(Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory), "db", "kpos", "upgrade");
+            if (!Directory.Exists(dir1))
+            {
+                return;
+            }
             var files = Directory.GetFiles(dir1, "*.zip", SearchOption.TopDirectoryOnly);
             if (files.Length == 0)
             {
