@@ -198,8 +198,8 @@ namespace K.Updater
                 {
                     GetDirFiles(dir, ref localFiless);
                 }
-                // In this pass files from all subfolders are flattened, so a package file can pair
-                // with a same-named local file in any matched folder.
+                // In this pass files from all subfolders are flattened. A package file pairs only
+                // with the local file at the same path relative to its root.
                 AddUpgradAndBackFiles(UpLoadFiles.ToArray(), localFiless.ToArray());
             }
             catch (Exception ex)
@@ -498,8 +498,11 @@ namespace K.Updater
                 string basePath = AppDomain.CurrentDomain.BaseDirectory;
                 // Must run before FailClear, which deletes the backup. Only replaced files are
                 // restored. Files new to this update stay in place.
-                CopyFolder(backupFilePath, basePath, true);
-                FailClear();
+                // The backup is kept when any file could not be restored.
+                if (!Directory.Exists(backupFilePath) || CopyFolder(backupFilePath, basePath, true))
+                {
+                    FailClear();
+                }
             }
             catch (Exception ex)
             {
@@ -514,6 +517,7 @@ namespace K.Updater
         /// <returns></returns>
         private bool CopyFolder(string sourceFolder, string destFolder, bool isRoll)
         {
+            var result = true;
             try
             {
                 //如果目标路径不存在,则创建目标路径
@@ -544,6 +548,7 @@ namespace K.Updater
                     catch (Exception ex2)
                     {
                         Share.WriteLog("文件" + msg + "失败,源文件路径：" + file + ",目标文件路径：" + dstFile, "File.Copy", ex2);
+                        result = false;
                     }
                 }
                 //如果有子文件夹就得到子文件夹将得到的子文件夹当成一个源文件夹递归调用自身  
@@ -557,7 +562,7 @@ namespace K.Updater
                     //不复制备份文件夹
                     if (folder != backupFilePath)
                     {
-                        CopyFolder(folder, dstFolder, isRoll);
+                        result = CopyFolder(folder, dstFolder, isRoll) && result;
                     }
                 }
             }
@@ -566,7 +571,7 @@ namespace K.Updater
                 Share.WriteLog("文件复制失败", nameof(CopyFolder), ex);
                 return false;
             }
-            return true;
+            return result;
         }
 
         /// <summary>
@@ -617,9 +622,9 @@ namespace K.Updater
 
                         foreach (var item2 in localFiles)
                         {
-                            // Names compare case-insensitively. Only the first local match is
-                            // examined.
-                            if (string.Compare(fileName, Path.GetFileName(item2), true) == 0)
+                            // Relative paths compare case-insensitively. Only the first local
+                            // match is examined.
+                            if (string.Compare(item.Substring(_ZipTempFileFolder.Length), item2.Substring(AppDomain.CurrentDomain.BaseDirectory.Length), true) == 0)
                             {
                                 isExist = true;
                                 // A size difference decides the file without hashing.
@@ -711,8 +716,8 @@ namespace K.Updater
                     var newVersion = newFileVer.FileVersion;
                     if (!string.IsNullOrEmpty(oldVersion) && !string.IsNullOrEmpty(newVersion))
                     {
-                        if (int.TryParse(oldVersion.Replace(".", ""), out int oldNum) && int.TryParse(newVersion.Replace(".", ""), out int newNum) &&
-                            oldNum > newNum)
+                        if (Version.TryParse(oldVersion, out Version oldVer) && Version.TryParse(newVersion, out Version newVer) &&
+                            oldVer > newVer)
                         {
                             isNeedUpgrade = false;
                         }
@@ -754,8 +759,8 @@ namespace K.Updater
                     var newVersion = newFileVer.FileVersion;
                     if (!string.IsNullOrEmpty(oldVersion) && !string.IsNullOrEmpty(newVersion))
                     {
-                        if (int.TryParse(oldVersion.Replace(".", ""), out int oldNum) && int.TryParse(newVersion.Replace(".", ""), out int newNum) &&
-                            oldNum > newNum)
+                        if (Version.TryParse(oldVersion, out Version oldVer) && Version.TryParse(newVersion, out Version newVer) &&
+                            oldVer > newVer)
                         {
                             isNeedUpgrade = false;
                         }
