@@ -119,6 +119,8 @@ namespace K.WeighService
                     weight = weight.Replace(",", ".");
                 }
 
+                // A gram value ("G" with no "kg") is divided by 1000 to give kilograms.
+                bool isGram = !weight.Contains("KG") && !weight.Contains("kg") && weight.Contains("G");
                 if (weight.Contains("KG"))
                 {
                     weight = weight.Replace("KG", "");
@@ -128,12 +130,16 @@ namespace K.WeighService
                     weight = weight.Replace("kg", "");
                 }
 
-                // Only "G" is stripped here, so a gram value is not divided by 1000.
                 if (weight.Contains("G"))
                 {
                     weight = weight.Replace("G", "");
                 }
-                WeightOut = Convert.ToDecimal(weight.Trim());
+                decimal value = Convert.ToDecimal(weight.Trim());
+                if (isGram)
+                {
+                    value = value / 1000m;
+                }
+                WeightOut = value;
                 // The library reports no stability, so every parsed read counts as stable.
                 IsStable = true;
             }
