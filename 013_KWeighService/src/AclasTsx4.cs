@@ -32,7 +32,7 @@ namespace K.WeighService
         /// 取得重量值
         /// </summary>
         [DllImport("AclasTsx4.dll", EntryPoint = "__GetWeight", CallingConvention = CallingConvention.StdCall)]
-        private static extern string __GetWeight();
+        private static extern IntPtr __GetWeight();
 
 
         [DllImport("AclasTsx4.dll", EntryPoint = "__udeTare", CallingConvention = CallingConvention.StdCall)]
@@ -43,7 +43,7 @@ namespace K.WeighService
         private static extern bool __uCleart();
 
         [DllImport("AclasTsx4.dll", EntryPoint = "__udeWeight", CallingConvention = CallingConvention.StdCall)]
-        private static extern string __udeWeight();
+        private static extern IntPtr __udeWeight();
 
 
         public override void Open()
@@ -91,12 +91,12 @@ namespace K.WeighService
             string result = "";
             try
             {
-                 result = __GetWeight();
+                 result = Marshal.PtrToStringAnsi(__GetWeight());
                 // An empty or whitespace reply from __GetWeight falls back to __udeWeight.
                 if (string.IsNullOrWhiteSpace(result))
                 {
                     //  这里是兼容用的  
-                    result = __udeWeight();
+                    result = Marshal.PtrToStringAnsi(__udeWeight());
                 }
                 if (string.IsNullOrEmpty(result))
                 {
