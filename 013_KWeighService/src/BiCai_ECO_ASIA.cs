@@ -2,6 +2,7 @@ using K.Service;
 using K.Service.Dtos.Weight;
 using K.Service.Enums;
 using System;
+using System.Globalization;
 
 namespace K.WeighService
 {
@@ -74,9 +75,9 @@ namespace K.WeighService
         /// </summary>
         public void SendCmdToScale()
         {
-            // Tare with the dot removed, padded to five digits. 1.25 gives "eco00125", but 1.250
-            // gives "eco01250", so the digit count depends on the decimal's scale.
-            string differ = "eco" + Convert.ToInt32(TareWeight.ToString().Replace(".", "")).ToString("D5"); ;
+            // Tare with the dot removed, padded to five digits, written with the invariant culture
+            // so a comma culture gives the same digits: 1.250 gives "eco01250".
+            string differ = "eco" + Convert.ToInt32(TareWeight.ToString(CultureInfo.InvariantCulture).Replace(".", "")).ToString("D5"); ;
             try
             {
                 if (this.IsOpened)
