@@ -96,8 +96,8 @@ namespace K.WeighService
                         sRespMsg += "\n FixSeparator：" + Encoding.Default.GetString(sStr, 8, 1);
                         sRespMsg += "\n Tare_weight：" + Encoding.Default.GetString(sStr, 9, 7);
                         var textResult = Encoding.Default.GetString(sStr, 1, 7);
-                        // Non-numeric weight text throws, and the exception is only logged.
-                        // WeightOut keeps its previous value.
+                        // Non-numeric weight text throws; the catch keeps the previous
+                        // WeightOut and reports the reading unstable.
                         this.WeightOut = System.Convert.ToDecimal(textResult);
                         var textTareWeight = Encoding.Default.GetString(sStr, 9, 7);
                         TareWeight = System.Convert.ToDecimal(textTareWeight);
@@ -110,6 +110,7 @@ namespace K.WeighService
             }
             catch (System.Exception ext)
             {
+                this.IsStable = false;
                 sRespMsg = "异常:" + ext.Message;
                 
                 var errorInfo = "GetWeightFromScale 返回取重完整数据：" + sRespMsg + Encoding.Default.GetString(sStr, 0, (sStr.Length - 1));
