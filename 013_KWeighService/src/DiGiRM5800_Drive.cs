@@ -88,19 +88,22 @@ namespace K.WeighService
 						//获取返回值0位置状态码
 						int status = data[0];
 
-						//判断返回值0位置状态码重量是否稳定
-						IsStable = (status & 0x01) == 0x01;
-
 						//获取当前称重值（取返回值1-7为称重总重数据）
-						WeightOut = Convert.ToDecimal(Encoding.Default.GetString(data, 1, 7));
+						var weight = Convert.ToDecimal(Encoding.Default.GetString(data, 1, 7));
 
 						//读取称重皮重值（取返回值9-15为称重去皮重量数据）
-						TareWeight = Convert.ToDecimal(Encoding.Default.GetString(data, 9, 7));
+						var tare = Convert.ToDecimal(Encoding.Default.GetString(data, 9, 7));
+
+						//判断返回值0位置状态码重量是否稳定
+						IsStable = (status & 0x01) == 0x01;
+						WeightOut = weight;
+						TareWeight = tare;
 					}
 				}
 			}
 			catch (Exception ex)
 			{
+				IsStable = false;
 				string strtemp1 = "异常:" + ex.Message;
 				// The dump drops the last byte of the buffer because the count is data.Length - 1.
 				String asTemp = "GetWeightFromScale 返回取重完整数据：" + strtemp1 + Encoding.Default.GetString(data, 0, data.Length - 1);
