@@ -44,13 +44,12 @@ namespace K.WeighService
 				{
 					//消息头（2Byte）+指令参数N +校验和（1Byte）
 					var buffers = new byte[] { 0x55, 0xAA, 0x02, 0x04 };
-					// The XOR checksum is added only to data, but buffers is what gets written, so
-					// the packet goes out without it.
+					// The XOR checksum is appended to data, which is what gets written.
 					byte sc = GetCheckSum(buffers);
 					List<byte> data = buffers.ToList();
 					data.Add(sc);
 					if (IsOpened)
-						SerialPortCurrentInstance.Write(buffers, 0, buffers.Length);
+						SerialPortCurrentInstance.Write(data.ToArray(), 0, data.Count);
 				}
 				Log.WriteLog("映拓清零！");
 			}
@@ -73,7 +72,7 @@ namespace K.WeighService
 			try
 			{
 				if (IsOpened)
-					SerialPortCurrentInstance.Write(buffers, 0, buffers.Length);
+					SerialPortCurrentInstance.Write(data.ToArray(), 0, data.Count);
 				Log.WriteLog("映拓去皮！");
 			}
 			catch (Exception ex)
@@ -101,7 +100,7 @@ namespace K.WeighService
 						uint sa = uint.Parse((s[6] + s[7] + s[8]), System.Globalization.NumberStyles.AllowHexSpecifier);
 						string s1 = sa.ToString();
 						// 状态字节转换为二进制
-						String stringWithHex = Convert.ToString(byte.Parse(s[4]), 2);
+						String stringWithHex = Convert.ToString(byte.Parse(s[4], NumberStyles.HexNumber), 2);
 						String hexChange = Convert.ToString(60, 2);
 						String strTemp1 = "";
 						// Values under 100 are padded to three digits, so 5 becomes "0.005".
@@ -153,7 +152,7 @@ namespace K.WeighService
 
 			// The reply is read straight after the request, so a reply that arrives late is picked
 			// up by the next poll.
-			SendDataToScale(buffers);
+			SendDataToScale(data.ToArray());
 			int count = SerialPortCurrentInstance.BytesToRead;
 			byte[] rbuf = new byte[count];
 			SerialPortCurrentInstance.Read(rbuf, 0, count);

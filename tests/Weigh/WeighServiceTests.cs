@@ -92,6 +92,26 @@ namespace KPos.Tests.Weigh
         }
 
         [Fact]
+        public void GL_A622_sends_its_packets_with_the_checksum_and_reads_any_status_byte()
+        {
+            var dir = Scale.TempDir();
+            using (var device = new Pty().LinkAs(dir, "COM2"))
+            {
+                var weigh = Scale.Service();
+                weigh.Open("GL_A622", Scale.Port(Path.Combine(dir, "COM2")));
+                Assert.Equal(new byte[] { 0x3C, 0x59, 0x50, 0x3E, 0x09 }, device.ReadAll(3000, 300));
+                var r = Scale.Read(weigh, device, new byte[] { 0x55, 0xAA, 0x82, 0x02, 0x2A, 0x00, 0x00, 0x04, 0xE2, 0xBE });
+                Assert.Equal((1.25m, true), (r.Weight, r.IsStable));
+                Assert.Equal(new byte[] { 0x55, 0xAA, 0x02, 0x67, 0x9A }, device.ReadAll(3000, 300));
+                weigh.SendZero();
+                Assert.Equal(new byte[] { 0x55, 0xAA, 0x02, 0x04, 0xF9 }, device.ReadAll(3000, 300));
+                weigh.SendTare("0.100");
+                Assert.Equal(new byte[] { 0x55, 0xAA, 0x02, 0x03, 0xFE }, device.ReadAll(3000, 300));
+                weigh.Close();
+            }
+        }
+
+        [Fact]
         public void Zero_and_tare_commands_reach_the_scale()
         {
             var dir = Scale.TempDir();
