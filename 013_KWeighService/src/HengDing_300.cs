@@ -41,7 +41,7 @@ namespace K.WeighService
 		{
 			// Stability is cleared first, so a poll with no new data reports unstable.
 			IsStable = false;
-			decimal Weight = 0;
+			decimal Weight = WeightOut;
 			if (string.IsNullOrEmpty(resultValue))
 			{
 				return WeightOut;
