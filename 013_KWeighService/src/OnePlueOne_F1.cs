@@ -122,17 +122,20 @@ namespace K.WeighService
                         if (item.isBmp)
                         {
                             var bitmap1 = ByteArrayToBitmap(item.bmpData);
-                            // Width-to-height ratio, so the image can be scaled to 160 px wide
-                            // with its aspect kept; a 320x160 image gives ratio 2 and becomes
-                            // 160x80.
-                            var ration = ((decimal)bitmap1.Width) / (decimal)bitmap1.Height;
-                            bitmap1 = ScaleToSize(bitmap1, 160, (int)(160 / ration));
-                            int imgWidth = bitmap1.Width;
-                            int imgHeight = bitmap1.Height;
-                            Rectangle r = new Rectangle(20, (int)(left + 10), imgWidth, imgHeight);
-                            graphics.DrawImage(bitmap1, r, 0, 0, imgWidth, imgHeight, GraphicsUnit.Pixel);
-                            // Moves the cursor below the image, with a 20 px gap.
-                            left += imgHeight + 20;
+                            if (bitmap1 != null)
+                            {
+                                // Width-to-height ratio, so the image can be scaled to 160 px wide
+                                // with its aspect kept; a 320x160 image gives ratio 2 and becomes
+                                // 160x80.
+                                var ration = ((decimal)bitmap1.Width) / (decimal)bitmap1.Height;
+                                bitmap1 = ScaleToSize(bitmap1, 160, (int)(160 / ration));
+                                int imgWidth = bitmap1.Width;
+                                int imgHeight = bitmap1.Height;
+                                Rectangle r = new Rectangle(20, (int)(left + 10), imgWidth, imgHeight);
+                                graphics.DrawImage(bitmap1, r, 0, 0, imgWidth, imgHeight, GraphicsUnit.Pixel);
+                                // Moves the cursor below the image, with a 20 px gap.
+                                left += imgHeight + 20;
+                            }
                         }
                         // textfont "1" selects bold text shifted 1 px left, and "0" restores
                         // regular text; any other value keeps the previous entry's font.
@@ -188,8 +191,9 @@ namespace K.WeighService
             try
             {
                 using (System.IO.Stream stream = new MemoryStream(byteArray))
+                using (var source = new Bitmap(stream))
                 {
-                    return new Bitmap(stream);
+                    return new Bitmap(source);
                 }
             }
             catch (Exception)
