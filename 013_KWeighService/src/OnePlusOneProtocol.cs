@@ -116,11 +116,8 @@ namespace K.WeighService
                         switch (i)
                         {
                             case 1:
-                                if (strs[i] == "S")
-                                {
-                                    // IsStable is only ever set to true here, never back to false.
-                                    IsStable = true;
-                                }
+                                // IsStable follows the stability field of each reading.
+                                IsStable = strs[i] == "S";
                                 break;
                             case 4:
                                 WeightOut = Convert.ToDecimal(strs[i].Trim());
