@@ -22,7 +22,7 @@ namespace K.WeighService
         private byte[] _saveData = new byte[1];
         private decimal GetWeight(byte[] resultByte)
         {
-            var weight = (decimal)0;
+            var weight = WeightOut;
             var resultCode = CharTranslateUtil.BytesToString(resultByte);
             if (string.IsNullOrEmpty(resultCode))
             {
@@ -90,6 +90,7 @@ namespace K.WeighService
                             if (newByte.Length - k <= 1)
                             {
                                 //没有多余数据
+                                _saveData = new byte[0];
                                 break;
                             }
                             // Keeps the bytes after the frame end, to be joined with the next
@@ -110,16 +111,18 @@ namespace K.WeighService
                     }
                     else
                     {
-                        // Bytes that are not a frame end overwrite the carry with the whole
-                        // buffer.
-                        _saveData = newByte;
+                        // Bytes that are not a frame end overwrite the carry with the last
+                        // fourteen bytes of the buffer.
+                        var keep = Math.Min(newByte.Length, 14);
+                        _saveData = new byte[keep];
+                        Array.Copy(newByte, newByte.Length - keep, _saveData, 0, keep);
                     }
 
                 }
 
                 #endregion
 
-                // Returns 0 when no complete frame is found.
+                // Returns the current weight when no complete frame is found.
                 return weight;
 
 

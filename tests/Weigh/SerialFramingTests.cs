@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text;
 using KPos.Tests.Helpers;
 using Xunit;
@@ -25,6 +26,23 @@ namespace KPos.Tests.Weigh
                 Assert.Equal((1.2m, true), (r.Weight, r.IsStable));
                 r = Scale.Read(weigh, device, Line(".300kg,    0.00"));
                 Assert.Equal((1.3m, false), (r.Weight, r.IsStable));
+                weigh.Close();
+            }
+        }
+
+        [Fact]
+        public void PinShuaShua_keeps_the_last_weight_while_a_frame_is_split_across_polls()
+        {
+            byte[] Frame(string weight) => Encoding.ASCII.GetBytes("\u00010S+" + weight + "kg  \u0004");
+            var dir = Scale.TempDir();
+            using (var device = new Pty().LinkAs(dir, "COM2"))
+            {
+                var weigh = Scale.Service();
+                weigh.Open("PinShuaShuaPC", Scale.Port(Path.Combine(dir, "COM2")));
+                Assert.Equal(1.25m, Scale.Read(weigh, device, Frame("01.250")).Weight);
+                var next = Frame("01.300");
+                Assert.Equal(1.25m, Scale.Read(weigh, device, next.Take(7).ToArray()).Weight);
+                Assert.Equal(1.3m, Scale.Read(weigh, device, next.Skip(7).ToArray()).Weight);
                 weigh.Close();
             }
         }
