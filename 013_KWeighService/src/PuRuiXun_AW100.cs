@@ -60,12 +60,12 @@ namespace K.WeighService
                     for (int i = fff.Length - 1; i >= 0; i--)
                     {
                         // A fragment of 45 or more hex characters is treated as a full record. The
-                        // 42 characters taken from the joined string become 21 bytes of ASCII.
+                        // first 42 characters of that fragment become 21 bytes of ASCII.
                         if (fff[i].Length >= 45)
                         {
 
                             //1-42位
-                            resultByte = resultByte.Substring(1, 42);
+                            resultByte = fff[i].Substring(0, 42);
                             Log.WriteLog("普瑞逊-AW100-PC秤", "取1-42位: " + resultByte);
                             byte[] bytBuffer = new byte[resultByte.Length / 2];
                             for (int j = 0; j < resultByte.Length / 2; j++)

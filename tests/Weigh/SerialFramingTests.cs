@@ -46,5 +46,22 @@ namespace KPos.Tests.Weigh
                 weigh.Close();
             }
         }
+
+        [Fact]
+        public void PuRuiXun_reads_its_reply_and_the_newest_of_two_replies_in_one_read()
+        {
+            byte[] Reply(string record) => Encoding.ASCII.GetBytes("\n" + record + "\r\n");
+            var dir = Scale.TempDir();
+            using (var device = new Pty().LinkAs(dir, "COM2"))
+            {
+                var weigh = Scale.Service();
+                weigh.Open("PuRuiXun_AW100", Scale.Port(Path.Combine(dir, "COM2")));
+                var r = Scale.Read(weigh, device, Reply("0,1,0,0.100,01.250,00kg"));
+                Assert.Equal((1.25m, true, 0.1m), (r.Weight, r.IsStable, r.TareWeight));
+                r = Scale.Read(weigh, device, Reply("0,1,0,0.000,01.000,00kg").Concat(Reply("0,0,0,0.000,01.500,00kg")).ToArray());
+                Assert.Equal((1.5m, false), (r.Weight, r.IsStable));
+                weigh.Close();
+            }
+        }
     }
 }
