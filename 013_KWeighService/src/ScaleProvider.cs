@@ -61,7 +61,7 @@ namespace K.WeighService
             int weight = 0;
             s.ReadWeight(out weight, 10);
             // OPOS weights are integers in thousandths; 1250 becomes 1.25.
-            ScaleLiveWeight = Convert.ToDecimal(s.ScaleLiveWeight * 0.001);
+            ScaleLiveWeight = Convert.ToDecimal(weight * 0.001);
             TareWeight = Convert.ToDecimal(s.TareWeight * 0.001);
         }
 
