@@ -6,8 +6,8 @@ using System.Text;
 namespace K.WeighService
 {
     /// <summary>
-    /// Polls a local TCP service for weight; each SendMessage call opens a fresh socket and the
-    /// result is parsed from whatever bytes are already buffered.
+    /// Polls a local TCP service for weight; each SendMessage call opens a fresh socket, waits for
+    /// the reply and closes the socket again.
     /// </summary>
     public class TaiHang_ASC_L_Pos : CalculateWeight
     {
@@ -44,8 +44,8 @@ namespace K.WeighService
                     Log.WriteLog("太航ASC-L-Pos", "SendMessage的SendMessagejjj: " + WorkingSocket.Connected.ToString());
                     WorkingSocket.Send(brfs);
                     Log.WriteLog("太航ASC-L-Pos", "SendMessage的SendMessagemmm: " + WorkingSocket.Available.ToString());
-                    // Available is read straight after Send with no wait, so a reply that has not
-                    // arrived yet yields an empty result.
+                    // Waits up to one second for the reply before Available is read.
+                    WorkingSocket.Poll(1000000, SelectMode.SelectRead);
                     if (WorkingSocket.Available != 0)
                     {
                         // Only the bytes available at this moment are read; a reply split across
@@ -66,6 +66,10 @@ namespace K.WeighService
                 Log.WriteLog("太航ASC-L-Pos的SendMessage111命令：", Message);
                 Log.WriteLog("太航ASC-L-Pos的SendMessage111返回值：", rstMsg0);
                 Log.WriteLog("太航ASC-L-Pos的SendMessag222错误情况：", e.ToString());
+            }
+            finally
+            {
+                WorkingSocket.Close();
             }
             
             return rstMsg0;
