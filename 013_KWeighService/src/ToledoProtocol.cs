@@ -242,7 +242,7 @@ namespace K.WeighService
                 BeginPrint(0);
             }
             string path = SaveBmp(buffer);
-            PrintBitmapFile(ConvertToGb2312(path), 0);
+            PrintBitmapFile(ConvertToGb2312(path + "\0"), 0);
             // Type 7 prints the image; isPrintStr is then cleared so a following image skips the
             // flush.
             BeginPrint(7);
