@@ -1,6 +1,7 @@
 using K.Service.Dtos.Weight;
 using K.Service.Enums;
 using System;
+using System.Globalization;
 
 
 namespace K.WeighService
@@ -59,9 +60,9 @@ namespace K.WeighService
         /// <returns>保存重量数据的数组</returns>
         private decimal GetWeight(byte[] resultByte)
         {
-            // Stays 0 when no complete frame is found, so a read with only partial data reports
-            // zero weight.
-            decimal weight = 0.0M;
+            // Keeps the last reported weight when no complete frame is found, so a read with only
+            // partial data does not report zero.
+            decimal weight = WeightOut;
             //转换字符，如果出现上次没有获取到的数据则进行合并
             // 获取到了数据就将上次未处理的数据与该数据合并到一起进行处理
             string dataRes = CharTranslateUtil.BytesToString(resultByte);
@@ -142,9 +143,9 @@ namespace K.WeighService
                             IsStable = false;
                         }
 
-                        // Convert.ToDecimal uses the current culture, so the "." separator parses
-                        // only where the culture accepts it.
-                        if (!string.IsNullOrEmpty(weightStr)) weight = Convert.ToDecimal(weightStr);
+                        // Convert.ToDecimal uses the invariant culture, so the "." separator parses
+                        // regardless of the current culture.
+                        if (!string.IsNullOrEmpty(weightStr)) weight = Convert.ToDecimal(weightStr, CultureInfo.InvariantCulture);
                         //将没有判断的剩余数据返回保存到存储数据里面
                         if (byteResult.Length - i > 1)
                         {
