@@ -1,6 +1,7 @@
 using K.Service.Dtos.Weight;
 using K.Service.Enums;
 using System;
+using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Text;
 
@@ -13,8 +14,7 @@ namespace K.WeighService
     public class WintecAnyPos : CalculateWeight
     {
         /// <summary>
-        /// Starts at 0; once read_standard returns 0xFF, GetWeight stops calling it for the rest of
-        /// this instance's life.
+        /// Starts at 0; a failed read is cleared so the next GetWeight call reads again.
         /// </summary>
         private int _returnValues;
 
@@ -140,15 +140,16 @@ namespace K.WeighService
                             result += "\n Tare_weight：" + Encoding.Default.GetString(buffer, 9, 7); //电子秤皮重
 
                             string netWeight = Encoding.Default.GetString(buffer, 1, 7);
-                            // The seven net-weight characters are parsed with the current culture,
+                            // The seven net-weight characters are parsed with the invariant culture,
                             // and the catch logs the error if they are not numeric.
-                            WeightOut = Convert.ToDecimal(netWeight);
+                            WeightOut = Convert.ToDecimal(netWeight, CultureInfo.InvariantCulture);
 
                             string tareWeight = Encoding.Default.GetString(buffer, 9, 7);
-                            TareWeight = Convert.ToDecimal(tareWeight);
+                            TareWeight = Convert.ToDecimal(tareWeight, CultureInfo.InvariantCulture);
                         }
                         else
                         {
+                            _returnValues = 0;
                             result = "失败";
                         }
                     }
@@ -273,7 +274,7 @@ namespace K.WeighService
                 printInfo += "       \r\n       \r\n       \r\n       \r\n       \r\n       ";
             }
 
-            bcom = Encoding.Default.GetBytes(printInfo);
+            bcom = Encoding.Default.GetBytes(printInfo + "\0");
             try
             {
                 intTextSetReturnvalues = PrintText(bcom, PrintTextSize);

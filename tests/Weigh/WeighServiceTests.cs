@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using KPos.Tests.Helpers;
 using Xunit;
 
@@ -109,6 +111,25 @@ namespace KPos.Tests.Weigh
                 Assert.Equal(new byte[] { 0x55, 0xAA, 0x02, 0x03, 0xFE }, device.ReadAll(3000, 300));
                 weigh.Close();
             }
+        }
+
+        [Fact]
+        public void A_pos_ad_scale_reads_its_weight_under_a_comma_decimal_culture()
+        {
+            var dir = Scale.TempDir();
+            Environment.SetEnvironmentVariable("POS_AD_DIR", dir);
+            File.WriteAllText(Path.Combine(dir, "pan"), "1.250 1");
+            var culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                var weigh = Scale.Service();
+                weigh.Open("WintecAnyPos", null);
+                var r = weigh.ReadWeight();
+                Assert.Equal((1.25m, true), (r.Weight, r.IsStable));
+                weigh.Close();
+            }
+            finally { Thread.CurrentThread.CurrentCulture = culture; }
         }
 
         [Fact]
