@@ -87,8 +87,8 @@ namespace K.WeighService
             string strNet = string.Empty;
             try
             {
-                // Once a read returns 255, every later call skips the native read and WeightOut
-                // stays at its last value.
+                // After a read returns 255, the next call skips the native read and WeightOut
+                // keeps its last value; the call after that reads again.
                 if (returnValues != 255)
                 {
                     returnValues = read_standard(str);
@@ -146,6 +146,10 @@ namespace K.WeighService
                         {
                             strNet = "失败";
                         }
+                }
+                else
+                {
+                    returnValues = 0;
                 }
             }
             catch (Exception ex)
