@@ -73,9 +73,9 @@ namespace K.WindowShell.ViewModels.Dialogs
             // occur.
             if (response.Code == CodeType.Success)
             {
-                // The result carries user_no under both keys, and in card mode that value is
+                // The result carries user_no and password, and in card mode those values are
                 // unset.
-                RequestClose?.Invoke(new DialogResult(ButtonResult.OK, new DialogParameters($"user={authModel.user_no}&pwd={authModel.user_no}")));
+                RequestClose?.Invoke(new DialogResult(ButtonResult.OK, new DialogParameters($"user={authModel.user_no}&pwd={Uri.EscapeDataString(authModel.password ?? "")}")));
                 return;
             }
 
