@@ -30,7 +30,6 @@ namespace K.WindowShell.ViewModels.Dialogs
             get { return icon; }
             set
             {
-                icon = value;
                 SetProperty(ref icon, value);
             }
         }
@@ -46,7 +45,6 @@ namespace K.WindowShell.ViewModels.Dialogs
                 // The icon path comes from the IconType enum description, so every member needs a
                 // description holding an image path.
                 Icon = EnumHelper.GetEnumDescription<IconType>(value);
-                iconType = value;
                 SetProperty(ref iconType, value);
             }
         }
