@@ -43,7 +43,7 @@ namespace K.WindowShell.ViewModels.Dialogs
         private void VilidPassWord(string pwd)
         {
             Response<object> result = dataService.ValidPassword(GlobalClass.User.Token, pwd);
-            // A null result skips success and then throws when the message is read below.
+            // A null result skips success and is reported below as a failed check.
             if (result != null && result.Code == Model.Responses.CodeType.Success)
             {
                 RequestClose?.Invoke(new DialogResult(ButtonResult.OK));
@@ -52,7 +52,7 @@ namespace K.WindowShell.ViewModels.Dialogs
 
             // On failure the dialog stays open and shows the server message so the user can try
             // again.
-            PassWordDialogModel.TipTxt = result.Message;
+            PassWordDialogModel.TipTxt = result?.Message ?? "密码验证失败";
             PassWordDialogModel.ShowTip = true;
         }
         public void OnDialogClosed()
