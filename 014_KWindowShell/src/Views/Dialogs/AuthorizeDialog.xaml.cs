@@ -49,7 +49,7 @@ namespace K.WindowShell.Views.Dialogs
         {
             // Uses the vm field, which this_Loaded sets, so a scan before Loaded has no view
             // model.
-            vm.logger.Info($"输入码为：{barcode}");
+            vm.logger.Info($"输入码长度为：{barcode?.Length ?? 0}");
             cardNumber.Text = tbScane.Text;
             // A scan counts as complete only if it contains the Return key name and is longer than
             // 6 characters; otherwise the scan box is cleared and nothing is submitted.
