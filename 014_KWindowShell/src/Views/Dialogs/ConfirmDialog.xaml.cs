@@ -34,16 +34,15 @@ namespace K.WindowShell.Views.Dialogs
                         strKey = "Esc";
                         break;
                 }
-                // Any other key leaves strKey empty, so it fires a button only if that button's
-                // KeyTxt is also empty.
-                if (strKey == vm.ConfirmDialogModel.BtnInfos[0].KeyTxt)
+                // Any other key leaves strKey empty, so it fires no button.
+                if (strKey != "" && strKey == vm.ConfirmDialogModel.BtnInfos[0].KeyTxt)
                 {
                     vm.CloseCommand.Execute();
                     e.Handled = true;
                 }
                 // Both checks run, so if the two buttons share a KeyTxt one key press executes
                 // close and then ok.
-                if (strKey == vm.ConfirmDialogModel.BtnInfos[1].KeyTxt)
+                if (strKey != "" && strKey == vm.ConfirmDialogModel.BtnInfos[1].KeyTxt)
                 {
                     vm.OkCommand.Execute();
                     e.Handled = true;
