@@ -19,8 +19,8 @@ public partial class PreLoading : Window
         // The cast throws InvalidCastException if this handler is attached to anything other than
         // a MediaElement.
         var mediaElement = (MediaElement)sender;
-        // Moves the position one millisecond past the end reached.
-        mediaElement.Position = mediaElement.Position.Add(TimeSpan.FromMilliseconds(1));
+        // Moves the position back to one millisecond after the start.
+        mediaElement.Position = TimeSpan.FromMilliseconds(1);
     }
 
     private void Window_Loaded(object sender, RoutedEventArgs e)
