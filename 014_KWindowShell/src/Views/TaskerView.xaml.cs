@@ -60,12 +60,16 @@ namespace K.WindowShell.Views
                 return;
             }
 
-            // The first press records the time for the click test on mouse-up; a second press
-            // without a release between them starts a drag while the button is held.
+            // The press records the time for the click test on mouse-up and starts a drag while
+            // the button is held; the click test runs here if the drag swallowed the mouse-up.
             if (!_isbtnDown)
             {
                 _isbtnDown = true;
                 ClickTime = DateTime.Now;
+                if (e.LeftButton == MouseButtonState.Pressed)
+                    this.DragMove();
+                if (_isbtnDown)
+                    Img_PreviewMouseLeftButtonUp(sender, e);
             }
             else
             {
