@@ -18,9 +18,9 @@ namespace veltaren.Common
         {
             JsonSerializerSettings setting = new JsonSerializerSettings();
             setting.NullValueHandling = NullValueHandling.Include;
-            // Every whitespace character is stripped after indented serialization, including
-            // spaces inside string values, e.g. "a b" becomes "ab".
-            return Regex.Replace(Newtonsoft.Json.JsonConvert.SerializeObject(obj, Newtonsoft.Json.Formatting.Indented, setting), @"\s", "");
+            // Serialized without indentation, so the output is compact while whitespace inside
+            // string values is kept, e.g. "a b" stays "a b".
+            return Newtonsoft.Json.JsonConvert.SerializeObject(obj, Newtonsoft.Json.Formatting.None, setting);
         }
 
         /// <summary>
