@@ -29,6 +29,9 @@ namespace KPos.Tests.Veltaren
         // An item without a PLU code: the scale server answers status 1 with its message.
         public static void ApiInvalid(Ui ui) => Send(ui, Items.Replace("\"item_subno\":\"2001\"", "\"item_subno\":\"\""));
 
+        // A body without the items field: the transfer fails on the worker thread.
+        public static void ApiNoItems(Ui ui) => Send(ui, "{\"TaskId\":1}");
+
         static void Send(Ui ui, string items)
         {
             string api = Km_BalanceParm.HttpAddress + "/api/";
@@ -79,6 +82,17 @@ namespace KPos.Tests.Veltaren
                 var r = run.Run(ApiInvalid);
                 Assert.Contains("\"Code\":-1", r["query"]);
                 Assert.Contains("无效商品:", r["query"]);
+            }
+        }
+
+        [Fact]
+        public void BodyWithoutItemsEndsTheTransfer()
+        {
+            using (var run = Start(out int port))
+            {
+                var r = run.Run(ApiNoItems);
+                Assert.Contains("\"Code\":2", r["post"]);
+                Assert.Contains("\"Code\":-1", r["query"]);
             }
         }
     }

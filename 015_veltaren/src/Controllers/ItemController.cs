@@ -36,21 +36,35 @@ namespace veltaren.Controllers
             {
                 string jsonStr = Convert.ToString(obj);
                 
-                // The delegate's BeginInvoke runs DoTrans on a pool thread so the request returns
-                // at once; the IAsyncResult is never ended, so exceptions thrown inside DoTrans do
-                // not reach this catch.
-                AddHandler handler = DoTrans;
-                IAsyncResult result = handler.BeginInvoke(jsonStr, null, null);
-
-                // Set after starting the work so the query endpoint reports status 2 while no
+                // Set before starting the work so the query endpoint reports status 2 while no
                 // result list exists yet.
                 Km_BalanceParm.Ib_Trans = true;
+
+                // The delegate's BeginInvoke runs DoTrans on a pool thread so the request returns
+                // at once; the callback ends the call, so exceptions thrown inside DoTrans are
+                // logged there and clear the in-progress flag.
+                AddHandler handler = DoTrans;
+                IAsyncResult result = handler.BeginInvoke(jsonStr, ar =>
+                {
+                    try
+                    {
+                        handler.EndInvoke(ar);
+                    }
+                    catch (Exception ex)
+                    {
+                        Km_ApiBalanceDao.errMsg = ex.Message;
+                        Km_Log.WriteLog("传称异常:" + ex.Message, "", null);
+                        Km_BalanceParm.Ib_Trans = false;
+                    }
+                }, null);
+
                 int status = 2;
                 T_ErrMsg = "请通过查询接口获取传称结果！";
                 return ResponseResult(status, T_ErrMsg);
             }
             catch (Exception err)
             {
+                Km_BalanceParm.Ib_Trans = false;
                 int status = -1;
                 T_ErrMsg = "接口调用处理异常:" + err.Message;
                 return ResponseResult(status, T_ErrMsg);
