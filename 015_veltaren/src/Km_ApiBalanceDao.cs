@@ -81,8 +81,8 @@ namespace veltaren
                 }
                 // Each name is wrapped in slashes before the lookup, so only a whole version name
                 // matches, never part of one. This group stores the decimal-point setting from
-                // other3 under wx_point_num. Every other version stores it from other10 under
-                // point_num.
+                // other3 under wx_point_num. Every other version stores it from other10, when
+                // the table has that column, under point_num.
                 if ("/BALANCETOOLDIR:XLS/WX/YY/BALANCETOOLDIR:HMY/BLD/".Contains("/" + Km_BalanceParm.VsersionSet + "/"))
                 {
                     if (dtItem.Rows.Count > 0)
@@ -98,7 +98,7 @@ namespace veltaren
                 else
                 {
                     //电子条码秤参数
-                    if (dtItem.Rows.Count > 0)
+                    if (dtItem.Rows.Count > 0 && dtItem.Columns.Contains("other10"))
                     {
                         string strPointNum = dtItem.Rows[0]["other10"].ToString().Trim();
                         //写入ini文件

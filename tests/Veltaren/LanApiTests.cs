@@ -44,13 +44,13 @@ namespace KPos.Tests.Veltaren
             ui.Put("syncid", Call(api + "SyncId/ResponseSyncId"));
         }
 
-        static VeltRun Start(out int port)
+        static VeltRun Start(out int port, string key = "BLD")
         {
             var l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
             port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
-            var run = new VeltRun("[app_env]\nkey=BLD\nwcf_addr={url}\nbs_branchno=01\nApiBalance=1\nApiPort=" + port + "\nBalanceTypeList=1880:智能识别秤\n");
+            var run = new VeltRun("[app_env]\nkey=" + key + "\nwcf_addr={url}\nbs_branchno=01\nApiBalance=1\nApiPort=" + port + "\nBalanceTypeList=1880:智能识别秤\n");
             System.IO.File.WriteAllText(System.IO.Path.Combine(run.Dir, "intelligence.ini"), "[CONFIG]\r\nurl=" + run.Url + "\r\n");
             return run;
         }
@@ -93,6 +93,17 @@ namespace KPos.Tests.Veltaren
                 var r = run.Run(ApiNoItems);
                 Assert.Contains("\"Code\":2", r["post"]);
                 Assert.Contains("\"Code\":-1", r["query"]);
+            }
+        }
+
+        [Fact]
+        public void XwzxTransferWritesTheResultFile()
+        {
+            using (var run = Start(out int port, "XWZX"))
+            {
+                var r = run.Run(Api);
+                Assert.Contains("\"Code\":1", r["query"]);
+                Assert.True(System.IO.File.Exists(System.IO.Path.Combine(run.Dir, "apibalance_result.txt")));
             }
         }
     }
