@@ -135,7 +135,7 @@ namespace veltaren
         public static string GetRegValue(string regPath, string regKey)
         {
             string s = "";
-            RegistryKey key = Registry.LocalMachine.OpenSubKey(regPath, true);
+            RegistryKey key = Registry.LocalMachine.OpenSubKey(regPath, false);
             try
             {
                s=key.GetValue(regKey).ToString();
