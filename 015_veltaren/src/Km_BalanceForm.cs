@@ -222,13 +222,14 @@ namespace veltaren
                      Registry.LocalMachine.CreateSubKey("SOFTWARE\\Microsoft\\.NETFramework\\v4.0.30319").SetValue("SchUseStrongCrypto", "00000001", RegistryValueKind.DWord);
 
             }
-            // ini is still null when the command line had no "/". In that case it is opened here
-            // if the file exists.
+            // ini is still null when the command line had no "/". In that case it is opened here;
+            // a missing file is reported first and then created empty.
             if (ini == null)
             {
                 if (!File.Exists(Km_BalanceParm.IniFileName))
                 {
                     MessageBox.Show(Km_BalanceParm.IniFileName+"文件不存在，请检查路径！", "提示");
+                    ini = new Km_IniFile(Km_BalanceParm.IniFileName);
                 }
                 else
                     ini = new Km_IniFile(Km_BalanceParm.IniFileName);
