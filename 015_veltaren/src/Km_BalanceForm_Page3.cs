@@ -96,6 +96,7 @@ namespace veltaren
             string[] results;
             if (File.Exists(IniFileName))
             {
+                dgv_set.Rows.Clear();
                 tr = new StreamReader(IniFileName, Encoding.Default);
                 // The first line is the header of column names written by WriteTXT, and it is
                 // discarded.
@@ -106,8 +107,8 @@ namespace veltaren
                     // Stops at end of file or at the first empty line, so rows after a blank line
                     // are never loaded.
                     if (String.IsNullOrEmpty(Line)) break;
-                    // Rows are appended without clearing the grid, so each call adds the file's
-                    // rows again after any already shown.
+                    // The grid is cleared before reading, so the file's rows replace any already
+                    // shown.
                     int row = dgv_set.Rows.Add();
                     // Values are placed by position. Field order must match the grid's column
                     // order, a line may not have more fields than the grid has columns, and a
@@ -243,7 +244,7 @@ namespace veltaren
                         str_c += "" ?? "";
                     } 
                     else {
-                        str_c += r.Cells[x].Value.ToString().Trim();   
+                        str_c += r.Cells[x].Value.ToString() == " " ? " " : r.Cells[x].Value.ToString().Trim();   
                     }
                 }  
                 sb.Append(str_c);  

@@ -67,5 +67,27 @@ namespace KPos.Tests.Veltaren
                 Assert.Contains("url=http://127.0.0.1:9", r["ini1880"]);
             }
         }
+
+        // Job 9: the export options (Page3) saved with the default single-space split and fill
+        // values load again after a restart.
+        public static void SaveExportSet(Ui ui) => ui.Click(ui.Form.page3, "btnSave");
+
+        public static void ReadExportSet(Ui ui)
+        {
+            var g = Ui.F<DataGridView>(ui.Form.page3, "dgv_set");
+            ui.Put("fill", ui.Get(() => string.Join(",", g.Rows.Cast<DataGridViewRow>().Select(r => "[" + r.Cells["split_char"].Value + r.Cells["fill_char"].Value + "]").Distinct())));
+        }
+
+        [Fact]
+        public void ExportOptionsWithBlankSeparatorsLoadAfterARestart()
+        {
+            using (var run = new VeltRun("[app_env]\nkey=BLD\nwcf_addr={url}\nbs_branchno=01\n"))
+            {
+                Assert.Equal("0", run.Run(SaveExportSet)["exit"]);
+                var r = run.Run(ReadExportSet);
+                Assert.Equal("0", r["exit"]);
+                Assert.Equal("[  ]", r["fill"]);
+            }
+        }
     }
 }
