@@ -95,7 +95,7 @@ namespace veltaren
                 {
                     // Both settings are process-wide and stay in force for every later
                     // HttpWebRequest.
-                    ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+                    ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                     //使用回调方法进行证书验证
                     ServicePointManager.ServerCertificateValidationCallback = (RemoteCertificateValidationCallback)ValidateServerCertificate;
 
