@@ -136,6 +136,15 @@ namespace veltaren
         /// </summary>
         public void DeleteAllSection()
         {
+            if (File.Exists(m_FileName))
+            {
+                foreach (string line in File.ReadAllLines(m_FileName, Encoding.Default))
+                {
+                    string t = line.Trim();
+                    if (t.StartsWith("[") && t.IndexOf(']') > 0)
+                        DeleteSection(t.Substring(1, t.IndexOf(']') - 1).Trim());
+                }
+            }
             WritePrivateProfileString(null, null, null, m_FileName);
         }
         /// <summary>
@@ -168,9 +177,8 @@ namespace veltaren
             string s = "";
             if (File.Exists(m_FileName))
             {
-                // StreamReader without an encoding reads UTF-8, whereas the constructor reads and
-                // writes in the ANSI code page.
-                using (StreamReader sr = new StreamReader(m_FileName))
+                // Reads in the ANSI code page, as the constructor reads and writes.
+                using (StreamReader sr = new StreamReader(m_FileName, Encoding.Default))
                 {
                     s = sr.ReadToEnd().ToString();
                 }
