@@ -56,6 +56,8 @@ namespace veltaren
                     using (StreamWriter sw = new StreamWriter(fs, System.Text.Encoding.UTF8))
                     {
                         str = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss fff") + "  " + str + errorMethod;
+                        if (ex != null)
+                            str += Environment.NewLine + ex.ToString();
                         sw.WriteLine(str);
                         sw.Flush();
                         fs.Flush();
