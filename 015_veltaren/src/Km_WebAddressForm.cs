@@ -113,6 +113,10 @@ namespace veltaren
                 index = url.IndexOf("Home");
                 if (index <= 0)
                 {
+                    index = url.IndexOf("home/Login.aspx");
+                }
+                if (index <= 0)
+                {
                     index = url.IndexOf("index");
                 }
             }
