@@ -37,7 +37,7 @@ namespace veltaren
                 request.Proxy = null;
                 if (Authorization != "")
                 {
-                    request.Headers.Add(HttpRequestHeader.Authorization, "");
+                    request.Headers.Add(HttpRequestHeader.Authorization, Authorization);
                 }
 
                 if (Method == "Post")
