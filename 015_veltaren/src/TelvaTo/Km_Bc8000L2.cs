@@ -138,7 +138,8 @@ namespace veltaren.TelvaTo
         {
             // The copy is made before the scale count is checked, so it happens even when the
             // transfer is refused.
-            File.Copy(Km_BalanceParm.FileDir + "\\scsdllx.ini", Km_BalanceParm.FileDir + "\\scsdllx8000l2.ini", true);
+            if (File.Exists(Km_BalanceParm.FileDir + "\\scsdllx.ini"))
+                File.Copy(Km_BalanceParm.FileDir + "\\scsdllx.ini", Km_BalanceParm.FileDir + "\\scsdllx8000l2.ini", true);
             Km_IniFile ini = new Km_IniFile();
             string nws_num = ini.ReadStringByFile(DefaultIpFile, "CONFIG", "多秤传输", "0");
             BalanceResult = new Model.RespBalanceResult();
