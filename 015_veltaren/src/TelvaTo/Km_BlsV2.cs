@@ -246,7 +246,7 @@ namespace veltaren.TelvaTo
         {
             // This file only decides whether an IP is configured at all; the scales actually sent
             // to come from ListIPAddress.
-            string ss_file = Km_BalanceParm.FileDir + "\\BLS.ini";
+            string ss_file = Km_BalanceParm.FileDir + "\\" + "BLSV2.ini";
             string dll = Km_BalanceParm.FileDir + "\\MBLSDRV.dll";
             BalanceResult = new Model.RespBalanceResult();
 
