@@ -48,5 +48,19 @@ namespace KPos.Tests.Veltaren
                 Assert.Contains("PLU\t1001\t1001\t\t苹果\t12.5\t", ys);
             }
         }
+
+        [Fact]
+        public void BplusNewItemFileStaysWellFormedWithAnAmpersandInAName()
+        {
+            string data = VeltRun.Items.Replace("\"苹果\"", "\"鱼&虾\"");
+            using (var run = new VeltRun(Ini.Replace("{types}", "0105:托利多bPlus(新)"), data))
+            {
+                File.WriteAllText(Path.Combine(run.Dir, "address_all0105.ini"), "[CONFIG]\r\nTHREADNUM=1\r\n[1]\r\nIP=127.0.0.9\r\nPORT=3001\r\nNAME=1\r\n");
+                File.WriteAllText(Path.Combine(run.Dir, "Transscale0105.ini"), "");
+                run.Run(ScanAndTransfer);
+                var item = System.Xml.Linq.XDocument.Load(Path.Combine(run.Dir, "bPlusNew", "Item1.xml"));
+                Assert.Contains("鱼&虾", item.Root.Value);
+            }
+        }
     }
 }

@@ -8,6 +8,7 @@ using System.Data;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
 using System.Xml;
+using System.Security;
 namespace veltaren.TelvaTo
 {
     /// <summary>
@@ -410,6 +411,7 @@ namespace veltaren.TelvaTo
             } while (docu.SelectSingleNode("MTTaskResult") == null || (docu.SelectSingleNode("MTTaskResult").SelectSingleNode("TaskStatus") == null) || (!docu.SelectSingleNode("MTTaskResult").SelectSingleNode("TaskStatus").InnerText.Equals("Complete", StringComparison.OrdinalIgnoreCase) && !docu.SelectSingleNode("MTTaskResult").SelectSingleNode("TaskStatus").InnerText.Equals("Error", StringComparison.OrdinalIgnoreCase)));
             Messages = "0105:托利多bPlus(新) 传称失败";
             string sendresult = "";
+            int ret = 1;
             using (StreamReader sr = new StreamReader(path + "\\result.xml"))
             {
                 sendresult = sr.ReadToEnd();
@@ -432,10 +434,11 @@ namespace veltaren.TelvaTo
                             {
                                 string Descriptions = xd.SelectSingleNode("MTTaskResult").SelectSingleNode("ScaleResults").ChildNodes[index].SelectSingleNode("ErrorMessage").InnerText;
                                 Messages = "IP:[" + Telist[index].IPAddress + "]传称结果:" + CodeInfo + ";描述:" + Descriptions;
+                                ret = -1;
                             }
                             ErrCollention(Messages);
                             this.BalanceResult.Message = Messages;
-                            this.BalanceResult.Status = 1;
+                            this.BalanceResult.Status = CodeInfo != "OK" ? -1 : 1;
                             this.ListBalanceResult(this.BalanceResult);
                         }
                     }
@@ -450,7 +453,7 @@ namespace veltaren.TelvaTo
                     return -1;
                 }
             }
-            return 1;
+            return ret;
         }
 
 
@@ -540,7 +543,7 @@ namespace veltaren.TelvaTo
     "</AlternativeItemIDs>" +
     "<Descriptions>" +
         "<Description  Type=\"ItemName\" Language=\"zho\" >"
-        + (Km_BalanceParm.FullName == "1" ? dr["item_name"].ToString() : dr["item_subname"].ToString()) + "</Description>" +
+        + SecurityElement.Escape(Km_BalanceParm.FullName == "1" ? dr["item_name"].ToString() : dr["item_subname"].ToString()) + "</Description>" +
         "<Description Type=\"ExtraText\" ID=\"" + dr["item_subno"].ToString().Trim() + "\"/>" +
     "</Descriptions>" +
     "<CategoryIDs>" +
@@ -656,7 +659,7 @@ namespace veltaren.TelvaTo
                     // not empty. The item still refers to its ExtraText ID either way.
                     if (component != "" || tempStr != "" || tempStr2 != "")
                     {
-                        extrasb.Append("<ExtraText><ID>" + Km_ConverHelper.ToInt64(dr["item_subno"].ToString()).ToString() + "</ID><Name>ET" + Km_ConverHelper.ToInt64(dr["item_subno"].ToString()).ToString() + "</Name><DepartmentID>0</DepartmentID><Language>zho</Language><ETTexts><ETText FontSize=\"1\" Index=\"0\">" + component + "</ETText><ETText FontSize=\"1\" Index=\"1\">" + tempStr + "</ETText><ETText FontSize=\"1\" Index=\"2\">" + tempStr2 + "</ETText></ETTexts></ExtraText>");
+                        extrasb.Append("<ExtraText><ID>" + Km_ConverHelper.ToInt64(dr["item_subno"].ToString()).ToString() + "</ID><Name>ET" + Km_ConverHelper.ToInt64(dr["item_subno"].ToString()).ToString() + "</Name><DepartmentID>0</DepartmentID><Language>zho</Language><ETTexts><ETText FontSize=\"1\" Index=\"0\">" + SecurityElement.Escape(component) + "</ETText><ETText FontSize=\"1\" Index=\"1\">" + SecurityElement.Escape(tempStr) + "</ETText><ETText FontSize=\"1\" Index=\"2\">" + SecurityElement.Escape(tempStr2) + "</ETText></ETTexts></ExtraText>");
                     }
 
                     // The hotkey layout is written only while te * 11 <= 154, so at most 14 rows
