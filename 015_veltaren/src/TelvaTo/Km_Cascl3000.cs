@@ -161,11 +161,10 @@ namespace veltaren.TelvaTo
                 string unit = row["unit"].ToString().ToUpper() == "100G" ? "01" : "02";//单位
 
                 // Price in cents padded to 10 digits, e.g. 12.5 becomes 1250 and then
-                // "0000001250"; a result that is not a whole number keeps its decimal point in the
-                // text.
-                string price = (Km_ConverHelper.ToDouble(row["sale_price"]) * 100).ToString().PadLeft(10, '0');
+                // "0000001250"; the cent value is rounded to a whole number before padding.
+                string price = Math.Round(Km_ConverHelper.ToDouble(row["sale_price"]) * 100, MidpointRounding.AwayFromZero).ToString("0").PadLeft(10, '0');
                 string classNo = row["item_clsno"].ToString().PadLeft(4, '0');
-                string price2 = (Km_ConverHelper.ToDouble(row["spec_price"]) * 100).ToString().PadLeft(10, '0');
+                string price2 = Math.Round(Km_ConverHelper.ToDouble(row["spec_price"]) * 100, MidpointRounding.AwayFromZero).ToString("0").PadLeft(10, '0');
                 string plu_name = row["item_name"].ToString();
                 string item_subname = row["item_subname"].ToString();
                 string validDays = row["valid_days"].ToString().PadLeft(6, '0');
@@ -219,8 +218,8 @@ namespace veltaren.TelvaTo
                 // FreshNo is padded to 2 digits after a fixed "00", e.g. "2" gives "0002".
                 textFile.Append("00" + Km_BalanceParm.FreshNo.PadLeft(2, '0') + ",");
                 textFile.Append("00,");
-                textFile.Append(plu_name + ",");
-                textFile.Append(item_subname + ",");
+                textFile.Append(plu_name.Replace(",", "，") + ",");
+                textFile.Append(item_subname.Replace(",", "，") + ",");
                 textFile.Append(plu + ",");
                 textFile.AppendLine("Directingredinet");
             }
