@@ -137,6 +137,8 @@ namespace veltaren.TelvaTo
             {
                 //需要分开
                 StringBuilder ipList = new StringBuilder();
+                string ipFilePath = Km_BalanceParm.FileDir + @"\dahua.ini";
+                byte[] originalIps = File.Exists(ipFilePath) ? File.ReadAllBytes(ipFilePath) : null;
                 for (int i = 0; i < Km_BalanceParm.ListIPAddress.Count; i++)
                 {
                     if (Km_BalanceParm.ListIPAddress[i].IsChoose != "1")
@@ -162,10 +164,14 @@ namespace veltaren.TelvaTo
                     ipList.AppendLine(ip);
                 }
                 //还原原来的ip
-                StreamWriter restoreWriter = new StreamWriter(Km_BalanceParm.FileDir + @"\dahua.ini", append: false, encoding: Encoding.GetEncoding("utf-8"));
-                restoreWriter.WriteLine(ipList.ToString());
-                restoreWriter.Flush();
-                restoreWriter.Close();
+                if (originalIps != null)
+                {
+                    File.WriteAllBytes(ipFilePath, originalIps);
+                }
+                else
+                {
+                    File.Delete(ipFilePath);
+                }
 
             }
             else
