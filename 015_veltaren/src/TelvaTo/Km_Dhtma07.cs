@@ -69,7 +69,7 @@ namespace veltaren.TelvaTo
             {
                 StreamWriter sw = new StreamWriter(
                        new FileStream(Km_BalanceParm.FileDir + @"\DHPLUNET\dhplupathname.ini", FileMode.Create, FileAccess.ReadWrite));
-                String ss = "PLU路径说明:\t在下面的_PLU_PATH_后写入要下载的PLU路径名和文件名\r\n\r\n_PLU_PATH_.\tma07.txt";
+                String ss = "PLU路径说明:\t在下面的_PLU_PATH_后写入要下载的PLU路径名和文件名\r\n\r\n_PLU_PATH_.\\tma07.txt";
                 IpIniStr = ss;
                 sw.Write(ss);
                 sw.Flush();
@@ -380,11 +380,10 @@ namespace veltaren.TelvaTo
             if (File.Exists(ls_ipfilepath))
             {
                 string ses = ini.readfile();
-                // Anything after the table header, even whitespace, makes the check pass. Text
-                // appearing only before the header also counts, because RemoveEmptyEntries keeps
-                // that leading piece.
-                string[] ip_list = ses.Split(new string[] { "IP地址\t\t秤型" }, StringSplitOptions.RemoveEmptyEntries);
-                if (ip_list.Length > 0)
+                // Only non-blank text after the table header makes the check pass. The piece
+                // before the header does not count.
+                string[] ip_list = ses.Split(new string[] { "IP地址\t\t秤型" }, StringSplitOptions.None);
+                if (ip_list.Length > 1 && ip_list[ip_list.Length - 1].Trim().Length > 0)
                 {
                     ib_ipflag = true;
                     ll_ret = 1;
