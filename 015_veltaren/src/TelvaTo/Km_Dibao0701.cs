@@ -182,10 +182,9 @@ namespace veltaren.TelvaTo
                 RunExeByProcess(path + "dibalcom.exe", "min", "", false, false);
                 DataRow[] dr;
                 dr = GetFilterRows(dt, Km_BalanceParm.ListIPAddress[i]);
-                // This key is spelled 称号 and is read from section i, which starts at 0.
-                // SetIpToIniFile writes 秤号 into sections starting at 1, so this read may fall back
-                // to "00".
-                string blanceNo = oIniFile.ReadString(i.ToString(), "称号", "00");
+                // This key is read as 秤号 from section i + 1, matching the sections starting at 1
+                // that SetIpToIniFile writes.
+                string blanceNo = oIniFile.ReadString((i + 1).ToString(), "秤号", "00");
 
                 SetCtrl(path + @"DIBCTRL.TXT", "", blanceNo, Km_BalanceParm.ListIPAddress[i].IPAddress.ToString());
                 // When a scale fails the link test, the loop continues without calling
@@ -241,15 +240,15 @@ namespace veltaren.TelvaTo
                         if (row["spec_price"] == null || Km_ConverHelper.ToDecimal(row["spec_price"]) == 0 || Km_BalanceParm.SpecPrice != "1")
                         {
                             // Price in cents with no fixed width: 12.5 becomes "1250". The check
-                            // that follows compares that cent value with 9999.99 and sends "0" for
-                            // anything above it.
+                            // that follows compares that cent value with 999999 (9999.99 in yuan)
+                            // and sends "0" for anything above it.
                             tmp_pric = (Math.Round(Km_ConverHelper.ToDecimal(row["sale_price"]), 2) * 100).ToString("#######0");
                         }
                         else
                         {
                             tmp_pric = (Math.Round(Km_ConverHelper.ToDecimal(row["spec_price"]), 2) * 100).ToString("#######0");
                         }
-                        if (Convert.ToDouble(tmp_pric) > 9999.99)
+                        if (Convert.ToDouble(tmp_pric) > 999999)
                         {
                             tmp_pric = "0";
                         }
@@ -646,10 +645,12 @@ namespace veltaren.TelvaTo
                 bytearry = new byte[500];
                 try
                 {
-                    // The stream is never closed, so each pass leaves an open handle on TX.TXT.
-                    FileStream fs = new FileStream(path + @"TX.TXT", FileMode.Open);
-                    fs.Seek(-133, SeekOrigin.Begin);
-                    fs.Read(bytearry, 0, 500);
+                    // The stream is closed after each pass.
+                    using (FileStream fs = new FileStream(path + @"TX.TXT", FileMode.Open))
+                    {
+                        fs.Seek(Math.Max(0, fs.Length - 133), SeekOrigin.Begin);
+                        fs.Read(bytearry, 0, 500);
+                    }
                 }
                 catch (System.IO.IOException e)
                 {
@@ -658,7 +659,7 @@ namespace veltaren.TelvaTo
                     return -1;
                 }
                 ls_str = System.Text.Encoding.Default.GetString(bytearry);
-                if (ls_str.IndexOf("*") != 0 && ls_str.IndexOf("*") <= 10)
+                if (ls_str.IndexOf("*") > 0 && ls_str.IndexOf("*") <= 10)
                 {
                     break;
                 }
