@@ -104,7 +104,7 @@ namespace veltaren.TelvaTo
                 var ipModle = ipLIst[i];
                 iniFile.WriteString((i + 1).ToString(), "秤号", ipModle.BalanceName);
                 iniFile.WriteString((i + 1).ToString(), "迪宝秤IP地址", ipModle.IPAddress);
-                iniFile.WriteString("CONFIG", "configs", ipModle.IsChoose);
+                iniFile.WriteString((i + 1).ToString(), "configs", ipModle.IsChoose);
                 this.SetIPMemo(ipModle);
             }
         }
@@ -155,7 +155,7 @@ namespace veltaren.TelvaTo
                 RunExeByProcess($@"{path}dibalcom.exe", "min", "", false, false);
                 DataRow[] rows = GetFilterRows(dt, Km_BalanceParm.ListIPAddress[j]);
 
-                string fs_blanceid = rw.ReadString(j.ToString(), "称号", "00");
+                string fs_blanceid = rw.ReadString((j + 1).ToString(), "秤号", "00");
                 SetCtrl(path + @"DIBCTRL.TXT", "", fs_blanceid, Km_BalanceParm.ListIPAddress[j].IPAddress.ToString());
                 Open_Wait_window(new StringBuilder(""), new StringBuilder("正在写入数据......."));
                 // A scale that fails the handshake is reported and skipped. The remaining scales
@@ -212,9 +212,9 @@ namespace veltaren.TelvaTo
                     {
                         price = ((Math.Round(Km_ConverHelper.ToDecimal(row["spec_price"]), 2)) * 100).ToString("#######0");
                     }
-                    // The comparison is against the value in hundredths, so any price over 9999
-                    // hundredths (above 99.99) is sent as "0".
-                    if (Convert.ToDouble(price) > 9999.99)
+                    // The comparison is against the value in hundredths, so any price over 999999
+                    // hundredths (above 9999.99) is sent as "0".
+                    if (Convert.ToDouble(price) > 999999)
                     {
                         price = "0";
                     }
@@ -286,7 +286,7 @@ namespace veltaren.TelvaTo
                         pludata.Append(PLU);
                         pludata.Append("1");
                         pludata.Append(other1);
-                        pludata.Append(pludata.ToString().PadRight(128, '0'));
+                        pludata.Append("".PadRight(128, '0'));
                         pludata.Append("\r\n");
                     }
                     if (other2.Length > 2)
@@ -305,7 +305,7 @@ namespace veltaren.TelvaTo
                         pludata.Append(PLU);
                         pludata.Append("2");
                         pludata.Append(other2);
-                        pludata.Append(pludata.ToString().PadRight(128, '0'));
+                        pludata.Append("".PadRight(128, '0'));
                         pludata.Append("\r\n");
                     }
                     if (other3.Length > 2)
@@ -324,7 +324,7 @@ namespace veltaren.TelvaTo
                         pludata.Append(PLU);
                         pludata.Append("3");
                         pludata.Append(other3);
-                        pludata.Append(pludata.ToString().PadRight(128, '0'));
+                        pludata.Append("".PadRight(128, '0'));
                         pludata.Append("\r\n");
                     }
                 }
@@ -333,6 +333,7 @@ namespace veltaren.TelvaTo
             // When no selected scale produced a row, nothing is written or sent.
             if (string.IsNullOrWhiteSpace(pludata.ToString()))
             {
+                Close_Wait_window();
                 Messages = "Pludata为空，请检查!!";
                 ErrCollention(Messages);
                 return -1;
@@ -592,9 +593,11 @@ namespace veltaren.TelvaTo
                 byte[] Dispdata = new Byte[500];
                 try
                 {
-                    FileStream ms_Dibal_RX = new System.IO.FileStream(path + @"TX.TXT", System.IO.FileMode.Open); //读取设备返回数据
-                    ms_Dibal_RX.Seek(-133, System.IO.SeekOrigin.Begin);
-                    ms_Dibal_RX.Read(Dispdata, 0, 500);
+                    using (FileStream ms_Dibal_RX = new System.IO.FileStream(path + @"TX.TXT", System.IO.FileMode.Open)) //读取设备返回数据
+                    {
+                        ms_Dibal_RX.Seek(-Math.Min(133, ms_Dibal_RX.Length), System.IO.SeekOrigin.End);
+                        ms_Dibal_RX.Read(Dispdata, 0, 500);
+                    }
                 }
                 catch (IOException ioException)
                 {
@@ -605,7 +608,7 @@ namespace veltaren.TelvaTo
                 str_line = System.Text.Encoding.Default.GetString(Dispdata);
                 // The loop exits only when '*' appears at positions 1-10 of the data read.
                 // Position 0 does not count. There is no retry limit, only the IO error exit.
-                if (str_line.IndexOf("*") != 0 && str_line.IndexOf("*") <= 10)
+                if (str_line.IndexOf("*") > 0 && str_line.IndexOf("*") <= 10)
                     break;
                 Sleep(li_waittime);
             }
