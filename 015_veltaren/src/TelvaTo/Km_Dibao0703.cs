@@ -81,7 +81,7 @@ namespace veltaren.TelvaTo
 
             // num stays 1 when no scale was reachable, so nothing is sent.
             if (num == 1) return -1;
-            rw.WriteString("CONFIG", "scales", num.ToString());
+            rw.WriteString("CONFIG", "scales", (num - 1).ToString());
             var finalItemFile = Km_BalanceParm.FileDir + "\\dibalscopItems.txt";
             long row = 0;
             StringBuilder str = new StringBuilder();
