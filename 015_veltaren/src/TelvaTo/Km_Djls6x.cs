@@ -301,6 +301,7 @@ namespace veltaren.TelvaTo
             Km_IniFile LLILIFILE = new Km_IniFile(Km_BalanceParm.FileDir + "\\DJLS-6X.ini");
             string zkfile = LLILIFILE.ReadString("CONFIG", "link32或link65安装路径", "");
             string cfgfile = LLILIFILE.ReadString("CONFIG", "顶尖秤IP地址", "0.0.0.0");
+            bool sdkInit = false;
             try
             {
                 // Only the IP key is checked here. An empty install path passes, and the next file
@@ -386,18 +387,19 @@ namespace veltaren.TelvaTo
                         // then returns -1, and the scales left in the list are not sent.
                         uint port = (uint)Convert.ToInt32(findList[i].Port);
                         // vipprice is a static field that Balance_Exp reads. It must be loaded
-                        // from the settings section for this scale (i + 1) before the export on
-                        // the next line.
-                        vipprice = LLILIFILE.ReadString((i + 1).ToString(), "vipprice", "0");
+                        // from the settings section for this scale (its BalanceName) before the
+                        // export on the next line.
+                        vipprice = LLILIFILE.ReadString(findList[i].BalanceName, "vipprice", "0");
                         this.Balance_Exp(dt, findList[i]);
-                        // Initialize runs on every attempt inside the retry loop, but Finalize
-                        // runs only once per scale, after the loop ends.
+                        // Initialize runs on every attempt inside the retry loop, and Finalize
+                        // runs before each retry and once per scale after the loop ends.
                         if (!AclasSDK_Initialize(ref a))
                         {
                             Messages = "[0203:顶尖LS-6X]初始化失败!";
                             ErrCollention(Messages);
                             return -1;
                         }
+                        sdkInit = true;
                         // The scale address is the one from the list. zkfile1 is the PLU file that
                         // Balance_Exp has just written.
                         nErrorCode = AclasSDK_Sync_ExecTaskA_PB(new StringBuilder(cfgfile1), port, 0U, 0U, 0U, new StringBuilder(zkfile1));
@@ -412,16 +414,18 @@ namespace veltaren.TelvaTo
                         }
                         if (vipprice == "0")
                         {
-                            LLILIFILE.WriteString((i + 1).ToString(), "vipprice", "1");
+                            LLILIFILE.WriteString(findList[i].BalanceName, "vipprice", "1");
                         }
                         else
                         {
-                            LLILIFILE.WriteString((i + 1).ToString(), "vipprice", "0");
+                            LLILIFILE.WriteString(findList[i].BalanceName, "vipprice", "0");
                         }
                         if (num1 >= 3)
                         {
                             break;
                         }
+                        AclasSDK_Finalize();
+                        sdkInit = false;
                         num1++;
                     }
                     if (nErrorCode != 0)
@@ -444,6 +448,7 @@ namespace veltaren.TelvaTo
                     }
                     Km_Log.WriteLog("0203 传称IP：" + cfgfile1 + "||结果：" + nErrorCode);
                     AclasSDK_Finalize();
+                    sdkInit = false;
                 }
                 // Returns 1 even when some scales were skipped or failed. Those results only reach
                 // ErrCollention and the log.
@@ -451,6 +456,10 @@ namespace veltaren.TelvaTo
             }
             catch (Exception ex)
             {
+                if (sdkInit)
+                {
+                    AclasSDK_Finalize();
+                }
                 Messages = "顶尖LS-6X传称异常:" + ex.Message;
                 Km_Log.WriteLog(Messages);
                 ErrCollention(Messages);
