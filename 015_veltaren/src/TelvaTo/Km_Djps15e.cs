@@ -174,7 +174,7 @@ namespace veltaren.TelvaTo
             {
                 IPModle ipMode = ipLIst[i];
                 // Sections are renumbered from 1 in list order; higher-numbered sections already
-                // in the file are not removed.
+                // in the file get an empty IP.
                 ini.WriteString((i + 1).ToString(), "configs", ipMode.IsChoose);
                 ini.WriteString((i + 1).ToString(), "IP", ipMode.IPAddress);
                 SetIPMemo(ipMode);
@@ -188,6 +188,13 @@ namespace veltaren.TelvaTo
                     {
                         strIP.Append("," + ipMode.IPAddress);
                     }
+                }
+            }
+            for (int k = ipLIst.Count + 1; k <= 200; k++)
+            {
+                if (ini.ReadString(k.ToString(), "IP", "") != "")
+                {
+                    ini.WriteString(k.ToString(), "IP", "");
                 }
             }
             //写入IP地址
@@ -356,7 +363,7 @@ namespace veltaren.TelvaTo
                             // Each non-empty other2 text is sent as its own message number,
                             // counted from 1 per scale, and that number is stored on the product;
                             // message1 is a byte and its field notes a range of 1 to 45.
-                            if (dr["other2"].ToString() != "" && flagMessage1 == "1")
+                            if (dr["other2"].ToString() != "" && flagMessage1 == "1" && id < 45)
                             {
                                 id = id + 1;
                                 plu1.message1 = (byte)id;
@@ -451,7 +458,7 @@ namespace veltaren.TelvaTo
                             if (dt.Columns.Contains("item_component"))
                             {
                                 string itemComponent = dr["item_component"].ToString();
-                                StringBuilder record = new StringBuilder();
+                                StringBuilder record = new StringBuilder(itemComponent);
                                 if (!string.IsNullOrWhiteSpace(itemComponent))
                                 {
                                     Km_Log.WriteLog(ipList[j]?.ToString() + "传成分" + dr["item_no"].ToString() + ";" + itemComponent + ";");
