@@ -96,13 +96,14 @@ namespace veltaren.TelvaTo
                 {
                     string IP = inifile.ReadString(i.ToString(), "IP", "");
                     string choose = inifile.ReadString(i.ToString(), "configs", "0");
-                    // ClsLen is static, so after the loop it holds the value from section 200.
-                    // Balance_Exp uses it as the class-code prefix length.
-                    ClsLen = inifile.ReadString(i.ToString(), "clslen", "2");
+                    // ClsLen is static, so after the loop it holds the value from the last section
+                    // with an IP. Balance_Exp uses it as the class-code prefix length.
+                    string clsLen = inifile.ReadString(i.ToString(), "clslen", "2");
                     string Memoxx = inifile.ReadString(i.ToString(), "memo", "");
                     // A section without an IP counts as absent, so gaps in numbering are allowed.
                     if (IP != "")
                     {
+                        ClsLen = clsLen;
                         IPModle ipModel = new IPModle
                         {
                             IsChoose = choose,
@@ -393,6 +394,7 @@ namespace veltaren.TelvaTo
                 data.Append("0\t0\t");
                 data.Append("0\t");
                 data.Append((drr["tare"].ToString() == "" ? "0" : drr["tare"].ToString()) + "\t");
+                data.Append("0\t");
                 // The BalancePrc option only changes Flag1; Flag2 and Flag3 stay at 20 and 1.
                 if (Km_BalanceParm.BalancePrc == "1")
                 {
