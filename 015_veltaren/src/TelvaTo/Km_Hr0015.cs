@@ -107,8 +107,8 @@ namespace veltaren.TelvaTo
             for (int i = 0; i < ipLIst.Count; i++)
             {
                 IPModle ipModel = ipLIst[i];
-                // Every section gets the same NAME, so names typed earlier are not kept.
-                inifile.WriteString((i + 1).ToString(), "NAME", "1号秤");
+                // Each section keeps the scale's own NAME.
+                inifile.WriteString((i + 1).ToString(), "NAME", ipModel.BalanceName);
                 inifile.WriteString((i + 1).ToString(), "IP", ipModel.IPAddress);
                 inifile.WriteString((i + 1).ToString(), "PORT", ipModel.Port);
                 inifile.WriteString((i + 1).ToString(), "RESULT", "");
