@@ -200,9 +200,9 @@ namespace veltaren.TelvaTo
                     ListBalanceResult(BalanceResult);
                     continue;
                 }
-                // Reads section i+1 of the ini file, so this assumes the list order still matches
-                // the ini section numbers. SetIpToIniFile writes sections 1..n in list order.
-                vipprice = inifile.ReadString((i + 1).ToString(), "vipprice", "0");
+                // Reads the scale's own section (its BalanceName), which GetIpByIniFile set from
+                // the section number.
+                vipprice = inifile.ReadString(Km_BalanceParm.ListIPAddress[i].BalanceName, "vipprice", "0");
                 Balance_Exp(dt, Km_BalanceParm.ListIPAddress[i]);
                 #endregion
 
@@ -241,6 +241,7 @@ namespace veltaren.TelvaTo
                         BalanceResult.Status = -1;
                         ListBalanceResult(BalanceResult);
                     }
+                    AclasSDK_Finalize();
                     continue;
                 }
                 Km_Log.WriteLog("0205 传称IP：" + _address + @"||结果：" + _nErrorCode);
@@ -335,11 +336,21 @@ namespace veltaren.TelvaTo
             }
 
             // Only the PLU file is sent in this mode. Notes and hotkeys are not.
-            AclasSDK_Sync_MT_ExecTaskA_PB(new StringBuilder(iplist), 0, 0, new StringBuilder(Km_BalanceParm.PLUFileName));//PLU（商品）
+            int _nErrorCode = AclasSDK_Sync_MT_ExecTaskA_PB(new StringBuilder(iplist), 0, 0, new StringBuilder(Km_BalanceParm.PLUFileName));//PLU（商品）
 
 
             AclasSDK_Finalize();
 
+            if (_nErrorCode != 0)
+            {
+                Messages = "[IP: " + iplist + "]发送数据结果：" + _nErrorCode;
+                ErrCollention(Messages);
+                BalanceResult.Message = Messages;
+                BalanceResult.Status = -1;
+                ListBalanceResult(BalanceResult);
+                return -1;
+            }
+            Messages = "[IP: " + iplist + "]传称完成！";
             BalanceResult.Message = Messages;
             BalanceResult.Status = 1;
             ListBalanceResult(BalanceResult);
