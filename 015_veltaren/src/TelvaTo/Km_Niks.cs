@@ -256,7 +256,7 @@ namespace veltaren.TelvaTo
                 sb.Append("<PLU>\r\n");
                 // PLUID comes from the id column, while item_subno is sent only as the Remark.
                 sb.Append(" <PLUID>" + itemid + "</PLUID>\r\n");
-                sb.Append(" <Name>" + itemName + "</Name>\r\n");
+                sb.Append(" <Name>" + System.Security.SecurityElement.Escape(itemName) + "</Name>\r\n");
                 sb.Append(" <Remark>" + itemSubNo + "</Remark> \r\n");
                 sb.Append(" <UnitID>" + weigItem + "</UnitID> \r\n");
                 sb.Append(" <Tare></Tare> \r\n");
@@ -272,7 +272,21 @@ namespace veltaren.TelvaTo
             sb.Append(" </DocumentElement> \r\n");
             
             // The product list is always written to nicks\Plu.xml, where SDLSyncT picks it up.
-            WritefileXML(Km_BalanceParm.FileDir + @"\nicks\Plu.xml", sb.ToString());
+            try
+            {
+                File.WriteAllText(Km_BalanceParm.FileDir + @"\nicks\Plu.xml", sb.ToString() + Environment.NewLine);
+            }
+            catch (Exception ex)
+            {
+                Messages = "写入商品文件失败:" + ex.Message;
+                //记录异常日志
+                ErrCollention(Messages);
+
+                this.BalanceResult.Message = Messages;
+                this.BalanceResult.Status = -1;
+                ListBalanceResult(this.BalanceResult);
+                return -1;
+            }
             //由于保存对应秤的日志是按照传入的先后 记录的，所以现在使用直接跳转目录执行
             Directory.SetCurrentDirectory(Km_BalanceParm.FileDir + @"\nicks");
           
