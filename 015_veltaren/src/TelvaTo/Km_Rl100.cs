@@ -255,18 +255,20 @@ namespace veltaren.TelvaTo
                     // m="2" gives c:\output2.txt, and set plufile to that path.
                     m = (k + 1).ToString();
                     Balance_Exp(dtExp);
+                    m = "";
 
 
                     // THREADNUM counts every listed scale, including unselected and unreachable
                     // ones, while only reachable ones get a section.
-                    if (k == 0)
+                    if (strAddress.Length == 0)
                     {
                         headStr = "[CONFIG]\r\nTHREADNUM=" + listAdrIp.Count + "\r\n\r\n";
                     }
-                    // headStr stays set after the first scale, so in this branch the [CONFIG]
-                    // header is repeated before every later section.
+                    // headStr is cleared once written, so in this branch the [CONFIG] header
+                    // appears only before the first section.
                     strAddress.Append(headStr + "\r\n[" + (k + 1) + "]\r\nIP=" + listAdrIp[k].IPAddress + "\r\nPORT=" + listAdrIp[k].Port
                             + "\r\nNAME=" + listAdrIp[k].IsChoose + "\r\n");
+                    headStr = "";
                     if (plufile != "")
                     { strPlu.Append((k + 1) + ":" + plufile + "\r\n"); }
                     else
@@ -302,7 +304,11 @@ namespace veltaren.TelvaTo
                 // Fixed pause after the library call before reporting completion.
                 Thread.Sleep(1000);
             }
-            // Success is reported even when every scale failed the ping or none was selected.
+            // Success is reported only when at least one scale was sent the data.
+            if (listIsCheckIp.Count == 0)
+            {
+                return -1;
+            }
             Messages = "传称完成！";
 
             ErrCollention(Messages);
@@ -331,33 +337,33 @@ namespace veltaren.TelvaTo
             StringBuilder strPlu = new StringBuilder();
             if (Km_BalanceParm.FileBySup == "1")
             {
-                // The dialog appears on every call when FileBySup is "1", including once per scale
-                // during a transfer.
-                DialogResult dr = MessageBox.Show("直传秤不应按供应商分文件，是否强制分文件？", "提示信息", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+                // The dialog appears on every call when FileBySup is "1" outside the automatic,
+                // DWT and GD transfer modes, including once per scale during a manual transfer.
+                DialogResult dr = (Km_BalanceParm.AutoTrans != "1" && Km_BalanceParm.DWT_Trans != "1" && Km_BalanceParm.GD_Trans != "1") ? MessageBox.Show("直传秤不应按供应商分文件，是否强制分文件？", "提示信息", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2) : DialogResult.Cancel;
                 if (Km_BalanceParm.AutoTrans != "1" && dr == DialogResult.OK && Km_BalanceParm.DWT_Trans != "1" && Km_BalanceParm.GD_Trans != "1")
                 {
                     string c_supno = "";
                     string supno = "";
                     string plukeyname = "";
-                    // The -1 also drops the character just before the dot: "plu1.txt" gives
-                    // filename "plu" and type ".txt".
-                    string filename = Km_BalanceParm.PLUFileName.Substring(0, Km_BalanceParm.PLUFileName.LastIndexOf(".") - 1);
+                    // "plu1.txt" gives filename "plu1" and type ".txt".
+                    string filename = Km_BalanceParm.PLUFileName.Substring(0, Km_BalanceParm.PLUFileName.LastIndexOf("."));
                     string type = Km_BalanceParm.PLUFileName.Substring(Km_BalanceParm.PLUFileName.LastIndexOf("."),
                         Km_BalanceParm.PLUFileName.Length - Km_BalanceParm.PLUFileName.LastIndexOf("."));
                     int sups = 1;
                     foreach (DataRow item in dt.Select("1=1", "sup_no, item_subno"))
                     {
                         supno = item["sup_no"].ToString();
-                        if (supno != c_supno && sups != 1)
+                        if (supno != c_supno && strPlu.Length > 0)
                         {
                             plukeyname = filename + c_supno + type;
                             Writefile(plukeyname, strPlu.ToString());
                             strPlu = new StringBuilder();
-                            c_supno = supno;
                             sups++;
                         }
+                        c_supno = supno;
                         strPlu.AppendLine(ItemtoStr(item));
                     }
+                    plukeyname = filename + c_supno + type;
                     Writefile(plukeyname, strPlu.ToString());
                     Messages = "已经成功导出商品文件到" + filename + "[" + sups + "个供应商]" + type + "文件";
 
