@@ -235,31 +235,36 @@ namespace veltaren.TelvaTo
             StringBuilder strPlu = new StringBuilder();
             if (Km_BalanceParm.FileBySup == "1")
             {
-                DialogResult dr = MessageBox.Show("直传秤不应按供应商分文件，是否强制分文件？", "提示信息", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+                DialogResult dr = (Km_BalanceParm.AutoTrans != "1" && Km_BalanceParm.DWT_Trans != "1" && Km_BalanceParm.GD_Trans != "1")
+                    ? MessageBox.Show("直传秤不应按供应商分文件，是否强制分文件？", "提示信息", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2)
+                    : DialogResult.Cancel;
                 if (Km_BalanceParm.AutoTrans != "1" && dr == DialogResult.OK && Km_BalanceParm.DWT_Trans != "1" && Km_BalanceParm.GD_Trans != "1")
                 {
                     string c_supno = "";
                     string supno = "";
                     string plukeyname = "";
-                    // The -1 drops the character before the dot as well: "plu1.txt" gives filename
-                    // "plu".
-                    string filename = Km_BalanceParm.PLUFileName.Substring(0, Km_BalanceParm.PLUFileName.LastIndexOf(".") - 1);
+                    // "plu1.txt" gives filename "plu1".
+                    string filename = Km_BalanceParm.PLUFileName.Substring(0, Km_BalanceParm.PLUFileName.LastIndexOf("."));
                     string type = Km_BalanceParm.PLUFileName.Substring(Km_BalanceParm.PLUFileName.LastIndexOf("."),
                         Km_BalanceParm.PLUFileName.Length - Km_BalanceParm.PLUFileName.LastIndexOf("."));
-                    int sups = 1;
+                    int sups = 0;
                     foreach (DataRow item in dt.Select("1=1", "sup_no, item_subno"))
                     {
                         supno = item["sup_no"].ToString();
-                        if (supno != c_supno && sups != 1)
+                        if (supno != c_supno || sups == 0)
                         {
-                            plukeyname = filename + c_supno + type;
-                            Writefile(plukeyname, strPlu.ToString());
-                            strPlu = new StringBuilder();
+                            if (sups != 0)
+                            {
+                                plukeyname = filename + c_supno + type;
+                                Writefile(plukeyname, strPlu.ToString());
+                                strPlu = new StringBuilder();
+                            }
                             c_supno = supno;
                             sups++;
                         }
                         strPlu.AppendLine(ItemtoStr(item));
                     }
+                    plukeyname = filename + c_supno + type;
                     Writefile(plukeyname, strPlu.ToString());
                     Messages = "已经成功导出商品文件到" + filename + "[" + sups + "个供应商]" + type + "文件";
 
