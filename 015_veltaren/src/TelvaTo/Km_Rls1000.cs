@@ -411,6 +411,7 @@ namespace veltaren.TelvaTo
                     Km_Log.WriteLog("IP:" + iP+"--清除Message结果：" + res.ToString(), "", null);
                     DataRow[] rows = GetFilterRows(dt, Km_BalanceParm.ListIPAddress[va]);
                     PluCountOld = 0;
+                    msgID = 0;
                     if (rows.Length == 0)
                     {
                         Messages = "秤" + iP + "传输失败!IP设置的过滤条件后没有可传输的数据!";
@@ -470,7 +471,7 @@ namespace veltaren.TelvaTo
                         pt.PackageType = Km_ConverHelper.ToInt32(("0" + dr["packtype"].ToString()).Substring(("0" + dr["packtype"].ToString()).Length - 1, 1));//打包方式
                         pt.PackageWeight = Km_ConverHelper.ToDouble(dr["packweight"]);//打包重量
                         pt.Tolerance = Km_ConverHelper.ToInt32(("00" + dr["packerror"].ToString()).Substring(("00" + dr["packerror"].ToString()).Length - 2, 2));//允许误差值
-                        if (dr["other2"].ToString()!=""&&EnablePic=="1")
+                        if (dr["other2"].ToString()!=""&&EnablePic=="1"&&msgID < 16)
                         {
                             msgID++;
                             pt.Message1 = (byte)msgID;//提示信息1
@@ -552,23 +553,24 @@ namespace veltaren.TelvaTo
                         DataView dv = dt.DefaultView;
                         dv.Sort = "flow_id ASC";
                         DataTable sort_dt = dv.ToTable();
-                        HKTableSt = new long[dt.Rows.Count];
-                        HKTablePiecesSt = HKTableSt;
-                        for (int k = 0; k < dt.Rows.Count; k++)
+                        DataRow[] hkRows = dv.Cast<DataRowView>().Select(v => v.Row).Where(r => rows.Contains(r)).ToArray();
+                        HKTableSt = new long[hkRows.Length];
+                        HKTablePiecesSt = new long[84];
+                        for (int k = 0; k < hkRows.Length; k++)
                         {
-                            DataRow dr = dt.Rows[k];
+                            DataRow dr = hkRows[k];
 
                             //数据信息赋值
-                            if (m < dt.Rows.Count)
+                            if (m < hkRows.Length)
                             {
-                                if (int.Parse(dr["flow_id"].ToString()) >= 1)
+                                if (Km_ConverHelper.ToInt32(dr["flow_id"]) >= 1)
                                 {
-                                    HKTablePiecesSt[m] = int.Parse(dr["flow_id"].ToString());
+                                    HKTableSt[m] = Km_ConverHelper.ToInt32(dr["flow_id"]);
                                 }
                                 else
                                 {
-                                    string itNott = dr["item_subno"].ToString();
-                                    HKTablePiecesSt[m] = Convert.ToInt32(itNott.Substring(itNott.Length - 6));
+                                    string itNott = "000000" + dr["item_subno"].ToString();
+                                    HKTableSt[m] = Km_ConverHelper.ToInt32(itNott.Substring(itNott.Length - 6));
                                 }
                                 m += 1;
                             }
@@ -577,7 +579,7 @@ namespace veltaren.TelvaTo
                         DataTable sort_dt2 = dv.ToTable();
                         //台称热键下传商品条数
 
-                        SKU = HKTablePiecesSt.Length;
+                        SKU = HKTableSt.Length;
                         PageCount = Convert.ToInt32(Math.Ceiling(Convert.ToDecimal(SKU / 84d)));//热键下传页码
                         if (PageCount > 3)
                         {
@@ -585,6 +587,7 @@ namespace veltaren.TelvaTo
                         }
                         for (PageCountSt = 1; PageCountSt <= PageCount; PageCountSt++)
                         {
+                            Array.Clear(HKTablePiecesSt, 0, HKTablePiecesSt.Length);
                             if (PageCountSt == 1)
                             {
                                 if (SKU <= 84) { Pages = SKU; }
