@@ -16,8 +16,13 @@ namespace veltaren.TelvaTo
     /// </summary>
     public class Km_Stbc3000 : VeltaRenlass
     {
-        [DllImport("scsdll.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
-        public static extern long scSendPluAstra(string PluData, string IpAddress, long PortNo);
+        [DllImport("scsdll.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall, EntryPoint = "scSendPluAstra")]
+        private static extern int scSendPluAstraNative(string PluData, string IpAddress, int PortNo);
+
+        public static long scSendPluAstra(string PluData, string IpAddress, long PortNo)
+        {
+            return scSendPluAstraNative(PluData, IpAddress, (int)PortNo);
+        }
 
         /// <summary>
         /// The part before "*" is the key used for IPModle.BalanceType and as the section name in
