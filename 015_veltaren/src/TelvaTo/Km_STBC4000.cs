@@ -19,6 +19,9 @@ namespace veltaren.TelvaTo
         [DllImport("scsdll.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
         public static extern long scSendPluAstra(string PluData, string IpAddress, double PortNo);
 
+        [DllImport("scsdll.dll", EntryPoint = "scSendPluAstra", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+        private static extern int scSendPluAstraIntPort(string PluData, string IpAddress, int PortNo);
+
         public static string BalanceType = "0504:石田BC-4000*Km_Stbc4000";
 
 
@@ -200,7 +203,7 @@ namespace veltaren.TelvaTo
                     sb.Append("\n");
                 }
                 //以下调用秤的接口
-                long txtResult = scSendPluAstra(sb.ToString(), IPList[i].IPAddress, 7061);
+                long txtResult = scSendPluAstraIntPort(sb.ToString(), IPList[i].IPAddress, 7061);
                 // Waits 10 seconds after each scale, so total time grows with the number of
                 // selected scales.
                 System.Threading.Thread.Sleep(10000);
