@@ -126,7 +126,7 @@ namespace veltaren.TelvaTo
             Km_IniFile km_initFile = new Km_IniFile(DefaultIpFile);
             string balanceType = BalanceType.Substring(0, BalanceType.IndexOf("*"));
             // Slots are renumbered 1..n from list order. Higher slots left from an earlier longer
-            // list are not removed and will still be read back.
+            // list are cleared so they are not read back.
             for (int i = 0; i < ipLIst.Count; i++)
             {
                 IPModle ipModel = ipLIst[i];
@@ -147,6 +147,13 @@ namespace veltaren.TelvaTo
                 }
             }
             km_initFile.WriteString("CONFIG", "IP", iplist.ToString());
+            for (int i = ipLIst.Count + 1; i <= 200; i++)
+            {
+                if (km_initFile.ReadString(i.ToString(), "IP", "") != "")
+                {
+                    km_initFile.WriteString(i.ToString(), "IP", "");
+                }
+            }
             // The settings are mirrored to sm100.ini so both files stay identical.
             File.Copy(DefaultIpFile, oipFile, true);
         }
@@ -264,20 +271,20 @@ namespace veltaren.TelvaTo
             DataRow[] dt1 = GetFilterRows(dt, mode); StringBuilder strbuf = new StringBuilder(); //文件头部标题
             strbuf.Append("PLU_No,Weight_Flag,MG_Code,Unit_Price,Cost,Barcode_Format,Flag_data,Right_side_data_of_item_barcode,EAN_Code,Used_By_Date,Commodity_line1_no,Commodity_line1_character_size,Commodity_line1_name,Commodity_line2_no,Commodity_line2_character_size,Commodity_line2_name,PLU_Tare,Label1_Format,Label2_Format,Place_No,Tax_rate_no,Quantity,Quantity_Symbol_Type,Sell_By_Date,Sell_By_Time,Used_by_time,Packed_Date,Packed_Time,Special_Message_no,Ingredient_no,Special_Message_line1_no,Special_Message_line1_character_size,Special_Message_line1_name,Special_Message_line2_no,Special_Message_line2_character_size,Special_Message_line2_name,Special_Message_line3_no,Special_Message_line3_character_size,Special_Message_line3_name,Special_Message_line4_no,Special_Message_line4_character_size,Special_Message_line4_name,Special_Message_line5_no,Special_Message_line5_character_size,Special_Message_line5_name,Ingedients_line1_no,Ingedients_line1_character_size,Ingedients_line1_name,Ingedients_line2_no,Ingedients_line2_character_size,Ingedients_line2_name,Ingedients_line3_no,Ingedients_line3_character_size,Ingedients_line3_name,Ingedients_line4_no,Ingedients_line4_character_size,Ingedients_line4_name,Ingedients_line5_no,Ingedients_line5_character_size,Ingedients_line5_name\r\n");
 
-            // Splitting the output by supplier asks for confirmation. The split only happens when
-            // the user presses OK and none of the automatic, DWT or GD transfer modes is on;
+            // Splitting the output by supplier asks for confirmation when none of the automatic,
+            // DWT or GD transfer modes is on. The split only happens when the user presses OK;
             // otherwise it falls back to a single file.
             if (Km_BalanceParm.FileBySup == "1")//按供应商分文件输出商品
             {
-                var curr = System.Windows.Forms.MessageBox.Show("直传秤不应按供应商分文件，是否强制分文件？", "提示信息", System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Warning, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+                var curr = (Km_BalanceParm.AutoTrans != "1" && Km_BalanceParm.DWT_Trans != "1" && Km_BalanceParm.GD_Trans != "1") ? System.Windows.Forms.MessageBox.Show("直传秤不应按供应商分文件，是否强制分文件？", "提示信息", System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Warning, System.Windows.Forms.MessageBoxDefaultButton.Button2) : System.Windows.Forms.DialogResult.Cancel;
                 if (Km_BalanceParm.AutoTrans != "1" && curr == System.Windows.Forms.DialogResult.OK && Km_BalanceParm.DWT_Trans != "1" && Km_BalanceParm.GD_Trans != "1")//自动传秤时供应商分文件不生效。
                 {
                     var sup_no1 = "";
                     string sup_no2;
                     string supFileName = "";
-                    // The -1 also drops the last character before the dot, e.g. "C:\\plu.csv"
-                    // becomes "C:\\pl".
-                    string filename = Km_BalanceParm.PLUFileName.Substring(0, Km_BalanceParm.PLUFileName.LastIndexOf(".") - 1);
+                    // The base name is the part before the dot, e.g. "C:\\plu.csv" gives
+                    // "C:\\plu".
+                    string filename = Km_BalanceParm.PLUFileName.Substring(0, Km_BalanceParm.PLUFileName.LastIndexOf("."));
                     string fileEx = Km_BalanceParm.PLUFileName.Substring(Km_BalanceParm.PLUFileName.LastIndexOf("."), Km_BalanceParm.PLUFileName.Length - Km_BalanceParm.PLUFileName.LastIndexOf("."));
                     long j1 = 1;
                     // Rows are sorted by supplier then item so that each supplier's items are
@@ -285,7 +292,7 @@ namespace veltaren.TelvaTo
                     foreach (DataRow row in dt.Select("1=1", "sup_no, item_subno"))
                     {
                         sup_no2 = row["sup_no"].ToString();
-                        if (sup_no2 != sup_no1 && j1 != 1)
+                        if (sup_no2 != sup_no1 && j != 0)
                         {
                             supFileName = filename + sup_no1 + fileEx;
                             Writefile(supFileName, strbuf.ToString());
@@ -295,11 +302,13 @@ namespace veltaren.TelvaTo
                             j1 = j1 + 1;
                             j = 0;
                         }
+                        sup_no1 = sup_no2;
                         // In this branch, rows that ItemtoStr rejects still add an empty line and
                         // advance j.
                         j = j + 1;
                         strbuf.AppendLine(ItemtoStr(row, j));
                     }
+                    supFileName = filename + sup_no1 + fileEx;
                     Writefile(supFileName, strbuf.ToString());
                     Messages = "已经成功导出商品文件到" + filename + "[" + j1 + "个供应商]" + fileEx + "文件";
                     ErrCollention(Messages);
@@ -465,10 +474,10 @@ namespace veltaren.TelvaTo
             {
                 fieldname = item["item_subname"].ToString();
             }
-            sb.Append("1,," + fieldname + ",");
+            sb.Append("1,," + fieldname.Replace(",", "，") + ",");
             // The column count must match the header, with other2 placed at the position the fixed
             // comma run lands on.
-            sb.Append(",,,,17,,,,,,,,,,,,," + item["other2"].ToString() + ",,,,,,,,,,,,,,,,,,,,,,,,,,,,,");
+            sb.Append(",,,,17,,,,,,,,,,,,," + item["other2"].ToString().Replace(",", "，") + ",,,,,,,,,,,,,,,,,,,,,,,,,,,,,");
             // This "\n" plus the caller's AppendLine leaves an extra break after each item line.
             sb.Append("\n");
             return sb.ToString();
