@@ -263,7 +263,7 @@ namespace veltaren.TelvaTo
                 {
                     name = dataRow["item_subname"].ToString();
                 }
-                dat.Append(name + ",");
+                dat.Append(name.Replace(",", "，") + ",");
                 dat.Append(dataRow["item_subno"].ToString() + ",");
                 if (dataRow["spec_price"] == null || Km_ConverHelper.ToDecimal(dataRow["spec_price"]) == 0 || Km_BalanceParm.SpecPrice != "1")
                 {
@@ -277,7 +277,7 @@ namespace veltaren.TelvaTo
                 dat.Append(price + ",");
                 if (dt.Columns.Contains("item_component"))
                 {
-                    dat.Append(dataRow["item_component"].ToString() + ",");
+                    dat.Append(dataRow["item_component"].ToString().Replace(",", "，") + ",");
                 }
                 else
                 {
