@@ -448,6 +448,7 @@ namespace veltaren.TelvaTo
                 Km_Log.WriteLog(array[i] + "连接状态:" + num2.ToString(), "", null);
                 if (num2 > 0)
                 {
+                    bool sendFailed = false;
                     foreach (DataRow dataRow in dt.Rows)
                     {
                         this.NulltoStr(dataRow["item_no"].ToString());
@@ -514,15 +515,19 @@ namespace veltaren.TelvaTo
                                 base.BalanceResult.Message = base.Messages;
                                 base.BalanceResult.Status = -1;
                                 base.ListBalanceResult(base.BalanceResult);
+                                sendFailed = true;
                                 break;
                             }
                         }
                     }
-                    base.Messages = "[" + array[i] + "]传输成功";
-                    base.ErrCollention(base.Messages);
-                    base.BalanceResult.Message = base.Messages;
-                    base.BalanceResult.Status = 1;
-                    base.ListBalanceResult(base.BalanceResult);
+                    if (!sendFailed)
+                    {
+                        base.Messages = "[" + array[i] + "]传输成功";
+                        base.ErrCollention(base.Messages);
+                        base.BalanceResult.Message = base.Messages;
+                        base.BalanceResult.Status = 1;
+                        base.ListBalanceResult(base.BalanceResult);
+                    }
                     Km_Sm100.CloseConnect(num2);
                 }
                 else
