@@ -123,8 +123,13 @@ namespace veltaren.TelvaTo
                             });
                             for (int j = 0; j < array.Length; j++)
                             {
-                                string text = array[j].Substring(0, scaleStatus.IndexOf(':') - 1);
-                                string text2 = array[j].Substring(0, scaleStatus.IndexOf("::") + 1);
+                                int num2 = array[j].IndexOf(':');
+                                if (num2 < 0)
+                                {
+                                    continue;
+                                }
+                                string text = array[j].Substring(0, num2).Trim();
+                                string text2 = array[j].Substring(num2 + 1).Trim(new char[] { ':', ' ', '\r' });
                                 base.Messages = string.Concat(new string[]
                                 {
                                     "[",
@@ -162,15 +167,15 @@ namespace veltaren.TelvaTo
             // automatic, DWT and GD transfers are all off. Otherwise a single file is written.
             if (Km_BalanceParm.FileBySup == "1")
             {
-                DialogResult dialogResult = MessageBox.Show("直传秤不应按供应商分文件，是否强制分文件？", "提示信息", MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+                DialogResult dialogResult = (Km_BalanceParm.AutoTrans != "1" && Km_BalanceParm.DWT_Trans != "1" && Km_BalanceParm.GD_Trans != "1") ? MessageBox.Show("直传秤不应按供应商分文件，是否强制分文件？", "提示信息", MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) : DialogResult.Cancel;
                 if (Km_BalanceParm.AutoTrans != "1" && dialogResult == DialogResult.OK && Km_BalanceParm.DWT_Trans == "0" && Km_BalanceParm.GD_Trans != "1")
                 {
                     string text = "";
                     string text2 = "";
                     string text3 = "";
-                    // The base name also drops the character before the dot. For example,
-                    // "plu.csv" becomes "pl" + supplier + ".csv".
-                    string str = Km_BalanceParm.PLUFileName.Substring(0, Km_BalanceParm.PLUFileName.LastIndexOf(".") - 1);
+                    // The base name is the part before the dot. For example, "plu.csv" becomes
+                    // "plu" + supplier + ".csv".
+                    string str = Km_BalanceParm.PLUFileName.Substring(0, Km_BalanceParm.PLUFileName.LastIndexOf("."));
                     string str2 = Km_BalanceParm.PLUFileName.Substring(Km_BalanceParm.PLUFileName.LastIndexOf("."), Km_BalanceParm.PLUFileName.Length - Km_BalanceParm.PLUFileName.LastIndexOf("."));
                     long num3 = 1L;
                     // Only rows with auto_flag '1' are exported, sorted by supplier, so each
@@ -178,18 +183,22 @@ namespace veltaren.TelvaTo
                     foreach (DataRow dataRow in dt.Select("auto_flag='1'", "sup_no, item_subno"))
                     {
                         text2 = dataRow["sup_no"].ToString();
-                        if (text2 != text && num3 != 1L)
+                        if (text2 != text)
                         {
-                            text3 = str + text + str2;
-                            VeltaRenlass.Writefile(text3, stringBuilder.ToString(), null);
-                            stringBuilder = new StringBuilder();
+                            if (num > 0L)
+                            {
+                                text3 = str + text + str2;
+                                VeltaRenlass.Writefile(text3, stringBuilder.ToString(), null);
+                                stringBuilder = new StringBuilder();
+                                num3 += 1L;
+                                num = 0L;
+                            }
                             text = text2;
-                            num3 += 1L;
-                            num = 0L;
                         }
                         num += 1L;
                         stringBuilder.AppendLine(this.ItemtoStr(dataRow, num));
                     }
+                    text3 = str + text + str2;
                     VeltaRenlass.Writefile(text3, stringBuilder.ToString(), null);
                     base.Messages = string.Concat(new string[]
                     {
@@ -327,9 +336,9 @@ namespace veltaren.TelvaTo
             {
                 str2 = item["item_subname"].ToString();
             }
-            stringBuilder.Append("1,," + str2 + ",");
+            stringBuilder.Append("1,," + str2.Replace(",", "，") + ",");
             // other2 goes in the Special_Message_no column. The remaining columns stay empty.
-            stringBuilder.Append(",,,,17,,,,,,,,,,,,," + item["other2"].ToString() + ",,,,,,,,,,,,,,,,,,,,,,,,,,,,,");
+            stringBuilder.Append(",,,,17,,,,,,,,,,,,," + item["other2"].ToString().Replace(",", "，") + ",,,,,,,,,,,,,,,,,,,,,,,,,,,,,");
             // The record ends with "\n" only. Callers that use AppendLine therefore add a second
             // line break.
             stringBuilder.Append("\n");
