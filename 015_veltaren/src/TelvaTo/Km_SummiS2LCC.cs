@@ -295,10 +295,9 @@ namespace veltaren.TelvaTo
                 }
                 #endregion
                 #region 添加条码
-                // The settings section is looked up with the zero-based loop index i, while
-                // GetIpByIniFile and SetIpToIniFile number sections from 1, so this reads the
-                // section of the previous list entry.
-                if (ini.ReadString(i.ToString(), "bartype", "0") == "0")
+                // The settings section is looked up as i + 1, matching the numbering from 1 used
+                // by GetIpByIniFile and SetIpToIniFile.
+                if (ini.ReadString((i + 1).ToString(), "bartype", "0") == "0")
                 {
                     string barJsonStr = JsonConvert.SerializeObject(new List<Barcode>()
                     {
@@ -346,7 +345,7 @@ namespace veltaren.TelvaTo
                     }
                     // Marks the barcode formats as sent, so later runs skip addBarCodeList for
                     // this section until bartype is set back to "0".
-                    ini.WriteString(i.ToString(), "bartype", "1");
+                    ini.WriteString((i + 1).ToString(), "bartype", "1");
                 }
                 #endregion
 
@@ -381,14 +380,14 @@ namespace veltaren.TelvaTo
                     // 12.345 becomes 12.35 and is sent as 1235.
                     obj.unitPrice = Km_ConverHelper.ToInt32(Math.Round(Km_ConverHelper.ToDecimal(dr["sale_price"]), 2) * 100);
                     // A non-zero spec_price is used only when the SpecPrice setting is "1";
-                    // otherwise the regular sale price is sent in the same field.
+                    // otherwise the regular sale price is sent in the unit price field.
                     if ((dr["spec_price"] != null && Km_ConverHelper.ToDecimal(dr["spec_price"]) != 0) && Km_BalanceParm.SpecPrice == "1")
                     {
-                        obj.specialOfferNo = Km_ConverHelper.ToInt32(Math.Round(Km_ConverHelper.ToDecimal(dr["spec_price"]), 2) * 100);
+                        obj.unitPrice = Km_ConverHelper.ToInt32(Math.Round(Km_ConverHelper.ToDecimal(dr["spec_price"]), 2) * 100);
                     }
                     else
                     {
-                        obj.specialOfferNo = Km_ConverHelper.ToInt32(Math.Round(Km_ConverHelper.ToDecimal(dr["sale_price"]), 2) * 100);
+                        obj.unitPrice = Km_ConverHelper.ToInt32(Math.Round(Km_ConverHelper.ToDecimal(dr["sale_price"]), 2) * 100);
                     }
                     obj.groupNo = 1;
                     // Row barcode types above 6 fall back to format 1, because only formats 1 to 6
@@ -456,6 +455,7 @@ namespace veltaren.TelvaTo
                     BalanceResult.Status = 1;
                     ListBalanceResult(BalanceResult);
                     Km_Log.WriteLog(Addr + "传秤成功！" + Plus[0].itemNo, "", null);
+                    Plus = new List<s2lcc_plu>();
                 }
                 #endregion
             }
