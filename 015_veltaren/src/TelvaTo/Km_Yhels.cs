@@ -157,6 +157,7 @@ namespace veltaren.TelvaTo
             // The working directory is changed for the whole process. Relative paths used anywhere
             // else, such as address_all.ini, resolve against FileDir from this point on.
             System.IO.Directory.SetCurrentDirectory(Km_BalanceParm.FileDir);
+            int sentCount = 0;
             foreach (var model in ipList)
             {
                 string ip = model.IPAddress;
@@ -195,14 +196,16 @@ namespace veltaren.TelvaTo
                             Arguments = string.Format(" -h {0} -f \"{1}\" -m update", ip, System.IO.Path.Combine(Km_BalanceParm.FileDir, "plu.txt"))
                         }
                     };
-                    // The tool is started without waiting for it to exit and without reading its
-                    // exit code. The fixed three-second pause is the only spacing between scales,
-                    // and success is reported whatever the tool does.
+                    // The tool is run until it exits (at most 5 minutes, as in RunExeByProcess)
+                    // before the next scale, but its exit code is not read, so success is
+                    // reported whatever the tool does.
                     process.Start();
+                    process.WaitForExit(300000);
                     Thread.Sleep(3000);
                     // This success message is not passed to ErrCollention, so only the message
                     // from the last scale is left in Messages.
                     Messages = string.Format("IP{0}传秤成功！", ip);
+                    sentCount++;
                 }
                 else
                 {
@@ -212,7 +215,7 @@ namespace veltaren.TelvaTo
                 }
             }
 
-            return 1;
+            return sentCount > 0 ? 1 : -1;
         }
 
         #endregion
