@@ -201,6 +201,7 @@ namespace veltaren.TelvaTo
             // Only scales ticked for transfer ("1") and of this exact type take part. The string
             // must match the prefix of BalanceType.
             List<IPModle> ipList = Km_BalanceParm.ListIPAddress.Where(p => p.IsChoose == "1" && p.BalanceType == "0801:碧彩(BCII)").ToList();
+            int ret = 1;
             for (int ipIndex = 0; ipIndex < ipList.Count; ipIndex++)
             {
                 // Each scale gets its own filtered rows, and dtItem is emptied first so no rows
@@ -224,8 +225,8 @@ namespace veltaren.TelvaTo
                 RunExeByProcess(Km_BalanceParm.FileDir + @"\SxCOM\RemoveBOM.bat", "", "", false, false);
 
                 ConvertData controller = new ConvertData();
-                // A non-zero return means conversion failed. The error is reported, but the send
-                // below still runs for this scale.
+                // A non-zero return means conversion failed. The error is reported and the send
+                // below is skipped for this scale.
                 if (controller.Convert(Km_BalanceParm.FileDir + @"\SxCOM", "plu_utf.txt", "PLST", "plstcsv.if") != 0)
                 {
                     Messages = ipList[ipIndex].IPAddress + "转换传秤文件失败，请检查配置文件是否齐全！";
@@ -233,20 +234,22 @@ namespace veltaren.TelvaTo
                     BalanceResult.Message = Messages;
                     BalanceResult.Status = -1;
                     ListBalanceResult(BalanceResult);
+                    ret = -1;
+                    continue;
                 }
                 TRxData controlSend = new TRxData();
 
                 // Sends over Ethernet on port 1025 with the "S PLST" command. Its result is not
-                // checked, so the method returns 1 whenever the prerequisite checks pass.
+                // checked, so the method returns 1 unless a prerequisite check or a conversion fails.
                 controlSend.Ethernet(Km_BalanceParm.FileDir + @"\SxCOM", ipList[ipIndex].IPAddress, 1025, "S PLST");
             }
-            return 1;
+            return ret;
         }
 
         /// <summary>
-        /// Writes the product file. With FileBySup "1" the user is always asked, and the file is
-        /// split per supplier only when the user confirms and none of AutoTrans, DWT_Trans or
-        /// GD_Trans is "1".
+        /// Writes the product file. With FileBySup "1" the user is asked when none of AutoTrans,
+        /// DWT_Trans or GD_Trans is "1", and the file is split per supplier only when the user
+        /// confirms.
         /// </summary>
         public override bool Balance_Exp(DataTable dt, IPModle mode = null)
         {
@@ -254,9 +257,9 @@ namespace veltaren.TelvaTo
 
             if (Km_BalanceParm.FileBySup == "1")
             {
-                // The dialog appears even in the cases where the answer is then ignored. Cancel is
-                // the default button.
-                DialogResult dl = MessageBox.Show("直传秤不应按供应商分文件，是否强制分文件？", "提示信息", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+                // The dialog is not shown in the automatic modes, where the answer is ignored.
+                // Cancel is the default button.
+                DialogResult dl = (Km_BalanceParm.AutoTrans != "1" && Km_BalanceParm.DWT_Trans != "1" && Km_BalanceParm.GD_Trans != "1") ? MessageBox.Show("直传秤不应按供应商分文件，是否强制分文件？", "提示信息", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2) : DialogResult.Cancel;
                 if (Km_BalanceParm.AutoTrans != "1" && dl == DialogResult.OK && Km_BalanceParm.DWT_Trans != "1" && Km_BalanceParm.GD_Trans != "1")
                 {
                     string supno = "";
@@ -264,7 +267,7 @@ namespace veltaren.TelvaTo
                     string temp_plu = "";
                     // The supplier file name is the base part plus sup_no plus the original
                     // extension.
-                    string PluFileName = Km_BalanceParm.PLUFileName.Substring(0, Km_BalanceParm.PLUFileName.LastIndexOf('.') - 1);
+                    string PluFileName = Km_BalanceParm.PLUFileName.Substring(0, Km_BalanceParm.PLUFileName.LastIndexOf('.'));
                     string PluFileext = Km_BalanceParm.PLUFileName.Substring(Km_BalanceParm.PLUFileName.LastIndexOf('.'), Km_BalanceParm.PLUFileName.Length - Km_BalanceParm.PLUFileName.LastIndexOf('.'));
                     int gropnum = 1;
                     // Sorting by sup_no groups each supplier's rows together. That grouping is
@@ -754,13 +757,13 @@ namespace veltaren.TelvaTo
 
             if (Km_BalanceParm.FileBySup == "1")
             {
-                DialogResult dl = MessageBox.Show("直传秤不应按供应商分文件，是否强制分文件？", "提示信息", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+                DialogResult dl = (Km_BalanceParm.AutoTrans != "1" && Km_BalanceParm.DWT_Trans != "1" && Km_BalanceParm.GD_Trans != "1") ? MessageBox.Show("直传秤不应按供应商分文件，是否强制分文件？", "提示信息", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2) : DialogResult.Cancel;
                 if (Km_BalanceParm.AutoTrans != "1" && dl == DialogResult.OK && Km_BalanceParm.DWT_Trans != "1" && Km_BalanceParm.GD_Trans != "1")
                 {
                     string supno = "";
                     string supno_temp = "";
                     string temp_plu = "";
-                    string PluFileName = Km_BalanceParm.PLUFileName.Substring(0, Km_BalanceParm.PLUFileName.LastIndexOf('.') - 1);
+                    string PluFileName = Km_BalanceParm.PLUFileName.Substring(0, Km_BalanceParm.PLUFileName.LastIndexOf('.'));
                     string PluFileext = Km_BalanceParm.PLUFileName.Substring(Km_BalanceParm.PLUFileName.LastIndexOf('.'), Km_BalanceParm.PLUFileName.Length - Km_BalanceParm.PLUFileName.LastIndexOf('.'));
                     int gropnum = 1;
                     // Rows are sorted by supplier so that each change of sup_no starts a new file.
