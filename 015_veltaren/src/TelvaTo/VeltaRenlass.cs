@@ -349,8 +349,8 @@ namespace veltaren.TelvaTo
         {
             try
             {
-                // Writes UTF-16 with a byte-order mark. Any exception is swallowed, so the caller
-                // cannot tell whether the write worked.
+                // Writes UTF-16 with a byte-order mark. Failures are shown to the user in a
+                // message box rather than thrown.
                 StreamWriter sw = new StreamWriter(filename, false, System.Text.Encoding.GetEncoding("utf-16"));
                 sw.Write(str);
                 sw.Flush();
@@ -358,6 +358,7 @@ namespace veltaren.TelvaTo
             }
             catch (Exception e)
             {
+                System.Windows.Forms.MessageBox.Show("生成文件异常:" + e.Message + "\r\n请尝试以管理员身份运行！");
             }
         }
 
@@ -400,8 +401,8 @@ namespace veltaren.TelvaTo
             {
                 proc.StartInfo.CreateNoWindow = true;
             }
-            // Standard output is redirected but never read. A child process that writes a lot can
-            // block once the pipe buffer fills.
+            // Standard output is redirected. When waiting, it is drained asynchronously and
+            // standard input is closed, so the child cannot block on either pipe.
             proc.StartInfo.RedirectStandardOutput = true;
             proc.StartInfo.RedirectStandardInput = true;
 
@@ -421,6 +422,8 @@ namespace veltaren.TelvaTo
 
             if (isWaitForExit)
             {
+                proc.BeginOutputReadLine();
+                proc.StandardInput.Close();
                 // Waits at most 5 minutes (300000 ms). The method returns 1 whether or not the
                 // process has exited.
                 proc.WaitForExit(300000);     //如果外部程序一直运行不结束,那么返回。
