@@ -343,7 +343,12 @@ namespace veltaren.TelvaTo
             Km_IniFile IpIni = new Km_IniFile(DefaultIpFile);
             Km_IniFile iniFile = new Km_IniFile(Km_BalanceParm.IniFileName);
             // Sections are renumbered from 1 in list order. Sections numbered higher than the list
-            // count are not touched here.
+            // count have their IP cleared, so they are left out on the next load.
+            for (int j = ipLIst.Count + 1; j <= 200; j++)
+            {
+                if (IpIni.ReadString(j.ToString(), "IP", "") != "")
+                    IpIni.WriteString(j.ToString(), "IP", "");
+            }
             for (int i = 0; i < ipLIst.Count; i++)
             {
                 IPModle model = ipLIst[i];
@@ -377,7 +382,7 @@ namespace veltaren.TelvaTo
             {
                 // Only scales that are ticked ("1") and whose BalanceType equals this series label
                 // take part. All other entries are passed over without any message.
-                if (Km_BalanceParm.ListIPAddress[i].IsChoose == "1" && Km_BalanceParm.ListIPAddress[i].BalanceType == "0204:顶尖LS系列")
+                if (Km_BalanceParm.ListIPAddress[i].IsChoose == "1" && Km_BalanceParm.ListIPAddress[i].BalanceType == BalanceType.Substring(0, BalanceType.IndexOf("*")))
                 {
                     string myIp = Km_BalanceParm.ListIPAddress[i].IPAddress;//秤ip
                     // A host name or IP that Uri cannot classify is logged and skipped, so one bad
