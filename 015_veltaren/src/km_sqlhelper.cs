@@ -28,6 +28,10 @@ namespace veltaren
                 return true;
             }
             string conStr = " server=" + Km_BalanceParm.SeverNameSet + "," + Km_BalanceParm.PortSet + "; uid=km;pwd=YOUR_DB_PASSWORD;database=" + Km_BalanceParm.DatabaseSet + ";Connection Timeout=5";
+            if (string.IsNullOrEmpty(Km_BalanceParm.PortSet))
+            {
+                conStr = " server=" + Km_BalanceParm.SeverNameSet + "; uid=km;pwd=YOUR_DB_PASSWORD;database=" + Km_BalanceParm.DatabaseSet + ";Connection Timeout=5";
+            }
             conlong = new SqlConnection();
             try
             {
@@ -247,6 +251,7 @@ namespace veltaren
                 using (SqlConnection conn = Connect())
                 {
                     SqlCommand cmd = new SqlCommand(sqlStr, conn);
+                    cmd.Parameters.AddRange(parameter);
                     cmd.ExecuteNonQuery();
                     conn.Close();
                     errormsg = "";
