@@ -207,10 +207,16 @@ namespace Km_CalculateWeightScale.AIScale20.AIFactory
             }
 
             JObject obj = JsonConvert.DeserializeObject<JObject>(strOut.ToString());
-            // A missing "status" makes this line call ToString on null and throw; a non-zero
-            // status is returned as the error code without being stored through SetErrMsg, so
-            // ConvertMsgByCode finds no text for it.
-            if (obj["status"] == null || obj["status"]?.ToString() != "0") return int.Parse(obj["status"].ToString());
+            // A non-zero status is returned as the error code with the response text stored
+            // through SetErrMsg; a missing or non-numeric status is reported as -9200.
+            string status = obj["status"]?.ToString();
+            if (status != "0")
+            {
+                int code;
+                if (!int.TryParse(status, out code) || code == 0) code = -9200;
+                SetErrMsg(code, strOut.ToString());
+                return code;
+            }
 
 
             string fileUrl = obj["filename"].ToString();
