@@ -970,6 +970,7 @@ namespace Km_CalculateWeightScale.AIScale20.AIFactory
             catch (Exception ex)
             {
                 LoggerAI.LogError("运行异常:" + ex.Message);
+                Thread.Sleep(1000);
             }
         }
 
