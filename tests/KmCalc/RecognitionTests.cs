@@ -24,9 +24,11 @@ namespace KPos.Tests.KmCalc
                 {
                     pty.ReadAll(5000, 300);
                     // The engine is started by the code, initialised and taught the till's items
-                    // (the settings' pre-match sync), before anything is put on the scale.
+                    // (the settings' pre-match sync), before anything is put on the scale. The
+                    // stored picture map still holds an item the till no longer sells.
                     Assert.Equal(0, host.Host.AiInit.Result);
-                    Assert.Equal(0, AIScaleFactory.GetAiJob().SysnItem(Km_WmAceSetting.ERPItemsPath));
+                    var stored = Km_WmAceSetting.ERPItemsPath.Concat(new[] { new ItemImaPath { Itemno = "1009", ItemName = "Plum", ImaPath = "" } }).ToList();
+                    Assert.Equal(0, AIScaleFactory.GetAiJob().SysnItem(stored));
                     using (new WeighTests.Streaming(pty, WeighTests.Frame(true, "+0000850")))
                     {
                         var match = KmHost.WaitForm<FrmAIMatch>();

@@ -576,9 +576,13 @@ namespace Km_CalculateWeightScale.AIScale20.AIFactory
             List<Dictionary<string, string>> ListItems = new List<Dictionary<string, string>>();
             foreach (var p in items)
             {
-                // Find returns null when an item number has no matching ERP item, and then
-                // info.BAR throws. The exception is not caught here.
+                // Find returns null when an item number has no matching ERP item; such an item
+                // is skipped.
                 LocalItemInfo info = Km_WmAceSetting.ERPItems.Find(x => x.ItemNo == p.Itemno);
+                if (info == null)
+                {
+                    continue;
+                }
                 string strBAR = info.BAR.ToString();
                 
                 Dictionary<string, string> dic = new Dictionary<string, string>()
