@@ -1611,6 +1611,11 @@ namespace Km_CalculateWeightScale.AIScale20.AIFactory
         private static bool ExitFlag = false;
 
         /// <summary>
+        /// Bumped each time a watcher task is started; an older watcher stops once it sees a newer value.
+        /// </summary>
+        private static int WatchGeneration = 0;
+
+        /// <summary>
         /// 启动进程并监听
         /// </summary>
         /// <param name="aiJob_SF"></param>
@@ -1619,12 +1624,13 @@ namespace Km_CalculateWeightScale.AIScale20.AIFactory
             // The watcher runs on its own task so Init can go on polling while the plug-in starts
             // up. Each pass of the loop blocks in RunSFProc until the plug-in exits, so a crashed
             // or killed plug-in is started again on the next pass.
+            var gen = System.Threading.Interlocked.Increment(ref WatchGeneration);
             Task.Factory.StartNew(() =>
             {
                 int retryCount = 0;
                 // ExitFlag is read only between passes, so a plug-in that is still running keeps
                 // this task blocked in WaitForExit until that process exits.
-                while (!ExitFlag)
+                while (!ExitFlag && gen == System.Threading.Volatile.Read(ref WatchGeneration))
                 {
                     try
                     {
