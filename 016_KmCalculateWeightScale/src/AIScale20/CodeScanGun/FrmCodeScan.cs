@@ -112,11 +112,12 @@ namespace Km_CalculateWeightScale.AIScale20.CodeScanGun
                             }
                             else
                             {
-                                // A different device pressed in between is marked as manual, and
-                                // the pending device starts over on its next key.
-                                Devices.OtherDevice.Add(deviceName);
+                                // A different device pressed in between becomes the pending device,
+                                // keeping only its own key, and the earlier device starts over on its next key.
                                 ClearScanInput();
-                                verify = null;
+                                if (raw.keyboard.MakeCode != 28)
+                                    DoScanInput(raw.keyboard.MakeCode);
+                                verify = new DeviceVerify { Name = deviceName, InputTime1 = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss,fff") };
                             }
                         }
                     }
