@@ -46,6 +46,31 @@ namespace KPos.Tests.KmCalc
             }
         }
 
+        [Fact]
+        public void NoResultMessageStillClosesWhenTrayIsEmptied()
+        {
+            using (var pty = new Pty())
+            using (var host = new KmHost(Engines.Ini("OS"), dir => { pty.LinkAs(dir, "COM5"); Engines.Prepare(dir); }))
+            {
+                pty.ReadAll(5000, 300);
+                Assert.Equal(0, host.Host.AiInit.Result);
+                // The engine has learned nothing, so recognition answers with no candidates.
+                Assert.Equal(0, AIScaleFactory.GetAiJob().Clear());
+                using (new WeighTests.Streaming(pty, WeighTests.Frame(true, "+0000850")))
+                {
+                    var match = KmHost.WaitForm<FrmAIMatch>();
+                    try
+                    {
+                        Assert.True(ServiceRun.WaitFor(() => (string)match.Invoke(new Func<string>(() => match.Controls.Find("txtMsg", true)[0].Text)) == "本次识别无结果，请选择[人工识别]后在销售界面选择商品", 20000));
+                        // The tray is emptied: the till's scale state reads a stable zero.
+                        host.Ui(() => Km_ScaleCommon.km_scalefun.ScaleParm.Weight = "0.000");
+                        Assert.True(ServiceRun.WaitFor(() => host.Ui(() => !Application.OpenForms.OfType<FrmAIMatch>().Any()), 10000));
+                    }
+                    finally { host.Ui(() => { if (!match.IsDisposed) match.Close(); }); }
+                }
+            }
+        }
+
         static Control[] Tiles(Form match) => match.Controls.Find("pItems", true)[0].Controls.OfType<Uc_Item20>().OrderBy(t => ((TableLayoutPanel)t.Parent).GetColumn(t)).ToArray<Control>();
     }
 }

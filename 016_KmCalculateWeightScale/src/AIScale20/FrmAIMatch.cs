@@ -317,9 +317,13 @@ namespace Km_CalculateWeightScale.AIScale20
             {
                 LoggerAI.LogError("加载异常:" + ex.Message);
             }
+            finally
+            {
+                isload = false;
+            }
             LoggerAI.LogDetail("识别结果加载结束 总耗时:" + (DateTime.Now - Km_WmAceSetting.dtBeginMatch).TotalMilliseconds.ToString() + "ms");
-            // isload is not cleared on the early returns above, so after a message is shown,
-            // re-matching and the close-on-empty check both stay blocked.
+            // isload is also cleared in the finally block, so the early returns above do not leave
+            // re-matching and the close-on-empty check blocked.
             isload = false;
         }
 
@@ -552,9 +556,14 @@ namespace Km_CalculateWeightScale.AIScale20
                 tc.Tick -= new EventHandler(tc_Tick);
                 this.Close();
             }
-            // Weight is parsed every tick and throws if the scale reports a non-numeric value; the
-            // tick then exits before tc.Start, which stops the timer.
-            double CurrWeight = double.Parse(Km_ScaleCommon.km_scalefun.ScaleParm.Weight);
+            // Weight is parsed every tick; if the scale is not set or reports a non-numeric value,
+            // the rest of the tick is skipped and the timer is restarted.
+            double CurrWeight;
+            if (Km_ScaleCommon.km_scalefun?.ScaleParm == null || !double.TryParse(Km_ScaleCommon.km_scalefun.ScaleParm.Weight, out CurrWeight))
+            {
+                tc.Start();
+                return;
+            }
             bool stable = ConvertToBool(Km_ScaleCommon.km_scalefun.ScaleParm?.Stable?.Trim());
             #region 关闭判定
             // The close threshold has a floor of 0.01, so a setting of 0 or below still needs a
@@ -952,24 +961,31 @@ namespace Km_CalculateWeightScale.AIScale20
             fileDialog.RestoreDirectory = true;
             fileDialog.InitialDirectory = Path.Combine(Application.StartupPath, "ScaleAIFile", "wmdigitImages");
 
-            if (fileDialog.ShowDialog() == DialogResult.OK)
+            try
             {
-                //更新商品图片
-                string imapath = fileDialog.FileName;
-                _current.SetImage(imapath);
-                // Custom pictures are saved as "<ItemNo>.jpg" and replace any earlier custom
-                // picture for that item.
-                string newpath = Path.Combine(COMMONCONST.Path_CUSTOMDIR, _info.ItemNo.Trim() + ".jpg");
-                if (!Directory.Exists(COMMONCONST.Path_CUSTOMDIR))
+                if (fileDialog.ShowDialog() == DialogResult.OK)
                 {
-                    Directory.CreateDirectory(COMMONCONST.Path_CUSTOMDIR);
+                    //更新商品图片
+                    string imapath = fileDialog.FileName;
+                    _current.SetImage(imapath);
+                    // Custom pictures are saved as "<ItemNo>.jpg" and replace any earlier custom
+                    // picture for that item.
+                    string newpath = Path.Combine(COMMONCONST.Path_CUSTOMDIR, _info.ItemNo.Trim() + ".jpg");
+                    if (!Directory.Exists(COMMONCONST.Path_CUSTOMDIR))
+                    {
+                        Directory.CreateDirectory(COMMONCONST.Path_CUSTOMDIR);
+                    }
+                    File.Copy(imapath, newpath, true);
+                    _pathinfo.MatchMode = 1;
+                    _pathinfo.ImaPath = @"自定义商品图片\" + _info.ItemNo.Trim() + ".jpg";
+                    DataManager.UpdateImagePath();
+                    LoggerAI.LogDetail("SaveCameraImage 配图信息已更新......");
+                    Km_WmAceSetting.ERPItems.Find(x => x.ItemNo == _info.ItemNo).ImaPath = _pathinfo.ImaPath;
                 }
-                File.Copy(imapath, newpath, true);
-                _pathinfo.MatchMode = 1;
-                _pathinfo.ImaPath = @"自定义商品图片\" + _info.ItemNo.Trim() + ".jpg";
-                DataManager.UpdateImagePath();
-                LoggerAI.LogDetail("SaveCameraImage 配图信息已更新......");
-                Km_WmAceSetting.ERPItems.Find(x => x.ItemNo == _info.ItemNo).ImaPath = _pathinfo.ImaPath;
+            }
+            catch (Exception ex)
+            {
+                LoggerAI.LogError("SelectImage 异常:" + ex.Message);
             }
             isload = false;
         }
