@@ -593,10 +593,10 @@ namespace Km_CalculateWeightScale.AIScale20
                 LoggerAI.LogDetail("扫码输入" + _rsp.ScanCode);
                 this.Close();
             }
-            // Weight is parsed on every tick; text that is not a number throws here, and the timer
-            // is then not restarted because tc.Start is at the end.
-            double _Weight = double.Parse(Km_ScaleCommon.km_scalefun.ScaleParm.Weight);
-            bool _stable = ConvertToBool(Km_ScaleCommon.km_scalefun.ScaleParm?.Stable?.Trim());
+            // Weight is parsed on every tick; text that is not a number counts as an unstable
+            // weight, so that tick neither auto-closes nor refreshes prices.
+            double _Weight;
+            bool _stable = double.TryParse(Km_ScaleCommon.km_scalefun?.ScaleParm?.Weight, out _Weight) && ConvertToBool(Km_ScaleCommon.km_scalefun?.ScaleParm?.Stable?.Trim());
             var _justTweight = Km_WmAceSetting.WeigthToMatch;
             // The auto-close threshold never goes below 0.01, so a threshold of zero or less still
             // closes the form once the pan is empty.
@@ -998,30 +998,40 @@ namespace Km_CalculateWeightScale.AIScale20
             }
             // isload holds off auto-close by weight while the file dialog is open.
             this.isload = true;
-            OpenFileDialog fileDialog = new OpenFileDialog();
-            fileDialog.Filter = "jpg (*.jpg)|*.jpg";
-            // FilterIndex 2 is past the single filter given, so the dialog falls back to the first
-            // filter.
-            fileDialog.FilterIndex = 2;
-            fileDialog.RestoreDirectory = true;
-            fileDialog.InitialDirectory = Path.Combine(Application.StartupPath, "ScaleAIFile", "wmdigitImages");
-            if (fileDialog.ShowDialog() == DialogResult.OK)
+            try
             {
-                string localFilePath = fileDialog.FileName; //获取文件路径 
-                ucItem.SetImage(localFilePath);
-                string localdest = Path.Combine(COMMONCONST.Path_CUSTOMDIR, item.ItemNo.Trim() + ".jpg");
-                if (!Directory.Exists(COMMONCONST.Path_CUSTOMDIR))
+                OpenFileDialog fileDialog = new OpenFileDialog();
+                fileDialog.Filter = "jpg (*.jpg)|*.jpg";
+                // FilterIndex 2 is past the single filter given, so the dialog falls back to the first
+                // filter.
+                fileDialog.FilterIndex = 2;
+                fileDialog.RestoreDirectory = true;
+                fileDialog.InitialDirectory = Path.Combine(Application.StartupPath, "ScaleAIFile", "wmdigitImages");
+                if (fileDialog.ShowDialog() == DialogResult.OK)
                 {
-                    Directory.CreateDirectory(COMMONCONST.Path_CUSTOMDIR);
+                    string localFilePath = fileDialog.FileName; //获取文件路径 
+                    ucItem.SetImage(localFilePath);
+                    string localdest = Path.Combine(COMMONCONST.Path_CUSTOMDIR, item.ItemNo.Trim() + ".jpg");
+                    if (!Directory.Exists(COMMONCONST.Path_CUSTOMDIR))
+                    {
+                        Directory.CreateDirectory(COMMONCONST.Path_CUSTOMDIR);
+                    }
+                    File.Copy(localFilePath, localdest, true);
+                    _imap.MatchMode = 1;
+                    _imap.ImaPath = "自定义商品图片\\" + item.ItemNo.Trim() + ".jpg";
+                    DataManager.UpdateImagePath();
+                    LoggerAI.LogDetail("SaveCameraImage 配图信息已更新......");
+                    ((LocalItemInfo)Km_WmAceSetting.ERPItems.Find((LocalItemInfo x) => { return x.ItemNo == item.ItemNo; })).ImaPath = _imap.ImaPath;
                 }
-                File.Copy(localFilePath, localdest, true);
-                _imap.MatchMode = 1;
-                _imap.ImaPath = "自定义商品图片\\" + item.ItemNo.Trim() + ".jpg";
-                DataManager.UpdateImagePath();
-                LoggerAI.LogDetail("SaveCameraImage 配图信息已更新......");
-                ((LocalItemInfo)Km_WmAceSetting.ERPItems.Find((LocalItemInfo x) => { return x.ItemNo == item.ItemNo; })).ImaPath = _imap.ImaPath;
             }
-            this.isload = false;
+            catch (Exception ex)
+            {
+                LoggerAI.LogError("SelectImage 配图异常:" + ex.Message);
+            }
+            finally
+            {
+                this.isload = false;
+            }
         }
 
         /// <summary>
