@@ -1211,12 +1211,12 @@ namespace Km_CalculateWeightScale.AIScale20
             {
                 // Only as many keys are enabled as candidates were actually matched to local
                 // items. tempindex is numbered from 1 only for matched entries, and unmatched ones
-                // keep their default. maxIndex is at most 8 because the lists hold 8 entries. A
-                // larger index would throw here.
+                // keep their default. Keys stop at the 8th candidate because the lists hold 8
+                // entries.
                 int maxIndex = _rsp.Data.Max(t => t.tempindex);
                 if (maxIndex > 0)
                 {
-                    for (int i = 0; i < maxIndex; i++)
+                    for (int i = 0; i < maxIndex && i < numPadCodes.Count; i++)
                     {
                         keyCodes.Add(numPadCodes[i]);
                         keyCodes.Add(digitCodes[i]);
@@ -1426,12 +1426,13 @@ namespace Km_CalculateWeightScale.AIScale20
                                     }
 
                                     // OperRet 2 tells HideMatch to type ProductCode into the till.
-                                    // ItemBarCode is not set on this path, so it keeps whatever
-                                    // the last click stored. HideMatch uses it only when
+                                    // ItemBarCode takes the item sub-number, as on the click
+                                    // path. HideMatch uses it only when
                                     // ProductCode contains letters.
                                     _rsp.OperRet = 2;
 
                                     _rsp.ProductCode = item.ItemNo;
+                                    _rsp.ItemBarCode = item.ItemSubno;
                                     _rsp.ProductSpeech = Aijob.GetItemSpeech(item);
 
                                     HideMatch();
