@@ -54,7 +54,7 @@ namespace Km_CalculateWeightScale.AIScale20
 
         private void FrmAISettingbak_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (trDown != null && trDown.ThreadState == ThreadState.Running)
+            if (trDown != null && trDown.IsAlive)
             {
                 trDown.Abort();
                 trDown = null;
@@ -144,11 +144,16 @@ namespace Km_CalculateWeightScale.AIScale20
                 var ret = IOT_Job.GetScaelAIVersion();
                 if (ret.Result)
                 {
-                    this.txtVersion.Invoke(new ThreadStart(() =>
+                    try
                     {
-                        this.txtVersion.Text = $"存在新版本[v{ret.Desc}]可供下载";
-                        this.txtVersion.Visible = true;
-                    }));
+                        this.txtVersion.Invoke(new ThreadStart(() =>
+                        {
+                            this.txtVersion.Text = $"存在新版本[v{ret.Desc}]可供下载";
+                            this.txtVersion.Visible = true;
+                        }));
+                    }
+                    catch (ObjectDisposedException) { }
+                    catch (InvalidOperationException) { }
                 }
             });
             trGetVersion.Start();
