@@ -179,9 +179,9 @@ namespace Km_CalculateWeightScale.AIScale20
             int code = Aijob.GetBatchMatchImages();
             if (code != 0)
             {
+                tc.Stop();
                 tip = Aijob.ConvertMsgByCode(code);
                 ShowTip();
-                tc.Stop();
                 return;
             }
 
@@ -189,13 +189,13 @@ namespace Km_CalculateWeightScale.AIScale20
             bool HaveCustomPic = false;
             // HaveCustomPic is true only when no item has a non-zero MatchMode, which includes an
             // empty list. Local custom pictures override items only in that case.
-            ItemImaPath FindDefaultFeatureNotNull = Km_WmAceSetting.ERPItemsPath.Find(x => x.MatchMode != 0);
+            ItemImaPath FindDefaultFeatureNotNull = Km_WmAceSetting.ERPItemsPath?.Find(x => x.MatchMode != 0);
             if (FindDefaultFeatureNotNull == null)
             {
                 HaveCustomPic = true;
             }
 
-            foreach (ItemImaPath _i in Km_WmAceSetting.ERPItemsPath)
+            foreach (ItemImaPath _i in Km_WmAceSetting.ERPItemsPath ?? Enumerable.Empty<ItemImaPath>())
             {
                 cnt++;
                 tip = string.Format("配图进度{0}/{1}", cnt, cntAll);
@@ -319,9 +319,13 @@ namespace Km_CalculateWeightScale.AIScale20
             //成员是引用类型，所以这里可以直接赋值，不需要编写其他的循环和匹配逻辑了
             path.MatchMode = 0;
             path.ImaPath = res.Path;
-            DataManager.UpdateImagePath();
             //调整ERPItems的最总匹配图
-            Km_WmAceSetting.ERPItems.Find(x => x.ItemNo == path.Itemno).ImaPath =path.ImaPath;
+            LocalItemInfo findFromItems = Km_WmAceSetting.ERPItems.Find(x => x.ItemNo == path.Itemno);
+            if (findFromItems != null)
+            {
+                findFromItems.ImaPath = path.ImaPath;
+            }
+            DataManager.UpdateImagePath();
             // With no alternatives, the alternatives box stays hidden after ClearPic.
             if (res.OtherUrl == null || res.OtherUrl.Count == 0)
             {
@@ -384,7 +388,11 @@ namespace Km_CalculateWeightScale.AIScale20
 
             //成员是引用类型，所以这里可以直接赋值，不需要编写其他的循环和匹配逻辑了
             path.ImaPath = "wmdigitImages\\" + path.Itemno.Trim() + Path.GetExtension(_path);
-            Km_WmAceSetting.ERPItems.Find(x => x.ItemNo == path.Itemno).ImaPath = path.ImaPath;
+            LocalItemInfo findFromItems = Km_WmAceSetting.ERPItems.Find(x => x.ItemNo == path.Itemno);
+            if (findFromItems != null)
+            {
+                findFromItems.ImaPath = path.ImaPath;
+            }
             // Saved after both lists are updated, so the persisted path matches the one shown.
             DataManager.UpdateImagePath();
         }
