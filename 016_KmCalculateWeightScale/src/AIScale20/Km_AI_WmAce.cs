@@ -298,10 +298,10 @@ namespace Km_CalculateWeightScale.AIScale20
         public static int FeedBack(string code, string sessionid, bool hit, string productname)
         {
             // Code and name are passed as UTF-8 bytes rather than ANSI strings, so Chinese product
-            // names keep their characters. No terminating zero is added here.
-            byte[] plucode = Encoding.UTF8.GetBytes(code);
+            // names keep their characters. A terminating zero is appended to each.
+            byte[] plucode = Encoding.UTF8.GetBytes(code + "\0");
             StringBuilder sessionID = new StringBuilder(sessionid);
-            byte[] name = Encoding.UTF8.GetBytes(productname);
+            byte[] name = Encoding.UTF8.GetBytes(productname + "\0");
             return SetFeedBack(plucode, sessionID, hit, name);
         }
 
@@ -311,8 +311,8 @@ namespace Km_CalculateWeightScale.AIScale20
         public static int GetImag(string code, string name, ref string ImagPath)
         {
             ImagPath = "";
-            byte[] plucode = Encoding.UTF8.GetBytes(code);
-            byte[] productname = Encoding.UTF8.GetBytes(name);
+            byte[] plucode = Encoding.UTF8.GetBytes(code + "\0");
+            byte[] productname = Encoding.UTF8.GetBytes(name + "\0");
             StringBuilder productpath = new StringBuilder(500);
             int resultcode = SelectByName(productname, plucode, productpath);
             if (resultcode == 0)
@@ -349,8 +349,8 @@ namespace Km_CalculateWeightScale.AIScale20
         public static int DownImag(string code, string name, ref string ImagPath)
         {
             ImagPath = "";
-            byte[] plucode = Encoding.UTF8.GetBytes(code);
-            byte[] productname = Encoding.UTF8.GetBytes(name);
+            byte[] plucode = Encoding.UTF8.GetBytes(code + "\0");
+            byte[] productname = Encoding.UTF8.GetBytes(name + "\0");
             StringBuilder productpath = new StringBuilder(500);
             int resultcode = SelectByName(productname, plucode, productpath);
             if (resultcode == 0)
