@@ -184,10 +184,10 @@ namespace Km_CalculateWeightScale.AIScale20
             // empty table max() still yields one row holding NULL, so the breakpoint is saved as
             // an empty string.
             DataTable dt = manager.ExecSel(@"select max(convert( bigint , row_version ))  from pos_t_scale_ai_item");
+            string newPoint = null;
             if (dt.Rows.Count > 0)
             {
-                string newPoint = dt.Rows[0][0].ToString();
-                Km_WmAceSetting.SetIni_String("AIScale", "breakpoint", newPoint);
+                newPoint = dt.Rows[0][0].ToString();
             }
 
             long pointValue;
@@ -198,7 +198,11 @@ namespace Km_CalculateWeightScale.AIScale20
             string sql = string.Format(@"select item_no,item_name,item_subno,item_subname,sale_price,sx_type,unit_no 
 from pos_t_scale_ai_item where branch_no = '{0}' and convert( bigint , row_version ) > {1}", (branchno ?? "").Replace("'", "''"), pointValue);
             dt = manager.ExecSel(sql);
-            if (dt.Rows.Count == 0) return;
+            if (dt.Rows.Count == 0)
+            {
+                if (newPoint != null) Km_WmAceSetting.SetIni_String("AIScale", "breakpoint", newPoint);
+                return;
+            }
             int newCount = 0;
             foreach (DataRow dr in dt.Rows)
             {
@@ -244,6 +248,7 @@ from pos_t_scale_ai_item where branch_no = '{0}' and convert( bigint , row_versi
                     }
                 }
             }
+            if (newPoint != null) Km_WmAceSetting.SetIni_String("AIScale", "breakpoint", newPoint);
             if (newCount > 0)
             {
                 // UpdateImagePath is skipped when the item list is empty or null.
