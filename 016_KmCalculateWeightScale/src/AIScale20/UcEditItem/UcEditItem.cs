@@ -303,7 +303,7 @@ namespace Km_CalculateWeightScale.AIScale20.UcEditItem
                 {
                     // The price is per UnitName, so the weight is scaled by GetConvertNum. For
                     // example, 10.00 per 斤 × 0.500 × 2 gives 10.00.
-                    double money = ConvertHelper.VarToFloat(EditPrice, 2) * ConvertHelper.VarToFloat(weight, 3) * GetConvertNum();
+                    double money = ConvertHelper.VarToFloat(pnPrice.Visible ? EditPrice : ItemInfo.SalePrice, 2) * ConvertHelper.VarToFloat(weight, 3) * GetConvertNum();
                     txtMoney.Text = "修改后预估金额:" + ConvertHelper.VarToFloat(money,2).ToString("0.00") + "元";
                 }
             }
@@ -320,7 +320,7 @@ namespace Km_CalculateWeightScale.AIScale20.UcEditItem
             // An unknown unit returns 0 after logging, so the weighed estimate shows 0.00.
             int iConvert = 0;
             string unit = ItemInfo.UnitName?.Trim().ToLower();
-            if(unit == "kg" || unit == "公斤" || unit == "千克")
+            if(string.IsNullOrEmpty(unit) || unit == "kg" || unit == "公斤" || unit == "千克")
             {
                 iConvert = 1;
             }
