@@ -89,6 +89,8 @@ namespace Km_CalculateWeightScale.AIScale20.UcSetting
             this.numWeight.Value = GetLowerWeight();
             this.ucShowMoney.Checked =Km_WmAceSetting.ShowMoney;
             this.ucSpeedMoney.Checked =Km_WmAceSetting.SpeedMoney;
+            this.cbChoosePro.SelectedValueChanged -= new EventHandler(this.CbChoosePro_SelectedValueChanged);
+            this.cbChoosePro.KeyPress -= CbChoosePro_KeyPress;
             this.cbChoosePro.DataSource = AIScaleFactory.GetProducts();
             this.cbChoosePro.DisplayMember = "ProductName";
             this.cbChoosePro.ValueMember = "ProductCode";
@@ -1049,7 +1051,7 @@ namespace Km_CalculateWeightScale.AIScale20.UcSetting
             {
                 // The code rule is loaded here only when SysCs is set and no ERP items are loaded
                 // yet.
-                if(Km_WmAceSetting.SysCs &&  Km_WmAceSetting.ERPItems.Count == 0)
+                if(Km_WmAceSetting.SysCs && (Km_WmAceSetting.ERPItems == null || Km_WmAceSetting.ERPItems.Count == 0))
                 {
                     BarPrintJob.LoadMakeCodeRule();
                 }
@@ -1079,8 +1081,8 @@ namespace Km_CalculateWeightScale.AIScale20.UcSetting
                     this.cbPrinter.DataSource = printers;
                     var models = BarPrintJob.GetModels();
                     this.cbModels.DataSource = models;
-                    this.cbPrinter.SelectedText = BarPrintJob.PrinterName;
-                    this.cbModels.SelectedText = BarPrintJob.ModelName;
+                    this.cbPrinter.Text = BarPrintJob.PrinterName;
+                    this.cbModels.Text = BarPrintJob.ModelName;
                     // Removing before adding keeps exactly one subscription when LoadSetting runs
                     // again.
                     cbPrinter.SelectedIndexChanged -= this.CbPrinter_SelectedIndexChanged;
