@@ -110,7 +110,7 @@ namespace Km_CalculateWeightScale.AIScale25
               this.BeginMatch();
             }
           }
-          else if (weight < (double)Km_WmAceSetting.WeigthToMatch && this.Is_change && !this.isload)
+          else if (weight < (double)Km_WmAceSetting.WeigthToMatch && this.Is_change && !this.isload && !this.CameraMode)
           {
             // Lifting the item also drops a pending manual match set by btnHandMatch_Click.
             Km_WmAceSetting.MatchedId = "";
@@ -205,6 +205,7 @@ namespace Km_CalculateWeightScale.AIScale25
         {
           //发送了新的识别请求显示识别中的状态
           LoadRsp(result);
+          this.Refresh();
           Thread.Sleep(500);
           re = this.Aijob.MachingItem(ref result);
         }
@@ -508,6 +509,8 @@ namespace Km_CalculateWeightScale.AIScale25
         return;
       }
       isload = true;
+      try
+      {
             OpenFileDialog openFileDialog = new OpenFileDialog();
             openFileDialog.Filter = "jpg (*.jpg)|*.jpg";
             openFileDialog.FilterIndex = 2;
@@ -532,7 +535,15 @@ namespace Km_CalculateWeightScale.AIScale25
                 var item = Km_WmAceSetting.ERPItems.Find(x => x.ItemNo == _iteminfo.ItemNo);
                 item.ImaPath = _target.ImaPath;
             }
+      }
+      catch (Exception ex)
+      {
+            LoggerAI.LogError("SelectImage 替换配图异常:" + ex.Message);
+      }
+      finally
+      {
             isload = false;
+      }
     }
 
     private void btnGetCameraIma_Click(object sender, EventArgs e)
