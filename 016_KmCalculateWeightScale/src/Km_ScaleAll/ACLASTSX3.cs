@@ -114,6 +114,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         else
                         {
                             MessageBox.Show("ClaimDevice failed");
+                            s.Close();
                             isOpen = false; 
                         }
                     }
@@ -244,10 +245,6 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             dictParams.Add("Weight", weightOut.ToString());
             dictParams.Add("TareWeight", tareWeight.ToString());
             dictParams.Add("ErrorMessage", MessageOut);
-            // Returns is set back to 1, so a failed read shows only in MessageOut and the weight
-            // of -1.
-            this.Messages = "" ;
-            this.Returns = 1;
         }
 
         /// <summary>
