@@ -24,7 +24,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private static extern bool __Close();
 
         [DllImport("SensorDll_AI.dll", EntryPoint = "__GetWeight", CallingConvention = CallingConvention.StdCall)]
-        private static extern string __GetWeight();
+        private static extern IntPtr __GetWeight();
         [DllImport("SensorDll_AI.dll", EntryPoint = "__udeTare", CallingConvention = CallingConvention.StdCall)]
         private static extern int __udeTare();  //去皮
         /// <summary>
@@ -234,7 +234,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             try
             {
                 // An empty or null reply skips parsing and reports not stable with weight 0.
-                resultBytes = __GetWeight();
+                resultBytes = Marshal.PtrToStringAnsi(__GetWeight());
                 if (!string.IsNullOrEmpty(resultBytes))
                 {
                     // Field count is not checked. A reply with fewer than five fields throws at
@@ -293,8 +293,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             dictParams.Add("Weight", decimalWeight.ToString("f3"));
             dictParams.Add("TareWeight", decimalTareWeight.ToString("f3"));
             dictParams.Add("ErrorMessage", this.MessageOut);
-            Messages = "";
-            Returns = 1;
+            if (Returns != -1)
+            {
+                Messages = "";
+                Returns = 1;
+            }
         }
         #endregion
         #region 清零
