@@ -19,6 +19,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private static extern bool __Close();
         [DllImport("SensorDll.dll", EntryPoint = "__GetWeight", CallingConvention = CallingConvention.StdCall)]
         private static extern string __GetWeight();
+        [DllImport("SensorDll.dll", EntryPoint = "__GetWeight", CallingConvention = CallingConvention.StdCall)]
+        private static extern IntPtr __GetWeightPtr();
         [DllImport("SensorDll.dll", EntryPoint = "__udeTare", CallingConvention = CallingConvention.StdCall)]
         private static extern int __udeTare();
         [DllImport("SensorDll.dll", EntryPoint = "__uCleart", CallingConvention = CallingConvention.StdCall)]
@@ -110,7 +112,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             string retString = "";
             try
             {
-                retString = __GetWeight();
+                retString = Marshal.PtrToStringAnsi(__GetWeightPtr());
                 // Flags and weight live on the instance, so on an empty reply or an exception the
                 // values from the previous reading are reported again.
                 if (!string.IsNullOrEmpty(retString))
