@@ -30,6 +30,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         /// </summary>
         [DllImport("AclasTsx4.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "__GetWeight")]
         private extern static string __GetWeight();
+        [DllImport("AclasTsx4.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "__GetWeight")]
+        private extern static IntPtr __GetWeightPtr();
         [DllImport("AclasTsx4.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "__udeTare")]
         private extern static int __udeTare();
         [DllImport("AclasTsx4.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "__uCleart")]
@@ -82,6 +84,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         #region 打印用
         [DllImport("AclasTsx4.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "__udeWeight")]
         private extern static string __udeWeight();
+        [DllImport("AclasTsx4.dll", CallingConvention = CallingConvention.StdCall, EntryPoint = "__udeWeight")]
+        private extern static IntPtr __udeWeightPtr();
         #endregion
 
         /// <summary>
@@ -244,10 +248,10 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             try
             {
                 // If __GetWeight gives blank text, the reading falls back to __udeWeight.
-                str = __GetWeight();
+                str = Marshal.PtrToStringAnsi(__GetWeightPtr());
                 if (string.IsNullOrWhiteSpace(str))
                 {
-                    str = __udeWeight();
+                    str = Marshal.PtrToStringAnsi(__udeWeightPtr());
                 }
                 if (!string.IsNullOrEmpty(str))
                 {
