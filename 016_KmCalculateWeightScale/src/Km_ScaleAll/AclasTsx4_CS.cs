@@ -31,6 +31,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         [DllImport("SensorDll_tsx4.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall, EntryPoint = "__GetWeight")]
         private static extern string getweight_tsx4();
 
+        [DllImport("SensorDll_tsx4.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall, EntryPoint = "__GetWeight")]
+        private static extern IntPtr getweight_tsx4_ptr();
+
         [DllImport("SensorDll_tsx4.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall, EntryPoint = "__Tare")]
         private static extern int tare_tsx4(string id);
 
@@ -173,7 +176,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 if (this.isOpen)
                 {
-                    this.isOpen = close_tsx4();
+                    this.isOpen = !close_tsx4();
                     Km_ScaleLog.WriteLog("AclasTsx4_CS", "Close关闭成功", null);
                     this.Messages = "AclasTsx4_CS请求关闭端口成功";
                     this.Returns = 1;
@@ -212,7 +215,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             dictParams = new Dictionary<string, string>();
             try
             {
-                source = AclasTsx4_CS.getweight_tsx4();
+                source = Marshal.PtrToStringAnsi(AclasTsx4_CS.getweight_tsx4_ptr());
                 string[] strArray = source.Split(',');
                 if (!string.IsNullOrWhiteSpace(source.ToString()))
                 {
@@ -246,8 +249,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             dictParams.Add("Weight", num.ToString());
             dictParams.Add("TareWeight", TareWeight.ToString());
             dictParams.Add("ErrorMessage", this.MessageOut);
-            this.Messages = "";
-            this.Returns = 1;
+            if (num != -1M)
+            {
+                this.Messages = "";
+                this.Returns = 1;
+            }
         }
 
         public override void SendTare(string rbuf)
