@@ -42,6 +42,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         [System.Runtime.InteropServices.DllImport("PS1DLL.dll")]
         private static extern string GetWeight();
 
+        [System.Runtime.InteropServices.DllImport("PS1DLL.dll", EntryPoint = "GetWeight")]
+        private static extern IntPtr GetWeightPtr();
+
         //6．获取电子秤所有返回值函数
         [System.Runtime.InteropServices.DllImport("PS1DLL.dll")]
         private static extern string GetAllValue();
@@ -268,7 +271,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             try
             {
                 //Aclas秤
-                weightStr = GetWeight();//获取从电子秤返回的信息
+                weightStr = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(GetWeightPtr());//获取从电子秤返回的信息
                 // Only one of the branches below runs. A reply with a comma has the comma turned
                 // into a point, but any unit is then left in place. A reply without a comma is cut
                 // at the first "KG", "kg" or "G": "1.250kg" becomes "1.250" and "500G" becomes
