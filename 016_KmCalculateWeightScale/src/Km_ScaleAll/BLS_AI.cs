@@ -91,6 +91,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         Km_ScaleLog.WriteLog(string.Format("内容 {0}", sbError), "", null);
                         Messages = string.Format("佰伦斯 RSA1560WN 1560-PC秤 设备初始化失败 返回码 {0}", state);
                         this.Returns = -1;
+                        Directory.SetCurrentDirectory(realpath);
+                        return;
                     }
                     isOpen = true;
 
