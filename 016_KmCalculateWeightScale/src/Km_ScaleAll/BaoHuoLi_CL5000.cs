@@ -77,9 +77,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             try
             {
 
-                // A new SerialPort is created on every call, so the object that opened the port
-                // earlier is replaced here.
-                SerialPortCurrentInstance = new SerialPort(PortName, 57600, MyParity, DataBits, StopBits);
+                // A new SerialPort is created only when no port object is open yet, so an open
+                // port is kept.
+                if (SerialPortCurrentInstance == null || !SerialPortCurrentInstance.IsOpen)
+                {
+                    SerialPortCurrentInstance = new SerialPort(PortName, 57600, MyParity, DataBits, StopBits);
+                }
                 // 检查端口是否已经打开，未打开则打开
                 if (!this.IsOpened || !SerialPortCurrentInstance.IsOpen)
                 {
@@ -223,6 +226,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             sp.DataBits = 8;
             sp.StopBits = StopBits.One;
             sp.Open();
+            try
+            {
             // GB2312 is used so that Chinese receipt text is turned into the bytes the printer
             // expects.
             sp.Encoding = System.Text.Encoding.GetEncoding("GB2312");
@@ -268,7 +273,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // port closes.
             sp.Write(new string(' ', charWidth));
             sp.Write(new string(' ', charWidth));
-            sp.Close();
+            }
+            finally
+            {
+                sp.Close();
+            }
         }
         #region 私有方法
         /// <summary>
