@@ -251,13 +251,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             try
             {
                 returnFlag = InitPrinter();
-                // A nonzero result is logged, but Returns is reset to 1 just below, so only an
-                // exception leaves -1 for the caller.
+                // A nonzero result is logged and leaves -1 for the caller, as does an
+                // exception.
                 if (returnFlag != 0)
                 {
                     Km_ScaleLog.WriteLog("碧彩", "OpenPrinterInit 返回打印状态：失败" + returnFlag.ToString(), null);
                     this.Messages = "碧彩-XC-800OpenPrinterInit 返回打印状态：失败" + returnFlag.ToString();
                     this.Returns = -1;
+                    return;
                 }
                 this.Messages = "";
                 this.Returns = 1;
@@ -280,7 +281,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             try
             {
                 returnFlag = Close_Printer();
-                // As with InitPrinter, a nonzero close result is only logged and the method still
+                // A nonzero close result is only logged and the method still
                 // ends with Returns 1.
                 if (returnFlag != 0)
                 {
