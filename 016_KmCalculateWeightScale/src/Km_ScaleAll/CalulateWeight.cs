@@ -351,6 +351,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 Km_ScaleLog.WriteLog("", "初始化ScaleInit异常: " + Exp.ToString());
                 this.Messages = "初始化ScaleInit异常:" + Exp.ToString();
                 this.Returns = -1;
+                return;
             }
 
             this.Messages = "";
