@@ -341,19 +341,25 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 
                 this.SendDataToScale(PrefaceByte);
 
-                // ReadExisting returns only bytes already received and does not wait. The text
-                // read here can therefore answer an earlier poll rather than the byte just sent.
-                // On a port that is not open, it throws and the catch reports -1.
+                // Wait for the reply to the byte just sent to arrive, then ReadExisting returns
+                // what is buffered. On a port that is not open, it throws and the catch reports -1.
+                System.Threading.Thread.Sleep(100);
                 string messageOut = this.SerialPortCurrentInstance.ReadExisting();
+                bool weightParsed = true;
 
-                // A reply of five or six characters passes this check but makes GetWeight return
-                // 0. The Returns and Messages that GetWeight sets are overwritten just below.
+                // A reply of five or six characters passes this check but makes GetWeight fail.
+                // In that case the Returns and Messages that GetWeight sets are kept.
                 if (!string.IsNullOrEmpty(messageOut) && messageOut.Length >= 5)
                 {
-                    this.WeightOut = this.GetWeight(messageOut);
-                    // IsStable is set true on any usable reply, and nothing in this class sets it
-                    // back to false.
-                    this.IsStable = true;
+                    decimal weight = this.GetWeight(messageOut);
+                    weightParsed = (Returns == 1);
+                    // IsStable is set true on a reply that parses, and false when it does not;
+                    // WeightOut keeps its previous value on failure.
+                    if (weightParsed)
+                    {
+                        this.WeightOut = weight;
+                    }
+                    this.IsStable = weightParsed;
                 }
                 else
                 {
@@ -362,8 +368,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     System.Threading.Thread.Sleep(50);
                 }
 
-                 this.Messages = "";
-                 Returns = 1;
+                if (weightParsed)
+                {
+                    this.Messages = "";
+                    Returns = 1;
+                }
             }
             catch (Exception Exp)
             {
