@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO.Ports;
 using System.Threading;
 
@@ -202,11 +203,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 
             try
             {
-                // A new SerialPort is built on every call, but IsOpened is not reset, so a second
-                // Open after a successful one replaces the instance without opening it.
-                SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
+                // A new SerialPort is created only while IsOpened is false, so a port that is
+                // already open is kept.
                 if (!IsOpened)
                 {
+                    SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
                     SerialPortCurrentInstance.Open();
                     IsOpened = SerialPortCurrentInstance.IsOpen;
                 }
@@ -278,8 +279,15 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 //10:42:28.008  接收<-- CE AC CE AC CE AC 43 41 3F 20 30 30 30 2E 30 30 30 20 4B 47 0D 0A CE AC CE AC CE AC 43 41 3F 20 30 30 30 2E 30 30 30 20 4B 47 0D 0A CE AC CE AC CE AC 43 41 3F 20 30 30 30 2E 30 30 30 20 4B 47 0D 0A CE AC CE AC CE AC 43 41 3F 20 30 30 30 2E 30 30 30 20 4B 47 0D 0A CE AC CE AC CE AC 43 41 3F 20 30 30 30 2E 30 30 30 20 4B 47 0D 0A CE AC CE AC CE AC 43 41 3F 20 30 30 30 2E 30 30 30 20 4B 47 0D
                 result = resultByte.Substring(0, 7).Trim();
-                // Any other trimmed length leaves weight at 0 with Returns still 1, so an
-                // unexpected frame shows as zero, not as an error.
+                int kgIndex = resultByte.LastIndexOf("KG");
+                string[] parts = resultByte.Substring(0, Math.Max(kgIndex, 0)).Trim().Split(' ');
+                if (parts[parts.Length - 1].IndexOf('.') > 0)
+                {
+                    weight = Convert.ToDecimal(parts[parts.Length - 1], CultureInfo.InvariantCulture);
+                    result = string.Empty;
+                }
+                // Unless a dotted weight was found before "KG", any other trimmed length leaves
+                // weight at 0 with Returns still 1, so an unexpected frame shows as zero, not as an error.
                 if (result.Length == 4)
                 {
                     whole = result.Substring(0, 1);
