@@ -169,9 +169,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 
             try
             {
-                SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
                 if (!IsOpened)
                 {
+                    SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
                     SerialPortCurrentInstance.Open();
                     IsOpened = SerialPortCurrentInstance.IsOpen;
                 }
@@ -264,10 +264,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     int index = hexByte.IndexOf("22020");
                     hexByte = hexByte.Substring(index, hexByte.Length - index);
                 }
-                // The two StartsWith results compare equal whenever neither prefix matches, so
-                // this branch also runs for any non-zero weight, setting WeightOut to -1 and a
-                // zero-weight message.
-                if (hexByte.StartsWith("22020302E303030204B47") == hexByte.StartsWith("22020302E303030"))
+                // This branch runs only when the reply starts with one of the zero-weight prefixes,
+                // setting WeightOut to -1 and a zero-weight message.
+                if (hexByte.StartsWith("22020302E303030204B47") || hexByte.StartsWith("22020302E303030"))
                 {
                     WeightOut = -1;
                     MessageOut = "\n电子秤称重为0，请检查电子秤是否已放商品。";
@@ -324,19 +323,21 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 //发送一个p命令，串口方式发送命令
                 byte[] tmp = new byte[1];
                 tmp[0] = 0x50;
-                // The poll is written and then read straight away with no wait, so ReadExisting
-                // usually returns the reply to an earlier poll, or nothing on the first call.
+                // Wait for the reply to the poll just written to arrive, then ReadExisting returns
+                // what is buffered.
                 SendDataToScale(tmp);
+                System.Threading.Thread.Sleep(100);
                 string resultBytes = SerialPortCurrentInstance.ReadExisting();
                 // GetWeight runs even for an empty read; that path throws inside its own try block
                 // and yields 0 with Returns = -1.
                 weight = GetWeight(resultBytes);
-                if (!string.IsNullOrEmpty(resultBytes))
+                if (!string.IsNullOrEmpty(resultBytes) && CharTranslateUtil.StringToHex(resultBytes) != "3F3F3F3F3F")
                 {
                     IsStable = true;
                 }
                 else
                 {
+                    IsStable = false;
                     System.Threading.Thread.Sleep(1);
                 }
             }
