@@ -33,14 +33,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             try
             {
                 // A new SerialPort is created on every open, so settings changed since the last
-                // call take effect. IsOpened still describes the previous instance here, which is
-                // why it is checked and cleared before opening.
-                SerialPortCurrentInstance = new SerialPort(this.PortName, this.BaudRate, this.MyParity, this.DataBits, this.StopBits);
+                // call take effect. A port left open by the previous instance is closed first.
                 if (this.IsOpened)
                 {
                     SerialPortCurrentInstance.Close();
                     this.IsOpened = SerialPortCurrentInstance.IsOpen;
                 }
+                SerialPortCurrentInstance = new SerialPort(this.PortName, this.BaudRate, this.MyParity, this.DataBits, this.StopBits);
                 // This runs only once IsOpened is false, either originally or after the close
                 // above. Otherwise Open() would be called on a port that is still open.
                 if (IsOpened == false)
@@ -135,7 +134,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // so a -1 result, more likely.
             Thread.Sleep(500);
             //执行取值操作
-            string resultData = this.SerialPortCurrentInstance.ReadExisting();
+            string resultData = this.Returns == -1 ? string.Empty : this.SerialPortCurrentInstance.ReadExisting();
             if (string.IsNullOrEmpty(resultData))
             {
                 weightOut = -1;
