@@ -56,6 +56,17 @@ namespace KPos.Tests.KmCalc
             }
         }
 
+        [Theory]
+        [InlineData("DaHua_ASC60AB", "CA?  001.25 kg\r\n", "1.25/True")]
+        [InlineData("DaHua_30AB", "??????CA? 001.250 KG\r\n", "1.250/True")]
+        public void DaHuaScaleReadsTheDottedWeightAfterTheStatusPrefix(string type, string frame, string expected)
+        {
+            using (var pty = new Pty())
+            using (var host = new KmHost("[Scale]\nScaleType=" + type + "\nWeighPort=COM5\nBaudRate=9600\nDataLength=8\nStopLength=1\nOddEven=0\n[AIScale]\nproductcode=NONE\n", dir => pty.LinkAs(dir, "COM5")))
+            using (new Streaming(pty, Encoding.ASCII.GetBytes(frame)))
+                Assert.True(ServiceRun.WaitFor(() => Parm(host) == expected, 10000), Parm(host));
+        }
+
         [Fact]
         public void TcpScaleReadsFromItsLoopbackService()
         {

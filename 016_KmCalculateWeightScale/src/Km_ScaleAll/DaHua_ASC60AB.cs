@@ -176,11 +176,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 
             try
             {
-                // A new SerialPort is built on every call, but IsOpened is not reset, so a second
-                // Open after a successful one replaces the instance without opening it.
-                SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
+                // A new SerialPort is created only while IsOpened is false, so a port that is
+                // already open is kept.
                 if (!IsOpened)
                 {
+                    SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
                     SerialPortCurrentInstance.Open();
                     IsOpened = SerialPortCurrentInstance.IsOpen;
                 }
@@ -250,7 +250,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 //13:47:16.313  接收<-- 43 41 3F 20 20 30 30 30 2E 30 30 20 6B 67 0D 0A
                 result = resultByte.Substring(0, 7).Trim();
                 // A 3-character field such as "123" gives 1.23 kg and a 4-character field such as
-                // "1234" gives 12.34 kg; any other length leaves 0 with Returns = 1.
+                // "1234" gives 12.34 kg; a frame with a status prefix, as above, has its weight
+                // field after the prefix, such as "000.00", read in kg.
+                if (result.Length != 3 && result.Length != 4 && resultByte.Substring(3, 8).Trim().IndexOf('.') > 0)
+                {
+                    weight = Convert.ToDecimal(resultByte.Substring(3, 8).Trim());
+                }
                 if (result.Length == 3)
                 {
                     whole = result.Substring(0, 1);
