@@ -203,11 +203,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             Returns = 1;
             try
             {
-                // A new SerialPort object is created on every call. When IsOpened is already true,
-                // the new object is never opened, yet it replaces the one that was.
-                SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
+                // A new SerialPort object is created only while IsOpened is false. When the port is
+                // already open, the existing object is kept.
                 if (!IsOpened)
                 {
+                    SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
                     SerialPortCurrentInstance.Open();
                     IsOpened = SerialPortCurrentInstance.IsOpen;
                 }
@@ -567,11 +567,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             Returns = 1;
             try
             {
-                // A new SerialPort object is created on every call. When IsOpened is already true,
-                // the new object is never opened but still replaces the previous one.
-                SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
+                // A new SerialPort object is created only while IsOpened is false. When the port is
+                // already open, the existing object is kept.
                 if (!IsOpened)
                 {
+                    SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
                     SerialPortCurrentInstance.Open();
                     IsOpened = SerialPortCurrentInstance.IsOpen;
                 }
@@ -727,9 +727,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 byte[] buffer = new byte[] { 0x50 };
 
                 SendDataToScale(buffer);
-                // ReadExisting returns at once with whatever is already buffered. The reply to the
-                // 0x50 just written may not have arrived yet. In that case the text read can be
-                // empty, partial, or the answer to an earlier request.
+                // Wait for the reply to the 0x50 just written to arrive, then ReadExisting returns
+                // whatever is buffered.
+                System.Threading.Thread.Sleep(100);
                 string ResultByte = SerialPortCurrentInstance.ReadExisting();
                 weight = GetWeight(ResultByte);
 
@@ -957,11 +957,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             Returns = 1;
             try
             {
-                // A new SerialPort object is created on every call. When IsOpened is already true,
-                // the new object is never opened but still replaces the previous one.
-                SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
+                // A new SerialPort object is created only while IsOpened is false. When the port is
+                // already open, the existing object is kept.
                 if (!IsOpened)
                 {
+                    SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
                     SerialPortCurrentInstance.Open();
                     IsOpened = SerialPortCurrentInstance.IsOpen;
                 }
@@ -1113,8 +1113,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 byte[] buffer = new byte[] { 0x50 };
 
                 SendDataToScale(buffer);
-                // ReadExisting does not wait for the reply to the 0x50 just sent. It returns only
-                // what is already buffered, possibly an earlier answer or nothing at all.
+                // Wait for the reply to the 0x50 just sent to arrive, then ReadExisting returns
+                // what is buffered.
+                System.Threading.Thread.Sleep(100);
                 string ResultByte = SerialPortCurrentInstance.ReadExisting();
                 weight = GetWeight(ResultByte);
 
