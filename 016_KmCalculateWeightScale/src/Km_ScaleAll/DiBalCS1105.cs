@@ -463,10 +463,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     switch (typeValue)
                     {
                         case "br":
-                            // The FormatStr result is discarded and nothing is appended to
-                            // printInfo. The file handed to PrintAction therefore holds only a
-                            // line break.
-                            PrintHelp.FormatStr(" ", "left", 56, 0, true);
+                            // The FormatStr result is appended to printInfo as a blank line.
+                            printInfo.Append(PrintHelp.FormatStr(" ", "left", 56, 0, true));
                             break;
                         case "QRCode":
                             break;
@@ -477,7 +475,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     }
                     if (nodeValue != "")
                     {
-                        PrintHelp.FormatStr(nodeValue, "left", 56, 0, true);
+                        printInfo.Append(PrintHelp.FormatStr(nodeValue, "left", 56, 0, true));
                     }
                 }
                 PrintAction(printInfo.ToString());
