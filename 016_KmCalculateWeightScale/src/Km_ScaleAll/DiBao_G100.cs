@@ -49,9 +49,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             Returns = 1;
             try
             {
+                if (IsOpened && SerialPortCurrentInstance != null)
+                {
+                    SerialPortCurrentInstance.Close();
+                    this.IsOpened = false;
+                }
                 SerialPortCurrentInstance = new SerialPort(this.PortName, this.BaudRate, this.MyParity, this.DataBits, this.StopBits);
-                // Unlike the DaHua driver, an already-open flag is not cleared first, so calling
-                // this twice without Close leaves the new instance unopened.
+                // A port left open by an earlier call is closed first, so the new instance is
+                // always opened.
                 if (IsOpened == false)
                 {
                     SerialPortCurrentInstance.Open();
@@ -233,6 +238,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<string, string> dictParams)
         {
             decimal resultValue = 0;
+            Messages = "";
+            Returns = 1;
             dictParams = new Dictionary<string, string>();
             try
             {
