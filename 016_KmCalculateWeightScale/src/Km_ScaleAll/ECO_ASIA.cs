@@ -88,6 +88,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 // A new port instance is created on each open so that the latest ScaleInit
                 // settings are used.
+                if (IsOpened && SerialPortCurrentInstance != null)
+                {
+                    SerialPortCurrentInstance.Close();
+                    this.IsOpened = SerialPortCurrentInstance.IsOpen;
+                }
                 SerialPortCurrentInstance = new SerialPort(this.PortName, this.BaudRate, this.MyParity, this.DataBits, this.StopBits);
                 if (IsOpened == false)
                 {
