@@ -55,11 +55,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             Returns = 1;
             try
             {
-                // A new port instance is created on each open so the current ScaleInit settings
-                // are used.
-                SerialPortCurrentInstance = new SerialPort(this.PortName, this.BaudRate, this.MyParity, this.DataBits, this.StopBits);
+                // A new port instance is created each time a closed port is opened so the current
+                // ScaleInit settings are used.
                 if (IsOpened == false)
                 {
+                    SerialPortCurrentInstance = new SerialPort(this.PortName, this.BaudRate, this.MyParity, this.DataBits, this.StopBits);
                     SerialPortCurrentInstance.Open();
                     this.IsOpened = SerialPortCurrentInstance.IsOpen;
                 }
@@ -194,6 +194,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // Stability is cleared at the start so that a frame that fails to parse is never shown
             // as stable.
             IsStable = false;
+            IsOverLoad = false; IsBelowLoad = false;
             decimal retResult = 0;
             // Processing goes on after an empty read. The Substring calls below then throw, are
             // caught, and produce a weight of 0 with Returns -1.
