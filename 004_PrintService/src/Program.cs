@@ -65,19 +65,18 @@ namespace PrintService
 
         static void monitor()
         {
-            try
+            while (true)
             {
-                while (true)
+                try
                 {
                     Timer_Elapsed(null, null);
-                    System.Threading.Thread.Sleep(100);
                 }
-            }
-            catch (Exception ex)
-            {
-                Console.WriteLine("监听异常:" + ex.Message);
-                // Restarts after any exception by recursion. Each failure adds a stack frame.
-                monitor();
+                catch (Exception ex)
+                {
+                    Console.WriteLine("监听异常:" + ex.Message);
+                    // The loop goes on after any exception without adding stack frames.
+                }
+                System.Threading.Thread.Sleep(100);
             }
         }
 
