@@ -74,18 +74,17 @@ namespace CashBoxService
         /// </summary>
         private static void monitor()
         {
-            try
+            while(true)
             {
-                while(true)
+                try
                 {
                     Exec();
-                    Thread.Sleep(100);
                 }
-            }
-            catch (Exception ex)
-            {
-                Console.WriteLine("监听异常:" + ex.Message);
-                monitor();
+                catch (Exception ex)
+                {
+                    Console.WriteLine("监听异常:" + ex.Message);
+                }
+                Thread.Sleep(100);
             }
         }
 
