@@ -28,7 +28,7 @@ namespace K.WeighService
         private static extern bool CloseScale();
 
         [DllImport(DllName, CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Ansi, SetLastError = true, EntryPoint = "__GetWeight")]
-        private static extern string GetStringWeight();
+        private static extern IntPtr GetStringWeight();
 
         [DllImport(DllName, CallingConvention = CallingConvention.StdCall, CharSet = CharSet.Ansi, SetLastError = true, EntryPoint = "__udeTare")]
         private static extern int Tare();
@@ -81,7 +81,7 @@ namespace K.WeighService
         {
             try
             {
-                var result = GetStringWeight();
+                var result = Marshal.PtrToStringAnsi(GetStringWeight());
 
                 if (result.IsNullOrEmpty())
                 {
