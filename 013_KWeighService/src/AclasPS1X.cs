@@ -23,7 +23,7 @@ namespace K.WeighService
         public static extern bool openport(string iCom, int iBaud);
 
         [DllImport("PS1DLL.dll", EntryPoint = "GetWeight")]
-        public static extern string GetWeights();
+        public static extern IntPtr GetWeights();
 
         [DllImport("PS1DLL.dll")]
         public static extern string GetAllValue();
@@ -106,7 +106,7 @@ namespace K.WeighService
         {
             try
             {
-                var weight = GetWeights();
+                var weight = Marshal.PtrToStringAnsi(GetWeights());
                 if (string.IsNullOrEmpty(weight))
                 {
                     return;
