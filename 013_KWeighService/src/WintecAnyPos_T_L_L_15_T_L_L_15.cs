@@ -18,7 +18,7 @@ namespace K.WeighService
     {
         public int returnValues;
         [DllImport("WintecAnyPos_T_L_L_15.dll", EntryPoint = "ReadWeight", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
-        public static extern string ReadWeights();
+        public static extern IntPtr ReadWeights();
 
         [DllImport("WintecAnyPos_T_L_L_15.dll", EntryPoint = "OpenPrinter", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
         public static extern int OpenPrinter();
@@ -68,7 +68,7 @@ namespace K.WeighService
             string disPlayWeight = string.Empty;
             try
             {
-                disPlayWeight = ReadWeights();
+                disPlayWeight = Marshal.PtrToStringAnsi(ReadWeights());
                 // The reply is turned back into bytes only for the length check and for the dump
                 // in the catch block.
                 str = System.Text.Encoding.Default.GetBytes(disPlayWeight);
