@@ -203,7 +203,7 @@ namespace K.WeighService
                             "       \r\n" +
                             "       ";
             }
-            buffer = System.Text.Encoding.Default.GetBytes(printInfo);
+            buffer = System.Text.Encoding.Default.GetBytes(printInfo + "\0");
             try
             {
                 // The text is loaded first and then printed with BeginPrint(0). Both calls must
