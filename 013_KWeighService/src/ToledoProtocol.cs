@@ -229,7 +229,7 @@ namespace K.WeighService
             {
                 str = str.Insert(0, " ");
             }
-            PrintTextByPaperWidth(ConvertToGb2312(str), 23, 52);
+            PrintTextByPaperWidth(ConvertToGb2312(str + "\0"), 23, 52);
             isPrintStr = true;
         }
 
