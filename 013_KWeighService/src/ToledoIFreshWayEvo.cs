@@ -240,7 +240,7 @@ namespace K.WeighService
         {
             Log.WriteLog("PrintText:" + str, "");
             // Text goes out as GB2312 with font size 23 and paper width 52.
-            PrintTextByPaperWidth(ConvertToGb2312(str), 23, 52);
+            PrintTextByPaperWidth(ConvertToGb2312(str + "\0"), 23, 52);
             isPrintStr = true;
         }
 
@@ -255,7 +255,7 @@ namespace K.WeighService
             }
             string path = SaveBmp(buffer);
             Log.WriteLog(string.Format("PrintBitmap:{0}---转化:{1}", path, ConvertToGb2312(path)), "");
-            PrintBitmapFile(ConvertToGb2312(path), 0);
+            PrintBitmapFile(ConvertToGb2312(path + "\0"), 0);
             // After an image, isPrintStr is reset so the next image does not flush again.
             BeginPrint(7);
             isPrintStr = false;
