@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
@@ -135,12 +136,12 @@ namespace K.WeighService
                             strNet += "\n Tare_weight：" + Encoding.Default.GetString(str, 9, 7);
 
                             string netWegth = Encoding.Default.GetString(str, 1, 7);
-                            WeightOut = Convert.ToDecimal(netWegth);
+                            WeightOut = Convert.ToDecimal(netWegth, CultureInfo.InvariantCulture);
 
                             string tareWeight = Encoding.Default.GetString(str, 9, 7);
                             // The tare is converted after the net weight. If the net weight fails
                             // to parse, TareWeight is not updated either.
-                            TareWeight = Convert.ToDecimal(tareWeight);
+                            TareWeight = Convert.ToDecimal(tareWeight, CultureInfo.InvariantCulture);
                         }
                         else
                         {
