@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
@@ -197,15 +198,15 @@ namespace K.WeighService
                         strNet += "\n Tare_weight：" + Encoding.Default.GetString(str, 9, 7);
 
                         string netWegth = Encoding.Default.GetString(str, 1, 7);
-                        // Convert.ToDecimal uses the current culture and throws on text that is
+                        // Convert.ToDecimal uses the invariant culture and throws on text that is
                         // blank or malformed. The catch below then logs the raw buffer, and
                         // WeightOut keeps its previous value.
-                        WeightOut = Convert.ToDecimal(netWegth);
+                        WeightOut = Convert.ToDecimal(netWegth, CultureInfo.InvariantCulture);
 
                         string tareWeight = Encoding.Default.GetString(str, 9, 7);
                         // The tare is converted after the net weight. If the net weight fails to
                         // parse, TareWeight is not updated either.
-                        TareWeight = Convert.ToDecimal(tareWeight);
+                        TareWeight = Convert.ToDecimal(tareWeight, CultureInfo.InvariantCulture);
                     }
                     else
                     {
