@@ -98,9 +98,9 @@ namespace K.WeighService
                         var textResult = Encoding.Default.GetString(sStr, 1, 7);
                         // Non-numeric weight text throws; the catch keeps the previous
                         // WeightOut and reports the reading unstable.
-                        this.WeightOut = System.Convert.ToDecimal(textResult);
+                        this.WeightOut = System.Convert.ToDecimal(textResult, System.Globalization.CultureInfo.InvariantCulture);
                         var textTareWeight = Encoding.Default.GetString(sStr, 9, 7);
-                        TareWeight = System.Convert.ToDecimal(textTareWeight);
+                        TareWeight = System.Convert.ToDecimal(textTareWeight, System.Globalization.CultureInfo.InvariantCulture);
                     }
                     else
                     {
