@@ -3,6 +3,7 @@ namespace K.WeighService
 	using K.Service.Dtos.Weight;
 	using K.Service.Enums;
 	using System;
+	using System.Globalization;
 	using System.Runtime.InteropServices;
 	using System.Text;
 
@@ -89,10 +90,10 @@ namespace K.WeighService
 						int status = data[0];
 
 						//获取当前称重值（取返回值1-7为称重总重数据）
-						var weight = Convert.ToDecimal(Encoding.Default.GetString(data, 1, 7));
+						var weight = Convert.ToDecimal(Encoding.Default.GetString(data, 1, 7), CultureInfo.InvariantCulture);
 
 						//读取称重皮重值（取返回值9-15为称重去皮重量数据）
-						var tare = Convert.ToDecimal(Encoding.Default.GetString(data, 9, 7));
+						var tare = Convert.ToDecimal(Encoding.Default.GetString(data, 9, 7), CultureInfo.InvariantCulture);
 
 						//判断返回值0位置状态码重量是否稳定
 						IsStable = (status & 0x01) == 0x01;
