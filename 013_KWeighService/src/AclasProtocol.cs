@@ -20,10 +20,10 @@ namespace K.WeighService
 
         protected override void GetWeight()
         {
-            // Reset first so a closed port or an unparsed read reports zero weight.
-            WeightOut = 0m;
+            // A closed port reports zero weight; a read with no whole frame keeps the last weight.
             if (!IsOpened)
             {
+                WeightOut = 0m;
                 return;
             }
 
@@ -113,7 +113,8 @@ namespace K.WeighService
                     }
 
                     // Bytes after the frame end are kept for the next read; when the frame ends
-                    // the buffer, m_SaveData is left as it was.
+                    // the buffer, nothing is kept.
+                    m_SaveData = new byte[0];
                     if (byteData.Length - i > 1)
                     {
                         m_SaveData = new byte[byteData.Length - i - 1];
@@ -126,9 +127,10 @@ namespace K.WeighService
                     }
                     break;
                 }
-                // Runs on every index with no frame, so the whole buffer is kept when no frame is
-                // found.
-                m_SaveData = byteData;
+                // Runs on every index with no frame, so the last fourteen bytes (at most a partial
+                // frame) are kept when no frame is found.
+                m_SaveData = new byte[Math.Min(byteData.Length, 14)];
+                Array.Copy(byteData, byteData.Length - m_SaveData.Length, m_SaveData, 0, m_SaveData.Length);
             }
         }
 
