@@ -147,11 +147,11 @@ namespace K.WeighService
                         // regardless of the current culture.
                         if (!string.IsNullOrEmpty(weightStr)) weight = Convert.ToDecimal(weightStr, CultureInfo.InvariantCulture);
                         //将没有判断的剩余数据返回保存到存储数据里面
+                        _saveData = new byte[0];
                         if (byteResult.Length - i > 1)
                         {
                             // Bytes after the matched end byte are kept for the next read; if the
-                            // frame ends exactly at the last byte, _saveData keeps its previous
-                            // value.
+                            // frame ends exactly at the last byte, nothing is kept.
                             _saveData = new byte[byteResult.Length - i - 1];
                             int j = 0;
                             for (int k = i + 1; k < byteResult.Length; k++)
@@ -167,11 +167,11 @@ namespace K.WeighService
                     }
 
                     // 应该把数据全部保留下来以便下次联合判断
-                    _saveData = byteResult;
+                    // At most a partial frame, the last 25 bytes, is kept for the next read.
+                    _saveData = new byte[Math.Min(byteResult.Length, 25)];
+                    Array.Copy(byteResult, byteResult.Length - _saveData.Length, _saveData, 0, _saveData.Length);
                 }
 
-                // When no frame matches, _saveData has been set to the whole merged buffer, so it
-                // grows with each read that lacks a complete frame.
                 return weight;
             }
             catch (Exception e)
