@@ -157,7 +157,7 @@ namespace K.WeighService
         private decimal GetWeight(string resultByte)
         {
 
-            decimal weight = 0;
+            decimal weight = WeightOut;
             try
             {
                 //先髹休眠100ms，否则会导致一些特殊包的数据出现取值不完整。比如22 02 03 02 30 30 30 30 30 20 4D 4B 34 0D 03
@@ -343,7 +343,7 @@ namespace K.WeighService
         private decimal GetWeight(string resultValue)
         {
             IsStable = false;
-            decimal weight = 0;
+            decimal weight = WeightOut;
             if (string.IsNullOrEmpty(resultValue))
             {
                 Log.WriteLog("LinLuoAcs_15的GetWeight.resultValue", "电子秤返回数据有问题" + resultValue);
