@@ -2928,7 +2928,7 @@ namespace veltaren
             }
             else
             {
-                if (Km_BalanceParm.NewData == "1" && dgv_item.RowCount > 0)
+                if (Km_BalanceParm.NewData == "1" && dgv_item.RowCount > 0 && dgv_item.Columns.Contains("other10"))
                 {
                     string other10 = dgv_item.Rows[0].Cells["other10"].Value.ToString().Trim();
                     //本地点位文件是一个字符串
