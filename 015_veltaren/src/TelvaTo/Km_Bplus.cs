@@ -304,9 +304,9 @@ namespace veltaren.TelvaTo
                     string supno = "";
                     string supno1;
                     string fileName = "";
-                    // The "- 1" also cuts the last character before the dot, e.g. "plu.dat" gives
-                    // "pl", so the supplier files become "pl<sup_no>.dat".
-                    string filename1 = Km_BalanceParm.PLUFileName.Substring(0, Km_BalanceParm.PLUFileName.LastIndexOf(".") - 1);
+                    // The base name is the part before the dot, e.g. "plu.dat" gives "plu", so the
+                    // supplier files become "plu<sup_no>.dat".
+                    string filename1 = Km_BalanceParm.PLUFileName.Substring(0, Km_BalanceParm.PLUFileName.LastIndexOf("."));
                     string filename2 = Km_BalanceParm.PLUFileName.Substring(Km_BalanceParm.PLUFileName.LastIndexOf("."), Km_BalanceParm.PLUFileName.Length - Km_BalanceParm.PLUFileName.LastIndexOf("."));
                     int txtCount = 1;
                     // Rows are sorted by supplier so each supplier's rows are contiguous, and a
