@@ -114,9 +114,9 @@ namespace veltaren.TelvaTo
                     string sup_no = "";
                     string sup_no_N = "";
                     string fileName = "";
-                    // The base name also drops the character just before the dot, for example
-                    // "PLU1.TXT" gives "PLU". PLUFileName must contain a dot, or Substring throws.
-                    string p = Km_BalanceParm.PLUFileName.Substring(0, Km_BalanceParm.PLUFileName.LastIndexOf(".") - 1);
+                    // The base name is the part before the dot, for example "PLU1.TXT" gives
+                    // "PLU1". PLUFileName must contain a dot, or Substring throws.
+                    string p = Km_BalanceParm.PLUFileName.Substring(0, Km_BalanceParm.PLUFileName.LastIndexOf("."));
                     string s = Km_BalanceParm.PLUFileName.Substring(Km_BalanceParm.PLUFileName.LastIndexOf("."), Km_BalanceParm.PLUFileName.Length - Km_BalanceParm.PLUFileName.LastIndexOf("."));
                     int sup_cnt = 1;
 
