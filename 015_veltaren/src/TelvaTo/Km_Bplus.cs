@@ -296,7 +296,7 @@ namespace veltaren.TelvaTo
             StringBuilder sb = new StringBuilder();            
             if (Km_BalanceParm.FileBySup == "1")
             {
-                DialogResult diaresult = MessageBox.Show("直传秤不应按供应商分文件，是否强制分文件？", "提示信息", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+                DialogResult diaresult = (Km_BalanceParm.AutoTrans != "1" && Km_BalanceParm.DWT_Trans != "1" && Km_BalanceParm.GD_Trans != "1") ? MessageBox.Show("直传秤不应按供应商分文件，是否强制分文件？", "提示信息", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2) : DialogResult.Cancel;
                 // Split files are only allowed for a manual export; AutoTrans, DWT_Trans or
                 // GD_Trans each force a single file.
                 if (Km_BalanceParm.AutoTrans != "1" && diaresult == DialogResult.OK && Km_BalanceParm.DWT_Trans != "1" && Km_BalanceParm.GD_Trans != "1")
