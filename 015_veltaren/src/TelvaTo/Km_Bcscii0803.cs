@@ -99,16 +99,17 @@ namespace veltaren.TelvaTo
 
         #region 导出文件
         /// <summary>
-        /// With FileBySup set to "1", the user is always asked first; a split by supplier happens
-        /// only if they confirm and the AutoTrans/DWT_Trans/GD_Trans flags allow it. Otherwise one
-        /// file is written to PLUFileName.
+        /// With FileBySup set to "1", the user is asked first unless AutoTrans or DWT_Trans is "1"
+        /// (their answer is not used then); a split by supplier happens only if they confirm and
+        /// the AutoTrans/DWT_Trans/GD_Trans flags allow it. Otherwise one file is written to
+        /// PLUFileName.
         /// </summary>
         public override bool Balance_Exp(DataTable dt, IPModle mode = null)
         {
             StringBuilder sb = new StringBuilder();
             if (Km_BalanceParm.FileBySup == "1")
             {
-                DialogResult dr = MessageBox.Show("直传秤不应按供应商分文件，是否强制分文件？", "提示信息", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+                DialogResult dr = (Km_BalanceParm.AutoTrans != "1" && Km_BalanceParm.DWT_Trans != "1") ? MessageBox.Show("直传秤不应按供应商分文件，是否强制分文件？", "提示信息", MessageBoxButtons.OKCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2) : DialogResult.Cancel;
                 if (Km_BalanceParm.AutoTrans != "1" && Km_BalanceParm.DWT_Trans == "0" && Km_BalanceParm.GD_Trans != "0" && dr == DialogResult.OK)
                 {
                     string sup_no = "";
