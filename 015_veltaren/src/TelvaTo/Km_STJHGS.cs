@@ -15,8 +15,13 @@ namespace veltaren.TelvaTo
     /// </summary>
     public class Km_Stjhgs : VeltaRenlass
     {
-        [DllImport("scsdll.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
-        public static extern long scSendPluAstra(string PluData, string IpAddress, long PortNo);
+        [DllImport("scsdll.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall, EntryPoint = "scSendPluAstra")]
+        private static extern int scSendPluAstraNative(string PluData, string IpAddress, int PortNo);
+
+        public static long scSendPluAstra(string PluData, string IpAddress, long PortNo)
+        {
+            return scSendPluAstraNative(PluData, IpAddress, (int)PortNo);
+        }
 
         public static string BalanceType = "0501:石田(简化格式)*Km_Stjhgs";
 
