@@ -22,9 +22,14 @@ namespace veltaren.TelvaTo
         //[直接传入]插入、更新块，最大2000单位。需传入空格隔开每行，每行逗号隔开  -2101 秤已经超过了规定的文件大小。
         //秤IP不存在 -2001 ，检查连接管口是否被占用。
         //-2102 部分超出商品编号限制。-2103 部分的记录书写有错误。-2104 部分的计数超过了规定的数量。
-        [DllImport("scsdll.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+        [DllImport("scsdll.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall, EntryPoint = "scSendPluAstra")]
         //传入的字符串类型做了转换
-        public static extern Int64 scSendPluAstra(string PluData, string IpAddress, Int64 PortNo);
+        private static extern int scSendPluAstraNative(string PluData, string IpAddress, int PortNo);
+
+        public static Int64 scSendPluAstra(string PluData, string IpAddress, Int64 PortNo)
+        {
+            return scSendPluAstraNative(PluData, IpAddress, (int)PortNo);
+        }
 
         //直接传
         public static string BalanceType = ("0503:石田AC-4000*Km_Stac4000");
