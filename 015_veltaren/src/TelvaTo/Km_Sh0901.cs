@@ -197,7 +197,7 @@ namespace veltaren.TelvaTo
                 }
                 strbuf.Append(salePrice + ",");
                 strbuf.Append(",,,");
-                strbuf.Append(item["item_name"]?.ToString() + ",,,,,,");
+                strbuf.Append(item["item_name"]?.ToString().Replace(",", "，") + ",,,,,,");
                 strbuf.AppendLine();
             }
             // No header line is written; a filter that leaves no rows produces an empty file.
