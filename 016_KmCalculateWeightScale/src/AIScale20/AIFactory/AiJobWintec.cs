@@ -228,8 +228,9 @@ namespace Km_CalculateWeightScale.AIScale20.AIFactory
         /// <returns></returns>
         public override int DelItem(LocalItemInfo info)
         {
-            // The kit takes the item number as UTF-8 bytes rather than a marshalled string.
-            int ret = Wintec_DelLearning(Encoding.UTF8.GetBytes(info.ItemNo));
+            // The kit takes the item number as UTF-8 bytes rather than a marshalled string, ended
+            // by a terminating zero.
+            int ret = Wintec_DelLearning(Encoding.UTF8.GetBytes(info.ItemNo + "\0"));
             if (ret != 0)
             {
                 LoggerAI.LogError("删除商品学习记录失败，返回码" + ret + " " + ConvertMsgByCode(ret));
@@ -416,7 +417,7 @@ namespace Km_CalculateWeightScale.AIScale20.AIFactory
 
             LoggerAI.LogDetail(string.Format("taskId {0} plu {1} hit {2}", rsp.MatchingId, info.ItemNo, ishit));
             // The item number is sent as UTF-8 bytes, encoded the same way as in DelItem.
-            int ret = Wintec_Learning(new StringBuilder(rsp.MatchingId), Encoding.UTF8.GetBytes(info.ItemNo), ishit);
+            int ret = Wintec_Learning(new StringBuilder(rsp.MatchingId), Encoding.UTF8.GetBytes(info.ItemNo + "\0"), ishit);
             return ret;
         }
 
@@ -430,7 +431,7 @@ namespace Km_CalculateWeightScale.AIScale20.AIFactory
         {
             // Manual feedback never knows the ranking, so it is always reported as a miss.
             LoggerAI.LogDetail(string.Format("taskId {0} plu {1} hit {2}", sessionid, info.ItemNo, false));
-            int ret = Wintec_Learning(new StringBuilder(sessionid), Encoding.UTF8.GetBytes(info.ItemNo), false);
+            int ret = Wintec_Learning(new StringBuilder(sessionid), Encoding.UTF8.GetBytes(info.ItemNo + "\0"), false);
             return ret;
         }
 
