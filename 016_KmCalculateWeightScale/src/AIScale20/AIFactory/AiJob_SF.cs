@@ -1686,8 +1686,6 @@ namespace Km_CalculateWeightScale.AIScale20.AIFactory
 
                     proc = new Process();
                     proc.StartInfo = start;//这里是取的启动参数里面的所有属性,一一对应
-                    // If the launch fails, the watcher loop calls this again at once with no
-                    // delay.
                     if (!proc.Start())
                     {
                         LoggerAI.LogError("启动进程失败......");
@@ -1706,6 +1704,7 @@ namespace Km_CalculateWeightScale.AIScale20.AIFactory
             catch (Exception ex)
             {
                 LoggerAI.LogError("运行异常:" + ex.Message);
+                System.Threading.Thread.Sleep(1000);
                 return;
             }
         }
