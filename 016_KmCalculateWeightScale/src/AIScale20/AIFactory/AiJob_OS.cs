@@ -902,9 +902,7 @@ namespace Km_CalculateWeightScale.AIScale20.AIFactory
                             CommonHelper.KillProcess(strFilePath);
                             if(!RunProcess(strFilePath))
                             {
-
-                                // If the start fails, the loop retries straight away without the
-                                // 10-second sleep.
+                                Thread.Sleep(1000);
                                 continue;
                             }
                             //如果进程不存在则在30秒内一直监控
