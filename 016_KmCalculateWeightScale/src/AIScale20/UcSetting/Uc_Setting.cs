@@ -505,9 +505,9 @@ namespace Km_CalculateWeightScale.AIScale20.UcSetting
 
         public void UnLoad()
         {
-            // Only a thread in the Running state is aborted. The reference is cleared only in that
-            // case.
-            if (this.trDown != null && this.trDown.ThreadState == System.Threading.ThreadState.Running)
+            // A download thread that is still alive, running or waiting, is aborted and the
+            // reference cleared.
+            if (this.trDown != null && this.trDown.IsAlive)
             {
                 this.trDown.Abort();
                 this.trDown = null;
