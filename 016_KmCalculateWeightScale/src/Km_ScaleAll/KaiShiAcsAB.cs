@@ -174,11 +174,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             Returns = 1;
             try
             {
-                // A new port object is made on every call. If IsOpened is already true, the new
-                // instance stays closed and the old one is lost.
-                this.SerialPortCurrentInstance = new SerialPort(base.PortName, base.BaudRate, base.MyParity, base.DataBits, base.StopBits);
+                // A new SerialPort is created only while IsOpened is false, so a port that is
+                // already open is kept.
                 if (!this.IsOpened)
                 {
+                    this.SerialPortCurrentInstance = new SerialPort(base.PortName, base.BaudRate, base.MyParity, base.DataBits, base.StopBits);
                     this.SerialPortCurrentInstance.Open();
                     this.IsOpened = this.SerialPortCurrentInstance.IsOpen;
                 }
