@@ -202,11 +202,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             Returns = 1;
             try
             {
-                // A new SerialPort is created on every call. If IsOpened is already true, the new
-                // instance is never opened, and later reads use a closed port.
-                this.SerialPortCurrentInstance = new SerialPort(base.PortName, base.BaudRate, base.MyParity, base.DataBits, base.StopBits);
+                // A new SerialPort is created only while IsOpened is false, so a port that is
+                // already open is kept.
                 if (!this.IsOpened)
                 {
+                    this.SerialPortCurrentInstance = new SerialPort(base.PortName, base.BaudRate, base.MyParity, base.DataBits, base.StopBits);
                     this.SerialPortCurrentInstance.Open();
                     this.IsOpened = this.SerialPortCurrentInstance.IsOpen;
                 }
