@@ -177,12 +177,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 
             try
             {
-                // A new SerialPort is created on every call, even when already open, so the field
-                // no longer refers to the port that is open.
-                this.SerialPortCurrentInstance = new SerialPort(this.PortName, BaudRate, MyParity, DataBits, StopBits);
-
+                // A new SerialPort is created only while IsOpened is false, so a port that is
+                // already open is kept.
                 if (!IsOpened)
                 {
+                    this.SerialPortCurrentInstance = new SerialPort(this.PortName, BaudRate, MyParity, DataBits, StopBits);
                     this.SerialPortCurrentInstance.Open();
                     this.IsOpened = this.SerialPortCurrentInstance.IsOpen;
                 }
