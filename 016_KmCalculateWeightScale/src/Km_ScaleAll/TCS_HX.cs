@@ -213,12 +213,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             Returns = 1;
             try
             {
-                // A new SerialPort is created on every call, even when IsOpened is already true.
-                // In that case the new instance is never opened, and later reads and writes go to
-                // it.
-                SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
+                // A new SerialPort is created only while IsOpened is false, so a port that is
+                // already open is kept.
                 if (!IsOpened)
                 {
+                    SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
                     SerialPortCurrentInstance.Open();
                     IsOpened = SerialPortCurrentInstance.IsOpen; //如果打开就为真
                 }
