@@ -199,9 +199,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 // The port is built from the settings stored by ScaleInit, so ScaleInit must run
                 // before Open.
-                SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
                 if (IsOpened == false)
                 {
+                    SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
                     // IsOpened is taken from SerialPort.IsOpen after the call rather than assumed.
                     SerialPortCurrentInstance.Open(); IsOpened = SerialPortCurrentInstance.IsOpen;
                 }
