@@ -160,9 +160,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {                
                 // The port is built from the settings stored by ScaleInit, so ScaleInit has to run
                 // first.
-                this.SerialPortCurrentInstance = new SerialPort(this.PortName, (int) this.BaudRate, this.MyParity, (int) this.DataBits, this.StopBits);
                 if (!this.IsOpened)
                 {
+                    this.SerialPortCurrentInstance = new SerialPort(this.PortName, (int) this.BaudRate, this.MyParity, (int) this.DataBits, this.StopBits);
                     SerialPortCurrentInstance.Open();
                     // IsOpened is taken from the port's real state rather than assumed after Open.
                     this.IsOpened = this.SerialPortCurrentInstance.IsOpen;
