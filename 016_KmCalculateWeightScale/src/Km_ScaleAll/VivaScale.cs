@@ -78,9 +78,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 // A new SerialPort is built from the settings stored by ScaleInit, so ScaleInit
                 // must run first or the base-class defaults are used.
-                SerialPortCurrentInstance = new SerialPort(this.PortName, this.BaudRate, this.MyParity, this.DataBits, this.StopBits);
                 if (!IsOpened)
                 {
+                    SerialPortCurrentInstance = new SerialPort(this.PortName, this.BaudRate, this.MyParity, this.DataBits, this.StopBits);
 
                     this.SerialPortCurrentInstance.Open();
                     this.IsOpened = SerialPortCurrentInstance.IsOpen;
