@@ -47,9 +47,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 			try
 			{
 				// Port settings come from the base-class fields set before Open.
-				SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
 				if (!IsOpened)
 				{
+					SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
 					SerialPortCurrentInstance.Open();
 					this.IsOpened = SerialPortCurrentInstance.IsOpen;
 				}
