@@ -46,9 +46,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 		{
 			try
 			{
-				SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
 				if (!IsOpened)
 				{
+					SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
 					SerialPortCurrentInstance.Open();
 					this.IsOpened = SerialPortCurrentInstance.IsOpen;
 				}
