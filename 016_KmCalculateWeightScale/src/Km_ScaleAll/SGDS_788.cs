@@ -86,17 +86,15 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 // The port is built from the fields set by ScaleInit, so ScaleInit must run before
                 // Open.
-                SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
-                // DataReceived is raised only once 26 bytes are waiting, so shorter replies do not
-                // raise the handler until more bytes arrive.
-                SerialPortCurrentInstance.ReceivedBytesThreshold = 26;
-                //记录事件
-                SerialPortCurrentInstance.DataReceived += new System.IO.Ports.SerialDataReceivedEventHandler(SerialPortCurrentInstance_DataReceived);
-
-                // If IsOpened is already true, the new SerialPort is never opened, yet its handler
-                // is still attached and the log reports the new port's closed state.
                 if (!IsOpened)
                 {
+                    SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
+                    // DataReceived is raised only once 26 bytes are waiting, so shorter replies do not
+                    // raise the handler until more bytes arrive.
+                    SerialPortCurrentInstance.ReceivedBytesThreshold = 26;
+                    //记录事件
+                    SerialPortCurrentInstance.DataReceived += new System.IO.Ports.SerialDataReceivedEventHandler(SerialPortCurrentInstance_DataReceived);
+
                     SerialPortCurrentInstance.Open();
                     IsOpened = SerialPortCurrentInstance.IsOpen;
                 }
