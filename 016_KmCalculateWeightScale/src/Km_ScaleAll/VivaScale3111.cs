@@ -74,16 +74,16 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             Returns = 1;
             try
             {
-                SerialPortCurrentInstance = new SerialPort(this.PortName, this.BaudRate, this.MyParity, this.DataBits, this.StopBits);
-                // The event is raised once 26 bytes are buffered, which is the length of one
-                // weight frame, so each event normally carries one frame.
-                SerialPortCurrentInstance.ReceivedBytesThreshold = 26;
-                // The handler must be attached before Open so that no frame arrives unhandled.
-                // DataReceived runs on a secondary thread, so the flags below are written off the
-                // UI thread.
-                SerialPortCurrentInstance.DataReceived += SerialPortCurrentInstance_DataReceived;
                 if (!IsOpened)
                 {
+                    SerialPortCurrentInstance = new SerialPort(this.PortName, this.BaudRate, this.MyParity, this.DataBits, this.StopBits);
+                    // The event is raised once 26 bytes are buffered, which is the length of one
+                    // weight frame, so each event normally carries one frame.
+                    SerialPortCurrentInstance.ReceivedBytesThreshold = 26;
+                    // The handler must be attached before Open so that no frame arrives unhandled.
+                    // DataReceived runs on a secondary thread, so the flags below are written off the
+                    // UI thread.
+                    SerialPortCurrentInstance.DataReceived += SerialPortCurrentInstance_DataReceived;
                     this.SerialPortCurrentInstance.Open();
                     this.IsOpened = SerialPortCurrentInstance.IsOpen;
                 }
