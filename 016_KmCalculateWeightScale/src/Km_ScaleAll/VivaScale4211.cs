@@ -89,18 +89,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 // Port settings come from fields that ScaleInit fills, so ScaleInit must run
                 // first.
-                SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
-
-                // DataReceived fires only once at least 18 bytes are buffered, which keeps the
-                // handler from seeing small pieces of a 26-byte frame.
-                SerialPortCurrentInstance.ReceivedBytesThreshold = 18;
-                // The handler is attached on every call, so a second Open on one instance leaves
-                // two subscriptions on two SerialPort objects.
-                SerialPortCurrentInstance.DataReceived += new SerialDataReceivedEventHandler(SerialPortCurrentInstance_DataReceived);
-                // When IsOpened is already true, the new SerialPort is never opened and the status
-                // logged below is false.
                 if (!IsOpened)
                 {
+                    SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
+
+                    // DataReceived fires only once at least 18 bytes are buffered, which keeps the
+                    // handler from seeing small pieces of a 26-byte frame.
+                    SerialPortCurrentInstance.ReceivedBytesThreshold = 18;
+                    SerialPortCurrentInstance.DataReceived += new SerialDataReceivedEventHandler(SerialPortCurrentInstance_DataReceived);
                     SerialPortCurrentInstance.Open();
                     IsOpened = SerialPortCurrentInstance.IsOpen;
                 }
