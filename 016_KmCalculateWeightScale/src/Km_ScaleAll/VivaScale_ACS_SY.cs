@@ -78,15 +78,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
-                SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
-                // DataReceived is raised only once 26 bytes are waiting, which is the frame length
-                // the handler accepts.
-                SerialPortCurrentInstance.ReceivedBytesThreshold = 26;
-                //记录事件
-                SerialPortCurrentInstance.DataReceived += new System.IO.Ports.SerialDataReceivedEventHandler(SerialPortCurrentInstance_DataReceived);
-
                 if (!IsOpened)
                 {
+                    SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
+                    // DataReceived is raised only once 26 bytes are waiting, which is the frame length
+                    // the handler accepts.
+                    SerialPortCurrentInstance.ReceivedBytesThreshold = 26;
+                    //记录事件
+                    SerialPortCurrentInstance.DataReceived += new System.IO.Ports.SerialDataReceivedEventHandler(SerialPortCurrentInstance_DataReceived);
                     SerialPortCurrentInstance.Open();
                     IsOpened = SerialPortCurrentInstance.IsOpen;
                 }
