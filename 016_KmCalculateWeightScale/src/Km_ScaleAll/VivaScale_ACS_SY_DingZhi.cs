@@ -87,17 +87,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             Returns = 1;
             try
             {
-                SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
-                // The port raises DataReceived only after 26 bytes are buffered, which equals the
-                // single frame length the handler accepts.
-                SerialPortCurrentInstance.ReceivedBytesThreshold = 26;
-                // The handler is attached before Open so no early frame is missed; each Open
-                // builds a new SerialPort, so the handler binds to the newest instance only.
-                SerialPortCurrentInstance.DataReceived += new SerialDataReceivedEventHandler(SerialPortCurrentInstance_DataReceived);
-                // When IsOpened is already true the new port object is never opened, and the
-                // handler is bound to an instance that stays closed.
                 if (!IsOpened)
                 {
+                    SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
+                    // The port raises DataReceived only after 26 bytes are buffered, which equals the
+                    // single frame length the handler accepts.
+                    SerialPortCurrentInstance.ReceivedBytesThreshold = 26;
+                    // The handler is attached before Open so no early frame is missed.
+                    SerialPortCurrentInstance.DataReceived += new SerialDataReceivedEventHandler(SerialPortCurrentInstance_DataReceived);
                     SerialPortCurrentInstance.Open();
                     IsOpened = SerialPortCurrentInstance.IsOpen;
                 }
