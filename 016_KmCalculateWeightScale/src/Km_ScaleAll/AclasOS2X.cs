@@ -17,7 +17,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         [DllImport("SensorDll.dll", EntryPoint = "__Close")]
         private static extern bool __Close();
         [DllImport("SensorDll.dll", EntryPoint = "__GetWeight")]
-        private static extern string __GetWeight();
+        private static extern IntPtr __GetWeight();
         [DllImport("SensorDll.dll", EntryPoint = "__udeTare", CallingConvention = CallingConvention.StdCall)]
         private static extern int __udeTare();
         [DllImport("SensorDll.dll", EntryPoint = "__uCleart", CallingConvention = CallingConvention.StdCall)]
@@ -193,7 +193,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 // On an empty reply or on an exception, all flags stay false and the weight stays
                 // 0.
-                retString = __GetWeight();
+                retString = Marshal.PtrToStringAnsi(__GetWeight());
                 if (!string.IsNullOrEmpty(retString))
                 {
                     string[] data = retString.Split(',');
