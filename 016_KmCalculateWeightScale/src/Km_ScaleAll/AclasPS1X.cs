@@ -26,7 +26,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         [DllImport("PS1DLL.dll", EntryPoint = "openport")]
         private extern static bool openport(string iCom, int iBaud);
         [DllImport("PS1DLL.dll", EntryPoint = "GetWeight")]
-        private extern static string GetWeight();
+        private extern static IntPtr GetWeight();
         [DllImport("PS1DLL.dll", EntryPoint = "GetAllValue")]
         private extern static string GetAllValue();
         [DllImport("PS1DLL.dll", EntryPoint = "Peelskin")]
@@ -216,7 +216,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // suffixes are removed before parsing. For example, "1,250KG" becomes "1.250",
                 // which parses to 1.250. "KG" is removed before "G", so only the bare suffix is
                 // left for the "G" check.
-                weight = GetWeight();
+                weight = Marshal.PtrToStringAnsi(GetWeight());
                 if (weight != "" && weight != null)
                 {
                     if (weight.Contains(","))
