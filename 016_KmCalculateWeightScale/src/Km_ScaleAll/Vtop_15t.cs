@@ -26,12 +26,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private static extern bool __Close();
 
         /// <summary>
-        /// The comment says only StdCall worked for these calls; the string return relies on
-        /// default marshalling of the native pointer.
+        /// The comment says only StdCall worked for these calls; the native pointer is returned
+        /// as it is and read into a string by the caller.
         /// </summary>
         [System.Runtime.InteropServices.DllImport("SensorDll.dll",
          CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]//只有StdCall才行
-        private static extern string __GetWeight();
+        private static extern IntPtr __GetWeight();
 
         [System.Runtime.InteropServices.DllImport("SensorDll.dll",
         CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]//只有StdCall才行
@@ -161,7 +161,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 // Expected format is comma-separated: stability flag "S", sign or integer part,
                 // digits, a field that is not read, and mode code "30" for net weight.
-                string str = __GetWeight();
+                string str = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(__GetWeight());
 
                 errorString = str;
 
