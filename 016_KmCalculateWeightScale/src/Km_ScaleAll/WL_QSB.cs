@@ -40,7 +40,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private static extern bool __Weight(string Id);
 
         [DllImport("SensorDll.dll", EntryPoint = "__udeWeight")]
-        private static extern string __udeWeight();
+        private static extern IntPtr __udeWeight();
 
         [DllImport("SensorDll.dll", EntryPoint = "__SetUnitValue")]
         private static extern bool __SetUnitValue(UInt16 value, string Id);//设置单位  kg,g,lb,oz
@@ -242,7 +242,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 // The reply is split on commas into five fields: status, two weight parts, a field
                 // that is not read, and a mode code.
-                resultBytes = __udeWeight();
+                resultBytes = Marshal.PtrToStringAnsi(__udeWeight());
                 if (string.IsNullOrEmpty(resultBytes))
                 {
                     Km_ScaleLog.WriteLog("WL_QSB", "__GetWeightEx取重返回结果失败！");
