@@ -314,8 +314,6 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             dictParams.Add("Weight", decimalWeight.ToString("f3"));
             dictParams.Add("TareWeight", decimalTareWeight.ToString("f3"));
             dictParams.Add("ErrorMessage", this.MessageOut);
-            Messages = "";
-            Returns = 1;
         }
 
         /// <summary>
