@@ -233,6 +233,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     Km_ScaleLog.WriteLog("BizScale", "OpenPrinterInit 返回打印状态：失败" + num.ToString(), (Exception)null);
                     this.Messages = "BizScaleOpenPrinterInit 返回打印状态：失败" + num.ToString();
                     this.Returns = -1;
+                    return;
                 }
                 this.Messages = "";
                 this.Returns = 1;
