@@ -223,6 +223,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     {
                         weight = weight.Replace(",", ".");
                     }
+                    // A gram value ("G" with no "kg") is divided by 1000 to give kilograms.
+                    bool isGram = !weight.Contains("KG") && !weight.Contains("kg") && weight.Contains("G");
                     if (weight.Contains("KG"))
                     {
                         weight = weight.Replace("KG", "");
@@ -238,6 +240,10 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     // Convert.ToDecimal uses the current culture. Text that is not a number throws
                     // and is reported by the catch, which leaves scaleWeight at -1.
                     scaleWeight = Convert.ToDecimal(weight.Trim());
+                    if (isGram)
+                    {
+                        scaleWeight = scaleWeight / 1000m;
+                    }
                     // "Stable" here only means the text parsed. This model's reading carries no
                     // status flags, so zero, net, overload and underload always stay false.
                     isScaleStable = true; //重量匹配解析成功
