@@ -275,7 +275,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // Only one of the branches below runs. A reply with a comma has the comma turned
                 // into a point, but any unit is then left in place. A reply without a comma is cut
                 // at the first "KG", "kg" or "G": "1.250kg" becomes "1.250" and "500G" becomes
-                // "500".
+                // "500", which as grams is divided by 1000.
+                bool isGram = false;
                 if (!string.IsNullOrEmpty(weightStr) && weightStr != null)
                 {
                     //小数
@@ -296,6 +297,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         // "G" is checked last, so "KG" and "kg" are handled by the branches above,
                         // while a lowercase "g" alone is not cut.
                         weightStr = weightStr.Substring(0, weightStr.IndexOf("G"));
+                        isGram = true;
                     }
 
                     if (!string.IsNullOrWhiteSpace(weightStr))
@@ -303,6 +305,10 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         // Convert.ToDecimal uses the current culture. A leftover unit or other
                         // text throws and lands in the catch, which logs the raw reply.
                         Weight = Convert.ToDecimal(weightStr.Trim());
+                        if (isGram)
+                        {
+                            Weight = Weight / 1000m;
+                        }
                         // The library gives no stability flag here, so any reading that parses is
                         // reported as stable.
                         IsStable = true;
