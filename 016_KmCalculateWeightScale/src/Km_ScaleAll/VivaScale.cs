@@ -309,7 +309,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         {
             Messages = "";
             Returns = 1;
-            decimal Weight = 0;
+            // Keeps the last reported weight when no complete frame is found, so a read with only
+            // partial data does not report zero.
+            decimal Weight = WeightOut;
             byte[] bytes;
             string strResult = CharTranslateUtil.BytesToString(resultByte);
             // An empty read is logged as an error, but the previously saved bytes are still
@@ -351,8 +353,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 }
 
                 // Scan backwards from the newest byte so that the last complete frame in the
-                // buffer wins and older frames are skipped. If no frame is found, the weight stays
-                // 0 and the status flags keep their earlier values.
+                // buffer wins and older frames are skipped. If no frame is found, the weight and
+                // the status flags keep their earlier values.
                 for (int j = bytes.Length - 1; j >= 0; j--)         //倒着取数据解析称重
                 {
                     // A frame is 26 bytes from a byte of 2 at j-25 to a byte of 3 at j. Requiring
