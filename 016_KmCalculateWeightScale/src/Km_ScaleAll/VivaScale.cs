@@ -432,6 +432,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         //删除此次处理过的数据 并清除解析好的称重
                         if (bytes.Length - j <= 1)
                         {
+                            SaveData = new byte[0];
                             break;
                         }
                         // Bytes after the parsed frame are kept so the next read can complete a
@@ -447,7 +448,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         break;
                     }
                     //没有处理到最后一位  继续保存数据
-                    SaveData = bytes;
+                    // At most a partial frame, the last 25 bytes, is kept for the next read.
+                    SaveData = new byte[Math.Min(bytes.Length, 25)];
+                    Array.Copy(bytes, bytes.Length - SaveData.Length, SaveData, 0, SaveData.Length);
 
                 }
                 return Weight;
