@@ -106,8 +106,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     Km_ScaleLog.WriteLog("太航ASC-L-Pos", "SendMessage的SendMessagejjj: " + WorkingSocket.Connected.ToString(), null);
                     WorkingSocket.Send(dataOriginalFinal);
                     Km_ScaleLog.WriteLog("太航ASC-L-Pos", "SendMessage的SendMessagemmm: " + WorkingSocket.Available.ToString(), null);
-                    // Available is checked right after Send with no wait, so a reply that has not
-                    // arrived yet is returned as an empty string.
+                    // Waits up to one second for the reply before Available is read.
+                    WorkingSocket.Poll(1000000, SelectMode.SelectRead);
                     if (WorkingSocket.Available != 0)
                     {
                         byte[] recvFinish = new byte[WorkingSocket.Available];
