@@ -95,7 +95,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             Km_ScaleLog.WriteLog("太航ASC-L-Pos", "SendMessage的SendMessageaaaa: " + Message + DateTime.Now.ToString(), null);
 
             string oranges = string.Empty;
-            // A new socket is opened for every message, and the previous one is not closed.
+            // A new socket is opened for every message and closed again when it is done.
             WorkingSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             // Connect is outside the try, so a refused connection throws straight to the caller.
             WorkingSocket.Connect("127.0.0.1", 1688);
@@ -130,6 +130,10 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 Km_ScaleLog.WriteLog("太航ASC-L-Pos的SendMessag222错误情况：", Ex.ToString(), null);
                 Messages = "太航ASC-L-Pos的SendMessage错误情况：" + Ex.ToString();
                 Returns = -1;
+            }
+            finally
+            {
+                WorkingSocket.Close();
             }
             return oranges;
         }
