@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 namespace Km_CalculateWeightScale.Km_ScaleAll
@@ -173,10 +174,10 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                             WeightInfo += "\n FixSeparator：" + Encoding.Default.GetString(str, 8, 1);
                             WeightInfo += "\n Tare_weight：" + Encoding.Default.GetString(str, 9, 7);
 
-                            // Convert.ToDecimal uses the current culture. Text it cannot parse
+                            // Convert.ToDecimal uses the invariant culture. Text it cannot parse
                             // throws, and the catch then logs the raw record.
-                            VWeight = Convert.ToDecimal(Encoding.Default.GetString(str, 1, 7));
-                            VTareWeight = Convert.ToDecimal(Encoding.Default.GetString(str, 9, 7));
+                            VWeight = Convert.ToDecimal(Encoding.Default.GetString(str, 1, 7), CultureInfo.InvariantCulture);
+                            VTareWeight = Convert.ToDecimal(Encoding.Default.GetString(str, 9, 7), CultureInfo.InvariantCulture);
                         }
                         else
                         {
