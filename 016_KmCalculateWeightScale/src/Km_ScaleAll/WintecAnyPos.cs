@@ -24,8 +24,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public static string ScaleTip = "1、对设置项无要求，选秤即可\r\n注意：打印使用指令打印，选择COM4";
 
         /// <summary>
-        /// Holds the last read_standard result. While it equals 255, GetScaleReturnParams skips
-        /// reading and returns zero weights with Returns still 1.
+        /// Holds the last read_standard result. A failed read is cleared so the next
+        /// GetScaleReturnParams call reads again.
         /// </summary>
         public int returnValues = 0;
 
@@ -181,6 +181,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         }
                         else
                         {
+                            returnValues = 0;
                             WeightInfo = "失败";
                             this.Messages = "WintecAnyPos取重返回失败！";
                             Returns = -1;
