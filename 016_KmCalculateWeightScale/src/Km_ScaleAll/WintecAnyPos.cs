@@ -380,9 +380,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             }
 
             Byte[] bytes = new Byte[40960];
-            // The 40960-byte array is replaced at once. The buffer sent to the printer is exactly
-            // the ANSI encoding of printInfo.
-            bytes = System.Text.Encoding.Default.GetBytes(printInfo);
+            // The 40960-byte array is replaced at once. The buffer sent to the printer is the ANSI
+            // encoding of printInfo with a terminating zero.
+            bytes = System.Text.Encoding.Default.GetBytes(printInfo + "\0");
 
             try
             {
