@@ -149,10 +149,10 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         else
                             boolSelling = false;
 
-                        // Parses using the current culture. Text that is not numeric throws, the
+                        // Parses using the invariant culture. Text that is not numeric throws, the
                         // catch returns -1, and the weight stays 0.
-                        weight = Convert.ToDecimal(Encoding.Default.GetString(Buff, 1, 7));
-                        tareWeight = Convert.ToDecimal(Encoding.Default.GetString(Buff, 9, 7));
+                        weight = Convert.ToDecimal(Encoding.Default.GetString(Buff, 1, 7), System.Globalization.CultureInfo.InvariantCulture);
+                        tareWeight = Convert.ToDecimal(Encoding.Default.GetString(Buff, 9, 7), System.Globalization.CultureInfo.InvariantCulture);
 
                         Messages = "";
                         Returns = 1;
