@@ -341,7 +341,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // tear-off point.
                 printInfo = printInfo + "       \r\n       \r\n       \r\n       \r\n       \r\n       ";
             }
-            textByte = Encoding.Default.GetBytes(printInfo);
+            textByte = Encoding.Default.GetBytes(printInfo + "\0");
             try
             {
                 OutStatus = PrintText(textByte, FontSize);
