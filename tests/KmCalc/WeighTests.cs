@@ -68,6 +68,15 @@ namespace KPos.Tests.KmCalc
         }
 
         [Fact]
+        public void PuRuiXunScaleReadsTheWeightFromItsCommaRecord()
+        {
+            using (var pty = new Pty())
+            using (var host = new KmHost("[Scale]\nScaleType=PuRuiXun_AW100\nWeighPort=COM5\nBaudRate=9600\nDataLength=8\nStopLength=1\nOddEven=0\n[AIScale]\nproductcode=NONE\n", dir => pty.LinkAs(dir, "COM5")))
+            using (new Streaming(pty, Encoding.ASCII.GetBytes("\n0,1,0,0.100,01.250,00kg\r\n")))
+                Assert.True(ServiceRun.WaitFor(() => Parm(host) == "1.250/True", 10000), Parm(host));
+        }
+
+        [Fact]
         public void TcpScaleReadsFromItsLoopbackService()
         {
             // The TaiHang weight service on 127.0.0.1:1688: each connection gets the current

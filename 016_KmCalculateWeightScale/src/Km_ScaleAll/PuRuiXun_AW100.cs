@@ -276,9 +276,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     {
                         if (aStrs[index].Length >= 45)
                         {
-                            // The slice is taken from the joined string and not from aStrs[index].
-                            // It skips one hex character and keeps 42, which gives 21 bytes.
-                            resultByte = resultByte.Substring(1, 42);
+                            // The first 42 hex characters of aStrs[index] give 21 bytes.
+                            resultByte = aStrs[index].Substring(0, 42);
 
                             Km_ScaleLog.WriteLog("普瑞逊-AW100-PC秤", "取1-42位: " + resultByte, null);
 
