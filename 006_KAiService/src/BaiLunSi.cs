@@ -82,7 +82,7 @@ namespace K.AiService
         private const string ExePath = @"privoxy\sdm-ai-proxy.exe"; //exe进程启动的名称或路径
         private const string DeviceType = "0"; //标识
         private const string DeviceName = "佰伦斯"; //标识
-        private const string ProcessName = "privoxy"; //进程关键字 通过匹配该关键字 来启动指定 exe 文件
+        private const string ProcessName = "sdm-ai-proxy"; //进程关键字 通过匹配该关键字 来启动指定 exe 文件
 
         /// <summary>
         /// Device coordinates are multiplied by this factor for display and divided by it when
@@ -154,9 +154,9 @@ namespace K.AiService
             if (!File.Exists(exeFile))
                 return; //无法找到文件 直接关闭
 
-            // Matching is by process name, so any running process named like the executable counts
-            // as already started.
-            if (Process.GetProcessesByName(Path.GetFileNameWithoutExtension(exeFile)).Length == 0)
+            // Matching is by process name, the executable's name, so any running process of that
+            // name counts as already started.
+            if (Process.GetProcessesByName(ProcessName).Length == 0)
                 Process.Start(exeFile); //通过进程名称匹配 启动 AI摄像流进程
         }
 
