@@ -229,10 +229,8 @@ namespace veltaren
                 if (!File.Exists(Km_BalanceParm.IniFileName))
                 {
                     MessageBox.Show(Km_BalanceParm.IniFileName+"文件不存在，请检查路径！", "提示");
-                    ini = new Km_IniFile(Km_BalanceParm.IniFileName);
                 }
-                else
-                    ini = new Km_IniFile(Km_BalanceParm.IniFileName);
+                ini = new Km_IniFile(Km_BalanceParm.IniFileName);
             }
 
             // This kills every other process with the same name, so the newest start wins.
