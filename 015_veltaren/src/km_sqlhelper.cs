@@ -27,15 +27,10 @@ namespace veltaren
             {
                 return true;
             }
-            string conStr = " server=" + Km_BalanceParm.SeverNameSet + "," + Km_BalanceParm.PortSet + "; uid=km;pwd=YOUR_DB_PASSWORD;database=" + Km_BalanceParm.DatabaseSet + ";Connection Timeout=5";
-            if (string.IsNullOrEmpty(Km_BalanceParm.PortSet))
-            {
-                conStr = " server=" + Km_BalanceParm.SeverNameSet + "; uid=km;pwd=YOUR_DB_PASSWORD;database=" + Km_BalanceParm.DatabaseSet + ";Connection Timeout=5";
-            }
             conlong = new SqlConnection();
             try
             {
-                conlong.ConnectionString = conStr;
+                conlong.ConnectionString = ConnectionString();
                 conlong.Open();
                 errormsg = "";
                 ib_conn = true;
@@ -76,19 +71,28 @@ namespace veltaren
         }
 
         /// <summary>
-        /// 连接数据库
+        /// The connection string of the configured server, used by ConnectLong and Connect; with no
+        /// port the ",port" part is dropped.
         /// </summary>
-        public static SqlConnection Connect()
+        private static string ConnectionString()
         {
             string conStr = " server=" + Km_BalanceParm.SeverNameSet + "," + Km_BalanceParm.PortSet + "; uid=km;pwd=YOUR_DB_PASSWORD;database=" + Km_BalanceParm.DatabaseSet + ";Connection Timeout=5";
             if (string.IsNullOrEmpty(Km_BalanceParm.PortSet))
             {
                 conStr = " server=" + Km_BalanceParm.SeverNameSet + "; uid=km;pwd=YOUR_DB_PASSWORD;database=" + Km_BalanceParm.DatabaseSet + ";Connection Timeout=5";
             }
+            return conStr;
+        }
+
+        /// <summary>
+        /// 连接数据库
+        /// </summary>
+        public static SqlConnection Connect()
+        {
             SqlConnection conn = new SqlConnection();
             try
             {
-                conn.ConnectionString = conStr;
+                conn.ConnectionString = ConnectionString();
                 conn.Open();
                 errormsg = "";
             }
