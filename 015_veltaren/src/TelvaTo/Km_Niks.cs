@@ -274,7 +274,7 @@ namespace veltaren.TelvaTo
             // The product list is always written to nicks\Plu.xml, where SDLSyncT picks it up.
             try
             {
-                File.WriteAllText(Km_BalanceParm.FileDir + @"\nicks\Plu.xml", sb.ToString() + Environment.NewLine);
+                WritefileXML(Km_BalanceParm.FileDir + @"\nicks\Plu.xml", sb.ToString());
             }
             catch (Exception ex)
             {
@@ -314,19 +314,11 @@ namespace veltaren.TelvaTo
         /// <param name="ex">Exception</param>
         public static void WritefileXML(string filename, String str, Exception ex = null)
         {
-            // A failed write is ignored here; SDLSyncT then runs on whatever Plu.xml already
-            // exists.
-            try
-            {
-                StreamWriter sw = new StreamWriter(new FileStream(filename, FileMode.Create, FileAccess.ReadWrite));
-                sw.WriteLine(str);
-                sw.Flush();
-                sw.Close();
-            }
-            catch
-            {
-
-            }
+            // A failed write throws to the caller, which reports the transfer as failed.
+            StreamWriter sw = new StreamWriter(new FileStream(filename, FileMode.Create, FileAccess.ReadWrite));
+            sw.WriteLine(str);
+            sw.Flush();
+            sw.Close();
         }
     }
 
