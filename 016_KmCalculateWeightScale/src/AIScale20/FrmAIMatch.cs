@@ -319,12 +319,11 @@ namespace Km_CalculateWeightScale.AIScale20
             }
             finally
             {
+                // Cleared here, so the early returns above do not leave re-matching and the
+                // close-on-empty check blocked.
                 isload = false;
             }
             LoggerAI.LogDetail("识别结果加载结束 总耗时:" + (DateTime.Now - Km_WmAceSetting.dtBeginMatch).TotalMilliseconds.ToString() + "ms");
-            // isload is also cleared in the finally block, so the early returns above do not leave
-            // re-matching and the close-on-empty check blocked.
-            isload = false;
         }
 
         /// <summary>
