@@ -28,13 +28,9 @@ namespace K.Controls.Controls
         public static Action RefreshAction;
         public TextBlockEx()
         {
-            Action refresh = null;
-            this.Loaded += (o, e) =>
-               {
-                   // A handler is added on each load; it sets strikethrough to match IsOcr and
-                   // clears only the strikethrough it set, so other decorations stay.
-                   RefreshAction -= refresh;
-                   refresh = () =>
+            // This instance's one handler sets strikethrough to match IsOcr and clears only the
+            // strikethrough it set, so other decorations stay.
+            Action refresh = () =>
                      {
                          if (IsOcr)
                          {
@@ -45,6 +41,10 @@ namespace K.Controls.Controls
                              this.TextDecorations = null;
                          }
                      };
+            this.Loaded += (o, e) =>
+               {
+                   // Each load puts the handler on the shared RefreshAction once.
+                   RefreshAction -= refresh;
                    RefreshAction += refresh;
                    refresh();
                };
@@ -54,7 +54,6 @@ namespace K.Controls.Controls
                      {
                          // Removes only this instance's subscriber.
                          RefreshAction -= refresh;
-                         refresh = null;
                      }
                  };
         }
