@@ -54,8 +54,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (IsOpened==false)
                 {
                     int m_iType =0;
+                    int iComNo;
                     string str = PortName.ToUpper();
-                    // Only COM1 to COM4 are recognised. Any other name falls back to 0, which is
+                    // COMn maps to n - 1. Any other name falls back to 0, which is
                     // COM1.
                     switch (str)
                     {
@@ -63,6 +64,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         case "COM2": m_iType = 1;break;
                         case "COM3": m_iType = 2;break;
                         case "COM4": m_iType = 3;break;
+                        default:
+                            if (str.StartsWith("COM") && int.TryParse(str.Substring(3), out iComNo) && iComNo > 0) m_iType = iComNo - 1;
+                            break;
                     }
                     // The first argument 1 is passed as nSerialType. InitImplement is called only
                     // after the device opens successfully.
