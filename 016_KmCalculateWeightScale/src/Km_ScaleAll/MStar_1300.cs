@@ -94,9 +94,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 if (!IsOpened)
                 {
-                    // Any port name other than COM1 to COM4 keeps 0, so the device is opened on
-                    // the first port without any error being raised.
+                    // COMn maps to n - 1. Any other name keeps 0, which is COM1.
                     int portNub = 0;
+                    int iComNo;
                     String portNameUp = this.PortName.ToUpper();
 
                     switch (portNameUp)
@@ -112,6 +112,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                             break;
                         case "COM4":
                             portNub = 3;
+                            break;
+                        default:
+                            if (portNameUp.StartsWith("COM") && int.TryParse(portNameUp.Substring(3), out iComNo) && iComNo > 0) portNub = iComNo - 1;
                             break;
                     }
 
@@ -201,11 +204,16 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // WeightOut keeps its last value, so the same number is reported again.
                 if (readResult == 0xf0 || readResult == 0) //按最高精度称量
                     WeightOut = Convert.ToDecimal(w);
+                else
+                {
+                    Messages = "MStar_1300取重错误。返回值：" + readResult;
+                    Returns = -1;
+                }
 
                 // Stability means two consecutive polls returned equal values. For example 1.250
                 // followed by 1.250 is stable, and 1.250 followed by 1.255 is not. A stale value
-                // kept after a failed read also counts as stable.
-                if (oldWeight == WeightOut) isStable = true;
+                // kept after a failed read never counts as stable.
+                if (oldWeight == WeightOut && Returns == 1) isStable = true;
                 else isStable = false;
 
                 oldWeight = WeightOut;
