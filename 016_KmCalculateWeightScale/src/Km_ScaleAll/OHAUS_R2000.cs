@@ -87,9 +87,29 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         /// </summary>
         public override void Close()
         {
-            // Only the status is reset. The port is left open, so Open can reuse it.
+            // The status is reset and the port is released, so Open creates it again.
             Messages = "";
             Returns = 1;
+            try
+            {
+                if (SerialPortCurrentInstance != null)
+                {
+                    SerialPortCurrentInstance.DataReceived -= SerialPortCurrentInstance_DataReceived;
+                    if (SerialPortCurrentInstance.IsOpen)
+                    {
+                        SerialPortCurrentInstance.Close();
+                    }
+                    SerialPortCurrentInstance.Dispose();
+                    SerialPortCurrentInstance = null;
+                }
+                IsOpened = false;
+            }
+            catch (Exception ex)
+            {
+                Km_ScaleLog.WriteLog("端口关闭异常：" + ex.Message.ToString(), "", null);
+                Messages = "OHAUS_R2000端口关闭异常:" + ex.Message.ToString();
+                Returns = -1;
+            }
         }
 
         /// <summary>
