@@ -118,11 +118,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     int comPort = 1;
                     long resultPort=0;
 
-                    // Only the single digit after "COM" is used, for example "COM3" gives 3. A
-                    // name without upper-case "COM" keeps port 1.
+                    // All digits after "COM" are used, for example "COM3" gives 3 and "COM12"
+                    // gives 12. A name without upper-case "COM" keeps port 1.
                     if (PortName.IndexOf("COM") >= 0)
                     {
-                        comPort = System.Convert.ToInt32(PortName.Substring(3, 1));
+                        comPort = System.Convert.ToInt32(PortName.Substring(3));
                     }
                     // A return of 0 from sendPort is treated as failure.
                     resultPort = th_sendPort_15(comPort, BaudRate);
@@ -138,8 +138,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         Messages = "POS_L15请求打开端口成功：" + PortName + BaudRate.ToString();
                         Returns = 1;
                     }
-                    // The mode is set to 1 after the port. Its result overwrites Messages and
-                    // Returns, so the final status reflects this call, not the port call.
+                    // The mode is set to 1 after the port. A failure here overwrites Messages and
+                    // Returns; a success keeps an earlier port failure.
                     resultPort = th_SetTheModel_15(1);
 
                     Km_ScaleLog.WriteLog("POS_L15", "请求设置称重模式状态：" + resultPort.ToString(), null);
@@ -148,7 +148,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         Messages = "POS_L15请求设置称重模式失败：" + resultPort.ToString();
                         Returns = -1;
                     }
-                    else
+                    else if (Returns == 1)
                     {
                         Messages = "POS_L15请求设置称重模式口成功：" + resultPort.ToString();
                         Returns = 1;
