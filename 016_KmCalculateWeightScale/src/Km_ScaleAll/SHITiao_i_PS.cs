@@ -176,17 +176,17 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // Multiplying by the double 0.001 and converting to decimal gives 1250 -> 1.25.
                 Weight = Convert.ToDecimal(weight * 0.001);
                 #region 负值时(*-1)
-                // For these status codes the weight sign is flipped, so a raw 1250 is reported as
-                // -1.25.
-                if (retcode == 116 || retcode == 117 || retcode == 100 || retcode == 101 || retcode == 102 || retcode == 103)
+                // For the negative-weight status codes the weight sign is flipped, so a raw 1250 is
+                // reported as -1.25.
+                if (retcode == 116 || retcode == 84)
                 {
                     Weight = Convert.ToDecimal(weight * (-0.001));
                 }
                 #endregion
                 #region isStable:稳定状态，根据标识返回值为true或false
-                // Only these five codes set isStable; every code missing from this list reads as
+                // Only these codes set isStable; every code missing from this list reads as
                 // unstable.
-                if (retcode == 65 || retcode == 81 || retcode == 97 || retcode == 101 || retcode == 117)
+                if (retcode == 1 || retcode == 81 || retcode == 97 || retcode == 101 || retcode == 117 || retcode == 103 || retcode == 116 || retcode == 100 || retcode == 102 || retcode == 168)
                 {
                     isStable = true;
                 }
@@ -222,8 +222,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 }
                 #endregion
                 #region 溢出值且稳定值,PanelWeightData背景为红色 
-                // isOverLoad is set only by a return of 312.
-                if (retcode == 312)
+                // isOverLoad is set only by the overflow codes 117 and 85.
+                if (retcode == 117 || retcode == 85)
                 {
                     isOverLoad = true;
                 }
