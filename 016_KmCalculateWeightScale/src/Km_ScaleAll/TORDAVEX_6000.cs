@@ -101,7 +101,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (elcString != null)
                 {
                     IsOverLoad = elcString.Contains("FO");
-                    IsOverLoad = elcString.Contains("FU");
+                    IsBelowLoad = elcString.Contains("FU");
                     // Two frame forms are handled: text after '=' holds the weight digits in
                     // reverse order, and otherwise the weight follows 'N'.
                     if (elcString.Contains("="))
