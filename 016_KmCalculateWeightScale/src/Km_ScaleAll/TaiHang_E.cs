@@ -117,6 +117,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                // The StringBuilder has the default capacity, which is the buffer size the DLL
                // receives for its reply.
                StringBuilder str = new StringBuilder();
+               IsStable = false;
                statu = taihang_read_standard(str);
                Km_ScaleLog.WriteLog("TaiHang_E", "返回值：" + statu.ToString() + ";返回称重数据: " + str.ToString());
                //读出并处理稳定重量信号
@@ -136,7 +137,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
            }
 
            // The dictionary is filled even after a failed read, so callers receive the last good
-           // values.
+           // weight, reported as not stable.
            dictParams.Add("IsStable", IsStable.ToString());
            dictParams.Add("IsZero", IsZero.ToString());
            dictParams.Add("IsSuttle", IsSuttle.ToString());
