@@ -28,8 +28,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         }
 
         /// <summary>
-        /// These defaults give 7 data bits, while the setup text asks for 8 on the scale, so the
-        /// two must be set to agree.
+        /// These defaults give 8 data bits, matching what the setup text asks for on the scale.
         /// </summary>
         public static Dictionary<String, String> defaultArguments()
         {
@@ -37,7 +36,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     {
                         {"WeighPort","COM1"},
                         {"BaudRate","9600"},
-                        {"DataLength","7"},
+                        {"DataLength","8"},
                         {"StopLength","1"},
                         {"OddEven","0"}
                     };
