@@ -33,7 +33,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         static extern void CloseADCom();
 
         /// <summary>
-        /// The native reader writes into a StringBuilder of default capacity. The rest of the class
+        /// The native reader writes into a StringBuilder of 256 characters. The rest of the class
         /// assumes a text record of at least 16 characters.
         /// </summary>
         [System.Runtime.InteropServices.DllImport(@"pos_ad_dll_zhongkenew.dll", CharSet = System.Runtime.InteropServices.CharSet.Ansi)]
@@ -185,7 +185,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             bool IsBelowLoad = false;
             string logStr = string.Empty;
             dictParams = new Dictionary<string, string>();
-            System.Text.StringBuilder str = new System.Text.StringBuilder();
+            System.Text.StringBuilder str = new System.Text.StringBuilder(256);
 
             try
             {
