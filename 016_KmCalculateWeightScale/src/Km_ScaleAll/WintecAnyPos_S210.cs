@@ -143,6 +143,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             }
             try
             {
+                // The till passes baud rate, data bits and port name in that order, as to every
+                // driver (weightCalculateFactory.ScaleInit).
                 BaudRate = Convert.ToInt32(comParams[0].ToString());
                 DataBits = Convert.ToInt32(comParams[1].ToString());
                 PortName = Convert.ToString(comParams[2].ToString());
@@ -253,8 +255,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             try
             {
                 var isFunctLoop = true;
-                // The loop repeats until the library fills the buffer. If the scale never answers,
-                // this call blocks the caller with no timeout.
+                // The loop ends after one read. If the scale does not answer, an error is reported
+                // and the caller polls again.
                 while (isFunctLoop)
                 {
                     read_standard_zk(weightStr);//称重指令
@@ -305,6 +307,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                                 nosuttle = true;
                             }
                         }
+                        isFunctLoop = false;
+                    }
+                    else
+                    {
+                        Messages = "WintecAnyPos_S210称重错误:未读取到数据";
+                        Returns = -1;
                         isFunctLoop = false;
                     }
                 }
