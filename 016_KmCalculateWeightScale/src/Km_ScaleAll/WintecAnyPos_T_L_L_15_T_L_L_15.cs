@@ -31,7 +31,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         /// </summary>
         /// <returns></returns>
         [System.Runtime.InteropServices.DllImport("WintecAnyPos_T_L_L_15.dll", EntryPoint = "ReadWeight", CharSet = System.Runtime.InteropServices.CharSet.Ansi, CallingConvention = System.Runtime.InteropServices.CallingConvention.StdCall)]
-        private static extern String ReadWeight();
+        private static extern IntPtr ReadWeightPtr();
         #endregion
         #region 打印DLL
         /// <summary>
@@ -164,7 +164,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // If ReadWeight returns null, the Contains call below throws
                 // NullReferenceException, and the catch turns that into Returns = -1 with all
                 // flags false and weight 0.
-                weightInfo = ReadWeight();//读取称重
+                weightInfo = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(ReadWeightPtr());//读取称重
                 buffall = Encoding.Default.GetBytes(weightInfo);//字符串转为byte[]类型
 
                 // Overload is detected anywhere in the raw reply, before any length or prefix
@@ -427,9 +427,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         /// <param name="printParams"></param>
         public override void Print(Dictionary<string, string> printParams)
         {
-            // Print has no try/catch and does not set Messages or Returns. A missing
-            // "PrintXmlName" key, an unreadable file or a closed port throws straight to the
-            // caller.
+            // A missing "PrintXmlName" key, an unreadable file or a closed port is caught and
+            // reported through Messages and Returns.
+            Messages = "";
+            Returns = 1;
+            try
+            {
             byte[] WriteBuffer;
             string PrintXmlName = printParams["PrintXmlName"].ToString();
             System.Xml.XmlDocument xmldoc = new System.Xml.XmlDocument();
@@ -471,6 +474,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // when Print_Cut is "1".
                 byte[] command = new byte[] { 29, 86, 1 };
                 SerialPortCurrentInstance.Write(command, 0, command.Length);
+            }
+            }
+            catch (Exception Ex)
+            {
+                Km_ScaleLog.WriteLog("WintecAnyPos_T_L_L_15_T_L_L_15", "Print ：" + Ex.ToString());
+                Messages = "WintecAnyPos_T_L_L_15_T_L_L_15" + "Print：" + Ex.ToString();
+                Returns = -1;
             }
         }
 
