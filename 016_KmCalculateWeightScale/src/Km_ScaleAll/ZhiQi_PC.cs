@@ -307,11 +307,15 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 WeightOut = GetWeight(Encoding.UTF8.GetString(bufWeight));
 
-                // Bit 0x80 of a non-negative SDK result sets IsOverLoad, but nothing here ever
-                // clears it, so once set it stays true for later reads on this instance.
+                // Bit 0x80 of a non-negative SDK result sets IsOverLoad, and a reading without it
+                // clears IsOverLoad again.
                 if ((result & 0x80) == 0x80)
                 {
                     IsOverLoad = true;
+                }
+                else
+                {
+                    IsOverLoad = false;
                 }
 
                 // Bit 0x40 only ever sets IsZero to false, and the dictionary always reports
