@@ -101,7 +101,7 @@ namespace EvneTro.ChangeCardAll
                 {
                     // An open handle is closed before re-initialising, so repeated reads do not
                     // leak a device.
-                    if (this.IcDev > 0)
+                    if (this.IcDev >= 0)
                     {
                         ExitCard(CardParm);
                     }
@@ -258,9 +258,9 @@ namespace EvneTro.ChangeCardAll
         {
             try
             {
-                // A handle of 0 is skipped here too, as is -1, even though rf_init may return 0 as
-                // a valid handle.
-                if (this.IcDev > 0)
+                // Only a negative handle is skipped, since rf_init may return 0 as a valid
+                // handle.
+                if (this.IcDev >= 0)
                 {
                     rf_reset(this.IcDev, 10);
                     rf_exit(this.IcDev);
