@@ -254,7 +254,7 @@ namespace EvneTro.ChangeCardAll
                         }
                         else
                         {
-                            Int32 cur = asc_hex(ascPwd, hexPwd, ascPwd.Length);
+                            Int32 cur = asc_hex(ascPwd, hexPwd, Math.Min(ascPwd.Length / 2, 3));
                         }
                         // Only the first 3 bytes of hexPwd are sent, whether the array came from
                         // asc_hex or from the raw characters.
@@ -474,7 +474,7 @@ namespace EvneTro.ChangeCardAll
                 }
                 else
                 {
-                    Int32 cur = asc_hex(ascPwd, hexPwd, ascPwd.Length);
+                    Int32 cur = asc_hex(ascPwd, hexPwd, Math.Min(ascPwd.Length / 2, 3));
                 }
                 // Writes the new 3-byte password to the card; it relies on an open device whose
                 // password was already verified by an earlier InitCard.
