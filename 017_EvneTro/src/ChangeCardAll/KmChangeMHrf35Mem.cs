@@ -299,9 +299,9 @@ namespace EvneTro.ChangeCardAll
         {
             try
             {
-                // A handle of 0 is not closed here, even though InitCard treats 0 as a successful
-                // open.
-                if (IcDev > 0)
+                // Any handle of 0 or more is closed here, matching what InitCard treats as a
+                // successful open.
+                if (IcDev >= 0)
                 {
 
                     rf_reset(IcDev, 10);
