@@ -141,7 +141,7 @@ namespace EvneTro.ZenvaRel
                         {
                             // Decoded as GB2312. On success Message is left as InitCard set it.
                             Encoding encoding = Encoding.GetEncoding("gb2312");
-                            sb.Append(encoding.GetString(readData));
+                            sb.Append(encoding.GetString(readData, 0, readData.TakeWhile(b => b != 0).Count()));
 
                         }
                         else if (iRetCode == -1)
