@@ -32,7 +32,7 @@ namespace EvneTro.ZenvaRel
         public static extern int HCE300_Close();
 
 
-        [DllImport("HCE_dll_km.dll", CharSet = CharSet.Auto, SetLastError = true, CallingConvention = CallingConvention.StdCall)]
+        [DllImport("HCE300_API.dll", CharSet = CharSet.Auto, SetLastError = true, CallingConvention = CallingConvention.StdCall)]
         public static extern void HCE300_Break();
 
 
@@ -138,7 +138,7 @@ namespace EvneTro.ZenvaRel
                     {
                         // On success the Message set by InitCard is kept.
                         Encoding encoding = Encoding.GetEncoding("gb2312");
-                        sb.Append(encoding.GetString(readData));
+                        sb.Append(encoding.GetString(readData).TrimEnd('\0'));
 
                     }
                     else if (iRetCode == -1)
