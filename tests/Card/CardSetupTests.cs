@@ -54,6 +54,17 @@ namespace KPos.Tests.Card
         }
 
         [Fact]
+        public void The_LK_602_magnetic_reader_is_opened_through_its_own_library()
+        {
+            using (var run = new CardReaderRun("CardType=磁卡[MAG]\r\nCscSup=无\r\nCscSupCK=LK-602磁卡CK&\r\nCscComCK=COM3\r\n"))
+            {
+                var init = Post<JObject>(run, "InitCardTest", new Dictionary<string, string> { { "CscType", "CK" } });
+                Assert.Equal("-1", (string)init["RetCode"]);
+                Assert.EndsWith("是否有动态库文件Lk60xWIN_km.dll", (string)init["Message"]);
+            }
+        }
+
+        [Fact]
         public void The_setup_form_opens_and_is_polled_under_xvfb()
         {
             using (var run = new CardReaderRun(CardIssueTests.IcReader, display: true))

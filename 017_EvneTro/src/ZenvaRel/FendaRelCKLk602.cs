@@ -10,7 +10,7 @@ namespace EvneTro.ZenvaRel
     /// </summary>
     public class FendaRelCKLk602 : FendaRelClass
     {
-        public static string CardType = "LK-602磁卡CK&*FendaRelCKsje";
+        public static string CardType = "LK-602磁卡CK&*FendaRelCKLk602";
 
         /// <summary>
         /// The port string carries the baud rate, e.g. a CscComCK of "COM1" is passed as "COM1:
