@@ -180,7 +180,7 @@ namespace EvneTro.ZenvaRel
             int i_result = 0;
             try
             {
-                // The port number comes from the last character of the name, minus one. Example:
+                // The port number comes from the digits at the end of the name, minus one. Example:
                 // "COM3" gives 2. "USB" gives the marker 888. An empty or non-parsable name gives
                 // 0, which is the same as COM1.
                 if (Comno != "")
@@ -188,7 +188,7 @@ namespace EvneTro.ZenvaRel
                     if (Comno.ToUpper() == "USB")
                         i_result = 888;
                     else
-                        i_result = KmConverHelper.StrToInt(Comno.Substring(Comno.Length - 1, 1)) - 1;
+                        i_result = KmConverHelper.StrToInt(new string(Comno.Reverse().TakeWhile(char.IsDigit).Reverse().ToArray())) - 1;
                 }
             }
             catch
