@@ -228,7 +228,7 @@ namespace EvneTro.ZenvaRel
                                 CardParm.Message = "装载出厂密码KeyA失败！";
                                 bnResult = false;
                             }else{
-                                byte[] ClientKey = System.Text.Encoding.ASCII.GetBytes(CardParm.PassWord);
+                                byte[] ClientKey = CardParm.PassWord == "ffffff" ? new byte[6] { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF } : System.Text.Encoding.ASCII.GetBytes(CardParm.PassWord);
                                 iRet = dc_load_key(IcDev, 0, CardParm.CscM1sector, ClientKey);
                                 if(iRet != 0){
                                     CardParm.Message = "装载客户密码KeyA失败！";
@@ -358,7 +358,7 @@ namespace EvneTro.ZenvaRel
                             }
                             else
                             {
-                                byte[] ClientKey = System.Text.Encoding.ASCII.GetBytes(CardParm.PassWord);
+                                byte[] ClientKey = CardParm.PassWord == "ffffff" ? new byte[6] { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF } : System.Text.Encoding.ASCII.GetBytes(CardParm.PassWord);
                                 iRet = dc_load_key(IcDev, 0, CardParm.CscM1sector, ClientKey);
                                 if (iRet != 0)
                                 {
@@ -419,6 +419,7 @@ namespace EvneTro.ZenvaRel
                         {
                             //写卡
                             byte[] key = System.Text.Encoding.Default.GetBytes(CardParm.PassWord);
+                            if (CardParm.PassWord == "ffffff") { byte[] keyHex = new byte[4]; asc_hex(key, keyHex, 3); key = keyHex; }
 
                             // On a 4442 card the PIN must be verified before any write to the data
                             // area. A failed verify uses up one of the card's three attempts.
@@ -558,7 +559,7 @@ namespace EvneTro.ZenvaRel
                                         }
                                         else
                                         {
-                                            ClientPwd = System.Text.Encoding.ASCII.GetBytes(pwd);
+                                            ClientPwd = pwd == "ffffff" ? new byte[6] { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF } : System.Text.Encoding.ASCII.GetBytes(pwd);
                                         }
                                         byte[] mykey = ClientPwd;
                                         // The same bytes are written as both key A and key B of
@@ -594,11 +595,8 @@ namespace EvneTro.ZenvaRel
                             byte[]pd1dhex=new byte[4];
                             if (CardParm.PassWord == "ffffff")
                             {
-                                pddhex = new byte[6] { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF };
                                 // For the default password, asc_hex turns the 6 hex-digit
-                                // characters into 3 bytes in pd1dhex, the 4442 PIN length. pddhex
-                                // is overwritten with 0xFF bytes just before this call, so those
-                                // bytes are what get converted.
+                                // characters into 3 bytes in pd1dhex, the 4442 PIN length.
                                 asc_hex(pddhex, pd1dhex, 3);
                             }
                             else
@@ -612,12 +610,11 @@ namespace EvneTro.ZenvaRel
 
                                 if (string.IsNullOrWhiteSpace(pwd)) { pddhex = System.Text.Encoding.ASCII.GetBytes(CardParm.PassWord); }
                                 else { pddhex = System.Text.Encoding.ASCII.GetBytes(pwd); }
-                                // The 0xFF branch depends on the current password, not on pwd.
-                                // When the current password is "ffffff", the bytes prepared from
-                                // pwd above are replaced.
-                                if (CardParm.PassWord == "ffffff")
+                                // The packed branch depends on the new password: pwd when given,
+                                // otherwise the current password.
+                                if ((string.IsNullOrWhiteSpace(pwd) ? CardParm.PassWord : pwd) == "ffffff")
                                 {
-                                    pddhex = new byte[6] { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF };
+                                    pd1dhex = new byte[4];
                                     asc_hex(pddhex, pd1dhex, 3);
                                 }
                                 else
@@ -670,12 +667,12 @@ namespace EvneTro.ZenvaRel
             {
                 if (ClearCard(CardParm))
                 {
-                    // If ChangeKey fails, bnResult stays true even though the key was not reset.
-                    // Only CardParm.Message shows the failure.
+                    // If ChangeKey fails, bnResult is false and CardParm.Message shows the failure.
                     if (ChangeKey(CardParm, "ffffff"))
                     {
                         bnResult = true;
                     }
+                    else { bnResult = false; }
                 } else {bnResult = false;}
             }
             catch (Exception x1) { CardParm.Message = "恢复初始化发生异常!" + x1.Message; bnResult = false; }
