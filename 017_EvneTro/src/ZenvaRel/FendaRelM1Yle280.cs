@@ -575,6 +575,7 @@ namespace EvneTro.ZenvaRel
             if (CardParm.InputValule.Length <= 0) return false;
             try
             {
+                CardParm.CheckPwd = true;
                 if (InitCard(CardParm))
                 {
                     // Input is padded with spaces to 48 characters, which is three blocks of 16.
@@ -620,6 +621,7 @@ namespace EvneTro.ZenvaRel
                 {
                     _rtn = false;
                 }
+                CardParm.CheckPwd = false;
             }
             catch
             {
