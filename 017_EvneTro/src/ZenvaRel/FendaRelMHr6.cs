@@ -271,7 +271,8 @@ namespace EvneTro.ZenvaRel
             // checked instead.
             if (CheckPwd(CardParm) == true)
             {
-                if (ChangeKey(CardParm, sCscPwd) == true)
+                CardParm.PassWord = sCscPwd;
+                if (ChangeKey(CardParm) == true)
                     WorkState = true;
                 // PassWord is restored on both branches, so callers see their own value again
                 // whatever the outcome.
@@ -663,7 +664,8 @@ namespace EvneTro.ZenvaRel
 
                     Int32 cardstatus = 0;
                     byte[] databuff = new byte[250];
-                    if (mwOpenCard(IcDev, 1, databuff) <= 0)
+                    mwGetCardStatus(IcDev, 0, ref cardstatus);
+                    if (cardstatus <= 0 && mwOpenCard(IcDev, 1, databuff) <= 0)
                     {
                         CardParm.Message = "请插卡后再执行此操作！";
                         WorkState = false;
@@ -677,9 +679,9 @@ namespace EvneTro.ZenvaRel
                             {
                                 if (string.IsNullOrWhiteSpace(pwd))
                                 {
-                                    keyByte = System.Text.Encoding.ASCII.GetBytes(CardParm.PassWord);
+                                    keyByte = BuildM1Trailer(CardParm.PassWord);
                                     // With no pwd, the card is assumed to still hold the factory
-                                    // key. The new key comes from CardParm.PassWord as ASCII text.
+                                    // key. The new key A comes from the hex digits of CardParm.PassWord.
                                     authPwd = System.Text.Encoding.ASCII.GetBytes("ffffffffffff");
                                 }
                                 else
@@ -696,7 +698,7 @@ namespace EvneTro.ZenvaRel
                             {
                                 if (string.IsNullOrWhiteSpace(pwd))
                                 {
-                                    keyByte = System.Text.Encoding.ASCII.GetBytes(CardParm.PassWord);
+                                    keyByte = BuildM1Trailer(CardParm.PassWord);
                                     authPwd = System.Text.Encoding.ASCII.GetBytes("ffffffffffff");
                                 }
                                 else
@@ -776,6 +778,12 @@ namespace EvneTro.ZenvaRel
 
                             }
 
+                            if (!string.IsNullOrWhiteSpace(pwd))
+                            {
+                                StrTOAsc(pwd, ref pwd_data);
+                                StrTOAsc(CardParm.PassWord, ref authpwd_data);
+                            }
+
                             // A failed 4442 verify costs one try. This path returns before mwHalt
                             // and ExitCard, so the device handle stays open.
                             int iPWD = mwVerifyPassword4442(IcDev, authpwd_data);
@@ -840,9 +848,11 @@ namespace EvneTro.ZenvaRel
                 if (ClearCard(CardParm) == true)
                 {
                     // A non-empty pwd makes ChangeKey restore the factory trailer. When ChangeKey
-                    // fails, WorkState stays true.
+                    // fails, WorkState becomes false.
                     if (ChangeKey(CardParm, "ffffffffffff") == true)
                         WorkState = true;
+                    else
+                        WorkState = false;
                 }
                 else
                     WorkState = false;
@@ -1041,6 +1051,19 @@ namespace EvneTro.ZenvaRel
                     Spwd = Spwd.Substring(2, Spwd.Length - 2);
             }
             OutPwd = pwdBytes;
+        }
+
+        /// <summary>
+        /// 由十六进制密码组成M1卡扇区控制块
+        /// </summary>
+        /// <param name="keyA"></param>
+        /// <returns></returns>
+        private static byte[] BuildM1Trailer(string keyA)
+        {
+            byte[] trailer = new Byte[] { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0x07, 0x80, 0x69, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF };
+            for (int i = 0; i < 6; i++)
+                trailer[i] = Convert.ToByte(keyA.Substring(i * 2, 2), 16);
+            return trailer;
         }
     }
 }
