@@ -499,9 +499,9 @@ namespace EvneTro.ZenvaRel
                 }
                 if (CardParm.ReadPlan == "1")
                 {
-                    // This compares pwd, not PassWord, so the factory code is hex-converted only
-                    // when passed explicitly, as RenewCard does.
-                    if (pwd == "ffffff")
+                    // The factory code is hex-converted whether it comes from pwd or PassWord,
+                    // matching how InitCard verifies it.
+                    if ((string.IsNullOrWhiteSpace(pwd) ? CardParm.PassWord : pwd) == "ffffff")
                     {
                         asc_hex(pwdbyte, hbytes, 3);
                     }
