@@ -218,7 +218,7 @@ namespace EvneTro.ZenvaRel
                         }
                         else
                         {
-                            asc_hex(pwdasc, pwd, pwdasc.Length);
+                            asc_hex(pwdasc, pwd, Math.Min(pwdasc.Length / 2, pwd.Length));
                         }
 
                         // The length passed is 3 for every branch, so only the first three bytes
@@ -356,7 +356,7 @@ namespace EvneTro.ZenvaRel
                 }
                 else
                 {
-                    asc_hex(pwdasc, pwd, pwdasc.Length);
+                    asc_hex(pwdasc, pwd, Math.Min(pwdasc.Length / 2, pwd.Length));
                 }
 
                 // A failed check here may already count against the card's attempt limit before
@@ -376,7 +376,7 @@ namespace EvneTro.ZenvaRel
                     }
                     else
                     {
-                        asc_hex(pwdasc, pwd, pwdasc.Length);
+                        asc_hex(pwdasc, pwd, Math.Min(pwdasc.Length / 2, pwd.Length));
                     }
 
                     ret = csc_4442(IcDev, 3, pwd);
@@ -582,7 +582,7 @@ namespace EvneTro.ZenvaRel
                 }
                 else
                 {
-                    asc_hex(pwdasc, pwdhex, pwdasc.Length);
+                    asc_hex(pwdasc, pwdhex, Math.Min(pwdasc.Length / 2, pwdhex.Length));
                 }
 
                 // wsc_4442 works on the IcDev that is already open, so a successful password check
