@@ -345,9 +345,9 @@ namespace EvneTro.ZenvaRel
                 CardParm.Message = "写卡内容为空，请核对！";
                 return false;
             }
-            // Input shorter than 48 characters is padded to exactly 48, so the three 16-character
-            // slices below never go out of range. Input longer than 48 is not cut. Only the first
-            // 48 characters are written and the rest is dropped.
+            // Input shorter than 48 characters is padded to exactly 48, so the three slices below
+            // never go out of range. Input longer than 48 is not cut. Only what fits in the 48
+            // bytes of the three blocks is written and the rest is dropped.
             if (CardParm.InputValule.Length < 48)
             {
                 CardParm.InputValule = CardParm.InputValule.PadRight(48, ' ');
@@ -375,15 +375,17 @@ namespace EvneTro.ZenvaRel
                             string inputValule = CardParm.InputValule;
                             for (int i = 0; i <= 2; i++)
                             {
-                                // Each pass takes the next 16 characters for block sector*4+i.
-                                // Example: with 48 characters, pass 0 takes 0–15, pass 1 takes
-                                // 16–31 and pass 2 takes 32–47.
-                                string inputTemp = inputValule.Substring(0, 16);
-                                inputValule = inputValule.Substring(16, inputValule.Length - 16);
-                                // StrToHex gives two hex digits per byte only for bytes of 0x10 or
-                                // more. For printable ASCII, 16 characters give 32 digits, which
-                                // a_hex packs into the 16 bytes of a block.
-                                string tempStr = this.StrToHex(inputTemp);
+                                // Each pass takes as many of the next characters as fit in the
+                                // 16 bytes of block sector*4+i. Example: with 48 ASCII characters,
+                                // pass 0 takes 0–15, pass 1 takes 16–31 and pass 2 takes 32–47.
+                                int take = 0;
+                                while (take < inputValule.Length && Encoding.Default.GetByteCount(inputValule.Substring(0, take + 1)) <= 16)
+                                    take++;
+                                string inputTemp = inputValule.Substring(0, take);
+                                inputValule = inputValule.Substring(take, inputValule.Length - take);
+                                // Every encoded byte gives two hex digits, padded with zeros to 32
+                                // digits, which a_hex packs into the 16 bytes of a block.
+                                string tempStr = BitConverter.ToString(Encoding.Default.GetBytes(inputTemp)).Replace("-", "").PadRight(32, '0');
                                 if (tempStr.Length < 16)
                                 {
                                     CardParm.Message = "请正确输入数据，数据长度不对！";
