@@ -394,9 +394,9 @@ namespace EvneTro.ZenvaRel
                 CardParm.Message = "写卡内容为空，请核对！";
                 return false;
             }
-            // Pads short input to 48 characters so the three 16-character Substring calls below
-            // cannot run past the end. Input longer than 48 is not cut here. Only its first 48
-            // characters are written.
+            // Pads short input to 48 characters so the three slices below cannot run past the
+            // end. Input longer than 48 is not cut here. Only what fits in the 48 bytes of the
+            // three blocks is written.
             if (CardParm.InputValule.Length < 48)
             {
                 CardParm.InputValule = CardParm.InputValule.PadRight(48, ' ');
@@ -434,13 +434,18 @@ namespace EvneTro.ZenvaRel
                             string ValueStr = CardParm.InputValule;
                             for (int Count = 0; Count <= 2; Count++)
                             {
-                                // Takes the next 16 characters for one block. For example, a
-                                // 48-character value is split into characters 0-15, 16-31 and
-                                // 32-47.
-                                string TemValuIn = ValueStr.Substring(0, 16);
-                                ValueStr = ValueStr.Substring(16, ValueStr.Length - 16);
+                                // Takes as many of the next characters as fit in the 16 bytes of
+                                // one block. For example, a 48-character ASCII value is split into
+                                // characters 0-15, 16-31 and 32-47.
+                                int take = 0;
+                                while (take < ValueStr.Length && Encoding.Default.GetByteCount(ValueStr.Substring(0, take + 1)) <= 16)
+                                    take++;
+                                string TemValuIn = ValueStr.Substring(0, take);
+                                ValueStr = ValueStr.Substring(take, ValueStr.Length - take);
 
-                                string Result = StrToHex(TemValuIn);
+                                // A block of fewer than 16 bytes is padded with zero digits to the
+                                // 32 that a_hex packs.
+                                string Result = StrToHex(TemValuIn).PadRight(32, '0');
                                 // A block is written only when the hex text from StrToHex has at
                                 // least 16 characters. A short block is skipped and the loop goes
                                 // on to the next one.
