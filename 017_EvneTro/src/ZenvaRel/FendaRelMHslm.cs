@@ -85,7 +85,7 @@ namespace EvneTro.ZenvaRel
         /// <param name="databuff">返回的数据</param>
         /// <param name="pLen">数据个数</param>
         [DllImport("MasterRD_km.dll", CharSet = CharSet.Auto, SetLastError = true)]
-        private static extern Int16 rf_M1_read(Int32 icdev, Int32 blocknr, [MarshalAs(UnmanagedType.LPArray)] Byte[] databuff, out StringBuilder pLen);
+        private static extern Int16 rf_M1_read(Int32 icdev, Int32 blocknr, [MarshalAs(UnmanagedType.LPArray)] Byte[] databuff, out Byte pLen);
 
         /// <summary>
         /// 写数据
@@ -186,7 +186,7 @@ namespace EvneTro.ZenvaRel
             string TempPathWord = CardParm.PassWord;
 
             //先用出厂密码校验 KeyA
-            CardParm.PassWord = "ffffffffffff";
+            CardParm.PassWord = "ffffff";
             if (CheckPwd(CardParm))
             {
                 //出厂密码
@@ -270,6 +270,10 @@ namespace EvneTro.ZenvaRel
                                 {
                                     asc_hex(Encoding.ASCII.GetBytes("FFFFFFFFFFFF"), keyb, 6);
                                 }
+                                else
+                                {
+                                    keyb = Encoding.ASCII.GetBytes(CardParm.PassWord);
+                                }
                             }
                             M1Snr = tagtype;
                             Mode = 0x61;
@@ -287,7 +291,7 @@ namespace EvneTro.ZenvaRel
                                 for (int ii = 0; ii <= 2; ii++)
                                 {
                                     byte[] setcnr = new byte[16];//整块返回最大值16
-                                    StringBuilder bufSize;//块返回数据实际长度
+                                    Byte bufSize;//块返回数据实际长度
                                     //3.1 读卡(块为单位)
                                     if (rf_M1_read(IcDev, CardParm.CscM1sector * 4 + ii, setcnr, out bufSize) != 0)
                                     {
@@ -365,7 +369,13 @@ namespace EvneTro.ZenvaRel
                     byte[] databuf = new byte[100];//模式
                     uint snr = 0;//UI
                     uint size;
-                    if (rf_anticoll(0, bcnt, databuf, out snr) != 0)//防冲撞
+                    int tagtype;
+                    if (rf_request(0, Mode, out tagtype) != 0)
+                    {
+                        CardParm.Message = "请插卡后再执行此操作！";
+                        Status = false;
+                    }
+                    else if (rf_anticoll(0, bcnt, databuf, out snr) != 0)//防冲撞
                     {
                         CardParm.Message = "防冲撞失败！";
                         Status = false;
@@ -388,6 +398,10 @@ namespace EvneTro.ZenvaRel
                             if (CardParm.PassWord == "ffffff")
                             {
                                 asc_hex(Encoding.ASCII.GetBytes("FFFFFFFFFFFF"), keyb, 6);
+                            }
+                            else
+                            {
+                                keyb = Encoding.ASCII.GetBytes(CardParm.PassWord);
                             }
                         }
                         Mode = 0x61;
@@ -473,7 +487,13 @@ namespace EvneTro.ZenvaRel
                     byte[] databuf = new byte[100];
                     uint snr = 0;
                     uint size;
-                    if (rf_anticoll(0, bcnt, databuf, out snr) != 0)
+                    int tagtype;
+                    if (rf_request(0, Mode, out tagtype) != 0)
+                    {
+                        CardParm.Message = "请插卡后再执行此操作！";
+                        Status = false;
+                    }
+                    else if (rf_anticoll(0, bcnt, databuf, out snr) != 0)
                     {
                         CardParm.Message = "防冲撞失败！";
                         Status = false;
@@ -518,7 +538,7 @@ namespace EvneTro.ZenvaRel
                             byte[] hexstr;
                             byte[] outtemp = new byte[32];//读出的32字节数据
 
-                            StringBuilder bufSize; //返回数据长度
+                            Byte bufSize; //返回数据长度
 
                             //3.1 先读返回第3扇区尾块作后续修改用
                             if (rf_M1_read(IcDev, CardParm.CscM1sector * 4 + 3,outtemp,out bufSize) != 0)
@@ -529,21 +549,19 @@ namespace EvneTro.ZenvaRel
                             else
                             {
                                 //3.9 改变密码的扇区写入串
-                                hex_asc(outtemp, hexstr = new byte[16], 16);
+                                hex_asc(outtemp, hexstr = new byte[32], 16);
                                 // With no pwd the new key comes from CardParm.PassWord, so the
                                 // caller sets PassWord to the desired key before calling.
                                 if (string.IsNullOrWhiteSpace(pwd) == true)
                                 {
                                     if (CardParm.PassWord == "ffffff")
                                     {
-                                        keyb = Encoding.ASCII.GetBytes("FFFFFFFFFFFF");
-                                        asc_hex(keyb, keys, 6);
+                                        keyb = new byte[] { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF };
 
                                     }
                                     else
                                     {
                                         keyb = Encoding.ASCII.GetBytes(CardParm.PassWord);
-                                        keys = keyb;
                                     }
                                 }
                                 else
@@ -552,13 +570,14 @@ namespace EvneTro.ZenvaRel
                                     // "FFFFFFFFFFFF" and not from pwd itself, so pwd only selects
                                     // this branch; RenewCard relies on that to put the factory key
                                     // back.
-                                    keyb = Encoding.ASCII.GetBytes("FFFFFFFFFFFF");
+                                    keyb = new byte[] { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF };
                                 }
-                                hex_asc(keyb, keys, 6);
+                                // The six key bytes become 12 hex characters.
+                                hex_asc(keyb, keys = new byte[100], 6);
 
                                 Encoding chs = Encoding.GetEncoding("gb2312");
                                 string KeyAtemp1 = chs.GetString(hexstr);
-                                string ss = chs.GetString(keys);
+                                string ss = chs.GetString(keys, 0, 12);
                                 // The new trailer text is key + the 8 access-condition characters
                                 // taken from position 12 of the old trailer + key again, so the
                                 // access bits read from the card are carried over unchanged while
@@ -566,7 +585,8 @@ namespace EvneTro.ZenvaRel
                                 KeyAtemp1 = ss + KeyAtemp1.Substring(12, 8) + ss;
 
                                 keyb = Encoding.ASCII.GetBytes(KeyAtemp1);
-                                hex_asc(keyb, keys, 6);
+                                // The 32 hex characters are packed into the 16 trailer bytes.
+                                asc_hex(keyb, keys = new byte[16], 16);
                                 //3.10 写入尾块
                                 if (rf_M1_write(IcDev, CardParm.CscM1sector * 4 + 3, keys) != 0)
                                 {
@@ -646,9 +666,9 @@ namespace EvneTro.ZenvaRel
         {
             try
             {                
-                // The port is closed only for a positive handle, but the handle is reset to -1 in
+                // The port is closed only for a non-negative handle, but the handle is reset to -1 in
                 // every case so the next InitCard starts from scratch.
-                if (IcDev > 0)
+                if (IcDev >= 0)
                 {
                     rf_ClosePort();
                 }
@@ -691,7 +711,13 @@ namespace EvneTro.ZenvaRel
                     byte[] databuf = new byte[100];
                     uint snr = 0;
                     uint size;
-                    if (rf_anticoll(0, bcnt, databuf, out snr) != 0)
+                    int tagtype;
+                    if (rf_request(0, Mode, out tagtype) != 0)
+                    {
+                        CardParm.Message = "请插卡后再执行此操作！";
+                        Status = false;
+                    }
+                    else if (rf_anticoll(0, bcnt, databuf, out snr) != 0)
                     {
                         CardParm.Message = "防冲撞失败！";
                         Status = false;
