@@ -345,11 +345,10 @@ namespace EvneTro.ZenvaRel
             bool flag = true;
             try
             {
-                // This checks mwrf32_u010_km.dll, although every call in this class loads
-                // mwrf32_km.dll.
-                if (!CheckDll(CardParm.SysDir + "\\mwrf32_u010_km.dll"))
+                // This checks mwrf32_km.dll, the library every call in this class loads.
+                if (!CheckDll(CardParm.SysDir + "\\mwrf32_km.dll"))
                 {
-                    CardParm.Message = "请检查您的目录下[" + CardParm.SysDir + "]是否有动态库文件mwrf32_u010_km.dll";
+                    CardParm.Message = "请检查您的目录下[" + CardParm.SysDir + "]是否有动态库文件mwrf32_km.dll";
                     return false;
                 }
                 String OldOperType = CardParm.OperType;
