@@ -99,9 +99,9 @@ namespace EvneTro.ZenvaRel
             try
             {
                 //判断动态库dll
-                if (!CheckDll(CardParm.SysDir + "\\MWIC_32_km.dll"))
+                if (!CheckDll(CardParm.SysDir + "\\MWIC_32_mt.dll"))
                 {
-                    CardParm.Message = "请检查您的目录下[" + CardParm.SysDir + "]" + "是否有动态库文件MWIC_32_km.dll";
+                    CardParm.Message = "请检查您的目录下[" + CardParm.SysDir + "]" + "是否有动态库文件MWIC_32_mt.dll";
                     return false;
                 }
 
@@ -231,9 +231,9 @@ namespace EvneTro.ZenvaRel
             try
             {
                 //判断动态库dll
-                if (!CheckDll(CardParm.SysDir + "\\MWIC_32_km.dll"))
+                if (!CheckDll(CardParm.SysDir + "\\MWIC_32_mt.dll"))
                 {
-                    CardParm.Message = "请检查您的目录下[" + CardParm.SysDir + "]" + "是否有动态库文件MWIC_32_km.dll";
+                    CardParm.Message = "请检查您的目录下[" + CardParm.SysDir + "]" + "是否有动态库文件MWIC_32_mt.dll";
                     return false;
                 }
 
@@ -543,8 +543,8 @@ namespace EvneTro.ZenvaRel
         /// <returns></returns>
         public override bool ClearCard(FendaRelParm CardParm)
         {
-            // Sixty-four spaces are longer than the 48-character limit in WriteCard.
-            CardParm.InputValule = "".PadRight(64);
+            // Forty-eight spaces fill the whole data area that WriteCard writes.
+            CardParm.InputValule = "".PadRight(48);
             return WriteCard(CardParm);
         }
 
