@@ -99,9 +99,9 @@ namespace EvneTro.ZenvaRel
             try
             {
                 //判断动态库dll
-                if (!CheckDll(CardParm.SysDir + "\\MWIC_32_km.dll"))
+                if (!CheckDll(CardParm.SysDir + "\\MWIC_32_mt.dll"))
                 {
-                    CardParm.Message = "请检查您的目录下[" + CardParm.SysDir + "]" + "是否有动态库文件MWIC_32_km.dll";
+                    CardParm.Message = "请检查您的目录下[" + CardParm.SysDir + "]" + "是否有动态库文件MWIC_32_mt.dll";
                     return false;
                 }
 
@@ -222,9 +222,9 @@ namespace EvneTro.ZenvaRel
             try
             {
                 //判断动态库dll
-                if (!CheckDll(CardParm.SysDir + "\\MWIC_32_km.dll"))
+                if (!CheckDll(CardParm.SysDir + "\\MWIC_32_mt.dll"))
                 {
-                    CardParm.Message = "请检查您的目录下[" + CardParm.SysDir + "]" + "是否有动态库文件MWIC_32_km.dll";
+                    CardParm.Message = "请检查您的目录下[" + CardParm.SysDir + "]" + "是否有动态库文件MWIC_32_mt.dll";
                     return false;
                 }
 
@@ -350,7 +350,7 @@ namespace EvneTro.ZenvaRel
                 if (InitCard(CardParm))
                 {
                     Byte[] TempstrReco = new Byte[48];//字节数组
-                    Byte[] tempStrByte = new Byte[48];//记录数组
+                    Byte[] tempStrByte = new Byte[96];//记录数组
                     // Forty-eight bytes are read from offset 32, the same region WriteCard fills.
                     if (srd_4442(IcDev, 32, 48, TempstrReco) != 0)
                     {
@@ -360,10 +360,11 @@ namespace EvneTro.ZenvaRel
                     else
                     {
                         // hex_asc expands the bytes into hex characters, which reverses the
-                        // asc_hex packing done in WriteCard.
+                        // asc_hex packing done in WriteCard. The 96-byte buffer holds the two
+                        // characters of every byte read; the first 48 are the data.
                         hex_asc(TempstrReco, tempStrByte, 48);
                         Encoding code = Encoding.ASCII;
-                        OutStr.Append(code.GetString(tempStrByte));
+                        OutStr.Append(code.GetString(tempStrByte, 0, 48));
                     }
                 }
                 else
@@ -417,7 +418,7 @@ namespace EvneTro.ZenvaRel
             }
             for (int i = 0; i < CardParm.InputValule.Length; i++)
             {
-                if ((CardParm.InputValule[i] < '0' || CardParm.InputValule[i] > '9') && (CardParm.InputValule[i] > 'a' || CardParm.InputValule[i] > 'e') && (CardParm.InputValule[i] > 'A' || CardParm.InputValule[i] > 'E'))
+                if ((CardParm.InputValule[i] < '0' || CardParm.InputValule[i] > '9') && (CardParm.InputValule[i] < 'a' || CardParm.InputValule[i] > 'e') && (CardParm.InputValule[i] < 'A' || CardParm.InputValule[i] > 'E'))
                 {
                     Operstatus++;
                     break;
