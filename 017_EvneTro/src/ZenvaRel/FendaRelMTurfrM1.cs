@@ -247,23 +247,22 @@ namespace EvneTro.ZenvaRel
                         }
                         else
                         {
-                            string inputstr = CardParm.InputValule;
+                            // Input longer than 48 characters is cut to the first 48; the text is
+                            // stored as GB2312 bytes, space padded to the 48 bytes of the three blocks.
+                            string inputstr = CardParm.InputValule.Length > 48 ? CardParm.InputValule.Substring(0, 48) : CardParm.InputValule;
+                            Encoding _Encoding = Encoding.GetEncoding("GB2312");
+                            inputstr = inputstr.TrimEnd(' ');
+                            inputstr = inputstr + new string(' ', Math.Max(0, 48 - _Encoding.GetByteCount(inputstr)));
+                            byte[] inputbytes = _Encoding.GetBytes(inputstr);
                             for (int i = 0; i <= 2; i++)
                             {
-                                // Input is at least 48 characters after padding, so each of the
-                                // three passes can take 16 characters; input longer than 48 is
-                                // silently cut to the first 48.
-                                string mstr = inputstr.Substring(0, 16);
-                                inputstr = inputstr.Substring(16, inputstr.Length - 16);
-                                // The Hexstr length test only catches empty output; a 16 character
-                                // chunk of multi-byte text gives more than 32 hex digits, and only
-                                // the first 32 are packed into the block.
-                                string Hexstr = StrToHex(mstr);
+                                // Each pass takes the next 16 bytes as 32 hex digits; text that
+                                // needs more than 48 bytes gives empty output for every pass.
+                                string Hexstr = inputbytes.Length > 48 ? "" : BitConverter.ToString(inputbytes, i * 16, 16).Replace("-", "");
                                 if (Hexstr.Length < 16)
                                 {
                                     CardParm.Message = "请正确输入数据，数据长度不对！";
-                                    // A failed chunk leaves Back false but the remaining blocks
-                                    // are still written, so a partial write is possible.
+                                    // Oversized text fails every chunk, so no block is written.
                                     Back = false;
                                 }
                                 else
