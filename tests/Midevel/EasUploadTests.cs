@@ -35,5 +35,21 @@ namespace KPos.Tests.Midevel
                 Assert.Equal(2, ui.On(() => { ui.Main.Refresh(); return ui.Main.Tabs.SelectedIndex; })); // still running, 凭证 still shown and drawn
             }
         }
+
+        [Fact]
+        public void The_logout_names_the_user_and_data_center_of_the_login()
+        {
+            using (var cloud = MidevelSetup.Cloud())
+            using (var eas = new EasStandIn("kd", "pw"))
+            using (var ui = new MidevelUi(dir => MidevelSetup.Ini(cloud, dir) + EasIni(eas, "pw")))
+            {
+                Assert.True(ui.WaitFor(() => ui.Main.Page1.IsOpened));
+                ui.On(() => ui.Main.Tabs.SelectedIndex = 2);
+                ui.On(() => { VoucherGrid.Fill(ui.Main, "金蝶EAS(WebService)接口"); return 0; });
+                Assert.True(ui.On(() => ui.Main.DoExport()));
+                var logout = eas.Calls.Single(c => c.Op == "logout").Call;
+                Assert.Equal(new[] { "kd", "eas", "DEMO_DC", "L2" }, new[] { "userName", "slnName", "dcName", "language" }.Select(n => logout.Element(n)?.Value));
+            }
+        }
     }
 }

@@ -17,6 +17,7 @@ namespace midevel.EasImport
         /// </summary>
         public static CookieContainer c = new CookieContainer();
         EASLoginProxyService easLoginService;
+        private string loginUser, loginSlnName, loginDcName, loginLanguage;
 
         public string Login(string url, string port, string user, string password, string slnName, string dcName, string language, int dbType, string authPattern)
         {
@@ -26,6 +27,7 @@ namespace midevel.EasImport
             System.Net.ServicePointManager.Expect100Continue = false; //解决（基础连接已经关闭: 接收时发生错误）
             easLoginService.CookieContainer = c;
             WSContext wsContext = easLoginService.login(user, password, slnName, dcName, language, dbType, authPattern);
+            loginUser = user; loginSlnName = slnName; loginDcName = dcName; loginLanguage = language;
             string sessionId = wsContext.sessionId == null ? "" : wsContext.sessionId.ToString();
             string userName = wsContext.userName == null ? "" : wsContext.userName.ToString();
 
@@ -50,14 +52,14 @@ namespace midevel.EasImport
             try
             {
                 result = (string[])wsService.importVoucher(voucherList.ToArray(), 0, 0, 0);
-                easLoginService.logout("user", "eas", "DEMO_DC", "L2");
+                try { easLoginService.logout(loginUser, loginSlnName, loginDcName, loginLanguage); } catch (Exception) { return (String[])result; }
             }
             catch (Exception ex)
             {
                 // On failure, one result line is shaped like a service reply: a "-0001" code with
                 // the exception text and "||" separators.
                 result = new string[] { "-0001||" + ex.ToString() + "||0||0||0||00" };
-                easLoginService.logout("user", "eas", "DEMO_DC", "L2");
+                easLoginService.logout(loginUser, loginSlnName, loginDcName, loginLanguage);
             }
             return (String[])result;
         }
