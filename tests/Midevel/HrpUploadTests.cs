@@ -1,4 +1,7 @@
+using System.IO;
 using System.Linq;
+using System.Xml;
+using System.Xml.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -40,6 +43,33 @@ namespace KPos.Tests.Midevel
                 Assert.Equal("35.50", (string)sent[1]["detail"][0]["localdebitamount"]);
                 Assert.Equal("客商档案/C01", (string)sent[0]["detail"][0]["ass"][0]["checkvaluedoc"] + "/" + sent[0]["detail"][0]["ass"][0]["checkvaluecode"]);
                 Assert.Equal(2, ui.On(() => { ui.Main.Refresh(); return ui.Main.Tabs.SelectedIndex; })); // still running, 凭证 still shown and drawn
+            }
+        }
+
+        /// <summary>Stand-in of the NC XChangeServlet: takes a voucher only when it is well-formed XML.</summary>
+        static string Nc(string path, string body)
+        {
+            try { XDocument.Parse(body); }
+            catch (XmlException ex) { return "<ufinterface successful=\"N\"><resultdescription>" + System.Security.SecurityElement.Escape(ex.Message) + "</resultdescription></ufinterface>"; }
+            return path.StartsWith("/service/XChangeServlet?") ? "<ufinterface successful=\"Y\"/>" : "<ufinterface successful=\"N\"/>";
+        }
+
+        [Fact]
+        public void An_nc_voucher_whose_summary_holds_an_ampersand_is_posted_as_well_formed_xml()
+        {
+            using (var cloud = MidevelSetup.Cloud())
+            using (var nc = new LocalHttp(Nc))
+            using (var ui = new MidevelUi(dir => MidevelSetup.Ini(cloud, dir) +
+                "nc_url=" + nc.Url + "\nnc_company=0101\nnc_enter=admin\nnc_account=01\nnc_receive=0101-01\n"))
+            {
+                Assert.True(ui.WaitFor(() => ui.Main.Page1.IsOpened));
+                ui.On(() => ui.Main.Tabs.SelectedIndex = 2);
+                // The interface's ini path is fixed once per process, by the first window of this test run.
+                midevel.GalreBex.YongYou_NC.iniFileStr = Path.Combine(ui.Dir, "MideVel.ini");
+                ui.On(() => { VoucherGrid.Fill(ui.Main, "用友NC_V5"); ui.Main.Vouchers.Rows[0].Cells["fexp"].Value = "烟酒&饮料销售"; return 0; });
+                Assert.True(ui.On(() => ui.Main.DoExport()));
+                Assert.Equal(2, nc.Requests.Count);
+                Assert.Equal("烟酒&饮料销售", (string)XDocument.Parse(nc.Requests[0].Body).Descendants("abstract").First());
             }
         }
 

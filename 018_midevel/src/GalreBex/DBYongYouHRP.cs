@@ -816,7 +816,7 @@ namespace midevel.GalreBex
                             {
                                 foreach (var Assitem in Auxiliary_accounting.Assitem)
                                 {
-                                    keyValuePairXml.AppendLine("<item name=\""+Assitem.Name+"" + "\">" + Assitem.Value + "</item>");
+                                    keyValuePairXml.AppendLine("<item name=\""+System.Security.SecurityElement.Escape(Assitem.Name)+"" + "\">" + System.Security.SecurityElement.Escape(Assitem.Value) + "</item>");
                                 }
                             }
                             
@@ -825,13 +825,13 @@ namespace midevel.GalreBex
                         else
                         if (property.Name== "Abstracts")
                         {
-                            keyValuePairXml.AppendLine("<abstract>" + property.GetValue(item, null) + "</abstract>");
+                            keyValuePairXml.AppendLine("<abstract>" + System.Security.SecurityElement.Escape(Convert.ToString(property.GetValue(item, null))) + "</abstract>");
                         }
                         else
                         {
                             // Every other Entry property becomes a lower-cased tag. For example,
                             // Primary_debit_amount is written as primary_debit_amount.
-                            keyValuePairXml.AppendLine("<" + property.Name.ToLower() + ">" + property.GetValue(item, null) + "</" + property.Name.ToLower() + ">");
+                            keyValuePairXml.AppendLine("<" + property.Name.ToLower() + ">" + System.Security.SecurityElement.Escape(Convert.ToString(property.GetValue(item, null))) + "</" + property.Name.ToLower() + ">");
                         }
                     }
                     keyValuePairXml.AppendLine("</entry>");
