@@ -44,6 +44,22 @@ namespace KPos.Tests.Midevel
         }
 
         [Fact]
+        public void An_xlsx_export_repeated_to_the_same_file_is_written_again()
+        {
+            using (var cloud = MidevelSetup.Cloud())
+            using (var ui = new MidevelUi(dir => MidevelSetup.Ini(cloud, dir) + "FilePath=" + dir + "/\nFileName=pz\n"))
+            {
+                Assert.True(ui.WaitFor(() => ui.Main.Page1.IsOpened));
+                ui.On(() => ui.Main.Tabs.SelectedIndex = 2);
+                ui.On(() => { VoucherGrid.Fill(ui.Main, "用友通T系列"); ui.Main.FileType.SelectedItem = ".XLSX"; return 0; });
+                Assert.True(ui.On(() => ui.Main.DoExport()));
+                Assert.True(ui.On(() => ui.Main.DoExport()));
+                Assert.Equal(2, ui.Messages.Count(m => m.Contains("接口文件生成成功")));
+                Assert.True(new FileInfo(Path.Combine(ui.Dir, "pz.xlsx")).Length > 0);
+            }
+        }
+
+        [Fact]
         public void A_dbf_export_is_named_after_the_sheet_type_and_holds_typed_voucher_lines()
         {
             using (var cloud = MidevelSetup.Cloud())

@@ -478,8 +478,12 @@ namespace midevel.GalreBex
         /// <param name="sfile"></param>
         public void DataToExcelX(DataTable dt, string sfile)
         {
-            // If the file already exists, EPPlus loads it, and adding a second "Sheet1" throws. No
+            // An existing file is deleted first, so EPPlus starts a new workbook. No
             // header row is written and xlstablename is not used.
+            if (File.Exists(sfile))
+            {
+                File.Delete(sfile);
+            }
             var package = new ExcelPackage(new FileInfo(sfile));
             var worksheet = package.Workbook.Worksheets.Add("Sheet1");
 
@@ -516,18 +520,17 @@ namespace midevel.GalreBex
                 if (("|flow_no|fperiod|fgroup|fnum|fexp|facctid|fdebit|fcredit|project_type".IndexOf(dgv.Columns[i].Name)) <= 0)
                 {
                     dgv.Columns.RemoveAt(i);
-                    // After a removal the scan restarts from 0, because the indexes shift. The i++
-                    // then moves to 1, so column 0 is never rechecked.
-                    i = 0; clcount = dgv.Columns.Count;
+                    // After a removal the scan restarts from 0, because the indexes shift. i is set
+                    // to -1 so the i++ brings it back to 0.
+                    i = -1; clcount = dgv.Columns.Count;
                 }
             }
 
             for (int i = 0; i < column.Length; i++)
             {
-                // k counts every entry, including columns already present. That keeps the list
-                // position as the insert index, offset by 1, so it can exceed Count if many
-                // columns are missing.
-                k++;
+                // k is the position just after the previous list column, so a missing column is
+                // inserted in list order and the index never exceeds Count.
+                if (i > 0) k = dgv.Columns[column[i - 1]].Index + 1;
                 if (!dgv.Columns.Contains(column[i]))
                 {
                     DataGridViewTextBoxColumn col = new DataGridViewTextBoxColumn();
@@ -741,10 +744,15 @@ namespace midevel.GalreBex
             }
             //启动
             proc.Start();
+            proc.BeginOutputReadLine();
 
             // Input is redirected, so AutoFlush sends each write immediately. The method always
-            // returns 1 and never waits, even when isWaitForExit is true.
+            // returns 1 and waits only when isWaitForExit is true.
             proc.StandardInput.AutoFlush = true;
+            if (isWaitForExit)
+            {
+                proc.WaitForExit();
+            }
 
             //返回1：进程被启动；
             return 1;
