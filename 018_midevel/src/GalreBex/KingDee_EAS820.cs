@@ -121,6 +121,8 @@ namespace midevel.GalreBex
                 }
                 Excel.Workbook workbook = null;
                 Excel.Worksheet worksheet = null;
+                try
+                {
 
                 workbook = app.Workbooks.Open(as_exe,
                                                       Missing.Value,
@@ -342,8 +344,15 @@ namespace midevel.GalreBex
                                             Missing.Value, Missing.Value, Excel.XlSaveAsAccessMode.xlNoChange,
                                             Missing.Value, Missing.Value, Missing.Value, Missing.Value, Missing.Value);
 
-                workbook.Close(Missing.Value, Missing.Value, Missing.Value);
-                app.Quit();
+                }
+                finally
+                {
+                    if (workbook != null)
+                    {
+                        workbook.Close(false, Missing.Value, Missing.Value);
+                    }
+                    app.Quit();
+                }
             }
             return 1;
         }
