@@ -18,7 +18,7 @@ namespace midevel.GalreBex
         public static string FinanceType = "金蝶K3Cloud_V6.0使用*KingK3Cloud_AppClient";
         /// <summary>
         /// Always reports true: a failed template write is turned into a message string inside
-        /// Interface_File_K3Cloud, and that message is never shown or returned.
+        /// Interface_File_K3Cloud, and that message is shown but not returned.
         /// </summary>
         public override bool Export(DataGridView dgv)
         {
@@ -120,7 +120,7 @@ namespace midevel.GalreBex
 
         /// <summary>
         /// Only a return of 1 shows the success box. On any other result errMsg gets a prefix and
-        /// is then dropped, so the user sees nothing.
+        /// is shown to the user.
         /// </summary>
         public void Interface_File_K3Cloud(System.Data.DataTable dt)
         {
@@ -137,6 +137,7 @@ namespace midevel.GalreBex
             else
             {
                 errMsg = "凭证信息写入模版失败,错误信息为:" + errMsg;
+                MessageBox.Show(errMsg, "提示信息");
             }
         }
 
@@ -221,6 +222,8 @@ namespace midevel.GalreBex
                 // 打开模板文件；
                 Microsoft.Office.Interop.Excel.Workbook myBook = null;
                 Microsoft.Office.Interop.Excel.Worksheet myBktFirst = null;
+                try
+                {
                 myBook = oXls.Workbooks.Open(strOrgTemPath, Type.Missing, false, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
 
                 // 获取凭证单据头sheet
@@ -238,8 +241,7 @@ namespace midevel.GalreBex
                     iRow = iRow + 1;
                     strFirstAcctID = dt.Rows[i]["facctid"].ToString().Trim();
                     // Indexing [0] throws when the account is missing from the mapping table.
-                    // Nothing catches it, so Excel is left running and the workbook is never
-                    // saved.
+                    // Nothing catches it, so the workbook is never saved.
                     strAcctName = dtFinSub.Select("Subject_ID='" + strFirstAcctID + "'")[0]["Subject_Name"].ToString().Trim();  // 后台财务科目对照表；
                     strNewNum = dt.Rows[i]["fnum"].ToString().Trim();//凭证号
                     // Entry numbering restarts at 1 on every change of voucher number and counts
@@ -283,6 +285,7 @@ namespace midevel.GalreBex
                     myBktFirst.Cells[iRow, 20] = iVouNo;   //分录id            
 
                     // 摘要等信息开始-----------
+                    strDetailUnitCheckName = "";
                     for (int j = 1; j <= 3; j++)  // 取前3个辅助项目中的客户或供应商名称；
                     {
                         strClsName = dt.Rows[i]["fclsname" + j.ToString()].ToString().Trim();
@@ -318,11 +321,9 @@ namespace midevel.GalreBex
                         strClsName = dt.Rows[i]["fclsname" + j.ToString()].ToString().Trim();
                         strObjID = dt.Rows[i]["fobjid" + j.ToString()].ToString().Trim();
                         strObjName = dt.Rows[i]["fobjname" + j.ToString()].ToString().Trim();
-                        // A department matches the first test, so it always lands in columns
-                        // 34/35. The else-if for columns 36/37 repeats the department test and can
-                        // never be reached. When more than one level matches, later levels
-                        // overwrite earlier ones.
-                        if (strClsName == strDeptPro || strClsName == strEmpPro)  // 部门或职员；
+                        // An employee lands in columns 34/35 and a department in columns 36/37.
+                        // When more than one level matches, later levels overwrite earlier ones.
+                        if (strClsName == strEmpPro)  // 职员；
                         {
                             myBktFirst.Cells[iRow, 34] = strObjID;
                             myBktFirst.Cells[iRow, 35] = strObjName;
@@ -351,10 +352,11 @@ namespace midevel.GalreBex
                     myBktFirst.Cells[iRow, 47] = "";
                     myBktFirst.Cells[iRow, 48] = "";
 
-                    // Both the original-currency and local amount columns take the debit rounded
-                    // to 2 places, for example 12.345 becomes 12.34 with the default banker's
-                    // rounding. The credit goes only into column 51. A DBNull amount throws here.
-                    myBktFirst.Cells[iRow, 49] = Math.Round(Convert.ToDecimal(dt.Rows[i]["fdebit"]), 2).ToString().Trim();  //原币金额
+                    // The original-currency column takes debit plus credit and the local amount
+                    // column takes the debit, rounded to 2 places, for example 12.345 becomes 12.34
+                    // with the default banker's rounding. The credit also goes into column 51. A
+                    // DBNull amount throws here.
+                    myBktFirst.Cells[iRow, 49] = Math.Round(Convert.ToDecimal(dt.Rows[i]["fdebit"]) + Convert.ToDecimal(dt.Rows[i]["fcredit"]), 2).ToString().Trim();  //原币金额
                     myBktFirst.Cells[iRow, 50] = Math.Round(Convert.ToDecimal(dt.Rows[i]["fdebit"]), 2).ToString().Trim(); // 本位币金额
                     myBktFirst.Cells[iRow, 51] = Math.Round(Convert.ToDecimal(dt.Rows[i]["fcredit"]), 2).ToString(); // 贷方
                     myBktFirst.Cells[iRow, 52] = "true";  //允许核算项目不成功也能可保存为草稿
@@ -375,9 +377,15 @@ namespace midevel.GalreBex
                     Type.Missing);
                 //关闭连接
                 myBook.Close(Type.Missing, Type.Missing, Type.Missing);
-                // Quit is reached only on the success path, and the COM objects are not released.
-                // Any exception earlier in this method leaves a hidden Excel process running.
-                oXls.Quit();
+                }
+                finally
+                {
+                    // Quit runs on every path and the COM objects are released.
+                    if (myBktFirst != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(myBktFirst);
+                    if (myBook != null) System.Runtime.InteropServices.Marshal.ReleaseComObject(myBook);
+                    oXls.Quit();
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(oXls);
+                }
             }
             return 1;
         }
