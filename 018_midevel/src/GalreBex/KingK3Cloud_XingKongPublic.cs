@@ -406,8 +406,8 @@ namespace midevel.GalreBex
 
             // 本地kingdeer服务返回的值
             Inputvalue rerurnjson = new Inputvalue();
-            // A null or empty reply deserialises to null without throwing, and reading Result on
-            // it then throws outside this try.
+            // A null or empty reply deserialises to null without throwing, and is then reported
+            // the same way as a reply that cannot be read.
             try
             {
                 rerurnjson = JsonConvert.DeserializeObject<Inputvalue>(jsonRetString);
@@ -415,6 +415,11 @@ namespace midevel.GalreBex
             catch
             {
                 rerurnjson.Result = -1;
+                MessageBox.Show("获取返回的结果异常！", "提示信息");
+                return false;
+            }
+            if (rerurnjson == null)
+            {
                 MessageBox.Show("获取返回的结果异常！", "提示信息");
                 return false;
             }
