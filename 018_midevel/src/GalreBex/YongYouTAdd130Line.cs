@@ -162,6 +162,10 @@ namespace midevel.GalreBex
                     }
                     sfl = dw["fclsname" + num].ToString().Trim();
                     ssf = dw["fobjid" + num].ToString().Trim();
+                    if (string.IsNullOrEmpty(sfl))
+                    {
+                        continue;
+                    }
                     // Customer and supplier classifications both go into AuxAccCustomer. If a row
                     // has several pairs of the same kind, the later pair's code overwrites the
                     // earlier one.
