@@ -282,8 +282,8 @@ namespace midevel.GalreBex
             
             // Each ProType_id row maps a fixed category (01 customer, 02 supplier, 03 job class,
             // 04 flow type) to the class name that appears in the grid's fclsname columns. A
-            // missing row leaves its name empty, so rows whose class name is blank will match that
-            // category.
+            // missing row leaves its name empty; grid columns whose class name is blank are
+            // skipped.
             DataTable dtPro = MideVelDao.GetProjectTypeList(ref errmsg);
             DataRow[] dtRow = dtPro.Select("ProType_id = '01'");
             if (dtRow.ToList().Count > 0)
@@ -359,9 +359,9 @@ namespace midevel.GalreBex
                     dtos.DocType.Code = dr["fgroup"].ToString().Trim();
 
                     dtos.VoucherDate = MideVelParm.VoucherDate;
-                    // iCount counts the vouchers already closed, so the first voucher is sent with
-                    // 0, the second with 1, and so on.
-                    dtos.AttachedVoucherNum = iCount.ToString(); 
+                    // No attached document count is read from the grid, so every voucher is sent
+                    // with 0.
+                    dtos.AttachedVoucherNum = "0"; 
                     dtos.Memo = "";
                 }
 
@@ -398,6 +398,10 @@ namespace midevel.GalreBex
                     }
                     string fclsname = dr["fclsname" + i.ToString()].ToString().Trim();
                     string fobjname = dr["fobjid" + i.ToString()].ToString().Trim();
+                    if (fclsname == "")
+                    {
+                        continue;
+                    }
                     if (fclsname == sClient || fclsname == sSup)
                     {
                         if (aux.AuxAccCustomer == null)
