@@ -102,8 +102,9 @@ namespace midevel.GalreBex
                         strs = dt.Rows[i]["fdate"].ToString();
                     }
                     msg = msg + "\"" + strs + "\",";
+                    strs = "";
                     // In each slot the type '04' check runs after the type '03' check, so the last
-                    // matching slot and label decide. With no match, strs keeps the date.
+                    // matching slot and label decide. With no match, strs stays empty.
                     for (int ii = 1; ii <= 3; ii++)
                     {
                         if (dt.Rows[i]["fclsname" + ii.ToString()].ToString().Trim() == strBHType)
@@ -141,8 +142,9 @@ namespace midevel.GalreBex
                     // The customer id is only set for SO, RI and PS sheets, and is empty
                     // otherwise.
                     msg = msg + strs + ",";
-                    // The customer value is not cleared before this step, so for SO, RI and PS
-                    // sheets the supplier field repeats it.
+                    strs = "";
+                    // The customer value is cleared before this step, so the supplier field is
+                    // written separately.
                     if (MideVelParm.SheetType != "SO" && MideVelParm.SheetType != "RI" && MideVelParm.SheetType != "PS")
                     {
                         for (int ii = 1; ii <= 3; ii++)
