@@ -136,6 +136,8 @@ namespace midevel.GalreBex
                 Excel._Workbook xlWorkbookData = null;
                 Excel._Worksheet xlWorksheetData = null;
 
+                try
+                {
                 // The third argument opens the template read-write; the template itself is never
                 // saved, because the output goes through SaveAs under a new name.
                 xlWorkbookData = ExcelApp.Workbooks.Open(ls_model_file,
@@ -242,11 +244,27 @@ namespace midevel.GalreBex
                                             System.Type.Missing,
                                             System.Type.Missing,
                                             System.Type.Missing);
+                }
+                finally
+                {
                 //关闭工作簿对象
-                xlWorkbookData.Close(System.Type.Missing, System.Type.Missing, System.Type.Missing);
+                if (xlWorkbookData != null)
+                {
+                    xlWorkbookData.Close(false, System.Type.Missing, System.Type.Missing);
+                }
 
                 //关闭excel连接
                 ExcelApp.Quit();
+                if (xlWorksheetData != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(xlWorksheetData);
+                }
+                if (xlWorkbookData != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(xlWorkbookData);
+                }
+                System.Runtime.InteropServices.Marshal.ReleaseComObject(ExcelApp);
+                }
             }
             return 1;
         }
@@ -438,8 +456,8 @@ namespace midevel.GalreBex
                     ls_clsid_cust = dt.Rows[li]["fclsname" + i.ToString()].ToString().Trim();
                     ls_objid_cust = dt.Rows[li]["fobjid" + i.ToString()].ToString().Trim();
                     ls_objname_cust = dt.Rows[li]["fobjname" + i.ToString()].ToString().Trim();
-                    // The pairing of categories to columns here differs from the template path,
-                    // which puts department and personal in columns 26–27.
+                    // Types 01 and 02 go to the customer fields and types 03 and 04 to the
+                    // department fields, as in columns 26–29 of the template path.
                     if (ls_clsid_cust == ls_text_dept || ls_clsid_cust == ls_text_per)//部门、个人
                     {
                         ldr_voucher["AuxAccCustomerCode"] = ls_objid_cust;
