@@ -60,6 +60,22 @@ namespace KPos.Tests.Midevel
         }
 
         [Fact]
+        public void Each_voucher_of_a_csv_import_file_numbers_its_lines_from_one()
+        {
+            using (var cloud = MidevelSetup.Cloud())
+            using (var ui = new MidevelUi(dir => MidevelSetup.Ini(cloud, dir) + "FilePath=" + dir + "/\nFileName=pz\n"))
+            {
+                Assert.True(ui.WaitFor(() => ui.Main.Page1.IsOpened));
+                ui.On(() => ui.Main.Tabs.SelectedIndex = 2);
+                ui.On(() => { VoucherGrid.Fill(ui.Main, "用友通T系列"); ui.Main.FileType.SelectedItem = ".CSV"; return 0; });
+                Assert.True(ui.On(() => ui.Main.DoExport()));
+                string[] lines = File.ReadAllLines(Path.Combine(ui.Dir, "pz.csv"), Encoding.GetEncoding("GB2312"));
+                Assert.Equal("rowno", lines[0].Split(',')[4]);
+                Assert.Equal(new[] { "1", "2", "1", "2" }, lines.Skip(2).Select(l => l.Split(',')[4].Trim('\t')));
+            }
+        }
+
+        [Fact]
         public void A_dbf_export_is_named_after_the_sheet_type_and_holds_typed_voucher_lines()
         {
             using (var cloud = MidevelSetup.Cloud())

@@ -56,9 +56,9 @@ namespace midevel.GalreBex
                 i++;
             }
             dt.Rows.Add(dr);
-            // Line numbers run through the whole export and never restart per voucher, for example
-            // 1,2,3 across two vouchers.
+            // Line numbers restart at 1 for each voucher, for example 1,2 then 1 across two vouchers.
             int rowno = 1;
+            string lastvoucher = null;
             string fnum = "";
             string thismonth = "";
             thismonth = DateTime.Today.ToString("yyyy-MM-dd");
@@ -70,6 +70,12 @@ namespace midevel.GalreBex
                 dr1["fperiod"] = dgv.Rows[i1].Cells["fperiod"].Value.ToString();//会计期间
                 dr1["fgroup"] = dgv.Rows[i1].Cells["fgroup"].Value.ToString();//凭证类别字
                 dr1["fnum"] = dgv.Rows[i1].Cells["fnum"].Value.ToString();//凭证类别排序号
+                string voucher = dr1["fperiod"] + "|" + dr1["fgroup"] + "|" + dr1["fnum"];
+                if (voucher != lastvoucher)
+                {
+                    rowno = 1;
+                    lastvoucher = voucher;
+                }
                 dr1["rowno"] = rowno;//行号
                 rowno++;
                 dr1["zddate"] = thismonth;//制单日期
