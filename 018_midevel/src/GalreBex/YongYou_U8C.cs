@@ -134,8 +134,8 @@ namespace midevel.GalreBex
             DataTable dt_projecttype = MideVelDao.GetProjectTypeList(ref sql);
             //客商辅助类型编码
             DataRow[] drr = dt_projecttype.Select("ProType_id = '01'");
-            // Each auxiliary type code stays "" when its ProType_id row is absent. An empty code
-            // then matches any entry whose fclsname slot is blank.
+            // Each auxiliary type code stays "" when its ProType_id row is absent. An empty customer
+            // or vendor code then matches any entry whose fclsname slot is blank.
             if (drr.ToList().Count > 0)
             {
                 customeproj = drr[0]["protype_voucher"].ToString().Trim();
@@ -341,12 +341,12 @@ namespace midevel.GalreBex
                 // both therefore yields the fee text, and a later slot overrides an earlier one.
                 for (i = 1; i <= 3; i++)
                 {
-                    if (dr["fclsname" + i.ToString()].ToString().Trim() == projproj)
+                    if (projproj != "" && dr["fclsname" + i.ToString()].ToString().Trim() == projproj)
                     {
                         ass_value = "项目辅助核算：" + dr["fobjid" + i.ToString()].ToString().Trim() + "   " + dr["fobjname" + i.ToString()].ToString().Trim();
 
                     }
-                    if (dr["fclsname" + i.ToString()].ToString().Trim() == fee)
+                    if (fee != "" && dr["fclsname" + i.ToString()].ToString().Trim() == fee)
                     {
                         ass_value = "项目辅助核算：" + dr["fobjid" + i.ToString()].ToString().Trim() + "   " + dr["fobjname" + i.ToString()].ToString().Trim();
 
