@@ -76,6 +76,22 @@ namespace KPos.Tests.Midevel
         }
 
         [Fact]
+        public void A_u8_v11_text_file_starts_with_a_header_of_quoted_fields()
+        {
+            using (var cloud = MidevelSetup.Cloud())
+            using (var ui = new MidevelUi(dir => MidevelSetup.Ini(cloud, dir) + "FilePath=" + dir + "/\nFileName=u8\nSubBranch=0101\n"))
+            {
+                Assert.True(ui.WaitFor(() => ui.Main.Page1.IsOpened));
+                ui.On(() => ui.Main.Tabs.SelectedIndex = 2);
+                ui.On(() => { VoucherGrid.Fill(ui.Main, "用友U8+V11.0"); ui.Main.FileType.SelectedItem = ".TXT"; return 0; });
+                Assert.True(ui.On(() => ui.Main.DoExport()));
+                string[] lines = File.ReadAllLines(Path.Combine(ui.Dir, "u8.TXT"), Encoding.Default);
+                Assert.Equal(5, lines.Length); // header, four lines
+                Assert.Equal(new[] { "\"凭证输出\"", "\"V800\"", "\"0101\"", "\"示例软件有限公司\"" }, lines[0].Split(',').Take(4));
+            }
+        }
+
+        [Fact]
         public void A_dbf_export_is_named_after_the_sheet_type_and_holds_typed_voucher_lines()
         {
             using (var cloud = MidevelSetup.Cloud())

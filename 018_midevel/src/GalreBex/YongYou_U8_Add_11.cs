@@ -39,7 +39,7 @@ namespace midevel.GalreBex
             Result.Append("\"凭证输出\",");
             Result.Append("\"V800\",");
             Result.Append("\"" + MideVelParm.SubBranch + "\"");
-            Result.Append("+ \",");
+            Result.Append(",");
             Result.Append("\"" + "示例软件有限公司\",");
             Result.Append("\"" + DateTime.Now.ToString("yyyy") + "\",");
 
