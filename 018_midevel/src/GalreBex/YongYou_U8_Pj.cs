@@ -84,7 +84,7 @@ namespace midevel.GalreBex
                     msg = msg + dt.Rows[i]["fgroup"].ToString() + ",";//字
                     msg = msg + dt.Rows[i]["fnum"].ToString() + ",";//号
                     msg = msg + dt.Rows[i]["fattchment"].ToString() + ",";
-                    msg = msg + dt.Rows[i]["fexp"].ToString() + ",";
+                    msg = msg + "\"" + dt.Rows[i]["fexp"].ToString() + "\",";
                     msg = msg + dt.Rows[i]["facctid"].ToString() + ",";
                     msg = msg + dt.Rows[i]["fdebit"].ToString() + ",";
                     msg = msg + dt.Rows[i]["fcredit"].ToString() + ",";
