@@ -241,9 +241,8 @@ namespace midevel.GalreBex
                     s += MideVelParm.SubBranchName;
                     s += "\",";//核算单位
 
-                    // The fiscal year comes from the system clock, not the voucher date, so
-                    // exporting in January for a December period writes the new year.
-                    s += System.DateTime.Now.Year.ToString() + ",";
+                    // The fiscal year comes from the voucher date, not the system clock.
+                    s += Convert.ToDateTime(dt.Rows[i]["fdate"]).Year.ToString() + ",";
                     s += dt.Rows[i]["fperiod"]?.ToString() + ",";
                     s += "1" + ","; //类别顺序号
 
