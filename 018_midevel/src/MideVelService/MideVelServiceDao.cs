@@ -103,6 +103,7 @@ namespace midevel.MideVelService
             {
                 RequestHelper req = new RequestHelper();
                 string returnstr = req.SendDataByPost(Url, strData, "Post", "application/json", "application/json", 20000);
+                returnstr = returnstr.ToString().Replace("\\", "");
 
                 // Relies on ServiceModel already set by the caller; BaseInsertData sets it before
                 // calling this.
