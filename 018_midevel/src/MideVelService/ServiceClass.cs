@@ -61,7 +61,7 @@ namespace midevel.MideVelService
                     string[] x3 = x2[i].Split(',');
                     for (int j = 0; j < x1.Length; j++)
                     {
-                        spr.Add(x1[j], x3[j]);
+                        spr.Add(x1[j].Trim(), x3[j]);
                     }
                     list.Add(spr);
                 }
