@@ -52,7 +52,7 @@ namespace midevel
                      // "XLS" gives "/XLS/" and is found, while "LS" gives "/LS/" and is not.
                      if((MideVelParm.DatabaseSet != "" && MideVelParm.SeverNameSet != "") || ("/XLS/BLD/WX/HMY/YY/".Contains("/" + MideVelParm.VsersionSet + "/")))
                      { 
-                         dtProject = DataTableTrim(MideVelDao.GetProjectListByType(ref err));
+                         dtProject = DataTableTrim(MideVelDao.GetProjectListByType(ref err)) ?? new System.Data.DataTable();
                          dtShow = dtProject.Copy();
                          FillData(dgv_project, dtShow, true);
                          // After this call the loaded rows are Unchanged, so only later edits
