@@ -73,7 +73,7 @@ namespace Km_ProxyBalance
             var topicFilter = new MqttClientSubscribeOptionsBuilder()
                 .WithTopicFilter(string.Format("tripod/task/{0}", Km_ProxyParm.ProxyId), MQTTnet.Protocol.MqttQualityOfServiceLevel.ExactlyOnce)
                 .Build();
-            _mqttserver.SubscribeAsync(topicFilter, CancellationToken.None);
+            _mqttserver.SubscribeAsync(topicFilter, CancellationToken.None).Wait();
 
             return 1;
         }
@@ -91,7 +91,7 @@ namespace Km_ProxyBalance
         {
             if (_mqttserver.IsConnected == false)
             {
-                return null;
+                return Task.FromResult(0);
             }
             return Task.FromResult(0);
         }
@@ -100,7 +100,8 @@ namespace Km_ProxyBalance
         public static Task mqttClient_ApplicationMessageReceivedAsync(MqttApplicationMessageReceivedEventArgs arg)
         {
             string topic = arg.ApplicationMessage.Topic;
-            string json = System.Text.Encoding.UTF8.GetString(arg.ApplicationMessage.PayloadSegment.Array);
+            var payload = arg.ApplicationMessage.PayloadSegment;
+            string json = payload.Array == null ? string.Empty : System.Text.Encoding.UTF8.GetString(payload.Array, payload.Offset, payload.Count);
 
             // 收到task讯息通知订阅者
             if (topic == string.Format("tripod/task/{0}", Km_ProxyParm.ProxyId))
