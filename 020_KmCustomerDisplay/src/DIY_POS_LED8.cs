@@ -73,10 +73,11 @@ namespace KmCustomerDisplay
         {
             Share.WriteLog("DIY_POS_LED8", "Open Begin", null);
             int iComPort = 1;
-            // Only the last character of the port name is used: "COM3" gives 3 and "COM10" gives
-            // 0. If that character is not a digit, TryParse sets 0 rather than keeping the initial
-            // 1.
-            int.TryParse(portName.Substring(portName.Length - 1), out iComPort);
+            // The trailing digits of the port name are used: "COM3" gives 3 and "COM10" gives
+            // 10. If the name does not end in a digit, the initial 1 is kept.
+            int digitStart = portName.Length;
+            while (digitStart > 0 && char.IsDigit(portName[digitStart - 1])) digitStart--;
+            if (!int.TryParse(portName.Substring(digitStart), out iComPort)) iComPort = 1;
             Share.WriteLog("DIY_POS_LED8", "Open End", null);
             // The baud rate always comes from BOUND_RATE; CustomerDisplayInfo.BaudRate is not
             // read.
