@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.IO.Ports;
+using System.Text.RegularExpressions;
 
 namespace KmCustomerDisplay
 {
@@ -73,9 +74,9 @@ namespace KmCustomerDisplay
         {
             Share.WriteLog("DIY_POS_LED8N", "Open Begin", null);
             int iComPort = 1;
-            // Only the last character of the port name is used: "COM4" gives 4 and "COM12" gives
-            // 2. A non-digit makes TryParse set 0, not the initial 1.
-            int.TryParse(portName.Substring(portName.Length - 1), out iComPort);
+            // The trailing digits of the port name are used: "COM4" gives 4 and "COM12" gives
+            // 12. A name without trailing digits makes TryParse set 0, not the initial 1.
+            int.TryParse(Regex.Match(portName, @"\d+$").Value, out iComPort);
             Share.WriteLog("DIY_POS_LED8N", "Open End", null);
             // The baud rate always comes from BOUND_RATE; CustomerDisplayInfo.BaudRate is not
             // read.
@@ -157,7 +158,7 @@ namespace KmCustomerDisplay
                         }
                         else
                         {
-                            lastData = (Share.GetFill(Share.GetCharByNumber(58), dataLen) + lastData).Substring(dataLen);
+                            lastData = (Share.GetFill(Share.GetCharByNumber(58), dataLen) + lastData).Substring(lastData.Length);
                         }
 
                         if (commandType == "TOTAL")
@@ -173,10 +174,10 @@ namespace KmCustomerDisplay
 
                         Share.WriteLog("DIY_POS_LED8N", string.Format("commandType:{0} lastData:{1}", commandType, lastData), null);
 
-                        // The send length is fixed at dataLen + 2, independent of lastData.Length.
+                        // The send length is lastData.Length.
                         Share.Delay(50);
                         //发送数据
-                        if (!com_send(lastData, dataLen + 2))
+                        if (!com_send(lastData, lastData.Length))
                         {
                             Share.WriteLog("DIY_POS_LED8N  客显数据传送错误", "IsDisplayData(string data, string commandType)", null);
                             throw new Exception("客显数据传送错误，建议重新启动。");
@@ -201,12 +202,12 @@ namespace KmCustomerDisplay
         /// </summary>
         public bool Init()
         {
-            // Open runs only if com_rest returns true. isOpen becomes true regardless, so a failed
-            // Init is not retried until Close. PortName must be set by the caller before this,
+            // Open runs only if com_rest returns true. isOpen takes the result, so a failed
+            // Init is retried on the next DisplayData. PortName must be set by the caller before this,
             // since Open reads its length.
             bool result = com_rest()
                 && Open(this.CustomerDisplayInfo.PortName);
-            isOpen = true;
+            isOpen = result;
             return result;
         }
 
