@@ -68,14 +68,13 @@ namespace KmCustomerDisplay
         {
             try
             {
-                // Only the last character of the port name is parsed, so "COM3" gives 3 and
-                // "COM12" gives 2. If that character is not a digit, TryParse sets the value to 0,
-                // not 1.
+                // The digits of the port name are parsed, so "COM3" gives 3 and "COM12" gives 12.
+                // If the name holds no digits, the value stays 1.
                 int portNumer = 1;
-                int.TryParse(portName.Substring(portName.Length - 1), out portNumer);
+                if (!int.TryParse(new string(portName.Where(char.IsDigit).ToArray()), out portNumer)) portNumer = 1;
                 // If the name is kept even when opening fails, a later DisplayData can retry on
                 // the same port.
-                customerDisplayInfo.PortName = portName;
+                this.CustomerDisplayInfo.PortName = portName;
                 isOpen = OpenCom(portNumer);
             }
             catch (Exception ex)
@@ -144,6 +143,7 @@ namespace KmCustomerDisplay
                     // must have supplied a name.
                     opened = Open(this.CustomerDisplayInfo.PortName);
                     Share.WriteLog("PD1800", string.Format("Open状态:{0}", opened), null);
+                    if (!opened) return false;
                 }
                 if (opened)
                 {
