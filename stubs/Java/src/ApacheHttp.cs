@@ -65,6 +65,7 @@ namespace org.apache.http.client.config
     {
         internal int ConnectTimeout = -1, SocketTimeout = -1, ConnectionRequestTimeout = -1; internal HttpHost Proxy;
         public static Builder custom() => new Builder();
+        public static Builder copy(RequestConfig config) => custom().setConnectTimeout(config.ConnectTimeout).setSocketTimeout(config.SocketTimeout).setConnectionRequestTimeout(config.ConnectionRequestTimeout).setProxy(config.Proxy);
         public sealed class Builder
         {
             readonly RequestConfig c = new RequestConfig();

@@ -52,9 +52,9 @@ namespace com.welrarex.opensdk.util
 				// A non-numeric port throws here, before the try block, so it is not reported as
 				// OP00012001.
 				HttpHost proxy = setProxyHttpClient (proxyIp, proxyPort);
-				// This config carries only the proxy, so the 45000 ms timeouts and stale check
-				// from requestConfig do not apply on the proxy path.
-				RequestConfig proxyConfig = RequestConfig.custom ().setProxy (proxy).build ();
+				// This config adds the proxy to requestConfig, so the 45000 ms timeouts and stale
+				// check also apply on the proxy path.
+				RequestConfig proxyConfig = RequestConfig.copy (requestConfig).setProxy (proxy).build ();
 				// The shared flag keeps Dispose from shutting down the static pool, so later calls
 				// can still reuse its connections.
 				httpClient = HttpClients.custom ().setSSLSocketFactory (createSSLConnSocketFactory ()).setConnectionManager (connMgr).setDefaultRequestConfig (proxyConfig).setConnectionManagerShared (true).build ();
