@@ -43,15 +43,15 @@ namespace io.soft.algorithm.api.v1
 		{
 			Checker.check(blockCipher != null, "Algorithm for mac must be initialized before mac cipher");
 			Checker.check(key != null, "the key for cmac can not be null.");
-			// AES and SM4 need the key length to equal the block size, so 16 bytes. DESede has an
-			// 8-byte block but takes 16- or 24-byte keys.
+			// SM4 needs the key length to equal the block size, so 16 bytes. AES takes 16-, 24- or
+			// 32-byte keys. DESede has an 8-byte block but takes 16- or 24-byte keys.
 			if (key.Length != blockCipher.getBlockSize())
 			{
-				if (this.alg == Algorithm.AesInstance || this.alg == Algorithm.Sm4Instance)
+				if (this.alg == Algorithm.Sm4Instance || (this.alg == Algorithm.AesInstance && key.Length != 24 && key.Length != 32))
 				{
 					throw new AlgorithmCallingException("the length of key for cmac not block size aligned.");
 				}
-				if (key.Length != 16 && key.Length != 24)
+				if (this.alg != Algorithm.AesInstance && key.Length != 16 && key.Length != 24)
 				{
 					throw new AlgorithmCallingException("the length of key for cmac not block size aligned.");
 				}
