@@ -81,6 +81,7 @@ namespace io.soft.algorithm.api.v1
 		private byte[] doFinal(bool isEncrypt, byte[] key, byte[] content)
 		{
 			bool flag = isEncrypt ? true : false;
+			initPadding();
 			switch (DESedeCipherMaps.ModeOrdinalMap[this.mode.ordinal()])
 			{
 			case 1:
@@ -352,7 +353,7 @@ namespace io.soft.algorithm.api.v1
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void decrypt(byte[] key, java.io.File inputFile, java.io.File outputFile)
 		{
-			doFinalWithFile(false, key, outputFile, inputFile);
+			doFinalWithFile(false, key, inputFile, outputFile);
 		}
 	}
 
