@@ -49,8 +49,7 @@ namespace io.soft.algorithm.api.v1
 			// zero and negative multiples of 8 pass this check.
 			Checker.check(num3 == 0 && bits < 8192, "Failed to generate rsa key pair.The bits of the RSA key must be a multiple of 8 and smaller than 8192 bits.");
 			Checker.check(publicExponent > 1, "Failed to generate rsa key pair.The exponent of RSA key must be more than 1.");
-			keyPairGenerator = new RSAGenerator(bits, publicExponent, null);
-			return keyPairGenerator;
+			return keyPairGenerator = new RSAGenerator(bits, publicExponent, null);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -60,8 +59,7 @@ namespace io.soft.algorithm.api.v1
 		})]
 		public static KeyPairGenerator getSM2()
 		{
-			keyPairGenerator = new SM2Generator();
-			return keyPairGenerator;
+			return keyPairGenerator = new SM2Generator();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -109,8 +107,8 @@ namespace io.soft.algorithm.api.v1
 		public static KeyPairGenerator getECC(string curve)
 		{
 			Checker.check(curve != null, "Failed to generate ECC key pair,Caused by:The curve name is null!");
-			// Only names in this list are accepted, even if the curve tables know others. "P-512"
-			// is listed, but the NIST table is queried with it verbatim.
+			// Only names in this list are accepted, even if the curve tables know others. Listed
+			// names are passed to the curve tables verbatim.
 			string[] items = new string[]
 			{
 				"c2pnb163v1", "c2pnb163v2", "c2pnb163v3", "c2pnb176w1", "c2tnb191v1", "c2tnb191v2", "c2tnb191v3", "c2onb191v4", "c2onb191v5", "c2pnb208w1",
@@ -118,12 +116,11 @@ namespace io.soft.algorithm.api.v1
 				"sm2p256v1", "prime192v1", "prime192v2", "prime192v3", "prime239v1", "prime239v2", "prime239v3", "prime256v1", "sect163k1", "sect163r1",
 				"sect163r2", "sect193r1", "sect193r2", "sect233k1", "sect233r1", "sect239k1", "sect283k1", "sect283r1", "sect409k1", "sect409r1",
 				"sect571k1", "sect571r1", "secp160k1", "secp160r1", "secp160r2", "secp192k1", "secp192r1", "secp224k1", "secp224r1", "secp256k1",
-				"secp256r1", "secp384r1", "secp521r1", "P-192", "P-224", "P-256", "P-384", "P-512"
+				"secp256r1", "secp384r1", "secp521r1", "P-192", "P-224", "P-256", "P-384", "P-521"
 			};
 			IList<string> list = new List<string>(items);
 			Checker.check(list.Contains(curve), "Failed to generate ECC key pair.Caused by:The curve named " + curve + " is not supported to generate ECC key pair!");
-			keyPairGenerator = new ECCGenerator(curve, null);
-			return keyPairGenerator;
+			return keyPairGenerator = new ECCGenerator(curve, null);
 		}
 
 		[LineNumberTable(25)]
