@@ -71,24 +71,20 @@ namespace io.soft.algorithm.api.v1
 
         /// <summary>
         /// Reads the whole stream into memory and closes it, even on failure; an empty stream
-        /// returns an all-zero array of DIGEST_LENGTH bytes.
+        /// returns the digest of zero bytes.
         /// </summary>
         public virtual byte[] digest(java.io.InputStream stream)
         {
             java.io.ByteArrayOutputStream byteArrayOutputStream = new java.io.ByteArrayOutputStream();
             byte[] array = new byte[4096];
-            byte[] array2 = new byte[DIGEST_LENGTH];
             try
             {
                 int num;
                 while ((num = stream.read(array)) >= 0)
                 {
                     byteArrayOutputStream.write(array, 0, num);
-                    // Re-hashes everything buffered so far after each read; only the last result,
-                    // over all bytes, is returned.
-                    array2 = digest(byteArrayOutputStream.toByteArray());
                 }
-                return array2;
+                return digest(byteArrayOutputStream.toByteArray());
             }
             catch (java.io.IOException ex)
             {
