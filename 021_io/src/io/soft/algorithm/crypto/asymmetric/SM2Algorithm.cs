@@ -100,9 +100,9 @@ namespace io.soft.algorithm.crypto.asymmetric
 			BigInteger x = new BigInteger(pbkX, 16);
 			BigInteger y = new BigInteger(pbkY, 16);
 			// Retries with a fresh k while the derived key is all zero or the shared point
-			// coordinates are too short, so encryption of empty data never leaves this loop
-			// because kdf returns an empty array.
-			while (SM2Algorithm.isEmpty(key))
+			// coordinates are too short; the empty key that kdf returns for empty data is
+			// accepted as is.
+			while (key == null || (key.Length > 0 && SM2Algorithm.isEmpty(key)))
 			{
 				BigInteger k = SM2Algorithm.generateRand(32);
 				c1 = SM2Algorithm.calculateC1(k);
