@@ -113,8 +113,8 @@ namespace io.soft.algorithm.crypto.asymmetric
 		[LineNumberTable(36)]
 		public virtual string getFormat()
 		{
-			// Returns the key's hex text, not a format name.
-			return this.getPvkHex();
+			// getEncoded gives the bare 32-byte d, so the format name is "RAW".
+			return "RAW";
 		}
 
 		public virtual void setD(BigInteger d)
