@@ -93,8 +93,8 @@ namespace io.soft.algorithm.crypto.asymmetric
 		{
 			this.ALGORITHM = "SM2";
 			this.p = p;
-			// x and y are cached here. setP does not refresh them, so getX, getY, getEncoded and
-			// getFormat keep reflecting the point given to this constructor.
+			// x and y are cached here. setP refreshes them, so getX, getY, getEncoded and
+			// getFormat reflect the current point.
 			this.x = p.getX().toBigInteger();
 			this.y = p.getY().toBigInteger();
 		}
@@ -155,6 +155,8 @@ namespace io.soft.algorithm.crypto.asymmetric
 		public virtual void setP(ECPoint p)
 		{
 			this.p = p;
+			this.x = p.getX().toBigInteger();
+			this.y = p.getY().toBigInteger();
 		}
 
 		private const long serialVersionUID = 6196280185307032043L;
