@@ -170,7 +170,7 @@ namespace io.soft.algorithm.custom.calviro
 			{
 				mode = global::io.soft.algorithm.api.v1.Mode.CbcInstance;
 			}
-			if (algorithmID == 1 && (global::java.lang.String.instancehelper_equals(keyType, "S") || keyMode == 3) && (iv == null || global::java.lang.String.instancehelper_equals("", iv)))
+			if (algorithmID == 1 && (global::java.lang.String.instancehelper_equals("S", keyType) || keyMode == 3) && (iv == null || global::java.lang.String.instancehelper_equals("", iv)))
 			{
 				iv = "00000000000000000000000000000000";
 			}
