@@ -1,11 +1,15 @@
+using System.IO;
+using System.Linq;
 using System.Text;
 using io.soft.algorithm.api;
+using io.soft.algorithm.custom.calviro;
 using io.soft.algorithm.util;
 using Xunit;
 
 namespace KPos.Tests.Sdk
 {
-    /// <summary>Job 1: the national-crypto API (SM2 sign/verify and encrypt/decrypt, SM3, SM4).</summary>
+    /// <summary>Job 1: the national-crypto API (SM2 sign/verify and encrypt/decrypt, SM3, SM4) and the calviro
+    /// file encryption.</summary>
     public class CryptoTests
     {
         // The GM/T 0003.5 sample key pair that SM2.sign/verify's doc comment names (user id "1234567812345678",
@@ -35,6 +39,25 @@ namespace KPos.Tests.Sdk
             byte[] block = sm4.encryptECB(Hex.decode("0123456789abcdeffedcba9876543210"), Padding.NoPadding);
             Assert.Equal("681edf34d206965e86b3e94f536e4246", Hex.encode(block).ToLowerInvariant());
             Assert.Equal("0123456789abcdeffedcba9876543210", Hex.encode(sm4.decryptECB(block, Padding.NoPadding)).ToLowerInvariant());
+        }
+
+        [Fact]
+        public void A_binary_file_encrypted_with_union_file_enc_decrypts_to_the_same_bytes_and_both_report_success()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "kpos-unionfile-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            try
+            {
+                byte[] plain = Enumerable.Range(0, 3000).Select(i => (byte)i).ToArray();
+                string plainFile = Path.Combine(dir, "plain.bin"), cipherFile = Path.Combine(dir, "cipher.txt"), backFile = Path.Combine(dir, "back.bin");
+                File.WriteAllBytes(plainFile, plain);
+                var api = new UnionFileEncAPI();
+                const string key = "0123456789ABCDEFFEDCBA9876543210";
+                Assert.Equal(0, api.unionEncryptFile(plainFile, cipherFile, 2, "S", key, 1, 1, null));
+                Assert.Equal(0, api.unionDecryptFile(cipherFile, backFile, key, "S", 1, 1, null));
+                Assert.Equal(plain, File.ReadAllBytes(backFile));
+            }
+            finally { Directory.Delete(dir, true); }
         }
     }
 }

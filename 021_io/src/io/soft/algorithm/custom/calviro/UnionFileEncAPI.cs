@@ -215,7 +215,7 @@ namespace io.soft.algorithm.custom.calviro
 					return -1;
 				}
 			}
-			else if (keyMode != 0)
+			else
 			{
 				java.lang.System.@out.println("keyMode必须为2");
 				return -1;
@@ -363,7 +363,7 @@ namespace io.soft.algorithm.custom.calviro
 					}
 				}
 			}
-			return -1;
+			return 0;
 		}
 
 		public virtual int unionDecryptFile(string cipherFile, string plainFile, string keyValue, string keyType, int paddingFlag, int algorithmID, string iv)
@@ -467,7 +467,7 @@ namespace io.soft.algorithm.custom.calviro
 					}
 					byte[] decrypted = cipher.decrypt(Hex.decode(keyValue), Hex.decode(blocks[index]));
 					string decryptedHex = java.lang.String.newhelper(decrypted);
-					byte[] plainBytes = java.lang.String.instancehelper_getBytes(java.lang.String.newhelper(Hex.decode(decryptedHex)));
+					byte[] plainBytes = Hex.decode(decryptedHex);
 					chainIv = blocks[index].Substring(blocks[index].Length - 32);
 					bufferedOutputStream.write(plainBytes);
 				}
@@ -499,7 +499,7 @@ namespace io.soft.algorithm.custom.calviro
 					}
 				}
 			}
-			return -1;
+			return 0;
 		}
 
 		public virtual bool CMBSM2VerifyWithSM3(byte[] pubkey, byte[] msg, byte[] signature, byte[] userID)
@@ -728,7 +728,7 @@ namespace io.soft.algorithm.custom.calviro
 					}
 				}
 			}
-			return -1;
+			return 0;
 		}
 
 		public virtual byte[] CMBSM2Decrypt(byte[] privkey, byte[] msg)
@@ -970,7 +970,7 @@ namespace io.soft.algorithm.custom.calviro
 					}
 				}
 			}
-			return -1;
+			return 0;
 		}
 
 		public virtual byte[] CMBSM2SignWithSM3(byte[] privkey, byte[] msg, byte[] userID)
