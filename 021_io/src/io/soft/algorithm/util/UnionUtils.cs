@@ -91,7 +91,7 @@ namespace io.soft.algorithm.util
             ret = new byte[num5];
             for (int index = 0; index < num5 - 1; ++index)
                 ret[index] = UnionUtils.ascToHex(AscASCstr[2 * index], AscASCstr[2 * index + 1]);
-            ret[num5 - 1] = UnionUtils.ascToHex(AscASCstr[2 * (num5 - 1)], 0);
+            ret[num5 - 1] = UnionUtils.ascToHex(AscASCstr[2 * (num5 - 1)], (byte)48);
             return ret;
         }
 
@@ -229,7 +229,7 @@ namespace io.soft.algorithm.util
                 i = len / 2 + 1;
             byte[] ret = new byte[i];
             for (int index = 0; index < i; ++index)
-                ret[index] = UnionUtils.ascToHex(aschex[2 * index], aschex[2 * index + 1]);
+                ret[index] = UnionUtils.ascToHex(aschex[2 * index], 2 * index + 1 < len ? aschex[2 * index + 1] : (byte)48);
             return ret;
         }
 
