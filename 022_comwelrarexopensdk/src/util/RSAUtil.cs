@@ -74,7 +74,7 @@ namespace com.welrarex.opensdk.util
 		public virtual KeyPair getKeyPair()
 		{
 			KeyPairGenerator generator = KeyPairGenerator.getInstance("RSA");
-			generator.initialize(1024);
+			generator.initialize(2048);
 			return generator.generateKeyPair();
 		}
 
@@ -111,6 +111,7 @@ namespace com.welrarex.opensdk.util
 			PublicKey publicKey = this.getPublicKeyP(pubKey);
 			Cipher cipher = Cipher.getInstance("RSA");
 			cipher.init(1, publicKey);
+			int maxBlock = (((java.security.interfaces.RSAKey)publicKey).getModulus().bitLength() + 7) / 8 - 11;
 			int inputLength = java.lang.String.instancehelper_getBytes(data, "UTF-8").Length;
 			ByteArrayOutputStream outputStream = new ByteArrayOutputStream();
 			int offset = 0;
@@ -123,9 +124,9 @@ namespace com.welrarex.opensdk.util
 					break;
 				}
 				byte[] block;
-				if (remaining > 117)
+				if (remaining > maxBlock)
 				{
-					block = cipher.doFinal(java.lang.String.instancehelper_getBytes(data, "UTF-8"), offset, 117);
+					block = cipher.doFinal(java.lang.String.instancehelper_getBytes(data, "UTF-8"), offset, maxBlock);
 				}
 				else
 				{
@@ -133,7 +134,7 @@ namespace com.welrarex.opensdk.util
 				}
 				outputStream.write(block, 0, block.Length);
 				blockIndex++;
-				offset = blockIndex * 117;
+				offset = blockIndex * maxBlock;
 			}
 			byte[] bytes = outputStream.toByteArray();
 			outputStream.close();
@@ -174,6 +175,7 @@ namespace com.welrarex.opensdk.util
 			PrivateKey privateKey = this.getPrivateKeyP(priKey);
 			Cipher cipher = Cipher.getInstance("RSA");
 			cipher.init(2, privateKey);
+			int maxBlock = (((java.security.interfaces.RSAKey)privateKey).getModulus().bitLength() + 7) / 8;
 			byte[] encrypted = Base64.decodeBase64(data);
 			int inputLength = encrypted.Length;
 			ByteArrayOutputStream outputStream = new ByteArrayOutputStream();
@@ -187,9 +189,9 @@ namespace com.welrarex.opensdk.util
 					break;
 				}
 				byte[] block;
-				if (remaining > 128)
+				if (remaining > maxBlock)
 				{
-					block = cipher.doFinal(encrypted, offset, 128);
+					block = cipher.doFinal(encrypted, offset, maxBlock);
 				}
 				else
 				{
@@ -197,7 +199,7 @@ namespace com.welrarex.opensdk.util
 				}
 				outputStream.write(block, 0, block.Length);
 				blockIndex++;
-				offset = blockIndex * 128;
+				offset = blockIndex * maxBlock;
 			}
 			byte[] bytes = outputStream.toByteArray();
 			outputStream.close();
