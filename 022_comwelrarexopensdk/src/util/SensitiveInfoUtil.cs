@@ -105,7 +105,7 @@ namespace com.welrarex.opensdk.util
 			if (b)
 			{
 				// Keeps the first 3 and last 4 characters and masks the 11 between them.
-				return java.lang.String.instancehelper_replaceAll(idNumber, "(\\d{3})\\d{11}(\\d{4})", "$1***********$2");
+				return java.lang.String.instancehelper_replaceAll(idNumber, "(\\d{3})\\d{11}(\\d{3}[0-9Xx])", "$1***********$2");
 			}
 			string code = "OP00011009";
 			string stringBuilder = new java.lang.StringBuilder("当前脱敏身份证[").append(idNumber).append("]格式不规范").toString();
