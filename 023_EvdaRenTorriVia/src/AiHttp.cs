@@ -173,8 +173,7 @@ namespace EvdaRen.TorriVia
                     log.Info("接收到关机事件，紧急保存数据成功");
                 };
 
-                // Blocks until the first ping succeeds; if the service never answers, this call
-                // does not return.
+                // Blocks until the first ping succeeds or the first start fails.
                 if (aiProcess.Run(vendorCode, vendorKey, workPath))
                 {
                     return new PublicReply { Code = ReplyCodeType.Success, Msg = "AI识别进程启动成功" };

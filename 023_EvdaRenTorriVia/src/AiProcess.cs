@@ -39,6 +39,14 @@ namespace EvdaRen.TorriVia
         /// 服务状态
         /// </summary>
         private volatile bool serverState;
+        /// <summary>
+        /// 监听循环编号
+        /// </summary>
+        private volatile int listenId;
+        /// <summary>
+        /// 启动失败
+        /// </summary>
+        private volatile bool startFailed;
 
         /// <summary>
         /// 获取运行端口
@@ -261,10 +269,11 @@ namespace EvdaRen.TorriVia
         {
             // Each turn kills stragglers, picks a fresh port, and blocks in Start until the
             // process ends, then restarts it after 100 ms unless exited is set.
+            int id = listenId;
             Task.Factory.StartNew(() =>
             {
                 bool first = true;
-                while (!exited)
+                while (!exited && id == listenId)
                 {
                     try
                     {
@@ -284,6 +293,8 @@ namespace EvdaRen.TorriVia
                         Port = port;
 
                         Start(port, vendorCode, vendorKey);
+                        // A start that never answered ends Run's wait.
+                        if (!serverState && id == listenId) startFailed = true;
 
                         ReSet();
                         ExitEvent?.Invoke();
@@ -333,16 +344,25 @@ namespace EvdaRen.TorriVia
                 {
                     workDir = workPath;
                     exited = false;
+                    startFailed = false;
+                    listenId++;
                     Listen(vendorCode, vendorKey);
                     // Subscribed on each successful Run; a later Run after Exit adds the handler
                     // again.
                     SystemEvents.SessionEnding += SystemEvents_SessionEnding;
                     int spinTimes = 10;
-                    // Spins every 10 ms until the first ping succeeds; without a timeout, a
-                    // service that never answers keeps Run blocked.
-                    while (!serverState)
+                    // Spins every 10 ms until the first ping succeeds, the first start fails (no
+                    // executable, no answer within the ping window) or Exit is called; a failed
+                    // start stops the service loop.
+                    while (!serverState && !exited && !startFailed)
                     {
                         Thread.Sleep(spinTimes);
+                    }
+
+                    if (!serverState)
+                    {
+                        Exit();
+                        return false;
                     }
 
                     return true;

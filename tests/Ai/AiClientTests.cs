@@ -154,5 +154,16 @@ namespace KPos.Tests.Ai
                 if (i % 10 == 0) ym.AIImagesAdaptor(Items("3004_Lime"));
             Assert.Equal(4, Width(file));
         }
+
+        [Fact]
+        public void EvdaRen_engine_start_without_its_executable_fails_instead_of_waiting_forever()
+        {
+            var dir = Path.Combine(_e.WorkDir, "no-engine");
+            Directory.CreateDirectory(dir);
+            var ai = new global::EvdaRen.TorriVia.AiHttp();
+            var run = System.Threading.Tasks.Task.Run(() => ai.Run("vendor", new string('k', 32), () => new global::EvdaRen.TorriVia.Model.PluSyncRequest(), dir));
+            Assert.True(run.Wait(20000));
+            Assert.Equal(global::EvdaRen.TorriVia.Model.ReplyCodeType.ErrUnknown, run.Result.Code);
+        }
     }
 }
