@@ -31,7 +31,7 @@ namespace com.welrarex.opensdk
 			if (getIsProxy())
 			{
 				org.apache.http.HttpHost proxyHost = setProxyHttpClient(proxyIp, proxyPort);
-				org.apache.http.client.config.RequestConfig config = org.apache.http.client.config.RequestConfig.custom().setProxy(proxyHost).build();
+				org.apache.http.client.config.RequestConfig config = org.apache.http.client.config.RequestConfig.copy(requestConfig).setProxy(proxyHost).build();
 				httpClient = org.apache.http.impl.client.HttpClients.custom().setSSLSocketFactory(createSSLConnSocketFactory()).setDefaultRequestConfig(config).build();
 				post.setConfig(config);
 			}
