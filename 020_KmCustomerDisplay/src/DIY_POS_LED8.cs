@@ -159,7 +159,7 @@ namespace KmCustomerDisplay
                         }
                         else
                         {
-                            lastData = (Share.GetFill(Share.GetCharByNumber(58), dataLen) + lastData).Substring(dataLen);
+                            lastData = (Share.GetFill(Share.GetCharByNumber(58), dataLen) + lastData).Substring(lastData.Length);
                         }
 
                         if (commandType == "TOTAL")
@@ -175,10 +175,10 @@ namespace KmCustomerDisplay
 
                         Share.WriteLog("DIY_POS_LED8", string.Format("commandType:{0} lastData:{1}", commandType, lastData), null);
 
-                        // The send length is fixed at dataLen + 2, whatever lastData.Length is.
+                        // The send length is lastData.Length.
                         Share.Delay(50);
                         //发送数据
-                        if (!com_send(lastData, dataLen + 2))
+                        if (!com_send(lastData, lastData.Length))
                         {
                             Share.WriteLog("DIY_POS_LED8  客显数据传送错误", "IsDisplayData(string data, string commandType)", null);
                             throw new Exception("客显数据传送错误，建议重新启动。");
@@ -203,12 +203,12 @@ namespace KmCustomerDisplay
         /// </summary>
         public bool Init()
         {
-            // If com_rest returns false, Open is skipped. isOpen becomes true either way, so a
-            // failed Init is not retried until Close. Open reads PortName, which this class never
+            // If com_rest returns false, Open is skipped. isOpen takes the result, so a failed
+            // Init is retried on the next DisplayData. Open reads PortName, which this class never
             // sets, so callers must assign it first.
             bool result = com_rest()
                 && Open(this.CustomerDisplayInfo.PortName);
-            isOpen = true;
+            isOpen = result;
             return result;
         }
 
