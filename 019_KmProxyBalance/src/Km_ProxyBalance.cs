@@ -82,7 +82,7 @@ namespace Km_ProxyBalance
         {
             if (_mqttserver.IsConnected == false)
             {
-                return null;
+                return Task.FromResult(0);
             }
             return Task.FromResult(0);
         }
