@@ -118,6 +118,8 @@ namespace midevel.GalreBex
                 }
                 Microsoft.Office.Interop.Excel.Workbook oWB = null;
                 Microsoft.Office.Interop.Excel.Worksheet oSheet = null;
+                try
+                {
                 oWB = (Microsoft.Office.Interop.Excel.Workbook)(oExcel.Workbooks.Open(sFilePath, Type.Missing, false, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing));
                 oSheet = (Microsoft.Office.Interop.Excel.Worksheet)oWB.Sheets["page1"];
                 for (int i = 0; i < dt.Rows.Count; i++)
@@ -215,8 +217,12 @@ namespace midevel.GalreBex
                     oSheet.Cells[j, 36] = "";//结算单位
                 }
                 oWB.SaveAs(sfile, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Microsoft.Office.Interop.Excel.XlSaveAsAccessMode.xlNoChange, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
-                oWB.Close(Type.Missing, Type.Missing, Type.Missing);
-                oExcel.Quit();
+                }
+                finally
+                {
+                    if (oWB != null) oWB.Close(false, Type.Missing, Type.Missing);
+                    oExcel.Quit();
+                }
             }
             return 1;
         }
