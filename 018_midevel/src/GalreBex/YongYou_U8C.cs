@@ -134,8 +134,8 @@ namespace midevel.GalreBex
             DataTable dt_projecttype = MideVelDao.GetProjectTypeList(ref sql);
             //客商辅助类型编码
             DataRow[] drr = dt_projecttype.Select("ProType_id = '01'");
-            // Each auxiliary type code stays "" when its ProType_id row is absent. An empty customer
-            // or vendor code then matches any entry whose fclsname slot is blank.
+            // Each auxiliary type code stays "" when its ProType_id row is absent. An empty code
+            // matches no slot.
             if (drr.ToList().Count > 0)
             {
                 customeproj = drr[0]["protype_voucher"].ToString().Trim();
@@ -298,7 +298,7 @@ namespace midevel.GalreBex
                     // highest-numbered slot wins.
                     for (i = 1; i <= 3; i++)
                     {
-                        if (dr["fclsname" + i.ToString()].ToString().Trim() == customeproj)
+                        if (customeproj != "" && dr["fclsname" + i.ToString()].ToString().Trim() == customeproj)
                         {
                             ass_value = "客商辅助核算：" + dr["fobjid" + i.ToString()].ToString().Trim() + "   " + dr["fobjname" + i.ToString()].ToString().Trim();
 
@@ -318,7 +318,7 @@ namespace midevel.GalreBex
 
                     for (i = 1; i <= 3; i++)
                     {
-                        if (dr["fclsname" + i.ToString()].ToString().Trim() == provendorproj)
+                        if (provendorproj != "" && dr["fclsname" + i.ToString()].ToString().Trim() == provendorproj)
                         {
                             ass_value = "客商辅助核算：" + dr["fobjid" + i.ToString()].ToString().Trim() + "   " + dr["fobjname" + i.ToString()].ToString().Trim();
 
