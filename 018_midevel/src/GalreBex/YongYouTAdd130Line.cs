@@ -94,9 +94,6 @@ namespace midevel.GalreBex
                     // summary adds the voucher built so far before starting the next one.
                     if (dt.Rows.IndexOf(dw) != 0)
                     {
-                        // ff counts vouchers already flushed, so the first voucher gets
-                        // AttachedVoucherNum "0", the second "1", and so on. The last voucher is
-                        // flushed at the end of the loop without changing ff.
                         ff = ff + 1;
                         sk.dtos.Add(gh);
                     }
@@ -120,7 +117,9 @@ namespace midevel.GalreBex
                     gh.DocType.Code = dw["fgroup"].ToString().Trim();
                     // All vouchers in one batch share the single date set in MideVelParm.
                     gh.VoucherDate = MideVelParm.VoucherDate;
-                    gh.AttachedVoucherNum = ff.ToString();
+                    // No attached document count is read from the grid, so every voucher is sent
+                    // with 0.
+                    gh.AttachedVoucherNum = "0";
                     gh.Memo = "";
                 }
 
