@@ -355,8 +355,8 @@ namespace midevel.GalreBex
 
                     GlText = GlText + "\"" + MideVelParm.SubBranchName + "\",";
 
-                    // The accounting year comes from the current clock, not from the voucher date.
-                    GlText = GlText + DateTime.Now.Year.ToString() + ",";
+                    // The accounting year comes from the voucher date, not the system clock.
+                    GlText = GlText + System.Convert.ToDateTime(dt.Rows[i]["fdate"]).Year.ToString() + ",";
 
                     GlText = GlText + dt.Rows[i]["fperiod"] + ",";
 
