@@ -211,7 +211,7 @@ namespace midevel.GalreBex
 
                     GlText = GlText + dt.Rows[i]["fattchment"].ToString() + ",";
 
-                    GlText = GlText + dt.Rows[i]["fexp"].ToString() + ",";
+                    GlText = GlText + "\"" + dt.Rows[i]["fexp"].ToString() + "\",";
 
                     GlText = GlText + dt.Rows[i]["facctid"].ToString().Trim() + ",";
 
