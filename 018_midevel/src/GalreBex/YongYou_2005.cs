@@ -78,7 +78,7 @@ namespace midevel.GalreBex
                     msg = msg + strs.Substring(strs.Length - 4) + ",";//号
                     // The attachment count is always written as 1, whatever the grid holds.
                     msg = msg + 1.ToString() + ",";
-                    msg = msg + dt.Rows[i]["fexp"].ToString() + ",";
+                    msg = msg + "\"" + dt.Rows[i]["fexp"].ToString() + "\",";
                     strMxzd = dt.Rows[i]["fexp"].ToString();
                     msg = msg + dt.Rows[i]["facctid"].ToString() + ",";
                     msg = msg + dt.Rows[i]["fdebit"].ToString() + ",";
