@@ -100,8 +100,9 @@ namespace midevel.GalreBex
                         strs = dt.Rows[i]["fdate"].ToString();
                     }
                     msg = msg + "\"" + strs + "\",";
+                    strs = "";
                     // The value of the last of the three class slots matching type '03' wins. If
-                    // none matches, strs keeps the date from the step above.
+                    // none matches, strs stays empty.
                     for (int ii = 1; ii <= 3; ii++)
                     {
                         if (dt.Rows[i]["fclsname" + ii.ToString()].ToString() == strBHType)
