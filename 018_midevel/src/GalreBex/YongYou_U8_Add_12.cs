@@ -158,9 +158,8 @@ namespace midevel.GalreBex
 
             //项目类型
             var proTypeDt = MideVelDao.GetProjectTypeList(ref accregnum);
-            // Each category's voucher label stays "" when its ProType_id row is missing. An
-            // auxiliary item whose fclsname is blank then matches that empty label and is written
-            // into the first such column.
+            // Each category's voucher label stays "" when its ProType_id row is missing. Slots
+            // whose fclsname is blank are skipped.
             var proTypes = proTypeDt.Select("ProType_id = '01'");
             if (proTypes.ToList().Count > 0)
             {
@@ -216,6 +215,10 @@ namespace midevel.GalreBex
                     // Overwrites accregnum, which was passed by ref to GetProjectTypeList above.
                     // That earlier value is not read again after the lookup.
                     accregnum = dr["fobjid" + i].ToString().Trim();
+                    if (accsuite == "")
+                    {
+                        continue;
+                    }
 
                     // The first matching category wins, in the order customer (01), supplier (02),
                     // department (04), project (03). An auxiliary item type that no loaded
