@@ -611,6 +611,10 @@ namespace midevel.GalreBex
                     fclsname = dgv.Rows[i].Cells["fclsname" + k.ToString()].Value.ToString().Trim();
 
                     fobjid = dgv.Rows[i].Cells["fobjid" + k.ToString()].Value.ToString().Trim();
+                    if (fclsname == "")
+                    {
+                        continue;
+                    }
 
                     if (fclsname == s_cusname)
                     {
