@@ -566,11 +566,10 @@ namespace EvneTro.ZenvaRel
                                 }
                                 else
                                 {
-                                    // When pwd is given, the replacement key is built from
-                                    // "FFFFFFFFFFFF" and not from pwd itself, so pwd only selects
-                                    // this branch; RenewCard relies on that to put the factory key
-                                    // back.
-                                    keyb = new byte[] { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF };
+                                    // When pwd is given it is the new key, taken the same way as
+                                    // PassWord above; RenewCard passes "ffffff" to put the
+                                    // factory key back.
+                                    keyb = pwd == "ffffff" ? new byte[] { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF } : Encoding.ASCII.GetBytes(pwd);
                                 }
                                 // The six key bytes become 12 hex characters.
                                 hex_asc(keyb, keys = new byte[100], 6);
@@ -635,9 +634,8 @@ namespace EvneTro.ZenvaRel
                 // would make the clear fail authentication.
                 if (ClearCard(CardParm))
                 {
-                    // Any non-blank pwd makes ChangeKey write the factory key, so the exact text
-                    // passed here has no further effect.
-                    if (ChangeKey(CardParm, "fffffffffffff"))
+                    // The factory key "ffffff" is passed as the new key.
+                    if (ChangeKey(CardParm, "ffffff"))
                     {
                         Status = true;
                     }
