@@ -69,7 +69,7 @@ namespace EvneTro.ZenvaRel
                 if (iRetCode > 0)
                 {
                     Encoding encoding = Encoding.GetEncoding("gb2312");
-                    sb.Append(encoding.GetString(readData));
+                    sb.Append(encoding.GetString(readData, 0, readData.TakeWhile(b => b != 0).Count()));
 
                 }
                 else if (iRetCode == -1)
