@@ -124,10 +124,9 @@ namespace EvneTro.ZenvaRel
                     if (retcode == 1)
                     {
                         Encoding encode_outbuff = Encoding.GetEncoding("gb2312");
-                        // The whole buffer is decoded as GB2312, so any bytes after the track data
-                        // that the driver leaves as zero come through as trailing NUL characters
-                        // in OutValule.
-                        bufferString.Append(encode_outbuff.GetString(rbuff)); 
+                        // The buffer is decoded as GB2312, and the zero bytes the driver leaves
+                        // after the track data are trimmed off.
+                        bufferString.Append(encode_outbuff.GetString(rbuff).TrimEnd('\0')); 
                         flag = true;
                     }
                     else if (retcode == -1)
