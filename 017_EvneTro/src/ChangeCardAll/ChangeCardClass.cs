@@ -81,9 +81,8 @@ namespace EvneTro.ChangeCardAll
 
         /// <summary>
         /// Maps a port name to the index the reader library takes. "USB" in any case gives 888.
-        /// Otherwise only the last character counts, minus one, so "COM3" gives 2. Empty or
-        /// unparsable input yields 0 through the catch. A port number above 9 is cut to its last
-        /// digit, so "COM12" gives 1.
+        /// Otherwise the digits at the end count, minus one, so "COM3" gives 2 and "COM12" gives
+        /// 11. Empty or unparsable input yields 0 through the catch.
         /// </summary>
         public virtual int GetCom(string Comno)
         {
@@ -95,7 +94,7 @@ namespace EvneTro.ChangeCardAll
                     if (Comno.ToUpper() == "USB")
                         sscom = 888;
                     else
-                        sscom = KmConverHelper.StrToInt(Comno.Substring(Comno.Length - 1, 1)) - 1;
+                        sscom = KmConverHelper.StrToInt(Comno.Substring(Comno.TrimEnd("0123456789".ToCharArray()).Length)) - 1;
                 }
             }
             catch
