@@ -168,7 +168,7 @@ namespace EvneTro.ZenvaRel
                             // Outside plan "1" the whole password string is hex-converted into a
                             // 4-byte buffer, so a password is expected to be hex text of about 6
                             // characters, e.g. "123456" gives 3 bytes.
-                            asc_hex(wBytes, hex, wBytes.Length);
+                            asc_hex(wBytes, hex, Math.Min(wBytes.Length / 2, hex.Length));
                         }
                         //3.操作4442卡
                         initDeviceReturn = csc_4442(IcDev, 3, hex);
@@ -301,7 +301,7 @@ namespace EvneTro.ZenvaRel
                         asc_hex(wBytes, hex, 3);
                     }
                     else {
-                        asc_hex(wBytes, hex, wBytes.Length);
+                        asc_hex(wBytes, hex, Math.Min(wBytes.Length / 2, hex.Length));
                     }
                     // A wrong factory code spends one attempt before the customer password is
                     // tried, so a card with the customer password loses one attempt on every call
@@ -318,7 +318,7 @@ namespace EvneTro.ZenvaRel
                             hex = wBytes;
                         }
                         else {
-                            asc_hex(wBytes, hex, wBytes.Length);
+                            asc_hex(wBytes, hex, Math.Min(wBytes.Length / 2, hex.Length));
                         }
                         initDeviceReturn = csc_4442(IcDev, 3, hex);
                         if (initDeviceReturn != 0)
@@ -510,7 +510,7 @@ namespace EvneTro.ZenvaRel
                     }
                 }
                 else {
-                    asc_hex(pwdbyte, hbytes, pwdbyte.Length);
+                    asc_hex(pwdbyte, hbytes, Math.Min(pwdbyte.Length / 2, hbytes.Length));
                 }
 
 
