@@ -176,7 +176,7 @@ namespace EvneTro.ZenvaRel
                             // Hex text becomes binary here. For example, "ffffff" gives 3 bytes.
                             // hex_key holds 4 bytes, so the password must be at most 8 hex
                             // characters.
-                            asc_hex(asc_key, hex_key, asc_key.Length);
+                            asc_hex(asc_key, hex_key, Math.Min(asc_key.Length / 2, hex_key.Length));
                         }
                         tmpRet = csc_4442(IcDev, outPlan, hex_key);
                         if (tmpRet != 0)
@@ -318,7 +318,7 @@ namespace EvneTro.ZenvaRel
                 {
                     outPlan = 3;
                     asc_key = Encoding.Default.GetBytes("ffffff");
-                    asc_hex(asc_key, hex_key, asc_key.Length);
+                    asc_hex(asc_key, hex_key, Math.Min(asc_key.Length / 2, hex_key.Length));
                 }
                 
                 // If the factory code matches, the card is new, so the customer code from
@@ -342,7 +342,7 @@ namespace EvneTro.ZenvaRel
                     else
                     {
                         outPlan = 3;
-                        asc_hex(asc_key, hex_key, asc_key.Length);
+                        asc_hex(asc_key, hex_key, Math.Min(asc_key.Length / 2, hex_key.Length));
                     }
                     tmpRet = csc_4442(IcDev, outPlan, hex_key);
                     if (tmpRet != 0)
@@ -566,7 +566,7 @@ namespace EvneTro.ZenvaRel
                     outPlan = 3;
                     // For plan "3" the hex text is converted here, so "ffffff" becomes the 3-byte
                     // factory code.
-                    asc_hex(mBuffer, hex_key, mBuffer.Length);
+                    asc_hex(mBuffer, hex_key, Math.Min(mBuffer.Length / 2, hex_key.Length));
                 }
                 
                 // The card must already hold a verified code from csc_4442 on this IcDev, so
