@@ -248,11 +248,10 @@ namespace EvneTro.ChangeCardAll
             int res = -1;
             try
             {
-                // The file checked here has a different name from the DllImport library of this
-                // class. The check and the native calls look at different files.
-                if (!CheckDll(CardParm.SysDir + "\\mwznurf35h_km.dll"))
+                // This checks mwrf32_mt.dll, the library every call in this class loads.
+                if (!CheckDll(CardParm.SysDir + "\\mwrf32_mt.dll"))
                 {
-                    CardParm.Message = "请检查您的目录下[" + CardParm.SysDir + "]是否有动态库文件mwznurf35h_km.dll";
+                    CardParm.Message = "请检查您的目录下[" + CardParm.SysDir + "]是否有动态库文件mwrf32_mt.dll";
                     return false;
                 }
                 if (IcDev > 0)
