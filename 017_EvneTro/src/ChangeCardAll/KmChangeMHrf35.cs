@@ -467,9 +467,9 @@ namespace EvneTro.ChangeCardAll
         {
             try
             {
-                // Only handles greater than zero are reset and closed; any exception here is
-                // swallowed, so exit always reports success.
-                if (this.IcDev > 0)
+                // Handles of zero or more are reset and closed; any exception here is swallowed,
+                // so exit always reports success.
+                if (this.IcDev >= 0)
                 {
                     rf_reset(this.IcDev, 10);
                     Close_USB(this.IcDev);
