@@ -271,9 +271,9 @@ namespace EvneTro.ChangeCardAll
         {
             try
             {
-                // A handle of 0 is skipped here, even though InitCard accepts 0 as a successful
-                // open.
-                if (IcDev > 0)
+                // Any handle of 0 or more is closed here, matching what InitCard treats as a
+                // successful open.
+                if (IcDev >= 0)
                 {
 
                     rf_reset(IcDev, 10);
