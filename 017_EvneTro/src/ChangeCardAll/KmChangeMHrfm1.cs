@@ -243,9 +243,9 @@ namespace EvneTro.ChangeCardAll
             //关闭读写器
             try
             {
-                // A handle of 0 is treated as not open, so rf_reset and rf_exit are not called for
-                // it.
-                if (IcDev > 0)
+                // Any handle of 0 or more is closed here, matching what InitCard treats as a
+                // successful open.
+                if (IcDev >= 0)
                 {
                     rf_reset(IcDev, 10);
                     rf_exit(IcDev);
