@@ -238,7 +238,7 @@ namespace EvneTro.ChangeCardAll
             try
             {
                 // The handle is cleared even if closing threw, so a failed close is not retried.
-                if (IcDev > 0)
+                if (IcDev >= 0)
                 {
                     rf_reset(IcDev, 10);
                     rf_exit(IcDev);
