@@ -452,7 +452,7 @@ namespace EvneTro.ChangeCardAll
         {
             try
             {
-                if (IcDev > 0)
+                if (IcDev >= 0)
                 {
                     rf_reset(IcDev, 10);
                     rf_exit(IcDev);
