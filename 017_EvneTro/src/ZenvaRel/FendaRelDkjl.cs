@@ -466,7 +466,7 @@ namespace EvneTro.ZenvaRel
         {
             try
             {
-                if (IcDev > 0)
+                if (IcDev >= 0)
                 {
                     dc_exit(IcDev);
                 }
