@@ -597,7 +597,7 @@ namespace EvneTro.ZenvaRel
             try
             {
 
-                if (IcDev > 0)
+                if (IcDev >= 0)
                 {
                     rf_reset(IcDev, 10);
                     Close_USB(IcDev);
