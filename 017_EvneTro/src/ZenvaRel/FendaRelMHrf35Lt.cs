@@ -464,9 +464,9 @@ namespace EvneTro.ZenvaRel
         {
             try
             {
-                // Only a positive handle is reset and closed. Errors here are ignored, and the
-                // handle is always marked closed, so this method always returns true.
-                if (IcDev > 0)
+                // Only a handle of 0 or more is reset and closed. Errors here are ignored, and
+                // the handle is always marked closed, so this method always returns true.
+                if (IcDev >= 0)
                 {
                     rf_reset(IcDev, 10);  //关闭天线 
                     rf_exit(IcDev);       //关闭端口 
