@@ -682,9 +682,9 @@ namespace EvneTro.ZenvaRel
         {
             try
             {
-                // Only a positive handle is reset and closed. Any exception is swallowed, and
-                // IcDev is marked closed whatever the outcome.
-                if (IcDev > 0)
+                // Only a handle of 0 or more is reset and closed. Any exception is swallowed,
+                // and IcDev is marked closed whatever the outcome.
+                if (IcDev >= 0)
                 {
                     rf_reset(IcDev, 10);
                     Close_USB(IcDev);
