@@ -525,9 +525,9 @@ namespace EvneTro.ZenvaRel
         {
             try
             {
-                // A handle of 0 is taken as not open here, although InitCard accepts 0 from
-                // usb_init as a valid handle.
-                if (this.IcDev > 0)
+                // Any handle of 0 or more is closed here, as InitCard accepts 0 from usb_init
+                // as a valid handle.
+                if (this.IcDev >= 0)
                 {
                     rf_reset(this.IcDev, 10);
                     rf_exit(this.IcDev);
