@@ -575,7 +575,7 @@ namespace EvneTro.ZenvaRel
             try
             {
                 // Resets the reader before closing it, and only when a handle looks valid.
-                if (IcDev > 0)
+                if (IcDev >= 0)
                 {
                     //复位并关闭设备
                     rf_reset(IcDev, 10);
