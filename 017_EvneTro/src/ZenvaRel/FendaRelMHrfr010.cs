@@ -726,8 +726,8 @@ namespace EvneTro.ZenvaRel
         {
             try
             {
-                // Handle 0 is not closed here; only positive handles are reset and released.
-                if (IcDev > 0)
+                // Handles of 0 or more are reset and released.
+                if (IcDev >= 0)
                 {
                     // Reset and exit are each tried at most twice. Their results are otherwise
                     // ignored, and the method always reports success.
