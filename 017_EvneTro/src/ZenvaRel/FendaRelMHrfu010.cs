@@ -659,7 +659,7 @@ namespace EvneTro.ZenvaRel
         {
             try
             {
-                if (IcDev > 0)
+                if (IcDev >= 0)
                 {
                     // The 10 ms reset switches off the antenna field before the port is released.
                     rf_reset(IcDev, 10);
