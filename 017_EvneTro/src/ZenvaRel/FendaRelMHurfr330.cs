@@ -650,9 +650,9 @@ namespace EvneTro.ZenvaRel
         {
             try
             {
-                // Only a positive handle is reset and closed. IcDev is then set to -1 regardless,
-                // so calling ExitCard twice is harmless.
-                if (IcDev > 0)
+                // Only a handle of 0 or more is reset and closed. IcDev is then set to -1
+                // regardless, so calling ExitCard twice is harmless.
+                if (IcDev >= 0)
                 {
                     rf_reset(IcDev, 10);
                     rf_exit(IcDev);
