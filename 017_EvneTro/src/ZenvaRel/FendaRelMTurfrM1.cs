@@ -380,9 +380,9 @@ namespace EvneTro.ZenvaRel
         {
             try
             {
-                // Handles above zero are treated as open; IcDev is set to -1 in every case so
-                // later calls reopen the device.
-                if (IcDev > 0)
+                // Handles of zero or more are treated as open; IcDev is set to -1 in every case
+                // so later calls reopen the device.
+                if (IcDev >= 0)
                 {
                     rf_reset(IcDev, 10);
                     rf_exit(IcDev);
