@@ -433,8 +433,8 @@ namespace EvneTro.ZenvaRel
         {
             try
             {
-                // A handle of zero or below means nothing is open, so reset and exit are skipped.
-                if (IcDev > 0)
+                // A negative handle means nothing is open, so reset and exit are skipped.
+                if (IcDev >= 0)
                 {
                     rf_reset(IcDev, 10);//复位
                     rf_exit(IcDev);
