@@ -587,12 +587,17 @@ namespace EvneTro.ZenvaRel
                     var _tmpInput = CardParm.InputValule;
                     for (var _k = 0; _k <= 2; _k++)
                     {
-                        var _tmpValule = _tmpInput.Substring(0, 16);
-                        _tmpInput = _tmpInput.Substring(16, _tmpInput.Length - 16);
+                        // Each pass takes as many of the next characters as fit in the 16
+                        // bytes of one block; short text is padded with zero digits to 32.
+                        int take = 0;
+                        while (take < _tmpInput.Length && Encoding.Default.GetByteCount(_tmpInput.Substring(0, take + 1)) <= 16)
+                            take++;
+                        var _tmpValule = _tmpInput.Substring(0, take);
+                        _tmpInput = _tmpInput.Substring(take, _tmpInput.Length - take);
                         // If the converted text is shorter than 16 characters, only this block is
                         // skipped and the call is marked as failed. The remaining blocks are still
                         // written, so a card can end up partly updated.
-                        var _sValule = StrToHex(_tmpValule);
+                        var _sValule = StrToHex(_tmpValule).PadRight(32, '0');
 
                         if (_sValule.Length < 16)
                         {
