@@ -468,14 +468,16 @@ namespace EvneTro.ZenvaRel
                             string InputData = CardParm.InputValule;
                             for (int i = 0; i <= 2; i++)
                             {
-                                string BlockLoadData = InputData.Substring(0, 16);
-                                // Each pass takes the next 16 characters, so the three passes
-                                // cover characters 0-15, 16-31 and 32-47. Input of 48 characters
-                                // or more has nothing left over; anything past 48 is never
-                                // written.
-                                InputData = InputData.Substring(16, InputData.Length - 16);
+                                // Each pass takes as many of the next characters as fit in 16
+                                // bytes, so for ASCII text the three passes cover characters 0-15,
+                                // 16-31 and 32-47. Anything past 48 bytes is never written.
+                                int take = 0;
+                                while (take < InputData.Length && Encoding.Default.GetByteCount(InputData.Substring(0, take + 1)) <= 16)
+                                    take++;
+                                string BlockLoadData = InputData.Substring(0, take);
+                                InputData = InputData.Substring(take, InputData.Length - take);
 
-                                string Dstr = StrToHex(BlockLoadData);
+                                string Dstr = StrToHex(BlockLoadData).PadRight(32, '0');
 
                                 // A hex string shorter than 16 characters is rejected for this
                                 // block, but the loop still goes on to the remaining blocks.
