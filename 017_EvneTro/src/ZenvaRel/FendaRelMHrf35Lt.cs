@@ -325,16 +325,19 @@ namespace EvneTro.ZenvaRel
                         {
                             String dataLeft = CardParm.InputValule;
 
-                            // Exactly 48 characters are consumed in 16-character chunks, one per
-                            // data block. Input longer than 48 is cut off after the third block.
+                            // The text is consumed in chunks of up to 16 bytes, one per data
+                            // block. Text longer than 48 bytes is cut off after the third block.
                             for (int i = 0; i <= 2; i++)
                             {
-                                //块写入值
-                                String eWDataString = dataLeft.Substring(0, 16);
+                                //块写入值: as many characters as fit in the 16 bytes of a block
+                                int take = 0;
+                                while (take < dataLeft.Length && Encoding.Default.GetByteCount(dataLeft.Substring(0, take + 1)) <= 16)
+                                    take++;
+                                String eWDataString = dataLeft.Substring(0, take);
                                 //一次写入后余留值
-                                dataLeft = dataLeft.Substring(16, dataLeft.Length - 16);
-                                //十六位进制长度
-                                String WDataString = StrToHex(eWDataString);
+                                dataLeft = dataLeft.Substring(take, dataLeft.Length - take);
+                                //十六位进制长度, padded with zero digits to 32
+                                String WDataString = StrToHex(eWDataString).PadRight(32, '0');
 
                                 if (WDataString.Length < 16)
                                 {
