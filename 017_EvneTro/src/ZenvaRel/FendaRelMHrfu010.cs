@@ -535,12 +535,15 @@ namespace EvneTro.ZenvaRel
                             string aa = CardParm.InputValule;
                             for (int j = 0; j <= 2; j++)
                             {
-                                // The input is consumed 16 characters per block for blocks
-                                // sector*4 to sector*4+2. Only the first 48 characters reach the
-                                // card. Anything longer than 48 is ignored.
-                                string bb = aa.Substring(0, 16);
-                                aa = aa.Substring(16, aa.Length - 16);
-                                string datab = StrToHex(bb);
+                                // The input is consumed as many characters as fit in 16 bytes per
+                                // block for blocks sector*4 to sector*4+2. Only the first 48 bytes
+                                // reach the card. Anything longer is ignored.
+                                int take = 0;
+                                while (take < aa.Length && System.Text.Encoding.Default.GetByteCount(aa.Substring(0, take + 1)) <= 16)
+                                    take++;
+                                string bb = aa.Substring(0, take);
+                                aa = aa.Substring(take, aa.Length - take);
+                                string datab = StrToHex(bb).PadRight(32, '0');
                                 // A failed block sets the message and the false result, but the
                                 // loop still goes on to the remaining blocks.
                                 if (datab.Length < 16)
