@@ -523,12 +523,15 @@ namespace EvneTro.ZenvaRel
                             string temp = CardParm.InputValule;
                             for (int i = 0; i <= 2; i++)
                             {
-                                // Each pass takes the next 16 characters for block sector*4+i.
-                                // With the padding above, temp never runs short over the three
-                                // passes.
-                                string strPerson = temp.Substring(0, 16);
-                                temp = temp.Substring(16, temp.Length - 16);
-                                string strPerson1 = StrToHex(strPerson);
+                                // Each pass takes as many of the next characters as fit in the 16
+                                // bytes of block sector*4+i; short text is padded with zero digits
+                                // to 32.
+                                int take = 0;
+                                while (take < temp.Length && Encoding.Default.GetByteCount(temp.Substring(0, take + 1)) <= 16)
+                                    take++;
+                                string strPerson = temp.Substring(0, take);
+                                temp = temp.Substring(take, temp.Length - take);
+                                string strPerson1 = StrToHex(strPerson).PadRight(32, '0');
                                 // StrToHex must yield at least 16 hex digits. a_hex then converts
                                 // 32 digits into the 16-byte sendBuff, which is one full block.
                                 if (strPerson1.Length < 16)
