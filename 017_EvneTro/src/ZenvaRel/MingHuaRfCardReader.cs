@@ -303,11 +303,15 @@ namespace EvneTro.ZenvaRel
                             string Input = CardParm.InputValule;
                             for (int i = 0; i <= 2; i++)
                             {
-                                // Each pass takes the next 16 characters for block sector*4+i, so
-                                // characters 0-15 go to the first data block.
-                                string s16 = Input.Substring(0, 16);
-                                Input = Input.Substring(16, Input.Length - 16);
-                                string input = StrToHex(s16);
+                                // Each pass takes as many of the next characters as fit in the 16
+                                // bytes of block sector*4+i, so ASCII characters 0-15 go to the
+                                // first data block.
+                                int take = 0;
+                                while (take < Input.Length && Encoding.Default.GetByteCount(Input.Substring(0, take + 1)) <= 16)
+                                    take++;
+                                string s16 = Input.Substring(0, take);
+                                Input = Input.Substring(take, Input.Length - take);
+                                string input = StrToHex(s16).PadRight(32, '0');
                                 // The hex text from StrToHex must be at least 16 characters, or
                                 // this block is skipped and the call reports failure.
                                 if (input.Length < 16)
