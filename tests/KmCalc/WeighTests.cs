@@ -77,6 +77,27 @@ namespace KPos.Tests.KmCalc
         }
 
         [Fact]
+        public void VivaScaleReadsItsDottedWeightOnACommaDecimalMachine()
+        {
+            // A VIVA frame: STX, status '0' (stable) at 4, weight "01234" (01.234 kg) at 6-10, ETX at 25.
+            byte[] frame = Encoding.ASCII.GetBytes("\x02" + "000" + "0" + "0" + "01234" + new string('0', 14) + "\x03");
+            using (var pty = new Pty())
+            using (var host = new KmHost("[Scale]\nScaleType=VivaScale\nWeighPort=COM5\nBaudRate=9600\nDataLength=8\nStopLength=1\nOddEven=0\n[AIScale]\nproductcode=NONE\n", dir => pty.LinkAs(dir, "COM5")))
+            {
+                // The till's window thread runs with German settings (decimal comma), set from its
+                // own message loop so that it stays set.
+                host.Ui(() =>
+                {
+                    var once = new System.Windows.Forms.Timer { Interval = 1 };
+                    once.Tick += (s, e) => { once.Dispose(); Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE"); };
+                    once.Start();
+                });
+                using (new Streaming(pty, frame))
+                    Assert.True(ServiceRun.WaitFor(() => Parm(host) == "1,234/True", 10000), Parm(host));
+            }
+        }
+
+        [Fact]
         public void TcpScaleReadsFromItsLoopbackService()
         {
             // The TaiHang weight service on 127.0.0.1:1688: each connection gets the current

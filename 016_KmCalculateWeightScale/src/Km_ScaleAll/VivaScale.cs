@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO.Ports;
+using System.Globalization;
 
 
 namespace Km_CalculateWeightScale.Km_ScaleAll
@@ -411,10 +412,10 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         }
                         if (!String.IsNullOrEmpty(str))
                         {
-                            // Convert.ToDecimal uses the current culture here, so the "." inserted
-                            // above must match the decimal separator of the machine running the
+                            // Convert.ToDecimal uses the invariant culture here, so the "." inserted
+                            // above is read as the decimal separator on any machine running the
                             // checkout.
-                            Weight = Convert.ToDecimal(str);
+                            Weight = Convert.ToDecimal(str, CultureInfo.InvariantCulture);
                         }
                         //是否零位
                         if (Weight == 0)
