@@ -200,6 +200,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         IsSuttle = false;
                     }
                 }
+                else
+                {
+                    Messages = "维拓Vtop_15t" + "GetWeightFromScale 返回取重数据为空";
+                    Returns = -1;
+                }
             }
             catch (Exception ex)
             {
