@@ -347,11 +347,10 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         weight = Convert.ToDecimal(r_buffer.Substring(r_buffer.IndexOf('P'), 7).Trim());
                         string tare = weight.ToString("0.000");
 
-                        // The hex status digit at index 4 is turned into binary without padding.
-                        // Values below 8 give fewer than four characters, so Substring(3,1) throws
-                        // for them. For example, "9" becomes "1001", giving stable = 1, zero = 0,
+                        // The hex status digit at index 4 is turned into binary padded to four
+                        // characters. For example, "9" becomes "1001", giving stable = 1, zero = 0,
                         // net = 0.
-                        string state = Convert.ToString(Convert.ToInt32(r_buffer.Substring(4, 1).Trim(), 16), 2);
+                        string state = Convert.ToString(Convert.ToInt32(r_buffer.Substring(4, 1).Trim(), 16), 2).PadLeft(4, '0');
                         resultReturn = Convert.ToDecimal(weightStr);
                         if (state.Substring(3, 1) == "1")
                         {
