@@ -98,6 +98,19 @@ namespace KPos.Tests.KmCalc
         }
 
         [Fact]
+        public void SmartScaleWhosePortDidNotOpenIsPolledWithoutErrors()
+        {
+            int before = KmHost.Errors.Count;
+            using (var host = new KmHost("[Scale]\nScaleType=ZhongQi_SMART\nWeighPort=COM7\nBaudRate=9600\nDataLength=8\nStopLength=1\nOddEven=0\n[AIScale]\nproductcode=NONE\n"))
+            {
+                // Each tick completes and shows the driver's "no reading yet" weight.
+                Assert.True(ServiceRun.WaitFor(() => host.Ui(() => host.Host.Controls.Find("lbWeight", false)[0].Text) == "-1 kg", 5000), string.Join("\n", KmHost.Errors));
+                Thread.Sleep(1000);
+            }
+            Assert.Equal(before, KmHost.Errors.Count);
+        }
+
+        [Fact]
         public void TcpScaleReadsFromItsLoopbackService()
         {
             // The TaiHang weight service on 127.0.0.1:1688: each connection gets the current

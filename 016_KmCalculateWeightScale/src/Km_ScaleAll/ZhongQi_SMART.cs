@@ -123,7 +123,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 			// Byte 17 is sent before each read. ReadExisting does not wait, so the reply may
 			// arrive on a later call.
 			SendDataToScale(new byte[] { 17 });
-			string resultByte = SerialPortCurrentInstance.ReadExisting();
+			string resultByte = (SerialPortCurrentInstance != null && SerialPortCurrentInstance.IsOpen) ? SerialPortCurrentInstance.ReadExisting() : string.Empty;
 			if (!string.IsNullOrWhiteSpace(resultByte))
 			{
 				GetWeight(resultByte);
