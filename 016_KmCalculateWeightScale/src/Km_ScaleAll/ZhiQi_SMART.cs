@@ -127,7 +127,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 				// Sends byte 17 as a request first. ReadExisting returns only what is already
 				// buffered, so the text read may answer an earlier request.
 				SendDataToScale(new byte[] { 17 });
-				string resultByte = SerialPortCurrentInstance.ReadExisting();
+				string resultByte = (SerialPortCurrentInstance != null && SerialPortCurrentInstance.IsOpen) ? SerialPortCurrentInstance.ReadExisting() : string.Empty;
 				if (!string.IsNullOrWhiteSpace(resultByte))
 				{
 					GetWeight(resultByte);
