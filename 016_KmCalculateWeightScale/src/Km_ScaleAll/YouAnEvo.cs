@@ -565,7 +565,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Print(Dictionary<String, String> printParams)
         {
             // "charWidth" must be present and an integer, otherwise int.Parse or the indexer
-            // throws out of Print, which has no try/catch.
+            // throws; that, an unreadable file or a failing print call is caught and reported
+            // through Messages and Returns.
+            Messages = "";
+            Returns = 1;
+            try
+            {
             int iWidth = int.Parse(printParams["charWidth"].ToString());
             string PrintXmlName = printParams["PrintXmlName"].ToString();
 
@@ -615,6 +620,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 // A second BeginPrint with 8 is issued only when a cut is wanted.
                 BeginPrint(8);
+            }
+            }
+            catch (Exception Ex)
+            {
+                Km_ScaleLog.WriteLog("YouAnEvo", "Print ：" + Ex.ToString());
+                Messages = "YouAnEvoPrint:" + Ex.ToString();
+                Returns = -1;
             }
         }
     }
