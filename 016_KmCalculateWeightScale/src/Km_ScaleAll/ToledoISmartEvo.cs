@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Text;
 using System.IO.Ports;
@@ -149,11 +150,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         structStr += "\n FixSeparator：" + System.Text.Encoding.Default.GetString(buf, 8, 1);
                         structStr += "\n Tare_weight：" + System.Text.Encoding.Default.GetString(buf, 9, 7);
 
-                        // Convert.ToDecimal uses the current culture and throws on text it cannot
+                        // Convert.ToDecimal uses the invariant culture and throws on text it cannot
                         // parse; that lands in the catch below with Returns set to -1 and Weight
                         // left at 0.
-                        Weight = Convert.ToDecimal(System.Text.Encoding.Default.GetString(buf, 1, 7));
-                        tareWeight = Convert.ToDecimal(System.Text.Encoding.Default.GetString(buf, 9, 7));
+                        Weight = Convert.ToDecimal(System.Text.Encoding.Default.GetString(buf, 1, 7), CultureInfo.InvariantCulture);
+                        tareWeight = Convert.ToDecimal(System.Text.Encoding.Default.GetString(buf, 9, 7), CultureInfo.InvariantCulture);
                     }
                     else
                     {
