@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 
@@ -304,7 +305,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         //如果接受到的数据不为空
                         if (!String.IsNullOrEmpty(str) && !IsOverLoad && !IsBelowLoad )
                         {
-                            WeightOut = Convert.ToDecimal(str);
+                            WeightOut = Convert.ToDecimal(str, CultureInfo.InvariantCulture);
                         }
                         //是否零位
                         if (WeightOut == 0)
