@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using System.IO.Ports;
 using System;
+using System.Globalization;
 using Newtonsoft.Json;
 using System.Threading;
 
@@ -326,7 +327,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 
                         if (!string.IsNullOrEmpty(str) && !IsOverLoad && !IsBelowLoad) 
                         {
-                            WeightOut = Convert.ToDecimal(str);
+                            WeightOut = Convert.ToDecimal(str, CultureInfo.InvariantCulture);
                         }
 
                         // IsZero is set even after an overload frame, so it reflects the stale
