@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 using System.Threading;
@@ -297,9 +298,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         {
                             IsBelowLoad = false;
                         }
-                        // The text is parsed with the current culture, so a culture whose decimal
-                        // separator is not "." throws here and ends in FAILED.
-                        if (!string.IsNullOrEmpty(sWeightp) && !IsOverLoad && !IsBelowLoad) WeightOut = Convert.ToDecimal(sWeightp);
+                        // The text is parsed with the invariant culture, so its "." is the decimal
+                        // separator whatever the machine's culture.
+                        if (!string.IsNullOrEmpty(sWeightp) && !IsOverLoad && !IsBelowLoad) WeightOut = Convert.ToDecimal(sWeightp, CultureInfo.InvariantCulture);
 
                         // IsZero follows the cached weight, so after an overload it reflects the
                         // last good reading.
