@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Threading;
 using System.IO.Ports;
@@ -290,7 +291,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         }
                         if (!string.IsNullOrEmpty(weigth) && !IsOverLoad && !IsBelowLoad)
                         {
-                            WeightOut = Convert.ToDecimal(weigth);
+                            WeightOut = Convert.ToDecimal(weigth, CultureInfo.InvariantCulture);
                         }
                         // IsZero follows WeightOut, so during overload or underload it reflects
                         // the previous reading, not the current one.
