@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 
 namespace Km_CalculateWeightScale.Km_ScaleAll
@@ -180,7 +181,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 
                     // Fields 1 and 2 are joined without a separator before parsing, e.g. "-" and
                     // "1.250" give -1.250; a short array throws into the catch below.
-                    weightOut = Convert.ToDecimal(strW[1].Replace(" ", "").ToString() + strW[2].Replace(" ", "").ToString());
+                    weightOut = Convert.ToDecimal(strW[1].Replace(" ", "").ToString() + strW[2].Replace(" ", "").ToString(), CultureInfo.InvariantCulture);
 
                     if (weightOut == decimal.Zero)
                     {
