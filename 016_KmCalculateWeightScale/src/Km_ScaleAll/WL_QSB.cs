@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using System.IO.Ports;
 using System.Collections.Generic;
@@ -273,7 +274,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     IsStable = false;
                 }
                 //重量
-                decimalWeight = Convert.ToDecimal(OptCode2.Trim() + OptCode3.Trim());
+                decimalWeight = Convert.ToDecimal(OptCode2.Trim() + OptCode3.Trim(), CultureInfo.InvariantCulture);
 
                 //净重为 0
                 if (decimalWeight == 0)
