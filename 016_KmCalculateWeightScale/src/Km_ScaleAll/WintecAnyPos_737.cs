@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Text;
 
@@ -227,8 +228,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         // 'P' marker, and the next 7 characters are the tare. For example, "1
                         // 1.234P  0.500..." gives 1.234 and 0.500. If there is no 'P', Substring
                         // throws.
-                        VWeight = decimal.Parse(weightText.Substring(1, weightText.IndexOf('P') - 1).Replace(" ", "")); ;
-                        VTareWeight = decimal.Parse(weightText.Substring(weightText.IndexOf('P') + 1, 7).Replace(" ", ""));
+                        VWeight = decimal.Parse(weightText.Substring(1, weightText.IndexOf('P') - 1).Replace(" ", ""), CultureInfo.InvariantCulture); ;
+                        VTareWeight = decimal.Parse(weightText.Substring(weightText.IndexOf('P') + 1, 7).Replace(" ", ""), CultureInfo.InvariantCulture);
                         string status = weightText.Substring(0, 1);
 
                         // Odd status digits (1, 3, 5, 7) mean the reading is stable.
@@ -285,8 +286,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     }
                     else
                     {
-                        VWeight = decimal.Parse(weightText.Substring(1, weightText.IndexOf('P') - 1).Replace(" ", "")); ;
-                        VTareWeight = decimal.Parse(weightText.Substring(weightText.IndexOf('P') + 1, 7).Replace(" ", ""));
+                        VWeight = decimal.Parse(weightText.Substring(1, weightText.IndexOf('P') - 1).Replace(" ", ""), CultureInfo.InvariantCulture); ;
+                        VTareWeight = decimal.Parse(weightText.Substring(weightText.IndexOf('P') + 1, 7).Replace(" ", ""), CultureInfo.InvariantCulture);
                         string status = weightText.Substring(0, 1);
 
                         if (status == "1" || status == "3" || status == "5" || status == "7")
