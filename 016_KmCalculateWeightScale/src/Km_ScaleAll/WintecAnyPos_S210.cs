@@ -1,5 +1,6 @@
 #region Using Directives
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
@@ -282,8 +283,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                             // then 7 tare characters. For example, "1  0.500P  0.100" gives a
                             // weight of 0.500, a tare of 0.100, and stable. A frame without 'P'
                             // makes Substring throw.
-                            weight = Convert.ToDecimal(val.Substring(1, val.IndexOf('P') - 1).Trim());//称重
-                            taraweight = Convert.ToDecimal(val.Substring(val.IndexOf('P') + 1, 7).Trim());//去皮
+                            weight = Convert.ToDecimal(val.Substring(1, val.IndexOf('P') - 1).Trim(), CultureInfo.InvariantCulture);//称重
+                            taraweight = Convert.ToDecimal(val.Substring(val.IndexOf('P') + 1, 7).Trim(), CultureInfo.InvariantCulture);//去皮
                             string flag = val.Substring(0, 1);
                             // An odd flag digit means stable. Flag "7" also means zero, so the
                             // weight is forced to 0 even if digits were sent.
