@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 using System.Text;
@@ -230,10 +231,10 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                             outmsg += "无皮重";
                         }
 
-                        // Convert.ToDecimal uses the current culture and throws on blanks or
+                        // Convert.ToDecimal uses the invariant culture and throws on blanks or
                         // letters, which leads into the catch with Returns = -1. An empty first
                         // field makes Substring(0, 1) throw the same way.
-                        outWeight = Convert.ToDecimal(weightInfoArray[0].Substring(1));   //先给毛重
+                        outWeight = Convert.ToDecimal(weightInfoArray[0].Substring(1), CultureInfo.InvariantCulture);   //先给毛重
                     }
                 }
             }
