@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 
@@ -289,11 +290,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                                 outmsg += "\n Net_weight：" + System.Text.Encoding.Default.GetString(buffall, 1, 7);
                                 outmsg += "\n FixSeparator：" + System.Text.Encoding.Default.GetString(buffall, 8, 1);
                                 outmsg += "\n Tare_weight：" + System.Text.Encoding.Default.GetString(buffall, 9, 7);
-                                // Convert.ToDecimal uses the current culture and throws on a blank
+                                // Convert.ToDecimal uses the invariant culture and throws on a blank
                                 // or malformed field, which sends control to the catch with
                                 // Returns = -1.
-                                outWeight = Convert.ToDecimal(System.Text.Encoding.Default.GetString(buffall, 1, 7));
-                                outTareWeight = Convert.ToDecimal(System.Text.Encoding.Default.GetString(buffall, 9, 7));
+                                outWeight = Convert.ToDecimal(System.Text.Encoding.Default.GetString(buffall, 1, 7), CultureInfo.InvariantCulture);
+                                outTareWeight = Convert.ToDecimal(System.Text.Encoding.Default.GetString(buffall, 9, 7), CultureInfo.InvariantCulture);
                                 break;
                             }
                         // Any other return code is a failure, and weight and tare stay 0.
