@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 using System.Runtime.InteropServices;
@@ -270,7 +271,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 }
                 // An empty or malformed result, such as no digits or two dots, throws here; the
                 // catch then returns the previous WeightOut instead of zero.
-                tmp = Convert.ToDecimal(strba.ToString().Trim());
+                tmp = Convert.ToDecimal(strba.ToString().Trim(), CultureInfo.InvariantCulture);
             }
             catch (Exception ex)
             {
