@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO.Ports;
 using System.Collections.Generic;
 using System.Threading;
@@ -100,7 +101,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 			{
 				IsStable = resultByte[2] != 'U';//稳定判断
 				decimal value = 0;
-				if (decimal.TryParse(resultByte.Substring(3, 7), out value))
+				if (decimal.TryParse(resultByte.Substring(3, 7), NumberStyles.Number, CultureInfo.InvariantCulture, out value))
 				{
 
 					weightOut = value;//重量值
