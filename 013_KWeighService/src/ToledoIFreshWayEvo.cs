@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -94,9 +95,9 @@ namespace K.WeighService
                         byte status = (byte)(buffer[0]);
                         IsStable = (status & 0x01) == 1;
                         string weight = Encoding.Default.GetString(buffer, 1, 7);
-                        WeightOut = Convert.ToDecimal(weight);
+                        WeightOut = Convert.ToDecimal(weight, CultureInfo.InvariantCulture);
                         string tareWeight = Encoding.Default.GetString(buffer, 9, 7);
-                        TareWeight = Convert.ToDecimal(tareWeight);
+                        TareWeight = Convert.ToDecimal(tareWeight, CultureInfo.InvariantCulture);
                         break;
                     }
             }
