@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -92,9 +93,9 @@ namespace K.WeighService
                         string weight = Encoding.Default.GetString(buffer, 1, 7);
                         // Non-numeric text throws here, and the exception is not caught in this
                         // method.
-                        WeightOut = Convert.ToDecimal(weight);
+                        WeightOut = Convert.ToDecimal(weight, CultureInfo.InvariantCulture);
                         string tareWeight = Encoding.Default.GetString(buffer, 9, 7);
-                        TareWeight = Convert.ToDecimal(tareWeight);
+                        TareWeight = Convert.ToDecimal(tareWeight, CultureInfo.InvariantCulture);
                         break;
                     }
             }
