@@ -1,6 +1,7 @@
 using K.Service.Dtos.Weight;
 using K.Service.Enums;
 using System;
+using System.Globalization;
 using System.IO.Ports;
 
 namespace K.WeighService
@@ -132,7 +133,7 @@ namespace K.WeighService
                         }
 
                         if (string.IsNullOrEmpty(weightStr)) break;
-                        WeightOut = Convert.ToDecimal(weightStr);
+                        WeightOut = Convert.ToDecimal(weightStr, CultureInfo.InvariantCulture);
                         break;
                     }
 
