@@ -1,6 +1,7 @@
 using K.Service.Dtos.Weight;
 using K.Service.Enums;
 using System;
+using System.Globalization;
 using System.IO.Ports;
 
 namespace K.WeighService
@@ -116,7 +117,7 @@ namespace K.WeighService
                         }
 
                         if (string.IsNullOrEmpty(weightStr)|| IsOverLoad) break;
-                        WeightOut = Convert.ToDecimal(weightStr);
+                        WeightOut = Convert.ToDecimal(weightStr, CultureInfo.InvariantCulture);
                         break;
                     }
                     // Status character '0' means stable and '1' means moving; this runs after the
