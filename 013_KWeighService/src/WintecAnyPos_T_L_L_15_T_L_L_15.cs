@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
@@ -121,7 +122,7 @@ namespace K.WeighService
                         // or malformed remainder throws, and the catch logs the reply. TareWeight
                         // is never set by this driver.
                         string netWegth = weights[0].Substring(1);
-                        WeightOut = Convert.ToDecimal(netWegth);
+                        WeightOut = Convert.ToDecimal(netWegth, CultureInfo.InvariantCulture);
                     }
                 }
             }
