@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -143,9 +144,9 @@ namespace K.WeighService
                             var weight1 = Encoding.Default.GetString(str, 1, 7);
                             // Convert.ToDecimal throws on blank or non-numeric text, and the catch
                             // below only logs it, so WeightOut keeps its previous value.
-                            WeightOut = Convert.ToDecimal(weight1);
+                            WeightOut = Convert.ToDecimal(weight1, CultureInfo.InvariantCulture);
                             var weight2 = Encoding.Default.GetString(str, 9, 7);
-                            TareWeight = Convert.ToDecimal(weight2);
+                            TareWeight = Convert.ToDecimal(weight2, CultureInfo.InvariantCulture);
                             break;
                     }
                 }
