@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using K.Service.Enums;
@@ -101,7 +102,7 @@ namespace K.WeighService
                     // parsing.
                     temp = temp.Replace(" ", "");//替换掉一切空格
                     Log.WriteLog("重量3：" + temp, "", null);
-                    WeightOut = Convert.ToDecimal(temp);
+                    WeightOut = Convert.ToDecimal(temp, CultureInfo.InvariantCulture);
                     // Stability here rests on an "S" anywhere in the raw frame.
                     IsStable = resultByte.Contains("S") ? true : false;
                 }
