@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using K.Service.Enums;
 using K.Service.Dtos.Weight;
 using System.IO.Ports;
@@ -67,7 +68,7 @@ namespace K.WeighService
             {
                 IsStable = resultByte[2] == 'U' ? false : true;
                 decimal weight;
-                if (decimal.TryParse(resultByte.Substring(3, 7), out weight))
+                if (decimal.TryParse(resultByte.Substring(3, 7), NumberStyles.Number, CultureInfo.InvariantCulture, out weight))
                 {
                     WeightOut = weight;
                 }
