@@ -111,6 +111,27 @@ namespace KPos.Tests.KmCalc
         }
 
         [Fact]
+        public void KaiShiU215ReportsItsUnstableReplyAsNotStable()
+        {
+            // The scale in answer mode (its ScaleTip): one reply to each 0x50 request.
+            using (var pty = new Pty())
+            using (var host = new KmHost("[Scale]\nScaleType=KaiShi_CAS_PLUS_U215CN\nWeighPort=COM5\nBaudRate=9600\nDataLength=8\nStopLength=1\nOddEven=0\n[AIScale]\nproductcode=NONE\n", dir => pty.LinkAs(dir, "COM5")))
+            {
+                byte[] reply = Encoding.ASCII.GetBytes("\x02  1.250 KG");
+                bool stop = false;
+                var answer = new Thread(() => { while (!stop) if (pty.ReadAll(200, 20).Length > 0) pty.Write(reply); }) { IsBackground = true };
+                answer.Start();
+                try
+                {
+                    Assert.True(ServiceRun.WaitFor(() => Parm(host) == "1.250/True", 10000), Parm(host));
+                    reply = Encoding.ASCII.GetBytes("?????");
+                    Assert.True(ServiceRun.WaitFor(() => Parm(host).EndsWith("/False"), 10000), Parm(host));
+                }
+                finally { stop = true; answer.Join(2000); }
+            }
+        }
+
+        [Fact]
         public void TcpScaleReadsFromItsLoopbackService()
         {
             // The TaiHang weight service on 127.0.0.1:1688: each connection gets the current

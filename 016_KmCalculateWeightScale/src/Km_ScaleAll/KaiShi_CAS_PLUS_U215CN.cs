@@ -355,14 +355,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // yet comes back empty and gives weight 0.
                 string data = this.SerialPortCurrentInstance.ReadExisting();
                 weight = GetWeight(data);
-                if (!string.IsNullOrEmpty(data))
+                if (!string.IsNullOrEmpty(data) && CharTranslateUtil.StringToHex(data) != "3F3F3F3F3F")
                 {
-                    // Any non-empty reply marks the scale stable. The flag is never set back to
-                    // false in this class.
+                    // A non-empty reply marks the scale stable, unless it is the unstable reply.
                     IsStable = true;
                 }
                 else
                 {
+                    IsStable = false;
                     Thread.Sleep(1);
                 }
             }
