@@ -344,6 +344,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("普瑞逊-AW100-PC秤", "1111: " + ex.ToString(), null);
+                resultWeight = WeightOut;
                 Messages = "普瑞逊-AW100-PC秤取重异常:" + ex.ToString();
                 Returns = -1;
             }
