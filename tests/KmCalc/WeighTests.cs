@@ -132,6 +132,15 @@ namespace KPos.Tests.KmCalc
         }
 
         [Fact]
+        public void TScaleReadsTheWeightBeforeItsUnit()
+        {
+            using (var pty = new Pty())
+            using (var host = new KmHost("[Scale]\nScaleType=TScale\nWeighPort=COM5\nBaudRate=9600\nDataLength=8\nStopLength=1\nOddEven=0\n[AIScale]\nproductcode=NONE\n", dir => pty.LinkAs(dir, "COM5")))
+            using (new Streaming(pty, Encoding.ASCII.GetBytes("ST,NT,+    1151.9kg\r\n")))
+                Assert.True(ServiceRun.WaitFor(() => Parm(host) == "1151.9/True", 10000), Parm(host));
+        }
+
+        [Fact]
         public void TcpScaleReadsFromItsLoopbackService()
         {
             // The TaiHang weight service on 127.0.0.1:1688: each connection gets the current

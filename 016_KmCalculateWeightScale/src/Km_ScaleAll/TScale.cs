@@ -280,10 +280,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         string[] value = returnValues[i].ToString().Split(',');
                         string state = value[0].Trim();
                         string isMount = value[1].Trim();
-                        // The third field still carries the unit, so "+    1151.9kg" reaches
-                        // Convert.ToDecimal with "kg" attached and throws, which returns 0 through
-                        // the catch.
-                        string weigh = value[2].Trim();
+                        // Only digits, the decimal point and the minus sign are kept from the third
+                        // field, so "+    1151.9kg" becomes "1151.9".
+                        string weigh = new string(value[2].Where(c => char.IsDigit(c) || c == '.' || c == '-').ToArray());
                         IsStable = state == "ST" ? true : false;
                         // The zero flag is computed before the empty check below, so an empty
                         // weight field throws here and that check is never reached.
@@ -295,8 +294,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         }
                         if (weigh.Contains("-"))
                         {
-                            // Spaces are removed only from negative values, for example "-    0.5"
-                            // becoming "-0.5".
+                            // Spaces are removed from negative values, for example "-    0.5"
+                            // becoming "-0.5"; the filter above has already dropped them.
                             weigh = weigh.Replace(" ", "");
                         }
                         result = Convert.ToDecimal(weigh);
