@@ -1015,6 +1015,13 @@ namespace K.WeighService
                         case "COM4":
                             num = 3;
                             break;
+                        default:
+                            // COMn beyond COM4 maps to n - 1 in the same way.
+                            if (str.StartsWith("COM") && int.TryParse(str.Substring(3), out int comNo) && comNo > 0)
+                            {
+                                num = comNo - 1;
+                            }
+                            break;
                     }
                     // The first argument selects the device model: 1 for this MS-1500 class and 2
                     // for the MS-1300 class.
@@ -1171,6 +1178,13 @@ namespace K.WeighService
                             break;
                         case "COM4":
                             num = 3;
+                            break;
+                        default:
+                            // COMn beyond COM4 maps to n - 1 in the same way.
+                            if (str.StartsWith("COM") && int.TryParse(str.Substring(3), out int comNo) && comNo > 0)
+                            {
+                                num = comNo - 1;
+                            }
                             break;
                     }
                     bool status = OpenDeviceEx(2, num, BaudRate);
