@@ -1227,13 +1227,15 @@ namespace K.WeighService
             {
                 double weight = 0;
                 // This class treats 240 as success, while the MS-1500 class treats 0 as success
-                // for the same call; on failure WeightOut keeps its previous value.
-                if (ReadWeight(ref weight, ref status) == 240)
+                // for the same call; on failure WeightOut keeps its previous value, reported as
+                // not stable.
+                bool read = ReadWeight(ref weight, ref status) == 240;
+                if (read)
                 {
                     this.WeightOut = Convert.ToDecimal(weight);
                 }
                 //根据电子秤返回的重量值判断电子秤是不是稳定的
-                this.IsStable = oldWeight == this.WeightOut;
+                this.IsStable = read && oldWeight == this.WeightOut;
                 oldWeight = this.WeightOut;
             }
             catch (System.Exception ex)
