@@ -208,14 +208,15 @@ namespace K.WeighService
                 string resultByte = SerialPortCurrentInstance.ReadExisting();
 
                 WeightOut = GetWeight(resultByte);
-                // Any non-empty reply marks the reading stable; this scale does not report motion
-                // separately.
-                if (!String.IsNullOrEmpty(resultByte))
+                // Any non-empty reply marks the reading stable, except the unstable reply "?????"
+                // (hex 3F3F3F3F3F).
+                if (!String.IsNullOrEmpty(resultByte) && CharTranslateUtil.StringToHex(resultByte) != "3F3F3F3F3F")
                 {
                     IsStable = true;
                 }
                 else
                 {
+                    IsStable = false;
                     Thread.Sleep(1);
                 }
             }
