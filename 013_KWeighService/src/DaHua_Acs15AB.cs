@@ -72,6 +72,9 @@ namespace K.WeighService
             byte[] buffer = { (byte)'P' };
             this.SendDataToScale(buffer);
             string readValue = this.SerialPortCurrentInstance.ReadExisting();
+            // Cleared first, so an empty read or the unstable reply "?????" (which the parse
+            // below throws on) is reported as not stable.
+            IsStable = false;
             this.WeightOut = this.GetWeight(readValue);
             if (!string.IsNullOrEmpty(readValue))
             {
