@@ -733,14 +733,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 string ResultByte = SerialPortCurrentInstance.ReadExisting();
                 weight = GetWeight(ResultByte);
 
-                // IsStable is only ever set to true here and is never cleared. After the first
-                // non-empty reply, it reports true for every later poll.
-                if (!string.IsNullOrEmpty(ResultByte))
+                // A non-empty reply marks the scale stable, unless it is the unstable reply.
+                if (!string.IsNullOrEmpty(ResultByte) && CharTranslateUtil.StringToHex(ResultByte) != "3F3F3F3F3F")
                 {
                     IsStable = true; //20181117
                 }
                 else
                 {
+                    IsStable = false;
                     System.Threading.Thread.Sleep(1);
                 }
             }
@@ -1119,14 +1119,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 string ResultByte = SerialPortCurrentInstance.ReadExisting();
                 weight = GetWeight(ResultByte);
 
-                if (!string.IsNullOrEmpty(ResultByte))
+                if (!string.IsNullOrEmpty(ResultByte) && CharTranslateUtil.StringToHex(ResultByte) != "3F3F3F3F3F")
                 {
-                    // IsStable is only ever set to true and is never cleared. After the first
-                    // non-empty reply, it stays true.
+                    // A non-empty reply marks the scale stable, unless it is the unstable reply.
                     IsStable = true; //20181117
                 }
                 else
                 {
+                    IsStable = false;
                     System.Threading.Thread.Sleep(1);
                 }
             }
