@@ -66,10 +66,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             string rbuf = "";
             try
             {
-                // Exactly one character after "COM" is taken as the port number, so the port must
-                // be COM1 to COM9. "COM3" gives 3, and an empty or shorter name throws and is
-                // logged.
-                rbuf = read_port(Convert.ToInt32(PortName.Substring(3, 1)), "");
+                // All digits after "COM" are taken as the port number, so "COM3" gives 3 and
+                // "COM12" gives 12. An empty or shorter name throws and is logged.
+                rbuf = read_port(Convert.ToInt32(PortName.Substring(3)), "");
 
                 if (!string.IsNullOrEmpty(rbuf))
                 {
