@@ -105,6 +105,8 @@ namespace K.WeighService
             catch (Exception ex)
             {
                 Log.WriteLog("普瑞逊-AW100-PC秤", "1111: " + ex);
+                // A reply that cannot be parsed keeps the previous weight.
+                weight = WeightOut;
 
             }
 
