@@ -63,15 +63,17 @@ namespace K.WeighService
                     {
                         string[] fields = items[i].Split(new char[]{ ','});
                         string str1 = fields[0].Trim();
-                        string str2 = fields[2].Trim();
+                        // Only digits, the decimal point and the minus sign are kept, so
+                        // "+    1151.9kg" becomes "1151.9".
+                        string str2 = new string(fields[2].Where(c => char.IsDigit(c) || c == '.' || c == '-').ToArray());
 
                         IsStable = (str1 == "ST");
                         if (string.IsNullOrEmpty(str2))
                         {
                             break;
                         }
-                        // Spaces are removed only for negative values, so a minus sign padded from
-                        // the digits still parses.
+                        // Spaces are removed for negative values, so a minus sign padded from the
+                        // digits still parses; the filter above has already dropped them.
                         if (str2.Contains("-"))
                         {
                             str2 = str2.Replace(" ", "");

@@ -48,6 +48,20 @@ namespace KPos.Tests.Weigh
         }
 
         [Fact]
+        public void TScale_reads_the_weight_before_its_unit()
+        {
+            var dir = Scale.TempDir();
+            using (var device = new Pty().LinkAs(dir, "COM2"))
+            {
+                var weigh = Scale.Service();
+                weigh.Open("TScale", Scale.Port(Path.Combine(dir, "COM2")));
+                var r = Scale.Read(weigh, device, Line("ST,NT,+    1151.9kg"));
+                Assert.Equal((1151.9m, true), (r.Weight, r.IsStable));
+                weigh.Close();
+            }
+        }
+
+        [Fact]
         public void PuRuiXun_reads_its_reply_and_the_newest_of_two_replies_in_one_read()
         {
             byte[] Reply(string record) => Encoding.ASCII.GetBytes("\n" + record + "\r\n");
