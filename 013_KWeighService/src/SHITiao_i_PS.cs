@@ -73,15 +73,15 @@ namespace K.WeighService
                 // 1500 becomes 1.5; the status codes below then choose the sign and the stable
                 // flag.
                 WeightOut = Convert.ToDecimal(weight * 0.001);
-                if (data == 0x74 || data == 0x75 || data == 0x64 || data == 0x65 || data == 0x66 || data == 0x67)
+                if (data == 0x74 || data == 0x54)
                 {
-                    // These status codes mark a negative weight.
+                    // These status codes mark a negative weight (stable and unstable).
                     WeightOut = Convert.ToDecimal(weight * -0.001);
                 }
 
-                // These status codes mark a stable reading, including the negative codes 0x75 and
-                // 0x65.
-                if (data == 0x41 || data == 0x51 || data == 0x61 || data == 0x75 || data == 0x65)
+                // These status codes mark a stable reading: plain, zero, gross, net, negative, tare,
+                // overflow, heavy load and load.
+                if (data == 0x01 || data == 0x51 || data == 0x61 || data == 0x65 || data == 0x75 || data == 0x67 || data == 0x74 || data == 0x64 || data == 0x66 || data == 0xA8)
                 {
                     IsStable = true;
                 }
