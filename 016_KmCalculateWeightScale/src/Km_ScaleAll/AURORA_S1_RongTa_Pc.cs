@@ -62,9 +62,24 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 
         public override void Close()
         {
+            // The port is closed so that it is free again; a later Open reopens the same
+            // instance without attaching the handler again.
             this.Messages = "";
             this.Returns = 1;
-            
+            try
+            {
+                if (SerialPortCurrentInstance != null && SerialPortCurrentInstance.IsOpen)
+                {
+                    SerialPortCurrentInstance.Close();
+                }
+                IsOpened = false;
+            }
+            catch (Exception ex)
+            {
+                Km_ScaleLog.WriteLog("端口关闭异常：" + ex.Message, "", null);
+                this.Messages = "AURORA_S1_RongTa_Pc端口关闭异常:" + ex.Message;
+                this.Returns = -1;
+            }
         }
 
         /// <summary>
