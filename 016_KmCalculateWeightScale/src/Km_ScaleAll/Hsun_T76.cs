@@ -92,10 +92,24 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         /// </summary>
         public override void Close()
         {
-            // Close only resets the status. The port stays open and keeps raising events, so a
-            // later Open finds it already open and reuses it.
+            // The port is closed so that it is free again; a later Open reopens the same
+            // instance without attaching the handler again.
             Messages = "";
             Returns = 1;
+            try
+            {
+                if (SerialPortCurrentInstance != null && SerialPortCurrentInstance.IsOpen)
+                {
+                    SerialPortCurrentInstance.Close();
+                }
+                IsOpened = false;
+            }
+            catch (Exception ex)
+            {
+                Km_ScaleLog.WriteLog("端口关闭异常：" + ex.Message, "", null);
+                Messages = "浩顺-T76端口关闭异常:" + ex.Message;
+                Returns = -1;
+            }
         }
 
         /// <summary>
