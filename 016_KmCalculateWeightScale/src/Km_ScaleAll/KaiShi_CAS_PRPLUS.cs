@@ -86,10 +86,24 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         /// </summary>
         public override void Close()
         {
-            // Close only resets the status. The port stays open, so a later Open reuses it and
-            // does not attach the handler again.
+            // The port is closed so that it is free again; a later Open reopens the same
+            // instance without attaching the handler again.
             Messages = "";
             Returns = 1;
+            try
+            {
+                if (SerialPortCurrentInstance != null && SerialPortCurrentInstance.IsOpen)
+                {
+                    SerialPortCurrentInstance.Close();
+                }
+                IsOpened = false;
+            }
+            catch (Exception ex)
+            {
+                Km_ScaleLog.WriteLog("端口关闭异常：" + ex.Message, "", null);
+                Messages = "KaiShi_CAS_PRPLUS端口关闭异常:" + ex.Message;
+                Returns = -1;
+            }
         }
 
         /// <summary>
