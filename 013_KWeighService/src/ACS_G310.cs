@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO.Ports;
 using K.Service.Dtos.Weight;
 using K.Service.Enums;
@@ -50,7 +51,7 @@ namespace K.WeighService
 
                 // The whole reply must parse as a number; otherwise the catch logs it and
                 // WeightOut is kept.
-                WeightOut = Convert.ToDecimal(result);
+                WeightOut = Convert.ToDecimal(result, CultureInfo.InvariantCulture);
                 // The protocol gives no stability flag, so each parsed reply counts as stable.
                 IsStable = true;
             }
