@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using K.Service.Dtos.Weight;
 using K.Service.Enums;
 using System.Runtime.InteropServices;
@@ -134,7 +135,7 @@ namespace K.WeighService
                 {
                     weight = weight.Replace("G", "");
                 }
-                decimal value = Convert.ToDecimal(weight.Trim());
+                decimal value = Convert.ToDecimal(weight.Trim(), CultureInfo.InvariantCulture);
                 if (isGram)
                 {
                     value = value / 1000m;
