@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO.Ports;
 using System.Text;
 using K.Core.Extensions;
@@ -104,7 +105,7 @@ namespace K.WeighService
                     {
                         // A comma decimal separator is changed to a dot before parsing; e.g.
                         // "001,250" gives 1.250.
-                        WeightOut = Convert.ToDecimal(NetWeight.Replace(",", "."));
+                        WeightOut = Convert.ToDecimal(NetWeight.Replace(",", "."), CultureInfo.InvariantCulture);
                         if (unit.Trim().ToUpper() == "G")
                         {
                             // Gram readings are scaled to kilograms, so 1250 g becomes 1.25.
