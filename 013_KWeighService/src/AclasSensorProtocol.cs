@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -103,7 +104,7 @@ namespace K.WeighService
 
                 // The second and third parts are joined before parsing, e.g. "1" and ".250" give
                 // 1.250.
-                var weight = Convert.ToDecimal(s[1] + s[2]);
+                var weight = Convert.ToDecimal(s[1] + s[2], CultureInfo.InvariantCulture);
                 WeightOut = weight;
             }
             catch (Exception ex)
