@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using K.Service.Dtos.Weight;
 using K.Service.Enums;
 using System.Runtime.InteropServices;
@@ -109,7 +110,7 @@ namespace K.WeighService
                 //KeyPad 按键：S-Stable, M-Motion, Z – zero, T – tare. M按键不可能不按，就算在按键时也会显示S。用于判断是否在过后放秤。
                 IsStable = arr[0].Replace(" ", "") == "S";//判断是否是稳定状态
                 // The second and third parts are joined before parsing, as in AclasSensorProtocol.
-                WeightOut = Convert.ToDecimal(arr[1].Replace(" ", "") + arr[2].Replace(" ", ""));
+                WeightOut = Convert.ToDecimal(arr[1].Replace(" ", "") + arr[2].Replace(" ", ""), CultureInfo.InvariantCulture);
             }
             catch (Exception ex)
             {
