@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO.Ports;
 using System.Threading;
 using K.Service.Dtos.Weight;
@@ -60,7 +61,7 @@ namespace K.WeighService
                     }
                     string li_Weight = System.Text.Encoding.ASCII.GetString(asciiBytes);
                     li_Weight = li_Weight.Insert(3, ".");
-                    WeightOut = Convert.ToDecimal(li_Weight);
+                    WeightOut = Convert.ToDecimal(li_Weight, CultureInfo.InvariantCulture);
                     // Stability is read from two hex chars at offset 15; these four codes mean
                     // stable.
                     IsStable = (str.Substring(15, 2) ==  "13" || str.Substring(15, 2) == "1B" || str.Substring(15, 2) == "33" || str.Substring(15, 2) == "3B");
