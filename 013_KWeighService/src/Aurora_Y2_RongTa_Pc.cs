@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using K.Service.Dtos.Weight;
 using K.Service.Enums;
 using System.Runtime.InteropServices;
@@ -185,8 +186,8 @@ namespace K.WeighService
 
                         // Any positive stability flag from the library counts as stable.
                         IsStable = (y2_IsStable > 0 ? true : false);
-                        WeightOut = decimal.Parse(weishu);
-                        TareWeight = decimal.Parse(weishu_before1);
+                        WeightOut = decimal.Parse(weishu, CultureInfo.InvariantCulture);
+                        TareWeight = decimal.Parse(weishu_before1, CultureInfo.InvariantCulture);
                     }
                 }
                 else
