@@ -41,7 +41,7 @@ namespace K.WeighService
                     if (resultWeightArray.Length > 2)
                     {
                         IsStable = (resultWeightArray[0] == "ST");
-                        WeightOut = Convert.ToDecimal(resultWeightArray[2].ToLower().Replace(" ", "").Replace("kg", ""));
+                        WeightOut = Convert.ToDecimal(resultWeightArray[2].ToLower().Replace(" ", "").Replace("kg", ""), CultureInfo.InvariantCulture);
                     }
                 }
             }
