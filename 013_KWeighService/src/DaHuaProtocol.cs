@@ -1,5 +1,6 @@
 using K.Service.Dtos.Weight;
 using System;
+using System.Globalization;
 using System.IO.Ports;
 using System.Threading;
 
@@ -41,13 +42,13 @@ namespace K.WeighService
                     var first = str.Substring(0, 1);
                     var end = str.Substring(1, 3);
                     var finalWeight = first + "." + end;
-                    WeightOut = System.Convert.ToDecimal(finalWeight);
+                    WeightOut = System.Convert.ToDecimal(finalWeight, CultureInfo.InvariantCulture);
                     break;
                 case 5:
                     first = str.Substring(0, 2);
                     end = str.Substring(2, 3);
                     finalWeight = first + "." + end;
-                    WeightOut = System.Convert.ToDecimal(finalWeight);
+                    WeightOut = System.Convert.ToDecimal(finalWeight, CultureInfo.InvariantCulture);
                     break;
             }
         }
