@@ -1,5 +1,6 @@
 using K.Service.Dtos.Weight;
 using System;
+using System.Globalization;
 using System.IO.Ports;
 
 namespace K.WeighService
@@ -54,7 +55,7 @@ namespace K.WeighService
 
                     // This uses the low hex digit of selected ASCII digit bytes. For example
                     // "31","32","33","34" gives 1.234.
-                    finalResult = System.Convert.ToDecimal(weightFirst + "." + weightThree + weightFour + weightFive);
+                    finalResult = System.Convert.ToDecimal(weightFirst + "." + weightThree + weightFour + weightFive, CultureInfo.InvariantCulture);
                 }
 
             }
