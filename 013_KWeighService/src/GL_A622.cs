@@ -116,11 +116,11 @@ namespace K.WeighService
 						// Byte 5 is the sign: 00 means positive, anything else negative.
 						if (s[5] == "00")
 						{
-							WeightOut = Convert.ToDecimal(strTemp1);
+							WeightOut = Convert.ToDecimal(strTemp1, CultureInfo.InvariantCulture);
 						}
 						else
 						{
-							WeightOut = Convert.ToDecimal("-" + strTemp1);
+							WeightOut = Convert.ToDecimal("-" + strTemp1, CultureInfo.InvariantCulture);
 						}
 
 
