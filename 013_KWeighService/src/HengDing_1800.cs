@@ -3,6 +3,7 @@ namespace K.WeighService
 	using K.Service.Dtos.Weight;
 	using K.Service.Enums;
 	using System;
+	using System.Globalization;
 	using System.Text;
 
 	/// <summary>
@@ -51,7 +52,7 @@ namespace K.WeighService
 				IsStable = (arrTemp[2] == 0x53);
 
 				// 步骤3：毛重值获取及发送
-				WeightOut = Convert.ToDecimal(Encoding.ASCII.GetString(arrTemp, 3, 7));
+				WeightOut = Convert.ToDecimal(Encoding.ASCII.GetString(arrTemp, 3, 7), CultureInfo.InvariantCulture);
 			}
 			catch (Exception ex)
 			{
