@@ -3,6 +3,7 @@ namespace K.WeighService
 	using K.Service.Dtos.Weight;
 	using K.Service.Enums;
 	using System;
+	using System.Globalization;
 	using System.Linq;
 
 	/// <summary>
@@ -73,7 +74,7 @@ namespace K.WeighService
 								// "- 1.20" parses.
 								strWeight = strWeight.Replace(" ", "");
 							}
-							Weight = Convert.ToDecimal(strWeight);
+							Weight = Convert.ToDecimal(strWeight, CultureInfo.InvariantCulture);
 						}
 						if (retArr.Length - 1 == i)
 						{
