@@ -3,6 +3,7 @@ namespace K.WeighService
 	using K.Service.Dtos.Weight;
 	using K.Service.Enums;
 	using System;
+	using System.Globalization;
 	using System.Runtime.InteropServices;
 	using System.Text;
 
@@ -158,9 +159,9 @@ namespace K.WeighService
 				// without 'P' throws and returns 0.
 				string[] resultParary = resultValue.Split(new char[] { 'P', '\0' });
 
-				this.WeightOut = Convert.ToDecimal(resultParary[0]);
+				this.WeightOut = Convert.ToDecimal(resultParary[0], CultureInfo.InvariantCulture);
 
-				this.TareWeight = Convert.ToDecimal(resultParary[1]);
+				this.TareWeight = Convert.ToDecimal(resultParary[1], CultureInfo.InvariantCulture);
 
 				// Always returns 0; the results are passed back through WeightOut and TareWeight.
 				return retValue;
