@@ -1,6 +1,7 @@
 using K.Service.Dtos.Weight;
 using K.Service.Enums;
 using System;
+using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Text;
 
@@ -120,10 +121,10 @@ namespace K.WeighService
                                 IsStable = strs[i] == "S";
                                 break;
                             case 4:
-                                WeightOut = Convert.ToDecimal(strs[i].Trim());
+                                WeightOut = Convert.ToDecimal(strs[i].Trim(), CultureInfo.InvariantCulture);
                                 break;
                             case 5:
-                                TareWeight = Convert.ToDecimal(strs[i].Trim());
+                                TareWeight = Convert.ToDecimal(strs[i].Trim(), CultureInfo.InvariantCulture);
                                 break;
                             default:
                                 break;
