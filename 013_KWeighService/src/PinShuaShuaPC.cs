@@ -1,6 +1,7 @@
 using K.Service.Dtos.Weight;
 using K.Service.Enums;
 using System;
+using System.Globalization;
 
 namespace K.WeighService
 {
@@ -68,7 +69,7 @@ namespace K.WeighService
                                 new byte[] { newByte[k - 10], newByte[k - 9], newByte[k - 8], newByte[k - 7], newByte[k - 6], newByte[k - 5] });
                             if (!string.IsNullOrEmpty(weightStr))
                             {
-                                weight = Convert.ToDecimal(weightStr);
+                                weight = Convert.ToDecimal(weightStr, CultureInfo.InvariantCulture);
 
                                 var isMinus = 1;
                                 // A marker at k-12 or a '-' at k-11 marks the reading as not
