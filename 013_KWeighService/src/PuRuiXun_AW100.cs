@@ -78,8 +78,8 @@ namespace K.WeighService
                             // weight.
                             weightInfo = Encoding.ASCII.GetString(bytBuffer).Split(new char[] { ',' });
 
-                            weight = Convert.ToDecimal(weightInfo[4]);
-                            TareWeight = Convert.ToDecimal(weightInfo[3]);
+                            weight = Convert.ToDecimal(weightInfo[4], CultureInfo.InvariantCulture);
+                            TareWeight = Convert.ToDecimal(weightInfo[3], CultureInfo.InvariantCulture);
 
                             if ("1".Equals(weightInfo[1]))
                             {
