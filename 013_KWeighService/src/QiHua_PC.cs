@@ -1,6 +1,7 @@
 using K.Service.Dtos.Weight;
 using K.Service.Enums;
 using System;
+using System.Globalization;
 using System.Runtime.InteropServices;
 
 namespace K.WeighService
@@ -135,12 +136,12 @@ namespace K.WeighService
             var ptrStrTare = Marshal.PtrToStringAnsi(GetTareValue()) ?? "0.00";
             var isStable = IsWeightStable();
 
-            // decimal.Parse follows the current culture and throws on text it cannot parse; the
+            // decimal.Parse uses the invariant culture and throws on text it cannot parse; the
             // exception is not caught here.
-            WeightOut = decimal.Parse(ptrStr);
+            WeightOut = decimal.Parse(ptrStr, CultureInfo.InvariantCulture);
             IsStable = isStable == 1;
 
-            TareWeight = decimal.Parse(ptrStrTare);
+            TareWeight = decimal.Parse(ptrStrTare, CultureInfo.InvariantCulture);
 
         }
 
