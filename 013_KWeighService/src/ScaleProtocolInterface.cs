@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -67,7 +68,7 @@ namespace K.WeighService
                     weightNumOne = weightReturnValue.Substring(0, 1);//第一个取值位置
                                                                      //小数部分
                     weightNumTwo = weightReturnValue.Substring(1, 3);//第二个取值位置
-                    weight = Convert.ToDecimal(weightNumOne + "." + weightNumTwo);
+                    weight = Convert.ToDecimal(weightNumOne + "." + weightNumTwo, CultureInfo.InvariantCulture);
                 }
                 if (weightReturnValue.Length == 5)
                 {
@@ -75,7 +76,7 @@ namespace K.WeighService
                     weightNumOne = weightReturnValue.Substring(0, 2);//第一个取值位置
                     //小数部分
                     weightNumTwo = weightReturnValue.Substring(2, 3);//第二个取值位置
-                    weight = Convert.ToDecimal(weightNumOne + "." + weightNumTwo);
+                    weight = Convert.ToDecimal(weightNumOne + "." + weightNumTwo, CultureInfo.InvariantCulture);
                 }
                 // The history is cleared once it holds more than 1024 readings so it cannot grow
                 // without bound; after a clear, stability is not re-evaluated until four new
@@ -186,7 +187,7 @@ namespace K.WeighService
                         //获取第三段数据
                         string numTheeThree = weightStr.Substring(9, 1);
                         //将三部分数据转化为decimal返回
-                        weight = Convert.ToDecimal(numOne + "." + numTheeOne + numTheeTwo + numTheeThree);
+                        weight = Convert.ToDecimal(numOne + "." + numTheeOne + numTheeTwo + numTheeThree, CultureInfo.InvariantCulture);
                     }
                 }
             }
@@ -387,7 +388,7 @@ namespace K.WeighService
                             returnWeight = returnWeight.Replace(" ", "");
                         }
                         if (!string.IsNullOrEmpty(returnWeight))
-                            weight = Convert.ToDecimal(returnWeight);
+                            weight = Convert.ToDecimal(returnWeight, CultureInfo.InvariantCulture);
                         // When the matched line is the last piece of the split, nothing is carried
                         // over; otherwise the unfinished last piece is kept in _saveData.
                         if (resultWeight.Length - i <= 1)
@@ -598,9 +599,9 @@ namespace K.WeighService
                     // net weight and bytes 9 to 15 are the tare, both as text.
                     IsStable = (statusbyte & 1) == 1;
                     string strm = System.Text.Encoding.Default.GetString(weightbuf, 1, 7);
-                    WeightOut = Convert.ToDecimal(strm);
+                    WeightOut = Convert.ToDecimal(strm, CultureInfo.InvariantCulture);
                     string strt = System.Text.Encoding.Default.GetString(weightbuf, 9, 7);
-                    TareWeight = Convert.ToDecimal(strt);
+                    TareWeight = Convert.ToDecimal(strt, CultureInfo.InvariantCulture);
                 }
             }
             catch (Exception ex)
@@ -1291,7 +1292,7 @@ namespace K.WeighService
             string buffer = SerialPortCurrentInstance.ReadExisting();
             try
             {
-                WeightOut = Convert.ToDecimal(buffer.Substring(0, 11));
+                WeightOut = Convert.ToDecimal(buffer.Substring(0, 11), CultureInfo.InvariantCulture);
                 IsStable = buffer.Substring(18, 1) == " ";
                 // Readings in grams are converted to kilograms, e.g. 1500 g becomes 1.5.
                 if (buffer.Substring(12, 5).Trim() == "g")
