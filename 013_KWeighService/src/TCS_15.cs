@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -63,7 +64,7 @@ namespace K.WeighService
                             string ReverseString = new string(Carray);
                             if (ReverseString.Length >= 8)
                             { 
-                                WeightOut = Convert.ToDecimal(ReverseString.Substring(0, 8));
+                                WeightOut = Convert.ToDecimal(ReverseString.Substring(0, 8), CultureInfo.InvariantCulture);
                             }
                         }
                     }
@@ -82,11 +83,11 @@ namespace K.WeighService
                             if (pws.Contains("-"))
                             {
                                 pws = pws.Replace(" ", "");
-                                WeightOut = Convert.ToDecimal(pws.Substring(0, 6));
+                                WeightOut = Convert.ToDecimal(pws.Substring(0, 6), CultureInfo.InvariantCulture);
                             }
                             else
                             {
-                                WeightOut = Convert.ToDecimal(pws.Substring(0, 7));
+                                WeightOut = Convert.ToDecimal(pws.Substring(0, 7), CultureInfo.InvariantCulture);
                             }
                         }
                         else
