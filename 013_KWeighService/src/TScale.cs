@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using K.Core.Extensions;
 using K.Service.Enums;
@@ -78,7 +79,7 @@ namespace K.WeighService
                         {
                             str2 = str2.Replace(" ", "");
                         }
-                        WeightOut = Convert.ToDecimal(str2);
+                        WeightOut = Convert.ToDecimal(str2, CultureInfo.InvariantCulture);
                         break;
                     }
                 }
