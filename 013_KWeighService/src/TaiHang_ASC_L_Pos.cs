@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Net.Sockets;
 using System.Text;
@@ -99,10 +100,10 @@ namespace K.WeighService
                         // reply with two to four fields throws and is caught below.
                         if (result.Length > 1)
                         {
-                            WeightOut = Convert.ToDecimal(result[0]);
+                            WeightOut = Convert.ToDecimal(result[0], CultureInfo.InvariantCulture);
                             // Field 0 is net weight, field 3 the stable flag and field 4 the tare,
                             // per the indexes used here.
-                            TareWeight = Convert.ToDecimal(result[4]);
+                            TareWeight = Convert.ToDecimal(result[4], CultureInfo.InvariantCulture);
 
                             //判断是否稳定（第四位数据为1是稳定，0是不稳定）
                             IsStable = "1".Equals(result[3]);
