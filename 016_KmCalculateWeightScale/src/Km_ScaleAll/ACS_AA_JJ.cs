@@ -1,5 +1,6 @@
 using Km_ScaleCommu;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 
 namespace Km_CalculateWeightScale.Km_ScaleAll
@@ -78,7 +79,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     IsStable = true;
                     // A reply that is not a plain decimal number throws, and the catch logs the
                     // raw text.
-                    weightOut = (decimal)Convert.ToDecimal(rbuf);
+                    weightOut = (decimal)Convert.ToDecimal(rbuf, CultureInfo.InvariantCulture);
                     if (weightOut == 0)
                     {
                         IsZero = true;
