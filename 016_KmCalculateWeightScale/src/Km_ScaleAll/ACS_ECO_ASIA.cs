@@ -1,5 +1,6 @@
 using Km_ScaleCommu;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 
@@ -280,7 +281,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     // The weight is read at a fixed position, characters 14 to 21 of the reply. A
                     // reply shorter than 22 characters throws ArgumentOutOfRangeException, which
                     // the catch records.
-                    weightOut = this.WeightOut = Convert.ToDecimal(rbuf.Substring(14, 8));
+                    weightOut = this.WeightOut = Convert.ToDecimal(rbuf.Substring(14, 8), CultureInfo.InvariantCulture);
                     IsStable = true;
                 }
                 Messages = "";
