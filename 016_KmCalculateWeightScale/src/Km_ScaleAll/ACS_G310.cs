@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 
@@ -231,7 +232,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                    // The whole reply is parsed as one number. Any extra characters make
                    // Convert.ToDecimal throw, and the catch reports -1.
-                   scaleWeight = this.WeightOut = Convert.ToDecimal(weight);
+                   scaleWeight = this.WeightOut = Convert.ToDecimal(weight, CultureInfo.InvariantCulture);
                    IsStable = true;
                 }   
                 this.Messages = "";
