@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 
@@ -114,7 +115,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     }
                     string value = System.Text.Encoding.ASCII.GetString(buffer);
                     value = value.Insert(3, ".");
-                    this.WeightOut = Convert.ToDecimal(value);
+                    this.WeightOut = Convert.ToDecimal(value, CultureInfo.InvariantCulture);
                     // The status is read from hex characters 15 and 16. Stable, overload and zero
                     // are each set from a fixed set of codes. A frame shorter than 17 hex
                     // characters throws and is caught.
