@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
@@ -207,7 +208,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     }
                     // Spaces are stripped from both parts before joining, e.g. "  1" and ".250"
                     // become 1.250.
-                    weightOut = Convert.ToDecimal(data[1].Replace(" ", "").ToString() + data[2].Replace(" ", "").ToString());
+                    weightOut = Convert.ToDecimal(data[1].Replace(" ", "").ToString() + data[2].Replace(" ", "").ToString(), CultureInfo.InvariantCulture);
                     // Decimal equality ignores trailing zeros, so 0, 0.0 and 0.000 all count as
                     // zero.
                     if (weightOut == 0.000M)
