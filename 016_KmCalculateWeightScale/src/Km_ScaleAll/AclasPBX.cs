@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 using System.Runtime.InteropServices;
@@ -251,7 +252,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         IsStable = false;
                     }
                     //重量
-                    decimalWeight = Convert.ToDecimal(strResults[1].Replace(" ", "").ToString() + strResults[2].Replace(" ", "").ToString());
+                    decimalWeight = Convert.ToDecimal(strResults[1].Replace(" ", "").ToString() + strResults[2].Replace(" ", "").ToString(), CultureInfo.InvariantCulture);
 
                     //净重为 0
                     if (decimalWeight == 0)
