@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
@@ -127,7 +128,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         this.IsStable = false;
                     }
                     // Spaces are removed before joining, e.g. " 0" and ".500" become 0.500.
-                    this.weightOut = Convert.ToDecimal(data[1].Replace(" ", "").ToString() + data[2].Replace(" ", "").ToString());
+                    this.weightOut = Convert.ToDecimal(data[1].Replace(" ", "").ToString() + data[2].Replace(" ", "").ToString(), CultureInfo.InvariantCulture);
                     if (weightOut == 0.000M)
                     {
                         this.IsZero = true;
