@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
@@ -237,9 +238,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     {
                         weight = weight.Replace("G", "");
                     }
-                    // Convert.ToDecimal uses the current culture. Text that is not a number throws
+                    // Convert.ToDecimal uses the invariant culture. Text that is not a number throws
                     // and is reported by the catch, which leaves scaleWeight at -1.
-                    scaleWeight = Convert.ToDecimal(weight.Trim());
+                    scaleWeight = Convert.ToDecimal(weight.Trim(), CultureInfo.InvariantCulture);
                     if (isGram)
                     {
                         scaleWeight = scaleWeight / 1000m;
