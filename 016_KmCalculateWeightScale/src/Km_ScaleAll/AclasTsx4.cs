@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO.Ports;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
@@ -271,7 +272,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     // A frame with fewer than five fields throws on indexing, and so does text
                     // that will not parse. Flags already set before the failing field keep their
                     // values when the catch runs.
-                    scaleWeight = Convert.ToDecimal(string.Concat(fields[1].Replace(" ", "").ToString(), fields[2].Replace(" ", "").ToString()));
+                    scaleWeight = Convert.ToDecimal(string.Concat(fields[1].Replace(" ", "").ToString(), fields[2].Replace(" ", "").ToString()), CultureInfo.InvariantCulture);
                     // Zero is derived from the parsed weight alone, not from a flag in the frame.
                     if (scaleWeight == new decimal(0))
                     {
