@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
@@ -220,9 +221,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (!string.IsNullOrWhiteSpace(source.ToString()))
                 {
                     if (strArray[1] == "-")
-                        num = 0.0M - Convert.ToDecimal(strArray[2]);
+                        num = 0.0M - Convert.ToDecimal(strArray[2], CultureInfo.InvariantCulture);
                     else
-                        num = Convert.ToDecimal(strArray[2]);
+                        num = Convert.ToDecimal(strArray[2], CultureInfo.InvariantCulture);
                     flag1 = strArray[0] == "S";
                 }
             }
