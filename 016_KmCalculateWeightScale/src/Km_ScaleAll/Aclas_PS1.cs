@@ -1,5 +1,6 @@
 using Km_ScaleCommu;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 using System.Linq;
@@ -302,9 +303,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 
                     if (!string.IsNullOrWhiteSpace(weightStr))
                     {
-                        // Convert.ToDecimal uses the current culture. A leftover unit or other
+                        // Convert.ToDecimal uses the invariant culture. A leftover unit or other
                         // text throws and lands in the catch, which logs the raw reply.
-                        Weight = Convert.ToDecimal(weightStr.Trim());
+                        Weight = Convert.ToDecimal(weightStr.Trim(), CultureInfo.InvariantCulture);
                         if (isGram)
                         {
                             Weight = Weight / 1000m;
