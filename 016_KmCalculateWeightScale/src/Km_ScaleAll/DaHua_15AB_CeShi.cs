@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 using System.Threading;
@@ -299,14 +300,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     intWeight = heavyWeight.Substring(0, 1);
                     pointWeight = heavyWeight.Substring(1, 3);
-                    weight = Convert.ToDecimal(intWeight + "." + pointWeight);
+                    weight = Convert.ToDecimal(intWeight + "." + pointWeight, CultureInfo.InvariantCulture);
                 }
 
                 if (heavyWeight.Length == 5)
                 {
                     intWeight = heavyWeight.Substring(0, 2);
                     pointWeight = heavyWeight.Substring(2, 3);
-                    weight = Convert.ToDecimal(intWeight + "." + pointWeight);
+                    weight = Convert.ToDecimal(intWeight + "." + pointWeight, CultureInfo.InvariantCulture);
                 }
 
                 Km_ScaleLog.WriteLog("DaHua_30AB", "重量: " + weight);
