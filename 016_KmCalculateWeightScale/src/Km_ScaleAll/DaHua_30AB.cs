@@ -292,13 +292,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     whole = result.Substring(0, 1);
                     dot1 = result.Substring(1, 3);
-                    weight = Convert.ToDecimal(whole + "." + dot1);
+                    weight = Convert.ToDecimal(whole + "." + dot1, CultureInfo.InvariantCulture);
                 }
                 if (result.Length == 5)
                 {
                     whole = result.Substring(0, 2);
                     dot1 = result.Substring(2, 3);
-                    weight = Convert.ToDecimal(whole + "." + dot1);
+                    weight = Convert.ToDecimal(whole + "." + dot1, CultureInfo.InvariantCulture);
                 }
 
                 Km_ScaleLog.WriteLog("DaHua_30AB", "重量:" + weight.ToString(), null);
