@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 using System.Linq;
@@ -292,7 +293,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         string dot1 = TmpWeight.Substring(5, 1);
                         string dot2 = TmpWeight.Substring(7, 1);
                         string dot3 = TmpWeight.Substring(9, 1);
-                        weight = Convert.ToDecimal(whole + "." + dot1 + dot2 + dot3);
+                        weight = Convert.ToDecimal(whole + "." + dot1 + dot2 + dot3, CultureInfo.InvariantCulture);
                     }
                 }
 
