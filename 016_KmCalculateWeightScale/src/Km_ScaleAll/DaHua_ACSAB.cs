@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO.Ports;
 using System.Threading;
 namespace Km_CalculateWeightScale.Km_ScaleAll
@@ -156,7 +157,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 string oneResult2 = oneResult.Substring(oneResult1.Length, 3);
                 valchanged = oneResult1 + "." + oneResult2;
 
-                decimal val = Convert.ToDecimal(valchanged);
+                decimal val = Convert.ToDecimal(valchanged, CultureInfo.InvariantCulture);
 
                 weightOut = WeightOut = val;
 
