@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 using System.Threading;
@@ -254,19 +255,19 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // field after the prefix, such as "000.00", read in kg.
                 if (result.Length != 3 && result.Length != 4 && resultByte.Substring(3, 8).Trim().IndexOf('.') > 0)
                 {
-                    weight = Convert.ToDecimal(resultByte.Substring(3, 8).Trim());
+                    weight = Convert.ToDecimal(resultByte.Substring(3, 8).Trim(), CultureInfo.InvariantCulture);
                 }
                 if (result.Length == 3)
                 {
                     whole = result.Substring(0, 1);
                     dot1 = result.Substring(1, 2);
-                    weight = Convert.ToDecimal(whole + "." + dot1);
+                    weight = Convert.ToDecimal(whole + "." + dot1, CultureInfo.InvariantCulture);
                 }
                 if (result.Length == 4)
                 {
                     whole = result.Substring(0, 2);
                     dot1 = result.Substring(2, 2);
-                    weight = Convert.ToDecimal(whole + "." + dot1);
+                    weight = Convert.ToDecimal(whole + "." + dot1, CultureInfo.InvariantCulture);
                 }
 
                 Km_ScaleLog.WriteLog("大华-ASC-60AB", "重量: " + weight.ToString(), null);
