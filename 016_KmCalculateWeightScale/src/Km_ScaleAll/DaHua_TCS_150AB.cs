@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 
@@ -297,7 +298,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     strScaleWeight = strWeight.Substring(1, 3);
                     // Worked example: "1234" gives "1" + "." + "234", which is 1.234. The last
                     // three digits are always taken as the fraction.
-                    result = Convert.ToDecimal(strHandle + "." + strScaleWeight); //最大18.000  最小 0.000
+                    result = Convert.ToDecimal(strHandle + "." + strScaleWeight, CultureInfo.InvariantCulture); //最大18.000  最小 0.000
                 }
 
                 if (strWeight.Length == 5)
@@ -305,7 +306,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     strHandle = strWeight.Substring(0, 2);
                     strScaleWeight = strWeight.Substring(2, 3);
                     // Worked example: "12345" gives "12" + "." + "345", which is 12.345.
-                    result = Convert.ToDecimal(strHandle + "." + strScaleWeight); //最大18.000  最小 0.000
+                    result = Convert.ToDecimal(strHandle + "." + strScaleWeight, CultureInfo.InvariantCulture); //最大18.000  最小 0.000
                 }
 
                 Km_ScaleLog.WriteLog("DaHua_TCS_150AB", "重量:" + result);
@@ -692,7 +693,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         // Positions 5, 7 and 9 give "0", "0" and "0", so the result is 1.000.
                         // Letters in any of these positions make ToDecimal throw, which lands in
                         // the catch with a result of 0.
-                        result = Convert.ToDecimal(head + "." + tailOne + tailTwo + tailThree); //最大18.000  最小 0.000
+                        result = Convert.ToDecimal(head + "." + tailOne + tailTwo + tailThree, CultureInfo.InvariantCulture); //最大18.000  最小 0.000
                     }
                 }
 
@@ -1079,7 +1080,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         // Worked example: "3120304050" gives head "1" and tail digits "0", "0" and
                         // "0", so the result is 1.000. A letter in any of these positions throws,
                         // and the weight comes back as 0.
-                        result = Convert.ToDecimal(head + "." + tailOne + tailTwo + tailThree); //最大18.000  最小 0.000
+                        result = Convert.ToDecimal(head + "." + tailOne + tailTwo + tailThree, CultureInfo.InvariantCulture); //最大18.000  最小 0.000
                     }
                 }
 
