@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 
@@ -251,7 +252,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // The first seven characters after trimming are taken as the weight. For example
                 // "001.250kg" gives "001.250", which is 1.250. Fewer than seven characters, or
                 // text that is not numeric, throws and is reported with resultValue still 0.
-                resultValue = WeightOut = Convert.ToDecimal(data.Trim().Substring(0, 7));
+                resultValue = WeightOut = Convert.ToDecimal(data.Trim().Substring(0, 7), CultureInfo.InvariantCulture);
                 // Every reading that parses is marked stable; the frame is not checked for a
                 // stability flag.
                 IsStable = true;
