@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.IO.Ports;
@@ -270,7 +271,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         // The first seven characters of field 2 are the number. For example
                         // "0001.25kg" gives "0001.25", which is 1.25.
                         String rateval = data[2].Substring(0, 7);
-                        WeightOut = Convert.ToDecimal(rateval);
+                        WeightOut = Convert.ToDecimal(rateval, CultureInfo.InvariantCulture);
 
                         IsStable = resultByte.Contains("ST") ? true : false;
                         // A negative weight sets IsBelowLoad, and exactly 0 sets IsZero. These
