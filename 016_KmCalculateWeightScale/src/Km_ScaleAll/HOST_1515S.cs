@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 
@@ -222,11 +223,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     // The frame is read by fixed position: character 1 is the sign, characters 2
                     // to 7 the weight, and characters 9 to 15 the tare. For example a sign "-" and
                     // weight " 1.250" give -1.250. Frames shorter than 16 characters throw.
-                    decimal rateval = Convert.ToDecimal(resultValue.Substring(1, 1).Trim() + resultValue.Substring(2, 6).Trim());
+                    decimal rateval = Convert.ToDecimal(resultValue.Substring(1, 1).Trim() + resultValue.Substring(2, 6).Trim(), CultureInfo.InvariantCulture);
                     // Formatting with "0.000" rounds the weight to three decimals, so 1.2505
                     // becomes 1.251.
                     retResult = Convert.ToDecimal(rateval.ToString("0.000"));
-                    rateval = Convert.ToDecimal(resultValue.Substring(9, 7).Trim());
+                    rateval = Convert.ToDecimal(resultValue.Substring(9, 7).Trim(), CultureInfo.InvariantCulture);
                     string tareval = rateval.ToString("0.000");
                     IsStable = true;
                     // A tare of 0 is treated as net weighing, which sets IsSuttle.
