@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Threading;
 using System.IO.Ports;
@@ -258,13 +259,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     tempStr1 = newStr.Substring(0, 1);
                     tempStr2 = newStr.Substring(1, 3);
-                    weight = Convert.ToDecimal(tempStr1 + "." + tempStr2);
+                    weight = Convert.ToDecimal(tempStr1 + "." + tempStr2, CultureInfo.InvariantCulture);
                 }
                 if (newStr.Length == 5)
                 {
                     tempStr1 = newStr.Substring(0, 2);
                     tempStr2 = newStr.Substring(2, 3);
-                    weight = Convert.ToDecimal(tempStr1 + "." + tempStr2);
+                    weight = Convert.ToDecimal(tempStr1 + "." + tempStr2, CultureInfo.InvariantCulture);
                 }
                 // The history is cleared past 1024 entries. For the next four readings after a
                 // clear, IsStable is not updated.
