@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -321,7 +322,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         string str6 = newStr.Substring(9, 1);
                         // This keeps only the low hex digit of each of the next three characters
                         // and builds, for example, "1" + "." + "250", which gives 1.250 kg.
-                        weight = Convert.ToDecimal(str3 + "." + str4 + str5 + str6);
+                        weight = Convert.ToDecimal(str3 + "." + str4 + str5 + str6, CultureInfo.InvariantCulture);
                     }
                 }
                 // Messages and Returns are reset to success at this point, which overwrites the
