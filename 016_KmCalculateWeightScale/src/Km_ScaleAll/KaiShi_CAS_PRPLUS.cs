@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 
@@ -124,7 +125,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // full frame wins over older ones. A buffer shorter than 23 characters throws and
                 // the frame is ignored.
                 data = data.Substring(data.Length - 23, 6);
-                weight = Convert.ToDecimal(data);
+                weight = Convert.ToDecimal(data, CultureInfo.InvariantCulture);
                 double weightSub = Convert.ToDouble(weight - oldWeight);
                 // The scale counts as stable when the weight is unchanged or moved by exactly
                 // 0.002 either way. A change of 0.001 counts as unstable.
