@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO.Ports;
@@ -288,7 +289,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         IsStable = isWeight == "ST" ? true : false;
                         // This conversion runs before the empty check below, so an empty weight
                         // field reaches the catch instead of the break.
-                        IsZero = Convert.ToDecimal(weightString) == 0 ? true : false;
+                        IsZero = Convert.ToDecimal(weightString, CultureInfo.InvariantCulture) == 0 ? true : false;
                         IsSuttle = suttle == "NT" ? true : false;
                         if (string.IsNullOrEmpty(weightString))
                             break;
@@ -297,7 +298,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         {
                             weightString = weightString.Replace(" ", "");
                         }
-                        weight = Convert.ToDecimal(weightString);
+                        weight = Convert.ToDecimal(weightString, CultureInfo.InvariantCulture);
                         break;
                     }
                 }
