@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Text;
 using System.Runtime.InteropServices;
@@ -203,10 +204,10 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         str += "\n Net_weight：" + System.Text.Encoding.Default.GetString(strBytes, 1, 7);
                         str += "\n FixSeparator：" + System.Text.Encoding.Default.GetString(strBytes, 8, 1);
                         str += "\n Tare_weight：" + System.Text.Encoding.Default.GetString(strBytes, 9, 7);
-                        // The weights are parsed with the current culture. Text that cannot be
+                        // The weights are parsed with the invariant culture. Text that cannot be
                         // parsed throws, and the catch logs the raw buffer.
-                        weightDec = Convert.ToDecimal(System.Text.Encoding.Default.GetString(strBytes, 1,7));
-                        tareWeightDec = Convert.ToDecimal( System.Text.Encoding.Default.GetString(strBytes, 9, 7));
+                        weightDec = Convert.ToDecimal(System.Text.Encoding.Default.GetString(strBytes, 1,7), CultureInfo.InvariantCulture);
+                        tareWeightDec = Convert.ToDecimal( System.Text.Encoding.Default.GetString(strBytes, 9, 7), CultureInfo.InvariantCulture);
                         Messages = "";
                         Returns = 1;
                     }
