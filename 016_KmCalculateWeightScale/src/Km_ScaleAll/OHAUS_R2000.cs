@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 using System.Threading;
@@ -139,7 +140,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // Frame layout: characters 0 to 10 hold the signed weight, 12 to 16 the unit, and
                 // 18 the stability flag, where a blank means stable. A frame shorter than 19
                 // characters throws and is handled by the catch.
-                WeightOut = Convert.ToDecimal(comdata.Substring(0, 11));
+                WeightOut = Convert.ToDecimal(comdata.Substring(0, 11), CultureInfo.InvariantCulture);
                 IsStable = (comdata.Substring(18, 1) == " ");
                 IsZero = (WeightOut == 0);
 
