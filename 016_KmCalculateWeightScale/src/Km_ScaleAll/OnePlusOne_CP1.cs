@@ -1,6 +1,7 @@
 #region Using Directives
 
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
@@ -309,11 +310,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         {
                             // If the weight text is not numeric, Convert throws. Flags already set
                             // are kept, and weight stays -1.
-                            weight = Convert.ToDecimal(resultStr[i].Trim());
+                            weight = Convert.ToDecimal(resultStr[i].Trim(), CultureInfo.InvariantCulture);
                         }
                         if (i == 5)//皮重
                         {
-                            taraweight = Convert.ToDecimal(resultStr[i].Trim());
+                            taraweight = Convert.ToDecimal(resultStr[i].Trim(), CultureInfo.InvariantCulture);
                         }
                     }
 
