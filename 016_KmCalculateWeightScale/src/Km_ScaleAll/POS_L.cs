@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 using System.Runtime.InteropServices;
@@ -171,8 +172,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     {
                         // Weight is characters 6 to 11. Tare is the six characters starting at the
                         // first 'P'.
-                        weightValue = Convert.ToDecimal(restInfo.Substring(5, 6));
-                        tare = Convert.ToDecimal(restInfo.Substring(restInfo.IndexOf('P'), 6));
+                        weightValue = Convert.ToDecimal(restInfo.Substring(5, 6), CultureInfo.InvariantCulture);
+                        tare = Convert.ToDecimal(restInfo.Substring(restInfo.IndexOf('P'), 6), CultureInfo.InvariantCulture);
                     }
                 }
 
