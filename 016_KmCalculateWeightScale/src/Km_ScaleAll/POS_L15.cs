@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 using System.Runtime.InteropServices;
@@ -226,7 +227,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                       {
 					    // The weight is the text between ':' and the last two characters. For
 					    // example, "ST,NT :0.46kg" drops "kg" and yields 0.46.
-					    weightValue = Convert.ToDecimal(restInfo.Substring(0, restInfo.Length-2).Substring(restInfo.IndexOf(":") + 1, restInfo.Length -3- restInfo.IndexOf(":")));
+					    weightValue = Convert.ToDecimal(restInfo.Substring(0, restInfo.Length-2).Substring(restInfo.IndexOf(":") + 1, restInfo.Length -3- restInfo.IndexOf(":")), CultureInfo.InvariantCulture);
 				      }
                 }
 
