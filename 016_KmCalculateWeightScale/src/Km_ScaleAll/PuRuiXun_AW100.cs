@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Text;
 using System.IO.Ports;
@@ -293,8 +294,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                             // [4] weight.
                             resultArr = System.Text.Encoding.ASCII.GetString(resultByteList).Split(new Char[] { ',' });
 
-                            resultWeight = Convert.ToDecimal(resultArr[4]);
-                            tareWeight = Convert.ToDecimal(resultArr[3]);
+                            resultWeight = Convert.ToDecimal(resultArr[4], CultureInfo.InvariantCulture);
+                            tareWeight = Convert.ToDecimal(resultArr[3], CultureInfo.InvariantCulture);
 
                             if ("1".Equals(resultArr[1]))
                             {
