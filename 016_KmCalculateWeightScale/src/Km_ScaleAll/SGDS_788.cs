@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO.Ports;
@@ -284,9 +285,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     sString = s.Substring(s.IndexOf('@') + 1, s.Length - s.IndexOf('@') - 1); //截取完整数据 
 
-                    // Convert.ToDecimal uses the current culture, and any non-numeric tail throws
+                    // Convert.ToDecimal uses the invariant culture, and any non-numeric tail throws
                     // and ends in FAILED while keeping the previous weight.
-                    WeightOut = weightOut = Convert.ToDecimal(sString);
+                    WeightOut = weightOut = Convert.ToDecimal(sString, CultureInfo.InvariantCulture);
 
                     // Any parsed frame counts as stable, since this reply carries no stability
                     // flag.
