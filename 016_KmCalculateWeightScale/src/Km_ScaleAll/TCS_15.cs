@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 namespace Km_CalculateWeightScale.Km_ScaleAll
@@ -100,7 +101,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                             string Verb = new string(Charn);
                             if (Verb.Length >= 8)
                             {
-                                WeightOut = Convert.ToDecimal(Verb.Substring(0, 8));
+                                WeightOut = Convert.ToDecimal(Verb.Substring(0, 8), CultureInfo.InvariantCulture);
                             }
                         }
                     }
@@ -118,11 +119,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                                 // cover the sign and the digits; positive values take 7
                                 // characters.
                                 strNoun = strNoun.Replace(" ", "");
-                                WeightOut = Convert.ToDecimal(strNoun.Substring(0, 6));
+                                WeightOut = Convert.ToDecimal(strNoun.Substring(0, 6), CultureInfo.InvariantCulture);
                             }
                             else
                             {
-                                WeightOut = Convert.ToDecimal(strNoun.Substring(0, 7));
+                                WeightOut = Convert.ToDecimal(strNoun.Substring(0, 7), CultureInfo.InvariantCulture);
                             }
                         }
                         else
