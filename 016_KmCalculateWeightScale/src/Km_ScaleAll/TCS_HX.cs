@@ -1,6 +1,7 @@
 #region Using Directives
 
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Threading;
@@ -300,7 +301,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 Km_ScaleLog.WriteLog("衡新TCS", "重量: " + d.ToString());
                 Messages = "";
                 Returns = 1;
-                d = Convert.ToDecimal(weight);
+                d = Convert.ToDecimal(weight, CultureInfo.InvariantCulture);
             }
             catch (Exception e)
             {
