@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 using System.Threading;
@@ -127,7 +128,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                             // "5.100000" reversed is "000001.5", which gives 1.5.
                             if (key.Length >= 8)
                             {
-                                WeightOut = Convert.ToDecimal(key.Substring(0, 8));
+                                WeightOut = Convert.ToDecimal(key.Substring(0, 8), CultureInfo.InvariantCulture);
                             }
 
                         }
@@ -143,10 +144,10 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                             if (metStr.Contains("-"))
                             {
                                 metStr = metStr.Replace(" ", "");
-                                WeightOut = Convert.ToDecimal(metStr.Substring(0, 6));
+                                WeightOut = Convert.ToDecimal(metStr.Substring(0, 6), CultureInfo.InvariantCulture);
                             }
                             else {
-                                WeightOut = Convert.ToDecimal(metStr.Substring(0, 7));
+                                WeightOut = Convert.ToDecimal(metStr.Substring(0, 7), CultureInfo.InvariantCulture);
                             }
                            
                         }
