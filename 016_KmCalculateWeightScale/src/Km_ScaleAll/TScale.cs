@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
@@ -286,7 +287,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         IsStable = state == "ST" ? true : false;
                         // The zero flag is computed before the empty check below, so an empty
                         // weight field throws here and that check is never reached.
-                        IsZero = Convert.ToDecimal(weigh) == 0 ? true : false;
+                        IsZero = Convert.ToDecimal(weigh, CultureInfo.InvariantCulture) == 0 ? true : false;
                         IsSuttle = isMount == "NT" ? true : false;
                         if (string.IsNullOrEmpty(weigh))
                         {
@@ -298,7 +299,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                             // becoming "-0.5"; the filter above has already dropped them.
                             weigh = weigh.Replace(" ", "");
                         }
-                        result = Convert.ToDecimal(weigh);
+                        result = Convert.ToDecimal(weigh, CultureInfo.InvariantCulture);
                         break;
                     }
                 }
