@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Text;
 using System.IO.Ports;
@@ -165,9 +166,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         string[] Pears = WeightResults.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                         if (Pears.Length > 1)
                         {
-                            Weight = Convert.ToDecimal(Pears[0]);
+                            Weight = Convert.ToDecimal(Pears[0], CultureInfo.InvariantCulture);
                             this.WeightOut = Weight;
-                            TareWeight = Convert.ToDecimal(Pears[4]);
+                            TareWeight = Convert.ToDecimal(Pears[4], CultureInfo.InvariantCulture);
                             if ("1".Equals(Pears[3]))
                             {
                                 this.IsStable = true;
