@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Text;
 using System.IO.Ports;
@@ -125,7 +126,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                {
                    // Takes six characters starting at index 2; a shorter reply throws and is
                    // logged as FAILED.
-                   WeightOut = Convert.ToDecimal(str.ToString().Substring(2, 6));
+                   WeightOut = Convert.ToDecimal(str.ToString().Substring(2, 6), CultureInfo.InvariantCulture);
                    IsStable = true;
                }
            }
