@@ -115,7 +115,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 retString = Marshal.PtrToStringAnsi(__GetWeightPtr());
                 // Flags and weight live on the instance, so on an empty reply or an exception the
-                // values from the previous reading are reported again.
+                // values from the previous reading are reported again, with Returns -1.
                 if (!string.IsNullOrEmpty(retString))
                 {
                     string[] data = retString.Split(',');
@@ -145,6 +145,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     {
                         this.IsSuttle = false;
                     }
+                }
+                else
+                {
+                    this.Messages = "维拓Vtop_15t" + "GetWeightFromScale 返回取重数据为空";
+                    this.Returns = -1;
                 }
             }
             catch (Exception ex)
