@@ -75,7 +75,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     // IsStable and IsZero are inherited members. They are never set back to false
                     // here, so a true from an earlier reading carries over when a later read is
-                    // empty.
+                    // empty; that read is reported as a failure.
                     IsStable = true;
                     // A reply that is not a plain decimal number throws, and the catch logs the
                     // raw text.
@@ -88,6 +88,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     {
                         IsZero = false;
                     }
+                }
+                else
+                {
+                    Messages = "太航ACS_AA_JJ" + "GetWeightFromScale 返回取重数据为空";
+                    Returns = (int)ReturnEnum.Error;
                 }
             }
             catch (System.Exception ex)
