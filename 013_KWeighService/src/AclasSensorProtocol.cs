@@ -86,6 +86,7 @@ namespace K.WeighService
 
                 if (result.IsNullOrEmpty())
                 {
+                    IsStable = false;
                     return;
                 }
 
