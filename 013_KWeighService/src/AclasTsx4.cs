@@ -101,6 +101,7 @@ namespace K.WeighService
                 }
                 if (string.IsNullOrEmpty(result))
                 {
+                    IsStable = false;
                     return;
                 }
 
