@@ -110,6 +110,7 @@ namespace K.WeighService
                 var weight = Marshal.PtrToStringAnsi(GetWeights());
                 if (string.IsNullOrEmpty(weight))
                 {
+                    IsStable = false;
                     return;
                 }
 
