@@ -23,7 +23,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private static extern int th_sendtare();
         //读重量
         [DllImport("PosLSeries.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall, EntryPoint = "ReadWeight")]
-        private static extern string th_readweight();
+        private static extern IntPtr th_readweight();
 
         public bool isOpen = false;
         public POS_L()
@@ -153,7 +153,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             try
             {
 
-                restInfo = th_readweight();
+                restInfo = Marshal.PtrToStringAnsi(th_readweight());
                 // The frame must be exactly 20 characters. Length is tested before null, so a null
                 // return throws and is caught as a failed read.
                 if (restInfo.Length == 20 && restInfo.ToString() != "" && restInfo != null)
