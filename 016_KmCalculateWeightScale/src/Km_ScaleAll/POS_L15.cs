@@ -28,7 +28,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
        private static extern int th_sendtare_15();
        //读重量
        [DllImport("LabelPSeries.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall, EntryPoint = "ReadWeight")]
-       private static extern string th_readweight_15();
+       private static extern IntPtr th_readweight_15();
 
        //设置端口
        [DllImport("LabelPSeries.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall, EntryPoint = "sendPort")]
@@ -214,7 +214,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             try
             {
                 
-                restInfo = th_readweight_15();
+                restInfo = Marshal.PtrToStringAnsi(th_readweight_15());
                 // restInfo.ToString() runs before the null test, so a null return throws and is
                 // caught as a failed read.
                 if ( restInfo.ToString() != "" && restInfo != null)
