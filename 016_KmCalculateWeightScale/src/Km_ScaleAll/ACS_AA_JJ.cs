@@ -24,7 +24,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         //str：参数字符串
         //返回值：重量字符串
         [System.Runtime.InteropServices.DllImport("myport.dll")]
-        private static extern string read_port(int port, string str);
+        private static extern IntPtr read_port(int port, string str);
 
         /// <summary>
         /// 默认参数对应的电子秤类型（对应本类型的电子秤，必须提供默认串口参数属性功能，返回本类型电子秤默认参数）
@@ -69,7 +69,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 // All digits after "COM" are taken as the port number, so "COM3" gives 3 and
                 // "COM12" gives 12. An empty or shorter name throws and is logged.
-                rbuf = read_port(Convert.ToInt32(PortName.Substring(3)), "");
+                rbuf = System.Runtime.InteropServices.Marshal.PtrToStringAnsi(read_port(Convert.ToInt32(PortName.Substring(3)), ""));
 
                 if (!string.IsNullOrEmpty(rbuf))
                 {
