@@ -263,6 +263,24 @@ namespace EvneTro.ZenvaRel
         }
         #endregion
 
+        #region 取一块写入值
+        /// <summary>
+        /// Takes from the front of text as many characters as fit in the 16 bytes of one block
+        /// (in the default encoding) and leaves the rest in text.
+        /// </summary>
+        /// <param name="text">待写入的剩余字符</param>
+        /// <returns>本块字符</returns>
+        protected static string TakeBlock(ref string text)
+        {
+            int take = 0;
+            while (take < text.Length && Encoding.Default.GetByteCount(text.Substring(0, take + 1)) <= 16)
+                take++;
+            string block = text.Substring(0, take);
+            text = text.Substring(take);
+            return block;
+        }
+        #endregion
+
         #region 检查设备是否正确安装
         /// <summary>
         /// 检查动态库是否正确安装

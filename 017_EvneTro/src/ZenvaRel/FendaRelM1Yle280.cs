@@ -589,11 +589,7 @@ namespace EvneTro.ZenvaRel
                     {
                         // Each pass takes as many of the next characters as fit in the 16
                         // bytes of one block; short text is padded with zero digits to 32.
-                        int take = 0;
-                        while (take < _tmpInput.Length && Encoding.Default.GetByteCount(_tmpInput.Substring(0, take + 1)) <= 16)
-                            take++;
-                        var _tmpValule = _tmpInput.Substring(0, take);
-                        _tmpInput = _tmpInput.Substring(take, _tmpInput.Length - take);
+                        var _tmpValule = TakeBlock(ref _tmpInput);
                         // If the converted text is shorter than 16 characters, only this block is
                         // skipped and the call is marked as failed. The remaining blocks are still
                         // written, so a card can end up partly updated.

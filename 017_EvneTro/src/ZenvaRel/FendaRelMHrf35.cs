@@ -471,11 +471,7 @@ namespace EvneTro.ZenvaRel
                                 // Each pass takes as many of the next characters as fit in 16
                                 // bytes, so for ASCII text the three passes cover characters 0-15,
                                 // 16-31 and 32-47. Anything past 48 bytes is never written.
-                                int take = 0;
-                                while (take < InputData.Length && Encoding.Default.GetByteCount(InputData.Substring(0, take + 1)) <= 16)
-                                    take++;
-                                string BlockLoadData = InputData.Substring(0, take);
-                                InputData = InputData.Substring(take, InputData.Length - take);
+                                string BlockLoadData = TakeBlock(ref InputData);
 
                                 string Dstr = StrToHex(BlockLoadData).PadRight(32, '0');
 

@@ -330,12 +330,8 @@ namespace EvneTro.ZenvaRel
                             for (int i = 0; i <= 2; i++)
                             {
                                 //块写入值: as many characters as fit in the 16 bytes of a block
-                                int take = 0;
-                                while (take < dataLeft.Length && Encoding.Default.GetByteCount(dataLeft.Substring(0, take + 1)) <= 16)
-                                    take++;
-                                String eWDataString = dataLeft.Substring(0, take);
                                 //一次写入后余留值
-                                dataLeft = dataLeft.Substring(take, dataLeft.Length - take);
+                                String eWDataString = TakeBlock(ref dataLeft);
                                 //十六位进制长度, padded with zero digits to 32
                                 String WDataString = StrToHex(eWDataString).PadRight(32, '0');
 

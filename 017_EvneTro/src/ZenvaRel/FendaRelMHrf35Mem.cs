@@ -531,11 +531,7 @@ namespace EvneTro.ZenvaRel
                                 // Each pass takes as many of the next characters as fit in the 16
                                 // bytes of block sector*4+j; short text is padded with zero digits
                                 // to 32.
-                                int take = 0;
-                                while (take < Input.Length && Encoding.Default.GetByteCount(Input.Substring(0, take + 1)) <= 16)
-                                    take++;
-                                string sSrcData = Input.Substring(0, take);
-                                Input = Input.Substring(take, Input.Length - take);
+                                string sSrcData = TakeBlock(ref Input);
                                 string sData = StrToHex(sSrcData).PadRight(32, '0');   //字符串转换为Hex格式字符串
                                 // The check only asks for at least 16 hex characters. a_hex below
                                 // reads 32 hex characters, that is 16 bytes, so a full block needs

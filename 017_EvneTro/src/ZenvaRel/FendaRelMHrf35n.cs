@@ -378,11 +378,7 @@ namespace EvneTro.ZenvaRel
                                 // Each pass takes as many of the next characters as fit in the
                                 // 16 bytes of block sector*4+i. Example: with 48 ASCII characters,
                                 // pass 0 takes 0–15, pass 1 takes 16–31 and pass 2 takes 32–47.
-                                int take = 0;
-                                while (take < inputValule.Length && Encoding.Default.GetByteCount(inputValule.Substring(0, take + 1)) <= 16)
-                                    take++;
-                                string inputTemp = inputValule.Substring(0, take);
-                                inputValule = inputValule.Substring(take, inputValule.Length - take);
+                                string inputTemp = TakeBlock(ref inputValule);
                                 // Every encoded byte gives two hex digits, padded with zeros to 32
                                 // digits, which a_hex packs into the 16 bytes of a block.
                                 string tempStr = BitConverter.ToString(Encoding.Default.GetBytes(inputTemp)).Replace("-", "").PadRight(32, '0');

@@ -437,11 +437,7 @@ namespace EvneTro.ZenvaRel
                                 // Takes as many of the next characters as fit in the 16 bytes of
                                 // one block. For example, a 48-character ASCII value is split into
                                 // characters 0-15, 16-31 and 32-47.
-                                int take = 0;
-                                while (take < ValueStr.Length && Encoding.Default.GetByteCount(ValueStr.Substring(0, take + 1)) <= 16)
-                                    take++;
-                                string TemValuIn = ValueStr.Substring(0, take);
-                                ValueStr = ValueStr.Substring(take, ValueStr.Length - take);
+                                string TemValuIn = TakeBlock(ref ValueStr);
 
                                 // A block of fewer than 16 bytes is padded with zero digits to the
                                 // 32 that a_hex packs.

@@ -565,11 +565,7 @@ namespace EvneTro.ZenvaRel
                                 // Slice i, as many characters as fit in 16 bytes, goes to block
                                 // sector*4+i. Example: with sector 1 and ASCII text, characters
                                 // 0–15 go to block 4, 16–31 to block 5 and 32–47 to block 6.
-                                int take = 0;
-                                while (take < fdata.Length && Encoding.Default.GetByteCount(fdata.Substring(0, take + 1)) <= 16)
-                                    take++;
-                                string ffdata = fdata.Substring(0, take);
-                                fdata = fdata.Substring(take, fdata.Length - take);
+                                string ffdata = TakeBlock(ref fdata);
                                 string adata = StrToHex(ffdata).PadRight(32, '0');
                                 // The length check applies to the converted text from StrToHex,
                                 // not to the 16-character slice.

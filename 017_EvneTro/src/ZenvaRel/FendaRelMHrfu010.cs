@@ -538,11 +538,7 @@ namespace EvneTro.ZenvaRel
                                 // The input is consumed as many characters as fit in 16 bytes per
                                 // block for blocks sector*4 to sector*4+2. Only the first 48 bytes
                                 // reach the card. Anything longer is ignored.
-                                int take = 0;
-                                while (take < aa.Length && System.Text.Encoding.Default.GetByteCount(aa.Substring(0, take + 1)) <= 16)
-                                    take++;
-                                string bb = aa.Substring(0, take);
-                                aa = aa.Substring(take, aa.Length - take);
+                                string bb = TakeBlock(ref aa);
                                 string datab = StrToHex(bb).PadRight(32, '0');
                                 // A failed block sets the message and the false result, but the
                                 // loop still goes on to the remaining blocks.

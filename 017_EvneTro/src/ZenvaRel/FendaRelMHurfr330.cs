@@ -526,11 +526,7 @@ namespace EvneTro.ZenvaRel
                                 // Each pass takes as many of the next characters as fit in the 16
                                 // bytes of block sector*4+i; short text is padded with zero digits
                                 // to 32.
-                                int take = 0;
-                                while (take < temp.Length && Encoding.Default.GetByteCount(temp.Substring(0, take + 1)) <= 16)
-                                    take++;
-                                string strPerson = temp.Substring(0, take);
-                                temp = temp.Substring(take, temp.Length - take);
+                                string strPerson = TakeBlock(ref temp);
                                 string strPerson1 = StrToHex(strPerson).PadRight(32, '0');
                                 // StrToHex must yield at least 16 hex digits. a_hex then converts
                                 // 32 digits into the 16-byte sendBuff, which is one full block.

@@ -306,11 +306,7 @@ namespace EvneTro.ZenvaRel
                                 // Each pass takes as many of the next characters as fit in the 16
                                 // bytes of block sector*4+i, so ASCII characters 0-15 go to the
                                 // first data block.
-                                int take = 0;
-                                while (take < Input.Length && Encoding.Default.GetByteCount(Input.Substring(0, take + 1)) <= 16)
-                                    take++;
-                                string s16 = Input.Substring(0, take);
-                                Input = Input.Substring(take, Input.Length - take);
+                                string s16 = TakeBlock(ref Input);
                                 string input = StrToHex(s16).PadRight(32, '0');
                                 // The hex text from StrToHex must be at least 16 characters, or
                                 // this block is skipped and the call reports failure.
