@@ -80,19 +80,11 @@ namespace Km_ProxyBalance
 
         public static Task mqttClient_ConnectedAsync(MqttClientConnectedEventArgs arg)
         {
-            if (_mqttserver.IsConnected == false)
-            {
-                return Task.FromResult(0);
-            }
             return Task.FromResult(0);
         }
 
         public static Task mqttClient_DisconnectedAsync(MqttClientDisconnectedEventArgs arg)
         {
-            if (_mqttserver.IsConnected == false)
-            {
-                return Task.FromResult(0);
-            }
             return Task.FromResult(0);
         }
 
