@@ -144,13 +144,13 @@ namespace K.Core.Tools
         }
 
         /// <summary>
-        /// 启用Tls1.0/1.1/1.2协议（768 = Tls11，3072 = Tls12）
+        /// 启用Tls1.0/1.1/1.2协议
         /// </summary>
         private static void UseTlsProtocols()
         {
             System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls
-                | (System.Net.SecurityProtocolType)768
-                | (System.Net.SecurityProtocolType)3072;
+                | System.Net.SecurityProtocolType.Tls11
+                | System.Net.SecurityProtocolType.Tls12;
         }
 
         public static string GetParameter(Dictionary<string, string> dic)
