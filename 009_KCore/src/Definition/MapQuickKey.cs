@@ -194,42 +194,42 @@ namespace K.Core.Definition
             for (var i = 0; i < strAry.Length; i++)
             {
                 // Letters take consecutive codes starting at 44: A is 44, B is 45, Z is 69.
-                keyCodeAsStr.Add(i + 44, strAry[i]);
+                keyCodeAsStr.Add(i + (int)System.Windows.Input.Key.A, strAry[i]);
             }
             // Only F1–F4 and F9–F12 are listed, so the other function keys cannot be chosen.
-            keyCodeAsStr.Add(90, "F1");
-            keyCodeAsStr.Add(91, "F2");
-            keyCodeAsStr.Add(92, "F3");
-            keyCodeAsStr.Add(93, "F4");
-            keyCodeAsStr.Add(98, "F9");
-            keyCodeAsStr.Add(99, "F10");
-            keyCodeAsStr.Add(100, "F11");
-            keyCodeAsStr.Add(101, "F12");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.F1, "F1");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.F2, "F2");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.F3, "F3");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.F4, "F4");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.F9, "F9");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.F10, "F10");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.F11, "F11");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.F12, "F12");
 
-            // "-" and "/" each appear under two codes (87 and 143, 89 and 145), so GetQuickKeyCode
-            // returns only one code of each pair.
-            keyCodeAsStr.Add(85, "+");
-            keyCodeAsStr.Add(87, "-");
-            keyCodeAsStr.Add(84, "*");
-            keyCodeAsStr.Add(89, "/");
-            keyCodeAsStr.Add(19, "Page Up");
-            keyCodeAsStr.Add(20, "Page Down");
-            keyCodeAsStr.Add(146, "`");
-            keyCodeAsStr.Add(142, ",");
-            keyCodeAsStr.Add(144, ".");
-            keyCodeAsStr.Add(145, "/");
-            keyCodeAsStr.Add(140, ";");
-            keyCodeAsStr.Add(152, "'");
-            keyCodeAsStr.Add(143, "-");
-            keyCodeAsStr.Add(141, "=");
-            keyCodeAsStr.Add(149, "[");
-            keyCodeAsStr.Add(151, "]");
-            keyCodeAsStr.Add(150, "\\");
-            keyCodeAsStr.Add(6, "Enter");
+            // "-" and "/" each appear under two codes (Subtract and OemMinus, Divide and
+            // OemQuestion), so GetQuickKeyCode returns only one code of each pair.
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.Add, "+");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.Subtract, "-");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.Multiply, "*");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.Divide, "/");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.PageUp, "Page Up");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.PageDown, "Page Down");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.OemTilde, "`");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.OemComma, ",");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.OemPeriod, ".");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.OemQuestion, "/");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.OemSemicolon, ";");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.OemQuotes, "'");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.OemMinus, "-");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.OemPlus, "=");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.OemOpenBrackets, "[");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.OemCloseBrackets, "]");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.OemPipe, "\\");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.Enter, "Enter");
             // The space key's text is 空格, so GetQuickKeyCode must be given that text, not "Space".
-            keyCodeAsStr.Add(18, "空格");
-            keyCodeAsStr.Add(2, "Back");
-            keyCodeAsStr.Add(32, "Del");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.Space, "空格");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.Back, "Back");
+            keyCodeAsStr.Add((int)System.Windows.Input.Key.Delete, "Del");
         }
 
         /// <summary>

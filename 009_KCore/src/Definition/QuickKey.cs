@@ -43,9 +43,9 @@ namespace K.Core.Definition
             this.ExcFunc = func;
         }
 
-        public static QuickKey NewEnter() { return new QuickKey("Enter", 6); }
-        public static QuickKey NewEsc() { return new QuickKey("Esc", 13); }
-        public static QuickKey NewF1() { return new QuickKey("F1", 90); }
+        public static QuickKey NewEnter() { return new QuickKey("Enter", (int)System.Windows.Input.Key.Enter); }
+        public static QuickKey NewEsc() { return new QuickKey("Esc", (int)System.Windows.Input.Key.Escape); }
+        public static QuickKey NewF1() { return new QuickKey("F1", (int)System.Windows.Input.Key.F1); }
 
     }
 }
