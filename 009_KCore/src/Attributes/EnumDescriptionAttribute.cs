@@ -7,17 +7,17 @@ namespace K.Core.Attributes
     /// </summary>
     public class EnumDescriptionAttribute : Attribute
     {
-        string str;
+        string description;
 
-        public EnumDescriptionAttribute(string str)
+        public EnumDescriptionAttribute(string description)
         {
-            this.str = str;
+            this.description = description;
         }
 
         /// <summary>
         /// Returns exactly the string passed to the constructor, including null.
         /// </summary>
-        public string Description { get { return str; } }
+        public string Description { get { return description; } }
 
     }
 }

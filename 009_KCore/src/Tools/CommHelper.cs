@@ -144,7 +144,7 @@ namespace K.Core.Tools
             return builder.ToString();
         }
 
-        public static string CutString(string str, bool flag, int len = 20) {
+        public static string CutString(string str, bool withEllipsis, int len = 20) {
             if (str == null || str.Length == 0 || len <= 0) {
                 return string.Empty;
             }
@@ -157,7 +157,7 @@ namespace K.Core.Tools
             }
 
             if (nfind < slen) {
-                return flag ? (str.Substring(0, nfind) + "...") : str.Substring(0, nfind);
+                return withEllipsis ? (str.Substring(0, nfind) + "...") : str.Substring(0, nfind);
             }
             return str;
         }

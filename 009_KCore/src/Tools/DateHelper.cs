@@ -17,7 +17,7 @@ namespace K.Core.Tools
         {
             if (_instance == null)
             {
-                lock (obj)
+                lock (instanceLock)
                 {
                     if (_instance == null)
                     {
@@ -50,7 +50,7 @@ namespace K.Core.Tools
         #endregion
         #region ==私有==
         private static DateHelper _instance;
-        private static object obj = new object();
+        private static object instanceLock = new object();
         private DateTime _dt;
         private Timer timer;
         private int intervalTime = 1000;

@@ -89,9 +89,9 @@ namespace K.Core.Tools
         /// </summary>
         /// <param name="str"></param>
         /// <param name="str2"></param>
-        /// <param name="flag">是否在末尾追加换行</param>
+        /// <param name="appendNewLine">是否在末尾追加换行</param>
         /// <returns></returns>
-        public static string CouponsString(string str, string str2, int _charWidth, bool flag = false)
+        public static string CouponsString(string str, string str2, int _charWidth, bool appendNewLine = false)
         {
             int charWidth = !(_charWidth > 0 && _charWidth <= CharWidth) ? CharWidth : _charWidth;
             int strLen = StrLen(str);
@@ -102,7 +102,7 @@ namespace K.Core.Tools
             {
                 return str + new string(' ', Math.Max(margin, 0)) + "\r\n" + new string(' ', charWidth - strLen2) + str2;
             }
-            return str + new string(' ', margin) + str2 + (flag ? "\r\n" : "");
+            return str + new string(' ', margin) + str2 + (appendNewLine ? "\r\n" : "");
         }
         /// <summary>
         /// 格式化消费
@@ -111,9 +111,9 @@ namespace K.Core.Tools
         /// <param name="str2"></param>
         /// <param name="strCount"></param>
         /// <param name="_charWidth"></param>
-        /// <param name="flag"></param>
+        /// <param name="withEllipsis"></param>
         /// <returns></returns>
-        public static string SubCurrentString(string str, string str2, string strCount, int _charWidth, bool flag = false)
+        public static string SubCurrentString(string str, string str2, string strCount, int _charWidth, bool withEllipsis = false)
         {
             int charWidth = !(_charWidth > 0 && _charWidth <= CharWidth) ? CharWidth : _charWidth;
             int strLen = StrLen(str);
@@ -139,7 +139,7 @@ namespace K.Core.Tools
                 //第一行 str没有截取
                 for (int row = 0; row < 2; row++)
                 {
-                    string cutStr = CommHelper.CutString(str, flag, charWidth);
+                    string cutStr = CommHelper.CutString(str, withEllipsis, charWidth);
                     if (!string.IsNullOrEmpty(cutStr) || row == 1)
                     {
                         var cutsStrCout = StrLen(cutStr);

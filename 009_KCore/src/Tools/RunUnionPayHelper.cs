@@ -173,22 +173,22 @@ namespace K.Core.Tools
         /// 处理字符串 如果长度不够则补齐 如过超过则截取
         /// </summary>
         /// <param name="str"></param>
-        /// <param name="num"></param>
+        /// <param name="width"></param>
         /// <returns></returns>
-        public static string CheckData(string str, int num)
+        public static string CheckData(string str, int width)
         {
             string result = string.Empty;
             // str must not be null, since Length is read first. For example, ("12", 4) gives "12
             // " and ("123456", 4) gives "1234". Every call is also written to the info log.
-            if (str.Length > num)
+            if (str.Length > width)
             {
-                result = str.Substring(0, num);
+                result = str.Substring(0, width);
             }
             else
             {
-                result = str.PadRight(num, ' ');
+                result = str.PadRight(width, ' ');
             }
-            WriteInfoLog("CheckData", $"传入：{str}   位数：{num}  传出：{result}");
+            WriteInfoLog("CheckData", $"传入：{str}   位数：{width}  传出：{result}");
             return result;
         }
 

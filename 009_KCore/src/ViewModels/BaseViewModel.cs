@@ -101,9 +101,9 @@ namespace K.Core.ViewModels {
             QuickDic = dic;
         }
 
-        void Key(object str)
+        void Key(object keyValue)
         {
-            QuickKeyManager.Instance.Exec(this.GetType(), Convert.ToInt32(str), null);
+            QuickKeyManager.Instance.Exec(this.GetType(), Convert.ToInt32(keyValue), null);
         }
 
         public IDialogResult ShowMessage(ShowMessageParam param) {
