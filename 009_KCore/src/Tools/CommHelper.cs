@@ -620,32 +620,32 @@ namespace K.Core.Tools
         }
 
         public static bool GetServer() {
-            bool _bool = false;
+            bool isRunning = false;
             try {
                 Process[] processes = System.Diagnostics.Process.GetProcessesByName("possrv.win32");
                 if (processes != null && processes.Length != 0) {
-                    _bool = true;
+                    isRunning = true;
                 }
             }
             catch (Exception ex)
             {
             }
-            return _bool;
+            return isRunning;
 
         }
 
         public static bool CheckProcess(string str) {
-            bool _bool = false;
+            bool isRunning = false;
             try {
                 Process[] processes = System.Diagnostics.Process.GetProcessesByName(str);
                 if (processes != null && processes.Length != 0) {
-                    _bool = true;
+                    isRunning = true;
                 }
             }
             catch (Exception ex)
             {
             }
-            return _bool;
+            return isRunning;
         }
 
         public static void LaunchProcess(string processName, string processPath) {
