@@ -206,10 +206,9 @@ namespace K.Core.Definition
         /// <returns></returns>
         public bool Exec(Type type, int keyValue, string keyCode = null)
         {
-            var bo = false;
             // Returns false at once when no shortcut table exists or it is empty, so screens can
             // call this before any shortcut is defined.
-            if (quickKeyDic == null || quickKeyDic.Count <= 0) return bo;
+            if (quickKeyDic == null || quickKeyDic.Count <= 0) return false;
             // A shortcut belongs to a screen when its key string contains the screen type's Name.
             // A screen whose name is part of another screen's name also matches that screen's
             // entries.

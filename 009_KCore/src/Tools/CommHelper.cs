@@ -534,11 +534,7 @@ namespace K.Core.Tools
                 _memory.Flush();
                 _memory.Close();
 
-                string content = null;
-
-                content = Convert.ToBase64String(bytes);
-
-                return content;
+                return Convert.ToBase64String(bytes);
             }
             catch (Exception ex)
             { }
