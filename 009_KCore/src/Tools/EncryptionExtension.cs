@@ -31,17 +31,17 @@ namespace K.Core.Tools
         /// <returns></returns>  
         public static string AESEncryptedString(this string encrypteStr, string key, string vector)
         {
-            byte[] bKey = Encoding.UTF8.GetBytes(encrypteStr);
-            byte[] bSource = new byte[32];
+            byte[] bPlain = Encoding.UTF8.GetBytes(encrypteStr);
+            byte[] bKey = new byte[32];
             byte[] bVector = new byte[16];
-            Array.Copy(System.Convert.FromBase64String(key), bSource, bSource.Length);
+            Array.Copy(System.Convert.FromBase64String(key), bKey, bKey.Length);
             Array.Copy(System.Convert.FromBase64String(vector), bVector, bVector.Length);
             Rijndael dam = Rijndael.Create();
             using (MemoryStream stream = new MemoryStream())
             {
-                using (CryptoStream s = new CryptoStream(stream, dam.CreateEncryptor(bSource, bVector), CryptoStreamMode.Write))
+                using (CryptoStream s = new CryptoStream(stream, dam.CreateEncryptor(bKey, bVector), CryptoStreamMode.Write))
                 {
-                    s.Write(bKey, 0, bKey.Length); //write the cipher
+                    s.Write(bPlain, 0, bPlain.Length); //write the cipher
                     s.FlushFinalBlock();
 
                     return System.Convert.ToBase64String(stream.ToArray());
@@ -59,14 +59,14 @@ namespace K.Core.Tools
         public static string AESDecryptString(this string decryptStr, string key, string vector)
         {
             byte[] bListMsg = System.Convert.FromBase64String(decryptStr);
-            byte[] bSource = new byte[32];
+            byte[] bKey = new byte[32];
             byte[] bVector = new byte[16];
-            Array.Copy(System.Convert.FromBase64String(key), bSource, bSource.Length);
+            Array.Copy(System.Convert.FromBase64String(key), bKey, bKey.Length);
             Array.Copy(System.Convert.FromBase64String(vector), bVector, bVector.Length);
             Rijndael dam = Rijndael.Create();
             using (MemoryStream stream = new MemoryStream(bListMsg))
             {
-                using (CryptoStream s = new CryptoStream(stream, dam.CreateDecryptor(bSource, bVector), CryptoStreamMode.Read))
+                using (CryptoStream s = new CryptoStream(stream, dam.CreateDecryptor(bKey, bVector), CryptoStreamMode.Read))
                 {
                     using (MemoryStream returnStream = new MemoryStream())
                     {
@@ -90,19 +90,19 @@ namespace K.Core.Tools
         /// <returns></returns>  
         public static string AESEncryptedString(this string encrypteStr, string key)
         {
-            byte[] bKey = Encoding.UTF8.GetBytes(encrypteStr);
-            byte[] bSource = new byte[32];
-            Array.Copy(Encoding.UTF8.GetBytes(key.PadRight(bSource.Length)), bSource, bSource.Length);
+            byte[] bPlain = Encoding.UTF8.GetBytes(encrypteStr);
+            byte[] bKey = new byte[32];
+            Array.Copy(Encoding.UTF8.GetBytes(key.PadRight(bKey.Length)), bKey, bKey.Length);
             using (MemoryStream stream = new MemoryStream())
             {
                 Rijndael dam = Rijndael.Create();
                 dam.Mode = CipherMode.ECB;
                 dam.Padding = PaddingMode.PKCS7;
                 dam.KeySize = 128;
-                dam.Key = bSource;
+                dam.Key = bKey;
                 using (CryptoStream s = new CryptoStream(stream, dam.CreateEncryptor(), CryptoStreamMode.Write))
                 {
-                    s.Write(bKey, 0, bKey.Length); //write the cipher
+                    s.Write(bPlain, 0, bPlain.Length); //write the cipher
                     s.FlushFinalBlock();
                     dam.Clear();
                     return System.Convert.ToBase64String(stream.ToArray());
@@ -117,15 +117,15 @@ namespace K.Core.Tools
         public static string AESDecryptString(this string decryptStr, string key)
         {
             byte[] bListMsg = System.Convert.FromBase64String(decryptStr);
-            byte[] bSource = new byte[32];
-            Array.Copy(Encoding.UTF8.GetBytes(key.PadRight(bSource.Length)), bSource, bSource.Length);
+            byte[] bKey = new byte[32];
+            Array.Copy(Encoding.UTF8.GetBytes(key.PadRight(bKey.Length)), bKey, bKey.Length);
             using (MemoryStream stream = new MemoryStream(bListMsg))
             {
                 Rijndael dam = Rijndael.Create();
                 dam.Mode = CipherMode.ECB;
                 dam.Padding = PaddingMode.PKCS7;
                 dam.KeySize = 128;
-                dam.Key = bSource;
+                dam.Key = bKey;
                 using (CryptoStream s = new CryptoStream(stream, dam.CreateDecryptor(), CryptoStreamMode.Read))
                 {
                     byte[] bTemp = new byte[bListMsg.Length + 32];
@@ -232,9 +232,9 @@ namespace K.Core.Tools
                 aes.Mode = mode;
                 aes.Key = keyBytesFor256Bits;
                 aes.IV = ivBytesFo128Bits;
-                byte[] source3 = aes.CreateDecryptor().TransformFinalBlock(sourceBytes, 0, sourceBytes.Length);
+                byte[] plainBytes = aes.CreateDecryptor().TransformFinalBlock(sourceBytes, 0, sourceBytes.Length);
 
-                return Encoding.UTF8.GetString(source3);
+                return Encoding.UTF8.GetString(plainBytes);
             }
             catch (Exception)
             {
