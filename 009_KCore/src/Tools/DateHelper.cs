@@ -59,7 +59,7 @@ namespace K.Core.Tools
             timer = new Timer(
                 callback: timerUp,
                 state: null,
-                dueTime: -1,
+                dueTime: Timeout.Infinite,
                 period: intervalTime);
             _dt = DateTime.Now;
             timer.Change(0, intervalTime);
@@ -74,7 +74,7 @@ namespace K.Core.Tools
         /// </summary>
         private void Stop()
         {
-            timer.Change(-1, intervalTime);
+            timer.Change(Timeout.Infinite, intervalTime);
         }
         #endregion
 
