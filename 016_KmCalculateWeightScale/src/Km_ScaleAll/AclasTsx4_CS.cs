@@ -205,12 +205,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             decimal TareWeight = 0M;
             // -1 is the marker for "no reading". It stays at -1 when the read throws, the string
             // is blank, or a field is missing.
-            decimal num = -1M;
-            bool flag1 = false;
-            bool flag2 = false;
-            bool flag3 = false;
-            bool flag4 = false;
-            bool flag5 = false;
+            decimal weight = -1M;
+            bool isStable = false;
+            bool isZero = false;
+            bool isSuttle = false;
+            bool isOverLoad = false;
+            bool isBelowLoad = false;
             string source = string.Empty;
             string str = string.Empty;
             dictParams = new Dictionary<string, string>();
@@ -221,17 +221,17 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (!string.IsNullOrWhiteSpace(source.ToString()))
                 {
                     if (strArray[1] == "-")
-                        num = 0.0M - Convert.ToDecimal(strArray[2], CultureInfo.InvariantCulture);
+                        weight = 0.0M - Convert.ToDecimal(strArray[2], CultureInfo.InvariantCulture);
                     else
-                        num = Convert.ToDecimal(strArray[2], CultureInfo.InvariantCulture);
-                    flag1 = strArray[0] == "S";
+                        weight = Convert.ToDecimal(strArray[2], CultureInfo.InvariantCulture);
+                    isStable = strArray[0] == "S";
                 }
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("AclasTsx4_CS", "GetWeightFromScale的GetWeight方法，电子秤称重：" + source + ex.Message, null);
             }
-            if (num != -1M)
+            if (weight != -1M)
                 this.MessageOut = string.Empty;
             else
             {
@@ -242,15 +242,15 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             }
             // This model reports only the weight and the stable state. The zero, net, overload and
             // underload flags are always false, and TareWeight is always 0.
-            dictParams.Add("IsStable", flag1.ToString());
-            dictParams.Add("IsZero", flag2.ToString());
-            dictParams.Add("IsSuttle", flag3.ToString());
-            dictParams.Add("IsOverLoad", flag4.ToString());
-            dictParams.Add("IsBelowLoad", flag5.ToString());
-            dictParams.Add("Weight", num.ToString());
+            dictParams.Add("IsStable", isStable.ToString());
+            dictParams.Add("IsZero", isZero.ToString());
+            dictParams.Add("IsSuttle", isSuttle.ToString());
+            dictParams.Add("IsOverLoad", isOverLoad.ToString());
+            dictParams.Add("IsBelowLoad", isBelowLoad.ToString());
+            dictParams.Add("Weight", weight.ToString());
             dictParams.Add("TareWeight", TareWeight.ToString());
             dictParams.Add("ErrorMessage", this.MessageOut);
-            if (num != -1M)
+            if (weight != -1M)
             {
                 this.Messages = "";
                 this.Returns = 1;
@@ -265,7 +265,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 // The driver's return code is discarded here, so Returns becomes -1 only when the
                 // call throws.
-                int num = AclasTsx4_CS.tare_tsx4("1234");
+                AclasTsx4_CS.tare_tsx4("1234");
                 this.Messages = "";
                 this.Returns = 1;
             }
@@ -282,7 +282,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             this.Returns = 1;
             try
             {
-                int num = AclasTsx4_CS.zero_tsx4("1234");
+                AclasTsx4_CS.zero_tsx4("1234");
                 this.Messages = "";
                 this.Returns = 1;
             }

@@ -103,30 +103,30 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             this.Returns = 1;
             try
             {
-                double p2 = 0.0;
-                double p3 = 0.0;
-                int p1 = 0;
-                int num = 0;
+                double weight = 0.0;
+                double tare = 0.0;
+                int state = 0;
+                int result = 0;
                 if (!this.IsOpened)
                 {
                     Km_ScaleLog.WriteLog("设备未初始化，将重新初始化", "", (Exception)null);
                     // The retry does not set IsOpened, so every read keeps calling InitScale until
                     // Open succeeds.
-                    num = Bizerba_Scale.InitScale(1);
-                    Km_ScaleLog.WriteLog("初始化结果：" + num.ToString(), "", (Exception)null);
+                    result = Bizerba_Scale.InitScale(1);
+                    Km_ScaleLog.WriteLog("初始化结果：" + result.ToString(), "", (Exception)null);
                 }
-                num = Bizerba_Scale.GetStateWeightTare(1, ref p1, ref p2, ref p3);
+                result = Bizerba_Scale.GetStateWeightTare(1, ref state, ref weight, ref tare);
                 // Weight and IsZero are cleared before the read, so a failed read reports 0.
                 // IsStable, IsBelowLoad and IsOverLoad keep their previous values.
                 this.WeightOut = decimal.Zero;
                 this.IsZero = false;
-                if (num == 0)
+                if (result == 0)
                 {
-                    this.WeightOut = Convert.ToDecimal(p2);
-                    this.IsStable = p1 != 4;
-                    this.IsZero = p1 == 3;
-                    this.IsBelowLoad = p1 == 2;
-                    this.IsOverLoad = p1 == 5;
+                    this.WeightOut = Convert.ToDecimal(weight);
+                    this.IsStable = state != 4;
+                    this.IsZero = state == 3;
+                    this.IsBelowLoad = state == 2;
+                    this.IsOverLoad = state == 5;
                 }
             }
             catch (Exception ex)
@@ -196,7 +196,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         /// </summary>
         public override void Print(Dictionary<string, string> printParams)
         {
-            int num = int.Parse(printParams["charWidth"].ToString());
+            int charWidth = int.Parse(printParams["charWidth"].ToString());
             string filename = printParams["PrintXmlName"].ToString();
             XmlDocument xmlDocument = new XmlDocument();
             // With a null resolver, the layout file cannot pull in external DTDs or entities.
@@ -214,7 +214,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         Bizerba_Scale.PrintImage(1, filePath);
                 }
                 else if (attribute == "br")
-                    Bizerba_Scale.PrintText(1, new string(' ', num), 37, 0, 0);
+                    Bizerba_Scale.PrintText(1, new string(' ', charWidth), 37, 0, 0);
                 else
                     Bizerba_Scale.PrintText(1, innerText, 37, 0, 0);
             }
@@ -224,14 +224,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         {
             this.Messages = "";
             this.Returns = 1;
-            int num = -1;
+            int result = -1;
             try
             {
-                num = Bizerba_Scale.InitPrinter(1);
-                if (num != 0)
+                result = Bizerba_Scale.InitPrinter(1);
+                if (result != 0)
                 {
-                    Km_ScaleLog.WriteLog("BizScale", "OpenPrinterInit 返回打印状态：失败" + num.ToString(), (Exception)null);
-                    this.Messages = "BizScaleOpenPrinterInit 返回打印状态：失败" + num.ToString();
+                    Km_ScaleLog.WriteLog("BizScale", "OpenPrinterInit 返回打印状态：失败" + result.ToString(), (Exception)null);
+                    this.Messages = "BizScaleOpenPrinterInit 返回打印状态：失败" + result.ToString();
                     this.Returns = -1;
                     return;
                 }
@@ -250,14 +250,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         {
             this.Messages = "";
             this.Returns = 1;
-            int num = -1;
+            int result = -1;
             try
             {
-                num = Bizerba_Scale.Close_Printer(1);
-                if (num != 0)
+                result = Bizerba_Scale.Close_Printer(1);
+                if (result != 0)
                 {
-                    Km_ScaleLog.WriteLog("BizScale", "ClosePrinter 返回打印状态：失败" + num.ToString(), (Exception)null);
-                    this.Messages = "BizScaleClosePrinter返回打印状态：失败" + num.ToString();
+                    Km_ScaleLog.WriteLog("BizScale", "ClosePrinter 返回打印状态：失败" + result.ToString(), (Exception)null);
+                    this.Messages = "BizScaleClosePrinter返回打印状态：失败" + result.ToString();
                     this.Returns = -1;
                 }
                 this.Messages = "";

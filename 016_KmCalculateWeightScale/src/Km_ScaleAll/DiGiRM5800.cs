@@ -118,19 +118,19 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 
             dictParams = new Dictionary<string, string>();
 
-            int flag = 0;
+            int result = 0;
             // The library fills a 32-byte status frame. Byte 0 holds status bits, bytes 1–7 are
             // the weight as ASCII text, and bytes 9–15 are the tare as ASCII text.
             Byte[] Buff = new Byte[32];
             String message = String.Empty; ;
             try
             {
-                flag = read_standard(Buff);
-                // This is always true, since Buff is allocated at 32 bytes. Only flag decides
+                result = read_standard(Buff);
+                // This is always true, since Buff is allocated at 32 bytes. Only result decides
                 // whether the frame is used.
                 if (Buff.Length >= 18)
                 {
-                    if (flag == 240)
+                    if (result == 240)
                     {
                         Byte ScaleStatus = Buff[0];
                         // Bit 0x01 means stable, bit 0x02 means zero, and bit 0x04 means selling.

@@ -67,7 +67,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 return 0;
             }
-            int num = 0;
+            int width = 0;
             // ASCIIEncoding turns every non-ASCII character into '?', which is counted as two
             // columns. A literal '?' is therefore also counted as two.
             byte[] byteArray = new ASCIIEncoding().GetBytes(str);
@@ -75,11 +75,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 if (byteArray[i] == Convert.ToInt32('?'))
                 {
-                    ++num;
+                    ++width;
                 }
-                ++num;
+                ++width;
             }
-            return num;
+            return width;
         }
     }
 }
