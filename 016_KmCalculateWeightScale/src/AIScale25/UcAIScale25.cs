@@ -96,7 +96,7 @@ namespace Km_CalculateWeightScale.AIScale25
           double weight = this.ConvertToDouble(Km_ScaleCommon.km_scalefun.ScaleParm?.Weight);
           // Is_change latches one recognition per placement. It is cleared only when the weight
           // drops below WeigthToMatch, or by the catch below.
-          if (!this.Is_change && weight >= (double)Km_WmAceSetting.WeigthToMatch)
+          if (!this.Is_change && weight >= Km_WmAceSetting.WeigthToMatch)
           {
             // MatchingStable 0 triggers on weight alone, and 1 also waits for the stable flag. Any
             // other value never triggers recognition.
@@ -110,7 +110,7 @@ namespace Km_CalculateWeightScale.AIScale25
               this.BeginMatch();
             }
           }
-          else if (weight < (double)Km_WmAceSetting.WeigthToMatch && this.Is_change && !this.isload && !this.CameraMode)
+          else if (weight < Km_WmAceSetting.WeigthToMatch && this.Is_change && !this.isload && !this.CameraMode)
           {
             // Lifting the item also drops a pending manual match set by btnHandMatch_Click.
             Km_WmAceSetting.MatchedId = "";
@@ -137,7 +137,7 @@ namespace Km_CalculateWeightScale.AIScale25
         string name = ex.TargetSite.Name;
         string stackTrace = ex.StackTrace;
         string message = ex.Message;
-        LoggerAI.LogError(string.Format("程序发生异常=>source->{0} method->{1}\nstackTrace->{2}\ndes->{3}", (object)source, (object)name, (object)stackTrace, (object)message));
+        LoggerAI.LogError(string.Format("程序发生异常=>source->{0} method->{1}\nstackTrace->{2}\ndes->{3}", source, name, stackTrace, message));
       }
       this.tcWeight.Start();
     }
@@ -225,7 +225,7 @@ namespace Km_CalculateWeightScale.AIScale25
       this._rsp = new Km_MatchRsp();
       // Row 1 at zero height together with the waiting text means that message is already showing,
       // so the redraw is skipped.
-      if ((double)uc_items.RowStyles[1].Height == 0 && txtMsg.Text == str_wait)
+      if (uc_items.RowStyles[1].Height == 0 && txtMsg.Text == str_wait)
         return;
       this.ShowMsg(str_wait);
     }
@@ -257,15 +257,15 @@ namespace Km_CalculateWeightScale.AIScale25
               // A non-numeric code parses to 0, and the BAR != 0 test keeps it from matching items
               // that have no bar code.
               Int32.TryParse(item.ProductCode, out _bar);
-              _target = Km_WmAceSetting.ERPItems.Find((Predicate<LocalItemInfo>)(x => x.BAR != 0 && x.BAR == _bar));
+              _target = Km_WmAceSetting.ERPItems.Find(x => x.BAR != 0 && x.BAR == _bar);
             } 
             else
             {
-              _target = Km_WmAceSetting.ERPItems.Find((Predicate<LocalItemInfo>)(x => x.ItemNo == item.ProductCode));
+              _target = Km_WmAceSetting.ERPItems.Find(x => x.ItemNo == item.ProductCode);
             }          
             if (_target == null)
             {
-              LoggerAI.LogInfo(string.Format("商品识别返回结果{0}没有找到匹配的商品项", (object)item.ProductCode));
+              LoggerAI.LogInfo(string.Format("商品识别返回结果{0}没有找到匹配的商品项", item.ProductCode));
             }
             else
             {
@@ -290,7 +290,7 @@ namespace Km_CalculateWeightScale.AIScale25
       }
       else
       {
-        this.ShowMsg(string.Format("识别发生错误：返回码{0} \n{1}", (object)rsp.RetCode, (object)rsp.RetMsg));
+        this.ShowMsg(string.Format("识别发生错误：返回码{0} \n{1}", rsp.RetCode, rsp.RetMsg));
       }
       LoggerAI.LogDetail("识别结果加载结束 总耗时:" + (DateTime.Now - Km_WmAceSetting.dtBeginMatch).TotalMilliseconds.ToString() + "ms");
     }
@@ -326,7 +326,7 @@ namespace Km_CalculateWeightScale.AIScale25
       LoggerAI.LogDetail("UcCore FeedBack End ReturnCode " + num.ToString());
       // A failed feedback only alerts, and the item is still sent to the sales screen.
       if (num != 0)
-        MessageBoxEx.ShowAlert(string.Format("识别结果反馈失败，返回码:{0} \n{1}", (object)num, (object)this.Aijob.ConvertMsgByCode(num)), (Control)null);
+        MessageBoxEx.ShowAlert(string.Format("识别结果反馈失败，返回码:{0} \n{1}", num, this.Aijob.ConvertMsgByCode(num)), null);
       this.ShowMsg(str_wait);
       // An item number holding any ASCII letter is sent by ItemSubno instead.
       if (Regex.Matches(item.ItemNo, "[a-zA-Z]").Count > 0)
@@ -389,10 +389,10 @@ namespace Km_CalculateWeightScale.AIScale25
     {
       // SetStyle is protected, so it is called by reflection. Clearing Selectable keeps a tapped
       // button from taking the focus.
-      button.GetType().GetMethod("SetStyle", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.InvokeMethod).Invoke((object)button, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.InvokeMethod, (Binder)null, new object[2]
+      button.GetType().GetMethod("SetStyle", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.InvokeMethod).Invoke(button, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.InvokeMethod, null, new object[2]
         {
-          (object) ControlStyles.Selectable,
-          (object) false
+          ControlStyles.Selectable,
+          false
         }, Application.CurrentCulture);
     }
 
@@ -412,7 +412,7 @@ namespace Km_CalculateWeightScale.AIScale25
       }
       if (Km_WmAceSetting.IsShowImage == 0)
       {
-        MessageBoxEx.ShowAlert("请先在[慧眼AI设置]中勾选[显示图片]后再进行图片编辑操作！", (Control)null);
+        MessageBoxEx.ShowAlert("请先在[慧眼AI设置]中勾选[显示图片]后再进行图片编辑操作！", null);
         return;
       }
       if (e.ClickedItem == tsGetImage)
@@ -460,7 +460,7 @@ namespace Km_CalculateWeightScale.AIScale25
         LoggerAI.LogError("ReGetImage 控件绑定商品数据丢失");
         return;
       }
-      ItemImaPath _target = Km_WmAceSetting.ERPItemsPath.Find((Predicate<ItemImaPath>)(x => x.Itemno == _iteminfo.ItemNo));
+      ItemImaPath _target = Km_WmAceSetting.ERPItemsPath.Find(x => x.Itemno == _iteminfo.ItemNo);
       if (_target == null)
       {
         LoggerAI.LogError("ReGetImage 配图映射丢失数据:" + _iteminfo.ItemNo);
@@ -472,7 +472,7 @@ namespace Km_CalculateWeightScale.AIScale25
       if (_result != 0)
       {
         LoggerAI.LogError("ReGetImage 获取示例图错误:" + _result.ToString());
-        MessageBoxEx.ShowAlert("图库暂无匹配的结果，您可以选择其它方式配图。", (Control)null);
+        MessageBoxEx.ShowAlert("图库暂无匹配的结果，您可以选择其它方式配图。", null);
         return;
       }
       string _realpath = Path.Combine(Application.StartupPath, "ScaleAIFile", _imagepath.Trim());
@@ -502,7 +502,7 @@ namespace Km_CalculateWeightScale.AIScale25
         LoggerAI.LogError("ReGetImage 控件绑定商品数据丢失");
         return;
       }
-      ItemImaPath _target = Km_WmAceSetting.ERPItemsPath.Find((Predicate<ItemImaPath>)(x => x.Itemno == _iteminfo.ItemNo));
+      ItemImaPath _target = Km_WmAceSetting.ERPItemsPath.Find(x => x.Itemno == _iteminfo.ItemNo);
       if (_target == null)
       {
         LoggerAI.LogError("ReGetImage 配图映射丢失数据:" + _iteminfo.ItemNo);
@@ -661,7 +661,7 @@ namespace Km_CalculateWeightScale.AIScale25
         SetUICamera(false);
         return;
       }
-      ItemImaPath _target = Km_WmAceSetting.ERPItemsPath.Find((Predicate<ItemImaPath>)(x => x.Itemno == _iteminfo.ItemNo));
+      ItemImaPath _target = Km_WmAceSetting.ERPItemsPath.Find(x => x.Itemno == _iteminfo.ItemNo);
       if (_target == null)
       {
         LoggerAI.LogError("SaveCameraImage 配图映射丢失数据:" + _iteminfo.ItemNo);
@@ -701,7 +701,7 @@ namespace Km_CalculateWeightScale.AIScale25
         LoggerAI.LogError("SetNoImage 控件绑定商品数据丢失");
         return;
       }
-      ItemImaPath _target = Km_WmAceSetting.ERPItemsPath.Find((Predicate<ItemImaPath>)(x => x.Itemno == _iteminfo.ItemNo));
+      ItemImaPath _target = Km_WmAceSetting.ERPItemsPath.Find(x => x.Itemno == _iteminfo.ItemNo);
       if (_target == null)
       {
         LoggerAI.LogError("SetNoImage 配图映射丢失数据:" + _iteminfo.ItemNo);

@@ -79,7 +79,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     IsStable = true;
                     // A reply that is not a plain decimal number throws, and the catch logs the
                     // raw text.
-                    weightOut = (decimal)Convert.ToDecimal(rbuf, CultureInfo.InvariantCulture);
+                    weightOut = Convert.ToDecimal(rbuf, CultureInfo.InvariantCulture);
                     if (weightOut == 0)
                     {
                         IsZero = true;

@@ -163,7 +163,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // first.
                 if (!this.IsOpened)
                 {
-                    this.SerialPortCurrentInstance = new SerialPort(this.PortName, (int) this.BaudRate, this.MyParity, (int) this.DataBits, this.StopBits);
+                    this.SerialPortCurrentInstance = new SerialPort(this.PortName, this.BaudRate, this.MyParity, this.DataBits, this.StopBits);
                     SerialPortCurrentInstance.Open();
                     // IsOpened is taken from the port's real state rather than assumed after Open.
                     this.IsOpened = this.SerialPortCurrentInstance.IsOpen;

@@ -38,7 +38,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // therefore reopen the same instance without subscribing the handler twice.
                 if (this.SerialPortCurrentInstance == null)
                 {                  
-                    SerialPortCurrentInstance = new SerialPort(PortName, (int)BaudRate, MyParity, (int)DataBits, StopBits);
+                    SerialPortCurrentInstance = new SerialPort(PortName, BaudRate, MyParity, DataBits, StopBits);
                     // DataReceived fires only once at least 11 bytes are buffered.
                     SerialPortCurrentInstance.ReceivedBytesThreshold = 11;
                     SerialPortCurrentInstance.DataReceived += SerialPortCurrentInstance_DataReceived;

@@ -46,7 +46,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             this.Returns = 1;
             try
             {
-                Km_ScaleLog.WriteLog("Open()", "", (Exception)null);
+                Km_ScaleLog.WriteLog("Open()", "", null);
                 // InitScale runs only when IsOpened is false, so a second Open does not
                 // reinitialise the scale.
                 if (!this.IsOpened)
@@ -61,11 +61,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     this.Messages = "";
                     this.Returns = 1;
                 }
-                Km_ScaleLog.WriteLog("Open() END", "", (Exception)null);
+                Km_ScaleLog.WriteLog("Open() END", "", null);
             }
             catch (Exception ex)
             {
-                Km_ScaleLog.WriteLog("BizScale", "请求打开端口过程出错。错误原因：" + ex.Message, (Exception)null);
+                Km_ScaleLog.WriteLog("BizScale", "请求打开端口过程出错。错误原因：" + ex.Message, null);
                 this.Messages = "BizScale请求打开端口过程出错。错误原因：" + ex.Message;
                 this.Returns = -1;
             }
@@ -87,7 +87,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             }
             catch (Exception ex)
             {
-                Km_ScaleLog.WriteLog("BizScale", "请求关闭端口过程出错。错误原因：" + ex.Message, (Exception)null);
+                Km_ScaleLog.WriteLog("BizScale", "请求关闭端口过程出错。错误原因：" + ex.Message, null);
                 this.Messages = "BizScale请求关闭端口过程出错。错误原因：" + ex.Message;
                 this.Returns = -1;
             }
@@ -109,11 +109,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 int result = 0;
                 if (!this.IsOpened)
                 {
-                    Km_ScaleLog.WriteLog("设备未初始化，将重新初始化", "", (Exception)null);
+                    Km_ScaleLog.WriteLog("设备未初始化，将重新初始化", "", null);
                     // The retry does not set IsOpened, so every read keeps calling InitScale until
                     // Open succeeds.
                     result = Bizerba_Scale.InitScale(1);
-                    Km_ScaleLog.WriteLog("初始化结果：" + result.ToString(), "", (Exception)null);
+                    Km_ScaleLog.WriteLog("初始化结果：" + result.ToString(), "", null);
                 }
                 result = Bizerba_Scale.GetStateWeightTare(1, ref state, ref weight, ref tare);
                 // Weight and IsZero are cleared before the read, so a failed read reports 0.
@@ -131,7 +131,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             }
             catch (Exception ex)
             {
-                Km_ScaleLog.WriteLog("BizScale", "取重错误。错误原因：\n错误原因：" + ex.Message, (Exception)null);
+                Km_ScaleLog.WriteLog("BizScale", "取重错误。错误原因：\n错误原因：" + ex.Message, null);
                 this.Messages = "BizScale取重错误。错误原因：" + ex.Message;
                 this.Returns = -1;
             }
@@ -230,7 +230,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 result = Bizerba_Scale.InitPrinter(1);
                 if (result != 0)
                 {
-                    Km_ScaleLog.WriteLog("BizScale", "OpenPrinterInit 返回打印状态：失败" + result.ToString(), (Exception)null);
+                    Km_ScaleLog.WriteLog("BizScale", "OpenPrinterInit 返回打印状态：失败" + result.ToString(), null);
                     this.Messages = "BizScaleOpenPrinterInit 返回打印状态：失败" + result.ToString();
                     this.Returns = -1;
                     return;
@@ -240,7 +240,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             }
             catch (Exception ex)
             {
-                Km_ScaleLog.WriteLog("BizScale", "OpenPrinterInit ：" + ex.ToString(), (Exception)null);
+                Km_ScaleLog.WriteLog("BizScale", "OpenPrinterInit ：" + ex.ToString(), null);
                 this.Messages = "BizScaleOpenPrinterInit:" + ex.Message.ToString();
                 this.Returns = -1;
             }
@@ -256,7 +256,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 result = Bizerba_Scale.Close_Printer(1);
                 if (result != 0)
                 {
-                    Km_ScaleLog.WriteLog("BizScale", "ClosePrinter 返回打印状态：失败" + result.ToString(), (Exception)null);
+                    Km_ScaleLog.WriteLog("BizScale", "ClosePrinter 返回打印状态：失败" + result.ToString(), null);
                     this.Messages = "BizScaleClosePrinter返回打印状态：失败" + result.ToString();
                     this.Returns = -1;
                 }
@@ -265,7 +265,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             }
             catch (Exception ex)
             {
-                Km_ScaleLog.WriteLog("BizScale", "ClosePrinter ：" + ex.ToString(), (Exception)null);
+                Km_ScaleLog.WriteLog("BizScale", "ClosePrinter ：" + ex.ToString(), null);
                 this.Messages = "BizScaleClosePrinter ：" + ex.Message.ToString();
                 this.Returns = -1;
             }

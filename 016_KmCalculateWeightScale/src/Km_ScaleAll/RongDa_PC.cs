@@ -263,8 +263,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     // The library reports grams as integers, and dividing by 1000 gives kilograms:
                     // 1250 becomes 1.25 and a tare of 300 becomes 0.3.
-                    Weight = (decimal)Convert.ToDecimal(NetWeight) / 1000;//电子秤称出的总重量
-                    TareWeight = (decimal)Convert.ToDecimal(pi) / 1000;//取得皮重量
+                    Weight = Convert.ToDecimal(NetWeight) / 1000;//电子秤称出的总重量
+                    TareWeight = Convert.ToDecimal(pi) / 1000;//取得皮重量
                     IsStable = (pStable > 0) ? true : false;//稳定标志
                     IsZero = (pZero > 0) ? true : false;//零标志
                     // The tare flag comes from the tare weight being non-zero, not from the
