@@ -88,7 +88,7 @@ namespace Km_CalculateWeightScale.AIScale25
         }
         else
         {
-          bool flag1 = this.ConvertToBool(Km_ScaleCommon.km_scalefun.ScaleParm?.Stable?.Trim());
+          bool _b_stable = this.ConvertToBool(Km_ScaleCommon.km_scalefun.ScaleParm?.Stable?.Trim());
           bool _b_zero = this.ConvertToBool(Km_ScaleCommon.km_scalefun.ScaleParm?.Zero?.Trim());
           bool _b_net = this.ConvertToBool(Km_ScaleCommon.km_scalefun.ScaleParm?.NetWeight?.Trim());
           bool _b_over = this.ConvertToBool(Km_ScaleCommon.km_scalefun.ScaleParm?.OverLoad?.Trim());
@@ -100,7 +100,7 @@ namespace Km_CalculateWeightScale.AIScale25
           {
             // MatchingStable 0 triggers on weight alone, and 1 also waits for the stable flag. Any
             // other value never triggers recognition.
-            if (this.MatchingStable == 0 || this.MatchingStable == 1 && flag1)
+            if (this.MatchingStable == 0 || this.MatchingStable == 1 && _b_stable)
             {
               this.Is_change = true;
               LoggerAI.LogDetail("触发识别");
@@ -116,7 +116,7 @@ namespace Km_CalculateWeightScale.AIScale25
             Km_WmAceSetting.MatchedId = "";
             this.CancelMatch();
           }
-          if (Km_WmAceSetting.ShowMoney && flag1 && (this.Is_change && weight > 0.0) && (this._rsp.Data?.Count > 0))
+          if (Km_WmAceSetting.ShowMoney && _b_stable && (this.Is_change && weight > 0.0) && (this._rsp.Data?.Count > 0))
           {
             foreach (Control control in uc_items.Controls)
             {
@@ -322,11 +322,11 @@ namespace Km_CalculateWeightScale.AIScale25
     private void Ui_UcItemClicked(LocalItemInfo item)
     {
       LoggerAI.LogDetail("UcCore FeedBack Begin ProductCode " + item.ItemNo + " SessionId " + this._rsp.MatchingId + "  Name " + item.ItemName);
-      int num = this.Aijob.FeedBack(item, this._rsp);
-      LoggerAI.LogDetail("UcCore FeedBack End ReturnCode " + num.ToString());
+      int ret = this.Aijob.FeedBack(item, this._rsp);
+      LoggerAI.LogDetail("UcCore FeedBack End ReturnCode " + ret.ToString());
       // A failed feedback only alerts, and the item is still sent to the sales screen.
-      if (num != 0)
-        MessageBoxEx.ShowAlert(string.Format("识别结果反馈失败，返回码:{0} \n{1}", num, this.Aijob.ConvertMsgByCode(num)), null);
+      if (ret != 0)
+        MessageBoxEx.ShowAlert(string.Format("识别结果反馈失败，返回码:{0} \n{1}", ret, this.Aijob.ConvertMsgByCode(ret)), null);
       this.ShowMsg(str_wait);
       // An item number holding any ASCII letter is sent by ItemSubno instead.
       if (Regex.Matches(item.ItemNo, "[a-zA-Z]").Count > 0)

@@ -31,27 +31,27 @@ namespace Km_CalculateWeightScale.AIScale25
 					{
 						txtName.Font = new Font("微软雅黑", 11F, FontStyle.Bold);
 					}
-					string text = info.UnitName?.Trim();
+					string unit = info.UnitName?.Trim();
 					// An empty unit, "公斤" or any casing of "kg" becomes "Kg", so the half-kilo
 					// rule below only has to match that one spelling.
-					if (string.IsNullOrEmpty(text) || text == "公斤" || text.ToLower() == "kg")
+					if (string.IsNullOrEmpty(unit) || unit == "公斤" || unit.ToLower() == "kg")
 					{
-						text = "Kg";
+						unit = "Kg";
 					}
 					// With the half-kilo setting on and a unit normalized to "Kg", the price is
 					// halved and shown per 斤; for example, SalePrice 10.88 shows as "5.44/斤". Any
 					// other unit keeps the full price.
-					txtPrice.Text = ((Km_WmAceSetting.PriceWithUnitg && text == "Kg") ? $"{info.SalePrice / 2.0:0.00}/斤" : $"{info.SalePrice:0.00}/{text}");
+					txtPrice.Text = ((Km_WmAceSetting.PriceWithUnitg && unit == "Kg") ? $"{info.SalePrice / 2.0:0.00}/斤" : $"{info.SalePrice:0.00}/{unit}");
 					txtBar.Text = info.ItemSubno;
 					// An item picture is used only for a .jpg, .png or .webp name while
 					// IsShowImage is 1. Otherwise, or when the file is absent, the default picture
 					// is shown.
 					if (!string.IsNullOrEmpty(info.ImaPath) && (info.ImaPath.ToLower().EndsWith(".jpg") || info.ImaPath.ToLower().EndsWith(".png") || info.ImaPath.ToLower().EndsWith(".webp")) && Km_WmAceSetting.IsShowImage == 1)
 					{
-						string text2 = global::System.IO.Path.Combine(global::System.Windows.Forms.Application.StartupPath, "ScaleAIFile", info.ImaPath.Trim());
-						if (global::System.IO.File.Exists(text2))
+						string path = global::System.IO.Path.Combine(global::System.Windows.Forms.Application.StartupPath, "ScaleAIFile", info.ImaPath.Trim());
+						if (global::System.IO.File.Exists(path))
 						{
-							pImage.BackgroundImage = ImageHelper.GetImageFromFile(text2);
+							pImage.BackgroundImage = ImageHelper.GetImageFromFile(path);
 						}
 						else
 						{
@@ -89,21 +89,21 @@ namespace Km_CalculateWeightScale.AIScale25
 			{
 				item = info;
 				txtName.Text = info.ItemName;
-				string text = info.UnitName?.Trim();
-				if (string.IsNullOrEmpty(text) || text == "公斤" || text.ToLower() == "kg")
+				string unit = info.UnitName?.Trim();
+				if (string.IsNullOrEmpty(unit) || unit == "公斤" || unit.ToLower() == "kg")
 				{
-					text = "Kg";
+					unit = "Kg";
 				}
 				// This constructor always shows the per-unit price, ignoring the half-kilo
 				// setting.
-				txtPrice.Text = $"{info.SalePrice:0.00}/{text}";
+				txtPrice.Text = $"{info.SalePrice:0.00}/{unit}";
 				txtBar.Text = info.ItemSubno;
 				if (!string.IsNullOrEmpty(info.ImaPath) && (info.ImaPath.ToLower().EndsWith(".jpg") || info.ImaPath.ToLower().EndsWith(".png") || info.ImaPath.ToLower().EndsWith(".webp")) && Km_WmAceSetting.IsShowImage == 1)
 				{
-					string text2 = global::System.IO.Path.Combine(global::System.Windows.Forms.Application.StartupPath, "ScaleAIFile", info.ImaPath.Trim());
-					if (global::System.IO.File.Exists(text2))
+					string path = global::System.IO.Path.Combine(global::System.Windows.Forms.Application.StartupPath, "ScaleAIFile", info.ImaPath.Trim());
+					if (global::System.IO.File.Exists(path))
 					{
-						pImage.BackgroundImage = ImageHelper.GetImageFromFile(text2);
+						pImage.BackgroundImage = ImageHelper.GetImageFromFile(path);
 					}
 					else
 					{
@@ -181,10 +181,10 @@ namespace Km_CalculateWeightScale.AIScale25
 				// here.
 				if (!string.IsNullOrEmpty(item.ImaPath) && (item.ImaPath.ToLower().EndsWith(".jpg") || item.ImaPath.ToLower().EndsWith(".png") || item.ImaPath.ToLower().EndsWith(".webp")) && Km_WmAceSetting.IsShowImage == 1)
 				{
-					string text = global::System.IO.Path.Combine(global::System.Windows.Forms.Application.StartupPath, "ScaleAIFile", item.ImaPath.Trim());
-					if (global::System.IO.File.Exists(text))
+					string path = global::System.IO.Path.Combine(global::System.Windows.Forms.Application.StartupPath, "ScaleAIFile", item.ImaPath.Trim());
+					if (global::System.IO.File.Exists(path))
 					{
-						pImage.BackgroundImage = ImageHelper.GetImageFromFile(text);
+						pImage.BackgroundImage = ImageHelper.GetImageFromFile(path);
 					}
 					else
 					{
@@ -199,11 +199,11 @@ namespace Km_CalculateWeightScale.AIScale25
 			}
 			// Tag holds the file last set here, and that file is deleted before the new one
 			// replaces it. The byte overload stores "Stream" in Tag instead of a path.
-			string text2 = base.Tag?.ToString();
-			if (!string.IsNullOrEmpty(text2) && global::System.IO.File.Exists(text2))
+			string oldPath = base.Tag?.ToString();
+			if (!string.IsNullOrEmpty(oldPath) && global::System.IO.File.Exists(oldPath))
 			{
-				FileHelper.DeleteFile(text2);
-				LoggerAI.LogDetail("删除原配图:" + text2);
+				FileHelper.DeleteFile(oldPath);
+				LoggerAI.LogDetail("删除原配图:" + oldPath);
 			}
 			pImage.BackgroundImage = ImageHelper.GetImageFromFile(path2);
 			base.Tag = path2;

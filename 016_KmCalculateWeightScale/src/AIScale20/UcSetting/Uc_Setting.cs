@@ -326,11 +326,11 @@ namespace Km_CalculateWeightScale.AIScale20.UcSetting
         {
             // WeigthToMatch is held in kilograms and numWeight shows grams, so the value is
             // multiplied by 1000.
-            int num = int.Parse((Km_WmAceSetting.WeigthToMatch * 1000.0).ToString());
+            int grams = int.Parse((Km_WmAceSetting.WeigthToMatch * 1000.0).ToString());
             // Clamped to at least 1, matching numWeight.Minimum; a smaller value would throw when
             // assigned to the control.
-            num = ((num < 1) ? 1 : num);
-            return num;
+            grams = ((grams < 1) ? 1 : grams);
+            return grams;
         }
 
         private void CbChoosePro_SelectedValueChanged(object sender, EventArgs e)
@@ -788,10 +788,10 @@ namespace Km_CalculateWeightScale.AIScale20.UcSetting
         private void BtnExport_Click(object sender, EventArgs e)
         {
             string msg;
-            int num = this.Aijob.Export(out msg);
-            if (num != 0)
+            int ret = this.Aijob.Export(out msg);
+            if (ret != 0)
             {
-                MessageBoxEx.ShowAlert(string.Format("导出失败，返回码:{0} \n{1}", num, this.Aijob.ConvertMsgByCode(num)), null);
+                MessageBoxEx.ShowAlert(string.Format("导出失败，返回码:{0} \n{1}", ret, this.Aijob.ConvertMsgByCode(ret)), null);
                 return;
             }
             MessageBoxEx.ShowAlert(string.Format("导出成功，文件存在位置:{0}", msg), null);
@@ -812,11 +812,11 @@ namespace Km_CalculateWeightScale.AIScale20.UcSetting
                 if (openFileDialog.ShowDialog() == DialogResult.OK)
                 {
                     string fileName = openFileDialog.FileName;
-                    int num = this.Aijob.Import(fileName);
-                    LoggerAI.LogInfo("用户操作 导入学习数据 结果码:"+num.ToString());
-                    if (num != 0)
+                    int ret = this.Aijob.Import(fileName);
+                    LoggerAI.LogInfo("用户操作 导入学习数据 结果码:"+ret.ToString());
+                    if (ret != 0)
                     {
-                        MessageBoxEx.ShowAlert(string.Format("导入失败，返回码:{0} \n{1}", num, this.Aijob.ConvertMsgByCode(num)), null);
+                        MessageBoxEx.ShowAlert(string.Format("导入失败，返回码:{0} \n{1}", ret, this.Aijob.ConvertMsgByCode(ret)), null);
                         return;
                     }
                     // After a successful import the cached image XML is deleted.
@@ -835,11 +835,11 @@ namespace Km_CalculateWeightScale.AIScale20.UcSetting
                 // download or update.
                 Km_WmAceSetting.ClearFlag = true;
                 Thread.Sleep(1000);
-                int num = this.Aijob.Clear();
-                LoggerAI.LogInfo("用户操作 清空本机学习数据 结果码:"+num.ToString());
-                if (num != 0)
+                int ret = this.Aijob.Clear();
+                LoggerAI.LogInfo("用户操作 清空本机学习数据 结果码:"+ret.ToString());
+                if (ret != 0)
                 {
-                    MessageBoxEx.ShowAlert(string.Format("清空数据失败，返回码:{0} \n{1}", num, this.Aijob.ConvertMsgByCode(num)), null);
+                    MessageBoxEx.ShowAlert(string.Format("清空数据失败，返回码:{0} \n{1}", ret, this.Aijob.ConvertMsgByCode(ret)), null);
                     return;
                 }
                 MessageBoxEx.ShowAlert("已清除本机学习数据！\n将重新启动程序以生效!", null);
@@ -857,8 +857,8 @@ namespace Km_CalculateWeightScale.AIScale20.UcSetting
                     MessageBoxEx.ShowAlert("当前商品库所有商品已同步过，无需再次同步！", null);
                     return;
                 }
-                int num = this.Aijob.SysnItem(list);
-                if (num == 0)
+                int ret = this.Aijob.SysnItem(list);
+                if (ret == 0)
                 {
                     // Items are marked synced only after the engine returns 0, then the paths are
                     // persisted, so a failed call leaves them eligible for the next attempt.
@@ -870,7 +870,7 @@ namespace Km_CalculateWeightScale.AIScale20.UcSetting
                     MessageBoxEx.ShowAlert("操作成功", null);
                     return;
                 }
-                MessageBoxEx.ShowAlert(string.Format("预识别同步商品失败，返回码:{0} \n{1}", num, this.Aijob.ConvertMsgByCode(num)), null);
+                MessageBoxEx.ShowAlert(string.Format("预识别同步商品失败，返回码:{0} \n{1}", ret, this.Aijob.ConvertMsgByCode(ret)), null);
                 return;
             }
 
@@ -1197,8 +1197,8 @@ namespace Km_CalculateWeightScale.AIScale20.UcSetting
             }
             // Asks for the model whose radio button is checked. When the call returns 1, the radio
             // selection is flipped to the other model.
-            int num = Aijob.ChangeModel(type);
-            if (num == 1)
+            int ret = Aijob.ChangeModel(type);
+            if (ret == 1)
             {
                 if (this.rbtnModelLS.Checked)
                 {
