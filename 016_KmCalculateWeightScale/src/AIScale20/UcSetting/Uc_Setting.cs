@@ -658,8 +658,7 @@ namespace Km_CalculateWeightScale.AIScale20.UcSetting
                 this.m_frmAnchor = new FrmAnchor(this.txtSnNo, uFullBoardNum, null, true);
                 this.m_frmAnchor.VisibleChanged += delegate (object s, EventArgs ev)
                 {
-                    bool visible = this.m_frmAnchor.Visible;
-                    if (visible)
+                    if (this.m_frmAnchor.Visible)
                     {
                         this.txtSnNo.SelectionStart = this.m_intSelectionStart;
                         this.txtSnNo.SelectionLength = this.m_intSelectionLength;
