@@ -312,17 +312,17 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         // The first character's two hex digits are taken. If they contain '3',
                         // only the digit after it is kept; for hex "31" that gives "1", so digits
                         // read as themselves.
-                        string str3 = newStr.Substring(0, 2);
-                        if (str3.Contains("3"))
+                        string whole = newStr.Substring(0, 2);
+                        if (whole.Contains("3"))
                         {
-                            str3 = str3.Substring(1, 1);
+                            whole = whole.Substring(1, 1);
                         }
-                        string str4 = newStr.Substring(5, 1);
-                        string str5 = newStr.Substring(7, 1);
-                        string str6 = newStr.Substring(9, 1);
+                        string dot1 = newStr.Substring(5, 1);
+                        string dot2 = newStr.Substring(7, 1);
+                        string dot3 = newStr.Substring(9, 1);
                         // This keeps only the low hex digit of each of the next three characters
                         // and builds, for example, "1" + "." + "250", which gives 1.250 kg.
-                        weight = Convert.ToDecimal(str3 + "." + str4 + str5 + str6, CultureInfo.InvariantCulture);
+                        weight = Convert.ToDecimal(whole + "." + dot1 + dot2 + dot3, CultureInfo.InvariantCulture);
                     }
                 }
                 // Messages and Returns are reset to success at this point, which overwrites the

@@ -386,9 +386,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         // decimal point is put after the second one, so "01234" becomes "01.234",
                         // which is 1.234.
                         string str = CharTranslateUtil.AsciiByteToStr(new byte[] { bytes[j - 19], bytes[j - 18], bytes[j - 17], bytes[j - 16], bytes[j - 15] });  //取称重重量
-                        string str1 = str.Substring(0, 2);
-                        string str2 = str.Substring(2, 3);
-                        str = str1 + "." + str2;
+                        string intWeight = str.Substring(0, 2);
+                        string pointWeight = str.Substring(2, 3);
+                        str = intWeight + "." + pointWeight;
                         // The scale fills the weight field with '^' on overload and with 'u' on
                         // underload. Both markers clear IsStable, so an out-of-range reading is
                         // never shown as stable.

@@ -279,9 +279,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     {
                         bytes[i] = 2;
                         string str = CharTranslateUtil.AsciiByteToStr(new byte[] { bytes[i + 6], bytes[i + 7], bytes[i + 8], bytes[i + 9], bytes[i + 10] });  //取称重重量
-                        string str1 = str.Substring(0, 2);
-                        string str2 = str.Substring(2, 3);
-                        str = str1 + "." + str2;
+                        string intWeight = str.Substring(0, 2);
+                        string pointWeight = str.Substring(2, 3);
+                        str = intWeight + "." + pointWeight;
                         //200.00  |  一位uu.uuu 二位^^.^^^
                         //^^^^^ //举例输出传感器过载1 uuuuu 输出传感器不在区内
                         if (str.Trim() == "^^.^^^")

@@ -298,9 +298,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                             });
                         // Five weight characters get a fixed three-decimal point, e.g. "01250"
                         // becomes "01.250" and then 1.250.
-                        string num1 = str.Substring(0, 2);
-                        string num2 = str.Substring(2, 3);
-                        str = num1 + "." + num2;
+                        string intWeight = str.Substring(0, 2);
+                        string pointWeight = str.Substring(2, 3);
+                        str = intWeight + "." + pointWeight;
 
                         // The scale fills the weight field with '^' on overload and 'u' below
                         // range; in both cases stability is cleared and WeightOut keeps its last
