@@ -63,10 +63,10 @@ namespace Km_CalculateWeightScale.AIScale25
     {
       this.uc_items.RowStyles[0] = new RowStyle(SizeType.Percent, 0.0f);
       this.uc_items.RowStyles[1] = new RowStyle(SizeType.Percent, 100f);
-      this.uc_ItemA.LoadItemInfo((LocalItemInfo)null);
-      this.uc_ItemB.LoadItemInfo((LocalItemInfo)null);
-      this.uc_ItemC.LoadItemInfo((LocalItemInfo)null);
-      this.uc_ItemD.LoadItemInfo((LocalItemInfo)null);
+      this.uc_ItemA.LoadItemInfo(null);
+      this.uc_ItemB.LoadItemInfo(null);
+      this.uc_ItemC.LoadItemInfo(null);
+      this.uc_ItemD.LoadItemInfo(null);
     }
 
     private void tcWeight_Tick(object sender, EventArgs e)
@@ -300,7 +300,7 @@ namespace Km_CalculateWeightScale.AIScale25
     /// </summary>
     private Uc_Item25 GetControlByCnt(int y)
     {
-      Uc_Item25 ui_c = (Uc_Item25)null;
+      Uc_Item25 ui_c = null;
       switch (y)
       {
         case 1:
