@@ -259,9 +259,9 @@ namespace veltaren.TelvaTo
                         double tmpTare = Km_ConverHelper.ToDouble(row["tare"]);
                         int tmp_alm = 1;
                         int cereal = 0;
-                        String text2 = row["other1"].ToString();
-                        String text3 = row["other2"].ToString();
-                        String text4 = row["other3"].ToString();
+                        String other1 = row["other1"].ToString();
+                        String other2 = row["other2"].ToString();
+                        String other3 = row["other3"].ToString();
 
                         // ChinaString runs before the length cap, so the 18-character limit
                         // applies to the re-encoded text. Shorter names are padded on the left.
@@ -311,16 +311,16 @@ namespace veltaren.TelvaTo
                         // Extra text lines are sent only when the field is longer than 2
                         // characters. Each goes out as a T3 record numbered 1 to 3 under the same
                         // item code.
-                        if (text2.Length > 2)
+                        if (other1.Length > 2)
                         {
-                            text2 = ChinaString(text2);
-                            if (text2.Length > 18)
+                            other1 = ChinaString(other1);
+                            if (other1.Length > 18)
                             {
-                                text2 = text2.Substring(0, 18);
+                                other1 = other1.Substring(0, 18);
                             }
                             else
                             {
-                                text2 = text2.PadLeft(18, ' ');
+                                other1 = other1.PadLeft(18, ' ');
                             }
 
                             spludata.Append(blanceNo);
@@ -328,20 +328,20 @@ namespace veltaren.TelvaTo
                             //"TRE1TXRXXXXXXA.NNNNN"
                             spludata.Append(goodsnpt);
                             spludata.Append("1");
-                            spludata.Append(text2);
+                            spludata.Append(other1);
 
                             spludata.Append("\r\n");
                         }
-                        if (text3.Length > 2)
+                        if (other2.Length > 2)
                         {
-                            text3 = ChinaString(text3);
-                            if (text3.Length > 18)
+                            other2 = ChinaString(other2);
+                            if (other2.Length > 18)
                             {
-                                text3 = text3.Substring(0, 18);
+                                other2 = other2.Substring(0, 18);
                             }
                             else
                             {
-                                text3 = text3.PadLeft(18, ' ');
+                                other2 = other2.PadLeft(18, ' ');
                             }
 
                             spludata.Append(blanceNo);
@@ -349,20 +349,20 @@ namespace veltaren.TelvaTo
                             //"TRE1TXRXXXXXXA.NNNNN"
                             spludata.Append(goodsnpt);
                             spludata.Append("2");
-                            spludata.Append(text3);
+                            spludata.Append(other2);
 
                             spludata.Append("\r\n");
                         }
-                        if (text4.Length > 2)
+                        if (other3.Length > 2)
                         {
-                            text4 = ChinaString(text4);
-                            if (text4.Length > 18)
+                            other3 = ChinaString(other3);
+                            if (other3.Length > 18)
                             {
-                                text4 = text4.Substring(0, 18);
+                                other3 = other3.Substring(0, 18);
                             }
                             else
                             {
-                                text4 = text4.PadLeft(18, ' ');
+                                other3 = other3.PadLeft(18, ' ');
                             }
 
                             spludata.Append(blanceNo);
@@ -370,7 +370,7 @@ namespace veltaren.TelvaTo
                             //"TRE1TXRXXXXXXA.NNNNN"
                             spludata.Append(goodsnpt);
                             spludata.Append("3");
-                            spludata.Append(text4);
+                            spludata.Append(other3);
 
                             spludata.Append("\r\n");
                         }

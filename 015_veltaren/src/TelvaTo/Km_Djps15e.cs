@@ -291,7 +291,7 @@ namespace veltaren.TelvaTo
                     int tempint = 0;
                     int idex = 0;
                     int id = 0;
-                    long num = 0;
+                    long filledSlots = 0;
                     plu[] plu = new plu[4];
                     lfcodeAll = new Int64[filter.Count()];
                     foreach (DataRow dr in filter)
@@ -382,12 +382,12 @@ namespace veltaren.TelvaTo
                                 // Products without their own message text point at message 1.
                                 plu1.message1 = (byte)1;
                             }
-                            num = num + 1;
-                            // The driver always takes exactly four records (SizeConst = 4); num
+                            filledSlots = filledSlots + 1;
+                            // The driver always takes exactly four records (SizeConst = 4); filledSlots
                             // counts how many slots of the current group are filled, 1 to 4, so
-                            // slot num - 1 gets this product.
-                            plu[num - 1] = plu1;
-                            if (num == 4)
+                            // slot filledSlots - 1 gets this product.
+                            plu[filledSlots - 1] = plu1;
+                            if (filledSlots == 4)
                             {
                                 if (PBusTransferPLUCluster(plu) < 0)
                                 {
@@ -405,7 +405,7 @@ namespace veltaren.TelvaTo
                                 {
                                     Km_Log.WriteLog(ipList[j].IPAddress + "传秤成功！" + plu[0].name);
 
-                                    num = 0;
+                                    filledSlots = 0;
                                     // Clearing the array after a successful send means a partial
                                     // last group carries default records in its unused slots
                                     // rather than products already sent in the previous group.
@@ -417,7 +417,7 @@ namespace veltaren.TelvaTo
                     // A partial group of one to three products is left over when the sent count is
                     // not a multiple of four; for example 10 products send two full groups and
                     // then one group of 2.
-                    if (num > 0)
+                    if (filledSlots > 0)
                     {
                         if (PBusTransferPLUCluster(plu) < 0)
                         {
@@ -435,9 +435,9 @@ namespace veltaren.TelvaTo
                         ListBalanceResult(BalanceResult);
                         Km_Log.WriteLog(ipList[j].IPAddress + "传秤成功！" + plu[0].name);
                     }
-                    // When num is 0 every product went out in full groups, or none qualified, so
+                    // When filledSlots is 0 every product went out in full groups, or none qualified, so
                     // only the completion message is reported.
-                    if (num == 0)
+                    if (filledSlots == 0)
                     {
                         Messages = string.Format("顶尖PS-15E{0} 传输完成", ipList[j].IPAddress);
                         ErrCollention(Messages);

@@ -262,18 +262,18 @@ namespace veltaren.TelvaTo
             List<IPModle> list = new List<IPModle>();
             if (System.IO.File.Exists(base.AllIpFile))
             {
-                int num = Km_ConverHelper.ToInt(km_IniFile.ReadStringByFile(base.AllIpFile, "config", "IpCount", "0"));
-                for (int i = 1; i <= num; i++)
+                int ipCount = Km_ConverHelper.ToInt(km_IniFile.ReadStringByFile(base.AllIpFile, "config", "IpCount", "0"));
+                for (int i = 1; i <= ipCount; i++)
                 {
-                    string text = km_IniFile.ReadStringByFile(base.AllIpFile, i.ToString(), "IP", "");
-                    if (text == "")
+                    string ip = km_IniFile.ReadStringByFile(base.AllIpFile, i.ToString(), "IP", "");
+                    if (ip == "")
                     {
                         break;
                     }
                     IPModle iPModle = new IPModle
                     {
                         IsChoose = km_IniFile.ReadStringByFile(base.AllIpFile, i.ToString(), "Choose", "1"),
-                        IPAddress = text,
+                        IPAddress = ip,
                         BalanceName = km_IniFile.ReadStringByFile(base.AllIpFile, i.ToString(), "Name", i.ToString()),
                         Port = km_IniFile.ReadStringByFile(base.AllIpFile, i.ToString(), "PORT", ""),
                         BalanceType = Km_Sm100.BalanceType.Substring(0, Km_Sm100.BalanceType.IndexOf("*"))
@@ -285,19 +285,19 @@ namespace veltaren.TelvaTo
             }
             // sm100.ini is the copy Balance_Trans makes of sm1000308.ini. It restores
             // DefaultIpFile only when DefaultIpFile is missing, and never overwrites it.
-            string text2 = Km_BalanceParm.FileDir + "\\sm100.ini";
-            if (!System.IO.File.Exists(base.DefaultIpFile) && System.IO.File.Exists(text2))
+            string backupIniFile = Km_BalanceParm.FileDir + "\\sm100.ini";
+            if (!System.IO.File.Exists(base.DefaultIpFile) && System.IO.File.Exists(backupIniFile))
             {
-                System.IO.File.Copy(text2, base.DefaultIpFile, false);
+                System.IO.File.Copy(backupIniFile, base.DefaultIpFile, false);
             }
             if (!System.IO.File.Exists(base.DefaultIpFile))
             {
                 // With no file at all, a template holding two sample addresses is written, so the
                 // list below is never empty on first run.
                 System.IO.StreamWriter streamWriter = new System.IO.StreamWriter(new System.IO.FileStream(base.DefaultIpFile, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite));
-                string text3 = "[CONFIG]\r\nIP=192.168.252.100,192.168.252.101\r\n\r\n\r\n说明：\r\n如果要支持多秤直传，各IP地址间用逗号隔开!";
-                base.IpIniStr = text3;
-                streamWriter.Write(text3);
+                string template = "[CONFIG]\r\nIP=192.168.252.100,192.168.252.101\r\n\r\n\r\n说明：\r\n如果要支持多秤直传，各IP地址间用逗号隔开!";
+                base.IpIniStr = template;
+                streamWriter.Write(template);
                 streamWriter.Flush();
                 streamWriter.Close();
             }
@@ -305,21 +305,21 @@ namespace veltaren.TelvaTo
             {
                 // Empty pieces from ",," are dropped. An entry that is only spaces trims to "" and
                 // ends the list there.
-                string[] array = km_IniFile.ReadStringByFile(base.DefaultIpFile, "CONFIG", "IP", "").Split(new string[]
+                string[] ips = km_IniFile.ReadStringByFile(base.DefaultIpFile, "CONFIG", "IP", "").Split(new string[]
                 {
                     ","
                 }, StringSplitOptions.RemoveEmptyEntries);
-                for (int j = 0; j < array.Length; j++)
+                for (int j = 0; j < ips.Length; j++)
                 {
-                    string text4 = array[j].ToString().Trim();
-                    if (text4 == "")
+                    string ip = ips[j].ToString().Trim();
+                    if (ip == "")
                     {
                         break;
                     }
                     IPModle iPModle2 = new IPModle
                     {
                         IsChoose = "1",
-                        IPAddress = text4,
+                        IPAddress = ip,
                         BalanceName = (j + 1).ToString(),
                         Port = "",
                         BalanceType = Km_Sm100.BalanceType.Substring(0, Km_Sm100.BalanceType.IndexOf("*"))
@@ -360,25 +360,25 @@ namespace veltaren.TelvaTo
                             km_IniFile.WriteStringByFile(Km_BalanceParm.IniFileName, Km_Sm100.BalanceType.Substring(0, Km_Sm100.BalanceType.IndexOf("*")), iPModle.IPAddress + "memo", iPModle.Memo);
                         }
                         km_IniFile.WriteStringByFile(base.AllIpFile, "config", "IpCount", ipLIst.Count.ToString());
-                        string text = "";
+                        string chosenIps = "";
                         foreach (IPModle current in ipLIst)
                         {
                             if (current.IsChoose == "1")
                             {
-                                text = text + current.IPAddress + ",";
+                                chosenIps = chosenIps + current.IPAddress + ",";
                             }
                         }
                         // Drops the trailing comma, so chosen A and B give "IP=A,B". When nothing
                         // is chosen, the result is "IP=".
-                        if (text.Length > 0 && text.Substring(text.Length - 1, 1) == ",")
+                        if (chosenIps.Length > 0 && chosenIps.Substring(chosenIps.Length - 1, 1) == ",")
                         {
-                            text = text.Substring(0, text.Length - 1);
+                            chosenIps = chosenIps.Substring(0, chosenIps.Length - 1);
                         }
-                        string text2 = "[CONFIG]\r\nIP=" + text + "\r\n\r\n\r\n说明：\r\n如果要支持多秤直传，各IP地址间用逗号隔开!";
+                        string iniText = "[CONFIG]\r\nIP=" + chosenIps + "\r\n\r\n\r\n说明：\r\n如果要支持多秤直传，各IP地址间用逗号隔开!";
                         // FileMode.Create truncates the file, so DefaultIpFile holds only this
                         // newly built text.
                         System.IO.StreamWriter streamWriter = new System.IO.StreamWriter(new System.IO.FileStream(base.DefaultIpFile, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite));
-                        streamWriter.Write(text2);
+                        streamWriter.Write(iniText);
                         streamWriter.Flush();
                         streamWriter.Close();
                     }
@@ -409,7 +409,7 @@ namespace veltaren.TelvaTo
                 base.ListBalanceResult(base.BalanceResult);
                 return -1;
             }
-            string text = "";
+            string freshNo = "";
             if (!System.IO.File.Exists(Km_BalanceParm.FileDir + "\\SMScaleAPI.DLL"))
             {
                 base.Messages = "SMScaleAPI.DLL不存在系统请检查!";
@@ -419,48 +419,48 @@ namespace veltaren.TelvaTo
                 base.ListBalanceResult(base.BalanceResult);
                 return -1;
             }
-            text = Km_BalanceParm.FreshNo;
+            freshNo = Km_BalanceParm.FreshNo;
             Regex regex = new Regex("^[0-9]+$");
             // EANFlags needs a number, so a FreshNo that is empty or not all digits is replaced
             // with 21.
             if (!regex.Match(Km_BalanceParm.FreshNo).Success)
             {
-                text = "21";
+                freshNo = "21";
             }
             // Overwrites sm100.ini with the current IP list. GetIpByIniFile uses this copy as its
             // fallback source.
             System.IO.File.Copy(Km_BalanceParm.FileDir + "\\sm1000308.ini", Km_BalanceParm.FileDir + "\\sm100.ini", true);
             Km_IniFile km_IniFile = new Km_IniFile(Km_BalanceParm.FileDir + "\\sm1000308.ini");
-            string[] array = km_IniFile.ReadString("CONFIG", "IP", "").Split(new char[]
+            string[] ips = km_IniFile.ReadString("CONFIG", "IP", "").Split(new char[]
             {
                 ','
             });
-            for (int i = 0; i < array.Count<string>(); i++)
+            for (int i = 0; i < ips.Count<string>(); i++)
             {
-                int num = 2000 + Km_ConverHelper.ToInt32(array[i].Substring(array[i].LastIndexOf('.') + 1));
-                base.BalanceResult.Ip = array[i];
-                base.BalanceResult.Port = num.ToString();
+                int port = 2000 + Km_ConverHelper.ToInt32(ips[i].Substring(ips[i].LastIndexOf('.') + 1));
+                base.BalanceResult.Ip = ips[i];
+                base.BalanceResult.Port = port.ToString();
                 base.BalanceResult.ItemCount = dt.Rows.Count.ToString();
                 base.ListBalanceResult(base.BalanceResult);
                 // A handle greater than 0 means the connection is open. CloseConnect is called
                 // only in that case.
-                int num2 = Km_Sm100.ConnectScale(array[i], num);
-                Km_Log.WriteLog(array[i] + "连接状态:" + num2.ToString(), "", null);
-                if (num2 > 0)
+                int handle = Km_Sm100.ConnectScale(ips[i], port);
+                Km_Log.WriteLog(ips[i] + "连接状态:" + handle.ToString(), "", null);
+                if (handle > 0)
                 {
                     bool sendFailed = false;
                     foreach (DataRow dataRow in dt.Rows)
                     {
                         this.NulltoStr(dataRow["item_no"].ToString());
-                        string text2 = this.NulltoStr(dataRow["item_subno"].ToString());
+                        string itemSubno = this.NulltoStr(dataRow["item_subno"].ToString());
                         // Only items whose item_subno is all digits are sent, because it becomes
                         // the PLU number and the barcode digits. Other rows are skipped without a
                         // message.
-                        if (regex.Match(text2).Success)
+                        if (regex.Match(itemSubno).Success)
                         {
                             Km_Sm100.PluFIle pluFile = default(Km_Sm100.PluFIle);
                             pluFile.Initialize();
-                            pluFile.PLUNo = Km_ConverHelper.ToInt32(text2);
+                            pluFile.PLUNo = Km_ConverHelper.ToInt32(itemSubno);
                             // weighing "1" maps to 0, and anything else maps to 1. This matches
                             // the Weight_Flag column in the SM-110 CSV.
                             pluFile.WeightUnit = ((dataRow["weighing"].ToString() == "1") ? 0 : 1);
@@ -482,10 +482,10 @@ namespace veltaren.TelvaTo
                             // An empty bartype, or bartype "12", maps to barcode format 5. Any
                             // other value is passed through as a number.
                             pluFile.BarFormat = ((dataRow["bartype"].ToString() == "" || dataRow["bartype"].ToString() == "12") ? 5 : Km_ConverHelper.ToInt32(dataRow["bartype"].ToString()));
-                            pluFile.EANFlags = Km_ConverHelper.ToInt32(text);
+                            pluFile.EANFlags = Km_ConverHelper.ToInt32(freshNo);
                             // The item code is padded with zeros on the right and cut to 10
                             // characters. For example, "1234" becomes "1234000000".
-                            this.SetBytes(pluFile.EAN_Data.ItemCode, (text2 + "0000000000").Substring(0, 10));
+                            this.SetBytes(pluFile.EAN_Data.ItemCode, (itemSubno + "0000000000").Substring(0, 10));
                             pluFile.EAN_Data.BarCodeType = ((Km_BalanceParm.Export18 == "1") ? 9 : 0);
                             pluFile.EAN_Data.BarRightData = 2;
                             pluFile.MG = 997;
@@ -494,22 +494,22 @@ namespace veltaren.TelvaTo
                             // limit counts bytes, not characters.
                             this.SetBytes(pluFile.Commodity[0].TxtValue, (Km_BalanceParm.FullName == "1") ? dataRow["item_name"].ToString() : this.NulltoStr(dataRow["item_subname"].ToString()));
                             pluFile.UBDate = Km_ConverHelper.ToInt32(dataRow["valid_days"]);
-                            Km_Log.WriteLog(array[i] + "开始传称", "", null);
-                            int num3 = Km_Sm100.SendLPlu(num2, ref pluFile);
-                            Km_Log.WriteLog(array[i] + "返回值：" + num3.ToString(), "", null);
+                            Km_Log.WriteLog(ips[i] + "开始传称", "", null);
+                            int sendResult = Km_Sm100.SendLPlu(handle, ref pluFile);
+                            Km_Log.WriteLog(ips[i] + "返回值：" + sendResult.ToString(), "", null);
                             // 6 is the library's success value. The first failure stops the
                             // remaining items for this scale, and the loop moves on to the next
                             // scale.
-                            if (num3 != 6)
+                            if (sendResult != 6)
                             {
                                 base.Messages = string.Concat(new string[]
                                 {
                                     "[",
-                                    array[i],
+                                    ips[i],
                                     "]连接成功，商品[",
-                                    text2,
+                                    itemSubno,
                                     "]下传失败，返回值:",
-                                    num3.ToString()
+                                    sendResult.ToString()
                                 });
                                 base.ErrCollention(base.Messages);
                                 base.BalanceResult.Message = base.Messages;
@@ -522,17 +522,17 @@ namespace veltaren.TelvaTo
                     }
                     if (!sendFailed)
                     {
-                        base.Messages = "[" + array[i] + "]传输成功";
+                        base.Messages = "[" + ips[i] + "]传输成功";
                         base.ErrCollention(base.Messages);
                         base.BalanceResult.Message = base.Messages;
                         base.BalanceResult.Status = 1;
                         base.ListBalanceResult(base.BalanceResult);
                     }
-                    Km_Sm100.CloseConnect(num2);
+                    Km_Sm100.CloseConnect(handle);
                 }
                 else
                 {
-                    base.Messages = "[" + array[i] + "]连接失败";
+                    base.Messages = "[" + ips[i] + "]连接失败";
                     base.ErrCollention(base.Messages);
                     base.BalanceResult.Message = base.Messages;
                     base.BalanceResult.Status = -1;

@@ -44,17 +44,17 @@ namespace veltaren.TelvaTo
             }
             if (System.IO.File.Exists(base.DefaultIpFile))
             {
-                int num = 200;
-                for (int i = 1; i <= num; i++)
+                int sectionCount = 200;
+                for (int i = 1; i <= sectionCount; i++)
                 {
-                    string text = km_IniFile.ReadString(i.ToString(), "IP", "");
-                    string text2 = km_IniFile.ReadString(i.ToString(), "configs", "0");
-                    if (!(text == ""))
+                    string ip = km_IniFile.ReadString(i.ToString(), "IP", "");
+                    string isChoose = km_IniFile.ReadString(i.ToString(), "configs", "0");
+                    if (!(ip == ""))
                     {
                         IPModle iPModle = new IPModle
                         {
-                            IsChoose = text2,
-                            IPAddress = text,
+                            IsChoose = isChoose,
+                            IPAddress = ip,
                             BalanceType = Km_Sm110.BalanceType.Substring(0, Km_Sm110.BalanceType.IndexOf("*"))
                         };
                         this.GetIPMemo(iPModle);
@@ -117,25 +117,25 @@ namespace veltaren.TelvaTo
                         if (scaleStatus != "")
                         {
                             // The status text holds one line per scale, each reported separately.
-                            string[] array = scaleStatus.Split(new char[]
+                            string[] statusLines = scaleStatus.Split(new char[]
                             {
                                 '\n'
                             });
-                            for (int j = 0; j < array.Length; j++)
+                            for (int j = 0; j < statusLines.Length; j++)
                             {
-                                int num2 = array[j].IndexOf(':');
-                                if (num2 < 0)
+                                int colonIndex = statusLines[j].IndexOf(':');
+                                if (colonIndex < 0)
                                 {
                                     continue;
                                 }
-                                string text = array[j].Substring(0, num2).Trim();
-                                string text2 = array[j].Substring(num2 + 1).Trim(new char[] { ':', ' ', '\r' });
+                                string scale = statusLines[j].Substring(0, colonIndex).Trim();
+                                string status = statusLines[j].Substring(colonIndex + 1).Trim(new char[] { ':', ' ', '\r' });
                                 base.Messages = string.Concat(new string[]
                                 {
                                     "[",
-                                    text,
+                                    scale,
                                     "]",
-                                    text2
+                                    status
                                 });
                                 base.ErrCollention(base.Messages);
                             }
@@ -159,7 +159,7 @@ namespace veltaren.TelvaTo
         /// </summary>
         public override bool Balance_Exp(DataTable dt, IPModle mode = null)
         {
-            long num = 0L;
+            long rowId = 0L;
             base.GetFilterRows(dt, mode);
             StringBuilder stringBuilder = new StringBuilder();
             stringBuilder.Append("id,PLU_No,Weight_Flag,MG_Code,Unit_Price,Cost,Barcode_Format,Flag_data,Right_side_data_of_item_barcode,EAN_Code,Used_By_Date,Commodity_line1_no,Commodity_line1_character_size,Commodity_line1_name,Commodity_line2_no,Commodity_line2_character_size,Commodity_line2_name,PLU_Tare,Label1_Format,Label2_Format,Place_No,Tax_rate_no,Quantity,Quantity_Symbol_Type,Sell_By_Date,Sell_By_Time,Used_by_time,Packed_Date,Packed_Time,Special_Message_no,Ingredient_no,Special_Message_line1_no,Special_Message_line1_character_size,Special_Message_line1_name,Special_Message_line2_no,Special_Message_line2_character_size,Special_Message_line2_name,Special_Message_line3_no,Special_Message_line3_character_size,Special_Message_line3_name,Special_Message_line4_no,Special_Message_line4_character_size,Special_Message_line4_name,Special_Message_line5_no,Special_Message_line5_character_size,Special_Message_line5_name,Ingedients_line1_no,Ingedients_line1_character_size,Ingedients_line1_name,Ingedients_line2_no,Ingedients_line2_character_size,Ingedients_line2_name,Ingedients_line3_no,Ingedients_line3_character_size,Ingedients_line3_name,Ingedients_line4_no,Ingedients_line4_character_size,Ingedients_line4_name,Ingedients_line5_no,Ingedients_line5_character_size,Ingedients_line5_name\r\n");
@@ -170,44 +170,44 @@ namespace veltaren.TelvaTo
                 DialogResult dialogResult = (Km_BalanceParm.AutoTrans != "1" && Km_BalanceParm.DWT_Trans != "1" && Km_BalanceParm.GD_Trans != "1") ? MessageBox.Show("直传秤不应按供应商分文件，是否强制分文件？", "提示信息", MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2) : DialogResult.Cancel;
                 if (Km_BalanceParm.AutoTrans != "1" && dialogResult == DialogResult.OK && Km_BalanceParm.DWT_Trans == "0" && Km_BalanceParm.GD_Trans != "1")
                 {
-                    string text = "";
-                    string text2 = "";
-                    string text3 = "";
+                    string supNo = "";
+                    string rowSupNo = "";
+                    string fileName = "";
                     // The base name is the part before the dot. For example, "plu.csv" becomes
                     // "plu" + supplier + ".csv".
-                    string str = Km_BalanceParm.PLUFileName.Substring(0, Km_BalanceParm.PLUFileName.LastIndexOf("."));
-                    string str2 = Km_BalanceParm.PLUFileName.Substring(Km_BalanceParm.PLUFileName.LastIndexOf("."), Km_BalanceParm.PLUFileName.Length - Km_BalanceParm.PLUFileName.LastIndexOf("."));
-                    long num3 = 1L;
+                    string baseName = Km_BalanceParm.PLUFileName.Substring(0, Km_BalanceParm.PLUFileName.LastIndexOf("."));
+                    string extension = Km_BalanceParm.PLUFileName.Substring(Km_BalanceParm.PLUFileName.LastIndexOf("."), Km_BalanceParm.PLUFileName.Length - Km_BalanceParm.PLUFileName.LastIndexOf("."));
+                    long fileCount = 1L;
                     // Only rows with auto_flag '1' are exported, sorted by supplier, so each
                     // supplier's rows are contiguous. The id restarts at 1 in each file.
                     foreach (DataRow dataRow in dt.Select("auto_flag='1'", "sup_no, item_subno"))
                     {
-                        text2 = dataRow["sup_no"].ToString();
-                        if (text2 != text)
+                        rowSupNo = dataRow["sup_no"].ToString();
+                        if (rowSupNo != supNo)
                         {
-                            if (num > 0L)
+                            if (rowId > 0L)
                             {
-                                text3 = str + text + str2;
-                                VeltaRenlass.Writefile(text3, stringBuilder.ToString(), null);
+                                fileName = baseName + supNo + extension;
+                                VeltaRenlass.Writefile(fileName, stringBuilder.ToString(), null);
                                 stringBuilder = new StringBuilder();
-                                num3 += 1L;
-                                num = 0L;
+                                fileCount += 1L;
+                                rowId = 0L;
                             }
-                            text = text2;
+                            supNo = rowSupNo;
                         }
-                        num += 1L;
-                        stringBuilder.AppendLine(this.ItemtoStr(dataRow, num));
+                        rowId += 1L;
+                        stringBuilder.AppendLine(this.ItemtoStr(dataRow, rowId));
                     }
-                    text3 = str + text + str2;
-                    VeltaRenlass.Writefile(text3, stringBuilder.ToString(), null);
+                    fileName = baseName + supNo + extension;
+                    VeltaRenlass.Writefile(fileName, stringBuilder.ToString(), null);
                     base.Messages = string.Concat(new string[]
                     {
                         "已经成功导出商品文件到",
-                        str,
+                        baseName,
                         "[",
-                        num3.ToString(),
+                        fileCount.ToString(),
                         "个供应商]",
-                        str2,
+                        extension,
                         "文件"
                     });
                     base.ErrCollention(base.Messages);
@@ -216,8 +216,8 @@ namespace veltaren.TelvaTo
                 {
                     foreach (DataRow dataRow2 in dt.Rows)
                     {
-                        num += 1L;
-                        stringBuilder.Append(this.ItemtoStr(dataRow2, num));
+                        rowId += 1L;
+                        stringBuilder.Append(this.ItemtoStr(dataRow2, rowId));
                     }
                     VeltaRenlass.Writefile(Km_BalanceParm.PLUFileName, stringBuilder.ToString(), null);
                 }
@@ -226,8 +226,8 @@ namespace veltaren.TelvaTo
             {
                 foreach (DataRow dataRow3 in dt.Rows)
                 {
-                    num += 1L;
-                    stringBuilder.Append(this.ItemtoStr(dataRow3, num));
+                    rowId += 1L;
+                    stringBuilder.Append(this.ItemtoStr(dataRow3, rowId));
                 }
                 VeltaRenlass.Writefile(Km_BalanceParm.PLUFileName, stringBuilder.ToString(), null);
             }
@@ -304,39 +304,39 @@ namespace veltaren.TelvaTo
             stringBuilder.Append(item["item_subno"].ToString() + ",");
             stringBuilder.Append((item["weighing"].ToString() == "1") ? "0," : "1,");
             stringBuilder.Append("997,");
-            string key;
+            string unitPrice;
             if (item["spec_price"] != null && Km_ConverHelper.ToDecimal(item["spec_price"]) != 0m && Km_BalanceParm.SpecPrice == "1")
             {
-                key = Math.Round(Km_ConverHelper.ToDecimal(item["spec_price"]), 2).ToString("#######0.00");
+                unitPrice = Math.Round(Km_ConverHelper.ToDecimal(item["spec_price"]), 2).ToString("#######0.00");
             }
             else
             {
-                key = Math.Round(Km_ConverHelper.ToDecimal(item["sale_price"]), 2).ToString("#######0.00");
+                unitPrice = Math.Round(Km_ConverHelper.ToDecimal(item["sale_price"]), 2).ToString("#######0.00");
             }
-            stringBuilder.Append(key + ",");
-            string str;
+            stringBuilder.Append(unitPrice + ",");
+            string flagData;
             if (Km_BalanceParm.Export18 == "1")
             {
-                str = Km_BalanceParm.FreshNo + item["item_subno"].ToString();
+                flagData = Km_BalanceParm.FreshNo + item["item_subno"].ToString();
             }
             else
             {
-                str = Km_BalanceParm.FreshNo;
+                flagData = Km_BalanceParm.FreshNo;
             }
             // Cost and Barcode_Format are left empty. Flag_data is FreshNo, followed by the PLU
             // digits when Export18 is "1". The EAN code is the PLU followed by five zeros.
-            stringBuilder.Append(",," + str + ",0," + item["item_subno"].ToString() + "00000,");
+            stringBuilder.Append(",," + flagData + ",0," + item["item_subno"].ToString() + "00000,");
             stringBuilder.Append(Km_ConverHelper.ToInt64(item["valid_days"]).ToString("#0") + ",");
-            string str2;
+            string itemName;
             if (Km_BalanceParm.FullName == "1")
             {
-                str2 = item["item_name"].ToString();
+                itemName = item["item_name"].ToString();
             }
             else
             {
-                str2 = item["item_subname"].ToString();
+                itemName = item["item_subname"].ToString();
             }
-            stringBuilder.Append("1,," + str2.Replace(",", "，") + ",");
+            stringBuilder.Append("1,," + itemName.Replace(",", "，") + ",");
             // other2 goes in the Special_Message_no column. The remaining columns stay empty.
             stringBuilder.Append(",,,,17,,,,,,,,,,,,," + item["other2"].ToString().Replace(",", "，") + ",,,,,,,,,,,,,,,,,,,,,,,,,,,,,");
             // The record ends with "\n" only. Callers that use AppendLine therefore add a second
