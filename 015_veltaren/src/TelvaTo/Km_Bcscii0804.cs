@@ -332,13 +332,13 @@ namespace veltaren.TelvaTo
 
         public bool IsRuning(string exeName)
         {
-            var flag = false;
+            var isRunning = false;
             var listProcesses = Process.GetProcessesByName(exeName).ToList();
             if (listProcesses.Count > 0)
             {
-                flag = true;
+                isRunning = true;
             }
-            return flag;
+            return isRunning;
         }
         #endregion
 

@@ -62,8 +62,8 @@ namespace veltaren.TelvaTo
                 // The file is read as ASCII, so the Chinese header line does not come back as
                 // written; it then fails the header match but is still dropped because it does not
                 // start with a digit.
-                string[] array = File.ReadAllLines(DefaultIpFile, Encoding.ASCII);
-                foreach (var item in array)
+                string[] lines = File.ReadAllLines(DefaultIpFile, Encoding.ASCII);
+                foreach (var item in lines)
                 {
                     if (item == "") continue;
                     if (item == "IP地址\t\t秤型") continue;

@@ -55,8 +55,8 @@ namespace veltaren.TelvaTo
             }
             if (File.Exists(DefaultIpFile))
             {
-                string[] array = File.ReadAllLines(DefaultIpFile, Encoding.ASCII);
-                foreach (var item in array)
+                string[] lines = File.ReadAllLines(DefaultIpFile, Encoding.ASCII);
+                foreach (var item in lines)
                 {
                     // TrimEnd with an empty array trims trailing whitespace, so stray spaces or
                     // tabs after an IP are removed.
@@ -189,7 +189,7 @@ namespace veltaren.TelvaTo
             StringBuilder sult = new StringBuilder();
             // bs_dhversion picks the record layout; only the value "20060109" selects the shorter
             // one.
-            string text = minifile.ReadString("app_env", "bs_dhversion", "");
+            string dhVersion = minifile.ReadString("app_env", "bs_dhversion", "");
             foreach (var r in dr)
             {
                 // Fields are padded, then the rightmost digits kept, so oversized values lose
@@ -223,7 +223,7 @@ namespace veltaren.TelvaTo
                 {
                     itemname = itemname.Substring(0, 18);
                 }
-                if (text == "20060109")
+                if (dhVersion == "20060109")
                 {
                     // Tare in kg times 1000 gives grams, e.g. 0.05 becomes "0050" here and "00050"
                     // in the other layout.

@@ -60,10 +60,10 @@ namespace veltaren.TelvaTo
             }
             if (File.Exists(DefaultIpFile))
             {
-                // The "多秤传输" key sets how many numbered sections, "1".."num", are read. Sections
+                // The "多秤传输" key sets how many numbered sections, "1".."scaleCount", are read. Sections
                 // with no IP address are skipped. A missing or non-numeric count gives 0 scales.
-                var num = Km_ConverHelper.ToInt(iniFile.ReadString("CONFIG", "多秤传输", "0"));
-                for (int i = 1; i <= num; i++)
+                var scaleCount = Km_ConverHelper.ToInt(iniFile.ReadString("CONFIG", "多秤传输", "0"));
+                for (int i = 1; i <= scaleCount; i++)
                 {
                     var ip = iniFile.ReadString(i.ToString(), "迪宝秤IP地址", "");
                     var ischoose = iniFile.ReadString(i.ToString(), "configs", "1");

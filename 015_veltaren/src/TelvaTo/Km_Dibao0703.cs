@@ -53,7 +53,7 @@ namespace veltaren.TelvaTo
                 File.Delete(realIpFile);
             }
             Km_IniFile rw = new Km_IniFile(realIpFile);      
-            int num=1;
+            int scaleNo=1;
             foreach (var ipInfo in selectedIpList)
             {
                 // A scale that does not answer a ping is reported and left out. Only reachable
@@ -66,8 +66,8 @@ namespace veltaren.TelvaTo
                     continue;
                 }
 
-                var section = "scale"+num.ToString("00");
-                rw.WriteString(section, "MasterAddress", num.ToString("00"));
+                var section = "scale"+scaleNo.ToString("00");
+                rw.WriteString(section, "MasterAddress", scaleNo.ToString("00"));
                 rw.WriteString(section, "IpAddress", ipInfo.IPAddress);
                 rw.WriteString(section, "RxPort", ipInfo.Port);
                 rw.WriteString(section, "TxPort", "3002");
@@ -76,12 +76,12 @@ namespace veltaren.TelvaTo
                 rw.WriteString(section, "Sections", "0");
                 rw.WriteString(section, "Group", "0");
                 rw.WriteString(section, "LogsPath", "");
-                num++;
+                scaleNo++;
             }
 
-            // num stays 1 when no scale was reachable, so nothing is sent.
-            if (num == 1) return -1;
-            rw.WriteString("CONFIG", "scales", (num - 1).ToString());
+            // scaleNo stays 1 when no scale was reachable, so nothing is sent.
+            if (scaleNo == 1) return -1;
+            rw.WriteString("CONFIG", "scales", (scaleNo - 1).ToString());
             var finalItemFile = Km_BalanceParm.FileDir + "\\dibalscopItems.txt";
             long row = 0;
             StringBuilder str = new StringBuilder();

@@ -238,9 +238,9 @@ namespace veltaren.TelvaTo
             {
                 Km_IniFile IPFile = new Km_IniFile(DefaultIpFile);
                 // Only sections "1" to "200" are read. Sections with higher numbers are ignored.
-                int num = 200;
+                int sectionCount = 200;
                 StringBuilder str = new StringBuilder();
-                for (int i = 1; i <= num; i++)
+                for (int i = 1; i <= sectionCount; i++)
                 {
                     string ip = IPFile.ReadString(i.ToString(), "IP", "");
                     string configs = IPFile.ReadString(i.ToString(), "configs", "0");
@@ -322,7 +322,7 @@ namespace veltaren.TelvaTo
                 string fileName2 = Path.Combine(zkfile, "LFZK.DAT");
                 string a = "";
                 int nErrorCode;
-                int num1 = 0;
+                int retries = 0;
 
                 // Both the upper-case and lower-case file names are accepted. Which one counts
                 // depends on the file system's case rules.
@@ -380,7 +380,7 @@ namespace veltaren.TelvaTo
                         Km_Log.WriteLog("[IP:" + cfgfile1 + "]ping不通,,传称操作跳过此称！");
                         continue;
                     }
-                    num1 = 0;
+                    retries = 0;
                     while (true)
                     {
                         // Convert.ToInt32 throws on an empty or non-numeric port. The outer catch
@@ -406,7 +406,7 @@ namespace veltaren.TelvaTo
                         // Only result 265 is retried. Any other code, including 0, ends the loop
                         // at once. On 265 the per-scale "vipprice" key is flipped and the file is
                         // rebuilt, so the next attempt is sent with the other column layout (see
-                        // line 496). num1 is tested after the flip, so one scale gets at most four
+                        // line 496). retries is tested after the flip, so one scale gets at most four
                         // attempts.
                         if (nErrorCode != 265)
                         {
@@ -420,13 +420,13 @@ namespace veltaren.TelvaTo
                         {
                             LLILIFILE.WriteString(findList[i].BalanceName, "vipprice", "0");
                         }
-                        if (num1 >= 3)
+                        if (retries >= 3)
                         {
                             break;
                         }
                         AclasSDK_Finalize();
                         sdkInit = false;
-                        num1++;
+                        retries++;
                     }
                     if (nErrorCode != 0)
                     {

@@ -402,19 +402,19 @@ namespace veltaren.TelvaTo
                 #region 添加备注
                 if (isComponent && dr["item_component"].ToString() != "")
                 {
-                    string text = dr["item_component"].ToString();
+                    string component = dr["item_component"].ToString();
                     // CRLF is checked first so that a "\r\n" pair becomes a single {$0A} marker.
                     // Otherwise a stray "\r" would be left behind.
-                    if (text.Contains("\r\n"))
+                    if (component.Contains("\r\n"))
                     {
-                        text = text.Replace("\r\n", "{$0A}");
+                        component = component.Replace("\r\n", "{$0A}");
                     }
-                    else if (text.Contains("\n"))
+                    else if (component.Contains("\n"))
                     {
-                        text = text.Replace("\n", "{$0A}");
+                        component = component.Replace("\n", "{$0A}");
                     }
 
-                    _hotkeyWriter.AppendLine(Helper.Km_ConverHelper.ToInt64(dr["id"].ToString()).ToString() + "\t" + text);
+                    _hotkeyWriter.AppendLine(Helper.Km_ConverHelper.ToInt64(dr["id"].ToString()).ToString() + "\t" + component);
                 }
                 else
                 {

@@ -360,13 +360,13 @@ namespace veltaren.TelvaTo
                     itemno = dr["item_subno"].ToString().Trim();
                     if (item_no == "" || itemno == "") continue;
                     if (dr["auto_flag"].ToString() != "1") continue;
-                    s2lcc_plu obj = new s2lcc_plu();
+                    s2lcc_plu pluRecord = new s2lcc_plu();
                     try
                     {
                         // With SXM set to "1" the fresh code itself becomes the scale PLU,
                         // otherwise the row id does; a value that is not a valid Int32 lands in
                         // the catch and only this product is skipped.
-                        obj.plu = (Km_BalanceParm.SXM == "1") ? Convert.ToInt32(itemno) : Convert.ToInt32(dr["id"].ToString());
+                        pluRecord.plu = (Km_BalanceParm.SXM == "1") ? Convert.ToInt32(itemno) : Convert.ToInt32(dr["id"].ToString());
                     }
                     catch (Exception)
                     {
@@ -374,43 +374,43 @@ namespace veltaren.TelvaTo
                         ErrCollention(Messages);
                         continue;
                     }
-                    obj.itemNo = itemno;
-                    obj.name = dr["item_name"].ToString().Trim();
+                    pluRecord.itemNo = itemno;
+                    pluRecord.name = dr["item_name"].ToString().Trim();
                     // Prices go to the scale as integer cents after rounding to two places, e.g.
                     // 12.345 becomes 12.35 and is sent as 1235.
-                    obj.unitPrice = Km_ConverHelper.ToInt32(Math.Round(Km_ConverHelper.ToDecimal(dr["sale_price"]), 2) * 100);
+                    pluRecord.unitPrice = Km_ConverHelper.ToInt32(Math.Round(Km_ConverHelper.ToDecimal(dr["sale_price"]), 2) * 100);
                     // A non-zero spec_price is used only when the SpecPrice setting is "1";
                     // otherwise the regular sale price is sent in the unit price field.
                     if ((dr["spec_price"] != null && Km_ConverHelper.ToDecimal(dr["spec_price"]) != 0) && Km_BalanceParm.SpecPrice == "1")
                     {
-                        obj.unitPrice = Km_ConverHelper.ToInt32(Math.Round(Km_ConverHelper.ToDecimal(dr["spec_price"]), 2) * 100);
+                        pluRecord.unitPrice = Km_ConverHelper.ToInt32(Math.Round(Km_ConverHelper.ToDecimal(dr["spec_price"]), 2) * 100);
                     }
                     else
                     {
-                        obj.unitPrice = Km_ConverHelper.ToInt32(Math.Round(Km_ConverHelper.ToDecimal(dr["sale_price"]), 2) * 100);
+                        pluRecord.unitPrice = Km_ConverHelper.ToInt32(Math.Round(Km_ConverHelper.ToDecimal(dr["sale_price"]), 2) * 100);
                     }
-                    obj.groupNo = 1;
+                    pluRecord.groupNo = 1;
                     // Row barcode types above 6 fall back to format 1, because only formats 1 to 6
                     // are loaded onto the scale above; zero or negative values pass through
                     // unchanged.
-                    obj.barcodeNo = (Km_ConverHelper.ToInt32(dr["bartype"]) > 6) ? 1 : Km_ConverHelper.ToInt32(dr["bartype"]);
+                    pluRecord.barcodeNo = (Km_ConverHelper.ToInt32(dr["bartype"]) > 6) ? 1 : Km_ConverHelper.ToInt32(dr["bartype"]);
                     // weighing "1" maps to 0 (sold by weight) and anything else, including null,
                     // maps to 1 (sold by count).
-                    obj.valuationMethods = dr["weighing"]?.ToString() == "1" ? 0 : 1;
-                    obj.packed = new PackedDate
+                    pluRecord.valuationMethods = dr["weighing"]?.ToString() == "1" ? 0 : 1;
+                    pluRecord.packed = new PackedDate
                     {
                         printable = true,
                         value = 0,
                         format = "YMD",
                     };
-                    obj.sellByDate = new SellByDate
+                    pluRecord.sellByDate = new SellByDate
                     {
                         printable = true,
                         value = Km_ConverHelper.ToInt32("000" + dr["valid_days"].ToString()),
                         format = "YMD"
                     };
                     result++;
-                    Plus.Add(obj);
+                    Plus.Add(pluRecord);
                     // Products are sent in batches of ten; the counter and list are reset after
                     // each successful batch.
                     if (result == 10)

@@ -104,27 +104,27 @@ namespace veltaren.TelvaTo
                 // The barcode field is the FreshNo prefix plus the fresh code, left-padded to 12;
                 // e.g. prefix "20" with code "1001" gives "      201001".
                 stringBuilder.Append((Km_BalanceParm.FreshNo + dr["item_subno"].ToString()).PadLeft(12, ' ') + ",");
-                string str;
+                string itemName;
                 if (Km_BalanceParm.FullName == "1")
                 {
-                    str = dr["item_name"].ToString().Trim();
+                    itemName = dr["item_name"].ToString().Trim();
                 }
                 else
                 {
-                    str = dr["item_subname"].ToString().Trim();
+                    itemName = dr["item_subname"].ToString().Trim();
                 }
 
-                stringBuilder.Append(padRightEx(str, 20) + ",");
-                string str2;
+                stringBuilder.Append(padRightEx(itemName, 20) + ",");
+                string price;
                 if ((dr["spec_price"] != null && Km_ConverHelper.ToDecimal(dr["spec_price"]) != 0) && Km_BalanceParm.SpecPrice == "1")
                 {
-                    str2 = Math.Round(Km_ConverHelper.ToDecimal(dr["spec_price"]), 2).ToString("0.00");
+                    price = Math.Round(Km_ConverHelper.ToDecimal(dr["spec_price"]), 2).ToString("0.00");
                 }
                 else
                 {
-                    str2 = Math.Round(Km_ConverHelper.ToDecimal(dr["sale_price"]), 2).ToString("0.00");
+                    price = Math.Round(Km_ConverHelper.ToDecimal(dr["sale_price"]), 2).ToString("0.00");
                 }
-                stringBuilder.Append(str2.PadLeft(7, ' ') + ",");
+                stringBuilder.Append(price.PadLeft(7, ' ') + ",");
                 stringBuilder.Append("0".PadLeft(4, ' ') + ",");
                 stringBuilder.Append("4,");
                 stringBuilder.Append(Km_ConverHelper.ToInt64(dr["valid_days"]).ToString().PadLeft(4, ' ') + ",");

@@ -155,10 +155,10 @@ namespace veltaren.TelvaTo
             // failure, with the server's own message.
             if (!string.IsNullOrWhiteSpace(retMessage))
             {
-                IntelligenceRet obj = (IntelligenceRet)JsonConvert.DeserializeObject(retMessage, typeof(IntelligenceRet));
-                if (obj.status == 1)
+                IntelligenceRet reply = (IntelligenceRet)JsonConvert.DeserializeObject(retMessage, typeof(IntelligenceRet));
+                if (reply.status == 1)
                 {
-                    Messages = obj.message;
+                    Messages = reply.message;
                     ErrCollention(Messages);
                     BalanceResult.Message = Messages;
                     BalanceResult.Status = -1;
