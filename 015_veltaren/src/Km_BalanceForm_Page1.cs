@@ -195,7 +195,7 @@ namespace veltaren
         {
             if (dgv_item.RowCount < 1 || dgv_item.CurrentRow == null)
                 return;
-            int num = dgv_item.CurrentRow.Index;//选中行索引
+            int rowIndex = dgv_item.CurrentRow.Index;//选中行索引
             MessageBoxButtons messBoxButton = MessageBoxButtons.YesNo;
             if (MessageBox.Show("确定要删除当前第 " + ((this.dgv_item.CurrentRow.Index) + 1) + " 行的数据吗?", "提示信息", messBoxButton) == DialogResult.Yes)
             {
@@ -203,7 +203,7 @@ namespace veltaren
                 if (dtItem.Rows.Count > 0)
                 {
                     //修改序号
-                    for (int j = num; j < dtItem.Rows.Count; j++)
+                    for (int j = rowIndex; j < dtItem.Rows.Count; j++)
                     {
                         dtItem.Rows[j]["rownumber"] = (j + 1);
                     }

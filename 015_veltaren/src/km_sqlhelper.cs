@@ -143,7 +143,7 @@ namespace veltaren
         {
             // True only when at least one row changed; the transaction is committed even when no
             // row matched.
-            Boolean flag;
+            Boolean rowsChanged;
             SqlTransaction trans = null;
             using (SqlConnection conn = Connect())
             {
@@ -157,11 +157,11 @@ namespace veltaren
                     cmd.Parameters.AddRange(parameter);
                     if (cmd.ExecuteNonQuery() > 0)
                     {
-                        flag = true;
+                        rowsChanged = true;
                     }
                     else
                     {
-                        flag = false;
+                        rowsChanged = false;
                     }
                     trans.Commit();
                     errormsg = "";
@@ -172,7 +172,7 @@ namespace veltaren
                     {
                         trans.Rollback();
                     }
-                    flag = false;
+                    rowsChanged = false;
                     errormsg = "更新数据异常" + ex.Message;
                 }
                 finally
@@ -180,7 +180,7 @@ namespace veltaren
                     conn.Close();
                 }
             }
-            return flag;
+            return rowsChanged;
         }
         /// <summary>
         /// 删除数据
@@ -188,7 +188,7 @@ namespace veltaren
         public static Boolean DeleteData(string sqlStr, params SqlParameter[] parameter)
         {
             // Same true/false rule as UpdateData, but without a transaction.
-            Boolean flag;
+            Boolean rowsChanged;
             try
             {
                 using (SqlConnection conn = Connect())
@@ -197,11 +197,11 @@ namespace veltaren
                     cmd.Parameters.AddRange(parameter);
                     if (cmd.ExecuteNonQuery() > 0)
                     {
-                        flag = true;
+                        rowsChanged = true;
                     }
                     else
                     {
-                        flag = false;
+                        rowsChanged = false;
                     }
                     conn.Close();
                     errormsg = "";
@@ -209,10 +209,10 @@ namespace veltaren
             }
             catch (Exception ex)
             {
-                flag = false;
+                rowsChanged = false;
                 errormsg = "删除数据异常" + ex.Message;
             }
-            return flag;
+            return rowsChanged;
         }
 
         /// <summary>
@@ -220,7 +220,7 @@ namespace veltaren
         /// </summary>
         public static Boolean AddData(string sqlStr)
         {
-            Boolean flag;
+            Boolean rowsChanged;
             try
             {
                 using (SqlConnection conn = Connect())
@@ -228,11 +228,11 @@ namespace veltaren
                     SqlCommand cmd = new SqlCommand(sqlStr, conn);
                     if (cmd.ExecuteNonQuery() > 0)
                     {
-                        flag = true;
+                        rowsChanged = true;
                     }
                     else
                     {
-                        flag = false;
+                        rowsChanged = false;
                     }
                     conn.Close();
                     errormsg = "";
@@ -240,11 +240,11 @@ namespace veltaren
             }
             catch (Exception ex)
             {
-                flag = false;
+                rowsChanged = false;
                 errormsg = "添加数据异常" + ex.Message;
             }
 
-            return flag;
+            return rowsChanged;
         }
         //2017-07-20：add
         //更新数据
