@@ -585,7 +585,7 @@ namespace veltaren
 
             // The row index passes through Convert.ToInt16, so the index must fit in a short; an
             // index above 32767 throws OverflowException before the row is read.
-            DataRow dr = dtItem.Rows[(int)(Convert.ToInt16(row))];
+            DataRow dr = dtItem.Rows[Convert.ToInt16(row)];
             //0定价1计重2定量
             string flag2 = dr["flag2"].ToString();
             string weighing = dr["weighing"].ToString(); //状态

@@ -172,7 +172,7 @@ namespace veltaren
         private void btnInsert_Click(object sender, EventArgs e)
         {
             DataRow dataRow = this.dtItem.NewRow();
-            dataRow["rownumber"] = (object)(dtItem.Rows.Count + 1).ToString();
+            dataRow["rownumber"] = (dtItem.Rows.Count + 1).ToString();
             this.dtItem.Rows.Add(dataRow.ItemArray);
             this.dgv_item.DataSource = dtItem;
 
@@ -620,14 +620,14 @@ namespace veltaren
             }
             dr["rownumber"] = (rowNum + 1);
 
-            dr["flow_id"] = (object)(rowNum + 1);
-            dr["partno"] = (object)Km_BalanceParm.Part;
-            dr["bartype"] = (object)Km_BalanceParm.DefalutSetValue[4].strDisplay;
-            dr["unit"] = (object)Km_BalanceParm.DefalutSetValue[7].strDisplay;
+            dr["flow_id"] = (rowNum + 1);
+            dr["partno"] = Km_BalanceParm.Part;
+            dr["bartype"] = Km_BalanceParm.DefalutSetValue[4].strDisplay;
+            dr["unit"] = Km_BalanceParm.DefalutSetValue[7].strDisplay;
 
             if (Km_BalanceParm.SXM != "1")
             {
-                dr["id"] = (object)(rowNum + 1).ToString();
+                dr["id"] = (rowNum + 1).ToString();
             }
             string sUnit = ",千克,公斤,KG,";
             if (Km_BalanceParm.Jing == "1" && sUnit.Contains("," + dr["unit_no"].ToString().Trim().ToUpper() + "," ))
@@ -642,7 +642,7 @@ namespace veltaren
                     dr["vip_price"] = Km_ConverHelper.ToDecimal(dr["vip_price"]) / 2;
                 }
                 dr["spec_price"] = Km_ConverHelper.ToDecimal(dr["spec_price"]) / 2;
-                dr["unit_no"] = (object)"斤";
+                dr["unit_no"] = "斤";
             }
 
             if (Km_BalanceParm.Weight == "1")

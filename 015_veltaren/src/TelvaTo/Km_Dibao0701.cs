@@ -581,7 +581,7 @@ namespace veltaren.TelvaTo
                                 // joined into one decimal number, converted to 16 binary digits,
                                 // and two 7-bit slices of it are taken.
                                 s1 = ((short)(bArry) - 160).ToString().PadLeft(2, '0');
-                                i3 = (short)((short)(i3) - 160);
+                                i3 = (short)(i3 - 160);
                                 s2 = i3.ToString().PadLeft(2, '0');
                                 s = s1 + s2;
 

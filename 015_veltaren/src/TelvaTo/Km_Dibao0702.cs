@@ -526,7 +526,7 @@ namespace veltaren.TelvaTo
                     }
 
                     byte byte2 = tempByteTHM[0];
-                    rst = (short)tempByteTHM[1];     
+                    rst = tempByteTHM[1];     
                     // Each byte minus 160 gives two digits. For example, bytes 0xB0 0xA1 give 16
                     // and 01, which is "1601".
                     str2 = (byte2 - 160).ToString().PadLeft(2, '0')+(rst - 160).ToString().PadLeft(2, '0');

@@ -368,7 +368,7 @@ namespace veltaren.TelvaTo
                                 id = id + 1;
                                 plu1.message1 = (byte)id;
                                 StringBuilder records = new StringBuilder(dr["other2"].ToString());
-                                if (PBusTransferMessage(id, records, (int)records.Length) < 0)
+                                if (PBusTransferMessage(id, records, records.Length) < 0)
                                 {
                                     Messages = "Message调用失败！";
                                     ErrCollention(Messages);
@@ -380,7 +380,7 @@ namespace veltaren.TelvaTo
                             else
                             {
                                 // Products without their own message text point at message 1.
-                                plu1.message1 = (byte)1;
+                                plu1.message1 = 1;
                             }
                             filledSlots = filledSlots + 1;
                             // The driver always takes exactly four records (SizeConst = 4); filledSlots
