@@ -227,10 +227,10 @@ namespace veltaren.TelvaTo
                 // above, sent through the SyncSDK_PB string-address overload; only a return of -1
                 // is treated as failure below, so any other code, including the SDK_Err_* values,
                 // reports success.
-                int pluResult = SDK_ExecTask(ip, 0, 0, pluFile);
+                int pluResult = SDK_ExecTask(ip, Sync_Action_DownLoad, Sync_DataType_PLU, pluFile);
                 // Data type 5 is Note1, so the ingredient notes go after the item file; the note
                 // file is always at C:\Note1.txt, the same path Balance_Exp writes to.
-                int noteResult = SDK_ExecTask(ip, 0, 5, noteFile);
+                int noteResult = SDK_ExecTask(ip, Sync_Action_DownLoad, Sync_DataType_Note1, noteFile);
                 Km_Log.WriteLog("传称返回值记录 :" + pluResult.ToString() + ";" + noteResult.ToString(), "", null);
                 if (pluResult == -1 || noteResult == -1)
                 {
