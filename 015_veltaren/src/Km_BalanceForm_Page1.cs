@@ -2644,10 +2644,10 @@ namespace veltaren
                 this.ImportFile();
                 return;
             }
-            this.dtItem = this.NewMethod(dt, ls_jing);
+            this.dtItem = this.SetDefaultValueForKgRows(dt, ls_jing);
         }
 
-        private DataTable NewMethod(DataTable dtItem, string ls_jing)
+        private DataTable SetDefaultValueForKgRows(DataTable dtItem, string ls_jing)
         {
             int i = 0;
             for (i = 0; i < dtItem.Rows.Count; i++)

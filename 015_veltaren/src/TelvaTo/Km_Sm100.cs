@@ -113,7 +113,7 @@ namespace veltaren.TelvaTo
             public void Initialize()
             {
                 EAN_Data = new SM_EANData();
-                EAN_Data.Initializa();
+                EAN_Data.Initialize();
                 MBarcode1 = new MutilBarcode();
                 MBarcode1.Initialize();
                 Discount = new SMDiscount();
@@ -187,9 +187,9 @@ namespace veltaren.TelvaTo
             [MarshalAs(UnmanagedType.I4)]
             public Int32 BarRightData;
             /// <summary>
-            /// The spelling "Initializa" is the name PluFIle.Initialize calls.
+            /// Gives ItemCode its 10-byte buffer; PluFIle.Initialize calls it.
             /// </summary>
-            public void Initializa()
+            public void Initialize()
             {
                 ItemCode = new byte[10];
             }
