@@ -382,12 +382,12 @@ namespace veltaren.TelvaTo
                 {
                     comment = "";
                 }
-                string s1 = dr["other2"].ToString();
-                string s2 = dr["other3"].ToString();
+                string other2 = dr["other2"].ToString();
+                string other3 = dr["other3"].ToString();
                 // An extension line is written only when the ingredients, other2 or other3 has
                 // text. Its format is "subno,ingredients/other3/other2", e.g. "123,salt//".
-                if (!string.IsNullOrWhiteSpace(comment) || !string.IsNullOrWhiteSpace(s1) || !string.IsNullOrWhiteSpace(s2))
-                    plu1.AppendLine(Km_ConverHelper.ToInt64(dr["item_subno"]).ToString() + "," + comment + "/" + s2 + "/" + s1);
+                if (!string.IsNullOrWhiteSpace(comment) || !string.IsNullOrWhiteSpace(other2) || !string.IsNullOrWhiteSpace(other3))
+                    plu1.AppendLine(Km_ConverHelper.ToInt64(dr["item_subno"]).ToString() + "," + comment + "/" + other3 + "/" + other2);
             }
             // Both files are always rewritten, so an empty extension file replaces the previous
             // one.

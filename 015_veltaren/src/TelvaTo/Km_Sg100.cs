@@ -63,14 +63,14 @@ namespace veltaren.TelvaTo
             }
             if (File.Exists(DefaultIpFile))
             {
-                var s1 = km_initFile.ReadString("CONFIG", "IP", "").Split(',');
+                var ips = km_initFile.ReadString("CONFIG", "IP", "").Split(',');
                 // Migration path: when CONFIG/IP holds a comma list but slot 1 has no IP, each
                 // non-empty address goes to slots 1, 2, 3... in order, all selected. Empty pieces
                 // such as the trailing one in "a,b," are skipped, so slot numbers stay dense.
-                if (s1 != null && s1.Length > 0 && km_initFile.ReadString("1", "IP", "") == "")
+                if (ips != null && ips.Length > 0 && km_initFile.ReadString("1", "IP", "") == "")
                 {
                     var j = 0;
-                    foreach (var item in s1)
+                    foreach (var item in ips)
                     {
                         if (item != "")
                         {

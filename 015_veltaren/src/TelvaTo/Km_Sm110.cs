@@ -214,20 +214,20 @@ namespace veltaren.TelvaTo
                 }
                 else
                 {
-                    foreach (DataRow dataRow2 in dt.Rows)
+                    foreach (DataRow dataRow in dt.Rows)
                     {
                         rowId += 1L;
-                        stringBuilder.Append(this.ItemtoStr(dataRow2, rowId));
+                        stringBuilder.Append(this.ItemtoStr(dataRow, rowId));
                     }
                     VeltaRenlass.Writefile(Km_BalanceParm.PLUFileName, stringBuilder.ToString(), null);
                 }
             }
             else
             {
-                foreach (DataRow dataRow3 in dt.Rows)
+                foreach (DataRow dataRow in dt.Rows)
                 {
                     rowId += 1L;
-                    stringBuilder.Append(this.ItemtoStr(dataRow3, rowId));
+                    stringBuilder.Append(this.ItemtoStr(dataRow, rowId));
                 }
                 VeltaRenlass.Writefile(Km_BalanceParm.PLUFileName, stringBuilder.ToString(), null);
             }

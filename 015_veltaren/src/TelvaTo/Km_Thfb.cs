@@ -72,8 +72,8 @@ namespace veltaren.TelvaTo
                     }
                     // The return code is only written to the log; a scale reports "transfer
                     // finished" whether DownAddPLU succeeded or not.
-                    long i1 = DownAddPLU(wndHdl, i + 1, modles[i].IPAddress, Km_BalanceParm.PLUFileName, 0, ',', 0, 1);
-                    Km_Log.WriteLog(string.Format("传秤(IP地址:{0})返回结果" + i1.ToString(), modles[i].IPAddress), "", null);
+                    long downResult = DownAddPLU(wndHdl, i + 1, modles[i].IPAddress, Km_BalanceParm.PLUFileName, 0, ',', 0, 1);
+                    Km_Log.WriteLog(string.Format("传秤(IP地址:{0})返回结果" + downResult.ToString(), modles[i].IPAddress), "", null);
                     Messages = string.Format("传秤(IP地址:{0})传输结束", modles[i].IPAddress);
                     ErrCollention(Messages);
                 }
