@@ -194,8 +194,8 @@ namespace veltaren.TelvaTo
             {
                 // Fields are padded, then the rightmost digits kept, so oversized values lose
                 // leading digits, e.g. id "12345" becomes "2345".
-                string flag = r["id"].ToString().PadLeft(4, '0');
-                sult.Append(flag.Substring(flag.Length - 4, 4));
+                string id = r["id"].ToString().PadLeft(4, '0');
+                sult.Append(id.Substring(id.Length - 4, 4));
 
                 string itemsubno = r["item_subno"].ToString().PadLeft(6, '0');
                 sult.Append(itemsubno.Substring(itemsubno.Length - 6, 6));

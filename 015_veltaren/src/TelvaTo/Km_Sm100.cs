@@ -316,7 +316,7 @@ namespace veltaren.TelvaTo
                     {
                         break;
                     }
-                    IPModle iPModle2 = new IPModle
+                    IPModle iPModle = new IPModle
                     {
                         IsChoose = "1",
                         IPAddress = ip,
@@ -324,8 +324,8 @@ namespace veltaren.TelvaTo
                         Port = "",
                         BalanceType = Km_Sm100.BalanceType.Substring(0, Km_Sm100.BalanceType.IndexOf("*"))
                     };
-                    this.GetIPMemo(iPModle2);
-                    list.Add(iPModle2);
+                    this.GetIPMemo(iPModle);
+                    list.Add(iPModle);
                 }
             }
             return list;
