@@ -145,8 +145,7 @@ namespace veltaren.TelvaTo
                     {
                         base.Messages = "请检查是否有注册SMScale.dll！";
                         base.ErrCollention(base.Messages);
-                        int result = -1;
-                        return result;
+                        return -1;
                     }
                 }
             }
