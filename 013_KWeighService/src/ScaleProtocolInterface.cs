@@ -270,10 +270,10 @@ namespace K.WeighService
                 weightout = Convert.ToDecimal(weightValues);
                 // The difference is taken before the division, so it compares raw grams with the
                 // previous value already in kilograms; the ±0.002 test runs on that mixed value.
-                double double1 = Convert.ToDouble(weightout - oldWeight);
+                double difference = Convert.ToDouble(weightout - oldWeight);
                 weightout = weightout / 1000;
                 //判断稳定
-                if (weightout == oldWeight || double1 == 0.002 || double1 == -0.002)
+                if (weightout == oldWeight || difference == 0.002 || difference == -0.002)
                 {
                     IsStable = true;
                 }
@@ -371,12 +371,12 @@ namespace K.WeighService
                     {
                         //截取的时候数据长度顺序是：ST，GS，0.300kg, 计价:    0.00\r\n
                         string[] strTok = resultWeight[i].Split(',');
-                        string str1 = strTok[0].Trim();
+                        string status = strTok[0].Trim();
                         // The first 8 characters of the weight field contain the number and may
                         // include the unit, so Convert.ToDecimal throws on some lines, and the
                         // catch then returns 0.
                         var returnWeight = strTok[2].Substring(0, 8).Trim();
-                        IsStable = str1 == "ST" ? true : false;
+                        IsStable = status == "ST" ? true : false;
 
                         //麟罗电子秤返回负数情况处理
                         //返回结果为 "+ 0000.000"
@@ -606,11 +606,11 @@ namespace K.WeighService
             }
             catch (Exception ex)
             {
-                string str1 = "异常:" + ex.Message;
+                string error = "异常:" + ex.Message;
                 // The whole buffer except its last byte is logged as text so the raw reply can be
                 // inspected when parsing fails.
-                string s = "GetWeightFromScale 返回取重完整数据：" + str1 + System.Text.Encoding.Default.GetString(weightbuf, 0, weightbuf.Length - 1);
-                Log.WriteLog("LongFei", s);
+                string message = "GetWeightFromScale 返回取重完整数据：" + error + System.Text.Encoding.Default.GetString(weightbuf, 0, weightbuf.Length - 1);
+                Log.WriteLog("LongFei", message);
             }
         }
         public override void SendZero()
@@ -699,9 +699,9 @@ namespace K.WeighService
                 }
                 // The text is queued first and BeginPrint is called after it, followed by
                 // ClosePrinterEx; that order is kept for this library.
-                int obj = BeginPrint();
+                int printResult = BeginPrint();
 
-                Log.WriteLog("LongFei_ACS_CS", string.Format("BeginPrint:{0}", obj));
+                Log.WriteLog("LongFei_ACS_CS", string.Format("BeginPrint:{0}", printResult));
                 ClosePrinterEx();
             }
         }
@@ -1000,34 +1000,34 @@ namespace K.WeighService
                 if (!IsOpened)
                 {
 
-                    int num = 0;
+                    int portIndex = 0;
                     //DLL.OpenDeviceEx VB规定0=COM1,1=COM2,2=COM3,3=COM4所以默认为0
-                    string str = PortName.ToUpper();
-                    switch (str)
+                    string port = PortName.ToUpper();
+                    switch (port)
                     {
                         case "COM1":
-                            num = 0;
+                            portIndex = 0;
                             break;
                         case "COM2":
-                            num = 1;
+                            portIndex = 1;
                             break;
                         case "COM3":
-                            num = 2;
+                            portIndex = 2;
                             break;
                         case "COM4":
-                            num = 3;
+                            portIndex = 3;
                             break;
                         default:
                             // COMn beyond COM4 maps to n - 1 in the same way.
-                            if (str.StartsWith("COM") && int.TryParse(str.Substring(3), out int comNo) && comNo > 0)
+                            if (port.StartsWith("COM") && int.TryParse(port.Substring(3), out int comNo) && comNo > 0)
                             {
-                                num = comNo - 1;
+                                portIndex = comNo - 1;
                             }
                             break;
                     }
                     // The first argument selects the device model: 1 for this MS-1500 class and 2
                     // for the MS-1300 class.
-                    bool status = OpenDeviceEx(1, num, BaudRate);
+                    bool status = OpenDeviceEx(1, portIndex, BaudRate);
                     if (status)
                     {
                         InitImplement();
@@ -1164,32 +1164,32 @@ namespace K.WeighService
             {
                 if (!IsOpened)
                 {
-                    int num = 0;
+                    int portIndex = 0;
                     //DLL.OpenDeviceEx VB规定0=COM1,1=COM2,2=COM3,3=COM4所以默认为0
-                    string str = PortName.ToUpper();
-                    switch (str)
+                    string port = PortName.ToUpper();
+                    switch (port)
                     {
                         case "COM1":
-                            num = 0;
+                            portIndex = 0;
                             break;
                         case "COM2":
-                            num = 1;
+                            portIndex = 1;
                             break;
                         case "COM3":
-                            num = 2;
+                            portIndex = 2;
                             break;
                         case "COM4":
-                            num = 3;
+                            portIndex = 3;
                             break;
                         default:
                             // COMn beyond COM4 maps to n - 1 in the same way.
-                            if (str.StartsWith("COM") && int.TryParse(str.Substring(3), out int comNo) && comNo > 0)
+                            if (port.StartsWith("COM") && int.TryParse(port.Substring(3), out int comNo) && comNo > 0)
                             {
-                                num = comNo - 1;
+                                portIndex = comNo - 1;
                             }
                             break;
                     }
-                    bool status = OpenDeviceEx(2, num, BaudRate);
+                    bool status = OpenDeviceEx(2, portIndex, BaudRate);
                     if (status)
                     {
                         InitImplement();
