@@ -69,22 +69,22 @@ namespace K.WeighService
         public override void Open()
         {
             _isOpenPrint = false;
-            int flag;
+            int result;
             StringBuilder sbResponseData = new StringBuilder(1024);
             StringBuilder sbError = new StringBuilder(1024);
-            flag = term_init(sbError);
-            Log.WriteLog("Bailunsi", flag == 0 ? "连接成功" : "连接失败", null);
+            result = term_init(sbError);
+            Log.WriteLog("Bailunsi", result == 0 ? "连接成功" : "连接失败", null);
             // Runs whatever term_init returned, so its response and any error text are logged
             // together with the init result before the throw below.
             read_total_parameter_command(sbResponseData, sbError);
-            Log.WriteLog($"Open:{flag}---sbResponseData:{sbResponseData}---sbError:{sbError}");
-            if (flag != 0)
+            Log.WriteLog($"Open:{result}---sbResponseData:{sbResponseData}---sbError:{sbError}");
+            if (result != 0)
             {
                 // The exception message is the error text the SDK wrote into sbError.
                 throw new Exception(sbError.ToString());
             }
-            flag = yk_open_device(11, 0);
-            if (flag != 0)
+            result = yk_open_device(11, 0);
+            if (result != 0)
             {
                 _isOpenPrint = false;
                 Log.WriteLog("Print初始化：失败");
@@ -98,13 +98,13 @@ namespace K.WeighService
 
         public override void Close()
         {
-            int flag;
+            int result;
             StringBuilder sbError = new StringBuilder(1024);
-            flag = close_term_init(sbError);
-            Log.WriteLog($"Close:{flag}---sbError:{sbError}");
-            if (flag != 0)
+            result = close_term_init(sbError);
+            Log.WriteLog($"Close:{result}---sbError:{sbError}");
+            if (result != 0)
             {
-                Log.WriteLog("Bailunsi", $"Close 返回状态:{flag}");
+                Log.WriteLog("Bailunsi", $"Close 返回状态:{result}");
             }
         }
         /// <summary>
@@ -123,18 +123,18 @@ namespace K.WeighService
             {
                 StringBuilder sbResponseData = new StringBuilder(1024);
                 StringBuilder sbError = new StringBuilder(1024);
-                int flag = get_term_weight_ad_call_back_data(sbResponseData, sbError);
-                if (flag == 0)
+                int result = get_term_weight_ad_call_back_data(sbResponseData, sbError);
+                if (result == 0)
                 {
-                    BaiLunSiWeightField ab = JsonConvert.DeserializeObject<BaiLunSiWeightField>(sbResponseData?.ToString());
-                    if (ab != null)
+                    BaiLunSiWeightField weightField = JsonConvert.DeserializeObject<BaiLunSiWeightField>(sbResponseData?.ToString());
+                    if (weightField != null)
                     {
                         // If MeterageResult or StableState is null, this cast throws, and the
                         // catch below zeroes all readings.
-                        IsStable = (int)(ab?.MeterageResult?.StableState) == 1;
-                        int xiaoshudian = (int)ab.DecimalPlace;
-                        WeightOut = (decimal)ab.SymbolsSuttleWeight;
-                        TareWeight = (decimal)ab.SymbolsTare;
+                        IsStable = (int)(weightField?.MeterageResult?.StableState) == 1;
+                        int xiaoshudian = (int)weightField.DecimalPlace;
+                        WeightOut = (decimal)weightField.SymbolsSuttleWeight;
+                        TareWeight = (decimal)weightField.SymbolsTare;
                         if (xiaoshudian != 0)
                         {
                             // Builds ten to the power of DecimalPlace. For DecimalPlace 3,
@@ -185,12 +185,12 @@ namespace K.WeighService
         {
             try
             {
-                int flag;
+                int result;
                 StringBuilder sbResponseData = new StringBuilder(1024);
                 StringBuilder sbError = new StringBuilder(1024);
-                flag = shelling_command(sbResponseData, sbError);
-                Log.WriteLog($"SendTare:{flag}---sbResponseData:{sbResponseData}---sbError:{sbError}");
-                if (flag != 0)
+                result = shelling_command(sbResponseData, sbError);
+                Log.WriteLog($"SendTare:{result}---sbResponseData:{sbResponseData}---sbError:{sbError}");
+                if (result != 0)
                 {
                     Log.WriteLog("Bailunsi", $"SendTare 返回去皮状态：失败");
                 }
@@ -205,13 +205,13 @@ namespace K.WeighService
         {
             try
             {
-                int flag;
+                int result;
                 StringBuilder sbResponseData = new StringBuilder(1024);
                 StringBuilder sbError = new StringBuilder(1024);
-                flag = zero_set_command(sbResponseData, sbError);
-                Log.WriteLog("Bailunsi", flag == 0 ? "设置置零成功" : "设置置零失败");
-                Log.WriteLog($"SendZero:{flag}---sbResponseData:{sbResponseData}---sbError:{sbError}");
-                if (flag != 0)
+                result = zero_set_command(sbResponseData, sbError);
+                Log.WriteLog("Bailunsi", result == 0 ? "设置置零成功" : "设置置零失败");
+                Log.WriteLog($"SendZero:{result}---sbResponseData:{sbResponseData}---sbError:{sbError}");
+                if (result != 0)
                 {
                     Log.WriteLog("Bailunsi", $"SendZero 返回清零状态：失败");
                 }
@@ -226,8 +226,8 @@ namespace K.WeighService
             if (!_isOpenPrint)
             {
                 Log.WriteLog("打印机打开失败，尝试再次打开打印机");
-                int flag = yk_open_device(11, 0);
-                if (flag != 0)
+                int result = yk_open_device(11, 0);
+                if (result != 0)
                 {
                     Log.WriteLog("打印机打开失败，开钱箱失败");
                     return;
@@ -248,8 +248,8 @@ namespace K.WeighService
             if (!_isOpenPrint)
             {
                 Log.WriteLog("打印机打开失败，尝试再次打开打印机");
-                int flag = yk_open_device(11, 0);
-                if (flag != 0)
+                int result = yk_open_device(11, 0);
+                if (result != 0)
                 {
                     Log.WriteLog("打印机打开失败，打印失败");
                     return;
@@ -278,8 +278,8 @@ namespace K.WeighService
                             // The picture is written to a temporary file first, because the SDK
                             // prints from a file path.
                             st.Append(ByteToBitmap(item.bmpData));
-                            var flag = yk_print_raster_bmp(st, 0);
-                            Log.WriteLog($"Print图片:{flag}---文件路径:{st}");
+                            var result = yk_print_raster_bmp(st, 0);
+                            Log.WriteLog($"Print图片:{result}---文件路径:{st}");
                         }
                         else
                         {
