@@ -75,32 +75,32 @@ namespace K.WeighService
                 // 0x03, 0x04. Scanning from the end picks the newest complete frame.
                 if (i - 14 >= 0 && byteData[i] == 0x04 && byteData[i - 1] == 0x03 && byteData[i - 13] == 0x02 && byteData[i - 14] == 0x01)
                 {
-                    byte[] b2 = new byte[1];
-                    b2[0] = byteData[i - 12];
-                    string StableStatus = Encoding.Default.GetString(b2, 0, 1);
+                    byte[] singleByte = new byte[1];
+                    singleByte[0] = byteData[i - 12];
+                    string StableStatus = Encoding.Default.GetString(singleByte, 0, 1);
                     // Status byte "S" marks a stable reading; any other value is unstable.
                     IsStable = StableStatus.ToUpper() == "S";//判断是否是稳定状态
 
-                    byte[] b3 = new byte[7];
-                    b3[0] = byteData[i - 11];
-                    b3[1] = byteData[i - 10];
-                    b3[2] = byteData[i - 9];
-                    b3[3] = byteData[i - 8];
-                    b3[4] = byteData[i - 7];
-                    b3[5] = byteData[i - 6];
-                    b3[6] = byteData[i - 5];
-                    string NetWeight = Encoding.Default.GetString(b3, 0, 7);
-                    byte[] b4 = new byte[2];
-                    b4[0] = byteData[i - 4];
-                    b4[1] = byteData[i - 3];
-                    string unit = Encoding.Default.GetString(b4, 0, 2);
+                    byte[] weightBytes = new byte[7];
+                    weightBytes[0] = byteData[i - 11];
+                    weightBytes[1] = byteData[i - 10];
+                    weightBytes[2] = byteData[i - 9];
+                    weightBytes[3] = byteData[i - 8];
+                    weightBytes[4] = byteData[i - 7];
+                    weightBytes[5] = byteData[i - 6];
+                    weightBytes[6] = byteData[i - 5];
+                    string NetWeight = Encoding.Default.GetString(weightBytes, 0, 7);
+                    byte[] unitBytes = new byte[2];
+                    unitBytes[0] = byteData[i - 4];
+                    unitBytes[1] = byteData[i - 3];
+                    string unit = Encoding.Default.GetString(unitBytes, 0, 2);
                     if (NetWeight == "------")
                     {
                         IsStable = false;
                     }
 
-                    b2[0] = byteData[i - 11];
-                    Encoding.Default.GetString(b2, 0, 1);
+                    singleByte[0] = byteData[i - 11];
+                    Encoding.Default.GetString(singleByte, 0, 1);
                     if (!string.IsNullOrEmpty(NetWeight))
                     {
                         // A comma decimal separator is changed to a dot before parsing; e.g.
