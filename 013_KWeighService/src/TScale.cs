@@ -63,23 +63,23 @@ namespace K.WeighService
                     if (items[i].Contains(',') && items[i].Length >= 15)
                     {
                         string[] fields = items[i].Split(new char[]{ ','});
-                        string str1 = fields[0].Trim();
+                        string status = fields[0].Trim();
                         // Only digits, the decimal point and the minus sign are kept, so
                         // "+    1151.9kg" becomes "1151.9".
-                        string str2 = new string(fields[2].Where(c => char.IsDigit(c) || c == '.' || c == '-').ToArray());
+                        string weightText = new string(fields[2].Where(c => char.IsDigit(c) || c == '.' || c == '-').ToArray());
 
-                        IsStable = (str1 == "ST");
-                        if (string.IsNullOrEmpty(str2))
+                        IsStable = (status == "ST");
+                        if (string.IsNullOrEmpty(weightText))
                         {
                             break;
                         }
                         // Spaces are removed for negative values, so a minus sign padded from the
                         // digits still parses; the filter above has already dropped them.
-                        if (str2.Contains("-"))
+                        if (weightText.Contains("-"))
                         {
-                            str2 = str2.Replace(" ", "");
+                            weightText = weightText.Replace(" ", "");
                         }
-                        WeightOut = Convert.ToDecimal(str2, CultureInfo.InvariantCulture);
+                        WeightOut = Convert.ToDecimal(weightText, CultureInfo.InvariantCulture);
                         break;
                     }
                 }
