@@ -89,15 +89,15 @@ namespace K.WeighService
                 if (hexstr.Substring(0, 1) == "1" && hexstr.Substring(hexstr.Length - 1, 1) == "4")
                 {
                     var strWeight = hexstr.Substring(4, 14);
-                    byte[] b = new byte[strWeight.Length / 2];
+                    byte[] weightBytes = new byte[strWeight.Length / 2];
                     Log.WriteLog("重量2：" + strWeight, "", null);
                     for (int i = 0; i < strWeight.Length / 2; i++)
                     {
-                        byte byte1 = Convert.ToByte(strWeight.Substring(i * 2, 2), 16);
-                        b[i] = byte1;
+                        byte asciiByte = Convert.ToByte(strWeight.Substring(i * 2, 2), 16);
+                        weightBytes[i] = asciiByte;
                     }
 
-                    var temp = Encoding.ASCII.GetString(b);
+                    var temp = Encoding.ASCII.GetString(weightBytes);
                     // The weight field is space-padded, e.g. "  1.235" becomes "1.235" before
                     // parsing.
                     temp = temp.Replace(" ", "");//替换掉一切空格
