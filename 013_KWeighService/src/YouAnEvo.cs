@@ -93,14 +93,14 @@ namespace K.WeighService
         protected override void GetWeight()
         {
             var result = 0;
-            byte[] str = new byte[32];
+            byte[] buffer = new byte[32];
             var str_getweight = string.Empty;
 
             try {
-                result = read_standard_stdcall(str);
+                result = read_standard_stdcall(buffer);
                 // The buffer is always 32 bytes here, so this check always passes; the offsets
                 // read below need at least 16 bytes.
-                if (str.Length >= 18)
+                if (buffer.Length >= 18)
                 {
                     switch (result)
                     {
@@ -117,7 +117,7 @@ namespace K.WeighService
                             str_getweight += "\n State：";
                             // Bit 0 is stable, bit 1 is zero position and bit 2 is tare present;
                             // only bit 0 changes state, the others only feed the log text.
-                            byte state = str[0];
+                            byte state = buffer[0];
                             if ((state & 0x01) == 0x01)
                             {
                                 IsStable = true;
@@ -138,15 +138,15 @@ namespace K.WeighService
                             else
                                 str_getweight += "无皮重";
 
-                            str_getweight = str_getweight + "\n Net_weight：" + Encoding.Default.GetString(str, 1, 7);
-                            str_getweight = str_getweight + "\n FixSeparator：" + Encoding.Default.GetString(str, 8, 1);
-                            str_getweight = str_getweight + "\n Tare_weight：" + Encoding.Default.GetString(str, 9, 7);
-                            var weight1 = Encoding.Default.GetString(str, 1, 7);
+                            str_getweight = str_getweight + "\n Net_weight：" + Encoding.Default.GetString(buffer, 1, 7);
+                            str_getweight = str_getweight + "\n FixSeparator：" + Encoding.Default.GetString(buffer, 8, 1);
+                            str_getweight = str_getweight + "\n Tare_weight：" + Encoding.Default.GetString(buffer, 9, 7);
+                            var weight = Encoding.Default.GetString(buffer, 1, 7);
                             // Convert.ToDecimal throws on blank or non-numeric text, and the catch
                             // below only logs it, so WeightOut keeps its previous value.
-                            WeightOut = Convert.ToDecimal(weight1, CultureInfo.InvariantCulture);
-                            var weight2 = Encoding.Default.GetString(str, 9, 7);
-                            TareWeight = Convert.ToDecimal(weight2, CultureInfo.InvariantCulture);
+                            WeightOut = Convert.ToDecimal(weight, CultureInfo.InvariantCulture);
+                            var tareWeight = Encoding.Default.GetString(buffer, 9, 7);
+                            TareWeight = Convert.ToDecimal(tareWeight, CultureInfo.InvariantCulture);
                             break;
                     }
                 }
@@ -157,7 +157,7 @@ namespace K.WeighService
                 str_getweight = "异常:" + ex.Message;
                 // The dump stops one byte short of the buffer end; the catch also swallows the
                 // exception, so callers never see read failures.
-                var message = "GetWeightFromScale 返回取重完整数据：" + str_getweight + Encoding.Default.GetString(str, 0, str.Length - 1);
+                var message = "GetWeightFromScale 返回取重完整数据：" + str_getweight + Encoding.Default.GetString(buffer, 0, buffer.Length - 1);
                 Log.WriteLog("YouAnEvo", message, null);
             }
         }
