@@ -55,7 +55,7 @@ namespace K.WeighService
         /// <returns></returns>
         private List<IScaleService> GetScaleServices()
         {
-            var sercies = new List<IScaleService>();
+            var services = new List<IScaleService>();
             // Finds every concrete IScaleService type in this assembly; each one must have a
             // public parameterless constructor or CreateInstance throws and construction fails.
             var scaleTypes = typeof(WeighServiceImpl).Assembly.GetTypes()
@@ -65,10 +65,10 @@ namespace K.WeighService
                 var scaleService = Activator.CreateInstance(scaleType) as IScaleService;
                 if (scaleService != null)
                 {
-                    sercies.Add(scaleService);
+                    services.Add(scaleService);
                 }
             }
-            return sercies;
+            return services;
         }
 
         /// <summary>
