@@ -92,7 +92,7 @@ namespace K.WeighService
                     {
                         // Layout of a successful read: bit 0 of byte 0 is the stable flag, bytes
                         // 1-7 hold the weight text and bytes 9-15 hold the tare text.
-                        byte status = (byte)(buffer[0]);
+                        byte status = buffer[0];
                         IsStable = (status & 0x01) == 1;
                         string weight = Encoding.Default.GetString(buffer, 1, 7);
                         WeightOut = Convert.ToDecimal(weight, CultureInfo.InvariantCulture);

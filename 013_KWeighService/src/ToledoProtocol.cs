@@ -88,7 +88,7 @@ namespace K.WeighService
                     {
                         // Byte 0 bit 0 is the stable flag; bytes 1-7 are the weight text and bytes
                         // 9-15 the tare text, decoded with the system ANSI code page.
-                        byte status = (byte)(buffer[0]);
+                        byte status = buffer[0];
                         IsStable = (status & 0x01) == 1;
                         string weight = Encoding.Default.GetString(buffer, 1, 7);
                         // Non-numeric text throws here, and the exception is not caught in this
