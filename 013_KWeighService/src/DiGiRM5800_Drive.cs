@@ -105,10 +105,10 @@ namespace K.WeighService
 			catch (Exception ex)
 			{
 				IsStable = false;
-				string strtemp1 = "异常:" + ex.Message;
+				string error = "异常:" + ex.Message;
 				// The dump drops the last byte of the buffer because the count is data.Length - 1.
-				String asTemp = "GetWeightFromScale 返回取重完整数据：" + strtemp1 + Encoding.Default.GetString(data, 0, data.Length - 1);
-				Log.WriteLog("DiGiRM5800", asTemp);
+				String message = "GetWeightFromScale 返回取重完整数据：" + error + Encoding.Default.GetString(data, 0, data.Length - 1);
+				Log.WriteLog("DiGiRM5800", message);
 			}
 
 		}
