@@ -54,11 +54,11 @@ namespace K.WeighService
                     if(readStr.Contains("="))
                     {
                         //情况1
-                        string[] abc = readStr.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
-                        if(abc != null)
+                        string[] parts = readStr.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
+                        if(parts != null)
                         {
-                            //abc.LongCount-1就是最后的元素下标
-                            pws = abc[(int)(abc.LongCount() -1)] + abc[0];//取重结果
+                            //parts.LongCount-1就是最后的元素下标
+                            pws = parts[(int)(parts.LongCount() -1)] + parts[0];//取重结果
                             char[] Carray = pws.ToCharArray();
                             Array.Reverse(Carray);
                             string ReverseString = new string(Carray);
