@@ -144,16 +144,16 @@ namespace K.WeighService
         {
             // This buffer receives the raw record. The fixed 32 bytes cover the highest offset
             // read below, which is byte 15 (9 + 7 - 1).
-            Byte[] str = new Byte[32];
+            Byte[] buffer = new Byte[32];
 
             string strNet = string.Empty;
             try
             {
-                returnValues = read_standard(str);
+                returnValues = read_standard(buffer);
 
                 // The buffer is always 32 bytes, so this length check always passes. The reply
                 // code decides whether the record is parsed.
-                if (str.Length >= 18)
+                if (buffer.Length >= 18)
                     if (returnValues == -1 || returnValues == 240)
                     {
                         strNet = "成功--";
@@ -161,7 +161,7 @@ namespace K.WeighService
                         // Byte 0 holds the status flags: bit 0 is stable, bit 1 is at zero, bit 2
                         // is tare present. Only the stable bit changes IsStable. The other two
                         // bits only go into the trace text.
-                        byte st = str[0];
+                        byte st = buffer[0];
 
                         if ((st & 0x01) == 0x01)
                         {
@@ -193,17 +193,17 @@ namespace K.WeighService
 
                         // Record layout: bytes 1 to 7 hold the net weight as text, byte 8 is a
                         // separator, and bytes 9 to 15 hold the tare as text.
-                        strNet += "\n Net_weight：" + Encoding.Default.GetString(str, 1, 7);
-                        strNet += "\n FixSeparator：" + Encoding.Default.GetString(str, 8, 1);
-                        strNet += "\n Tare_weight：" + Encoding.Default.GetString(str, 9, 7);
+                        strNet += "\n Net_weight：" + Encoding.Default.GetString(buffer, 1, 7);
+                        strNet += "\n FixSeparator：" + Encoding.Default.GetString(buffer, 8, 1);
+                        strNet += "\n Tare_weight：" + Encoding.Default.GetString(buffer, 9, 7);
 
-                        string netWegth = Encoding.Default.GetString(str, 1, 7);
+                        string netWegth = Encoding.Default.GetString(buffer, 1, 7);
                         // Convert.ToDecimal uses the invariant culture and throws on text that is
                         // blank or malformed. The catch below then logs the raw buffer, and
                         // WeightOut keeps its previous value.
                         WeightOut = Convert.ToDecimal(netWegth, CultureInfo.InvariantCulture);
 
-                        string tareWeight = Encoding.Default.GetString(str, 9, 7);
+                        string tareWeight = Encoding.Default.GetString(buffer, 9, 7);
                         // The tare is converted after the net weight. If the net weight fails to
                         // parse, TareWeight is not updated either.
                         TareWeight = Convert.ToDecimal(tareWeight, CultureInfo.InvariantCulture);
@@ -219,7 +219,7 @@ namespace K.WeighService
             {
                 strNet = "异常:" + ex.Message;
 
-                string texttemper = "GetWeightFromScale 返回取重完整数据：" + strNet + Encoding.Default.GetString(str, 0, str.Length - 1);
+                string texttemper = "GetWeightFromScale 返回取重完整数据：" + strNet + Encoding.Default.GetString(buffer, 0, buffer.Length - 1);
 
                 Log.WriteLog("WintecAnyPos", texttemper, null);
             }

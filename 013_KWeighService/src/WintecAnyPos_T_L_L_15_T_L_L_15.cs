@@ -63,7 +63,7 @@ namespace K.WeighService
 
         protected override void GetWeight()
         {
-            Byte[] str = new Byte[32];
+            Byte[] buffer = new Byte[32];
 
             string strNet = string.Empty;
             string disPlayWeight = string.Empty;
@@ -72,11 +72,11 @@ namespace K.WeighService
                 disPlayWeight = Marshal.PtrToStringAnsi(ReadWeights());
                 // The reply is turned back into bytes only for the length check and for the dump
                 // in the catch block.
-                str = System.Text.Encoding.Default.GetBytes(disPlayWeight);
+                buffer = System.Text.Encoding.Default.GetBytes(disPlayWeight);
 
                 // A reply is parsed only if it has at least 18 bytes and contains the "WGT:" tag.
                 // Anything else leaves the weight and stability unchanged.
-                if (str.Length >= 18 && disPlayWeight.Contains(@"WGT:"))
+                if (buffer.Length >= 18 && disPlayWeight.Contains(@"WGT:"))
                 {
                     //取重数据
                     disPlayWeight = disPlayWeight.Replace("WGT:", ""); //截去包含
@@ -130,7 +130,7 @@ namespace K.WeighService
             {
                 strNet = "异常:" + ex.Message;
 
-                string texttemper = "GetWeightFromScale 返回取重完整数据：" + strNet + Encoding.Default.GetString(str, 0, str.Length - 1);
+                string texttemper = "GetWeightFromScale 返回取重完整数据：" + strNet + Encoding.Default.GetString(buffer, 0, buffer.Length - 1);
 
                 Log.WriteLog("WintecAnyPos_T_L_L_15", texttemper, null);
             }

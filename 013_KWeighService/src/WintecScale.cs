@@ -83,7 +83,7 @@ namespace K.WeighService
 
         protected override unsafe void GetWeight()
         {
-            Byte[] str = new Byte[32];
+            Byte[] buffer = new Byte[32];
 
             string strNet = string.Empty;
             try
@@ -92,14 +92,14 @@ namespace K.WeighService
                 // keeps its last value; the call after that reads again.
                 if (returnValues != 255)
                 {
-                    returnValues = read_standard(str);
+                    returnValues = read_standard(buffer);
 
-                    if (str.Length >= 18)
+                    if (buffer.Length >= 18)
                         if (returnValues == 240)
                         {
                             strNet = "成功--";
                             strNet += "\n State：";
-                            byte st = str[0];
+                            byte st = buffer[0];
 
                             if ((st & 0x01) == 0x01)
                             {
@@ -131,14 +131,14 @@ namespace K.WeighService
 
                             // The record layout matches the 373 driver: the net weight is at bytes
                             // 1 to 7, the separator at byte 8, and the tare at bytes 9 to 15.
-                            strNet += "\n Net_weight：" + Encoding.Default.GetString(str, 1, 7);
-                            strNet += "\n FixSeparator：" + Encoding.Default.GetString(str, 8, 1);
-                            strNet += "\n Tare_weight：" + Encoding.Default.GetString(str, 9, 7);
+                            strNet += "\n Net_weight：" + Encoding.Default.GetString(buffer, 1, 7);
+                            strNet += "\n FixSeparator：" + Encoding.Default.GetString(buffer, 8, 1);
+                            strNet += "\n Tare_weight：" + Encoding.Default.GetString(buffer, 9, 7);
 
-                            string netWegth = Encoding.Default.GetString(str, 1, 7);
+                            string netWegth = Encoding.Default.GetString(buffer, 1, 7);
                             WeightOut = Convert.ToDecimal(netWegth, CultureInfo.InvariantCulture);
 
-                            string tareWeight = Encoding.Default.GetString(str, 9, 7);
+                            string tareWeight = Encoding.Default.GetString(buffer, 9, 7);
                             // The tare is converted after the net weight. If the net weight fails
                             // to parse, TareWeight is not updated either.
                             TareWeight = Convert.ToDecimal(tareWeight, CultureInfo.InvariantCulture);
@@ -157,7 +157,7 @@ namespace K.WeighService
             {
                 strNet = "异常:" + ex.Message;
 
-                string texttemper = "GetWeightFromScale 返回取重完整数据：" + strNet + Encoding.Default.GetString(str, 0, str.Length - 1);
+                string texttemper = "GetWeightFromScale 返回取重完整数据：" + strNet + Encoding.Default.GetString(buffer, 0, buffer.Length - 1);
 
                 Log.WriteLog("WintecScale", texttemper, null);
             }
