@@ -34,7 +34,7 @@ namespace K.WeighService
         {
             // Sends DF_ADM_GET_CAPACITY (10) before DF_ADM_START_WT, so the scale gets the
             // capacity request before weight output starts.
-            this.SendCommandToADM(10, 0, false);
+            this.SendCommandToADM(CADCommand.DF_ADM_GET_CAPACITY, 0, false);
 
             this.SendCommandToADM(CADCommand.DF_ADM_START_WT, 0, false);
         }
