@@ -95,9 +95,9 @@ namespace K.WeighService
             graphics.Clear(Color.White);
 
             Brush brush = SystemBrushes.ControlText;
-            // Despite its name, left is the vertical cursor: each image or text line moves it down
+            // top is the vertical cursor: each image or text line moves it down
             // the label.
-            float left = 2;
+            float top = 2;
             float imgLeft = -2;
             var bmpLeft = imgLeft;
 
@@ -131,10 +131,10 @@ namespace K.WeighService
                                 bitmap1 = ScaleToSize(bitmap1, 160, (int)(160 / ration));
                                 int imgWidth = bitmap1.Width;
                                 int imgHeight = bitmap1.Height;
-                                Rectangle r = new Rectangle(20, (int)(left + 10), imgWidth, imgHeight);
+                                Rectangle r = new Rectangle(20, (int)(top + 10), imgWidth, imgHeight);
                                 graphics.DrawImage(bitmap1, r, 0, 0, imgWidth, imgHeight, GraphicsUnit.Pixel);
                                 // Moves the cursor below the image, with a 20 px gap.
-                                left += imgHeight + 20;
+                                top += imgHeight + 20;
                             }
                         }
                         // textfont "1" selects bold text shifted 1 px left, and "0" restores
@@ -153,13 +153,13 @@ namespace K.WeighService
                         }
                         font = new Font(fontFamily, fontSize, fontStyle);
                         // Text is drawn even for image entries, at the cursor below the image.
-                        graphics.DrawString(item.content, font, brush, bmpLeft, left);
+                        graphics.DrawString(item.content, font, brush, bmpLeft, top);
 
                         // Empty content and a bare line break do not advance the cursor, so they
                         // take no vertical space.
                         if (!String.IsNullOrEmpty(item.content) && item.content != "\r\n")
                         {
-                            left += font.GetHeight(graphics);
+                            top += font.GetHeight(graphics);
                         }
 
                     }
