@@ -36,9 +36,9 @@ namespace K.WeighService
         {
             // Each byte is written with "X" and no padding, so 0x05 becomes "5" while 0x30 becomes
             // "30". The output length therefore varies and cannot be split back into bytes.
-            byte[] @sbyte = System.Text.Encoding.Default.GetBytes(strMessage);
+            byte[] bytes = System.Text.Encoding.Default.GetBytes(strMessage);
             string sReturn = string.Empty;
-            foreach (byte bb in @sbyte)
+            foreach (byte bb in bytes)
             {
                 sReturn = sReturn + bb.ToString("X");
             }
