@@ -115,9 +115,9 @@ namespace K.WeighService
             }
             catch (Exception ex)
             {
-                var str = $"异常:{ex.Message}";
-                var strStr = $"GetWeightFromScale 返回取重完整数据：{result}{str}";
-                Log.WriteLog(string.Format("AclasTsx4"), strStr, ex);
+                var error = $"异常:{ex.Message}";
+                var message = $"GetWeightFromScale 返回取重完整数据：{result}{error}";
+                Log.WriteLog(string.Format("AclasTsx4"), message, ex);
             }
         }
 
