@@ -41,30 +41,30 @@ namespace K.WeighService
         {
             // Any received data resets the failure counter, even if it does not parse.
             ReadWeightFailCount = 0;
-            string str = CharTranslateUtil.StringToHex(SerialPortCurrentInstance.ReadExisting());
-            Log.WriteLog("获取值16进制：" + str, "");
+            string hex = CharTranslateUtil.StringToHex(SerialPortCurrentInstance.ReadExisting());
+            Log.WriteLog("获取值16进制：" + hex, "");
 
             try
             {
                 // Works on the hex text of the bytes. A frame must start with '2' and end with
                 // 'D'.
-                if (!string.IsNullOrWhiteSpace(str) && str.Substring(0, 1) == "2" && str.Substring(str.Length - 1, 1) == "D")
+                if (!string.IsNullOrWhiteSpace(hex) && hex.Substring(0, 1) == "2" && hex.Substring(hex.Length - 1, 1) == "D")
                 {
                     // 12 hex chars give 6 ASCII digits. The point is put after the third, e.g.
                     // "001250" becomes 1.250.
-                    string strHEX = str.Substring(1, 12);
+                    string strHEX = hex.Substring(1, 12);
                     byte[] asciiBytes = new byte[strHEX.Length / 2];
                     for (int i = 0; i < strHEX.Length / 2; i++)
                     {
-                        var b = Convert.ToByte(strHEX.Substring(i * 2, 2), 16);
-                        asciiBytes[i] = b;
+                        var asciiByte = Convert.ToByte(strHEX.Substring(i * 2, 2), 16);
+                        asciiBytes[i] = asciiByte;
                     }
                     string li_Weight = System.Text.Encoding.ASCII.GetString(asciiBytes);
                     li_Weight = li_Weight.Insert(3, ".");
                     WeightOut = Convert.ToDecimal(li_Weight, CultureInfo.InvariantCulture);
                     // Stability is read from two hex chars at offset 15; these four codes mean
                     // stable.
-                    IsStable = (str.Substring(15, 2) ==  "13" || str.Substring(15, 2) == "1B" || str.Substring(15, 2) == "33" || str.Substring(15, 2) == "3B");
+                    IsStable = (hex.Substring(15, 2) ==  "13" || hex.Substring(15, 2) == "1B" || hex.Substring(15, 2) == "33" || hex.Substring(15, 2) == "3B");
                 }
             }
             catch (Exception exc)
@@ -72,7 +72,7 @@ namespace K.WeighService
                 // After a bad frame the handler waits briefly, so errors log at most about ten
                 // times a second.
                 Thread.Sleep(100);
-                Log.WriteLog("获取值：" + str + "错误：" + exc.Message, "");
+                Log.WriteLog("获取值：" + hex + "错误：" + exc.Message, "");
             }
         }
 
