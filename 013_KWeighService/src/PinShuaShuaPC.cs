@@ -71,14 +71,14 @@ namespace K.WeighService
                             {
                                 weight = Convert.ToDecimal(weightStr, CultureInfo.InvariantCulture);
 
-                                var isMinus = 1;
+                                var sign = 1;
                                 // A marker at k-12 or a '-' at k-11 marks the reading as not
                                 // stable; only the '-' makes the weight negative.
                                 if (newByte[k - 12] == 0x46 || newByte[k - 11] == 0x2D)
                                 {
                                     //负值前面有字符
-                                    isMinus = newByte[k - 11] == 0x2D ? -1 : 1;
-                                    weight *= isMinus;
+                                    sign = newByte[k - 11] == 0x2D ? -1 : 1;
+                                    weight *= sign;
                                     IsStable = false;
                                 }
                                 else
