@@ -49,8 +49,8 @@ namespace K.WeighService
         {
             // Command sent once right after the port opens; Open in WeighServiceImpl calls this
             // before marking the scale open.
-            byte[] bit = { 0x04, 0x02, 0x31, 0x30, 0x03 };
-            SendDataToScale(bit);
+            byte[] cmd = { 0x04, 0x02, 0x31, 0x30, 0x03 };
+            SendDataToScale(cmd);
         }
 
         /// <summary>
@@ -210,8 +210,8 @@ namespace K.WeighService
         public override void SendZero()
         {
             // Zero command; it differs from the tare and first command only in the fourth byte.
-            byte[] bit = { 0x04, 0x02, 0x31, 0x31, 0x03 };
-            SendDataToScale(bit);
+            byte[] cmd = { 0x04, 0x02, 0x31, 0x31, 0x03 };
+            SendDataToScale(cmd);
         }
 
         /// <summary>
@@ -221,8 +221,8 @@ namespace K.WeighService
         public override void SendTare(string rbuf)
         {
             // The rbuf argument is not used; the same fixed tare command is always sent.
-            byte[] bit = { 0x04, 0x02, 0x31, 0x32, 0x03 };
-            SendDataToScale(bit);
+            byte[] cmd = { 0x04, 0x02, 0x31, 0x32, 0x03 };
+            SendDataToScale(cmd);
         }
 
         #endregion 特殊方法

@@ -53,8 +53,8 @@ namespace K.WeighService
         public override void SendFirstCommandToScale()
         {
             // First command after opening; it uses the same bytes as the 4211 first command.
-            byte[] bit = { 0x04, 0x02, 0x31, 0x33, 0x03 };
-            SendDataToScale(bit);
+            byte[] cmd = { 0x04, 0x02, 0x31, 0x33, 0x03 };
+            SendDataToScale(cmd);
         }
 
         #endregion 基础方法
@@ -66,8 +66,8 @@ namespace K.WeighService
         /// </summary>
         public override void SendZero()
         {
-            byte[] bit = { 0x04, 0x02, 0x31, 0x31, 0x03 };
-            SendDataToScale(bit);
+            byte[] cmd = { 0x04, 0x02, 0x31, 0x31, 0x03 };
+            SendDataToScale(cmd);
             Log.WriteLog("VIVA3111：", "置零");
         }
 
@@ -77,8 +77,8 @@ namespace K.WeighService
         ///  <param name="rbuf">发送去皮命令</param>
         public override void SendTare(string rbuf)
         {
-            byte[] bit = { 0x04, 0x02, 0x31, 0x32, 0x03 };
-            SendDataToScale(bit);
+            byte[] cmd = { 0x04, 0x02, 0x31, 0x32, 0x03 };
+            SendDataToScale(cmd);
             Log.WriteLog("VIVA3111：", "去皮");
         }
 

@@ -50,8 +50,8 @@ namespace K.WeighService
         /// </summary>
         public override void SendFirstCommandToScale()
         {
-            byte[] bit = { 0x04, 0x02, 0x31, 0x33, 0x03 };
-            SendDataToScale(bit);
+            byte[] cmd = { 0x04, 0x02, 0x31, 0x33, 0x03 };
+            SendDataToScale(cmd);
         }
 
         /// <summary>
@@ -59,8 +59,8 @@ namespace K.WeighService
         /// </summary>
         public void SendTareWeightCommandToScale()
         {
-            byte[] bit = { 0x04, 0x02, 0x31, 0x33, 0x03 };
-            SendDataToScale(bit);
+            byte[] cmd = { 0x04, 0x02, 0x31, 0x33, 0x03 };
+            SendDataToScale(cmd);
         }
 
         #endregion
@@ -155,8 +155,8 @@ namespace K.WeighService
         /// </summary>
         public override void SendZero()
         {
-            byte[] bit = { 0x04, 0x02, 0x31, 0x31, 0x03 };
-            SendDataToScale(bit);
+            byte[] cmd = { 0x04, 0x02, 0x31, 0x31, 0x03 };
+            SendDataToScale(cmd);
             Log.WriteLog("VivaScale：", "置零");
         }
 
@@ -166,8 +166,8 @@ namespace K.WeighService
         ///  <param name="rbuf">发送去皮命令</param>
         public override void SendTare(string rbuf)
         {
-            byte[] bit = { 0x04, 0x02, 0x31, 0x32, 0x03 };
-            SendDataToScale(bit);
+            byte[] cmd = { 0x04, 0x02, 0x31, 0x32, 0x03 };
+            SendDataToScale(cmd);
             Log.WriteLog("VivaScale：", "去皮");
         }
 
