@@ -12,7 +12,7 @@ namespace K.WeighService
 	/// </summary>
 	public class Hsun_T76 : CommonProtocol
 	{
-		private List<decimal> Arry = new List<decimal>();
+		private List<decimal> weightHistory = new List<decimal>();
         public Hsun_T76()
         {
 			InitParam.Com = "Com4";
@@ -53,20 +53,20 @@ namespace K.WeighService
 					// The first five characters are grams: "01250" gives 1.250 kg.
 					WeightOut = Convert.ToDecimal(strValue.Substring(0, 5)) / 1000;
 					// The history is cleared once it passes 1024 entries to keep it small.
-					if (Arry.Count > 1024)
+					if (weightHistory.Count > 1024)
 					{
-						Arry.Clear();
+						weightHistory.Clear();
 					}
 
 					// Stable when the newest reading is within 0.002 kg of the one three events
 					// earlier, so at least four readings are needed.
-					if (Arry.Count >= 4)
+					if (weightHistory.Count >= 4)
 					{
-						decimal wight = Math.Abs(Arry[Arry.Count - 4] - Arry[Arry.Count - 1]);
-						IsStable = wight <= 0.002M ? true : false;
+						decimal drift = Math.Abs(weightHistory[weightHistory.Count - 4] - weightHistory[weightHistory.Count - 1]);
+						IsStable = drift <= 0.002M ? true : false;
 					}
 
-					Arry.Add(WeightOut);
+					weightHistory.Add(WeightOut);
 				}
 
 			}

@@ -21,7 +21,7 @@ namespace K.WeighService
     {
         #region 属性
 
-        private List<decimal> Arry = new List<decimal>();
+        private List<decimal> weightHistory = new List<decimal>();
         #endregion
 
         #region 接口实现
@@ -81,22 +81,22 @@ namespace K.WeighService
                 // The history is cleared once it holds more than 1024 readings so it cannot grow
                 // without bound; after a clear, stability is not re-evaluated until four new
                 // readings arrive.
-                if (Arry.Count > 1024)
+                if (weightHistory.Count > 1024)
                 {
-                    Arry.Clear();
+                    weightHistory.Clear();
                 }
-                if (Arry.Count >= 4)
+                if (weightHistory.Count >= 4)
                 {
                     // Stability compares the 4th-last and last stored readings: a drift of at most
                     // 0.002 counts as stable, e.g. 1.234 then 1.236 is stable, 1.234 then 1.237 is
                     // not. At least four readings must have been stored before IsStable is touched
                     // at all.
-                    decimal _item = Math.Abs(Arry[Arry.Count - 4] - Arry[Arry.Count - 1]);
-                    IsStable = _item <= 0.002m ? true : false;
+                    decimal drift = Math.Abs(weightHistory[weightHistory.Count - 4] - weightHistory[weightHistory.Count - 1]);
+                    IsStable = drift <= 0.002m ? true : false;
                 }
                 // The value stored is WeightOut, the weight already published before this frame,
                 // not the weight parsed from this frame, so the history lags one reading behind.
-                Arry.Add(WeightOut);
+                weightHistory.Add(WeightOut);
 
                 Log.WriteLog("KaiShiAcsAB", "重量: " + weight.ToString());
             }

@@ -17,7 +17,7 @@ namespace K.WeighService
     public class TCS_15:CommonProtocol
     {
 
-        private List<string> Arry = new List<string>(); 
+        private List<string> weightHistory = new List<string>(); 
         
         public TCS_15()
             : base()
@@ -99,23 +99,23 @@ namespace K.WeighService
 
                     // The history is cleared after 1024 readings so it cannot grow without limit;
                     // stability then needs four new samples.
-                    if (Arry.Count > 1024)
+                    if (weightHistory.Count > 1024)
                     {
-                        Arry.Clear();
+                        weightHistory.Clear();
                     }
 
-                    if (Arry.Count >= 4)
+                    if (weightHistory.Count >= 4)
                     {
 
                         // Stable when the reading three samples back equals the newest one; the
                         // sample in between is not compared.
-                        IsStable = (Arry[Arry.Count - 4] == Arry[Arry.Count - 1]) ? true : false;
+                        IsStable = (weightHistory[weightHistory.Count - 4] == weightHistory[weightHistory.Count - 1]) ? true : false;
                     }
 
 
                     // The current WeightOut is added even when this frame did not parse, so a
                     // stale value can repeat and count as stable.
-                    Arry.Add(WeightOut.ToString());
+                    weightHistory.Add(WeightOut.ToString());
                 }
 
             }
