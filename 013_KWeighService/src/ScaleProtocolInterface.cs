@@ -165,12 +165,12 @@ namespace K.WeighService
                 Thread.Sleep(100);
                 // The reply is parsed as hex text, so the offsets below index hex characters, not
                 // raw bytes.
-                String ResusltHex = CharTranslateUtil.StringToHex(resultByte);
-                if (!String.IsNullOrEmpty(ResusltHex))
+                String resultHex = CharTranslateUtil.StringToHex(resultByte);
+                if (!String.IsNullOrEmpty(resultHex))
                 {
                     //获取数据是  *+++06.006
                     //根据实际捕获十六进制数据获取精确的包重数据
-                    string weightStr = ResusltHex.Substring(5, 10);
+                    string weightStr = resultHex.Substring(5, 10);
                     if (!String.IsNullOrEmpty(weightStr))
                     {
                         //去除前两位数据
@@ -632,9 +632,9 @@ namespace K.WeighService
         {
             try
             {
-                int retrunValue = send_tare(rbuf);
+                int returnValue = send_tare(rbuf);
 
-                if (retrunValue != 240)
+                if (returnValue != 240)
                 {
                     Log.WriteLog("LongFei_ACS_CS去皮SendTare：返回去皮状态：失败");
                 }
@@ -648,8 +648,8 @@ namespace K.WeighService
         {
             try
             {
-                int retrunValue = clear_tare(rbuf);
-                if (retrunValue != 240)
+                int returnValue = clear_tare(rbuf);
+                if (returnValue != 240)
                 {
                     Log.WriteLog("LongFei_ACS_CS清皮CleanTare：返回清皮状态：失败");
                 }
@@ -1083,12 +1083,12 @@ namespace K.WeighService
                 //4：LSM是活动的且重量是稳定的(FSM接口2被禁止时)
                 //-1：机械动作等情况造成的错误，或分度改变等情况造成的警告，都返回－1，重量数据无效 
                 //注意，此方法，在超载过载时，还是会发送数据和稳定标记，需要在重量显示界面判断过载状态，做下超差和上超差的判断
-                int ReturnWeihgtValue = ReadWeight(ref weight, ref status);
+                int readResult = ReadWeight(ref weight, ref status);
                 // Weight and stability are reset before each read, so a failed read shows 0 and
                 // unstable instead of the previous value.
                 this.WeightOut = 0;
                 this.IsStable = false;
-                if (ReturnWeihgtValue == 0)
+                if (readResult == 0)
                 {
                     this.WeightOut = Convert.ToDecimal(weight);
                     // Stability is decided by checking whether the status code, as text, is a
