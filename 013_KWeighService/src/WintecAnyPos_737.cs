@@ -197,11 +197,11 @@ namespace K.WeighService
                         strNet += "\n FixSeparator：" + Encoding.Default.GetString(buffer, 8, 1);
                         strNet += "\n Tare_weight：" + Encoding.Default.GetString(buffer, 9, 7);
 
-                        string netWegth = Encoding.Default.GetString(buffer, 1, 7);
+                        string netWeight = Encoding.Default.GetString(buffer, 1, 7);
                         // Convert.ToDecimal uses the invariant culture and throws on text that is
                         // blank or malformed. The catch below then logs the raw buffer, and
                         // WeightOut keeps its previous value.
-                        WeightOut = Convert.ToDecimal(netWegth, CultureInfo.InvariantCulture);
+                        WeightOut = Convert.ToDecimal(netWeight, CultureInfo.InvariantCulture);
 
                         string tareWeight = Encoding.Default.GetString(buffer, 9, 7);
                         // The tare is converted after the net weight. If the net weight fails to
@@ -219,9 +219,9 @@ namespace K.WeighService
             {
                 strNet = "异常:" + ex.Message;
 
-                string texttemper = "GetWeightFromScale 返回取重完整数据：" + strNet + Encoding.Default.GetString(buffer, 0, buffer.Length - 1);
+                string message = "GetWeightFromScale 返回取重完整数据：" + strNet + Encoding.Default.GetString(buffer, 0, buffer.Length - 1);
 
-                Log.WriteLog("WintecAnyPos", texttemper, null);
+                Log.WriteLog("WintecAnyPos", message, null);
             }
         }
 

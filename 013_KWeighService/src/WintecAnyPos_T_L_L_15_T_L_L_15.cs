@@ -121,8 +121,8 @@ namespace K.WeighService
                         // Everything after the status digit is parsed as the net weight. An empty
                         // or malformed remainder throws, and the catch logs the reply. TareWeight
                         // is never set by this driver.
-                        string netWegth = weights[0].Substring(1);
-                        WeightOut = Convert.ToDecimal(netWegth, CultureInfo.InvariantCulture);
+                        string netWeight = weights[0].Substring(1);
+                        WeightOut = Convert.ToDecimal(netWeight, CultureInfo.InvariantCulture);
                     }
                 }
             }
@@ -130,9 +130,9 @@ namespace K.WeighService
             {
                 strNet = "异常:" + ex.Message;
 
-                string texttemper = "GetWeightFromScale 返回取重完整数据：" + strNet + Encoding.Default.GetString(buffer, 0, buffer.Length - 1);
+                string message = "GetWeightFromScale 返回取重完整数据：" + strNet + Encoding.Default.GetString(buffer, 0, buffer.Length - 1);
 
-                Log.WriteLog("WintecAnyPos_T_L_L_15", texttemper, null);
+                Log.WriteLog("WintecAnyPos_T_L_L_15", message, null);
             }
         }
 

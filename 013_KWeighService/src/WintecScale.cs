@@ -135,8 +135,8 @@ namespace K.WeighService
                             strNet += "\n FixSeparator：" + Encoding.Default.GetString(buffer, 8, 1);
                             strNet += "\n Tare_weight：" + Encoding.Default.GetString(buffer, 9, 7);
 
-                            string netWegth = Encoding.Default.GetString(buffer, 1, 7);
-                            WeightOut = Convert.ToDecimal(netWegth, CultureInfo.InvariantCulture);
+                            string netWeight = Encoding.Default.GetString(buffer, 1, 7);
+                            WeightOut = Convert.ToDecimal(netWeight, CultureInfo.InvariantCulture);
 
                             string tareWeight = Encoding.Default.GetString(buffer, 9, 7);
                             // The tare is converted after the net weight. If the net weight fails
@@ -157,9 +157,9 @@ namespace K.WeighService
             {
                 strNet = "异常:" + ex.Message;
 
-                string texttemper = "GetWeightFromScale 返回取重完整数据：" + strNet + Encoding.Default.GetString(buffer, 0, buffer.Length - 1);
+                string message = "GetWeightFromScale 返回取重完整数据：" + strNet + Encoding.Default.GetString(buffer, 0, buffer.Length - 1);
 
-                Log.WriteLog("WintecScale", texttemper, null);
+                Log.WriteLog("WintecScale", message, null);
             }
         }
 
