@@ -69,11 +69,11 @@ namespace K.WeighService
             var tare = 0;
             try
             {
-                var data = read_standard_C(ref weight, ref tare);
+                var status = read_standard_C(ref weight, ref tare);
                 // 1500 becomes 1.5; the status codes below then choose the sign and the stable
                 // flag.
                 WeightOut = Convert.ToDecimal(weight * 0.001);
-                if (data == 0x74 || data == 0x54)
+                if (status == 0x74 || status == 0x54)
                 {
                     // These status codes mark a negative weight (stable and unstable).
                     WeightOut = Convert.ToDecimal(weight * -0.001);
@@ -81,7 +81,7 @@ namespace K.WeighService
 
                 // These status codes mark a stable reading: plain, zero, gross, net, negative, tare,
                 // overflow, heavy load and load.
-                if (data == 0x01 || data == 0x51 || data == 0x61 || data == 0x65 || data == 0x75 || data == 0x67 || data == 0x74 || data == 0x64 || data == 0x66 || data == 0xA8)
+                if (status == 0x01 || status == 0x51 || status == 0x61 || status == 0x65 || status == 0x75 || status == 0x67 || status == 0x74 || status == 0x64 || status == 0x66 || status == 0xA8)
                 {
                     IsStable = true;
                 }
