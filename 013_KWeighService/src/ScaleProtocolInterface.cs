@@ -962,7 +962,7 @@ namespace K.WeighService
         #region dll
 
         [DllImport("ElectronBalance.dll", CallingConvention = CallingConvention.StdCall)]
-        public static extern bool OpenDeviceEx(int param0, int param1, int param2);
+        public static extern bool OpenDeviceEx(int model, int port, int baudRate);
 
         [DllImport("ElectronBalance.dll", CallingConvention = CallingConvention.StdCall)]
         public static extern bool CloseDevice();
@@ -971,13 +971,13 @@ namespace K.WeighService
         public static extern int InitImplement();
 
         [DllImport("ElectronBalance.dll", CallingConvention = CallingConvention.StdCall)]
-        public static extern int ReadWeight(ref double param0, ref int param1);
+        public static extern int ReadWeight(ref double weight, ref int status);
 
         [DllImport("ElectronBalance.dll", CallingConvention = CallingConvention.StdCall)]
         public static extern int PutZero();
 
         [DllImport("ElectronBalance.dll", CallingConvention = CallingConvention.StdCall)]
-        public static extern int PeelOff(ref double param0);
+        public static extern int PeelOff(ref double tare);
         #endregion
 
         #region 接口实现
@@ -1127,7 +1127,7 @@ namespace K.WeighService
         #region dll
 
         [DllImport("ElectronBalance.dll", CallingConvention = CallingConvention.StdCall)]
-        public static extern bool OpenDeviceEx(int param0, int param1, int param2);
+        public static extern bool OpenDeviceEx(int model, int port, int baudRate);
 
         [DllImport("ElectronBalance.dll", CallingConvention = CallingConvention.StdCall)]
         public static extern bool CloseDevice();
@@ -1136,13 +1136,13 @@ namespace K.WeighService
         public static extern int InitImplement();
 
         [DllImport("ElectronBalance.dll", CallingConvention = CallingConvention.StdCall)]
-        public static extern int ReadWeight(ref double param0, ref int param1);
+        public static extern int ReadWeight(ref double weight, ref int status);
 
         [DllImport("ElectronBalance.dll", CallingConvention = CallingConvention.StdCall)]
         public static extern int PutZero();
 
         [DllImport("ElectronBalance.dll", CallingConvention = CallingConvention.StdCall)]
-        public static extern int PeelOff(ref double param0);
+        public static extern int PeelOff(ref double tare);
         #endregion
 
         #region 接口实现
