@@ -145,8 +145,8 @@ namespace K.WeighService
 			}
 			try
 			{
-				byte tempNum = resultByte[0];
-				this.IsStable = ((tempNum & 0x01) == 0x01) ? true : false;
+				byte status = resultByte[0];
+				this.IsStable = ((status & 0x01) == 0x01) ? true : false;
 
 				string resultValue = System.Text.Encoding.Default.GetString(resultByte, 1, resultByte.Length - 1);
 
@@ -157,11 +157,11 @@ namespace K.WeighService
 
 				// "1.250P0.100\0..." splits into a weight of 1.250 and a tare of 0.100; a reply
 				// without 'P' throws and returns 0.
-				string[] resultParary = resultValue.Split(new char[] { 'P', '\0' });
+				string[] parts = resultValue.Split(new char[] { 'P', '\0' });
 
-				this.WeightOut = Convert.ToDecimal(resultParary[0], CultureInfo.InvariantCulture);
+				this.WeightOut = Convert.ToDecimal(parts[0], CultureInfo.InvariantCulture);
 
-				this.TareWeight = Convert.ToDecimal(resultParary[1], CultureInfo.InvariantCulture);
+				this.TareWeight = Convert.ToDecimal(parts[1], CultureInfo.InvariantCulture);
 
 				// Always returns 0; the results are passed back through WeightOut and TareWeight.
 				return retValue;
