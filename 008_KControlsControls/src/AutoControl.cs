@@ -63,18 +63,18 @@ namespace K.Controls.Controls
             // Returns logical width over screen width, e.g. 1280x720 gives 1920/1280 = 1.5 and
             // 1024x768 gives 1440/1024 = 1.40625; unmatched ratios also use 1920.
             double result = 1920;
-            double number = SystemParameters.PrimaryScreenWidth;
-            double number2 = SystemParameters.PrimaryScreenHeight;
-            double num = number / number2;
-            if (num > 1.77 && num < 1.79)
+            double screenWidth = SystemParameters.PrimaryScreenWidth;
+            double screenHeight = SystemParameters.PrimaryScreenHeight;
+            double ratio = screenWidth / screenHeight;
+            if (ratio > 1.77 && ratio < 1.79)
             {
                 result = 1920;
             }
-            else if (num > 1.33 && num < 1.35)
+            else if (ratio > 1.33 && ratio < 1.35)
             {
                 result = 1440;
             }
-            return result / number;
+            return result / screenWidth;
         }
 
         /// <param name="obj"></param>
@@ -82,27 +82,27 @@ namespace K.Controls.Controls
         {
             if (obj is FrameworkElement fe)
             {
-                double number = SystemParameters.PrimaryScreenWidth;
-                double number2 = SystemParameters.PrimaryScreenHeight;
-                double num = number / number2;
+                double screenWidth = SystemParameters.PrimaryScreenWidth;
+                double screenHeight = SystemParameters.PrimaryScreenHeight;
+                double ratio = screenWidth / screenHeight;
                 // The 1.77–1.79 window accepts 16:9 (1.777…) including rounded sizes such as
                 // 1366x768; 1.33–1.35 accepts 4:3.
-                if (num > 1.77 && num < 1.79)
+                if (ratio > 1.77 && ratio < 1.79)
                 {
                     fe.Width = 1920;
                     fe.Height = 1080;
                 }
-                else if (num > 1.33 && num < 1.35)
+                else if (ratio > 1.33 && ratio < 1.35)
                 {
                     fe.Width = 1440;
                     fe.Height = 1080;
                 }
-                else if (num == 1.6)
+                else if (ratio == 1.6)
                 {
                     fe.Width = 1920;
                     fe.Height = 1080;
                 }
-                else if (num == 1.5)
+                else if (ratio == 1.5)
                 {
                     fe.Width = 1920;
                     fe.Height = 1080;
@@ -111,7 +111,7 @@ namespace K.Controls.Controls
                 {
                     // Height stays 1080 and width follows the ratio, e.g. 2560x1080 (ratio 2.37)
                     // gives a width of 2560.
-                    fe.Width = 1080 * num;
+                    fe.Width = 1080 * ratio;
                     fe.Height = 1080;
                 }
             }
@@ -120,12 +120,12 @@ namespace K.Controls.Controls
         /// <returns></returns>
         public static bool Is1920x1080()
         {
-            double number = SystemParameters.PrimaryScreenWidth;
-            double number2 = SystemParameters.PrimaryScreenHeight;
-            double num = number / number2;
+            double screenWidth = SystemParameters.PrimaryScreenWidth;
+            double screenHeight = SystemParameters.PrimaryScreenHeight;
+            double ratio = screenWidth / screenHeight;
             // True for any ratio in the 16:9 window, not only a 1920x1080 resolution; 1280x720
             // also returns true.
-            if (num > 1.77 && num < 1.79)
+            if (ratio > 1.77 && ratio < 1.79)
             {
                 return true;
             }
@@ -150,8 +150,7 @@ namespace K.Controls.Controls
             // Example: 300 on a 1280-wide screen becomes 300 × 1280/1920 = 200.
             if (!fe.Width.Equals(double.NaN))
             {
-                double num = fe.Width * (currWidth / baseWidth);
-                fe.Width = num;
+                fe.Width = fe.Width * (currWidth / baseWidth);
             }
         }
 
@@ -159,8 +158,7 @@ namespace K.Controls.Controls
         {
             if (!fe.Height.Equals(double.NaN))
             {
-                double num = fe.Height * (currHeight / baseHeight);
-                fe.Height = num;
+                fe.Height = fe.Height * (currHeight / baseHeight);
             }
         }
 
@@ -192,8 +190,7 @@ namespace K.Controls.Controls
         {
             if (fe is TextBlock textblock)
             {
-                double num = textblock.FontSize * (currHeight / baseHeight);
-                textblock.FontSize = num;
+                textblock.FontSize = textblock.FontSize * (currHeight / baseHeight);
             }
         }
 
