@@ -43,10 +43,10 @@ namespace K.Controls.Controls
             AttachThreadInput(false);
         }
 
-        private void AttachThreadInput(bool b)
+        private void AttachThreadInput(bool attach)
         {
             Win32API.AttachThreadInput(Win32API.GetWindowThreadProcessId(Win32API.GetForegroundWindow(), 0),
-              Win32API.GetCurrentThreadId(), Convert.ToInt32(b));
+              Win32API.GetCurrentThreadId(), Convert.ToInt32(attach));
         }
 
         /// <summary>

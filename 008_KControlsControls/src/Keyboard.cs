@@ -36,11 +36,11 @@ namespace K.Controls.Controls
         /// <summary>
         /// 线程附加
         /// </summary>
-        /// <param name="b"></param>
-        private void AttachThreadInput(bool b)
+        /// <param name="attach"></param>
+        private void AttachThreadInput(bool attach)
         {
             Win32API.AttachThreadInput(Win32API.GetWindowThreadProcessId(Win32API.GetForegroundWindow(), 0),
-              Win32API.GetCurrentThreadId(), Convert.ToInt32(b));
+              Win32API.GetCurrentThreadId(), Convert.ToInt32(attach));
         }
 
         /// <summary>

@@ -306,8 +306,8 @@ namespace K.Controls.Controls
         {
             if (CheckAction != null)
             {
-                var b = CheckAction?.Invoke();
-                if (!(b ?? false))
+                var passed = CheckAction?.Invoke();
+                if (!(passed ?? false))
                 {
                     e.Handled = true;
                     return;
