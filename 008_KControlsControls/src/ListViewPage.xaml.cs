@@ -539,11 +539,11 @@ namespace K.Controls.Controls
             int numOfChildren = VisualTreeHelper.GetChildrenCount(parent);
             for (int i = 0; i < numOfChildren; i++)
             {
-                DependencyObject obj = VisualTreeHelper.GetChild(parent, i);
+                DependencyObject current = VisualTreeHelper.GetChild(parent, i);
                 // Non-T elements are searched through but never returned.
-                if (!(obj is T))
+                if (!(current is T))
                 {
-                    child = this.FindChild<T>(obj, childName);
+                    child = this.FindChild<T>(current, childName);
                     if (child == null)
                     {
                         continue;
@@ -552,13 +552,13 @@ namespace K.Controls.Controls
                 }
                 else if (!string.IsNullOrEmpty(childName))
                 {
-                    FrameworkElement frameworkElement = obj as FrameworkElement;
+                    FrameworkElement frameworkElement = current as FrameworkElement;
                     if (frameworkElement != null && frameworkElement.Name == childName)
                     {
-                        child = (T)((object)obj);
+                        child = (T)current;
                         break;
                     }
-                    child = this.FindChild<T>(obj, childName);
+                    child = this.FindChild<T>(current, childName);
                     if (child == null)
                     {
                         continue;
@@ -567,7 +567,7 @@ namespace K.Controls.Controls
                 }
                 else
                 {
-                    child = (T)((object)obj);
+                    child = (T)current;
                     break;
                 }
             }
