@@ -434,9 +434,9 @@ namespace K.Controls.Controls
             {
                 // Page n covers items (n - 1) * PageSize through n * PageSize - 1, e.g. page 3 of
                 // size 10 is items 20..29.
-                var this_ = list?.Skip(((pageindex - 1) * this.PageSize)).Take(this.PageSize);
+                var pageItems = list?.Skip(((pageindex - 1) * this.PageSize)).Take(this.PageSize);
 
-                this.itemscontrol.ItemsSource = this_?.ToList();
+                this.itemscontrol.ItemsSource = pageItems?.ToList();
                 //解决数据无法定位最底部问题
                 if (this.RenderSize.Width > 1)
                 {
