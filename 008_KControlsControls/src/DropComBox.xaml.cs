@@ -274,8 +274,7 @@ namespace K.Controls.Controls
             FrameworkElement rbtn = sender as FrameworkElement;
             if (rbtn != null)
             {
-                object obj = rbtn.DataContext;
-                var item1 = obj as DropInfo;
+                var item1 = rbtn.DataContext as DropInfo;
                 if (item1 != null)
                 {
                     // Must come before the Check loop. Any SelectionChanged it raises checks the
