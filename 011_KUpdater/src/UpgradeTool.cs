@@ -584,12 +584,12 @@ namespace K.Updater
 
             if (Directory.GetDirectories(curDir).Length != 0) //是否存在文件目录
             {
-                foreach (string curDir1 in Directory.GetDirectories(curDir)) //遍历当前文件
-                    GetDirFiles(curDir1, ref allFiles);  //递归遍历
+                foreach (string subDir in Directory.GetDirectories(curDir)) //遍历当前文件
+                    GetDirFiles(subDir, ref allFiles);  //递归遍历
             }
-            foreach (string curDir2 in Directory.GetFiles(curDir))  //遍历当前目录下的所有文件
+            foreach (string file in Directory.GetFiles(curDir))  //遍历当前目录下的所有文件
             {
-                allFiles.Add(curDir2);
+                allFiles.Add(file);
             }
         }
 
