@@ -143,7 +143,7 @@ namespace K.Updater
                 string[] localdirs = Directory.GetDirectories(localPath);
 
                 var virtualLocalDirs = new List<string>();
-                var visErrandDirs = new List<string>();
+                var localTwinDirs = new List<string>();
                 _LocalNoExistDirs = new List<string>();
                 foreach (var upLoaddir in upLoaddirs)
                 {
@@ -167,12 +167,12 @@ namespace K.Updater
                     {
                         var dirName2 = localdir.Replace("/", "\\").Substring(localdir.LastIndexOf("\\") + 1);
                         // Folder names match case-insensitively. A matched package folder goes to
-                        // virtualLocalDirs and its local twin to visErrandDirs.
+                        // virtualLocalDirs and its local twin to localTwinDirs.
                         if (string.Compare(dirName, dirName2, true) == 0)
                         {
                             isExist = true;
                             virtualLocalDirs.Add(upLoaddir);
-                            visErrandDirs.Add(localdir);
+                            localTwinDirs.Add(localdir);
                             break;
                         }
                     }
@@ -194,7 +194,7 @@ namespace K.Updater
                 {
                     GetDirFiles(dir, ref UpLoadFiles);
                 }
-                foreach (var dir in visErrandDirs)
+                foreach (var dir in localTwinDirs)
                 {
                     GetDirFiles(dir, ref localFiless);
                 }
