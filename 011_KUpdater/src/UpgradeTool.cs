@@ -187,20 +187,20 @@ namespace K.Updater
                 }
 
                 //获取升级包文件和本地目录里的文件列表，用于后面两两对比
-                List<string> UpLoadFiles = new List<string>();
-                List<string> localFiless = new List<string>();
+                List<string> subUpLoadFiles = new List<string>();
+                List<string> subLocalFiles = new List<string>();
 
                 foreach (var dir in virtualLocalDirs)
                 {
-                    GetDirFiles(dir, ref UpLoadFiles);
+                    GetDirFiles(dir, ref subUpLoadFiles);
                 }
                 foreach (var dir in localTwinDirs)
                 {
-                    GetDirFiles(dir, ref localFiless);
+                    GetDirFiles(dir, ref subLocalFiles);
                 }
                 // In this pass files from all subfolders are flattened. A package file pairs only
                 // with the local file at the same path relative to its root.
-                AddUpgradAndBackFiles(UpLoadFiles.ToArray(), localFiless.ToArray());
+                AddUpgradAndBackFiles(subUpLoadFiles.ToArray(), subLocalFiles.ToArray());
             }
             catch (Exception ex)
             {
