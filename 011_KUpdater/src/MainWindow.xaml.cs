@@ -92,24 +92,24 @@ namespace K.Updater
                     ExeConfigFilename = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "K.WindowShell.exe.config"
                 }, ConfigurationUserLevel.None);
 
-                string currentName = configFile.AppSettings.Settings["Theme"].Value;
+                string themeName = configFile.AppSettings.Settings["Theme"].Value;
                 //获得新配置文件中的主题配置
                 if (File.Exists(newExeConfigFilePath))
                 {
                     string key = "default";
 
                     // A non-empty Theme in pos.ini overrides the exe.config value.
-                    string currentName2 = IniHelper.ReadValue(key, "Theme", "", newExeConfigFilePath);
-                    if (!string.IsNullOrEmpty(currentName2))
+                    string iniThemeName = IniHelper.ReadValue(key, "Theme", "", newExeConfigFilePath);
+                    if (!string.IsNullOrEmpty(iniThemeName))
                     {
-                        currentName = currentName2;
-                        Share.WriteInfoLog("Window_Loaded", "获取皮肤配置：" + currentName);
+                        themeName = iniThemeName;
+                        Share.WriteInfoLog("Window_Loaded", "获取皮肤配置：" + themeName);
                     }
                     //添加配置文件标识
                     IniHelper.WriteValue(key, "UpgradingFlag", "1", newExeConfigFilePath);
                 }
                 // Any name other than "BlackTheme" gives the white theme.
-                ChangeTheme(currentName);
+                ChangeTheme(themeName);
             }
             catch (Exception ex)
             {
