@@ -372,22 +372,22 @@ namespace K.Updater
         /// prompt or shows its message with a 2-second pause; both block the thread that raised the
         /// event.
         /// </summary>
-        private void UpgradeProgessChanged(ProgressMsg obj)
+        private void UpgradeProgessChanged(ProgressMsg progress)
         {
-            if (obj == null)
+            if (progress == null)
             {
 
             }
             else
             {
-                if (obj.Success)
+                if (progress.Success)
                 {
                     this.Dispatcher.Invoke(new Action(() =>
                     {
-                        tb.Text = obj.Msg;
+                        tb.Text = progress.Msg;
                         // Example: band 0.4 to 0.7 and Per 0.5 give 0.4 + 0.3 * 0.5 = 0.55, shown
                         // as "55".
-                        pb.Value = upTool.StartProgress + (upTool.EndProgress - upTool.StartProgress) * obj.Per;
+                        pb.Value = upTool.StartProgress + (upTool.EndProgress - upTool.StartProgress) * progress.Per;
                         // The int cast truncates, so 0.995 would read 99. Above 0.99 the text is
                         // forced to 100.
                         if (pb.Value > 0.99)
@@ -403,11 +403,11 @@ namespace K.Updater
                 }
                 else
                 {
-                    if (obj.NeedTips)
+                    if (progress.NeedTips)
                     {
                         this.Dispatcher.Invoke(new Action(() =>
                         {
-                            TipsWindow winTips = new TipsWindow(obj.TipsMsg, "", true, true);
+                            TipsWindow winTips = new TipsWindow(progress.TipsMsg, "", true, true);
                             winTips.Owner = App.Current.MainWindow;
                             winTips.ShowDialog();
                         }));
@@ -416,7 +416,7 @@ namespace K.Updater
                     {
                         this.Dispatcher.Invoke(new Action(() =>
                         {
-                            tb.Text = obj.Msg;
+                            tb.Text = progress.Msg;
                         }));
                         TaskEx.Delay(2000).Wait();
                     }
