@@ -636,16 +636,16 @@ namespace K.Updater
                 for (int j = 0; j < folders.Length; j++)
                 {
                     //得到源目录地址
-                    string srcSourceFile = folders[j];
+                    string srcSubFolder = folders[j];
                     //得到目录名称
-                    string folderName = Path.GetFileName(srcSourceFile);
+                    string folderName = Path.GetFileName(srcSubFolder);
                     //得到目标目录地址
-                    string destFile = Path.Combine(destFolder, folderName);
+                    string destSubFolder = Path.Combine(destFolder, folderName);
                     // Skipping the backup folder keeps a copy of the program folder from recursing
                     // into its own backup. The comparison is an exact string match.
-                    if (srcSourceFile != backupFilePath)
+                    if (srcSubFolder != backupFilePath)
                     {
-                        if (CopyFolder(srcSourceFile, destFile) == 0)
+                        if (CopyFolder(srcSubFolder, destSubFolder) == 0)
                         {
                             result = 0;
                         }
