@@ -58,7 +58,7 @@ namespace K.WindowShell
         {
             // Both trailing arguments are 0, so the change is not written to the user profile and
             // no settings-change message is broadcast; it lasts only for the current session.
-            SystemParametersInfoSet(0x1c, 0, (uint)0, 0);
+            SystemParametersInfoSet(0x1c, 0, 0, 0);
         }
         protected override Window CreateShell()
         {
