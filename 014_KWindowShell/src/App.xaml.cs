@@ -65,8 +65,8 @@ namespace K.WindowShell
             // An upgrade blocks launch only when the flag reads "1" and a process whose name
             // starts with "K.Updater" is running; a stale flag with no updater lets start-up go
             // on.
-            string flag = ConfigHelper.ReadValue("UpgradingFlag");
-            if (!string.IsNullOrEmpty(flag) && flag == "1")
+            string upgradingFlag = ConfigHelper.ReadValue("UpgradingFlag");
+            if (!string.IsNullOrEmpty(upgradingFlag) && upgradingFlag == "1")
             {
                 LoggerHelper.WriteLog("检测到正在升级的标识");
                 var updater = Process.GetProcesses().FirstOrDefault(o => o.ProcessName.StartsWith("K.Updater"));
@@ -101,7 +101,7 @@ namespace K.WindowShell
             ServicePointManager.Expect100Continue = false;
             // A certificate is accepted only when the TLS handshake reported no policy error at
             // all.
-            ServicePointManager.ServerCertificateValidationCallback = (a, b, c, d) => d == SslPolicyErrors.None;
+            ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, errors) => errors == SslPolicyErrors.None;
             ServicePointManager.Expect100Continue = false;
 
             // ShellView is a singleton, so this instance is the one every later resolve returns.
@@ -274,17 +274,17 @@ namespace K.WindowShell
         {
             // The config files are repaired before any container exists, because CheckPOS and
             // LoadPosData read them and throw on a missing exe.config.
-            var file = new FileInfo(ConfigHelper.appConfigFilePath);
-            if (!file.Exists || file.Length <= 0)
+            var appConfigFile = new FileInfo(ConfigHelper.appConfigFilePath);
+            if (!appConfigFile.Exists || appConfigFile.Length <= 0)
             {
                 LoggerHelper.WriteLog("app.config文件不存在或为空，重置该文件");
                 ConfigHelper.CopyConfigFile(ConfigHelper.initConfigFilePath, ConfigHelper.appConfigFilePath); //app.config为空
             }
 
-            var file1 = new FileInfo(ConfigHelper.exeConfigFilePath);
+            var exeConfigFile = new FileInfo(ConfigHelper.exeConfigFilePath);
             // Reset also runs when ExeConfig_IsEmpty returns false, not only for a missing or
             // zero-length file.
-            if (!file1.Exists || file1.Length <= 0 || !ConfigHelper.ExeConfig_IsEmpty())
+            if (!exeConfigFile.Exists || exeConfigFile.Length <= 0 || !ConfigHelper.ExeConfig_IsEmpty())
             {
                 LoggerHelper.WriteLog("exe.config文件异常，开始重置配置文件");
                 ConfigHelper.ResetConfigFile(); //exe.confif为空或异常
