@@ -49,14 +49,14 @@ namespace K.WindowShell.ViewModels.Dialogs
             eventDic.Add(eventAggregator.GetEvent<CloseViewEvent>(), token);
         }
 
-        void closeView(Object obj)
+        void closeView(Object message)
         {
             // Messages look like "TipsDialog#true"; the part after '#' is compared
             // case-insensitively with "true" to give OK, and anything else gives Cancel. A null
             // payload would throw on ToString.
-            if (!string.IsNullOrEmpty(obj.ToString()) && obj.ToString().Contains("TipsDialog"))
+            if (!string.IsNullOrEmpty(message.ToString()) && message.ToString().Contains("TipsDialog"))
             {
-                var ss = obj.ToString().Split('#');
+                var ss = message.ToString().Split('#');
                 var d = new DialogResult(ButtonResult.Cancel);
                 if (ss.Length > 1 && ss[1].ToLower().Equals("true"))
                 {

@@ -71,9 +71,9 @@ namespace K.WindowShell.ViewModels.Dialogs
 
         }
 
-        void CloseView(Object obj)
+        void CloseView(Object message)
         {
-            if(obj.ToString().Equals("TipsDialog"))
+            if(message.ToString().Equals("TipsDialog"))
             {
                 // Closes with a null result, so the caller cannot tell this from OK or Cancel.
                 RequestClose?.Invoke(null);

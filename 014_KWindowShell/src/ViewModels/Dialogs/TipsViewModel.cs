@@ -66,11 +66,11 @@ namespace K.WindowShell.ViewModels.Dialogs
 
         }
 
-        void CloseView(Object obj)
+        void CloseView(Object message)
         {
             // Only an exact "TipsDialog" payload closes this dialog; the "#true" form used by
             // BaseDialogViewModel does not.
-            if(obj.ToString().Equals("TipsDialog"))
+            if(message.ToString().Equals("TipsDialog"))
             {
                 RequestClose?.Invoke(null);
             }
