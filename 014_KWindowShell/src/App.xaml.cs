@@ -282,9 +282,9 @@ namespace K.WindowShell
             }
 
             var exeConfigFile = new FileInfo(ConfigHelper.exeConfigFilePath);
-            // Reset also runs when ExeConfig_IsEmpty returns false, not only for a missing or
+            // Reset also runs when ExeConfig_IsValid returns false, not only for a missing or
             // zero-length file.
-            if (!exeConfigFile.Exists || exeConfigFile.Length <= 0 || !ConfigHelper.ExeConfig_IsEmpty())
+            if (!exeConfigFile.Exists || exeConfigFile.Length <= 0 || !ConfigHelper.ExeConfig_IsValid())
             {
                 LoggerHelper.WriteLog("exe.config文件异常，开始重置配置文件");
                 ConfigHelper.ResetConfigFile(); //exe.confif为空或异常

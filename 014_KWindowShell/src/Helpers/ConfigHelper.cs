@@ -56,7 +56,7 @@ namespace K.WindowShell
         /// <summary>
         /// exe.config 可用（是含 appSettings 的配置文件）时为 true
         /// </summary>
-        public static bool ExeConfig_IsEmpty()
+        public static bool ExeConfig_IsValid()
         {
             try
             {
