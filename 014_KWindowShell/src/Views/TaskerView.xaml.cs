@@ -82,11 +82,11 @@ namespace K.WindowShell.Views
         private void Img_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             this._isbtnDown = false;
-            var dd = (DateTime.Now - ClickTime).Ticks;
+            var pressTicks = (DateTime.Now - ClickTime).Ticks;
             // 2,000,000 ticks is 0.2 s (10,000,000 ticks per second). Only a press and release
             // inside that window toggles the menu, and only in takeout mode, so a drag does not
             // open it.
-            if (dd < 2000000 && _IsTakeoutMode)
+            if (pressTicks < 2000000 && _IsTakeoutMode)
             {
                 this.border.Visibility =
                     this.border.Visibility == Visibility.Visible ? Visibility.Collapsed : Visibility.Visible;
