@@ -86,14 +86,14 @@ namespace K.WindowShell.ViewModels.Dialogs
             ConfirmDialogModel.BtnInfos.Clear();
             foreach (var btn in btnItems)
             {
-                var istemp = CommHelper.Split(btn,"@");
-                if (istemp != null && istemp.Length>1)
+                var btnParts = CommHelper.Split(btn,"@");
+                if (btnParts != null && btnParts.Length>1)
                 {
-                    ConfirmDialogModel.BtnInfos.Add(new BtnInfo { Text = istemp[0], KeyTxt = istemp[1] });
+                    ConfirmDialogModel.BtnInfos.Add(new BtnInfo { Text = btnParts[0], KeyTxt = btnParts[1] });
                 }
                 else
                 {
-                    ConfirmDialogModel.BtnInfos.Add(new BtnInfo { Text = istemp[0] });
+                    ConfirmDialogModel.BtnInfos.Add(new BtnInfo { Text = btnParts[0] });
                 }
             }
 
