@@ -533,18 +533,18 @@ namespace K.Controls.Controls.DatePicker
                 string daydf = (Tumblers[2].SelectedValue as DataEx)?.Name.Replace("日", "");
               
 
-                int istru4 = 1;
+                int yearNum = 1;
                 // TryParse writes 0 when parsing fails, so the initial 1 does not survive a
                 // missing or unreadable name.
-                Int32.TryParse(yeardf, out istru4);
+                Int32.TryParse(yeardf, out yearNum);
 
-                int istru1 = 1;
-                Int32.TryParse(monthdf, out istru1);
-                int istru2 = 1;
+                int monthNum = 1;
+                Int32.TryParse(monthdf, out monthNum);
+                int dayNum = 1;
               
-                Int32.TryParse(daydf, out istru2);
+                Int32.TryParse(daydf, out dayNum);
                 //若果是今年就只要最大月到当月
-                if (istru4 == DateTime.Now.Year)
+                if (yearNum == DateTime.Now.Year)
                 {
                     // In the current year the months run from 1 to the current month. The list is
                     // rebuilt only when its length differs, and a later selected month moves to
@@ -558,19 +558,19 @@ namespace K.Controls.Controls.DatePicker
                         }
                         // SelType makes the offset converter size the wheel with 85-pixel rows.
                         Tumblers[1].SelType = "月";
-                        if (istru1 > DateTime.Now.Month)
+                        if (monthNum > DateTime.Now.Month)
                         {
                             Tumblers[1].SelectedValueIndex = DateTime.Now.Month - 1;
                         }
                         else
                         {
-                            Tumblers[1].SelectedValueIndex = istru1 - 1;
+                            Tumblers[1].SelectedValueIndex = monthNum - 1;
                         }
                     }
                 }
                 else
                 {
-                    if (istru4 != DateTime.Now.Year)
+                    if (yearNum != DateTime.Now.Year)
                     {
                         if (Tumblers[1].Values.Count != 12)
                         {
@@ -580,7 +580,7 @@ namespace K.Controls.Controls.DatePicker
                                 Tumblers[1].Values.Add(new DataEx() { Index = n - 1, Name = string.Format("{0:d2}", n) + "月" });
                             }
                             Tumblers[1].SelType ="月"; ;
-                            Tumblers[1].SelectedValueIndex = istru1 - 1;
+                            Tumblers[1].SelectedValueIndex = monthNum - 1;
                         }
                     }
 
@@ -591,7 +591,7 @@ namespace K.Controls.Controls.DatePicker
                 months = Tumblers[1].Values.ToList();
 
                 //若是今年的当月只能到当前的天，否则为31天
-                if (istru1 == DateTime.Now.Month && istru4 == DateTime.Now.Year)
+                if (monthNum == DateTime.Now.Month && yearNum == DateTime.Now.Year)
                 {
                     int now = DateTime.Now.Day;
                     Tumblers[2].Values.Clear();
@@ -599,7 +599,7 @@ namespace K.Controls.Controls.DatePicker
                     {
                         if (n > now)
                         {
-                            if (istru2 > now)
+                            if (dayNum > now)
                             {
                                 Tumblers[2].SelType = "日";
                                 Tumblers[2].SelectedValueIndex = now - 1;
@@ -625,10 +625,10 @@ namespace K.Controls.Controls.DatePicker
                         {
                             Tumblers[2].Values.Add(new DataEx() { Index = n - 1, Name = string.Format("{0:d2}", n) + "日" });
                         }
-                        if (istru1 < DateTime.Now.Month)
+                        if (monthNum < DateTime.Now.Month)
                         {
                             Tumblers[2].SelType ="日";
-                            Tumblers[2].SelectedValueIndex = istru2 - 1;
+                            Tumblers[2].SelectedValueIndex = dayNum - 1;
                         }
                     }
                 }
