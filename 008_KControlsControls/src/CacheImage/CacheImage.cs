@@ -360,14 +360,14 @@ namespace K.Controls.Controls.CacheImage
             try
             {
                 // Fewer than two bytes throws an index exception, which the catch maps to Invalid.
-                int temp = Convert.ToInt32(string.Format("{0}{1}", bytes[0], bytes[1]));
-                if (!Enum.IsDefined(typeof(ImageType), temp))
+                int headerCode = Convert.ToInt32(string.Format("{0}{1}", bytes[0], bytes[1]));
+                if (!Enum.IsDefined(typeof(ImageType), headerCode))
                 {
                     type = ImageType.Invalid;
                 }
                 else
                 {
-                    type = (ImageType)temp;
+                    type = (ImageType)headerCode;
                 }
             }
             catch (Exception)
