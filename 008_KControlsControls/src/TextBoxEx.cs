@@ -123,7 +123,7 @@ namespace K.Controls.Controls
             Adorner[] adorners = this._adornerLayer.GetAdorners(this._flowDocumentView);
             if (adorners == null || adorners.Length < 1)
                 return;
-            Adorner adorner = ((IEnumerable<Adorner>)adorners).First<Adorner>();
+            Adorner adorner = adorners.First<Adorner>();
             this._caretSubElement = (UIElement)VisualTreeHelper.GetChild(adorner, 0);
             if (this._caretSubElement == null)
                 return;
