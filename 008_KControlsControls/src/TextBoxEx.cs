@@ -455,15 +455,15 @@ namespace K.Controls.Controls
         {
             base.OnKeyDown(e);
 
-            var sdt = DateTime.Now;
+            var now = DateTime.Now;
             // Keys at 0, 20 and 35 ms give InputType 0, 1, 1. A pause of 60 ms drops it back to 0.
-            if (sdt.Subtract(this._dt).TotalMilliseconds > 50)
+            if (now.Subtract(this._dt).TotalMilliseconds > 50)
             {
                 this.InputType = 0;
             }
             else
                 this.InputType = 1;
-            this._dt = sdt;
+            this._dt = now;
         }
         private double scal = 1;
 
