@@ -162,7 +162,7 @@ namespace K.Controls.Controls
                     if (ParentControl != null)
                     {
                         stopwatch.Stop();
-                        Point pos = Mouse.GetPosition((IInputElement)this);
+                        Point pos = Mouse.GetPosition(this);
 
                         // A tap needs three things: the parent did not move on the Canvas since
                         // the press, the press lasted under 500 ms, and the tile is enabled. Any
