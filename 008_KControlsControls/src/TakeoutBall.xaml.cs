@@ -26,9 +26,9 @@ namespace K.Controls.Controls
         void TakeoutBall_Loaded(object sender, RoutedEventArgs e)
         {
             // Takes the first declared behavior, which the XAML makes the drag behavior; any other
-            // first entry leaves g null.
-            var g = Interaction.GetBehaviors(this).FirstOrDefault() as MouseDragElementBehavior;
-            g.Y = BallY;
+            // first entry leaves dragBehavior null.
+            var dragBehavior = Interaction.GetBehaviors(this).FirstOrDefault() as MouseDragElementBehavior;
+            dragBehavior.Y = BallY;
         }
 
         #region 路由事件
