@@ -19,16 +19,16 @@ namespace K.Updater
         public static void WriteLog(string errorSource, string errorMethod, Exception e)
         {
             // One file per day under logs\Updater, appended in UTF-8 and shared by both writers.
-            string streamRead = AppDomain.CurrentDomain.BaseDirectory + "\\logs\\Updater";
+            string logDir = AppDomain.CurrentDomain.BaseDirectory + "\\logs\\Updater";
             try
             {
                 // CreateDirectory does nothing when the folder already exists.
-                DirectoryInfo dir = Directory.CreateDirectory(streamRead);
+                DirectoryInfo dir = Directory.CreateDirectory(logDir);
                 if (!dir.Exists)
                 {
                     dir.Create();
                 }
-                StreamWriter sw = new StreamWriter(streamRead + @"\" + "升级程序" + DateTime.Now.ToString("yyyyMMdd") + ".log", true, System.Text.Encoding.GetEncoding("utf-8"));
+                StreamWriter sw = new StreamWriter(logDir + @"\" + "升级程序" + DateTime.Now.ToString("yyyyMMdd") + ".log", true, System.Text.Encoding.GetEncoding("utf-8"));
                 string dateStr = string.Format("================================{0}================================", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                 sw.WriteLine(string.Empty);
                 sw.WriteLine(dateStr);
@@ -53,15 +53,15 @@ namespace K.Updater
 
         public static void WriteInfoLog(string method, string msg)
         {
-            string streamRead = AppDomain.CurrentDomain.BaseDirectory + "\\logs\\Updater";
+            string logDir = AppDomain.CurrentDomain.BaseDirectory + "\\logs\\Updater";
             try
             {
-                DirectoryInfo dir = Directory.CreateDirectory(streamRead);
+                DirectoryInfo dir = Directory.CreateDirectory(logDir);
                 if (!dir.Exists)
                 {
                     dir.Create();
                 }
-                StreamWriter sw = new StreamWriter(streamRead + @"\" + "升级程序" + DateTime.Now.ToString("yyyyMMdd") + ".log", true, System.Text.Encoding.GetEncoding("utf-8"));
+                StreamWriter sw = new StreamWriter(logDir + @"\" + "升级程序" + DateTime.Now.ToString("yyyyMMdd") + ".log", true, System.Text.Encoding.GetEncoding("utf-8"));
                 string dateStr = string.Format("================================{0}================================", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                 sw.WriteLine(dateStr);
                 sw.WriteLine(string.Format("执行方法: {0}", method));
