@@ -37,12 +37,12 @@ namespace K.Updater.Models
             {
                 return;
             }
-            var dir1 = Path.Combine(Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory), "db", "kpos", "upgrade");
-            if (!Directory.Exists(dir1))
+            var upgradeDir = Path.Combine(Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory), "db", "kpos", "upgrade");
+            if (!Directory.Exists(upgradeDir))
             {
                 return;
             }
-            var files = Directory.GetFiles(dir1, "*.zip", SearchOption.TopDirectoryOnly);
+            var files = Directory.GetFiles(upgradeDir, "*.zip", SearchOption.TopDirectoryOnly);
             if (files.Length == 0)
             {
                 return;
@@ -52,12 +52,12 @@ namespace K.Updater.Models
             UpgradeFileName = vMax;
             UpgradeFileName = UpgradeFileName.Replace("\\", "/").ToLower();
             var fileInfo = Path.GetFileNameWithoutExtension(Path.GetFileName(UpgradeFileName));
-            var tmp = fileInfo.Split(new char[] { '_' });
+            var nameParts = fileInfo.Split(new char[] { '_' });
             // The version is the last '_' part of the lowercased name, e.g. kpos_1.2.3.zip gives
             // 1.2.3.
-            if (string.IsNullOrEmpty(UpgradeVersion) && tmp.Length > 0)
+            if (string.IsNullOrEmpty(UpgradeVersion) && nameParts.Length > 0)
             {
-                UpgradeVersion = tmp.Last();
+                UpgradeVersion = nameParts.Last();
             }
         }
     }
