@@ -28,9 +28,9 @@ namespace K.Updater
         {
             // The buffer holds 1024 characters including the terminator, so longer values come
             // back truncated to 1023.
-            StringBuilder temp = new StringBuilder(1024);
-            GetPrivateProfileString(section, key, def, temp, 1024, filePath);
-            return temp.ToString();
+            StringBuilder buffer = new StringBuilder(1024);
+            GetPrivateProfileString(section, key, def, buffer, 1024, filePath);
+            return buffer.ToString();
         }
         /// <summary>
         /// 写INI文件 
