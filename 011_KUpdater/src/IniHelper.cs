@@ -112,7 +112,7 @@ namespace K.Updater
             // Path.Combine keeps a rooted second path.
             string strFileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName);
             var sb = new StringBuilder(1024);
-            int i = GetPrivateProfileString(section, key, def, sb, 1024, strFileName);
+            GetPrivateProfileString(section, key, def, sb, 1024, strFileName);
             return sb.ToString();
         }
 
