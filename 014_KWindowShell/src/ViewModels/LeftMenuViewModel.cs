@@ -1,3 +1,0 @@
-namespace K.WindowShell.ViewModels
-{
-}
