@@ -87,8 +87,7 @@ namespace K.WindowShell.ViewModels.Dialogs
             {
                 return;
             }
-            var d = new DialogResult(ButtonResult.Cancel);
-            RequestClose?.Invoke(d);
+            RequestClose?.Invoke(new DialogResult(ButtonResult.Cancel));
         }
         void ok()
         {

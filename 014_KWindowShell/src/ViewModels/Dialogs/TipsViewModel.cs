@@ -77,8 +77,7 @@ namespace K.WindowShell.ViewModels.Dialogs
         }
         void close()
         {
-            var d = new DialogResult(ButtonResult.Cancel);
-            RequestClose?.Invoke(d);
+            RequestClose?.Invoke(new DialogResult(ButtonResult.Cancel));
         }
         void ok()
         {
