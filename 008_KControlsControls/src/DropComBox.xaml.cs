@@ -162,8 +162,7 @@ namespace K.Controls.Controls
                 {
                     // Example: Width 400 and ShowSize 3 give (400 - 10) / 4 = 97.5. If Width is
                     // unset (NaN), the result is NaN.
-                    double w = (this.Width - 10) / (ShowSize + 1);
-                    cblist.Width = w;
+                    cblist.Width = (this.Width - 10) / (ShowSize + 1);
                 }
                 else
                 {
