@@ -48,8 +48,7 @@ namespace K.Updater.Models
                 return;
             }
             //按照最后写入时间，降序排序，然后获取第一个。
-            var vMax = files.OrderByDescending(d => File.GetLastWriteTime(d)).First();
-            UpgradeFileName = vMax;
+            UpgradeFileName = files.OrderByDescending(d => File.GetLastWriteTime(d)).First();
             UpgradeFileName = UpgradeFileName.Replace("\\", "/").ToLower();
             var fileInfo = Path.GetFileNameWithoutExtension(Path.GetFileName(UpgradeFileName));
             var nameParts = fileInfo.Split(new char[] { '_' });
