@@ -692,7 +692,7 @@ namespace K.WindowShell
             preLoading.Show();
             var app = new App();
             app.InitializeComponent();
-            app.Run();// 2.通过代码启动应用程序
+            app.Run();// 通过代码启动应用程序
         }
 
         /// <summary>
