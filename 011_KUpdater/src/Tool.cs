@@ -38,27 +38,27 @@ namespace K.Updater
             // 1920x1200. Any other ratio keeps the current size.
             if (obj is FrameworkElement)
             {
-                FrameworkElement frdobj = obj as FrameworkElement;
-                double WindowWidth = SystemParameters.PrimaryScreenWidth;
-                double WindowHeight = SystemParameters.PrimaryScreenHeight;
-                double ratio = WindowWidth / WindowHeight;
+                FrameworkElement element = obj as FrameworkElement;
+                double screenWidth = SystemParameters.PrimaryScreenWidth;
+                double screenHeight = SystemParameters.PrimaryScreenHeight;
+                double ratio = screenWidth / screenHeight;
                 //1.77 1920*1080
                 if (ratio > 1.77 && ratio < 1.79)
                 {
-                    frdobj.Width = 1920;
-                    frdobj.Height = 1080;
+                    element.Width = 1920;
+                    element.Height = 1080;
                 }
                 //1.33 1440*1080
                 else if (ratio > 1.33 && ratio < 1.35)
                 {
-                    frdobj.Width = 1440;
-                    frdobj.Height = 1080;
+                    element.Width = 1440;
+                    element.Height = 1080;
                 }
                 //1.6 1728*1080
                 else if (ratio == 1.6)
                 {
-                    frdobj.Width = 1728;
-                    frdobj.Height = 1080;
+                    element.Width = 1728;
+                    element.Height = 1080;
                 }
             }
         }
