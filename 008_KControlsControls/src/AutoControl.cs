@@ -230,10 +230,10 @@ namespace K.Controls.Controls
                     }
                     else
                     {
-                        List<T> collection2 = FindVisualChild<T>(child);
-                        if (collection2 != null)
+                        List<T> collection = FindVisualChild<T>(child);
+                        if (collection != null)
                         {
-                            list.AddRange(collection2);
+                            list.AddRange(collection);
                         }
                     }
                 }

@@ -187,18 +187,18 @@ namespace K.Controls.Controls
                     {
                         findList.Add(current as T);
 
-                        List<T> temp = this.FindVisualChild<T>(current);
-                        if (temp != null)
+                        List<T> descendants = this.FindVisualChild<T>(current);
+                        if (descendants != null)
                         {
-                            findList.AddRange(temp);
+                            findList.AddRange(descendants);
                         }
                     }
                     else
                     {
-                        List<T> temp = this.FindVisualChild<T>(current);
-                        if (temp != null)
+                        List<T> descendants = this.FindVisualChild<T>(current);
+                        if (descendants != null)
                         {
-                            findList.AddRange(temp);
+                            findList.AddRange(descendants);
                         }
                     }
                 }
