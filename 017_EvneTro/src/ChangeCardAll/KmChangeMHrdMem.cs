@@ -152,7 +152,7 @@ namespace EvneTro.ChangeCardAll
         {
             // The result starts as success and becomes false only in the catch block; every other
             // failure returns false directly and sets CardParm.Message first.
-            bool flag = true;
+            bool success = true;
             int status = -1;
             try
             {
@@ -286,10 +286,10 @@ namespace EvneTro.ChangeCardAll
             catch
             {
                 CardParm.Message = "设备初始化失败,发生异常!";
-                flag = false;
+                success = false;
             }
 
-            if (flag)
+            if (success)
             {
                 // The reader beeps here only for the test, password-check and password-set
                 // operations; ReadCard and WriteCard beep themselves afterwards.
@@ -298,7 +298,7 @@ namespace EvneTro.ChangeCardAll
                     this.BeepCard(CardParm); 
                 } 
             }
-            return flag;
+            return success;
         }
         #endregion
 
@@ -310,7 +310,7 @@ namespace EvneTro.ChangeCardAll
         /// <returns>读卡是否成功</returns>
         public override bool ReadCard(EvneTro.FendaRelParm CardParm)
         {
-            bool flag = true;
+            bool success = true;
             int status = 0;
             StringBuilder sb = new StringBuilder();
             // M1Snr is reset to zero because this card type has no serial number to report.
@@ -328,7 +328,7 @@ namespace EvneTro.ChangeCardAll
                     if (srd_4442(this.IcDev, 32, 48, varSector) != 0)
                     {
                         CardParm.Message = "读卡信息错误！";
-                        flag = false;
+                        success = false;
                     }
                     else
                     {
@@ -341,20 +341,20 @@ namespace EvneTro.ChangeCardAll
                     // On failure CheckPwd is reset to false, so the flag does not carry over into
                     // the next call that uses the same CardParm.
                     CardParm.CheckPwd = false;
-                    flag = false;
+                    success = false;
                 }
             }
             catch
             {
                 CardParm.CheckPwd = false;
                 CardParm.Message = "读卡发生异常！";
-                flag = false;
+                success = false;
             }
             // Beep and exit run on both success and failure, so the device is always closed after
             // a read.
             this.BeepCard(CardParm);
             this.ExitCard(CardParm);
-            if (flag)
+            if (success)
             {
                 CardParm.OutValule = sb.ToString();
                 int nLen = 0;
@@ -375,7 +375,7 @@ namespace EvneTro.ChangeCardAll
             {
                 CardParm.OutValule = "";
             }
-            return flag;
+            return success;
         }
         #endregion
 
@@ -387,7 +387,7 @@ namespace EvneTro.ChangeCardAll
         /// <returns>写卡是否成功</returns>
         public override bool WriteCard(EvneTro.FendaRelParm CardParm)
         {
-            bool flag = true;
+            bool success = true;
             // Empty input is rejected without touching the device and without setting a message.
             if (CardParm.InputValule.Length <= 0)
             {
@@ -413,24 +413,24 @@ namespace EvneTro.ChangeCardAll
                     if (siTemp != 0)
                     {
                         CardParm.Message = "写卡失败！";
-                        flag = false;
+                        success = false;
                     }
                 }
                 else
                 {
                     CardParm.CheckPwd = false;
-                    flag = false;
+                    success = false;
                 }
             }
             catch
             {
                 CardParm.CheckPwd = false;
                 CardParm.Message = "写卡调用异常!";
-                flag = false;
+                success = false;
             }
             // The beep runs whether the write succeeded or failed.
             this.BeepCard(CardParm);
-            return flag;
+            return success;
         }
         #endregion
 
@@ -443,7 +443,7 @@ namespace EvneTro.ChangeCardAll
         /// <returns>修改密码是否成功</returns>
         public override bool ChangeKey(EvneTro.FendaRelParm CardParm, string pwd = null)
         {
-            bool flag = true;
+            bool success = true;
             try
             {
                 // When pwd is given it takes the place of CardParm.ChangePassWord. Unlike
@@ -487,9 +487,9 @@ namespace EvneTro.ChangeCardAll
             catch (Exception ex)
             {
                 CardParm.Message = "IC卡客户库密码写入异常!" + ex.Message;
-                flag = false;
+                success = false;
             }
-            return flag;
+            return success;
         }
         #endregion
 
@@ -516,7 +516,7 @@ namespace EvneTro.ChangeCardAll
         /// <returns>恢复初始化密码是否成功</returns>
         public override bool RenewCard(EvneTro.FendaRelParm CardParm)
         {
-            bool flag = true;
+            bool success = true;
             try
             {
                 // The data is cleared first, while the current password is still valid, and only
@@ -524,19 +524,19 @@ namespace EvneTro.ChangeCardAll
                 // changed.
                 if (this.ClearCard(CardParm) && this.ChangeKey(CardParm,"ffffff"))
                 {
-                    flag = true;
+                    success = true;
                 }
                 else
                 {
-                    flag = false;
+                    success = false;
                 }
             }
             catch (Exception ex)
             {
                 CardParm.Message = "恢复初始化发生异常!" + ex.Message;
-                flag = false;
+                success = false;
             }
-            return flag;
+            return success;
         }
         #endregion
 

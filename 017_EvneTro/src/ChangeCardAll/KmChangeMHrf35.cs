@@ -256,7 +256,7 @@ namespace EvneTro.ChangeCardAll
         /// <returns>卡初始化是否成功</returns>
         public override bool InitCard(EvneTro.FendaRelParm CardParm)
         {
-            bool flag = true;
+            bool success = true;
             int status = -1;
             try
             {
@@ -289,7 +289,7 @@ namespace EvneTro.ChangeCardAll
                     if (status != 0)
                     {
                         CardParm.Message = "装载出厂密码KeyA失败！";
-                        flag = false;
+                        success = false;
                     }
                     else
                     {
@@ -325,7 +325,7 @@ namespace EvneTro.ChangeCardAll
                         if (status != 0)
                         {
                             CardParm.Message = "装载客户密码KeyA失败！";
-                            flag = false;
+                            success = false;
                         }
                     }
                     #endregion
@@ -333,16 +333,16 @@ namespace EvneTro.ChangeCardAll
                 else
                 {
                     CardParm.Message = "设备初始化失败!";
-                    flag = false;
+                    success = false;
                 }
                 #endregion
             }
             catch 
             {
                 CardParm.Message = "设备初始化失败,发生异常!";
-                flag = false;
+                success = false;
             }
-            if (flag)
+            if (success)
             {
                 // Beeps only for test and password operations; reads beep inside ReadCard.
                 if (CardParm.OperType == "InitCardTest" || CardParm.OperType == "CheckPwd" || CardParm.OperType=="CscPwd")
@@ -350,7 +350,7 @@ namespace EvneTro.ChangeCardAll
                     this.BeepCard(CardParm);
                 }
             }
-            return flag;
+            return success;
         }
         #endregion
 
@@ -362,17 +362,17 @@ namespace EvneTro.ChangeCardAll
         /// <returns>读卡是否成功</returns>
         public override bool ReadCard(EvneTro.FendaRelParm CardParm)
         {
-            bool flag = true;
+            bool success = true;
             int status = 0;
             string[] sContent = new string[4] { "", "", "", "" };
             // The "百威" POS keeps the card number and the balance in separate sectors, so it uses
             // two reads; the balance is read only if the card number was read successfully.
             if (CardParm.ChangePosName == "百威")
             {
-                flag=this.ReadCardZbw(CardParm, "cardno");
-                if (flag)
+                success=this.ReadCardZbw(CardParm, "cardno");
+                if (success)
                 {
-                    flag = this.ReadCardZbw(CardParm, "cardamt");
+                    success = this.ReadCardZbw(CardParm, "cardamt");
                 }
             }
             else
@@ -388,7 +388,7 @@ namespace EvneTro.ChangeCardAll
                         if (rf_card(this.IcDev, 1, ref status) != 0)
                         {
                             CardParm.Message = "请插卡后再执行此操作！";
-                            flag = false;
+                            success = false;
                         }
                         else
                         {
@@ -396,7 +396,7 @@ namespace EvneTro.ChangeCardAll
                             if (rf_authentication(this.IcDev, 0, (int)CardParm.ChangeCscM1sector) != 0)
                             {
                                 CardParm.Message = "校验客户密码KeyA失败！";
-                                flag = false;
+                                success = false;
                             }
                             else
                             {
@@ -406,13 +406,13 @@ namespace EvneTro.ChangeCardAll
                                 for (int i = 0; i <= 2; i++)
                                 {
                                     byte[] varSector = new byte[16];
-                                    // A failing block sets flag to false but the loop continues;
+                                    // A failing block sets success to false but the loop continues;
                                     // Message holds the last failing block, and sContent keeps ""
                                     // for that block.
                                     if (rf_read(this.IcDev, CardParm.ChangeCscM1sector * 4 + i, varSector) != 0)
                                     {
                                         CardParm.Message = "读取块" + (CardParm.ChangeCscM1sector * 4 + i).ToString() + "时错误！";
-                                        flag = false;
+                                        success = false;
                                     }
                                     else
                                     {
@@ -430,18 +430,18 @@ namespace EvneTro.ChangeCardAll
                     }
                     else
                     {
-                        flag = false;
+                        success = false;
                     }
                 }
                 catch
                 {
                     CardParm.Message = "读卡发生异常！";
-                    flag = false;
+                    success = false;
                 }
                 // Closes the device on both the success and failure paths before the result is
                 // processed.
                 this.ExitCard(CardParm);
-                if (flag)
+                if (success)
                 {
                     CardParm.OutValule = sb.ToString();
                     // ProccesProduct gets the three 16-byte block strings, decoded as GB2312; the
@@ -453,7 +453,7 @@ namespace EvneTro.ChangeCardAll
                     CardParm.OutValule = "";
                 }
             }
-            return flag;
+            return success;
         }
         #endregion
 
@@ -512,7 +512,7 @@ namespace EvneTro.ChangeCardAll
         /// <returns>读卡是否成功</returns>
         public override bool ReadCardZbw(EvneTro.FendaRelParm CardParm,string type)
         {
-            bool flag = true;
+            bool success = true;
             int status = 0;
             int arg = 1;
             string[] sContent = new string[4] { "", "", "", "" };
@@ -538,7 +538,7 @@ namespace EvneTro.ChangeCardAll
                     if (rf_card(this.IcDev, 1, ref status) != 0)
                     {
                         CardParm.Message = "请插卡后再执行此操作！";
-                        flag = false;
+                        success = false;
                     }
                     else
                     {
@@ -546,7 +546,7 @@ namespace EvneTro.ChangeCardAll
                         if (rf_authentication(this.IcDev, 0, (int)CardParm.ChangeCscM1sector) != 0)
                         {
                             CardParm.Message = "校验客户密码KeyA失败！";
-                            flag = false;
+                            success = false;
                         }
                         else
                         {
@@ -556,7 +556,7 @@ namespace EvneTro.ChangeCardAll
                                 if (rf_read(this.IcDev, CardParm.ChangeCscM1sector * 4 + i, varSector) != 0)
                                 {
                                     CardParm.Message = "读取块" + (CardParm.ChangeCscM1sector * 4 + i).ToString() + "时错误！";
-                                    flag = false;
+                                    success = false;
                                 }
                                 else
                                 {
@@ -572,19 +572,19 @@ namespace EvneTro.ChangeCardAll
                 }
                 else
                 {
-                    flag = false;
+                    success = false;
                 }
             }
             catch
             {
                 CardParm.Message = "读卡发生异常！";
-                flag = false;
+                success = false;
             }
             this.ExitCard(CardParm);
             // The sector is restored before ReadCardZbw2 runs, so that method sees the caller's
             // sector value, not the sector that was read.
             CardParm.ChangeCscM1sector = arg;
-            if (flag)
+            if (success)
             {
                 CardParm.OutValule = sb.ToString();
                 // The block contents and the type are passed on, so the card number and the
@@ -595,7 +595,7 @@ namespace EvneTro.ChangeCardAll
             {
                 CardParm.OutValule = "";
             }
-            return flag;
+            return success;
         }
         #endregion
 

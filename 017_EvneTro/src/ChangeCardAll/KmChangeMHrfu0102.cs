@@ -306,7 +306,7 @@ namespace EvneTro.ChangeCardAll
         /// </summary>
         public override bool InitCard(FendaRelParm CardParm)
         {
-            bool flag = true;
+            bool success = true;
             try
             {
                 // Checks for the library file under SysDir before the first native call. A missing
@@ -339,15 +339,15 @@ namespace EvneTro.ChangeCardAll
                 {
 
                     CardParm.Message = "设备初始化失败!";
-                    flag = false;
+                    success = false;
                 }
             }
             catch
             {
                 CardParm.Message = "设备初始化失败,发生异常!";
-                flag = false;
+                success = false;
             }
-            if (flag)
+            if (success)
             {
                 // Only these operation types beep on a successful open. A plain read beeps later,
                 // after the card has been read.
@@ -356,7 +356,7 @@ namespace EvneTro.ChangeCardAll
                     BeepCard(CardParm);
                 }
             }
-            return flag;
+            return success;
         }
         #endregion
         #region 读卡
@@ -368,7 +368,7 @@ namespace EvneTro.ChangeCardAll
         /// </summary>
         public override bool ReadCard(FendaRelParm CardParm)
         {
-            bool flag = true;
+            bool success = true;
             int cardId = 0;
             // Holds one entry per block read. Only entries 0-2 are filled; entry 3 stays "".
             string[] pass = new string[4] { "", "", "", "" };
@@ -376,12 +376,12 @@ namespace EvneTro.ChangeCardAll
             // Each is read in its own pass, and the amount is read only if the number was read.
             if (CardParm.ChangePosName == "百威")
             {
-                flag = ReadCardZbw(CardParm, "cardno");
-                if (flag)
+                success = ReadCardZbw(CardParm, "cardno");
+                if (success)
                 {
-                    flag = ReadCardZbw(CardParm, "cardamt");
+                    success = ReadCardZbw(CardParm, "cardamt");
                 }
-                return flag;
+                return success;
             }
             StringBuilder xString = new StringBuilder();
             // M1Snr is reset to 0 first, so a failed read never leaves the serial of an earlier
@@ -397,7 +397,7 @@ namespace EvneTro.ChangeCardAll
                     if (res != 0)
                     {
                         CardParm.Message = "请插卡后再执行此操作！";
-                        flag = false;
+                        success = false;
                     }
                     else
                     {
@@ -427,7 +427,7 @@ namespace EvneTro.ChangeCardAll
                         if (res != 0)
                         {
                             CardParm.Message = "校验客户密码KeyA失败！";
-                            flag = false;
+                            success = false;
                         }
                         else
                         {
@@ -440,13 +440,13 @@ namespace EvneTro.ChangeCardAll
                                 // 16 bytes.
                                 byte[] buff = new byte[16];
                                 // After a failed block the loop goes on to the next one. The
-                                // message then names the last block that failed, and flag stays
+                                // message then names the last block that failed, and success stays
                                 // false.
                                 res = rf_read(IcDev, CardParm.ChangeCscM1sector * 4 + iCount, buff);
                                 if (res != 0)
                                 {
                                     CardParm.Message = "读取块" + (CardParm.ChangeCscM1sector * 4 + iCount).ToString() + "时错误！";
-                                    flag = false;
+                                    success = false;
                                 }
                                 else
                                 {
@@ -470,19 +470,19 @@ namespace EvneTro.ChangeCardAll
                 }
                 else
                 {
-                    flag = false;
+                    success = false;
                 }
             }
             catch
             {
                 CardParm.Message = "读卡发生异常！";
-                flag = false;
+                success = false;
             }
 
             // The reader is closed on every path, including after an exception. The result is
             // decided only after that.
             ExitCard(CardParm);
-            if (flag)
+            if (success)
             {
                 CardParm.OutValule = xString.ToString();
                 // The per-block strings go on for the fields to be parsed. This happens only when
@@ -493,7 +493,7 @@ namespace EvneTro.ChangeCardAll
             {
                 CardParm.OutValule = "";
             }
-            return flag;
+            return success;
         }
         #endregion
         #region 关闭
@@ -542,7 +542,7 @@ namespace EvneTro.ChangeCardAll
         /// </summary>
         public override bool ReadCardZbw(FendaRelParm CardParm, string type)
         {
-            bool flag = true;
+            bool success = true;
             int cardId = 0;
             // The caller's sector is saved here because CardParm.ChangeCscM1sector is changed for
             // this read. It is put back after the device is closed.
@@ -568,7 +568,7 @@ namespace EvneTro.ChangeCardAll
                     if (res != 0)
                     {
                         CardParm.Message = "请插卡后再执行此操作！";
-                        flag = false;
+                        success = false;
                     }
                     else
                     {
@@ -590,7 +590,7 @@ namespace EvneTro.ChangeCardAll
                         if (res != 0)
                         {
                             CardParm.Message = "校验客户密码KeyA失败！";
-                            flag = false;
+                            success = false;
                         }
                         else
                         {
@@ -601,7 +601,7 @@ namespace EvneTro.ChangeCardAll
                                 if (res != 0)
                                 {
                                     CardParm.Message = "读取块" + (CardParm.ChangeCscM1sector * 4 + iCount).ToString() + "时错误！";
-                                    flag = false;
+                                    success = false;
                                 }
                                 else
                                 {
@@ -621,20 +621,20 @@ namespace EvneTro.ChangeCardAll
                 }
                 else
                 {
-                    flag = false;
+                    success = false;
                 }
             }
             catch
             {
                 CardParm.Message = "读卡发生异常！";
-                flag = false;
+                success = false;
             }
 
             ExitCard(CardParm);
             // The caller's sector is put back on every path, including failures and exceptions. A
             // following read therefore uses the configured sector again.
             CardParm.ChangeCscM1sector = Old;
-            if (flag)
+            if (success)
             {
                 CardParm.OutValule = xString.ToString();
                 // Here ReadCardZbw2 is called instead of ProccesProduct, so each field is handled
@@ -645,7 +645,7 @@ namespace EvneTro.ChangeCardAll
             {
                 CardParm.OutValule = "";
             }
-            return flag;
+            return success;
         }
         #endregion
         #endregion

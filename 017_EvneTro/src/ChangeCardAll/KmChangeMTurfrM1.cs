@@ -244,7 +244,7 @@ namespace EvneTro.ChangeCardAll
         /// </summary>
         public override bool InitCard(FendaRelParm CardParm)
         {
-            bool flag = true;
+            bool success = true;
             int res = -1;
             try
             {
@@ -276,7 +276,7 @@ namespace EvneTro.ChangeCardAll
                     if (res != 0)
                     {
                         CardParm.Message = "装载出厂密码KeyA失败！";
-                        flag = false;
+                        success = false;
                     }
                     else
                     {
@@ -314,7 +314,7 @@ namespace EvneTro.ChangeCardAll
                             // This message reads KeyA even on the CscPwd path, where slot 1 was
                             // used.
                             CardParm.Message = "装载客户密码KeyA失败！";
-                            flag = false;
+                            success = false;
                         }
                     }
                 }
@@ -322,22 +322,22 @@ namespace EvneTro.ChangeCardAll
                 {
 
                     CardParm.Message = "设备初始化失败!";
-                    flag = false;
+                    success = false;
                 }
             }
             catch
             {
                 CardParm.Message = "设备初始化失败,发生异常!";
-                flag = false;
+                success = false;
             }
-            if (flag)
+            if (success)
             {
                 if (CardParm.OperType == "InitCardTest" || CardParm.OperType == "CheckPwd" || CardParm.OperType == "CscPwd")
                 {
                     BeepCard(CardParm);
                 }
             }
-            return flag;
+            return success;
         }
 
         /// <summary>
@@ -346,19 +346,19 @@ namespace EvneTro.ChangeCardAll
         /// </summary>
         public override bool ReadCard(FendaRelParm CardParm)
         {
-            bool flag = true;
+            bool success = true;
             int cardId = 0;
             string[] pass = new string[4] { "", "", "", "" };
             // This source system is read in two passes, card number then amount. The second pass
             // runs only if the first succeeded.
             if (CardParm.ChangePosName == "百威")
             {
-                flag = ReadCardZbw(CardParm, "cardno");
-                if (flag)
+                success = ReadCardZbw(CardParm, "cardno");
+                if (success)
                 {
-                    flag = ReadCardZbw(CardParm, "cardamt");
+                    success = ReadCardZbw(CardParm, "cardamt");
                 }
-                return flag;
+                return success;
             }
 
             StringBuilder xString = new StringBuilder();
@@ -373,7 +373,7 @@ namespace EvneTro.ChangeCardAll
                     if (res != 0)
                     {
                         CardParm.Message = "请插卡后再执行此操作！";
-                        flag = false;
+                        success = false;
                     }
                     else
                     {
@@ -385,7 +385,7 @@ namespace EvneTro.ChangeCardAll
                         if (res != 0)
                         {
                             CardParm.Message = "校验客户密码KeyA失败！";
-                            flag = false;
+                            success = false;
                         }
                         else
                         {
@@ -400,7 +400,7 @@ namespace EvneTro.ChangeCardAll
                                 if (res != 0)
                                 {
                                     CardParm.Message = "读取块" + (CardParm.ChangeCscM1sector * 4 + iCount).ToString() + "时错误！";
-                                    flag = false;
+                                    success = false;
                                 }
                                 else
                                 {
@@ -420,18 +420,18 @@ namespace EvneTro.ChangeCardAll
                 }
                 else
                 {
-                    flag = false;
+                    success = false;
                 }
             }
             catch
             {
                 CardParm.Message = "读卡发生异常！";
-                flag = false;
+                success = false;
             }
 
             // The device is closed before the result is checked, on both success and failure.
             ExitCard(CardParm);
-            if (flag)
+            if (success)
             {
                 CardParm.OutValule = xString.ToString();
                 ProccesProduct(CardParm, pass);
@@ -441,7 +441,7 @@ namespace EvneTro.ChangeCardAll
                 CardParm.OutValule = "";
             }
 
-            return flag;
+            return success;
         }
 
         /// <summary>
@@ -482,7 +482,7 @@ namespace EvneTro.ChangeCardAll
         /// </summary>
         public override bool ReadCardZbw(FendaRelParm CardParm, string type)
         {
-            bool flag = true;
+            bool success = true;
             int cardId = 0;
             // Starts at 1 and is replaced inside the try block. A failure before that point would
             // restore sector 1, not the caller's sector.
@@ -509,7 +509,7 @@ namespace EvneTro.ChangeCardAll
                     if (res != 0)
                     {
                         CardParm.Message = "请插卡后再执行此操作！";
-                        flag = false;
+                        success = false;
                     }
                     else
                     {
@@ -518,7 +518,7 @@ namespace EvneTro.ChangeCardAll
                         if (res != 0)
                         {
                             CardParm.Message = "校验客户密码KeyA失败！";
-                            flag = false;
+                            success = false;
                         }
                         else
                         {
@@ -529,7 +529,7 @@ namespace EvneTro.ChangeCardAll
                                 if (res != 0)
                                 {
                                     CardParm.Message = "读取块" + (CardParm.ChangeCscM1sector * 4 + iCount).ToString() + "时错误！";
-                                    flag = false;
+                                    success = false;
                                 }
                                 else
                                 {
@@ -545,20 +545,20 @@ namespace EvneTro.ChangeCardAll
                 }
                 else
                 {
-                    flag = false;
+                    success = false;
                 }
             }
             catch
             {
                 CardParm.Message = "读卡发生异常！";
-                flag = false;
+                success = false;
             }
 
             ExitCard(CardParm);
             // Restores the caller's sector after the device is closed. The next call then sees the
             // configured value again.
             CardParm.ChangeCscM1sector = oldsec;
-            if (flag)
+            if (success)
             {
                 CardParm.OutValule = xString.ToString();
                 // The field is handed on together with type, so ReadCardZbw2 can tell the card
@@ -570,7 +570,7 @@ namespace EvneTro.ChangeCardAll
                 CardParm.OutValule = "";
             }
 
-            return flag;
+            return success;
         }
         #endregion
         #endregion

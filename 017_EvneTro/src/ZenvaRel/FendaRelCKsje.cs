@@ -37,7 +37,7 @@ namespace EvneTro.ZenvaRel
         /// </summary>
         public  override bool InitCard(FendaRelParm CardParm)
         {
-            bool flag = true;
+            bool success = true;
             try
             {
                // The DLL is checked under SysDir before any native call, so a missing library
@@ -67,36 +67,36 @@ namespace EvneTro.ZenvaRel
                IcDev = FendaRelCKsje.Init_com(Inimsg);
                if (IcDev == 1)
                {
-                   flag = true;
+                   success = true;
                    CardParm.Message = "设备初始化成功！";
                }
                else if (IcDev == 0)
                {
                    CardParm.Message = "通信失败！";
-                   flag = false;
+                   success = false;
                }
                else if (IcDev == -1)
                {
                    CardParm.Message = "串口打开错误！";
-                   flag = false;
+                   success = false;
                }
                else if (IcDev == -3)
                {
                    CardParm.Message = "串口设置错误！";
-                   flag = false;
+                   success = false;
                }
                else
                {
                    CardParm.Message = "设备初始化失败，其他异常错误！";
-                   flag = false;
+                   success = false;
                }
             }
             catch 
             {
                 CardParm.Message = "设备初始化失败,发生异常!";
-                flag = false;
+                success = false;
             }
-            return flag;
+            return success;
         }
 
         /// <summary>
@@ -104,7 +104,7 @@ namespace EvneTro.ZenvaRel
         /// </summary>
         public  override bool ReadCard(FendaRelParm CardParm)
         {
-            bool flag = true;
+            bool success = true;
             int retcode = -1;
             int m1card = 0;
             StringBuilder bufferString = new StringBuilder();
@@ -127,78 +127,78 @@ namespace EvneTro.ZenvaRel
                         // The buffer is decoded as GB2312, and the zero bytes the driver leaves
                         // after the track data are trimmed off.
                         bufferString.Append(encode_outbuff.GetString(rbuff).TrimEnd('\0')); 
-                        flag = true;
+                        success = true;
                     }
                     else if (retcode == -1)
                     {
                         CardParm.Message = "所选串行口打不开！";
-                        flag = false;
+                        success = false;
                     }
                     else if (retcode == -2)
                     {
                         CardParm.Message = "与磁卡读写机通信失败(磁卡机没有与主机连接或连接不正确)！";
-                        flag = false;
+                        success = false;
                     }
                     else if (retcode == -3)
                     {
                         CardParm.Message = "串口设置错误！";
-                        flag = false;
+                        success = false;
                     }
                     else if (retcode == -4)
                     {
                         CardParm.Message = "读卡错误！";
-                        flag = false;
+                        success = false;
                     }
                     else if (retcode == -41)
                     {
                         CardParm.Message = "第一磁道读卡失败！";
-                        flag = false;
+                        success = false;
                     }
                     else if (retcode == -42)
                     {
                         CardParm.Message = "第二磁道读卡失败！";
-                        flag = false;
+                        success = false;
                     }
                     else if (retcode == -43)
                     {
                         CardParm.Message = "第三磁道读卡失败！";
-                        flag = false;
+                        success = false;
                     }
                     else if (retcode == -5)
                     {
                         CardParm.Message = "用户 ESC 退出当前操作！";
-                        flag = false;
+                        success = false;
                     }
                     else if (retcode == -6)
                     {
                         CardParm.Message = "读卡操作超时，现退出当前操作！";
-                        flag = false;
+                        success = false;
                     }
                     else if (retcode == -8)
                     {
                         CardParm.Message = "通信失败！";
-                        flag = false;
+                        success = false;
                     }
                     else
                     {
                         CardParm.Message = "其他异常，读卡失败！";
-                        flag = false;
+                        success = false;
                     }
                 }
                 else
                 {
-                    flag = false;
+                    success = false;
                 }
             }
             catch
             {
                 CardParm.CheckPwd = false;
                 CardParm.Message = "读卡发生异常！";
-                flag = false;
+                success = false;
             }
             // OutValule is set on every path, to the decoded text on success and to an empty
             // string on any failure or exception.
-            if (flag == true)
+            if (success == true)
             {
                 CardParm.OutValule = bufferString.ToString();
             }
@@ -206,7 +206,7 @@ namespace EvneTro.ZenvaRel
             {
                 CardParm.OutValule = "";
             }
-            return flag;
+            return success;
         }
 
         /// <summary>
@@ -214,7 +214,7 @@ namespace EvneTro.ZenvaRel
         /// </summary>
         public override bool WriteCard(FendaRelParm CardParm)
         {
-            bool flag = true;
+            bool success = true;
             int retcode = -1;
             // An empty input is refused before the port is touched and leaves Message unchanged; a
             // null InputValule throws here, outside the try block.
@@ -233,61 +233,61 @@ namespace EvneTro.ZenvaRel
                     if (retcode == 1)
                     {
                         CardParm.Message = "写卡正确！";
-                        flag = true;
+                        success = true;
                     }
                     else if (retcode == -1)
                     {
                         CardParm.Message = "所选串行口打不开！";
-                        flag = false;
+                        success = false;
                     }
                     else if (retcode == -2)
                     {
                         CardParm.Message = "与磁卡读写机通信失败(磁卡机没有与主机连接或连接不正确)！";
-                        flag = false;
+                        success = false;
                     }
                     else if (retcode == -3)
                     {
                         CardParm.Message = "串口设置错误！";
-                        flag = false;
+                        success = false;
                     }
                     else if (retcode == -4)
                     {
                         CardParm.Message = "写卡错误！";
-                        flag = false;
+                        success = false;
                     }
                     else if (retcode == -5)
                     {
                         CardParm.Message = "用户 ESC 退出当前操作！";
-                        flag = false;
+                        success = false;
                     }
                     else if (retcode == -6)
                     {
                         CardParm.Message = "写卡操作超时，现退出当前操作！";
-                        flag = false;
+                        success = false;
                     }
                     else if (retcode == -8)
                     {
                         CardParm.Message = "通信失败！";
-                        flag = false;
+                        success = false;
                     }
                     else
                     {
                         CardParm.Message = "其他异常，读卡失败！";
-                        flag = false;
+                        success = false;
                     }
                 }
                 else
                 {
-                    flag = false;
+                    success = false;
                 }
             }
             catch
             {
                 CardParm.CheckPwd = false;
                 CardParm.Message = "写卡调用异常!";
-                flag = false;
+                success = false;
             }
-            return flag;
+            return success;
         }
 
         /// <summary>

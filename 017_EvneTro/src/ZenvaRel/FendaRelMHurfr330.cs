@@ -300,7 +300,7 @@ namespace EvneTro.ZenvaRel
 
         public override bool InitCard(FendaRelParm CardParm)
         {
-            bool flag = true;
+            bool success = true;
             try
             {
                 if (!CheckDll(CardParm.SysDir + "\\mwrf32_km.dll"))
@@ -322,27 +322,27 @@ namespace EvneTro.ZenvaRel
                 if (IcDev < 0)
                 {
                     CardParm.Message = "设备初始化失败!";
-                    flag = false;
+                    success = false;
                 }
             }
             catch
             {
                 CardParm.Message = "设备初始化失败,发生异常!";
-                flag = false;
+                success = false;
             }
-            if (flag)
+            if (success)
             {
                 // Only these operation types beep on success, so plain read and write calls do not
                 // sound twice.
                 if (CardParm.OperType == "InitCardTest" || CardParm.OperType == "CheckPwd" || CardParm.OperType == "CscPwd")
                     BeepCard(CardParm);
             }
-            return flag;
+            return success;
         }
 
         public override bool FirstInitCard(FendaRelParm CardParm)
         {
-            bool flag = true;
+            bool success = true;
             try
             {
                 // This checks mwrf32_km.dll, the library every call in this class loads.
@@ -362,11 +362,11 @@ namespace EvneTro.ZenvaRel
                     // back before returning. When that password is itself the factory key, no key
                     // change is needed.
                     if (CardParm.PassWord == "ffffffffffff")
-                        flag = true;
+                        success = true;
                     else
                     {
                         if (!ChangeKey(CardParm))
-                            flag = false;
+                            success = false;
                     }
                 }
                 else
@@ -378,21 +378,21 @@ namespace EvneTro.ZenvaRel
                     CardParm.OperType = OldOperType;
                     if (!CheckPwd(CardParm))
                     {
-                        flag = false;
+                        success = false;
                     }
                 }
             }
             catch (Exception ex)
             {
                 CardParm.Message = "发生未知异常!" + ex.Message;
-                flag = false;
+                success = false;
             }
-            return flag;
+            return success;
         }
 
         public override bool ReadCard(FendaRelParm CardParm)
         {
-            bool flag = true;
+            bool success = true;
             int Snr = 0;
             System.Text.StringBuilder sbmsg = new StringBuilder();
             // M1Snr is cleared to 0 before the card is detected, so it only holds a serial number
@@ -405,7 +405,7 @@ namespace EvneTro.ZenvaRel
                     if (rf_card(IcDev, 1, ref Snr) != 0)
                     {
                         CardParm.Message = "请插卡后再执行此操作！";
-                        flag = false;
+                        success = false;
                     }
                     else
                     {
@@ -422,12 +422,12 @@ namespace EvneTro.ZenvaRel
                         if (rf_authentication_key(IcDev, 0, CardParm.CscM1sector * 4 + 3, keyData) != 0)
                         {
                             CardParm.Message = "校验客户密码KeyA失败！";
-                            flag = false;
+                            success = false;
                         }
                         else
                         {
                             // Only blocks sector*4+0 to sector*4+2 hold data, 3 × 16 = 48 bytes.
-                            // The trailer block is never read. A failed block sets flag false but
+                            // The trailer block is never read. A failed block sets success false but
                             // the loop still reads the rest.
                             for (int i = 0; i <= 2; i++)
                             {
@@ -435,7 +435,7 @@ namespace EvneTro.ZenvaRel
                                 if (rf_read(IcDev, CardParm.CscM1sector * 4 + i, bufffer) != 0)
                                 {
                                     CardParm.Message = "读取块" + (CardParm.CscM1sector * 4 + i).ToString() + "时错误！";
-                                    flag = false;
+                                    success = false;
                                 }
                                 else
                                 {
@@ -456,18 +456,18 @@ namespace EvneTro.ZenvaRel
                 }
                 else
                 {
-                    flag = false;
+                    success = false;
                 }
             }
             catch
             {
                 CardParm.Message = "读卡发生异常！";
-                flag = false;
+                success = false;
             }
             // ExitCard runs after both success and failure, so the reader is always closed after
             // each read and the next operation must call InitCard again.
             this.ExitCard(CardParm);
-            if (flag)
+            if (success)
             {
                 // Null padding bytes become spaces, so an empty or short card returns a
                 // space-padded string instead of embedded '\0' characters.
@@ -477,12 +477,12 @@ namespace EvneTro.ZenvaRel
             {
                 CardParm.OutValule = "";
             }
-            return flag;
+            return success;
         }
 
         public override bool WriteCard(FendaRelParm CardParm)
         {
-            bool flag = true;
+            bool success = true;
             int Snr = 0;
             if (CardParm.InputValule.Length <= 0)
             {
@@ -502,7 +502,7 @@ namespace EvneTro.ZenvaRel
                     if (rf_card(IcDev, 1, ref Snr) != 0)
                     {
                         CardParm.Message = "请插卡后再执行此操作！";
-                        flag = false;
+                        success = false;
                     }
                     else
                     {
@@ -516,7 +516,7 @@ namespace EvneTro.ZenvaRel
                         if (rf_authentication_key(IcDev, 0, CardParm.CscM1sector * 4 + 3, keyData) != 0)
                         {
                             CardParm.Message = "校验客户密码KeyA失败！";
-                            flag = false;
+                            success = false;
                         }
                         else
                         {
@@ -533,7 +533,7 @@ namespace EvneTro.ZenvaRel
                                 if (strPerson1.Length < 16)
                                 {
                                     CardParm.Message = "请正确输入数据，数据长度不对！";
-                                    flag = false;
+                                    success = false;
                                 }
                                 else
                                 {
@@ -544,7 +544,7 @@ namespace EvneTro.ZenvaRel
                                     if (rf_write(IcDev, CardParm.CscM1sector * 4 + i, sendBuff) != 0)
                                     {
                                         CardParm.Message = "写数据失败！";
-                                        flag = false;
+                                        success = false;
                                     }
                                 }
                             }
@@ -553,18 +553,18 @@ namespace EvneTro.ZenvaRel
                 }
                 else
                 {
-                    flag = false;
+                    success = false;
                 }
             }
             catch
             {
                 CardParm.Message = "写卡调用异常!";
-                flag = false;
+                success = false;
             }
             // The beep runs on every exit path, including failures, so it only shows that the
             // write attempt ended.
             this.BeepCard(CardParm);
-            return flag;
+            return success;
         }
 
         /// <summary>
@@ -575,7 +575,7 @@ namespace EvneTro.ZenvaRel
         /// <returns></returns>
         public override bool ChangeKey(FendaRelParm CardParm, String pwd = null)
         {
-            bool flag = true;
+            bool success = true;
             int staus = -1;
             try
             {
@@ -599,15 +599,15 @@ namespace EvneTro.ZenvaRel
                 if (staus != 0)
                 {
                     CardParm.Message = "IC卡客户库密码写入失败!" + staus.ToString();
-                    flag = false;
+                    success = false;
                 }
             }
             catch (Exception ex)
             {
                 CardParm.Message = "IC卡客户库密码写入异常!" + ex.Message;
-                flag = false;
+                success = false;
             }
-            return flag;
+            return success;
         }
 
         public override bool ClearCard(FendaRelParm CardParm)
@@ -620,7 +620,7 @@ namespace EvneTro.ZenvaRel
 
         public override bool RenewCard(FendaRelParm CardParm)
         {
-            bool flag = true;
+            bool success = true;
             try
             {
                 if (ClearCard(CardParm))
@@ -628,21 +628,21 @@ namespace EvneTro.ZenvaRel
                     // Any non-empty string selects the 0xFF key in ChangeKey, so the exact text
                     // here has no effect.
                     if (ChangeKey(CardParm, "fffffffffffff"))
-                        flag = true;
+                        success = true;
                     else
-                        flag = false;
+                        success = false;
                 }
                 else
                 {
-                    flag = false;
+                    success = false;
                 }
             }
             catch (Exception ex)
             {
                 CardParm.Message = "恢复初始化发生异常!" + ex.Message;
-                flag = false;
+                success = false;
             }
-            return flag;
+            return success;
         }
 
         public override bool ExitCard(FendaRelParm CardParm)
@@ -673,7 +673,7 @@ namespace EvneTro.ZenvaRel
 
         public override bool CheckPwd(FendaRelParm CardParm)
         {
-            bool flag = true;
+            bool success = true;
             int result = -1;
             int Snr = 0;
             try
@@ -690,7 +690,7 @@ namespace EvneTro.ZenvaRel
                     if (result != 0)
                     {
                         CardParm.Message = "请插卡后再执行此操作！";
-                        flag = false;
+                        success = false;
                     }
                     else
                     {
@@ -710,13 +710,13 @@ namespace EvneTro.ZenvaRel
                         if (result != 0)
                         {
                             CardParm.Message = "校验密码失败！";
-                            flag = false;
+                            success = false;
                         }
                     }
                 }
                 else
                 {
-                    flag = false;
+                    success = false;
                 }
                 // The password is restored only when no exception occurs. If one is thrown,
                 // PassWord stays replaced by the factory value.
@@ -725,9 +725,9 @@ namespace EvneTro.ZenvaRel
             catch
             {
                 CardParm.Message = "设备初始化失败,发生异常!";
-                flag = false;
+                success = false;
             }
-            return flag;
+            return success;
         }
 
         public override byte[] SwitchKey(FendaRelParm CardParm, byte[] key)
