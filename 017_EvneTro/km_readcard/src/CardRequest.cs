@@ -99,10 +99,10 @@ namespace km_readcard
             {
                 body = sr.ReadToEnd();
             }
-            Match b = Regex.Match(req.ContentType ?? "", "boundary=\"?([^\";]+)\"?");
-            if (b.Success)
+            Match boundary = Regex.Match(req.ContentType ?? "", "boundary=\"?([^\";]+)\"?");
+            if (boundary.Success)
             {
-                foreach (string part in body.Split(new[] { "--" + b.Groups[1].Value }, StringSplitOptions.None))
+                foreach (string part in body.Split(new[] { "--" + boundary.Groups[1].Value }, StringSplitOptions.None))
                 {
                     int head = part.IndexOf("\r\n\r\n");
                     Match name = Regex.Match(head < 0 ? "" : part.Substring(0, head), "name=\"?([^\";\r\n]+)\"?");
