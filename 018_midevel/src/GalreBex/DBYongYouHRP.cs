@@ -231,28 +231,28 @@ namespace midevel.GalreBex
                 // row. Each voucher therefore goes out exactly once, after its last detail row.
                 if ((fnum != fnumNew && SDArray != null) || (i + 1 == dt.Rows.Count))//判断是否整条
                 {
-                    String obj = JsonConvert.SerializeObject(SDArray);
+                    String json = JsonConvert.SerializeObject(SDArray);
 
-                    if (string.IsNullOrWhiteSpace(obj))
+                    if (string.IsNullOrWhiteSpace(json))
                     {
                         MideVelLog.WriteLog("转换json格式异常", "");
                         MessageBox.Show("转换json格式异常", "提示信息");
                         return false;
                     }
                     // The serialized password value is swapped for asterisks in the logged copy
-                    // only. The request body in obj still carries the real password. An empty or
+                    // only. The request body in json still carries the real password. An empty or
                     // null password skips the replacement.
-                    string logObj = string.IsNullOrEmpty(SDArray.password) ? obj : obj.Replace(JsonConvert.SerializeObject(SDArray.password), "\"******\"");
+                    string logObj = string.IsNullOrEmpty(SDArray.password) ? json : json.Replace(JsonConvert.SerializeObject(SDArray.password), "\"******\"");
                     MideVelLog.WriteLog("凭证日期[" + MideVelParm.VoucherDate + "]凭证[" + fnum.ToString() + "]请求地址：" + BaseURL + "", "");
                     MideVelLog.WriteLog("凭证日期[" + MideVelParm.VoucherDate + "]凭证[" + fnum.ToString() + "]上传串：" + logObj + "", "");
                     //开始推送凭证
                     RequestHelper helper = new RequestHelper();
                     // One synchronous POST per voucher, sent to the insert endpoint under HRP_url.
-                    string result = helper.Post(BaseURL, obj);
+                    string result = helper.Post(BaseURL, json);
                     MideVelLog.WriteLog("凭证日期[" + MideVelParm.VoucherDate + "]凭证[" + fnum.ToString() + "]返回结果：" + result + "", "");
 
                     //转换返回结果
-                    MideVelErrorForm fm = new MideVelErrorForm(result, obj);
+                    MideVelErrorForm fm = new MideVelErrorForm(result, json);
                     if (!fm.Sucess)
                     {
                         fm.ShowDialog();
@@ -738,9 +738,9 @@ namespace midevel.GalreBex
                     //判断是否整条,写入最后一条的文件头，同时重新开始下一条。
 
                     //开始处理表头
-                    String obj = Toxml(voucher_head,voucher_body);
+                    String xml = Toxml(voucher_head,voucher_body);
 
-                    if (string.IsNullOrWhiteSpace(obj))
+                    if (string.IsNullOrWhiteSpace(xml))
                     {
                         MideVelLog.WriteLog("转换XML格式异常", "");
                         MessageBox.Show("转换XML格式异常", "提示信息");
@@ -751,16 +751,16 @@ namespace midevel.GalreBex
                     // company code, then "@", then book code.
                     string BaseURL = _nc_url.TrimEnd('/')+ "/service/XChangeServlet?account="+ _nc_account+ "&receiver="+ _nc_company + "@"+ _nc_receive;
                     MideVelLog.WriteLog("凭证日期[" + MideVelParm.VoucherDate + "]凭证[" + fnum.ToString() + "]请求地址：" + BaseURL + "", "");
-                    MideVelLog.WriteLog("凭证日期[" + MideVelParm.VoucherDate + "]凭证[" + fnum.ToString() + "]上传串：" + obj + "", "");
+                    MideVelLog.WriteLog("凭证日期[" + MideVelParm.VoucherDate + "]凭证[" + fnum.ToString() + "]上传串：" + xml + "", "");
                     //开始推送凭证
                     RequestHelper helper = new RequestHelper();
                     // The XML is posted as one synchronous request. The reply is judged by the
                     // error form, the same way as for the JSON interface.
-                    string result = helper.Post(BaseURL, obj);
+                    string result = helper.Post(BaseURL, xml);
                     MideVelLog.WriteLog("凭证日期[" + MideVelParm.VoucherDate + "]凭证[" + fnum.ToString() + "]返回结果：" + result + "", "");
 
                     //转换返回结果
-                    MideVelErrorForm fm = new MideVelErrorForm(result, obj);
+                    MideVelErrorForm fm = new MideVelErrorForm(result, xml);
                     if (!fm.Sucess)
                     {
                         fm.ShowDialog();
