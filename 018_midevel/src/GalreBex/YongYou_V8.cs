@@ -43,13 +43,13 @@ namespace midevel.GalreBex
             // written; any other value falls through to the CSV path.
             if(MideVelParm.Conect_Yongy=="YES")
             {
-                string b= MideVelDao.UpadteToDatabase(dt);
+                string msg= MideVelDao.UpadteToDatabase(dt);
                 
                 // A non-blank string from UpadteToDatabase carries the error text; a blank one
                 // means the save worked.
-                if (b.Trim() != "")
+                if (msg.Trim() != "")
                 {
-                    MessageBox.Show("接口文件生成失败！"+b, "提示信息");
+                    MessageBox.Show("接口文件生成失败！"+msg, "提示信息");
                     return false;
                 }
                 MessageBox.Show("接口成功保存到数据库！", "提示信息");
