@@ -243,18 +243,18 @@ namespace EvneTro.ZenvaRel
                                         CardParm.Message = "校验客户密码KeyA失败！";
                                         bnResult = false;
                                     }else{
-                                        for (int aa = 0; aa <= 2; aa++)
+                                        for (int i = 0; i <= 2; i++)
                                         {
                                             byte[] inputValue = new byte[16];
                                             // Block index worked example: sector 2 gives blocks 8,
                                             // 9 and 10. The fourth block of the sector is never
                                             // touched.
-                                            iRet = dc_read(IcDev, CardParm.CscM1sector * 4 + aa, inputValue);
+                                            iRet = dc_read(IcDev, CardParm.CscM1sector * 4 + i, inputValue);
                                             // A failed block leaves bnResult false, but the loop
                                             // keeps reading the other blocks. The text already
                                             // collected is thrown away at the end of the method.
                                             if(iRet != 0){
-                                                CardParm.Message = "读取块" + (CardParm.CscM1sector * 4 + aa).ToString() + "时错误！";
+                                                CardParm.Message = "读取块" + (CardParm.CscM1sector * 4 + i).ToString() + "时错误！";
                                                 bnResult=false;
                                             }
                                             else
@@ -379,7 +379,7 @@ namespace EvneTro.ZenvaRel
                                         // Characters after the 48th are ignored on M1, and input
                                         // longer than 64 is cut to 64 bytes on 4442.
                                         string Result = CardParm.InputValule;
-                                        for (int aa = 0; aa <= 2; aa++)
+                                        for (int i = 0; i <= 2; i++)
                                         {
                                             string bsR = Result.Substring(0, 16);
                                             Result = Result.Substring(16, Result.Length - 16);
@@ -389,7 +389,7 @@ namespace EvneTro.ZenvaRel
                                             // each block stays exactly 16 bytes.
                                             byte[] bsV = System.Text.Encoding.ASCII.GetBytes(bsR);
 
-                                            iRet = dc_write(IcDev, CardParm.CscM1sector * 4 + aa, bsV);
+                                            iRet = dc_write(IcDev, CardParm.CscM1sector * 4 + i, bsV);
                                             // A failed block does not stop the loop. The remaining
                                             // blocks are still written, which can leave the sector
                                             // partly updated.

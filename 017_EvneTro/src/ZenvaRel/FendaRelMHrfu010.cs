@@ -391,7 +391,7 @@ namespace EvneTro.ZenvaRel
             Int32 intSnr = 0;
             // The text from the three blocks is collected here and copied to OutValule only if
             // every step succeeded.
-            System.Text.StringBuilder aa = new System.Text.StringBuilder();
+            System.Text.StringBuilder cardText = new System.Text.StringBuilder();
             M1Snr = intSnr;
             try
             {
@@ -443,7 +443,7 @@ namespace EvneTro.ZenvaRel
                                     // The 48 bytes are decoded as GB2312. This is how two-byte
                                     // Chinese text stored across a block is recovered.
                                     System.Text.Encoding gb = System.Text.Encoding.GetEncoding("gb2312");
-                                    aa.Append(gb.GetString(datac));
+                                    cardText.Append(gb.GetString(datac));
                                 }
                                 // A 30 ms pause comes between block reads. The reader is given
                                 // time after each command.
@@ -474,7 +474,7 @@ namespace EvneTro.ZenvaRel
             {
                 // NUL bytes from short or unwritten blocks are shown as spaces. On any failure the
                 // output is emptied so that partial data is never returned.
-                CardParm.OutValule = aa.ToString().Replace('\0', ' ');
+                CardParm.OutValule = cardText.ToString().Replace('\0', ' ');
             }
             else
             {
@@ -532,14 +532,14 @@ namespace EvneTro.ZenvaRel
                         }
                         else
                         {
-                            string aa = CardParm.InputValule;
+                            string dataLeft = CardParm.InputValule;
                             for (int j = 0; j <= 2; j++)
                             {
                                 // The input is consumed as many characters as fit in 16 bytes per
                                 // block for blocks sector*4 to sector*4+2. Only the first 48 bytes
                                 // reach the card. Anything longer is ignored.
-                                string bb = TakeBlock(ref aa);
-                                string datab = StrToHex(bb).PadRight(32, '0');
+                                string blockText = TakeBlock(ref dataLeft);
+                                string datab = StrToHex(blockText).PadRight(32, '0');
                                 // A failed block sets the message and the false result, but the
                                 // loop still goes on to the remaining blocks.
                                 if (datab.Length < 16)

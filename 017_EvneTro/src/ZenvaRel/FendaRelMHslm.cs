@@ -576,12 +576,12 @@ namespace EvneTro.ZenvaRel
 
                                 Encoding chs = Encoding.GetEncoding("gb2312");
                                 string KeyAtemp1 = chs.GetString(hexstr);
-                                string ss = chs.GetString(keys, 0, 12);
+                                string keyHex = chs.GetString(keys, 0, 12);
                                 // The new trailer text is key + the 8 access-condition characters
                                 // taken from position 12 of the old trailer + key again, so the
                                 // access bits read from the card are carried over unchanged while
                                 // both keys are replaced.
-                                KeyAtemp1 = ss + KeyAtemp1.Substring(12, 8) + ss;
+                                KeyAtemp1 = keyHex + KeyAtemp1.Substring(12, 8) + keyHex;
 
                                 keyb = Encoding.ASCII.GetBytes(KeyAtemp1);
                                 // The 32 hex characters are packed into the 16 trailer bytes.
