@@ -492,8 +492,8 @@ namespace midevel.GalreBex
             }
 
             strUrl = MideVelParm.YongyUrl + "/tplus/api/v2/doc/CreateBatch";
-            RequestHelper aa = new RequestHelper();
-            aa.PostYongy(strUrl, sJson, "application/json",ref errmsg);
+            RequestHelper helper = new RequestHelper();
+            helper.PostYongy(strUrl, sJson, "application/json",ref errmsg);
             // The post helper reports success by leaving errmsg as the text "null" in any case.
             // Any other text is logged and shown together with the JSON that was sent.
             if (errmsg.ToUpper() == "NULL")
