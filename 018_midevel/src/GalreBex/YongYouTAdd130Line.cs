@@ -39,232 +39,232 @@ namespace midevel.GalreBex
                 {"exauxacc7code", "String", "200"},{"exauxacc7name", "String", "200"},{"exauxacc8code", "String", "200"},{"exauxacc8name", "String", "200"},
                 {"exauxacc9code", "String", "200"},{"exauxacc9name", "String", "200"},{"exauxacc10code", "String", "200"},{"exauxacc10name", "String", "200"}};
 
-            string sf = "",s2="",s3="",s4="";
-            string tc ="",ssf = "", sfl = "";
-            bool ll = false;
-            var dx = MideVelDao.GetProjectTypeList(ref s2);
+            string sClient = "",errmsg="",sSup="",sAuxJobClass="";
+            string sFlowType ="",fobjname = "", fclsname = "";
+            bool bIsAux = false;
+            var dtPro = MideVelDao.GetProjectTypeList(ref errmsg);
 
             // The voucher classification names for project types 01 to 04 are what fclsnameN
             // values are compared against. A type that is missing leaves its name as an empty
             // string.
-            var dr = dx.Select("ProType_id = '01'");
-            if (dr.ToList().Count > 0)
+            var dtRow = dtPro.Select("ProType_id = '01'");
+            if (dtRow.ToList().Count > 0)
             {
-                sf = dr[0]["protype_voucher"].ToString().Trim();
+                sClient = dtRow[0]["protype_voucher"].ToString().Trim();
             }
-            dr = dx.Select("ProType_id = '02'");
-            if (dr.ToList().Count > 0)
+            dtRow = dtPro.Select("ProType_id = '02'");
+            if (dtRow.ToList().Count > 0)
             {
-                s3= dr[0]["protype_voucher"].ToString().Trim();
+                sSup= dtRow[0]["protype_voucher"].ToString().Trim();
             }
-            dr = dx.Select("ProType_id = '03'");
-            if (dr.ToList().Count > 0)
+            dtRow = dtPro.Select("ProType_id = '03'");
+            if (dtRow.ToList().Count > 0)
             {
-                s4 = dr[0]["protype_voucher"].ToString().Trim();
+                sAuxJobClass = dtRow[0]["protype_voucher"].ToString().Trim();
             }
-            dr = dx.Select("ProType_id = '04'"); //部门
-            if (dr.ToList().Count > 0)
+            dtRow = dtPro.Select("ProType_id = '04'"); //部门
+            if (dtRow.ToList().Count > 0)
             {
-                tc = dr[0]["protype_voucher"].ToString().Trim();
+                sFlowType = dtRow[0]["protype_voucher"].ToString().Trim();
             }
-            Rootobject sk = new Rootobject();
-            sk.dtos = new List<Dto>();
-            string df = "", s5="";
+            Rootobject root = new Rootobject();
+            root.dtos = new List<Dto>();
+            string sFEXP = "", sPreFEXP="";
             // This table is rebuilt on every export. It holds one row per voucher, mapping FlowId
             // to the external code sent.
             MideVelParm.YonyDTerr = new System.Data.DataTable();
             MideVelParm.YonyDTerr.Columns.Add("FlowId", Type.GetType("System.String"));
             MideVelParm.YonyDTerr.Columns.Add("Id", Type.GetType("System.String"));
-            int ff = 0;
+            int iCount = 0;
 
             DataTable dt = GetDgvToTable(dgv);
 
-            Dto gh = new Dto();
+            Dto dtos = new Dto();
 
             // Vouchers are cut only where "fexp" differs from the previous row, so rows must
             // arrive sorted or grouped by summary. A summary that reappears after a different one
             // starts a separate voucher.
-            foreach (DataRow dw in dt.Rows)
+            foreach (DataRow dr in dt.Rows)
             {
-                df = dw["fexp"].ToString();
-                if (df != s5)
+                sFEXP = dr["fexp"].ToString();
+                if (sFEXP != sPreFEXP)
                 {
-                    s5 = df;
+                    sPreFEXP = sFEXP;
                     // The first row has no finished voucher to flush. From then on, each change of
                     // summary adds the voucher built so far before starting the next one.
-                    if (dt.Rows.IndexOf(dw) != 0)
+                    if (dt.Rows.IndexOf(dr) != 0)
                     {
-                        ff = ff + 1;
-                        sk.dtos.Add(gh);
+                        iCount = iCount + 1;
+                        root.dtos.Add(dtos);
                     }
 
-                    gh = new Dto();
-                    gh.Entrys = new List<Entry>();
+                    dtos = new Dto();
+                    dtos.Entrys = new List<Entry>();
                     Guid guid = Guid.NewGuid();
                     // A GUID plus "HHmmssff" time text serves as the external code. Rows of
                     // YonyDTerr pair it with the grid's "fnum", which lets a reply that cites the
                     // external code be traced back to its flow.
-                    string vwg = guid.ToString()+ DateTime.Now.ToString("HHmmssff");
+                    string sId = guid.ToString()+ DateTime.Now.ToString("HHmmssff");
                     var row = MideVelParm.YonyDTerr.NewRow();
-                    row["FlowId"] = dw["fnum"].ToString();
-                    row["Id"] = vwg;
+                    row["FlowId"] = dr["fnum"].ToString();
+                    row["Id"] = sId;
                     MideVelParm.YonyDTerr.Rows.Add(row);
 
-                    gh.ExternalCode = vwg;
+                    dtos.ExternalCode = sId;
                     // This is sent as the string "true", not a JSON boolean.
-                    gh.ClearMoreAuxInfo = "true";
-                    gh.DocType = new Doctype();
-                    gh.DocType.Code = dw["fgroup"].ToString().Trim();
+                    dtos.ClearMoreAuxInfo = "true";
+                    dtos.DocType = new Doctype();
+                    dtos.DocType.Code = dr["fgroup"].ToString().Trim();
                     // All vouchers in one batch share the single date set in MideVelParm.
-                    gh.VoucherDate = MideVelParm.VoucherDate;
+                    dtos.VoucherDate = MideVelParm.VoucherDate;
                     // No attached document count is read from the grid, so every voucher is sent
                     // with 0.
-                    gh.AttachedVoucherNum = "0";
-                    gh.Memo = "";
+                    dtos.AttachedVoucherNum = "0";
+                    dtos.Memo = "";
                 }
 
 
-                Entry dd = new Entry();
-                dd.Summary = df;
+                Entry entry = new Entry();
+                entry.Summary = sFEXP;
 
-                dd.Account = new Account();
-                dd.Account.Code = dw["facctid"].ToString().Trim();
-                dd.Currency = new Currency();
+                entry.Account = new Account();
+                entry.Account.Code = dr["facctid"].ToString().Trim();
+                entry.Currency = new Currency();
                 // Every entry is sent in the currency code "RMB".
-                dd.Currency.Code = "RMB";
+                entry.Currency.Code = "RMB";
 
                 // Only "D" counts as debit; any other value of fdc is taken as credit. The unused
                 // side stays null. Convert.ToDecimal throws on an empty or non-numeric amount,
                 // which ends the whole export.
-                if (dw["fdc"].ToString() == "D")
+                if (dr["fdc"].ToString() == "D")
                 {
                     // For example, 1234.5 is sent as "1234.50".
-                    dd.AmountDr = Convert.ToDecimal(dw["fdebit"].ToString()).ToString("0.00");
+                    entry.AmountDr = Convert.ToDecimal(dr["fdebit"].ToString()).ToString("0.00");
                 }
                 else
                 {
-                    dd.AmountCr = Convert.ToDecimal(dw["fcredit"].ToString()).ToString("0.00");
+                    entry.AmountCr = Convert.ToDecimal(dr["fcredit"].ToString()).ToString("0.00");
                 }
 
                 // All matched codes for one line share a single Auxinfo object, so a line carries
                 // at most one customer, one department and one ExAuxAcc1.
-                Auxinfo pz = new Auxinfo();
-                ll = false;
+                Auxinfo aux = new Auxinfo();
+                bIsAux = false;
                 // This checks up to five classification pairs (fclsname1..5 and fobjid1..5). It
                 // stops at the first missing fobjidN column, so the pairs must be numbered without
                 // gaps.
-                for (int num = 1; num <= 5; num++)
+                for (int i = 1; i <= 5; i++)
                 {
-                    if(dt.Columns.Contains("fobjid"+ num) == false)
+                    if(dt.Columns.Contains("fobjid"+ i) == false)
                     {
                         break;
                     }
-                    sfl = dw["fclsname" + num].ToString().Trim();
-                    ssf = dw["fobjid" + num].ToString().Trim();
-                    if (string.IsNullOrEmpty(sfl))
+                    fclsname = dr["fclsname" + i].ToString().Trim();
+                    fobjname = dr["fobjid" + i].ToString().Trim();
+                    if (string.IsNullOrEmpty(fclsname))
                     {
                         continue;
                     }
                     // Customer and supplier classifications both go into AuxAccCustomer. If a row
                     // has several pairs of the same kind, the later pair's code overwrites the
                     // earlier one.
-                    if (sfl == sf || sfl == s3) //客户 供应商
+                    if (fclsname == sClient || fclsname == sSup) //客户 供应商
                     {
-                        if (pz.AuxAccCustomer == null)
+                        if (aux.AuxAccCustomer == null)
                         {
-                            pz.AuxAccCustomer = new Auxacccustomer();
+                            aux.AuxAccCustomer = new Auxacccustomer();
                         }
-                        pz.AuxAccCustomer.Code = ssf;
-                        ll = true;
+                        aux.AuxAccCustomer.Code = fobjname;
+                        bIsAux = true;
                     }
-                    else if(sfl == tc) //部门
+                    else if(fclsname == sFlowType) //部门
                     {
-                        if (pz.AuxAccDepartment == null)
+                        if (aux.AuxAccDepartment == null)
                         {
-                            pz.AuxAccDepartment = new Auxaccdepartment();
+                            aux.AuxAccDepartment = new Auxaccdepartment();
                         }
-                        pz.AuxAccDepartment.Code = ssf;
-                        ll = true;
+                        aux.AuxAccDepartment.Code = fobjname;
+                        bIsAux = true;
                     }
-                    else if(sfl == s4)
+                    else if(fclsname == sAuxJobClass)
                     {
-                        if (pz.ExAuxAcc1 == null)
+                        if (aux.ExAuxAcc1 == null)
                         {
-                            pz.ExAuxAcc1 = new Exauxacc1();
+                            aux.ExAuxAcc1 = new Exauxacc1();
                         }
-                        pz.ExAuxAcc1.Code = ssf;
-                        ll = true;
+                        aux.ExAuxAcc1.Code = fobjname;
+                        bIsAux = true;
                     }
                 }
                 
                 // AuxInfos stays null when no classification matched. Newtonsoft.Json then writes
                 // it as null rather than an empty list, because Entry has no ignore attribute.
-                if(ll)
+                if(bIsAux)
                 {
-                    if(dd.AuxInfos == null)
+                    if(entry.AuxInfos == null)
                     {
-                        dd.AuxInfos = new List<Auxinfo>();
+                        entry.AuxInfos = new List<Auxinfo>();
                     }
-                    dd.AuxInfos.Add(pz);
+                    entry.AuxInfos.Add(aux);
                 }
 
-                gh.Entrys.Add(dd);
+                dtos.Entrys.Add(entry);
 
                 // The last row always flushes the open voucher, because no later change of summary
                 // will. With an empty grid the loop never runs and an empty dtos list is sent.
-                if (dt.Rows.IndexOf(dw) == dt.Rows.Count - 1)
+                if (dt.Rows.IndexOf(dr) == dt.Rows.Count - 1)
                 {
-                    sk.dtos.Add(gh);
+                    root.dtos.Add(dtos);
                 }
             }
 
-            string sfd = JsonConvert.SerializeObject(sk);
+            string sJson = JsonConvert.SerializeObject(root);
 
-            if (string.IsNullOrWhiteSpace(sfd))
+            if (string.IsNullOrWhiteSpace(sJson))
             {
                 MessageBox.Show("转换json格式异常", "提示信息");
                 return re;
             }
 
-            string tag = "", sdj = "", sdj2 = "", sd3 = "";
+            string key = "", secret = "", token = "", url = "";
             // Credentials are refreshed before each upload. They are stored both in memory and in
             // the ini file, so later runs start from the newest token. If the refresh fails,
-            // nothing is sent, and s2 holds the message that is shown.
-            if (MideVelDao.GetYongyToken("Check", "Tplus", MideVelParm.YongyOrigid, ref tag, ref sdj, ref sdj2, ref sd3, ref s2))
+            // nothing is sent, and errmsg holds the message that is shown.
+            if (MideVelDao.GetYongyToken("Check", "Tplus", MideVelParm.YongyOrigid, ref key, ref secret, ref token, ref url, ref errmsg))
             {
-                MideVelParm.YongyAppkey = tag;
-                MideVelParm.YongyUrl = sd3;
-                MideVelParm.YongyOpenToken = sdj2;
-                MideVelParm.YongyAppsecret = sdj;
-                MideVelIniFile ls = new MideVelIniFile(MideVelParm.FileDir + "\\MideVel.ini");
-                ls.WriteString("app_env", "YongyAppkey", MideVelParm.YongyAppkey);
-                ls.WriteString("app_env", "YongyAppsecret", MideVelParm.YongyAppsecret);
-                ls.WriteString("app_env", "YongyOpenToken", MideVelParm.YongyOpenToken);
-                ls.WriteString("app_env", "YongyUrl", MideVelParm.YongyUrl);
+                MideVelParm.YongyAppkey = key;
+                MideVelParm.YongyUrl = url;
+                MideVelParm.YongyOpenToken = token;
+                MideVelParm.YongyAppsecret = secret;
+                MideVelIniFile km_iniFile = new MideVelIniFile(MideVelParm.FileDir + "\\MideVel.ini");
+                km_iniFile.WriteString("app_env", "YongyAppkey", MideVelParm.YongyAppkey);
+                km_iniFile.WriteString("app_env", "YongyAppsecret", MideVelParm.YongyAppsecret);
+                km_iniFile.WriteString("app_env", "YongyOpenToken", MideVelParm.YongyOpenToken);
+                km_iniFile.WriteString("app_env", "YongyUrl", MideVelParm.YongyUrl);
             }
             else
             {
-                MessageBox.Show(s2, "提示信息");
+                MessageBox.Show(errmsg, "提示信息");
                 return re;
             }
 
             // The upload address is built only after the refresh, because the refresh may replace
             // YongyUrl.
-            string url = MideVelParm.YongyUrl + "/tplus/api/v2/doc/CreateBatch";
+            string strUrl = MideVelParm.YongyUrl + "/tplus/api/v2/doc/CreateBatch";
 
-            RequestHelper qrq = new RequestHelper();
-            MideVelLog.WriteLog("UpdateData 请求:" + url, "");
-            qrq.PostYongy(url, sfd, "application/json", ref s2);
+            RequestHelper helper = new RequestHelper();
+            MideVelLog.WriteLog("UpdateData 请求:" + strUrl, "");
+            helper.PostYongy(strUrl, sJson, "application/json", ref errmsg);
             // A reply of "null", in any letter case, is the only outcome treated as success. Any
             // other text is logged and shown next to the JSON that was sent.
-            if (s2.ToUpper() == "NULL")
+            if (errmsg.ToUpper() == "NULL")
             {
                 re = true;
             }
             else
             {
-                MideVelLog.WriteLog("UpdateData 返回:" + s2, "");
-                MideVelErrorForm erf = new MideVelErrorForm(s2, sfd);
+                MideVelLog.WriteLog("UpdateData 返回:" + errmsg, "");
+                MideVelErrorForm erf = new MideVelErrorForm(errmsg, sJson);
                 erf.ShowDialog();
             }
             return re;
