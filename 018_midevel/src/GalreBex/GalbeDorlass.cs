@@ -236,9 +236,9 @@ namespace midevel.GalreBex
                     case ".CSV":
                         // CSV reports failure through the error string rather than by file
                         // existence, because a half-written file could still exist.
-                        string reer = "";
-                        DatatableToCSVFile(dt, filename, ref reer);
-                        if (reer.Length > 0)
+                        string err = "";
+                        DatatableToCSVFile(dt, filename, ref err);
+                        if (err.Length > 0)
                         { result = -1; }
                         else
                         { result = 1; }

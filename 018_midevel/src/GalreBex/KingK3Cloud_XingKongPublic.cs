@@ -542,21 +542,21 @@ namespace midevel.GalreBex
         /// </summary>
         public static bool WriteTxt(string path, string data)
         {
-            bool flag = false;
+            bool success = false;
             try
             {
                 StreamWriter streamWriter = new StreamWriter(path, false, Encoding.GetEncoding("utf-8"));
                 streamWriter.Write(data);
                 streamWriter.Flush();
                 streamWriter.Close();//关闭StreamWriter对象
-                flag = true;
+                success = true;
 
             }
             catch (Exception ex)
             {
                 MideVelLog.WriteLog("写文本错误:" + path + ex.Message, "", null);
             }
-            return flag;
+            return success;
         }
         /// <summary> 
         /// 读取文本内容 
