@@ -15,7 +15,7 @@ namespace midevel.EasImport
         /// <summary>
         /// Shared across instances so the session cookie from Login is sent with the import call.
         /// </summary>
-        public static CookieContainer c = new CookieContainer();
+        public static CookieContainer cookies = new CookieContainer();
         EASLoginProxyService easLoginService;
         private string loginUser, loginSlnName, loginDcName, loginLanguage;
 
@@ -25,7 +25,7 @@ namespace midevel.EasImport
             easLoginService = new EASLoginProxyService(wsdataURL);
             // Turns off the 100-continue handshake so the request body is sent at once.
             System.Net.ServicePointManager.Expect100Continue = false; //解决（基础连接已经关闭: 接收时发生错误）
-            easLoginService.CookieContainer = c;
+            easLoginService.CookieContainer = cookies;
             WSContext wsContext = easLoginService.login(user, password, slnName, dcName, language, dbType, authPattern);
             loginUser = user; loginSlnName = slnName; loginDcName = dcName; loginLanguage = language;
             string sessionId = wsContext.sessionId == null ? "" : wsContext.sessionId.ToString();
@@ -48,7 +48,7 @@ namespace midevel.EasImport
             // The caller passes the session id from Login here, despite the parameter's name.
             msh.SessionId = UserName;
             wsService.soapHeader = msh;
-            wsService.CookieContainer = Data1.c;
+            wsService.CookieContainer = Data1.cookies;
             try
             {
                 result = (string[])wsService.importVoucher(voucherList.ToArray(), 0, 0, 0);
