@@ -51,8 +51,8 @@ namespace midevel.EasImport
             wsService.CookieContainer = Data1.cookies;
             try
             {
-                result = (string[])wsService.importVoucher(voucherList.ToArray(), 0, 0, 0);
-                try { easLoginService.logout(loginUser, loginSlnName, loginDcName, loginLanguage); } catch (Exception) { return (String[])result; }
+                result = wsService.importVoucher(voucherList.ToArray(), 0, 0, 0);
+                try { easLoginService.logout(loginUser, loginSlnName, loginDcName, loginLanguage); } catch (Exception) { return result; }
             }
             catch (Exception ex)
             {
@@ -61,7 +61,7 @@ namespace midevel.EasImport
                 result = new string[] { "-0001||" + ex.ToString() + "||0||0||0||00" };
                 easLoginService.logout(loginUser, loginSlnName, loginDcName, loginLanguage);
             }
-            return (String[])result;
+            return result;
         }
     }
 
