@@ -316,11 +316,11 @@ namespace EvneTro.ChangeCardAll
                         // other operation uses mode 0, and ReadCard authenticates with mode 0.
                         if (CardParm.OperType == "CscPwd")
                         {
-                            status = rf_load_key(this.IcDev, 1, (int)CardParm.ChangeCscM1sector, keyB);
+                            status = rf_load_key(this.IcDev, 1, CardParm.ChangeCscM1sector, keyB);
                         }
                         else
                         {
-                            status = rf_load_key(this.IcDev, 0, (int)CardParm.ChangeCscM1sector, keyB);
+                            status = rf_load_key(this.IcDev, 0, CardParm.ChangeCscM1sector, keyB);
                         }
                         if (status != 0)
                         {
@@ -393,7 +393,7 @@ namespace EvneTro.ChangeCardAll
                         else
                         {
                             this.M1Snr = status;
-                            if (rf_authentication(this.IcDev, 0, (int)CardParm.ChangeCscM1sector) != 0)
+                            if (rf_authentication(this.IcDev, 0, CardParm.ChangeCscM1sector) != 0)
                             {
                                 CardParm.Message = "校验客户密码KeyA失败！";
                                 success = false;
@@ -543,7 +543,7 @@ namespace EvneTro.ChangeCardAll
                     else
                     {
                         this.M1Snr = status;
-                        if (rf_authentication(this.IcDev, 0, (int)CardParm.ChangeCscM1sector) != 0)
+                        if (rf_authentication(this.IcDev, 0, CardParm.ChangeCscM1sector) != 0)
                         {
                             CardParm.Message = "校验客户密码KeyA失败！";
                             success = false;

@@ -211,7 +211,7 @@ namespace EvneTro.ChangeCardAll
                 StringBuilder strRet = new StringBuilder();
                 // M1Snr is cleared before any card is found, so a failed read leaves it at 0 and
                 // not at the last card's serial.
-                M1Snr = (int)iRet;
+                M1Snr = iRet;
                 try
                 {
                     if (InitCard(CardParm))
@@ -225,7 +225,7 @@ namespace EvneTro.ChangeCardAll
                         }
                         else
                         {
-                            M1Snr = (int)iRet;
+                            M1Snr = iRet;
                             // Authentication uses key mode 0 on the configured sector, which
                             // matches the customer key loaded into slot 0 by InitCard.
                             if (rf_authentication(IcDev, 0, CardParm.ChangeCscM1sector) != 0)
@@ -244,9 +244,9 @@ namespace EvneTro.ChangeCardAll
                                     // A failed block sets the error but the loop goes on. The
                                     // later blocks are still read and joined, yet RetBoo stays
                                     // false and the output is cleared.
-                                    if (rf_read(IcDev, (int)CardParm.ChangeCscM1sector * 4 + i, databuff) != 0)
+                                    if (rf_read(IcDev, CardParm.ChangeCscM1sector * 4 + i, databuff) != 0)
                                     {
-                                        CardParm.Message = "读取块" + ((int)CardParm.ChangeCscM1sector * 4 + i).ToString() + "时错误！";
+                                        CardParm.Message = "读取块" + (CardParm.ChangeCscM1sector * 4 + i).ToString() + "时错误！";
                                         RetBoo = false;
                                     }
                                     else
@@ -332,7 +332,7 @@ namespace EvneTro.ChangeCardAll
             int currSector = 1;
             string[] str = { "", "", "", "" };
             StringBuilder strRet = new StringBuilder();
-            M1Snr = (int)iRet;
+            M1Snr = iRet;
             try
             {
                 // The sector is changed on CardParm itself, because InitCard loads the keys for
@@ -355,7 +355,7 @@ namespace EvneTro.ChangeCardAll
                     }
                     else
                     {
-                        M1Snr = (int)iRet;
+                        M1Snr = iRet;
                         if (rf_authentication(IcDev, 0, CardParm.ChangeCscM1sector) != 0)
                         {
                             CardParm.Message = "校验客户密码KeyA失败！";
@@ -366,9 +366,9 @@ namespace EvneTro.ChangeCardAll
                             for (int i = 0; i <= 2; i++)
                             {
                                 byte[] databuff = new byte[16];
-                                if (rf_read(IcDev, (int)CardParm.ChangeCscM1sector * 4 + i, databuff) != 0)
+                                if (rf_read(IcDev, CardParm.ChangeCscM1sector * 4 + i, databuff) != 0)
                                 {
-                                    CardParm.Message = "读取块" + ((int)CardParm.ChangeCscM1sector * 4 + i).ToString() + "时错误！";
+                                    CardParm.Message = "读取块" + (CardParm.ChangeCscM1sector * 4 + i).ToString() + "时错误！";
                                     RetBoo = false;
                                 }
                                 else

@@ -192,7 +192,7 @@ namespace EvneTro.ChangeCardAll
                 StringBuilder strRet = new StringBuilder();
                 // M1Snr is reset to 0 before any card is found, so a failed read leaves no serial
                 // from an earlier card.
-                M1Snr = (int)iRet;
+                M1Snr = iRet;
                 try
                 {
                     if (InitCard(CardParm))
@@ -206,7 +206,7 @@ namespace EvneTro.ChangeCardAll
                         }
                         else
                         {
-                            M1Snr = (int)iRet;
+                            M1Snr = iRet;
                             if (rf_authentication(IcDev, 0, CardParm.ChangeCscM1sector) != 0)
                             {
                                 CardParm.Message = "校验客户密码KeyA失败！";
@@ -222,9 +222,9 @@ namespace EvneTro.ChangeCardAll
                                     // A failed block does not stop the loop. The other blocks are
                                     // still read, but the result is later discarded because RetBoo
                                     // is false.
-                                    if (rf_read(IcDev, (int)CardParm.ChangeCscM1sector * 4 + i, databuff) != 0)
+                                    if (rf_read(IcDev, CardParm.ChangeCscM1sector * 4 + i, databuff) != 0)
                                     {
-                                        CardParm.Message = "读取块" + ((int)CardParm.ChangeCscM1sector * 4 + i).ToString() + "时错误！";
+                                        CardParm.Message = "读取块" + (CardParm.ChangeCscM1sector * 4 + i).ToString() + "时错误！";
                                         RetBoo = false;
                                     }
                                     else
@@ -313,7 +313,7 @@ namespace EvneTro.ChangeCardAll
             int currSector = 1;
             string[] str = { "", "", "", "" };
             StringBuilder strRet = new StringBuilder();
-            M1Snr = (int)iRet;
+            M1Snr = iRet;
             try
             {
                 // The sector is changed on CardParm because InitCard loads the keys for that
@@ -336,7 +336,7 @@ namespace EvneTro.ChangeCardAll
                     }
                     else
                     {
-                        M1Snr = (int)iRet;
+                        M1Snr = iRet;
                         if (rf_authentication(IcDev, 0, CardParm.ChangeCscM1sector) != 0)
                         {
                             CardParm.Message = "校验客户密码KeyA失败！";
@@ -347,9 +347,9 @@ namespace EvneTro.ChangeCardAll
                             for (int i = 0; i <= 2; i++)
                             {
                                 byte[] databuff = new byte[16];
-                                if (rf_read(IcDev, (int)CardParm.ChangeCscM1sector * 4 + i, databuff) != 0)
+                                if (rf_read(IcDev, CardParm.ChangeCscM1sector * 4 + i, databuff) != 0)
                                 {
-                                    CardParm.Message = "读取块" + ((int)CardParm.ChangeCscM1sector * 4 + i).ToString() + "时错误！";
+                                    CardParm.Message = "读取块" + (CardParm.ChangeCscM1sector * 4 + i).ToString() + "时错误！";
                                     RetBoo = false;
                                 }
                                 else

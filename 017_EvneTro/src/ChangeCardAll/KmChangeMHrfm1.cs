@@ -147,7 +147,7 @@ namespace EvneTro.ChangeCardAll
                 try{
                 if (InitCard(CardParm))
                 {
-                    if(rf_card((int)IcDev, 1, ref cardnumber)!=0)
+                    if(rf_card(IcDev, 1, ref cardnumber)!=0)
                     {
                        CardParm.Message = "请插卡后再执行此操作！";
                        ibResult = false;
@@ -175,7 +175,7 @@ namespace EvneTro.ChangeCardAll
                         }
                         // Mode 0 authenticates with key A against the sector trailer: block
                         // sector*4+3, for example sector 2 gives block 11.
-                        if (rf_authentication_key((int)IcDev, 0,CardParm.ChangeCscM1sector*4+3, ckeya) != 0)
+                        if (rf_authentication_key(IcDev, 0,CardParm.ChangeCscM1sector*4+3, ckeya) != 0)
                         {
                             CardParm.Message = "校验客户密码KeyA失败！";
                             ibResult = false;
@@ -188,7 +188,7 @@ namespace EvneTro.ChangeCardAll
                             for (int i = 0; i <= 2; i++)
                             {
                                 byte[] i161 = new byte[16];
-                                if (rf_read((int)IcDev, CardParm.ChangeCscM1sector * 4 + i, i161) != 0)
+                                if (rf_read(IcDev, CardParm.ChangeCscM1sector * 4 + i, i161) != 0)
                                 {
                                     CardParm.Message = "读取块" + (CardParm.ChangeCscM1sector * 4 + i).ToString() + "时错误！";
                                     ibResult = false;
@@ -296,7 +296,7 @@ namespace EvneTro.ChangeCardAll
                 }
                 if (InitCard(CardParm))
                 {
-                    if(rf_card((int)IcDev, 1, ref cardnumber)!=0)
+                    if(rf_card(IcDev, 1, ref cardnumber)!=0)
                     {
                        CardParm.Message = "请插卡后再执行此操作！";
                        ibResult = false;
@@ -316,7 +316,7 @@ namespace EvneTro.ChangeCardAll
                         {
                             ckeya = System.Text.Encoding.ASCII.GetBytes(CardParm.ChangePassWord);
                         } 
-                        if (rf_authentication_key((int)IcDev, 0,CardParm.ChangeCscM1sector*4+3, ckeya) != 0)
+                        if (rf_authentication_key(IcDev, 0,CardParm.ChangeCscM1sector*4+3, ckeya) != 0)
                         {
                             CardParm.Message = "校验客户密码KeyA失败！";
                             ibResult = false;
@@ -326,7 +326,7 @@ namespace EvneTro.ChangeCardAll
                             for (int i = 0; i <= 2; i++)
                             {
                                 byte[] i161 = new byte[16];
-                                if (rf_read((int)IcDev, CardParm.ChangeCscM1sector * 4 + i, i161) != 0)
+                                if (rf_read(IcDev, CardParm.ChangeCscM1sector * 4 + i, i161) != 0)
                                 {
                                     CardParm.Message = "读取块" + (CardParm.ChangeCscM1sector * 4 + i).ToString() + "时错误！";
                                     ibResult = false;
