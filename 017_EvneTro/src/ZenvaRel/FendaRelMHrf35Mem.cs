@@ -252,7 +252,7 @@ namespace EvneTro.ZenvaRel
                     // variant. The customer key below then goes through the raw-byte rf_load_key,
                     // so the two paths expect different key formats.
                     rc = rf_load_key_hex(IcDev, 1, CardParm.CscM1sector, rfkeyDel);
-                    if (rc != (Int16)0)
+                    if (rc != 0)
                     {
                         CardParm.Message = "装载出厂密码KeyA失败！";
                         IntInitCard = false;
@@ -289,7 +289,7 @@ namespace EvneTro.ZenvaRel
                         {
                             rc = rf_load_key(IcDev, 0, CardParm.CscM1sector, rfkey);
                         }
-                        if (rc != (Int16)0)
+                        if (rc != 0)
                         {
                             CardParm.Message = "装载客户密码KeyA失败！";
                             IntInitCard = false;
@@ -399,7 +399,7 @@ namespace EvneTro.ZenvaRel
                 {
                     // rf_card with mode 1 finds the card and returns its serial number in one
                     // call, with no separate request, anticoll or select steps.
-                    if (rf_card(IcDev, 1, ref (M1Snr)) != (Int16)0)
+                    if (rf_card(IcDev, 1, ref (M1Snr)) != 0)
                     {
                         CardParm.Message = "请插卡后再执行此操作！";
                         ReadCardBoolean = false;
@@ -409,7 +409,7 @@ namespace EvneTro.ZenvaRel
                         this.M1Snr = M1Snr;     //卡序列号给成员变量赋值
                         // Mode 0 authenticates the sector with the key InitCard put into slot 0.
                         // When OperType is "CscPwd", InitCard filled slot 1 instead.
-                        if (rf_authentication(IcDev, 0, CardParm.CscM1sector) != (Int16)0)//第二套密钥, 0RF_KEYA, 1RF_KEYB)
+                        if (rf_authentication(IcDev, 0, CardParm.CscM1sector) != 0)//第二套密钥, 0RF_KEYA, 1RF_KEYB)
                         {
                             CardParm.Message = "校验客户密码KeyA失败！";
                             ReadCardBoolean = false;
