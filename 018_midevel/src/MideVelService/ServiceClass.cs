@@ -45,23 +45,23 @@ namespace midevel.MideVelService
             // Placeholders in the settings file are swapped for the customer and branch numbers
             // before values are split.
             sqlStr = sqlStr.Replace("kmkmkm", MideVelParm.XLSCustNo).Replace("bn999", MideVelParm.BranchNo);
-            string[] x1 = sqlStr.Substring(sqlStr.IndexOf("(") + 1, sqlStr.IndexOf(")") - sqlStr.IndexOf("(") - 1 ).Split(',');
+            string[] columns = sqlStr.Substring(sqlStr.IndexOf("(") + 1, sqlStr.IndexOf(")") - sqlStr.IndexOf("(") - 1 ).Split(',');
             // Values run from "values" to the first ";", with all spaces and quotes removed, so no
             // value can contain a space, comma, parenthesis or semicolon.
-            string[] x2 = sqlStr.Substring(sqlStr.ToLower().IndexOf("values") + 6, sqlStr.IndexOf(";") - (sqlStr.ToLower().IndexOf("values") + 6)).Replace(" ", "").Replace("'", "").Split(')');
+            string[] groups = sqlStr.Substring(sqlStr.ToLower().IndexOf("values") + 6, sqlStr.IndexOf(";") - (sqlStr.ToLower().IndexOf("values") + 6)).Replace(" ", "").Replace("'", "").Split(')');
             List<Dictionary<string, object>> list = new List<Dictionary<string, object>>();
-            for (int i = 0; i < x2.Length; i++)
+            for (int i = 0; i < groups.Length; i++)
             {
                 Dictionary<string, object> spr = new Dictionary<string, object>();
-                x2[i] = x2[i].Replace(",(", "").Replace("(", "");
+                groups[i] = groups[i].Replace(",(", "").Replace("(", "");
                 // Skips the empty piece left after the last ")"; a group with fewer values than
                 // columns throws an index error.
-                if (x2[i].Length > 1)
+                if (groups[i].Length > 1)
                 {
-                    string[] x3 = x2[i].Split(',');
-                    for (int j = 0; j < x1.Length; j++)
+                    string[] values = groups[i].Split(',');
+                    for (int j = 0; j < columns.Length; j++)
                     {
-                        spr.Add(x1[j].Trim(), x3[j]);
+                        spr.Add(columns[j].Trim(), values[j]);
                     }
                     list.Add(spr);
                 }
