@@ -134,9 +134,9 @@ namespace EvneTro.ZenvaRel
                 if (IcDev >= 0) { bnResult = true; }
                 else { CardParm.Message = "设备初始化失败!"; bnResult = false; }
             }
-            catch (Exception x1)
+            catch (Exception ex)
             {
-                CardParm.Message = "设备初始化失败,发生异常!" + x1.ToString();
+                CardParm.Message = "设备初始化失败,发生异常!" + ex.ToString();
                 bnResult = false;
             }
 
@@ -675,7 +675,7 @@ namespace EvneTro.ZenvaRel
                     else { bnResult = false; }
                 } else {bnResult = false;}
             }
-            catch (Exception x1) { CardParm.Message = "恢复初始化发生异常!" + x1.Message; bnResult = false; }
+            catch (Exception ex) { CardParm.Message = "恢复初始化发生异常!" + ex.Message; bnResult = false; }
             return bnResult;
         }
         /// <summary>
