@@ -363,7 +363,7 @@ namespace EvneTro.ChangeCardAll
         public override bool ReadCard(EvneTro.FendaRelParm CardParm)
         {
             bool success = true;
-            int status = 0;
+            int snr = 0;
             string[] sContent = new string[4] { "", "", "", "" };
             // The "百威" POS keeps the card number and the balance in separate sectors, so it uses
             // two reads; the balance is read only if the card number was read successfully.
@@ -378,21 +378,21 @@ namespace EvneTro.ChangeCardAll
             else
             {
                 StringBuilder sb = new StringBuilder();
-                this.M1Snr = status;
+                this.M1Snr = snr;
                 try
                 {
                     if (this.InitCard(CardParm))
                     {
-                        // rf_card returns the card serial number through status, which is saved in
+                        // rf_card returns the card serial number through snr, which is saved in
                         // M1Snr.
-                        if (rf_card(this.IcDev, 1, ref status) != 0)
+                        if (rf_card(this.IcDev, 1, ref snr) != 0)
                         {
                             CardParm.Message = "请插卡后再执行此操作！";
                             success = false;
                         }
                         else
                         {
-                            this.M1Snr = status;
+                            this.M1Snr = snr;
                             if (rf_authentication(this.IcDev, 0, CardParm.ChangeCscM1sector) != 0)
                             {
                                 CardParm.Message = "校验客户密码KeyA失败！";
@@ -513,11 +513,11 @@ namespace EvneTro.ChangeCardAll
         public override bool ReadCardZbw(EvneTro.FendaRelParm CardParm,string type)
         {
             bool success = true;
-            int status = 0;
+            int snr = 0;
             int arg = 1;
             string[] sContent = new string[4] { "", "", "", "" };
             StringBuilder sb = new StringBuilder();
-            this.M1Snr = status;
+            this.M1Snr = snr;
             try
             {
                 // The caller's sector is saved and then replaced with sector 1 for "cardno" and
@@ -535,14 +535,14 @@ namespace EvneTro.ChangeCardAll
                 // before initialization.
                 if (this.InitCard(CardParm))
                 {
-                    if (rf_card(this.IcDev, 1, ref status) != 0)
+                    if (rf_card(this.IcDev, 1, ref snr) != 0)
                     {
                         CardParm.Message = "请插卡后再执行此操作！";
                         success = false;
                     }
                     else
                     {
-                        this.M1Snr = status;
+                        this.M1Snr = snr;
                         if (rf_authentication(this.IcDev, 0, CardParm.ChangeCscM1sector) != 0)
                         {
                             CardParm.Message = "校验客户密码KeyA失败！";

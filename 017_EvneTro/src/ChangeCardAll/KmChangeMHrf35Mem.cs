@@ -194,7 +194,7 @@ namespace EvneTro.ChangeCardAll
         public override bool ReadCard(FendaRelParm CardParm)
         {
             bool RetBoo = true;
-            int iRet = 0;
+            int snr = 0;
             string[] str = { "", "", "", "" };
             // For this brand the card number and the balance sit in two sectors. The balance read
             // runs only if the card-number read succeeded.
@@ -211,21 +211,21 @@ namespace EvneTro.ChangeCardAll
                 StringBuilder strRet = new StringBuilder();
                 // M1Snr is cleared before any card is found, so a failed read leaves it at 0 and
                 // not at the last card's serial.
-                M1Snr = iRet;
+                M1Snr = snr;
                 try
                 {
                     if (InitCard(CardParm))
                     {
-                        // rf_card finds the card and returns its serial in iRet. A non-zero return
+                        // rf_card finds the card and returns its serial in snr. A non-zero return
                         // means no card is in the field.
-                        if (rf_card(IcDev, 1, ref iRet) != 0)
+                        if (rf_card(IcDev, 1, ref snr) != 0)
                         {
                             CardParm.Message = "请插卡后再执行此操作！";
                             RetBoo = false;
                         }
                         else
                         {
-                            M1Snr = iRet;
+                            M1Snr = snr;
                             // Authentication uses key mode 0 on the configured sector, which
                             // matches the customer key loaded into slot 0 by InitCard.
                             if (rf_authentication(IcDev, 0, CardParm.ChangeCscM1sector) != 0)
@@ -328,11 +328,11 @@ namespace EvneTro.ChangeCardAll
         public override bool ReadCardZbw(FendaRelParm CardParm, string type)
         {
             bool RetBoo = true;
-            int iRet = 0;
+            int snr = 0;
             int currSector = 1;
             string[] str = { "", "", "", "" };
             StringBuilder strRet = new StringBuilder();
-            M1Snr = iRet;
+            M1Snr = snr;
             try
             {
                 // The sector is changed on CardParm itself, because InitCard loads the keys for
@@ -348,14 +348,14 @@ namespace EvneTro.ChangeCardAll
                 }
                 if (InitCard(CardParm))
                 {
-                    if (rf_card(IcDev, 1, ref iRet) != 0)
+                    if (rf_card(IcDev, 1, ref snr) != 0)
                     {
                         CardParm.Message = "请插卡后再执行此操作！";
                         RetBoo = false;
                     }
                     else
                     {
-                        M1Snr = iRet;
+                        M1Snr = snr;
                         if (rf_authentication(IcDev, 0, CardParm.ChangeCscM1sector) != 0)
                         {
                             CardParm.Message = "校验客户密码KeyA失败！";

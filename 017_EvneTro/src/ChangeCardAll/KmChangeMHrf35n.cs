@@ -175,7 +175,7 @@ namespace EvneTro.ChangeCardAll
         public override bool ReadCard(FendaRelParm CardParm)
         {
             bool RetBoo = true;
-            int iRet = 0;
+            int snr = 0;
             string[] str = { "", "", "", "" };
             // For this brand, the card-number sector is read first, and the balance sector only if
             // that read succeeds.
@@ -192,21 +192,21 @@ namespace EvneTro.ChangeCardAll
                 StringBuilder strRet = new StringBuilder();
                 // M1Snr is reset to 0 before any card is found, so a failed read leaves no serial
                 // from an earlier card.
-                M1Snr = iRet;
+                M1Snr = snr;
                 try
                 {
                     if (InitCard(CardParm))
                     {
                         // rf_card returns non-zero when no card is present, and on success it puts
-                        // the serial into iRet.
-                        if (rf_card(IcDev, 1, ref iRet) != 0)
+                        // the serial into snr.
+                        if (rf_card(IcDev, 1, ref snr) != 0)
                         {
                             CardParm.Message = "请插卡后再执行此操作！";
                             RetBoo = false;
                         }
                         else
                         {
-                            M1Snr = iRet;
+                            M1Snr = snr;
                             if (rf_authentication(IcDev, 0, CardParm.ChangeCscM1sector) != 0)
                             {
                                 CardParm.Message = "校验客户密码KeyA失败！";
@@ -309,11 +309,11 @@ namespace EvneTro.ChangeCardAll
         public override bool ReadCardZbw(FendaRelParm CardParm, string type)
         {
             bool RetBoo = true;
-            int iRet = 0;
+            int snr = 0;
             int currSector = 1;
             string[] str = { "", "", "", "" };
             StringBuilder strRet = new StringBuilder();
-            M1Snr = iRet;
+            M1Snr = snr;
             try
             {
                 // The sector is changed on CardParm because InitCard loads the keys for that
@@ -329,14 +329,14 @@ namespace EvneTro.ChangeCardAll
                 }
                 if (InitCard(CardParm))
                 {
-                    if (rf_card(IcDev, 1, ref iRet) != 0)
+                    if (rf_card(IcDev, 1, ref snr) != 0)
                     {
                         CardParm.Message = "请插卡后再执行此操作！";
                         RetBoo = false;
                     }
                     else
                     {
-                        M1Snr = iRet;
+                        M1Snr = snr;
                         if (rf_authentication(IcDev, 0, CardParm.ChangeCscM1sector) != 0)
                         {
                             CardParm.Message = "校验客户密码KeyA失败！";

@@ -259,23 +259,23 @@ namespace EvneTro.ZenvaRel
         public override bool ReadCard(FendaRelParm CardParm)
         {
             bool b_result = true;
-            int i_result = 0;
+            int snr = 0;
             StringBuilder msg = new StringBuilder();
             // M1Snr is cleared before the card is selected, so a failed select leaves 0 in it and
             // not the serial of an earlier card.
-            this.M1Snr = i_result;
+            this.M1Snr = snr;
             try
             {
                 if (this.InitCard(CardParm))
                 {
-                    if (rf_card(this.IcDev, 1, ref i_result) != 0)
+                    if (rf_card(this.IcDev, 1, ref snr) != 0)
                     {
                         CardParm.Message = "请插卡后再执行此操作！";
                         b_result = false;
                     }
                     else
                     {
-                        this.M1Snr = i_result;
+                        this.M1Snr = snr;
                         if (rf_authentication(this.IcDev, 0, CardParm.CscM1sector) != 0)
                         {
                             CardParm.Message = "校验客户密码KeyA失败！";
@@ -339,7 +339,7 @@ namespace EvneTro.ZenvaRel
         public override bool WriteCard(FendaRelParm CardParm)
         {
             bool b_result = true;
-            int i_result = 0;
+            int snr = 0;
             if (CardParm.InputValule.Length <= 0)
             {
                 CardParm.Message = "写卡内容为空，请核对！";
@@ -356,15 +356,15 @@ namespace EvneTro.ZenvaRel
             {
                 if (this.InitCard(CardParm))
                 {
-                    this.M1Snr = i_result;
-                    if (rf_card(this.IcDev, 1, ref i_result) != 0)
+                    this.M1Snr = snr;
+                    if (rf_card(this.IcDev, 1, ref snr) != 0)
                     {
                         CardParm.Message = "请插卡后再执行此操作！";
                         b_result = false;
                     }
                     else
                     {
-                        this.M1Snr = i_result;
+                        this.M1Snr = snr;
                         if (rf_authentication(this.IcDev, 0, CardParm.CscM1sector) != 0)
                         {
                             CardParm.Message = "校验客户密码KeyA失败！";
