@@ -764,21 +764,21 @@ namespace EvneTro.ZenvaRel
 
         public override byte[] SwitchKey(FendaRelParm CardParm, byte[] key)
         {
-            byte[] j;
+            byte[] newKey;
             // For ZHJ, a non-default password is taken as 12 hex characters and packed into the 6
             // key bytes. For example, "A1B2C3D4E5F6" becomes 0xA1, 0xB2, 0xC3, 0xD4, 0xE5, 0xF6.
             if (CardParm.ErpVersion == "ZHJ" && CardParm.PassWord!= "ffffffffffff")
             {
-                j = new byte[6];
-                a_hex(key, j, 12);
+                newKey = new byte[6];
+                a_hex(key, newKey, 12);
             }
             else
             {
                 // In every other case the key bytes are passed through unchanged. These are the
                 // six 0xff bytes, or the ASCII bytes of the password.
-                j = key;
+                newKey = key;
             }
-            return j;
+            return newKey;
         }
         #endregion
 
