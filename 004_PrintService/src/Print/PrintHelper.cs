@@ -145,11 +145,11 @@ namespace PrintService.Print
                 {
                     if (!string.IsNullOrEmpty(MoneyDriver) && !string.IsNullOrEmpty(this.printName))
                     {
-                        string[] array = MoneyDriver.Split(',');
-                        byte[] array2 = new byte[array.Length];
-                        for (int i = 0; i < array.Length; i++)
+                        string[] codes = MoneyDriver.Split(',');
+                        byte[] command = new byte[codes.Length];
+                        for (int i = 0; i < codes.Length; i++)
                         {
-                            array2[i] = (byte)Convert.ToInt32(array[i]);
+                            command[i] = (byte)Convert.ToInt32(codes[i]);
                         }
                         try
                         {
@@ -161,7 +161,7 @@ namespace PrintService.Print
                                 s = new UsbPrinterImpl();
                             }
                             s.Connect(this.printName, this.com, this.baudRate);
-                            s.WriteRaw(array2);
+                            s.WriteRaw(command);
                             return;
                         }
                         catch
@@ -174,16 +174,16 @@ namespace PrintService.Print
                 {
                     if (portname.Contains("Lpt"))
                     {
-                        string[] array = MoneyDriver.Split(',');
-                        byte[] array2 = new byte[array.Length];
-                        for (int i = 0; i < array.Length; i++)
+                        string[] codes = MoneyDriver.Split(',');
+                        byte[] command = new byte[codes.Length];
+                        for (int i = 0; i < codes.Length; i++)
                         {
-                            array2[i] = (byte)Convert.ToInt32(array[i]);
+                            command[i] = (byte)Convert.ToInt32(codes[i]);
                         }
                         LPTPrinterImpl lptPrinter = new LPTPrinterImpl();
                         // This path opens the configured com as the port name, not BoxPort.
                         lptPrinter.Connect(printName, com, baudRate);
-                        lptPrinter.WriteRaw(array2);
+                        lptPrinter.WriteRaw(command);
                     }
                     else if (portname.Contains("HUI"))
                     {
@@ -264,11 +264,11 @@ namespace PrintService.Print
 
             try
             {
-                string[] array = moneyDictate.Split(',');
-                byte[] array2 = new byte[array.Length];
-                for (int i = 0; i < array.Length; i++)
+                string[] codes = moneyDictate.Split(',');
+                byte[] command = new byte[codes.Length];
+                for (int i = 0; i < codes.Length; i++)
                 {
-                    array2[i] = (byte)Convert.ToInt32(array[i]);
+                    command[i] = (byte)Convert.ToInt32(codes[i]);
                 }
 
                 bool OpenSuccess = false;
@@ -282,7 +282,7 @@ namespace PrintService.Print
                         try
                         {
                             sPort.DiscardInBuffer();//清空输入缓存区  
-                            sPort.Write(array2, 0, array2.Length);//发送命令串口打开钱箱指令或蜂鸣器指令  
+                            sPort.Write(command, 0, command.Length);//发送命令串口打开钱箱指令或蜂鸣器指令  
 
                             DateTime dateNow = DateTime.Now;
                             OpenSuccess = true;
