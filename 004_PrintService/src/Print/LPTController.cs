@@ -91,10 +91,10 @@ namespace PrintService.Print
                 Share.WriteLog("LPTController", $"Open:{iHandle}");
                 long ss = GetLastError();
                 Share.WriteLog("LPTController", $"Open_GetLastError:{ss}");
-                int num = 0;
+                int retries = 0;
                 if (iHandle == -1)
                 {
-                    while (num < 3)
+                    while (retries < 3)
                     {
                         Console.WriteLine("当前并口:" + LPTName);
                         iHandle = CreateFile(LPTName, GENERIC_READ | GENERIC_WRITE, 0, 0x00, 0X03, 0, 0);
@@ -105,7 +105,7 @@ namespace PrintService.Print
                         {
                             break;
                         }
-                        num++;
+                        retries++;
                         System.Threading.Thread.Sleep(50);
                     }
                 }
