@@ -192,7 +192,7 @@ namespace PrintService.Print
             float y = 8f;
             float y2 = y;
             float y3 = 12f;
-            float x2 = (float)0;
+            float x2 = 0;
             FontStyle font_Style = FontStyle.Regular;
             string fontFamily = "宋体";
             Font font = new Font(fontFamily, y2, font_Style);

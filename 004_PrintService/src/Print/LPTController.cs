@@ -116,12 +116,12 @@ namespace PrintService.Print
                     // the time limit of one call does not grow with buffer length. Open returns
                     // true whenever CreateFile gave a handle; the results of the timeout calls do
                     // not change that.
-                    GetCommTimeouts((int)iHandle, ref timeouts);
+                    GetCommTimeouts(iHandle, ref timeouts);
                     timeouts.ReadTotalTimeoutConstant = 5000;
                     timeouts.ReadTotalTimeoutMultiplier = 0;
                     timeouts.WriteTotalTimeoutMultiplier = 0;
                     timeouts.WriteTotalTimeoutConstant = 5000;
-                    SetCommTimeouts((int)iHandle, ref timeouts);
+                    SetCommTimeouts(iHandle, ref timeouts);
                     return true;
                 }
                 else
