@@ -52,8 +52,7 @@ namespace PrintService.Print
 
         public void Disconnect()
         {
-            bool ret = this.Conected;
-            if (ret)
+            if (this.Conected)
             {
                 PrinterStatus = ClosePrinterEx();
                 this.isOpen = false;
