@@ -43,8 +43,8 @@ namespace PrintService
         /// </summary>
         static void StartService()
         {
-            var flag = "-1";
-            var answer = IniHelper.Read("default", "answer", flag);
+            var defaultValue = "-1";
+            var answer = IniHelper.Read("default", "answer", defaultValue);
 
             // Resumes from the last acknowledged answer. If answer is missing, "-1" fails to parse
             // and index becomes 0.
@@ -87,8 +87,8 @@ namespace PrintService
         /// <param name="e"></param>
         private static void Timer_Elapsed(object sender, ElapsedEventArgs e)
         {
-            var flag = "-1";
-            var request = IniHelper.Read("default", "request", flag);
+            var defaultValue = "-1";
+            var request = IniHelper.Read("default", "request", defaultValue);
             int rId = 0;
             int.TryParse(request, out rId);
             // Processes one job per 100 ms pass. For example, request=5 with index=3 prints 3,
