@@ -45,10 +45,10 @@ namespace CustomerDisplayService
         /// </summary>
         static void StartService()
         {
-            string flag = "-1";
+            string defaultValue = "-1";
             // On restart, processing resumes from the last saved answer number. With no saved
             // answer, "-1" does not parse and index stays 0.
-            string value = IniHelper.Read("default", "answer", flag);
+            string value = IniHelper.Read("default", "answer", defaultValue);
             Int32.TryParse(value, out index);
             Task.Factory.StartNew(() =>
             {
@@ -82,8 +82,8 @@ namespace CustomerDisplayService
         }
         static void Exec()
         {
-            string flag = "-1";
-            string value = IniHelper.Read("default", "request", flag);
+            string defaultValue = "-1";
+            string value = IniHelper.Read("default", "request", defaultValue);
             Int32 number = 0;
             Int32.TryParse(value, out number);
             // Files are handled one per 100 ms tick in sequence. With request=5 and index=3, files
