@@ -129,13 +129,13 @@ namespace CashBoxService.Print
             // Only a handle of -1 from a failed open is refused here.
             if (iHandle != -1)
             {
-                int num = 0;
+                int written = 0;
                 OVERLAPPED lpOverlapped;
                 lpOverlapped = new OVERLAPPED();
                 // Defaults to UTF-8. An encoding name unknown to Encoding.GetEncoding throws, and
                 // it is not caught here.
                 byte[] bytes = Encoding.GetEncoding(encoding).GetBytes(content);
-                return WriteFile(iHandle, bytes, bytes.Length, out num, out lpOverlapped);
+                return WriteFile(iHandle, bytes, bytes.Length, out written, out lpOverlapped);
                 
             }
             else
@@ -153,11 +153,11 @@ namespace CashBoxService.Print
         {
             if (iHandle != -1)
             {
-                int num = 0;
+                int written = 0;
                 OVERLAPPED lpOverlapped;
                 lpOverlapped = new OVERLAPPED();
                 // A null array throws here, and the exception reaches the caller.
-                bool result = WriteFile(iHandle, sendData, sendData.Length, out num, out lpOverlapped);
+                bool result = WriteFile(iHandle, sendData, sendData.Length, out written, out lpOverlapped);
                 Console.WriteLine(string.Format("WriteBytes:{0}", result));
                 Share.WriteLog("LPTController", string.Format("WriteBytes:{0}", result), null);
                 long error = GetLastError();
