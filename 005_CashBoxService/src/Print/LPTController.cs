@@ -34,7 +34,7 @@ namespace CashBoxService.Print
         private const uint GENERIC_WRITE = 0x40000000;
         private int iHandle;
         private int FILE_ATTRIBUTE_NORMAL = 0x80;
-        private int FILE_FLAG_OVERLAPPED = unchecked((int)0x40000000);
+        private int FILE_FLAG_OVERLAPPED = 0x40000000;
         [DllImport("kernel32.dll")]
         private static extern int CreateFile(string lpFileName, uint dwDesiredAccess, int dwShareMode, int lpSecurityAttributes, int dwCreationDisposition, int dwFlagsAndAttributes, int hTemplateFile);
 
