@@ -38,8 +38,8 @@ namespace CashBoxService
 
         private static void Test()
         {
-            string a = "-1";
-            string s_answer = IniHelper.Read("default", "answer", a);
+            string defaultValue = "-1";
+            string s_answer = IniHelper.Read("default", "answer", defaultValue);
             int.TryParse(s_answer, out index);
             Console.WriteLine(string.Format("当前index:{0}", index));
 
@@ -53,8 +53,8 @@ namespace CashBoxService
         {
             // Resumes from the last answer written. A missing key gives -1, so the first file
             // looked for is cashbox-1.txt. A non-numeric value gives 0.
-            string a = "-1";
-            string s_answer = IniHelper.Read("default", "answer", a);
+            string defaultValue = "-1";
+            string s_answer = IniHelper.Read("default", "answer", defaultValue);
             int.TryParse(s_answer, out index);
             Task.Factory.StartNew(() =>
             {
@@ -95,8 +95,8 @@ namespace CashBoxService
         /// </summary>
         private static void Exec()
         {
-            string a = "-1";
-            string s_request = IniHelper.Read("default", "request", a);
+            string defaultValue = "-1";
+            string s_request = IniHelper.Read("default", "request", defaultValue);
             int request = 0;
             int.TryParse(s_request, out request);
             if (request >= index)
