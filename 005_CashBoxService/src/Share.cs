@@ -53,10 +53,9 @@ namespace CashBoxService
             Process[] processesByName = Process.GetProcessesByName(procname);
             if (processesByName.Length > 0)
             {
-                Process[] array = processesByName;
-                for (int i = 0; i < array.Length; i++)
+                for (int i = 0; i < processesByName.Length; i++)
                 {
-                    Process process = array[i];
+                    Process process = processesByName[i];
                     process.Kill();
                 }
             }
