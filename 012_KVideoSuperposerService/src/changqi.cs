@@ -52,7 +52,7 @@ namespace K.VideoSuperposerService
         /// <returns>true 成功 or false 失败</returns>
         protected override bool Connect()
         {
-            bool b = false;
+            bool connected = false;
             try
             {
                 int init = initWfSDK();
@@ -65,7 +65,7 @@ namespace K.VideoSuperposerService
                 else if (init == 1)
                 {
                     logger.Info("changqi：", "连接成功！");
-                    b = true;
+                    connected = true;
                 }
             }
             catch (Exception e)
@@ -75,7 +75,7 @@ namespace K.VideoSuperposerService
                 logger.Error("初始化异常，Init:" + e.ToString());
             }
             
-            return b;
+            return connected;
         }
 
         /// <summary>
@@ -100,7 +100,7 @@ namespace K.VideoSuperposerService
         /// <returns>true 成功 or false 失败</returns>
         protected override bool SetWord(string txt)
         {
-            bool b = true;
+            bool written = true;
             try
             {
                 txt = txt.Replace("\t", " ");
@@ -110,13 +110,13 @@ namespace K.VideoSuperposerService
                 // The text is always placed at the top-left corner, position (0, 0).
                 uint X = uint.Parse("0");
                 uint Y = uint.Parse("0");
-                int c = WFOSD_set(IP, Port, szcOsd, X, Y, SzcCode);
+                int result = WFOSD_set(IP, Port, szcOsd, X, Y, SzcCode);
                 // -1 means the connection failed; 0 or any other negative value means the write
                 // failed; only a positive value is success.
-                if (c <= 0)
+                if (result <= 0)
                 {
-                    b = false;
-                    if (c == -1)
+                    written = false;
+                    if (result == -1)
                         logger.Error("叠加器异常，Write-连接失败:" + txt);
                     else
                     {
@@ -132,10 +132,10 @@ namespace K.VideoSuperposerService
             }
             catch (Exception e)
             {
-                b = false;
+                written = false;
                 logger.Error("写入异常，Write:" + e.ToString());
             }
-            return b;
+            return written;
         }
 
         /// <summary>
