@@ -2,7 +2,7 @@ namespace K.Service
 {
     /// <summary>
     /// Text overlay on the camera picture through the overlay box named by the VideoSuperposer_*
-    /// settings (K.VideoSuperposerService.VideoSuperposerServicelmpl).
+    /// settings (K.VideoSuperposerService.VideoSuperposerServiceImpl).
     /// </summary>
     public interface IVideoSuperposerService
     {

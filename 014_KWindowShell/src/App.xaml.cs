@@ -321,7 +321,7 @@ namespace K.WindowShell
             containerRegistry.RegisterSingleton<IWeighService, WeighServiceImpl>();
             containerRegistry.RegisterSingleton<IAiService, AiService.Client>();
             containerRegistry.RegisterSingleton<ICardDeviceService, CardDeviceServiceImpl>();//读卡服务
-            containerRegistry.RegisterSingleton<IVideoSuperposerService, VideoSuperposerServicelmpl>();//视频叠加服务
+            containerRegistry.RegisterSingleton<IVideoSuperposerService, VideoSuperposerServiceImpl>();//视频叠加服务
             containerRegistry.RegisterSingleton<IVoiceService, VoiceService>();//语音服务
             
             J.Wpf.Ioc.IContainerRegistryExtensions.RegisterDialog<BaseDialog, BaseDialogViewModel>(containerRegistry, "BaseDialog");

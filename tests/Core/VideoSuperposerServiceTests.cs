@@ -13,7 +13,7 @@ namespace KPos.Tests.Core
         // configuration system for System.Web's, whose appSettings are empty.
         public class Overlay : MarshalByRefObject
         {
-            readonly VideoSuperposerServicelmpl service = new VideoSuperposerServicelmpl();
+            readonly VideoSuperposerServiceImpl service = new VideoSuperposerServiceImpl();
             public bool Init() => service.Init();
             public bool SetWord(string txt) => service.SetWord(txt);
             public void Clear() => service.Clear();

@@ -10,7 +10,7 @@ namespace K.VideoSuperposerService
     /// e.g. changqi.VideoSuperposerType "畅奇*changqi") and gives it the box's VideoSuperposer_IP,
     /// VideoSuperposer_Port and VideoSuperposer_Code (keys as in K.Core ConfigKeyType).
     /// </summary>
-    public class VideoSuperposerServicelmpl : IVideoSuperposerService
+    public class VideoSuperposerServiceImpl : IVideoSuperposerService
     {
         private readonly ILogger logger = LogManager.GetCurrentClassLogger();
 
