@@ -312,8 +312,8 @@ namespace K.CommonService
             // A failed parse leaves 0, which takes the below-one branch and reads the raw text
             // digit by digit. Amounts under 1 (for example "0.5" becomes 零点伍) are read digit by
             // digit with no unit words.
-            double.TryParse(amount, out var decimalPart);
-            if (decimalPart < 1)
+            double.TryParse(amount, out var value);
+            if (value < 1)
             {
                 return DecimalToChinese(amount);
             }
@@ -321,8 +321,8 @@ namespace K.CommonService
             {
                 // Example: for "1234.56", integerPart is 1234 and decimalParts is 0.56 after
                 // rounding to two places.
-                double integerPart = Math.Truncate(decimalPart);     //  取整数部分数值
-                double decimalParts = Math.Round(decimalPart - integerPart, 2);   //  取小数部分数值
+                double integerPart = Math.Truncate(value);     //  取整数部分数值
+                double decimalParts = Math.Round(value - integerPart, 2);   //  取小数部分数值
 
                 //  正整数数值转大写金额
                 string tempString = integerPart.ToString("#L#E#D#C#K#E#D#C#J#E#D#C#I#E#D#C#H#E#D#C#G#E#D#C#F#E#D#C#");
