@@ -22,7 +22,7 @@ namespace K.AiService.helpers
     public class AiDownLoadHelper
     {
         private static bool IsDownLoading = false;
-        private static readonly object obj = new object();
+        private static readonly object imagesLock = new object();
         /// <summary>
         /// 遍历任务列表并下载图片
         /// </summary>
@@ -59,7 +59,7 @@ namespace K.AiService.helpers
                             // path in the global list and skips its download.
                             localPath = null;
                         }
-                        lock (obj)
+                        lock (imagesLock)
                         {
                             if (GlobalClass.AiMatchImages.Any(p => p.Key == x.ProductNumber))
                             {
