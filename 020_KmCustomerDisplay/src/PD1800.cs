@@ -206,8 +206,7 @@ namespace KmCustomerDisplay
                     // the link still works.
                     tRtnData = Share.GetCharByNumber(12);
                     SendByte(tRtnData, tRtnData.Length);
-                    bool b =  CloseCom();
-                    return b;
+                    return CloseCom();
                 }
                 // When the port was never opened, closing counts as success.
                 return true;
