@@ -104,7 +104,7 @@ namespace Km_ProxyBalance
             return Task.FromResult(0);
         }
 
-        public static void mqttClient_SendMessage(string topic, string josn)
+        public static void mqttClient_SendMessage(string topic, string json)
         {
             var Qos = MQTTnet.Protocol.MqttQualityOfServiceLevel.AtLeastOnce;
 
@@ -116,7 +116,7 @@ namespace Km_ProxyBalance
 
             var message = new MqttApplicationMessageBuilder()
                 .WithTopic(topic)
-                .WithPayload(josn)
+                .WithPayload(json)
                 .WithQualityOfServiceLevel(Qos)
                 .WithRetainFlag(false)
                 .Build();
