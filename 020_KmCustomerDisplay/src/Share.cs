@@ -74,13 +74,13 @@ namespace KmCustomerDisplay
         /// <summary>
         /// 转化
         /// </summary>
-        /// <param name="mumber"></param>
+        /// <param name="number"></param>
         /// <returns></returns>
-        internal static string GetCharByNumber(int mumber)
+        internal static string GetCharByNumber(int number)
         {
             // Casts the number directly to a UTF-16 char. For byte commands, only values 0–127
             // keep the same value on the wire under the default ASCII encoding.
-            return ((char)mumber).ToString();
+            return ((char)number).ToString();
         }
         /// <summary>
         /// 自动填充器
