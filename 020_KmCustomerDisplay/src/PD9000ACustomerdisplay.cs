@@ -60,7 +60,7 @@ namespace KmCustomerDisplay
                     serialPort.PortName = string.IsNullOrEmpty(customerDisplayInfo == null ? "" : customerDisplayInfo.PortName) ? "COM4" : customerDisplayInfo.PortName;
                     serialPort.BaudRate = PD1800.BOUND_RATE;
                     serialPort.StopBits = StopBits.One;
-                    serialPort.DataBits = 8;
+                    serialPort.DataBits = DATABITS;
                     // Odd parity is set here, although CustomerDisplayInfo does not list a parity
                     // value.
                     serialPort.Parity = Parity.Odd;
