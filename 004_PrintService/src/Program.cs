@@ -121,7 +121,7 @@ namespace PrintService
                 string com = string.Empty;
                 string baudRate = string.Empty;
                 string printerType = string.Empty;
-                string moneyboxpring = string.Empty;
+                string moneyBoxPort = string.Empty;
                 string moneyDictate = string.Empty;
                 int interval = 100;
                 try
@@ -156,7 +156,7 @@ namespace PrintService
                         }
                         if (dictData.Keys.Contains("moneyBoxPort"))
                         {
-                            moneyboxpring = dictData["moneyBoxPort"].ToString();
+                            moneyBoxPort = dictData["moneyBoxPort"].ToString();
                         }
                         if (dictData.Keys.Contains("moneyDictate"))
                         {
@@ -167,7 +167,7 @@ namespace PrintService
                         printHelper.SetPrint(printerType, printname, com, baudRate);
                         if (!string.IsNullOrEmpty(moneyDictate))
                         {
-                            printHelper.UsbOpenCashBox(moneyboxpring, moneyDictate);
+                            printHelper.UsbOpenCashBox(moneyBoxPort, moneyDictate);
                         }
 
                         //打印
