@@ -18,10 +18,10 @@ namespace PrintService
             {
                 // CreateDirectory does nothing if the folder already exists. The Exists check
                 // after it is effectively always true.
-                DirectoryInfo path1 = Directory.CreateDirectory(path);
-                if (!path1.Exists)
+                DirectoryInfo dir = Directory.CreateDirectory(path);
+                if (!dir.Exists)
                 {
-                    path1.Create();
+                    dir.Create();
                 }
                 //打开文件
                 StreamWriter writer = new StreamWriter(path + "\\打印" + DateTime.Now.ToString("yyyyMMdd") + ".log", true, Encoding.GetEncoding("utf-8"));
