@@ -128,7 +128,7 @@ namespace CustomerDisplayService
         /// 写标记
         /// </summary>
         /// <param name="flagvalue"></param>
-        public static void WriteFalg(int flagvalue)
+        public static void WriteFlag(int flagvalue)
         {
             Write("default", "flag", flagvalue.ToString());
         }
@@ -137,7 +137,7 @@ namespace CustomerDisplayService
         /// 读取
         /// </summary>
         /// <returns></returns>
-        public static string ReadFalg()
+        public static string ReadFlag()
         {
             string flag = "-1";
             // Gives "-1" when the flag has never been written.
