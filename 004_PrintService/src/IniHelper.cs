@@ -132,11 +132,11 @@ namespace PrintService
 
         }
 
-        public static void WriteFalg(int flagvalue)
+        public static void WriteFlag(int flagvalue)
         {
             Write("default", "flag", flagvalue.ToString());
         }
-        public static string ReadFalg()
+        public static string ReadFlag()
         {
             // "-1" is returned when the flag key or the file is missing.
             string flag = "-1";
