@@ -121,7 +121,7 @@ namespace CashBoxService
         /// 将设备自检状态记录到配置文件供DLL使用
         /// </summary>
         /// <param name="flagvalue"></param>
-        public static void WriteFalg(int flagvalue)
+        public static void WriteFlag(int flagvalue)
         {
             Write("default", "flag", flagvalue.ToString());
         }
@@ -130,7 +130,7 @@ namespace CashBoxService
         /// 读取设备自检结果
         /// </summary>
         /// <returns></returns>
-        public static string ReadFalg()
+        public static string ReadFlag()
         {
             // "-1" comes back while no flag has been written.
             string result="-1";
