@@ -72,22 +72,22 @@ namespace PrintService.Print
             Marshal.Copy(data, 0, pUnmanagedBytes, data.Length);
 
             // Send the unmanaged bytes to the printer.
-            bool bSuccess = StartDocPrinter((IntPtr)printerHandle, 1, di);
+            bool bSuccess = StartDocPrinter(printerHandle, 1, di);
             int error = bSuccess ? 0 : Marshal.GetLastWin32Error();
             if (bSuccess)
             {
                 // The calls must nest as StartDoc, StartPage, Write, EndPage, EndDoc. A failed
                 // step raises an error after the open document and page are closed.
-                bSuccess = StartPagePrinter((IntPtr)printerHandle);
+                bSuccess = StartPagePrinter(printerHandle);
                 if (bSuccess)
                 {
-                    bSuccess = WritePrinter((IntPtr)printerHandle, pUnmanagedBytes, data.Length, out dwWritten) && dwWritten == data.Length;
+                    bSuccess = WritePrinter(printerHandle, pUnmanagedBytes, data.Length, out dwWritten) && dwWritten == data.Length;
                     if (!bSuccess) error = Marshal.GetLastWin32Error();
-                    bool bSuccess2 = EndPagePrinter((IntPtr)printerHandle);
+                    bool bSuccess2 = EndPagePrinter(printerHandle);
                     if (bSuccess && !bSuccess2) { bSuccess = false; error = Marshal.GetLastWin32Error(); }
                 }
                 else error = Marshal.GetLastWin32Error();
-                bool bSuccess1 = EndDocPrinter((IntPtr)printerHandle);
+                bool bSuccess1 = EndDocPrinter(printerHandle);
                 if (bSuccess && !bSuccess1) { bSuccess = false; error = Marshal.GetLastWin32Error(); }
             }
 
