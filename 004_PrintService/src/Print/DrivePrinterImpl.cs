@@ -453,10 +453,10 @@ namespace PrintService.Print
         /// 打印小型图
         /// </summary>
         /// <param name="e"></param>
-        /// <param name="flag"></param>
+        /// <param name="position"></param>
         /// <param name="x"></param>
         /// <param name="y"></param>
-        private void PrintTicketPic(PrintPageEventArgs e, string flag, float x, ref float y)
+        private void PrintTicketPic(PrintPageEventArgs e, string position, float x, ref float y)
         {
             //得到小型图片数据
             DataTable dt = new DataTable();
@@ -464,7 +464,7 @@ namespace PrintService.Print
             // The table is always empty here, so this method always returns at this point.
             if (dt == null || dt.Rows.Count == 0) return;
 
-            var dr = dt.Select().FirstOrDefault(a => a["Position"].ToString() == flag);
+            var dr = dt.Select().FirstOrDefault(a => a["Position"].ToString() == position);
             if (dr == null) return;
             if (!float.TryParse(dr["PicWidth"].ToString(), out var width))
             {
