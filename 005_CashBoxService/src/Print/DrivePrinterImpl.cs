@@ -244,16 +244,16 @@ namespace CashBoxService.Print
         /// <summary>
         /// 打印图片
         /// </summary>
-        /// <param name="flag">上下方</param>
+        /// <param name="position">上下方</param>
         /// <param name="x">x坐标</param>
         /// <param name="y">y坐标</param>
-        private void PrintTicketPic(PrintPageEventArgs e, string flag, float x, ref float y)
+        private void PrintTicketPic(PrintPageEventArgs e, string position, float x, ref float y)
         {
             DataTable dt = new DataTable();
             if (dt == null || dt.Rows.Count == 0) return;
             // Expects the columns Position, PicWidth, PicHeight and FileData. The first row whose
-            // Position equals flag is used.
-            DataRow dr = dt.Select().FirstOrDefault(a => a["Position"].ToString() == flag);
+            // Position column equals the position argument is used.
+            DataRow dr = dt.Select().FirstOrDefault(a => a["Position"].ToString() == position);
             if (dr == null) return;
 
             float picWidth,picHeight;
