@@ -212,9 +212,9 @@ namespace CashBoxService.Print
                     Share.WriteLog("SanDa_OpenCashBox", "调用方法初始化:打开驱动", null);
                     UIntPtr gpioAddr = new UIntPtr(N_GPIO_18);
                     // Each write is one 4-byte unit, matching the 4 bytes of the Int32 passed in.
-                    SvWritePhysicalMemory(gpioAddr, BitConverter.GetBytes((Int32)0x44000200), 1, 4);//申明写入的数据不超过4BYTE
+                    SvWritePhysicalMemory(gpioAddr, BitConverter.GetBytes(0x44000200), 1, 4);//申明写入的数据不超过4BYTE
                     System.Threading.Thread.Sleep(100);//这里sleep100毫秒 延长方向电平持续时间，确保钱柜能通过电平持续检测
-                    SvWritePhysicalMemory(gpioAddr, BitConverter.GetBytes((Int32)0x44000201), 1, 4);//申明写入的数据不超过4BYTE
+                    SvWritePhysicalMemory(gpioAddr, BitConverter.GetBytes(0x44000201), 1, 4);//申明写入的数据不超过4BYTE
                 }
                 Share.WriteLog("SanDa_OpenCashBox", "调用打开钱箱方法完成", null);
             }
