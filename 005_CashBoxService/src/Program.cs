@@ -168,10 +168,10 @@ namespace CashBoxService
                         }
                     }
                 }
-                catch (Exception r)
+                catch (Exception ex)
                 {
-                    Console.WriteLine("异常信息:" + r.Message + "--" + r.StackTrace);
-                    Share.WriteLog("cashBox", "开钱箱异常", r);
+                    Console.WriteLine("异常信息:" + ex.Message + "--" + ex.StackTrace);
+                    Share.WriteLog("cashBox", "开钱箱异常", ex);
                 }
             }
             // The file is deleted only on success. A failed request stays in Device but is not
