@@ -394,24 +394,24 @@ namespace K.AiService
         /// </summary>
         public void SetFeedBack(SetFeedBackDto dto)
         {
-            var reqeust = new
+            var request = new
             {
                 sessionId = _sessionId,
                 productCode = dto.Code,
                 productName = dto.ProductName,
                 isAddProduct = false
             };
-            Post<object>("/setFeedBack", reqeust);
+            Post<object>("/setFeedBack", request);
         }
 
         public void UnBindPos(UnBindPosDto dto)
         {
-            var reqeust = new
+            var request = new
             {
                 tenant = Tenant,
                 snNo = dto.SnNo
             };
-            Post<object>("/unBindPos",reqeust);
+            Post<object>("/unBindPos",request);
         }
 
         public DeviceInfoDto GetDeviceInfo()
