@@ -941,7 +941,7 @@ namespace K.AiService
         {
             var serverPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, AiName);//server的路径，子目录数则是版本列表
             var versionPaths = Directory.GetDirectories(serverPath);//子目录
-            string versionList = "0.0.0";//获取的版本列表
+            string maxVersion = "0.0.0";//获取的最大版本
             foreach(var path in versionPaths)//添加子目录大于0 排序取最大值 对最大值检测文件是否存在，如果不存在，循环次大值检测
             {
                 var name = Path.GetFileName(path);
@@ -957,21 +957,21 @@ namespace K.AiService
                     }
                     else
                     {
-                        if(CompareVersionName(name, versionList)>0)
+                        if(CompareVersionName(name, maxVersion)>0)
                         {
                             var file = Path.Combine(serverPath, name, ExeName);
                             if (File.Exists(file))
                             {
-                                versionList = name;
+                                maxVersion = name;
                             }
                         }
                     }
                 }
             }
-            Log.WriteLog("GetMaxServerVersionInPath","获取本地最大版本:"+versionList);
+            Log.WriteLog("GetMaxServerVersionInPath","获取本地最大版本:"+maxVersion);
             // "0.0.0" is only the starting value, so returning it means no usable folder was
             // found. An empty string is returned instead.
-            return versionList == "0.0.0" ? "" : versionList;
+            return maxVersion == "0.0.0" ? "" : maxVersion;
         }
 
         private static int CompareVersionName(string a, string b)
