@@ -32,9 +32,9 @@ namespace K.Service
         /// <summary>
         /// 开启TCP服务
         /// </summary>
-        /// <param name="prot">端口号</param>
+        /// <param name="port">端口号</param>
         /// <param name="callBack">接收数据事件</param>
-        void StartService(int prot, Action<String> callBack);
+        void StartService(int port, Action<String> callBack);
         /// <summary>
         /// 关闭TCP服务
         /// </summary>

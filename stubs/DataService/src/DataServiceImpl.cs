@@ -18,7 +18,7 @@ namespace K.DataService
 
         public void Init() { }
         public Response<object> UserRun(String path, RunModel runModel) => Refuse<object>();
-        public void StartService(int prot, Action<String> callBack) { }
+        public void StartService(int port, Action<String> callBack) { }
         public void StopService() { }
         public Response<LoginDataModel> UserLogin(LoginModel loginModel) => Refuse<LoginDataModel>();
         public Response<object> UserStop() => Refuse<object>();
