@@ -189,8 +189,8 @@ namespace KmCustomerDisplay
         /// Both timers are static and shared by all instances. They are created once and only
         /// stopped, never disposed.
         /// </summary>
-        private static Timer t = null;
-        private static Timer t1 = null;
+        private static Timer itemsTimer = null;
+        private static Timer welcomeTimer = null;
         #region 自定义方法
          private static string comName;
         private static readonly string baudRate = "9600";
@@ -210,7 +210,7 @@ namespace KmCustomerDisplay
         /// Runs on a thread-pool thread every 10 s, so it can overlap with a DisplayItems call on
         /// the UI thread. Both write to the device.
         /// </summary>
-        static void t_Elapsed(object sender, ElapsedEventArgs e)
+        static void itemsTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
             try
             {
@@ -241,7 +241,7 @@ namespace KmCustomerDisplay
         /// <summary>
         /// Replaces whatever is on screen with the welcome line every 10 s while it is enabled.
         /// </summary>
-        static void t1_Elapsed(object sender, ElapsedEventArgs e)
+        static void welcomeTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
             try
             {
@@ -266,22 +266,22 @@ namespace KmCustomerDisplay
                 Init();
                 Open(comName ?? CustomerDisplayInfo.PortName);
             }
-            if (t == null)
+            if (itemsTimer == null)
             {
-                t = new Timer();
-                t.Interval = 10 * 1000;
-                t.Elapsed += new ElapsedEventHandler(t_Elapsed);
+                itemsTimer = new Timer();
+                itemsTimer.Interval = 10 * 1000;
+                itemsTimer.Elapsed += new ElapsedEventHandler(itemsTimer_Elapsed);
 
-                t1 = new Timer();
-                t1.Interval = 10 * 1000;
-                t1.Elapsed += new ElapsedEventHandler(t1_Elapsed);
+                welcomeTimer = new Timer();
+                welcomeTimer.Interval = 10 * 1000;
+                welcomeTimer.Elapsed += new ElapsedEventHandler(welcomeTimer_Elapsed);
             }
             try
             {                
                 // Both timers are stopped first, so a tick cannot redraw the screen halfway
                 // through this update.
-                t.Stop();
-                t1.Stop();
+                itemsTimer.Stop();
+                welcomeTimer.Stop();
                 // The third element suppresses the clear, so new rows are drawn over the old ones.
                 if (!(items != null && items.Length == 3 && items[2].Equals("key_wantClearG")))
                 {
@@ -324,8 +324,8 @@ namespace KmCustomerDisplay
             finally
             {
                 // Exactly one timer runs when this method exits, even after an exception.
-                t.Enabled = !allowDel;
-                t1.Enabled = allowDel;
+                itemsTimer.Enabled = !allowDel;
+                welcomeTimer.Enabled = allowDel;
             }
 
         }
