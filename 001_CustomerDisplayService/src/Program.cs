@@ -131,14 +131,14 @@ namespace CustomerDisplayService
                         {
                             // oldkey ends up equal to the latest type no matter which branch runs,
                             // and it is not read anywhere else.
-                            var t = dicData["Customer_Display_Type"];                            
+                            var displayType = dicData["Customer_Display_Type"];                            
                             if (string.IsNullOrEmpty(oldkey))
                             {
-                                oldkey = t;
+                                oldkey = displayType;
                             }
-                            if ( !string.IsNullOrEmpty(oldkey) && oldkey != t)
+                            if ( !string.IsNullOrEmpty(oldkey) && oldkey != displayType)
                             {
-                                oldkey = t;
+                                oldkey = displayType;
                             }
                         }
                         if (dicData.Keys.Contains("Customer_Display_IsActive"))
