@@ -70,8 +70,8 @@ namespace CashBoxService.Print
         {
             try
             {
-                bool r = _lptController.Close();
-                Console.WriteLine(string.Format("Disconnect:{0}", r));
+                bool closed = _lptController.Close();
+                Console.WriteLine(string.Format("Disconnect:{0}", closed));
             }
             catch (Exception)
             {
