@@ -335,7 +335,7 @@ namespace K.CommonService
                 // negative, '.' is yuan, digits 0 to 9 are 零 to 玖, and letters map to 分, 角, 拾, 佰,
                 // 仟, 万 and larger units. Changing the lookup string's order or length shifts every
                 // mapping.
-                string IntegerPart = Regex.Replace(temp, ".", m => "负元空零壹贰叁肆伍陆柒捌玖空空空空空空空分角拾佰仟万亿兆京垓秭穰"[m.Value[0] - '-'].ToString());
+                string integerText = Regex.Replace(temp, ".", m => "负元空零壹贰叁肆伍陆柒捌玖空空空空空空空分角拾佰仟万亿兆京垓秭穰"[m.Value[0] - '-'].ToString());
 
                 //  小数部分数字四舍五入保留两位转大写金额
                 string str = decimalParts.ToString();
@@ -343,8 +343,8 @@ namespace K.CommonService
                 // 点伍陆. When the fraction is zero, ToString gives "0" and this leaves an empty
                 // string, so no decimal words are added.
                 var temp1 = str.Substring(1, str.Length - 1);
-                string decimalPartss = DecimalToChinese(temp1);
-                return IntegerPart + decimalPartss;
+                string decimalText = DecimalToChinese(temp1);
+                return integerText + decimalText;
             }
         }
 
