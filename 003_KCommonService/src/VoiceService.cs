@@ -66,15 +66,15 @@ namespace K.CommonService
                 // returns silently.
                 if (!IsLaunch()) return;
                 var voices = new ConcurrentQueue<string>();
-                string dat = AppendPath(voice);
+                string path = AppendPath(voice);
 
                 // A missing recording is skipped silently instead of raising an error.
-                if (string.IsNullOrWhiteSpace(dat) || !File.Exists(dat))
+                if (string.IsNullOrWhiteSpace(path) || !File.Exists(path))
                 {
                     return;
                 }
 
-                voices.Enqueue(dat);
+                voices.Enqueue(path);
                 // Playback runs on a worker task so the caller is not blocked. Exceptions thrown
                 // inside the task are not caught by the surrounding try.
                 Task.Factory.StartNew(() =>
