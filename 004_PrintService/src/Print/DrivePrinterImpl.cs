@@ -181,21 +181,21 @@ namespace PrintService.Print
         /// <param name="e"></param>
         private void pd_PrintPage_Print(object sender, PrintPageEventArgs e)
         {
-            // y1 is the running vertical cursor and x the horizontal cursor for text. y (8pt) and
-            // y3 (12pt) are the normal and enlarged font sizes.
+            // y1 is the running vertical cursor and x the horizontal cursor for text. Text is
+            // drawn at normalFontSize (8pt) or largeFontSize (12pt).
             if (buffer == null || buffer.Length == 0) return;
 
             Brush fontBrush = SystemBrushes.ControlText;
             float y1 = 2f;
             float x1 = -2f;
             float x = x1;
-            float y = 8f;
-            float y2 = y;
-            float y3 = 12f;
+            float normalFontSize = 8f;
+            float fontSize = normalFontSize;
+            float largeFontSize = 12f;
             float x2 = 0;
             FontStyle font_Style = FontStyle.Regular;
             string fontFamily = "宋体";
-            Font font = new Font(fontFamily, y2, font_Style);
+            Font font = new Font(fontFamily, fontSize, font_Style);
             string json = Encoding.UTF8.GetString(buffer);
             if (!string.IsNullOrEmpty(json))
             {
@@ -246,7 +246,7 @@ namespace PrintService.Print
                             // A 20-unit gap is left below each image, on top of the 10-unit offset
                             // above it.
                             y1 += height + 20;
-                            y2 = y;
+                            fontSize = normalFontSize;
                             font_Style = FontStyle.Regular;
                         }
                         else
@@ -257,19 +257,19 @@ namespace PrintService.Print
                             // value keeps the previous item's style.
                             if (item.textfont == "1")
                             {
-                                y2 = y3;
+                                fontSize = largeFontSize;
                                 font_Style = FontStyle.Bold;
                             }
                             else
                             if (item.textfont == "0")
                             {
-                                y2 = y;
+                                fontSize = normalFontSize;
                                 font_Style = FontStyle.Regular;
                             }
 
-                            font = new Font(fontFamily, y2, font_Style);
+                            font = new Font(fontFamily, fontSize, font_Style);
                             size = e.Graphics.MeasureString(item.content, font);
-                            if (y2 == y3)
+                            if (fontSize == largeFontSize)
                             {
                                 StringFormat stringFormat = new StringFormat();
                                 stringFormat.Alignment = StringAlignment.Center;
