@@ -174,8 +174,8 @@ namespace PrintService
                         if (dictData.Keys.Contains("buffer"))
                         {
                             var buff = dictData["buffer"];
-                            byte[] buffer2 = JsonConvert.DeserializeObject<byte[]>(buff.ToString());
-                            printHelper.OrderPrint(buffer2, interval);
+                            byte[] printData = JsonConvert.DeserializeObject<byte[]>(buff.ToString());
+                            printHelper.OrderPrint(printData, interval);
                         }
                     }
                 }
