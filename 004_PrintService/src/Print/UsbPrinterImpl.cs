@@ -83,12 +83,12 @@ namespace PrintService.Print
                 {
                     bSuccess = WritePrinter(printerHandle, pUnmanagedBytes, data.Length, out dwWritten) && dwWritten == data.Length;
                     if (!bSuccess) error = Marshal.GetLastWin32Error();
-                    bool bSuccess2 = EndPagePrinter(printerHandle);
-                    if (bSuccess && !bSuccess2) { bSuccess = false; error = Marshal.GetLastWin32Error(); }
+                    bool bPageEnded = EndPagePrinter(printerHandle);
+                    if (bSuccess && !bPageEnded) { bSuccess = false; error = Marshal.GetLastWin32Error(); }
                 }
                 else error = Marshal.GetLastWin32Error();
-                bool bSuccess1 = EndDocPrinter(printerHandle);
-                if (bSuccess && !bSuccess1) { bSuccess = false; error = Marshal.GetLastWin32Error(); }
+                bool bDocEnded = EndDocPrinter(printerHandle);
+                if (bSuccess && !bDocEnded) { bSuccess = false; error = Marshal.GetLastWin32Error(); }
             }
 
             // Free the unmanaged memory that you allocated earlier.
