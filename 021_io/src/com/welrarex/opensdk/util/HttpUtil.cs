@@ -7,7 +7,7 @@ namespace com.welrarex.opensdk.util
 	/// Returning false hands the chain to the default trust managers, so only certificates they
 	/// accept are trusted.
 	/// </summary>
-	internal sealed class TrustAllStrategy : TrustStrategy
+	internal sealed class DefaultTrustStrategy : TrustStrategy
 	{
 		public bool isTrusted(java.security.cert.X509Certificate[] chain, string authType)
 		{
@@ -18,7 +18,7 @@ namespace com.welrarex.opensdk.util
 	/// <summary>
 	/// Every overload passes straight through to StrictHostnameVerifier.
 	/// </summary>
-	internal sealed class AcceptAnyHostname : X509HostnameVerifier
+	internal sealed class StrictHostnameVerifierWrapper : X509HostnameVerifier
 	{
 		private static readonly X509HostnameVerifier verifier = new StrictHostnameVerifier();
 
