@@ -8,57 +8,57 @@ namespace io.soft.algorithm.api.v1
 	[EnclosingMethod("io.soft.algorithm.api.v1.RSASignature", null, null)]
 	[SourceFile("RSASignature.java")]
 	[Modifiers(Modifiers.Synthetic | Modifiers.Super)]
-	internal sealed class AlgorithmOrdinalMap3 : global::java.lang.Object
+	internal sealed class RSASignatureAlgorithmMap : global::java.lang.Object
 	{
 		[LineNumberTable(33)]
-		static AlgorithmOrdinalMap3()
+		static RSASignatureAlgorithmMap()
 		{
-		    global::io.soft.algorithm.api.v1.AlgorithmOrdinalMap3.ordinalMap = new global::System.Int32[Algorithm.values().Length];
+		    global::io.soft.algorithm.api.v1.RSASignatureAlgorithmMap.ordinalMap = new global::System.Int32[Algorithm.values().Length];
 			try
 			{
-				global::io.soft.algorithm.api.v1.AlgorithmOrdinalMap3.ordinalMap[Algorithm.NoneInstance.ordinal()] = 1;
+				global::io.soft.algorithm.api.v1.RSASignatureAlgorithmMap.ordinalMap[Algorithm.NoneInstance.ordinal()] = 1;
 			}
 			catch (global::java.lang.NoSuchFieldError)
 			{
 			}
 			try
 			{
-				global::io.soft.algorithm.api.v1.AlgorithmOrdinalMap3.ordinalMap[Algorithm.Sha1Instance.ordinal()] = 2;
+				global::io.soft.algorithm.api.v1.RSASignatureAlgorithmMap.ordinalMap[Algorithm.Sha1Instance.ordinal()] = 2;
 			}
 			catch (global::java.lang.NoSuchFieldError)
 			{
 			}
 			try
 			{
-				global::io.soft.algorithm.api.v1.AlgorithmOrdinalMap3.ordinalMap[Algorithm.Sha224Instance.ordinal()] = 3;
+				global::io.soft.algorithm.api.v1.RSASignatureAlgorithmMap.ordinalMap[Algorithm.Sha224Instance.ordinal()] = 3;
 			}
 			catch (global::java.lang.NoSuchFieldError)
 			{
 			}
 			try
 			{
-				global::io.soft.algorithm.api.v1.AlgorithmOrdinalMap3.ordinalMap[Algorithm.Sha256Instance.ordinal()] = 4;
+				global::io.soft.algorithm.api.v1.RSASignatureAlgorithmMap.ordinalMap[Algorithm.Sha256Instance.ordinal()] = 4;
 			}
 			catch (global::java.lang.NoSuchFieldError)
 			{
 			}
 			try
 			{
-				global::io.soft.algorithm.api.v1.AlgorithmOrdinalMap3.ordinalMap[Algorithm.Sha384Instance.ordinal()] = 5;
+				global::io.soft.algorithm.api.v1.RSASignatureAlgorithmMap.ordinalMap[Algorithm.Sha384Instance.ordinal()] = 5;
 			}
 			catch (global::java.lang.NoSuchFieldError)
 			{
 			}
 			try
 			{
-				global::io.soft.algorithm.api.v1.AlgorithmOrdinalMap3.ordinalMap[Algorithm.Sha512Instance.ordinal()] = 6;
+				global::io.soft.algorithm.api.v1.RSASignatureAlgorithmMap.ordinalMap[Algorithm.Sha512Instance.ordinal()] = 6;
 			}
 			catch (global::java.lang.NoSuchFieldError)
 			{
 			}
 			try
 			{
-				global::io.soft.algorithm.api.v1.AlgorithmOrdinalMap3.ordinalMap[Algorithm.Md5Instance.ordinal()] = 7;
+				global::io.soft.algorithm.api.v1.RSASignatureAlgorithmMap.ordinalMap[Algorithm.Md5Instance.ordinal()] = 7;
 			}
 			catch (global::java.lang.NoSuchFieldError)
 			{
@@ -71,7 +71,7 @@ namespace io.soft.algorithm.api.v1
 		{
 		}
 
-		internal AlgorithmOrdinalMap3()
+		internal RSASignatureAlgorithmMap()
 			: base()
 		{
 		}

@@ -6,11 +6,11 @@ namespace io.soft.algorithm.api.v1
 	/// Maps Algorithm ordinals to the case numbers used in Hmac. Ordinals that are not listed stay
 	/// 0, which Hmac rejects.
 	/// </summary>
-	internal static class AlgorithmSwitchMap2
+	internal static class HmacAlgorithmMap
 	{
 		internal static int[] OrdinalMap;
 
-		static AlgorithmSwitchMap2()
+		static HmacAlgorithmMap()
 		{
 			OrdinalMap = new int[Algorithm.values().Length];
 			OrdinalMap[Algorithm.Sha1Instance.ordinal()] = 1;

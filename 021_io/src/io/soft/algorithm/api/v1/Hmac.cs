@@ -22,7 +22,7 @@ namespace io.soft.algorithm.api.v1
 		public Hmac(Algorithm alg)
 		{
 			this.alg = alg;
-			switch (AlgorithmSwitchMap2.OrdinalMap[alg.ordinal()])
+			switch (HmacAlgorithmMap.OrdinalMap[alg.ordinal()])
 			{
 				case 1:
 					this.digest = new SHA1Digest();

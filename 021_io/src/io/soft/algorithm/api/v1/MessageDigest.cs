@@ -9,7 +9,7 @@ namespace io.soft.algorithm.api.v1
     /// Maps each Algorithm ordinal to a switch case number for the MessageDigest constructor, so
     /// the switch does not depend on enum declaration order.
     /// </summary>
-    internal sealed class AlgorithmOrdinalMap2 : java.lang.Object
+    internal sealed class MessageDigestAlgorithmMap : java.lang.Object
     {
         internal static int[] OrdinalMap;
 
@@ -20,7 +20,7 @@ namespace io.soft.algorithm.api.v1
         {
         }
 
-        static AlgorithmOrdinalMap2()
+        static MessageDigestAlgorithmMap()
         {
             // Sized to all Algorithm values; any algorithm not listed keeps 0 and reaches the
             // constructor's default branch, which throws.
@@ -34,7 +34,7 @@ namespace io.soft.algorithm.api.v1
             OrdinalMap[Algorithm.Sha512Instance.ordinal()] = 7;
         }
 
-        private AlgorithmOrdinalMap2()
+        private MessageDigestAlgorithmMap()
         {
         }
     }
@@ -157,9 +157,9 @@ namespace io.soft.algorithm.api.v1
 
         private MessageDigest(Algorithm alg)
         {
-            // Case numbers come from AlgorithmOrdinalMap2; lengths are in bytes, e.g. SHA-256
+            // Case numbers come from MessageDigestAlgorithmMap; lengths are in bytes, e.g. SHA-256
             // gives 256 bits / 8 = 32.
-            switch (AlgorithmOrdinalMap2.OrdinalMap[alg.ordinal()])
+            switch (MessageDigestAlgorithmMap.OrdinalMap[alg.ordinal()])
             {
                 case 1:
                     Digest = new SM3Digest();

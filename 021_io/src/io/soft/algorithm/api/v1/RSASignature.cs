@@ -25,7 +25,7 @@ namespace io.soft.algorithm.api.v1
             // Maps the hash algorithm to the digest used for signing; NONE maps to a pass-through
             // digest, and any other value is rejected here so later calls never see an unset
             // digest.
-            switch (AlgorithmOrdinalMap3.ordinalMap[algorithm.ordinal()]) {
+            switch (RSASignatureAlgorithmMap.ordinalMap[algorithm.ordinal()]) {
                 case 1:
                     digest = new io.soft.algorithm.crypto.digests.NullDigest();
                     break;
