@@ -114,9 +114,8 @@ namespace com.welrarex.opensdk.util
 				Properties properties = java.lang.System.getProperties();
 				string a = "操作系统的名称：" + properties.getProperty("os.name");
 				string b = "||操作系统的版本：";
-				string a2 = a;
 				string a3 = properties.getProperty("os.version");
-				return (a2 + b) + a3;
+				return (a + b) + a3;
 			}
 			catch (global::System.Exception ex)
 			{
@@ -142,8 +141,7 @@ namespace com.welrarex.opensdk.util
 			{
 				return s;
 			}
-			string text2 = java.lang.Character.toUpperCase(java.lang.String.instancehelper_charAt(s, 0)) + java.lang.String.instancehelper_substring(s, 1);
-			return text2;
+			return java.lang.Character.toUpperCase(java.lang.String.instancehelper_charAt(s, 0)) + java.lang.String.instancehelper_substring(s, 1);
 		}
 		
 		public static WelrarexRequest createRequest(WelrarexRequest request, string appSecret, string appId, string version)
@@ -170,8 +168,7 @@ namespace com.welrarex.opensdk.util
 						WelrarexUtil.requestId()
 					}));
 					request.getHeader().setAppSecret(appSecret);
-					WelrarexRequest result = new WelrarexRequest(request.getBody(), request.getHeader());
-					return result;
+					return new WelrarexRequest(request.getBody(), request.getHeader());
 				}
 				request.getHeader().setAppId(appId);
 				request.getHeader().setVersion(version);
@@ -183,8 +180,7 @@ namespace com.welrarex.opensdk.util
 					WelrarexUtil.requestId()
 				}));
 				request.getHeader().setAppSecret(appSecret);
-				WelrarexRequest result2 = new WelrarexRequest(request.getBody(), request.getHeader());
-				return result2;
+				return new WelrarexRequest(request.getBody(), request.getHeader());
 			}
 			else
 			{
@@ -207,8 +203,7 @@ namespace com.welrarex.opensdk.util
 						WelrarexUtil.requestId()
 					}));
 					request.getHeader().setAppSecret(appSecret);
-					WelrarexRequest result3 = new WelrarexRequest(request.getBody(), request.getHeader());
-					return result3;
+					return new WelrarexRequest(request.getBody(), request.getHeader());
 				}
 				request.getHeader().setAppId(appId);
 				request.getHeader().setVersion(version);
@@ -220,8 +215,7 @@ namespace com.welrarex.opensdk.util
 					WelrarexUtil.requestId()
 				}));
 				request.getHeader().setAppSecret(appSecret);
-				WelrarexRequest result4 = new WelrarexRequest(request.getBody(), request.getHeader());
-				return result4;
+				return new WelrarexRequest(request.getBody(), request.getHeader());
 			}
 		}
 		
@@ -302,8 +296,7 @@ namespace com.welrarex.opensdk.util
 					request.getHeader().setFmKey(value2);
 				}
 				request.setBody(Hex.encode(raw));
-				string text2 = JSON.toJSONString(request);
-				return text2;
+				return JSON.toJSONString(request);
 			}
 			catch (global::System.Exception ex)
 			{
@@ -509,14 +502,12 @@ namespace com.welrarex.opensdk.util
 				string value = java.lang.String.valueOf(jSONObject2.get("appId"));
 				string value2 = java.lang.String.valueOf(jSONObject2.get("requestId"));
 				string value3 = java.lang.String.valueOf(jSONObject2.get("requestTime"));
-				string arg = appSecret;
-				@string = new java.lang.StringBuilder(java.lang.String.valueOf(value)).append(value2).append(arg).append(value3).append(@string).toString();
+				@string = new java.lang.StringBuilder(java.lang.String.valueOf(value)).append(value2).append(appSecret).append(value3).append(@string).toString();
 				byte[] raw = Hex.decode(string3);
 				byte[] raw2 = java.lang.String.instancehelper_getBytes(@string);
 				if (signSm2.verify(raw, raw2))
 				{
-					CallBackRequestHeader callBackRequestHeader = (CallBackRequestHeader)JSON.parseObject(string2, ClassLiteral<CallBackRequestHeader>.Value);
-					return callBackRequestHeader;
+					return (CallBackRequestHeader)JSON.parseObject(string2, ClassLiteral<CallBackRequestHeader>.Value);
 				}
 				WelrarexUtil.logger.error("验证返回报文出错！errorCode:{},errorMsg: {}", "OP00011007", "回调报文验签失败！");
 				string expr_1C1 = "errorCode:OP00011007;errorMsg:回调报文验签失败！";
@@ -561,8 +552,7 @@ namespace com.welrarex.opensdk.util
 					byte[] raw3 = Hex.decode(@string);
 					raw = symmetricKey.decryptECB(raw3, Padding.ZeroInstance);
 				}
-				string text = java.lang.String.newhelper(raw);
-				return text;
+				return java.lang.String.newhelper(raw);
 			}
 			catch (global::System.Exception ex)
 			{
