@@ -40,8 +40,8 @@ namespace com.welrarex.opensdk.util
 					throw;
 				}
 				WelrarexUtil.logger.error("获取本机信息失败！");
-				string eoezzeText = "获取本机信息失败!";
-				throw new WelrarexApiException(eoezzeText);
+				string errorMsg = "获取本机信息失败!";
+				throw new WelrarexApiException(errorMsg);
 			}
 		}
 		
@@ -57,8 +57,8 @@ namespace com.welrarex.opensdk.util
 					{
 						stringBuffer.append("-");
 					}
-					string text = java.lang.Integer.toHexString((int)hardwareAddress[i]);
-					stringBuffer.append((java.lang.String.instancehelper_length(text) == 1) ? ("0" + text) : text);
+					string hexByte = java.lang.Integer.toHexString((int)hardwareAddress[i]);
+					stringBuffer.append((java.lang.String.instancehelper_length(hexByte) == 1) ? ("0" + hexByte) : hexByte);
 				}
 				return java.lang.String.instancehelper_toUpperCase(stringBuffer.toString());
 			}
@@ -68,8 +68,8 @@ namespace com.welrarex.opensdk.util
 				{
 					throw;
 				}
-				string quanVjhfText = "获取本机mac地址失败！";
-				throw new WelrarexApiException(quanVjhfText);
+				string errorMsg = "获取本机mac地址失败！";
+				throw new WelrarexApiException(errorMsg);
 			}
 		}
 		
@@ -85,8 +85,8 @@ namespace com.welrarex.opensdk.util
 				{
 					throw;
 				}
-				string quanVjhfText = "获取本机ip地址失败！";
-				throw new WelrarexApiException(quanVjhfText);
+				string errorMsg = "获取本机ip地址失败！";
+				throw new WelrarexApiException(errorMsg);
 			}
 		}
 		
@@ -102,8 +102,8 @@ namespace com.welrarex.opensdk.util
 				{
 					throw;
 				}
-				string quanVjhfText = "获取本机计算机名称失败！";
-				throw new WelrarexApiException(quanVjhfText);
+				string errorMsg = "获取本机计算机名称失败！";
+				throw new WelrarexApiException(errorMsg);
 			}
 		}
 		
@@ -123,8 +123,8 @@ namespace com.welrarex.opensdk.util
 				{
 					throw;
 				}
-				string quanVjhfText = "获取本机操作系统和操作系统版本失败！";
-				throw new WelrarexApiException(quanVjhfText);
+				string errorMsg = "获取本机操作系统和操作系统版本失败！";
+				throw new WelrarexApiException(errorMsg);
 			}
 		}
 		
@@ -132,10 +132,10 @@ namespace com.welrarex.opensdk.util
 		{
 			if (s == null || java.lang.String.instancehelper_length(s) == 0)
 			{
-				string text = "OP00013001";
-				string eoezzeText = "设置的request参数名不符合规范";
-				WelrarexUtil.logger.error("errorCode:" + text + ";errorMsg:" + eoezzeText);
-				throw new WelrarexApiException(text, eoezzeText);
+				string errorCode = "OP00013001";
+				string errorMsg = "设置的request参数名不符合规范";
+				WelrarexUtil.logger.error("errorCode:" + errorCode + ";errorMsg:" + errorMsg);
+				throw new WelrarexApiException(errorCode, errorMsg);
 			}
 			if (java.lang.Character.isUpperCase(java.lang.String.instancehelper_charAt(s, 0)))
 			{
@@ -152,9 +152,9 @@ namespace com.welrarex.opensdk.util
 				if (appId == null || java.lang.String.instancehelper_equals("", appId))
 				{
 					WelrarexUtil.logger.error("errorCode:OP00011002;errorMsg:设置参数错误，请检查");
-					string text = "OP00011004";
-					string eoezzeText = "设置参数错误，请检查！";
-					throw new WelrarexApiException(text, eoezzeText);
+					string errorCode = "OP00011004";
+					string errorMsg = "设置参数错误，请检查！";
+					throw new WelrarexApiException(errorCode, errorMsg);
 				}
 				if (version == null || java.lang.String.instancehelper_equals("", version))
 				{
@@ -187,9 +187,9 @@ namespace com.welrarex.opensdk.util
 				if (appId == null || java.lang.String.instancehelper_equals("", appId))
 				{
 					WelrarexUtil.logger.error("errorCode:OP00011002;errorMsg:设置参数错误，请检查");
-					string text2 = "OP00011004";
-					string eoezzeText2 = "设置参数错误，请检查！";
-					throw new WelrarexApiException(text2, eoezzeText2);
+					string errorCode = "OP00011004";
+					string errorMsg = "设置参数错误，请检查！";
+					throw new WelrarexApiException(errorCode, errorMsg);
 				}
 				if (version == null || java.lang.String.instancehelper_equals("", version))
 				{
@@ -224,9 +224,9 @@ namespace com.welrarex.opensdk.util
 			if (url == null || java.lang.String.instancehelper_equals("", url))
 			{
 				WelrarexUtil.logger.error("errorCode:OP00011001;errorMsg:url设置错误");
-				string text = "OP00011001";
-				string eoezzeText = "Url设置错误！";
-				throw new WelrarexApiException(text, eoezzeText);
+				string errorCode = "OP00011001";
+				string errorMsg = "Url设置错误！";
+				throw new WelrarexApiException(errorCode, errorMsg);
 			}
 			string expr_5F = java.lang.String.instancehelper_substring(url, java.lang.String.instancehelper_lastIndexOf(url, "/") + 1);
 			string text2 = java.lang.String.instancehelper_trim(java.lang.String.instancehelper_substring(url, 0, java.lang.String.instancehelper_lastIndexOf(url, "/")));
@@ -236,9 +236,9 @@ namespace com.welrarex.opensdk.util
 				return java.lang.Boolean.valueOf(true);
 			}
 			WelrarexUtil.logger.error("errorCode:OP00011002;errorMsg:url设置错误");
-			string quanVjhfText = "OP00011001";
-			string eoezzeText3 = "Url设置错误！";
-			throw new WelrarexApiException(quanVjhfText, eoezzeText3);
+			string formatErrorCode = "OP00011001";
+			string formatErrorMsg = "Url设置错误！";
+			throw new WelrarexApiException(formatErrorCode, formatErrorMsg);
 		}
 		
 		public static string encrySign(io.soft.algorithm.api.SM2 encrSm2, io.soft.algorithm.api.SM2 signSm2, WelrarexRequest request, string encrType)
@@ -305,9 +305,9 @@ namespace com.welrarex.opensdk.util
 					throw;
 				}
 				WelrarexUtil.logger.error("errorCode:OP00010089;errorMsg:加密失败!");
-				string eo前X = "OP00010089";
-				string eoezzeText = "加密失败！";
-				throw new WelrarexApiException(eo前X, eoezzeText);
+				string errorCode = "OP00010089";
+				string errorMsg = "加密失败！";
+				throw new WelrarexApiException(errorCode, errorMsg);
 			}
 			finally
 			{
@@ -353,9 +353,9 @@ namespace com.welrarex.opensdk.util
 					throw;
 				}
 				WelrarexUtil.logger.error("errorCode:OP00010088;errorMsg:解密失败！");
-				string eo前X = "OP00010088";
-				string eoezzeText = "解密失败！";
-				throw new WelrarexApiException(eo前X, eoezzeText);
+				string errorCode = "OP00010088";
+				string errorMsg = "解密失败！";
+				throw new WelrarexApiException(errorCode, errorMsg);
 			}
 			finally
 			{
@@ -391,9 +391,9 @@ namespace com.welrarex.opensdk.util
 					throw;
 				}
 				WelrarexUtil.logger.error("errorCode:OP00010099;errorMsg:加签失败!");
-				string eo前X = "OP00010099";
-				string eoezzeText = "加签失败！";
-				throw new WelrarexApiException(eo前X, eoezzeText);
+				string errorCode = "OP00010099";
+				string errorMsg = "加签失败！";
+				throw new WelrarexApiException(errorCode, errorMsg);
 			}
 			finally
 			{
@@ -443,8 +443,8 @@ namespace com.welrarex.opensdk.util
 					return welrarexResponse2;
 				}
 				WelrarexUtil.logger.error("验证返回报文出错！errorCode:{},errorMsg: {}", value4, jSONObject2.getString("errorMsg"));
-				string eoof = "errorCode:" + value4 + ";errorMsg:" + jSONObject2.getString("errorMsg");
-				throw new WelrarexApiException(eoof);
+				string message = "errorCode:" + value4 + ";errorMsg:" + jSONObject2.getString("errorMsg");
+				throw new WelrarexApiException(message);
 			}
 			catch (global::System.Exception ex)
 			{
@@ -453,9 +453,9 @@ namespace com.welrarex.opensdk.util
 					throw;
 				}
 				WelrarexUtil.logger.error("errorCode:OP00010098;errorMsg:验签失败!");
-				string eo前X = "OP00010098";
-				string eoezzeText = "验签失败!";
-				throw new WelrarexApiException(eo前X, eoezzeText);
+				string errorCode = "OP00010098";
+				string errorMsg = "验签失败!";
+				throw new WelrarexApiException(errorCode, errorMsg);
 			}
 			finally
 			{
@@ -510,8 +510,8 @@ namespace com.welrarex.opensdk.util
 					return (CallBackRequestHeader)JSON.parseObject(string2, ClassLiteral<CallBackRequestHeader>.Value);
 				}
 				WelrarexUtil.logger.error("验证返回报文出错！errorCode:{},errorMsg: {}", "OP00011007", "回调报文验签失败！");
-				string expr_1C1 = "errorCode:OP00011007;errorMsg:回调报文验签失败！";
-				throw new WelrarexApiException(expr_1C1);
+				string message = "errorCode:OP00011007;errorMsg:回调报文验签失败！";
+				throw new WelrarexApiException(message);
 			}
 			catch (global::System.Exception ex)
 			{
@@ -520,9 +520,9 @@ namespace com.welrarex.opensdk.util
 					throw;
 				}
 				WelrarexUtil.logger.error("errorCode:OP00010098;errorMsg:验签失败!");
-				string eo前X = "OP00010098";
-				string eoezzeText = "验签失败!";
-				throw new WelrarexApiException(eo前X, eoezzeText);
+				string errorCode = "OP00010098";
+				string errorMsg = "验签失败!";
+				throw new WelrarexApiException(errorCode, errorMsg);
 			}
 			finally
 			{
@@ -561,9 +561,9 @@ namespace com.welrarex.opensdk.util
 					throw;
 				}
 				WelrarexUtil.logger.error("errorCode:OP00010088;errorMsg:解密失败！");
-				string eo前X = "OP00010088";
-				string eoezzeText = "解密失败！";
-				throw new WelrarexApiException(eo前X, eoezzeText);
+				string errorCode = "OP00010088";
+				string errorMsg = "解密失败！";
+				throw new WelrarexApiException(errorCode, errorMsg);
 			}
 			finally
 			{
