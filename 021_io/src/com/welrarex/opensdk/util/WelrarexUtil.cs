@@ -112,10 +112,10 @@ namespace com.welrarex.opensdk.util
 			try
 			{
 				Properties properties = java.lang.System.getProperties();
-				string a = "操作系统的名称：" + properties.getProperty("os.name");
-				string b = "||操作系统的版本：";
-				string a3 = properties.getProperty("os.version");
-				return (a + b) + a3;
+				string osName = "操作系统的名称：" + properties.getProperty("os.name");
+				string separator = "||操作系统的版本：";
+				string osVersion = properties.getProperty("os.version");
+				return (osName + separator) + osVersion;
 			}
 			catch (global::System.Exception ex)
 			{
@@ -228,10 +228,10 @@ namespace com.welrarex.opensdk.util
 				string errorMsg = "Url设置错误！";
 				throw new WelrarexApiException(errorCode, errorMsg);
 			}
-			string expr_5F = java.lang.String.instancehelper_substring(url, java.lang.String.instancehelper_lastIndexOf(url, "/") + 1);
-			string text2 = java.lang.String.instancehelper_trim(java.lang.String.instancehelper_substring(url, 0, java.lang.String.instancehelper_lastIndexOf(url, "/")));
-			java.lang.String.instancehelper_substring(text2, java.lang.String.instancehelper_lastIndexOf(text2, "/") + 1);
-			if (java.lang.String.instancehelper_length(expr_5F) == 24 && java.lang.String.instancehelper_equals(java.lang.String.instancehelper_substring(expr_5F, 0, 3), "OPC"))
+			string lastSegment = java.lang.String.instancehelper_substring(url, java.lang.String.instancehelper_lastIndexOf(url, "/") + 1);
+			string parentPath = java.lang.String.instancehelper_trim(java.lang.String.instancehelper_substring(url, 0, java.lang.String.instancehelper_lastIndexOf(url, "/")));
+			java.lang.String.instancehelper_substring(parentPath, java.lang.String.instancehelper_lastIndexOf(parentPath, "/") + 1);
+			if (java.lang.String.instancehelper_length(lastSegment) == 24 && java.lang.String.instancehelper_equals(java.lang.String.instancehelper_substring(lastSegment, 0, 3), "OPC"))
 			{
 				return java.lang.Boolean.valueOf(true);
 			}
@@ -271,29 +271,29 @@ namespace com.welrarex.opensdk.util
 				}
 				request.getHeader().setFmKey("");
 				request.getHeader().setSignData("");
-				string text = JSON.toJSONString(request);
-				WelrarexUtil.logger.debug("发送的原始Json报文为:\n {}", text);
-				JSONObject jSONObject = JSON.parseObject(text);
-				string @string = jSONObject.getString("body");
+				string requestJson = JSON.toJSONString(request);
+				WelrarexUtil.logger.debug("发送的原始Json报文为:\n {}", requestJson);
+				JSONObject jSONObject = JSON.parseObject(requestJson);
+				string body = jSONObject.getString("body");
 				byte[] raw = null;
 				if (java.lang.String.instancehelper_equals("0", encrType))
 				{
-					raw = encrSm2.encrypt(java.lang.String.instancehelper_getBytes(@string));
+					raw = encrSm2.encrypt(java.lang.String.instancehelper_getBytes(body));
 				}
 				else if (java.lang.String.instancehelper_equals("1", encrType))
 				{
 					SymmetricKey symmetricKey = SymmetricKey.newInstance(SymmetricAlg.Sm4Instance, 128);
-					byte[] value = symmetricKey.getValue();
-					if (java.lang.String.instancehelper_getBytes(@string).Length % 16 == 0)
+					byte[] sm4Key = symmetricKey.getValue();
+					if (java.lang.String.instancehelper_getBytes(body).Length % 16 == 0)
 					{
-						raw = symmetricKey.encryptECB(java.lang.String.instancehelper_getBytes(@string), Padding.NoPaddingInstance);
+						raw = symmetricKey.encryptECB(java.lang.String.instancehelper_getBytes(body), Padding.NoPaddingInstance);
 					}
 					else
 					{
-						raw = symmetricKey.encryptECB(java.lang.String.instancehelper_getBytes(@string), Padding.ZeroInstance);
+						raw = symmetricKey.encryptECB(java.lang.String.instancehelper_getBytes(body), Padding.ZeroInstance);
 					}
-					string value2 = Hex.encode(encrSm2.encryptWithC1C2C3(value));
-					request.getHeader().setFmKey(value2);
+					string encryptedSm4Key = Hex.encode(encrSm2.encryptWithC1C2C3(sm4Key));
+					request.getHeader().setFmKey(encryptedSm4Key);
 				}
 				request.setBody(Hex.encode(raw));
 				return JSON.toJSONString(request);
@@ -321,29 +321,29 @@ namespace com.welrarex.opensdk.util
 			{
 				WelrarexUtil.logger.info("SDK------正在进行解密------");
 				JSONObject jSONObject = JSON.parseObject(respString);
-				string @string = jSONObject.getString("body");
-				string string2 = jSONObject.getString("header");
-				ResponseHeader responseHeader = (ResponseHeader)JSON.parseObject(string2, ClassLiteral<ResponseHeader>.Value);
+				string body = jSONObject.getString("body");
+				string headerJson = jSONObject.getString("header");
+				ResponseHeader responseHeader = (ResponseHeader)JSON.parseObject(headerJson, ClassLiteral<ResponseHeader>.Value);
 				WelrarexResponse welrarexResponse = new WelrarexResponse();
 				welrarexResponse.setHeader(responseHeader);
 				welrarexResponse.getHeader().setSignData("");
 				byte[] raw;
 				if (java.lang.String.instancehelper_equals("0", encrType))
 				{
-					raw = encrSm2.decrypt(Hex.decode(@string));
+					raw = encrSm2.decrypt(Hex.decode(body));
 				}
 				else
 				{
-					byte[] raw2 = Hex.decode(welrarexResponse.getHeader().getFmKey());
-					byte[] value = encrSm2.decryptWithC1C2C3(raw2);
-					SymmetricKey symmetricKey = SymmetricKey.newInstance(SymmetricAlg.Sm4Instance, value);
-					byte[] raw3 = Hex.decode(@string);
-					raw = symmetricKey.decryptECB(raw3, Padding.ZeroInstance);
+					byte[] encryptedSm4Key = Hex.decode(welrarexResponse.getHeader().getFmKey());
+					byte[] sm4Key = encrSm2.decryptWithC1C2C3(encryptedSm4Key);
+					SymmetricKey symmetricKey = SymmetricKey.newInstance(SymmetricAlg.Sm4Instance, sm4Key);
+					byte[] encryptedBody = Hex.decode(body);
+					raw = symmetricKey.decryptECB(encryptedBody, Padding.ZeroInstance);
 				}
-				string text = java.lang.String.newhelper(raw);
-				welrarexResponse.setBody(text);
+				string bodyText = java.lang.String.newhelper(raw);
+				welrarexResponse.setBody(bodyText);
 				welrarexResponse.getHeader().setFmKey("");
-				WelrarexUtil.logger.debug("SDK------返回的验签解密后的Json报文是:\n {\"header\":{},\"body\":{}}", JSON.toJSONString(responseHeader, new SerializerFeature[] { SerializerFeature.WriteMapNullValue }), text);
+				WelrarexUtil.logger.debug("SDK------返回的验签解密后的Json报文是:\n {\"header\":{},\"body\":{}}", JSON.toJSONString(responseHeader, new SerializerFeature[] { SerializerFeature.WriteMapNullValue }), bodyText);
 				return welrarexResponse;
 			}
 			catch (global::System.Exception ex)
@@ -368,21 +368,21 @@ namespace com.welrarex.opensdk.util
 			try
 			{
 				WelrarexUtil.logger.info("SDK------正在进行加签------");
-				string text = JSON.toJSONString(request, new SerializerFeature[] { SerializerFeature.WriteMapNullValue });
-				JSONObject jSONObject = JSON.parseObject(text);
-				string @string = jSONObject.getString("body");
+				string requestJson = JSON.toJSONString(request, new SerializerFeature[] { SerializerFeature.WriteMapNullValue });
+				JSONObject jSONObject = JSON.parseObject(requestJson);
+				string body = jSONObject.getString("body");
 				string requestId = request.getHeader().getRequestId();
 				string appSecret = request.getHeader().getAppSecret();
 				string requestTime = request.getHeader().getRequestTime();
 				string accessToken = request.getHeader().getAccessToken();
 				string appId = request.getHeader().getAppId();
-				string s = new java.lang.StringBuilder(java.lang.String.valueOf(appId)).append(requestId).append(appSecret).append(requestTime).append(accessToken).append(@string).toString();
-				byte[] raw = java.lang.String.instancehelper_getBytes(s);
-				byte[] raw2 = signSm2.sign(raw);
-				request.getHeader().setSignData(Hex.encode(raw2));
-				string text2 = JSON.toJSONString(request, new SerializerFeature[] { SerializerFeature.WriteMapNullValue });
-				WelrarexUtil.logger.debug("SDK------发送的加密加签后的报文是:\n {}", text2);
-				return text2;
+				string signText = new java.lang.StringBuilder(java.lang.String.valueOf(appId)).append(requestId).append(appSecret).append(requestTime).append(accessToken).append(body).toString();
+				byte[] signBytes = java.lang.String.instancehelper_getBytes(signText);
+				byte[] signature = signSm2.sign(signBytes);
+				request.getHeader().setSignData(Hex.encode(signature));
+				string signedJson = JSON.toJSONString(request, new SerializerFeature[] { SerializerFeature.WriteMapNullValue });
+				WelrarexUtil.logger.debug("SDK------发送的加密加签后的报文是:\n {}", signedJson);
+				return signedJson;
 			}
 			catch (global::System.Exception ex)
 			{
@@ -408,42 +408,42 @@ namespace com.welrarex.opensdk.util
 				WelrarexUtil.logger.info("SDK------验签开始------");
 				JSONObject jSONObject = JSON.parseObject(respString);
 				string value = jSONObject.getString("body");
-				string @string = jSONObject.getString("header");
-				JSONObject jSONObject2 = JSON.parseObject(@string);
-				string string2 = jSONObject2.getString("signData");
-				string value2 = java.lang.String.valueOf(jSONObject2.get("appId"));
-				string value3 = java.lang.String.valueOf(jSONObject2.get("responseId"));
-				string value4 = java.lang.String.valueOf(jSONObject2.get("errorCode"));
-				string value5 = java.lang.String.valueOf(jSONObject2.get("accessToken"));
-				string value6 = java.lang.String.valueOf(jSONObject2.get("callbackUrl"));
-				value = new java.lang.StringBuilder(java.lang.String.valueOf(value2)).append(value3).append(value4).append(value5).append(value6).append(value).toString();
-				if (!java.lang.String.instancehelper_equals(value4, "0000000000"))
+				string headerJson = jSONObject.getString("header");
+				JSONObject header = JSON.parseObject(headerJson);
+				string signData = header.getString("signData");
+				string appId = java.lang.String.valueOf(header.get("appId"));
+				string responseId = java.lang.String.valueOf(header.get("responseId"));
+				string responseErrorCode = java.lang.String.valueOf(header.get("errorCode"));
+				string accessToken = java.lang.String.valueOf(header.get("accessToken"));
+				string callbackUrl = java.lang.String.valueOf(header.get("callbackUrl"));
+				value = new java.lang.StringBuilder(java.lang.String.valueOf(appId)).append(responseId).append(responseErrorCode).append(accessToken).append(callbackUrl).append(value).toString();
+				if (!java.lang.String.instancehelper_equals(responseErrorCode, "0000000000"))
 				{
-					WelrarexUtil.logger.error("验证返回报文出错！errorCode:{},errorMsg: {}", value4, jSONObject2.getString("errorMsg"));
+					WelrarexUtil.logger.error("验证返回报文出错！errorCode:{},errorMsg: {}", responseErrorCode, header.getString("errorMsg"));
 					WelrarexResponse welrarexResponse = new WelrarexResponse();
 					HashMap hashMap = new HashMap();
-					hashMap.put("respCode", value4);
-					hashMap.put("respMsg", jSONObject2.getString("errorMsg"));
-					string text = JSON.toJSONString(hashMap);
-					welrarexResponse.setBody(text);
+					hashMap.put("respCode", responseErrorCode);
+					hashMap.put("respMsg", header.getString("errorMsg"));
+					string errorBody = JSON.toJSONString(hashMap);
+					welrarexResponse.setBody(errorBody);
 					welrarexResponse.setHeader(new ResponseHeader());
-					welrarexResponse.getHeader().setCallbackUrl(value6);
+					welrarexResponse.getHeader().setCallbackUrl(callbackUrl);
 					welrarexResponse.getHeader().setReserve("errorResponse");
 					return welrarexResponse;
 				}
-				byte[] raw = Hex.decode(string2);
-				byte[] raw2 = java.lang.String.instancehelper_getBytes(value);
-				if (signSm2.verify(raw, raw2))
+				byte[] signature = Hex.decode(signData);
+				byte[] signedBytes = java.lang.String.instancehelper_getBytes(value);
+				if (signSm2.verify(signature, signedBytes))
 				{
-					ResponseHeader responseHeader = (ResponseHeader)JSON.parseObject(@string, ClassLiteral<ResponseHeader>.Value);
+					ResponseHeader responseHeader = (ResponseHeader)JSON.parseObject(headerJson, ClassLiteral<ResponseHeader>.Value);
 					WelrarexResponse welrarexResponse2 = new WelrarexResponse();
 					welrarexResponse2.setHeader(responseHeader);
 					welrarexResponse2.getHeader().setSignData("");
 					welrarexResponse2.setBody(value);
 					return welrarexResponse2;
 				}
-				WelrarexUtil.logger.error("验证返回报文出错！errorCode:{},errorMsg: {}", value4, jSONObject2.getString("errorMsg"));
-				string message = "errorCode:" + value4 + ";errorMsg:" + jSONObject2.getString("errorMsg");
+				WelrarexUtil.logger.error("验证返回报文出错！errorCode:{},errorMsg: {}", responseErrorCode, header.getString("errorMsg"));
+				string message = "errorCode:" + responseErrorCode + ";errorMsg:" + header.getString("errorMsg");
 				throw new WelrarexApiException(message);
 			}
 			catch (global::System.Exception ex)
@@ -496,18 +496,18 @@ namespace com.welrarex.opensdk.util
 				WelrarexUtil.logger.info("SDK------验签开始------");
 				JSONObject jSONObject = JSON.parseObject(respString);
 				string @string = jSONObject.getString("body");
-				string string2 = jSONObject.getString("header");
-				JSONObject jSONObject2 = JSON.parseObject(string2);
-				string string3 = jSONObject2.getString("signData");
-				string value = java.lang.String.valueOf(jSONObject2.get("appId"));
-				string value2 = java.lang.String.valueOf(jSONObject2.get("requestId"));
-				string value3 = java.lang.String.valueOf(jSONObject2.get("requestTime"));
-				@string = new java.lang.StringBuilder(java.lang.String.valueOf(value)).append(value2).append(appSecret).append(value3).append(@string).toString();
-				byte[] raw = Hex.decode(string3);
-				byte[] raw2 = java.lang.String.instancehelper_getBytes(@string);
-				if (signSm2.verify(raw, raw2))
+				string headerJson = jSONObject.getString("header");
+				JSONObject header = JSON.parseObject(headerJson);
+				string signData = header.getString("signData");
+				string appId = java.lang.String.valueOf(header.get("appId"));
+				string requestId = java.lang.String.valueOf(header.get("requestId"));
+				string requestTime = java.lang.String.valueOf(header.get("requestTime"));
+				@string = new java.lang.StringBuilder(java.lang.String.valueOf(appId)).append(requestId).append(appSecret).append(requestTime).append(@string).toString();
+				byte[] signature = Hex.decode(signData);
+				byte[] signedBytes = java.lang.String.instancehelper_getBytes(@string);
+				if (signSm2.verify(signature, signedBytes))
 				{
-					return (CallBackRequestHeader)JSON.parseObject(string2, ClassLiteral<CallBackRequestHeader>.Value);
+					return (CallBackRequestHeader)JSON.parseObject(headerJson, ClassLiteral<CallBackRequestHeader>.Value);
 				}
 				WelrarexUtil.logger.error("验证返回报文出错！errorCode:{},errorMsg: {}", "OP00011007", "回调报文验签失败！");
 				string message = "errorCode:OP00011007;errorMsg:回调报文验签失败！";
@@ -536,21 +536,21 @@ namespace com.welrarex.opensdk.util
 			{
 				WelrarexUtil.logger.info("SDK------正在进行解密------");
 				JSONObject jSONObject = JSON.parseObject(respString);
-				string @string = jSONObject.getString("body");
-				string string2 = jSONObject.getString("header");
-				Map map = (Map)JSON.parseObject(string2, ClassLiteral<Map>.Value);
+				string body = jSONObject.getString("body");
+				string headerJson = jSONObject.getString("header");
+				Map map = (Map)JSON.parseObject(headerJson, ClassLiteral<Map>.Value);
 				byte[] raw;
 				if (java.lang.String.instancehelper_equals("0", encrType))
 				{
-					raw = encrSm2.decrypt(Hex.decode(@string));
+					raw = encrSm2.decrypt(Hex.decode(body));
 				}
 				else
 				{
-					byte[] raw2 = Hex.decode((string)map.get("fmPwdKey"));
-					byte[] value = encrSm2.decryptWithC1C2C3(raw2);
-					SymmetricKey symmetricKey = SymmetricKey.newInstance(SymmetricAlg.Sm4Instance, value);
-					byte[] raw3 = Hex.decode(@string);
-					raw = symmetricKey.decryptECB(raw3, Padding.ZeroInstance);
+					byte[] encryptedSm4Key = Hex.decode((string)map.get("fmPwdKey"));
+					byte[] sm4Key = encrSm2.decryptWithC1C2C3(encryptedSm4Key);
+					SymmetricKey symmetricKey = SymmetricKey.newInstance(SymmetricAlg.Sm4Instance, sm4Key);
+					byte[] encryptedBody = Hex.decode(body);
+					raw = symmetricKey.decryptECB(encryptedBody, Padding.ZeroInstance);
 				}
 				return java.lang.String.newhelper(raw);
 			}
