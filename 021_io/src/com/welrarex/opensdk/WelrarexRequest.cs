@@ -75,12 +75,12 @@ namespace com.welrarex.opensdk
 		{
 			try
 			{
-				string text = global::com.welrarex.opensdk.util.WelrarexUtil.toUpperCaseFirstOne(paramName);
-				global::java.lang.Class[] array = new global::java.lang.Class[]
+				string capitalizedName = global::com.welrarex.opensdk.util.WelrarexUtil.toUpperCaseFirstOne(paramName);
+				global::java.lang.Class[] parameterTypes = new global::java.lang.Class[]
 				{
 					global::ikvm.@internal.ClassLiteral<global::java.lang.String>.Value
 				};
-				global::java.lang.Object.instancehelper_getClass(request.getHeader()).getMethod(new global::java.lang.StringBuilder("set").append(text).toString(), array, global::com.welrarex.opensdk.WelrarexRequest.getCallerId()).invoke(request.getHeader(), new object[]
+				global::java.lang.Object.instancehelper_getClass(request.getHeader()).getMethod(new global::java.lang.StringBuilder("set").append(capitalizedName).toString(), parameterTypes, global::com.welrarex.opensdk.WelrarexRequest.getCallerId()).invoke(request.getHeader(), new object[]
 				{
 					paramData
 				}, global::com.welrarex.opensdk.WelrarexRequest.getCallerId());
@@ -93,9 +93,9 @@ namespace com.welrarex.opensdk
 					throw;
 				}
 			}
-			string text2 = "OP00013002";
-			string text3 = "设置的request参数名，参数值不符合规范";
-			throw new global::com.welrarex.opensdk.exception.WelrarexApiException(text2, text3);
+			string errorCode = "OP00013002";
+			string errorMsg = "设置的request参数名，参数值不符合规范";
+			throw new global::com.welrarex.opensdk.exception.WelrarexApiException(errorCode, errorMsg);
 		}
 
 		/// <summary>

@@ -58,9 +58,9 @@ namespace com.welrarex.opensdk
 					throw;
 				}
 			}
-			string text = "OP00017001";
-			string text2 = "返回数据格式错误！";
-			throw new global::com.welrarex.opensdk.exception.WelrarexApiException(text, text2);
+			string errorCode = "OP00017001";
+			string errorMsg = "返回数据格式错误！";
+			throw new global::com.welrarex.opensdk.exception.WelrarexApiException(errorCode, errorMsg);
 		}
 
 		public virtual void setBody(object body)
@@ -91,9 +91,9 @@ namespace com.welrarex.opensdk
 					throw;
 				}
 			}
-			string text = "OP00010087";
-			string text2 = new global::java.lang.StringBuilder("转换出错，请检查该类:").append(classz).toString();
-			throw new global::com.welrarex.opensdk.exception.WelrarexApiException(text, text2);
+			string errorCode = "OP00010087";
+			string errorMsg = new global::java.lang.StringBuilder("转换出错，请检查该类:").append(classz).toString();
+			throw new global::com.welrarex.opensdk.exception.WelrarexApiException(errorCode, errorMsg);
 		}
 
 		public virtual string getHeaderString()
@@ -111,9 +111,9 @@ namespace com.welrarex.opensdk
 
 		public override string toString()
 		{
-			string text = this.getBodyString();
-			string text2 = global::java.lang.String.instancehelper_substring(text, 1, global::java.lang.String.instancehelper_lastIndexOf(text, "\""));
-			return new global::java.lang.StringBuilder(global::java.lang.String.valueOf(this.header.toString())).append(", \"body\":").append(text2).append("}").toString();
+			string bodyString = this.getBodyString();
+			string unquotedBody = global::java.lang.String.instancehelper_substring(bodyString, 1, global::java.lang.String.instancehelper_lastIndexOf(bodyString, "\""));
+			return new global::java.lang.StringBuilder(global::java.lang.String.valueOf(this.header.toString())).append(", \"body\":").append(unquotedBody).append("}").toString();
 		}
 
 		public virtual string getErrorMsg()
