@@ -353,31 +353,27 @@ namespace com.welrarex.opensdk
 				io.soft.algorithm.api.SM2 sM2 = io.soft.algorithm.api.SM2.newInstance(openVPubK, appSPriK);
 				string encrSignData = com.welrarex.opensdk.util.WelrarexUtil.encrySign(sM, sM2, welrarexRequest2, "1");
 				string result = doPostSSL(url, encrSignData);
-				WelrarexResponse sR = com.welrarex.opensdk.util.WelrarexUtil.decrVerity(sM, sM2, result, "1");
-				return sR;
+				return com.welrarex.opensdk.util.WelrarexUtil.decrVerity(sM, sM2, result, "1");
 			}
 			if (ENCRY_SATE.booleanValue() && !SIGN_SATE.booleanValue())
 			{
 				io.soft.algorithm.api.SM2 sM3 = io.soft.algorithm.api.SM2.newInstance(openEPubK, appDPriK);
 				string encrData = com.welrarex.opensdk.util.WelrarexUtil.encry(sM3, welrarexRequest2, "1");
 				string result2 = doPostSSL(url, encrData);
-				WelrarexResponse sR2 = com.welrarex.opensdk.util.WelrarexUtil.decr(sM3, result2, "1");
-				return sR2;
+				return com.welrarex.opensdk.util.WelrarexUtil.decr(sM3, result2, "1");
 			}
 			if (!ENCRY_SATE.booleanValue() && SIGN_SATE.booleanValue())
 			{
 				io.soft.algorithm.api.SM2 sM4 = io.soft.algorithm.api.SM2.newInstance(openVPubK, appSPriK);
 				string signData = com.welrarex.opensdk.util.WelrarexUtil.sign(sM4, welrarexRequest2);
 				string result3 = doPostSSL(url, signData);
-				WelrarexResponse sR3 = com.welrarex.opensdk.util.WelrarexUtil.verity(sM4, result3);
-				return sR3;
+				return com.welrarex.opensdk.util.WelrarexUtil.verity(sM4, result3);
 			}
 			string result4 = doPostSSL(url, com.alibaba.fastjson.JSON.toJSONString((object)welrarexRequest2, new com.alibaba.fastjson.serializer.SerializerFeature[1]
 			{
 				com.alibaba.fastjson.serializer.SerializerFeature.WriteMapNullValue
 			}));
-			WelrarexResponse response = (WelrarexResponse)com.alibaba.fastjson.JSON.parseObject(result4, ikvm.@internal.ClassLiteral<WelrarexResponse>.Value);
-			return response;
+			return (WelrarexResponse)com.alibaba.fastjson.JSON.parseObject(result4, ikvm.@internal.ClassLiteral<WelrarexResponse>.Value);
 		}
 
 		public virtual string getCallBackJson(string callBackData)
@@ -391,8 +387,7 @@ namespace com.welrarex.opensdk
 			}
 			io.soft.algorithm.api.SM2 sM = io.soft.algorithm.api.SM2.newInstance(openEPubK, appDPriK);
 			io.soft.algorithm.api.SM2 sM2 = io.soft.algorithm.api.SM2.newInstance(openVPubK, appSPriK);
-			string result = com.welrarex.opensdk.util.WelrarexUtil.callBackDecrVerity(sM, sM2, callBackData, "1", appSecret);
-			return result;
+			return com.welrarex.opensdk.util.WelrarexUtil.callBackDecrVerity(sM, sM2, callBackData, "1", appSecret);
 		}
 
 		public static int getMAX_TIMEOUT()
