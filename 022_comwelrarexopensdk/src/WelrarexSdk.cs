@@ -141,9 +141,9 @@ namespace com.welrarex.opensdk
 				{
 					ciphertext = prik.encryptECB(java.lang.String.instancehelper_getBytes(str, "UTF-8"), io.soft.algorithm.api.Padding.ZeroPadding);
 				}
-				string result2 = io.soft.algorithm.util.Hex.encode(ciphertext);
+				string cipherHex = io.soft.algorithm.util.Hex.encode(ciphertext);
 				string keyvalue = io.soft.algorithm.util.Hex.encode(prik.getValue());
-				string value = new java.lang.StringBuilder().append(java.lang.String.valueOf(java.lang.String.valueOf(result2))).append(keyvalue).toString();
+				string value = new java.lang.StringBuilder().append(java.lang.String.valueOf(java.lang.String.valueOf(cipherHex))).append(keyvalue).toString();
 				java.util.HashMap map = new java.util.HashMap();
 				map.put((object)"key", (object)key);
 				map.put((object)"value", (object)value);
@@ -344,32 +344,32 @@ namespace com.welrarex.opensdk
 
 		public virtual WelrarexResponse call(string url, WelrarexRequest welrarexRequest, string version)
 		{
-			WelrarexRequest welrarexRequest2 = com.welrarex.opensdk.util.WelrarexUtil.createRequest(welrarexRequest, appSecret, appId, version);
+			WelrarexRequest preparedRequest = com.welrarex.opensdk.util.WelrarexUtil.createRequest(welrarexRequest, appSecret, appId, version);
 			com.welrarex.opensdk.util.WelrarexUtil.checkUrl(url);
 			url = new java.lang.StringBuilder().append(java.lang.String.valueOf((object)DomainName)).append(url).toString();
 			if (ENCRY_SATE.booleanValue() && SIGN_SATE.booleanValue())
 			{
-				io.soft.algorithm.api.SM2 sM = io.soft.algorithm.api.SM2.newInstance(openEPubK, appDPriK);
-				io.soft.algorithm.api.SM2 sM2 = io.soft.algorithm.api.SM2.newInstance(openVPubK, appSPriK);
-				string encrSignData = com.welrarex.opensdk.util.WelrarexUtil.encrySign(sM, sM2, welrarexRequest2, "1");
+				io.soft.algorithm.api.SM2 encrSm2 = io.soft.algorithm.api.SM2.newInstance(openEPubK, appDPriK);
+				io.soft.algorithm.api.SM2 signSm2 = io.soft.algorithm.api.SM2.newInstance(openVPubK, appSPriK);
+				string encrSignData = com.welrarex.opensdk.util.WelrarexUtil.encrySign(encrSm2, signSm2, preparedRequest, "1");
 				string result = doPostSSL(url, encrSignData);
-				return com.welrarex.opensdk.util.WelrarexUtil.decrVerity(sM, sM2, result, "1");
+				return com.welrarex.opensdk.util.WelrarexUtil.decrVerity(encrSm2, signSm2, result, "1");
 			}
 			if (ENCRY_SATE.booleanValue() && !SIGN_SATE.booleanValue())
 			{
-				io.soft.algorithm.api.SM2 sM3 = io.soft.algorithm.api.SM2.newInstance(openEPubK, appDPriK);
-				string encrData = com.welrarex.opensdk.util.WelrarexUtil.encry(sM3, welrarexRequest2, "1");
+				io.soft.algorithm.api.SM2 encrSm2 = io.soft.algorithm.api.SM2.newInstance(openEPubK, appDPriK);
+				string encrData = com.welrarex.opensdk.util.WelrarexUtil.encry(encrSm2, preparedRequest, "1");
 				string result2 = doPostSSL(url, encrData);
-				return com.welrarex.opensdk.util.WelrarexUtil.decr(sM3, result2, "1");
+				return com.welrarex.opensdk.util.WelrarexUtil.decr(encrSm2, result2, "1");
 			}
 			if (!ENCRY_SATE.booleanValue() && SIGN_SATE.booleanValue())
 			{
-				io.soft.algorithm.api.SM2 sM4 = io.soft.algorithm.api.SM2.newInstance(openVPubK, appSPriK);
-				string signData = com.welrarex.opensdk.util.WelrarexUtil.sign(sM4, welrarexRequest2);
+				io.soft.algorithm.api.SM2 signSm2 = io.soft.algorithm.api.SM2.newInstance(openVPubK, appSPriK);
+				string signData = com.welrarex.opensdk.util.WelrarexUtil.sign(signSm2, preparedRequest);
 				string result3 = doPostSSL(url, signData);
-				return com.welrarex.opensdk.util.WelrarexUtil.verity(sM4, result3);
+				return com.welrarex.opensdk.util.WelrarexUtil.verity(signSm2, result3);
 			}
-			string result4 = doPostSSL(url, com.alibaba.fastjson.JSON.toJSONString((object)welrarexRequest2, new com.alibaba.fastjson.serializer.SerializerFeature[1]
+			string result4 = doPostSSL(url, com.alibaba.fastjson.JSON.toJSONString((object)preparedRequest, new com.alibaba.fastjson.serializer.SerializerFeature[1]
 			{
 				com.alibaba.fastjson.serializer.SerializerFeature.WriteMapNullValue
 			}));
@@ -385,9 +385,9 @@ namespace com.welrarex.opensdk
 				string errorMsg = "errorCode:OP00011006 errorMsg:验证启动回调报文解析失败！请确认密钥,appId,appSecret是否正确！";
 				throw new com.welrarex.opensdk.exception.WelrarexApiException(errorCode, errorMsg);
 			}
-			io.soft.algorithm.api.SM2 sM = io.soft.algorithm.api.SM2.newInstance(openEPubK, appDPriK);
-			io.soft.algorithm.api.SM2 sM2 = io.soft.algorithm.api.SM2.newInstance(openVPubK, appSPriK);
-			return com.welrarex.opensdk.util.WelrarexUtil.callBackDecrVerity(sM, sM2, callBackData, "1", appSecret);
+			io.soft.algorithm.api.SM2 encrSm2 = io.soft.algorithm.api.SM2.newInstance(openEPubK, appDPriK);
+			io.soft.algorithm.api.SM2 signSm2 = io.soft.algorithm.api.SM2.newInstance(openVPubK, appSPriK);
+			return com.welrarex.opensdk.util.WelrarexUtil.callBackDecrVerity(encrSm2, signSm2, callBackData, "1", appSecret);
 		}
 
 		public static int getMAX_TIMEOUT()
