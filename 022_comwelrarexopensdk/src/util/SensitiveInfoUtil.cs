@@ -101,8 +101,7 @@ namespace com.welrarex.opensdk.util
 			// Characters 6 to 13 hold the birth date as yyyyMMdd.
 			isValidDate(java.lang.String.instancehelper_substring(idNumber, 6, 14));
 			checkCardIdLastNum(idNumber);
-			bool b = java.lang.String.instancehelper_matches(idNumber, regularExpression);
-			if (b)
+			if (java.lang.String.instancehelper_matches(idNumber, regularExpression))
 			{
 				// Keeps the first 3 and last 4 characters and masks the 11 between them.
 				return java.lang.String.instancehelper_replaceAll(idNumber, "(\\d{3})\\d{11}(\\d{3}[0-9Xx])", "$1***********$2");
