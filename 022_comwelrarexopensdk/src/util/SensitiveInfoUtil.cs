@@ -58,8 +58,8 @@ namespace com.welrarex.opensdk.util
 				return java.lang.String.instancehelper_replaceAll(mobile, "(\\d{3})\\d{4}(\\d{4})", "$1****$2");
 			}
 			string code = "OP00011008";
-			string stringBuilder = new java.lang.StringBuilder("当前脱敏手机号[").append(mobile).append("]格式不规范").toString();
-			throw new WelrarexApiException(code, stringBuilder);
+			string errorMsg = new java.lang.StringBuilder("当前脱敏手机号[").append(mobile).append("]格式不规范").toString();
+			throw new WelrarexApiException(code, errorMsg);
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -107,8 +107,8 @@ namespace com.welrarex.opensdk.util
 				return java.lang.String.instancehelper_replaceAll(idNumber, "(\\d{3})\\d{11}(\\d{3}[0-9Xx])", "$1***********$2");
 			}
 			string code = "OP00011009";
-			string stringBuilder = new java.lang.StringBuilder("当前脱敏身份证[").append(idNumber).append("]格式不规范").toString();
-			throw new WelrarexApiException(code, stringBuilder);
+			string errorMsg = new java.lang.StringBuilder("当前脱敏身份证[").append(idNumber).append("]格式不规范").toString();
+			throw new WelrarexApiException(code, errorMsg);
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -124,8 +124,8 @@ namespace com.welrarex.opensdk.util
 			if (java.lang.String.instancehelper_length(mobile) != 11)
 			{
 				string code = "OP00011008";
-				string stringBuilder = new java.lang.StringBuilder("当前脱敏手机号[").append(mobile).append("]格式不规范").toString();
-				throw new WelrarexApiException(code, stringBuilder);
+				string errorMsg = new java.lang.StringBuilder("当前脱敏手机号[").append(mobile).append("]格式不规范").toString();
+				throw new WelrarexApiException(code, errorMsg);
 			}
 			bool e = java.lang.String.instancehelper_matches(mobile, regex);
 			if (e)
@@ -147,8 +147,8 @@ namespace com.welrarex.opensdk.util
 			{
 				return;
 			}
-			string stringBuilder = new java.lang.StringBuilder("当前脱敏身份证[").append(idNumber).append("]格式不规范").toString();
-			throw new WelrarexApiException("OP00011009", stringBuilder);
+			string errorMsg = new java.lang.StringBuilder("当前脱敏身份证[").append(idNumber).append("]格式不规范").toString();
+			throw new WelrarexApiException("OP00011009", errorMsg);
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -167,8 +167,8 @@ namespace com.welrarex.opensdk.util
 					return;
 				}
 			}
-			string stringBuilder = new java.lang.StringBuilder("当前脱敏身份证中省份信息[").append(province).append("]格式不规范").toString();
-			throw new WelrarexApiException("OP00011012", stringBuilder);
+			string errorMsg = new java.lang.StringBuilder("当前脱敏身份证中省份信息[").append(province).append("]格式不规范").toString();
+			throw new WelrarexApiException("OP00011012", errorMsg);
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -182,16 +182,16 @@ namespace com.welrarex.opensdk.util
 		{
 			if (date == null)
 			{
-				string stringBuilder = new java.lang.StringBuilder("当前脱敏身份证中日期[").append(date).append("]格式不规范").toString();
-				throw new WelrarexApiException("OP00011014", stringBuilder);
+				string errorMsg = new java.lang.StringBuilder("当前脱敏身份证中日期[").append(date).append("]格式不规范").toString();
+				throw new WelrarexApiException("OP00011014", errorMsg);
 			}
 			java.text.SimpleDateFormat dateFormat = new java.text.SimpleDateFormat("yyyyMMdd");
 			// The pattern "yyyyMMdd" has length 8, so the trimmed date must be exactly 8
 			// characters.
 			if (java.lang.String.instancehelper_length(java.lang.String.instancehelper_trim(date)) != java.lang.String.instancehelper_length(dateFormat.toPattern()))
 			{
-				string stringBuilder = new java.lang.StringBuilder("当前脱敏身份证中日期[").append(date).append("]格式不规范").toString();
-				throw new WelrarexApiException("OP00011014", stringBuilder);
+				string errorMsg = new java.lang.StringBuilder("当前脱敏身份证中日期[").append(date).append("]格式不规范").toString();
+				throw new WelrarexApiException("OP00011014", errorMsg);
 			}
 			// Non-lenient parsing rejects impossible dates such as 20230230 instead of rolling
 			// them into the next month.
@@ -202,8 +202,8 @@ namespace com.welrarex.opensdk.util
 			}
 			catch (java.text.ParseException)
 			{
-				string stringBuilder = new java.lang.StringBuilder("当前脱敏身份证中日期[").append(date).append("]格式不规范").toString();
-				throw new WelrarexApiException("OP00011014", stringBuilder);
+				string errorMsg = new java.lang.StringBuilder("当前脱敏身份证中日期[").append(date).append("]格式不规范").toString();
+				throw new WelrarexApiException("OP00011014", errorMsg);
 			}
 		}
 		
@@ -221,8 +221,8 @@ namespace com.welrarex.opensdk.util
 			// with OP00011009.
 			if (java.lang.String.instancehelper_length(idNumber) != 18)
 			{
-				string stringBuilder = new java.lang.StringBuilder("当前脱敏身份证[").append(idNumber).append("]格式不规范").toString();
-				throw new WelrarexApiException("OP00011009", stringBuilder);
+				string errorMsg = new java.lang.StringBuilder("当前脱敏身份证[").append(idNumber).append("]格式不规范").toString();
+				throw new WelrarexApiException("OP00011009", errorMsg);
 			}
 			char[] charr = java.lang.String.instancehelper_toCharArray(idNumber);
 			int[] digits = new int[charr.Length - 1];
@@ -232,18 +232,18 @@ namespace com.welrarex.opensdk.util
 				// which this method does not catch.
 				digits[i] = java.lang.Integer.parseInt(new java.lang.StringBuilder(java.lang.String.valueOf(charr[i])).toString());
 			}
-			string text = sumPower(digits);
-			string text2 = new java.lang.StringBuilder(java.lang.String.valueOf(charr[charr.Length - 1])).toString();
+			string expectedCheckCode = sumPower(digits);
+			string checkCode = new java.lang.StringBuilder(java.lang.String.valueOf(charr[charr.Length - 1])).toString();
 			// Only a lowercase x is changed, so that it compares equal to the "X" that refNumber
 			// can return.
-			if (java.lang.String.instancehelper_equals(text2, "x"))
+			if (java.lang.String.instancehelper_equals(checkCode, "x"))
 			{
-				text2 = java.lang.String.instancehelper_toUpperCase(text2);
+				checkCode = java.lang.String.instancehelper_toUpperCase(checkCode);
 			}
-			if (!java.lang.String.instancehelper_equals(text, text2))
+			if (!java.lang.String.instancehelper_equals(expectedCheckCode, checkCode))
 			{
-				string stringBuilder = new java.lang.StringBuilder("当前脱敏身份证第18位[").append(text2).append("]格式不规范").toString();
-				throw new WelrarexApiException("OP00011013", stringBuilder);
+				string errorMsg = new java.lang.StringBuilder("当前脱敏身份证第18位[").append(checkCode).append("]格式不规范").toString();
+				throw new WelrarexApiException("OP00011013", errorMsg);
 			}
 		}
 		
@@ -259,8 +259,8 @@ namespace com.welrarex.opensdk.util
 			{
 				return;
 			}
-			string stringBuilder = new java.lang.StringBuilder("当前脱敏中文名[").append(name).append("]格式不规范").toString();
-			throw new WelrarexApiException("OP00011011", stringBuilder);
+			string errorMsg = new java.lang.StringBuilder("当前脱敏中文名[").append(name).append("]格式不规范").toString();
+			throw new WelrarexApiException("OP00011011", errorMsg);
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -276,16 +276,16 @@ namespace com.welrarex.opensdk.util
 				// Single-character branch. The pattern needs 3 characters to match.
 				return java.lang.String.instancehelper_replaceAll(name, "\\D{2}(\\D{1})", "**$1");
 			}
-			// Masks every character except the last one. For a 3-character name, num is 2, the
+			// Masks every character except the last one. For a 3-character name, maskLength is 2, the
 			// pattern is \D{2}(\D{1}), and the replacement is "**$1".
-			int num = java.lang.String.instancehelper_length(name) - 1;
-			string text = "*";
-			string text2 = "";
-			for (int i = 0; i < num; i++)
+			int maskLength = java.lang.String.instancehelper_length(name) - 1;
+			string star = "*";
+			string mask = "";
+			for (int i = 0; i < maskLength; i++)
 			{
-				text2 = new java.lang.StringBuilder(java.lang.String.valueOf((object)text2)).append(text).toString();
+				mask = new java.lang.StringBuilder(java.lang.String.valueOf((object)mask)).append(star).toString();
 			}
-			return java.lang.String.instancehelper_replaceAll(name, new java.lang.StringBuilder("\\D{").append(num).append("}(\\D{1})").toString(), new java.lang.StringBuilder(java.lang.String.valueOf((object)text2)).append("$1").toString());
+			return java.lang.String.instancehelper_replaceAll(name, new java.lang.StringBuilder("\\D{").append(maskLength).append("}(\\D{1})").toString(), new java.lang.StringBuilder(java.lang.String.valueOf((object)mask)).append("$1").toString());
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -300,8 +300,8 @@ namespace com.welrarex.opensdk.util
 			{
 				return;
 			}
-			string stringBuilder = new java.lang.StringBuilder("当前脱敏英文名[").append(name).append("]格式不规范").toString();
-			throw new WelrarexApiException("OP00011010", stringBuilder);
+			string errorMsg = new java.lang.StringBuilder("当前脱敏英文名[").append(name).append("]格式不规范").toString();
+			throw new WelrarexApiException("OP00011010", errorMsg);
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -319,15 +319,15 @@ namespace com.welrarex.opensdk.util
 				return name;
 			}
 			// Keeps the first two and last two characters. For example, "Jonatha" (length 7) gives
-			// num 3 and becomes "Jo***ha".
-			int num = java.lang.String.instancehelper_length(name) - 4;
-			string text = "*";
-			string text2 = "";
-			for (int i = 0; i < num; i++)
+			// maskLength 3 and becomes "Jo***ha".
+			int maskLength = java.lang.String.instancehelper_length(name) - 4;
+			string star = "*";
+			string mask = "";
+			for (int i = 0; i < maskLength; i++)
 			{
-				text2 = new java.lang.StringBuilder(java.lang.String.valueOf((object)text2)).append(text).toString();
+				mask = new java.lang.StringBuilder(java.lang.String.valueOf((object)mask)).append(star).toString();
 			}
-			return java.lang.String.instancehelper_replaceAll(name, new java.lang.StringBuilder("(\\D{2})\\D{").append(num).append("}(\\D{2})").toString(), new java.lang.StringBuilder("$1").append(text2).append("$2").toString());
+			return java.lang.String.instancehelper_replaceAll(name, new java.lang.StringBuilder("(\\D{2})\\D{").append(maskLength).append("}(\\D{2})").toString(), new java.lang.StringBuilder("$1").append(mask).append("$2").toString());
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -341,20 +341,20 @@ namespace com.welrarex.opensdk.util
 		{
 			try
 			{
-				int num = 0;
+				int weightedSum = 0;
 				// Loops over power.Length (17), so digits must hold at least 17 entries.
 				// checkCardIdLastNum always passes exactly 17.
 				for (int i = 0; i < power.Length; i++)
 				{
-					num += power[i] * digits[i];
+					weightedSum += power[i] * digits[i];
 				}
-				return refNumber[num % 11];
+				return refNumber[weightedSum % 11];
 			}
 			catch (System.Exception ex) when (ByteCodeHelper.MapException<java.lang.Exception>(ex, ByteCodeHelper.MapFlags.Unused) != null)
 			{
 				string code = "OP00011009";
-				string stringBuilder = "当前脱敏身份证格式不规范";
-				throw new WelrarexApiException(code, stringBuilder);
+				string errorMsg = "当前脱敏身份证格式不规范";
+				throw new WelrarexApiException(code, errorMsg);
 			}
 		}
 		
@@ -376,8 +376,8 @@ namespace com.welrarex.opensdk.util
 			// A null rule and an unknown rule both produce OP00012009.
 			if (rule == null)
 			{
-				string stringBuilder = new java.lang.StringBuilder("当前脱敏规则[").append(rule).append("]不存在").toString();
-				throw new WelrarexApiException("OP00012009", stringBuilder);
+				string errorMsg = new java.lang.StringBuilder("当前脱敏规则[").append(rule).append("]不存在").toString();
+				throw new WelrarexApiException("OP00012009", errorMsg);
 			}
 			// Rule names are compared case-sensitively: "phone", "cnName", "enName" and
 			// "idNumber".
