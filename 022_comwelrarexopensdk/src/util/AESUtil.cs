@@ -105,7 +105,7 @@ namespace com.welrarex.opensdk.util
 		{
 			Key secretKey = AESUtil.toKey(key);
 			Cipher cipher = Cipher.getInstance("AES/ECB/PKCS5Padding");
-			cipher.init(1, secretKey);
+			cipher.init(Cipher.ENCRYPT_MODE, secretKey);
 			return cipher.doFinal(data);
 		}
 

@@ -110,7 +110,7 @@ namespace com.welrarex.opensdk.util
 		{
 			PublicKey publicKey = this.getPublicKeyP(pubKey);
 			Cipher cipher = Cipher.getInstance("RSA");
-			cipher.init(1, publicKey);
+			cipher.init(Cipher.ENCRYPT_MODE, publicKey);
 			int maxBlock = (((java.security.interfaces.RSAKey)publicKey).getModulus().bitLength() + 7) / 8 - 11;
 			int inputLength = java.lang.String.instancehelper_getBytes(data, "UTF-8").Length;
 			ByteArrayOutputStream outputStream = new ByteArrayOutputStream();
