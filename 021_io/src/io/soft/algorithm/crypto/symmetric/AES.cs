@@ -62,10 +62,10 @@ namespace io.soft.algorithm.crypto.symmetric
 			KeyParameter keyParameter = new KeyParameter(key);
 			AEADParameters parameters = new AEADParameters(keyParameter, 128, iv, aad);
 			((AEADBlockCipher)gCMBlockCipher).init(forEncryption, (CipherParameters)(object)parameters);
-			byte[] array = new byte[((AEADBlockCipher)gCMBlockCipher).getOutputSize(input.Length)];
-			int num = ((AEADBlockCipher)gCMBlockCipher).processBytes(input, 0, input.Length, array, 0);
-			((AEADBlockCipher)gCMBlockCipher).doFinal(array, num);
-			return array;
+			byte[] output = new byte[((AEADBlockCipher)gCMBlockCipher).getOutputSize(input.Length)];
+			int processedLength = ((AEADBlockCipher)gCMBlockCipher).processBytes(input, 0, input.Length, output, 0);
+			((AEADBlockCipher)gCMBlockCipher).doFinal(output, processedLength);
+			return output;
 		}
 
 		public static byte[] selectMode(BlockCipher blockCipher, byte[] key, byte[] plaintext, byte[] iv, bool forEncryption, BlockCipherPadding padding)
@@ -75,16 +75,16 @@ namespace io.soft.algorithm.crypto.symmetric
 			BufferedBlockCipher cipher = padding == null ? new BufferedBlockCipher(blockCipher) : new PaddedBufferedBlockCipher(blockCipher, padding);
 			KeyParameter keyParameter = new KeyParameter(key);
 			cipher.init(forEncryption, iv == null ? (CipherParameters)keyParameter : new ParametersWithIV(keyParameter, iv));
-			byte[] array = new byte[cipher.getOutputSize(plaintext.Length)];
-			int num = cipher.processBytes(plaintext, 0, plaintext.Length, array, 0);
-			int result = cipher.doFinal(array, num);
+			byte[] output = new byte[cipher.getOutputSize(plaintext.Length)];
+			int processedLength = cipher.processBytes(plaintext, 0, plaintext.Length, output, 0);
+			int result = cipher.doFinal(output, processedLength);
 			if (!forEncryption && padding != null)
 			{
-				byte[] array2 = new byte[(int)(array.Length / 16 - 1) * 16 + result];
-				Array.Copy(array, 0, array2, 0, array2.Length);
-				return array2;
+				byte[] unpadded = new byte[(int)(output.Length / 16 - 1) * 16 + result];
+				Array.Copy(output, 0, unpadded, 0, unpadded.Length);
+				return unpadded;
 			}
-			return array;
+			return output;
 		}
 	}
 }

@@ -16,18 +16,18 @@ namespace io.soft.algorithm.crypto.symmetric
 			bool flag = forEncryption;
 			Checker.check(data != null, "the plain text for DESede cipher cannot be null.", new object[0]);
 			DESedeEngine blockCipher = new DESedeEngine();
-			int num = data.Length;
+			int dataLength = data.Length;
 			int blockSize = blockCipher.getBlockSize();
-			int num2;
+			int remainder;
 			if (blockSize == -1)
 			{
-				num2 = 0;
+				remainder = 0;
 			}
 			else
 			{
-				num2 = num % blockSize;
+				remainder = dataLength % blockSize;
 			}
-			Checker.check(num2 == 0 || padding != null, "the length of plain text for DESede cipher not block size aligned.", new object[0]);
+			Checker.check(remainder == 0 || padding != null, "the length of plain text for DESede cipher not block size aligned.", new object[0]);
 			return DESede.selectMode(blockCipher, key, data, null, flag, padding);
 		}
 
@@ -36,18 +36,18 @@ namespace io.soft.algorithm.crypto.symmetric
 			bool flag = forEncryption;
 			Checker.check(data != null, "the plain text for DESede cipher cannot be null.", new object[0]);
 			CBCBlockCipher blockCipher = new CBCBlockCipher(new DESedeEngine());
-			int num = data.Length;
+			int dataLength = data.Length;
 			int blockSize = ((BlockCipher)blockCipher).getBlockSize();
-			int num2;
+			int remainder;
 			if (blockSize == -1)
 			{
-				num2 = 0;
+				remainder = 0;
 			}
 			else
 			{
-				num2 = num % blockSize;
+				remainder = dataLength % blockSize;
 			}
-			Checker.check(num2 == 0 || padding != null, "the length of plain text for DESede cipher not block size aligned.", new object[0]);
+			Checker.check(remainder == 0 || padding != null, "the length of plain text for DESede cipher not block size aligned.", new object[0]);
 			return DESede.selectMode(blockCipher, key, data, iv, flag, padding);
 		}
 
@@ -72,18 +72,18 @@ namespace io.soft.algorithm.crypto.symmetric
 			bool flag = forEncryption;
 			Checker.check(plaintext != null, "the plain text for DESede cipher cannot be null.", new object[0]);
 			SICBlockCipher blockCipher = new SICBlockCipher(new DESedeEngine());
-			int num = plaintext.Length;
+			int dataLength = plaintext.Length;
 			int blockSize = ((BlockCipher)blockCipher).getBlockSize();
-			int num2;
+			int remainder;
 			if (blockSize == -1)
 			{
-				num2 = 0;
+				remainder = 0;
 			}
 			else
 			{
-				num2 = num % blockSize;
+				remainder = dataLength % blockSize;
 			}
-			Checker.check(num2 == 0 || padding != null, "the length of plain text for DESede cipher not block size aligned.", new object[0]);
+			Checker.check(remainder == 0 || padding != null, "the length of plain text for DESede cipher not block size aligned.", new object[0]);
 			return DESede.selectMode(blockCipher, key, plaintext, iv, flag, padding);
 		}
 
@@ -93,11 +93,11 @@ namespace io.soft.algorithm.crypto.symmetric
 			Checker.check(key != null, "DESede secret key cannot be null.", new object[0]);
 			if (key.Length == 8)
 			{
-				byte[] array = new byte[(int)key.Length * 3];
-				Array.Copy((Array)key, 0, (Array)array, 0, 8);
-				Array.Copy((Array)key, 0, (Array)array, 8, 8);
-				Array.Copy((Array)key, 0, (Array)array, 16, 8);
-				key = array;
+				byte[] tripleKey = new byte[(int)key.Length * 3];
+				Array.Copy((Array)key, 0, (Array)tripleKey, 0, 8);
+				Array.Copy((Array)key, 0, (Array)tripleKey, 8, 8);
+				Array.Copy((Array)key, 0, (Array)tripleKey, 16, 8);
+				key = tripleKey;
 			}
 			BufferedBlockCipher cipher;
 			if (padding == null)
@@ -118,16 +118,16 @@ namespace io.soft.algorithm.crypto.symmetric
 				ParametersWithIV parametersWithIV = new ParametersWithIV((CipherParameters)keyParameter, iv);
 				cipher.init(flag, (CipherParameters)parametersWithIV);
 			}
-			byte[] array2 = new byte[cipher.getOutputSize(plaintext.Length)];
-			int num = cipher.processBytes(plaintext, 0, plaintext.Length, array2, 0);
-			int result = cipher.doFinal(array2, num);
+			byte[] output = new byte[cipher.getOutputSize(plaintext.Length)];
+			int processedLength = cipher.processBytes(plaintext, 0, plaintext.Length, output, 0);
+			int result = cipher.doFinal(output, processedLength);
 			if (!flag && padding != null)
 			{
-				byte[] array3 = new byte[(int)(array2.Length / 8 - 1) * 8 + result];
-				Array.Copy((Array)array2, 0, (Array)array3, 0, array3.Length);
-				return array3;
+				byte[] unpadded = new byte[(int)(output.Length / 8 - 1) * 8 + result];
+				Array.Copy((Array)output, 0, (Array)unpadded, 0, unpadded.Length);
+				return unpadded;
 			}
-			return array2;
+			return output;
 		}
 	}
 }

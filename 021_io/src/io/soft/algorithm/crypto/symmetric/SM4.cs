@@ -15,18 +15,18 @@ namespace io.soft.algorithm.crypto.symmetric
 		{
 			bool flag = forEncryption;
 			Checker.check(data != null, "the plain text for SM4 cipher cannot be null.", new object[0]);
-			int num = data.Length;
-			int num2 = 16;
-			int num3;
+			int dataLength = data.Length;
+			int blockSize = 16;
+			int remainder;
 			if (16 == -1)
 			{
-				num3 = 0;
+				remainder = 0;
 			}
 			else
 			{
-				num3 = num % num2;
+				remainder = dataLength % blockSize;
 			}
-			Checker.check(num3 == 0 || padding != null, "the length of plain text for SM4 cipher not block size aligned.", new object[0]);
+			Checker.check(remainder == 0 || padding != null, "the length of plain text for SM4 cipher not block size aligned.", new object[0]);
 			SM4Engine blockCipher = new SM4Engine();
 			return SM4.selectMode(blockCipher, key, data, null, flag, padding);
 		}
@@ -35,18 +35,18 @@ namespace io.soft.algorithm.crypto.symmetric
 		{
 			bool flag = forEncryption;
 			Checker.check(data != null, "the plain text for SM4 cipher cannot be null.", new object[0]);
-			int num = data.Length;
-			int num2 = 16;
-			int num3;
+			int dataLength = data.Length;
+			int blockSize = 16;
+			int remainder;
 			if (16 == -1)
 			{
-				num3 = 0;
+				remainder = 0;
 			}
 			else
 			{
-				num3 = num % num2;
+				remainder = dataLength % blockSize;
 			}
-			Checker.check(num3 == 0 || padding != null, "the length of plain text for SM4 cipher not block size aligned.", new object[0]);
+			Checker.check(remainder == 0 || padding != null, "the length of plain text for SM4 cipher not block size aligned.", new object[0]);
 			CBCBlockCipher blockCipher = new CBCBlockCipher(new SM4Engine());
 			return SM4.selectMode(blockCipher, key, data, iv, flag, padding);
 		}
@@ -71,18 +71,18 @@ namespace io.soft.algorithm.crypto.symmetric
 		{
 			bool flag = forEncryption;
 			Checker.check(plaintext != null, "the plain text for SM4 cipher cannot be null.", new object[0]);
-			int num = plaintext.Length;
-			int num2 = 16;
-			int num3;
+			int dataLength = plaintext.Length;
+			int blockSize = 16;
+			int remainder;
 			if (16 == -1)
 			{
-				num3 = 0;
+				remainder = 0;
 			}
 			else
 			{
-				num3 = num % num2;
+				remainder = dataLength % blockSize;
 			}
-			Checker.check(num3 == 0 || padding != null, "the length of plain text for SM4 cipher not block size aligned.", new object[0]);
+			Checker.check(remainder == 0 || padding != null, "the length of plain text for SM4 cipher not block size aligned.", new object[0]);
 			SICBlockCipher blockCipher = new SICBlockCipher(new SM4Engine());
 			return SM4.selectMode(blockCipher, key, plaintext, iv, flag, padding);
 		}
@@ -97,10 +97,10 @@ namespace io.soft.algorithm.crypto.symmetric
 			KeyParameter keyParameter = new KeyParameter(key);
 			AEADParameters parameters = new AEADParameters(keyParameter, 128, iv, aad);
 			((AEADBlockCipher)gCMBlockCipher).init(flag, (CipherParameters)(object)parameters);
-			byte[] array = new byte[((AEADBlockCipher)gCMBlockCipher).getOutputSize(input.Length)];
-			int num = ((AEADBlockCipher)gCMBlockCipher).processBytes(input, 0, input.Length, array, 0);
-			((AEADBlockCipher)gCMBlockCipher).doFinal(array, num);
-			return array;
+			byte[] output = new byte[((AEADBlockCipher)gCMBlockCipher).getOutputSize(input.Length)];
+			int processedLength = ((AEADBlockCipher)gCMBlockCipher).processBytes(input, 0, input.Length, output, 0);
+			((AEADBlockCipher)gCMBlockCipher).doFinal(output, processedLength);
+			return output;
 		}
 
 		public static byte[] selectMode(BlockCipher blockCipher, byte[] key, byte[] plaintext, byte[] iv, bool forEncryption, BlockCipherPadding padding)
@@ -127,16 +127,16 @@ namespace io.soft.algorithm.crypto.symmetric
 				ParametersWithIV parametersWithIV = new ParametersWithIV((CipherParameters)keyParameter, iv);
 				cipher.init(flag, (CipherParameters)parametersWithIV);
 			}
-			byte[] array = new byte[cipher.getOutputSize(plaintext.Length)];
-			int num = cipher.processBytes(plaintext, 0, plaintext.Length, array, 0);
-			int result = cipher.doFinal(array, num);
+			byte[] output = new byte[cipher.getOutputSize(plaintext.Length)];
+			int processedLength = cipher.processBytes(plaintext, 0, plaintext.Length, output, 0);
+			int result = cipher.doFinal(output, processedLength);
 			if (!flag && padding != null)
 			{
-				byte[] array2 = new byte[(int)(array.Length / 16 - 1) * 16 + result];
-				Array.Copy((Array)array, 0, (Array)array2, 0, array2.Length);
-				return array2;
+				byte[] unpadded = new byte[(int)(output.Length / 16 - 1) * 16 + result];
+				Array.Copy((Array)output, 0, (Array)unpadded, 0, unpadded.Length);
+				return unpadded;
 			}
-			return array;
+			return output;
 		}
 	}
 }
