@@ -58,13 +58,13 @@ namespace io.soft.algorithm.crypto.symmetric
 			Checker.check(key != null, "AES secret key cannot be null.", new object[0]);
 			Checker.check((key.Length == 16 || key.Length == 24 || key.Length == 32), "the aes key for GCM mode must be 16, 24 or 32 byte.", new object[0]);
 			Checker.check(input != null, "the data for aes cipher with gcm mode can not be null.", new object[0]);
-			GCMBlockCipher gCMBlockCipher = new GCMBlockCipher((BlockCipher)new AESEngine());
+			GCMBlockCipher gCMBlockCipher = new GCMBlockCipher(new AESEngine());
 			KeyParameter keyParameter = new KeyParameter(key);
 			AEADParameters parameters = new AEADParameters(keyParameter, 128, iv, aad);
-			((AEADBlockCipher)gCMBlockCipher).init(forEncryption, (CipherParameters)(object)parameters);
-			byte[] output = new byte[((AEADBlockCipher)gCMBlockCipher).getOutputSize(input.Length)];
-			int processedLength = ((AEADBlockCipher)gCMBlockCipher).processBytes(input, 0, input.Length, output, 0);
-			((AEADBlockCipher)gCMBlockCipher).doFinal(output, processedLength);
+			gCMBlockCipher.init(forEncryption, parameters);
+			byte[] output = new byte[gCMBlockCipher.getOutputSize(input.Length)];
+			int processedLength = gCMBlockCipher.processBytes(input, 0, input.Length, output, 0);
+			gCMBlockCipher.doFinal(output, processedLength);
 			return output;
 		}
 
@@ -80,7 +80,7 @@ namespace io.soft.algorithm.crypto.symmetric
 			int result = cipher.doFinal(output, processedLength);
 			if (!forEncryption && padding != null)
 			{
-				byte[] unpadded = new byte[(int)(output.Length / 16 - 1) * 16 + result];
+				byte[] unpadded = new byte[(output.Length / 16 - 1) * 16 + result];
 				Array.Copy(output, 0, unpadded, 0, unpadded.Length);
 				return unpadded;
 			}

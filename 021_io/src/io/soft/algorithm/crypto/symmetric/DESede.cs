@@ -37,7 +37,7 @@ namespace io.soft.algorithm.crypto.symmetric
 			Checker.check(data != null, "the plain text for DESede cipher cannot be null.", new object[0]);
 			CBCBlockCipher blockCipher = new CBCBlockCipher(new DESedeEngine());
 			int dataLength = data.Length;
-			int blockSize = ((BlockCipher)blockCipher).getBlockSize();
+			int blockSize = blockCipher.getBlockSize();
 			int remainder;
 			if (blockSize == -1)
 			{
@@ -73,7 +73,7 @@ namespace io.soft.algorithm.crypto.symmetric
 			Checker.check(plaintext != null, "the plain text for DESede cipher cannot be null.", new object[0]);
 			SICBlockCipher blockCipher = new SICBlockCipher(new DESedeEngine());
 			int dataLength = plaintext.Length;
-			int blockSize = ((BlockCipher)blockCipher).getBlockSize();
+			int blockSize = blockCipher.getBlockSize();
 			int remainder;
 			if (blockSize == -1)
 			{
@@ -93,10 +93,10 @@ namespace io.soft.algorithm.crypto.symmetric
 			Checker.check(key != null, "DESede secret key cannot be null.", new object[0]);
 			if (key.Length == 8)
 			{
-				byte[] tripleKey = new byte[(int)key.Length * 3];
-				Array.Copy((Array)key, 0, (Array)tripleKey, 0, 8);
-				Array.Copy((Array)key, 0, (Array)tripleKey, 8, 8);
-				Array.Copy((Array)key, 0, (Array)tripleKey, 16, 8);
+				byte[] tripleKey = new byte[key.Length * 3];
+				Array.Copy(key, 0, tripleKey, 0, 8);
+				Array.Copy(key, 0, tripleKey, 8, 8);
+				Array.Copy(key, 0, tripleKey, 16, 8);
 				key = tripleKey;
 			}
 			BufferedBlockCipher cipher;
@@ -111,20 +111,20 @@ namespace io.soft.algorithm.crypto.symmetric
 			KeyParameter keyParameter = new KeyParameter(key);
 			if (iv == null)
 			{
-				cipher.init(flag, (CipherParameters)keyParameter);
+				cipher.init(flag, keyParameter);
 			}
 			else
 			{
-				ParametersWithIV parametersWithIV = new ParametersWithIV((CipherParameters)keyParameter, iv);
-				cipher.init(flag, (CipherParameters)parametersWithIV);
+				ParametersWithIV parametersWithIV = new ParametersWithIV(keyParameter, iv);
+				cipher.init(flag, parametersWithIV);
 			}
 			byte[] output = new byte[cipher.getOutputSize(plaintext.Length)];
 			int processedLength = cipher.processBytes(plaintext, 0, plaintext.Length, output, 0);
 			int result = cipher.doFinal(output, processedLength);
 			if (!flag && padding != null)
 			{
-				byte[] unpadded = new byte[(int)(output.Length / 8 - 1) * 8 + result];
-				Array.Copy((Array)output, 0, (Array)unpadded, 0, unpadded.Length);
+				byte[] unpadded = new byte[(output.Length / 8 - 1) * 8 + result];
+				Array.Copy(output, 0, unpadded, 0, unpadded.Length);
 				return unpadded;
 			}
 			return output;

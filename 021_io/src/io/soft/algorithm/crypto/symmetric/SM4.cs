@@ -93,13 +93,13 @@ namespace io.soft.algorithm.crypto.symmetric
 			Checker.check(key != null, "SM4 secret key cannot be null.", new object[0]);
 			Checker.check(key.Length == 16, "the sm4 key for GCM mode must be 16 byte.", new object[0]);
 			Checker.check(input != null, "the data for sm4 cipher with gcm mode can not be null.", new object[0]);
-			GCMBlockCipher gCMBlockCipher = new GCMBlockCipher((BlockCipher)new SM4Engine());
+			GCMBlockCipher gCMBlockCipher = new GCMBlockCipher(new SM4Engine());
 			KeyParameter keyParameter = new KeyParameter(key);
 			AEADParameters parameters = new AEADParameters(keyParameter, 128, iv, aad);
-			((AEADBlockCipher)gCMBlockCipher).init(flag, (CipherParameters)(object)parameters);
-			byte[] output = new byte[((AEADBlockCipher)gCMBlockCipher).getOutputSize(input.Length)];
-			int processedLength = ((AEADBlockCipher)gCMBlockCipher).processBytes(input, 0, input.Length, output, 0);
-			((AEADBlockCipher)gCMBlockCipher).doFinal(output, processedLength);
+			gCMBlockCipher.init(flag, parameters);
+			byte[] output = new byte[gCMBlockCipher.getOutputSize(input.Length)];
+			int processedLength = gCMBlockCipher.processBytes(input, 0, input.Length, output, 0);
+			gCMBlockCipher.doFinal(output, processedLength);
 			return output;
 		}
 
@@ -120,20 +120,20 @@ namespace io.soft.algorithm.crypto.symmetric
 			KeyParameter keyParameter = new KeyParameter(key);
 			if (iv == null)
 			{
-				cipher.init(flag, (CipherParameters)keyParameter);
+				cipher.init(flag, keyParameter);
 			}
 			else
 			{
-				ParametersWithIV parametersWithIV = new ParametersWithIV((CipherParameters)keyParameter, iv);
-				cipher.init(flag, (CipherParameters)parametersWithIV);
+				ParametersWithIV parametersWithIV = new ParametersWithIV(keyParameter, iv);
+				cipher.init(flag, parametersWithIV);
 			}
 			byte[] output = new byte[cipher.getOutputSize(plaintext.Length)];
 			int processedLength = cipher.processBytes(plaintext, 0, plaintext.Length, output, 0);
 			int result = cipher.doFinal(output, processedLength);
 			if (!flag && padding != null)
 			{
-				byte[] unpadded = new byte[(int)(output.Length / 16 - 1) * 16 + result];
-				Array.Copy((Array)output, 0, (Array)unpadded, 0, unpadded.Length);
+				byte[] unpadded = new byte[(output.Length / 16 - 1) * 16 + result];
+				Array.Copy(output, 0, unpadded, 0, unpadded.Length);
 				return unpadded;
 			}
 			return output;
