@@ -11,164 +11,164 @@ namespace io.soft.algorithm.api{
     {
         [IKVM.Attributes.LineNumberTable(new byte[] { 159, 155, 106 })]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public SM4SymmetricKey(io.soft.algorithm.api.SymmetricAlg a, byte[] b):base((io.soft.algorithm.api.SymmetricAlg) a, (byte[]) b)
+        public SM4SymmetricKey(io.soft.algorithm.api.SymmetricAlg alg, byte[] value):base((io.soft.algorithm.api.SymmetricAlg) alg, (byte[]) value)
         {
         }
         
         [IKVM.Attributes.LineNumberTable(new byte[] { 159, 160, 119, 113 })]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override byte[] encryptECB(byte[] a, io.soft.algorithm.api.Padding b)
+        public override byte[] encryptECB(byte[] data, io.soft.algorithm.api.Padding padding)
         {
-            global::io.soft.algorithm.util.Checker.check(b == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
-            global::io.soft.algorithm.api.v1.Cipher c = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.EcbInstance, b);
-            return c.encrypt(this.keyValue, a);
+            global::io.soft.algorithm.util.Checker.check(padding == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
+            global::io.soft.algorithm.api.v1.Cipher cipher = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.EcbInstance, padding);
+            return cipher.encrypt(this.keyValue, data);
         }
         
         [IKVM.Attributes.LineNumberTable(new byte[] { 159, 167, 119, 113 })]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override byte[] decryptECB(byte[] a, io.soft.algorithm.api.Padding b)
+        public override byte[] decryptECB(byte[] data, io.soft.algorithm.api.Padding padding)
         {
-            global::io.soft.algorithm.util.Checker.check(b == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
-            global::io.soft.algorithm.api.v1.Cipher c = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.EcbInstance, b);
-            return c.decrypt(this.keyValue, a);
+            global::io.soft.algorithm.util.Checker.check(padding == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
+            global::io.soft.algorithm.api.v1.Cipher cipher = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.EcbInstance, padding);
+            return cipher.decrypt(this.keyValue, data);
         }
         
         [IKVM.Attributes.LineNumberTable(new byte[] { 159, 174, 119, 113, 104 })]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override byte[] encryptCBC(byte[] a, byte[] b, io.soft.algorithm.api.Padding c)
+        public override byte[] encryptCBC(byte[] data, byte[] iv, io.soft.algorithm.api.Padding padding)
         {
-            global::io.soft.algorithm.util.Checker.check(c == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
-            global::io.soft.algorithm.api.v1.Cipher d = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.CbcInstance, c);
-            d.setIv(b);
-            return d.encrypt(this.keyValue, a);
+            global::io.soft.algorithm.util.Checker.check(padding == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
+            global::io.soft.algorithm.api.v1.Cipher cipher = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.CbcInstance, padding);
+            cipher.setIv(iv);
+            return cipher.encrypt(this.keyValue, data);
         }
         
         [IKVM.Attributes.LineNumberTable(new byte[] { 159, 182, 119, 113, 104 })]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override byte[] decryptCBC(byte[] a, byte[] b, io.soft.algorithm.api.Padding c)
+        public override byte[] decryptCBC(byte[] data, byte[] iv, io.soft.algorithm.api.Padding padding)
         {
-            global::io.soft.algorithm.util.Checker.check(c == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
-            global::io.soft.algorithm.api.v1.Cipher d = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.CbcInstance, c);
-            d.setIv(b);
-            return d.decrypt(this.keyValue, a);
+            global::io.soft.algorithm.util.Checker.check(padding == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
+            global::io.soft.algorithm.api.v1.Cipher cipher = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.CbcInstance, padding);
+            cipher.setIv(iv);
+            return cipher.decrypt(this.keyValue, data);
         }
         
         [IKVM.Attributes.LineNumberTable(new byte[] { 159, 190, 119, 113, 104 })]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override byte[] encryptOFB(byte[] a, byte[] b, io.soft.algorithm.api.Padding c)
+        public override byte[] encryptOFB(byte[] data, byte[] iv, io.soft.algorithm.api.Padding padding)
         {
-            global::io.soft.algorithm.util.Checker.check(c == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
-            global::io.soft.algorithm.api.v1.Cipher d = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.OfbInstance, c);
-            d.setIv(b);
-            return d.encrypt(this.keyValue, a);
+            global::io.soft.algorithm.util.Checker.check(padding == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
+            global::io.soft.algorithm.api.v1.Cipher cipher = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.OfbInstance, padding);
+            cipher.setIv(iv);
+            return cipher.encrypt(this.keyValue, data);
         }
         
         [IKVM.Attributes.LineNumberTable(new byte[] { 6, 119, 113, 104 })]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override byte[] decryptOFB(byte[] a, byte[] b, io.soft.algorithm.api.Padding c)
+        public override byte[] decryptOFB(byte[] data, byte[] iv, io.soft.algorithm.api.Padding padding)
         {
-            global::io.soft.algorithm.util.Checker.check(c == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
-            global::io.soft.algorithm.api.v1.Cipher d = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.OfbInstance, c);
-            d.setIv(b);
-            return d.decrypt(this.keyValue, a);
+            global::io.soft.algorithm.util.Checker.check(padding == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
+            global::io.soft.algorithm.api.v1.Cipher cipher = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.OfbInstance, padding);
+            cipher.setIv(iv);
+            return cipher.decrypt(this.keyValue, data);
         }
         
         [IKVM.Attributes.LineNumberTable(new byte[] { 14, 119, 113, 104 })]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override byte[] encryptCFB(byte[] a, byte[] b, io.soft.algorithm.api.Padding c)
+        public override byte[] encryptCFB(byte[] data, byte[] iv, io.soft.algorithm.api.Padding padding)
         {
-            global::io.soft.algorithm.util.Checker.check(c == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
-            global::io.soft.algorithm.api.v1.Cipher d = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.CfbInstance, c);
-            d.setIv(b);
-            return d.encrypt(this.keyValue, a);
+            global::io.soft.algorithm.util.Checker.check(padding == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
+            global::io.soft.algorithm.api.v1.Cipher cipher = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.CfbInstance, padding);
+            cipher.setIv(iv);
+            return cipher.encrypt(this.keyValue, data);
         }
         
         [IKVM.Attributes.LineNumberTable(new byte[] { 22, 119, 113, 104 })]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override byte[] decryptCFB(byte[] a, byte[] b, io.soft.algorithm.api.Padding c)
+        public override byte[] decryptCFB(byte[] data, byte[] iv, io.soft.algorithm.api.Padding padding)
         {
-            global::io.soft.algorithm.util.Checker.check(c == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
-            global::io.soft.algorithm.api.v1.Cipher d = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.CfbInstance, c);
-            d.setIv(b);
-            return d.decrypt(this.keyValue, a);
+            global::io.soft.algorithm.util.Checker.check(padding == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
+            global::io.soft.algorithm.api.v1.Cipher cipher = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.CfbInstance, padding);
+            cipher.setIv(iv);
+            return cipher.decrypt(this.keyValue, data);
         }
         
         [IKVM.Attributes.LineNumberTable(new byte[] { 30, 119, 113, 104 })]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override byte[] encryptCTR(byte[] a, byte[] b, io.soft.algorithm.api.Padding c)
+        public override byte[] encryptCTR(byte[] data, byte[] iv, io.soft.algorithm.api.Padding padding)
         {
-            global::io.soft.algorithm.util.Checker.check(c == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
-            global::io.soft.algorithm.api.v1.Cipher d = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.CtrInstance, c);
-            d.setIv(b);
-            return d.encrypt(this.keyValue, a);
+            global::io.soft.algorithm.util.Checker.check(padding == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
+            global::io.soft.algorithm.api.v1.Cipher cipher = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.CtrInstance, padding);
+            cipher.setIv(iv);
+            return cipher.encrypt(this.keyValue, data);
         }
         
         [IKVM.Attributes.LineNumberTable(new byte[] { 38, 119, 113, 104 })]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override byte[] decryptCTR(byte[] a, byte[] b, io.soft.algorithm.api.Padding c)
+        public override byte[] decryptCTR(byte[] data, byte[] iv, io.soft.algorithm.api.Padding padding)
         {
-            global::io.soft.algorithm.util.Checker.check(c == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
-            global::io.soft.algorithm.api.v1.Cipher d = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.CtrInstance, c);
-            d.setIv(b);
-            return d.decrypt(this.keyValue, a);
+            global::io.soft.algorithm.util.Checker.check(padding == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
+            global::io.soft.algorithm.api.v1.Cipher cipher = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.CtrInstance, padding);
+            cipher.setIv(iv);
+            return cipher.decrypt(this.keyValue, data);
         }
         
         [IKVM.Attributes.LineNumberTable(new byte[] { 46, 119, 113, 110 })]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override byte[] encryptCTR(byte[] a, io.soft.algorithm.api.Padding b)
+        public override byte[] encryptCTR(byte[] data, io.soft.algorithm.api.Padding padding)
         {
-            global::io.soft.algorithm.util.Checker.check(b == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
-            global::io.soft.algorithm.api.v1.Cipher c = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.CtrInstance, b);
-            c.setIv((byte[]) new byte[]{(byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255)});
-            return c.encrypt(this.keyValue, a);
+            global::io.soft.algorithm.util.Checker.check(padding == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
+            global::io.soft.algorithm.api.v1.Cipher cipher = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.CtrInstance, padding);
+            cipher.setIv((byte[]) new byte[]{(byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255)});
+            return cipher.encrypt(this.keyValue, data);
         }
         
         [IKVM.Attributes.LineNumberTable(new byte[] { 54, 119, 113, 110 })]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override byte[] decryptCTR(byte[] a, io.soft.algorithm.api.Padding b)
+        public override byte[] decryptCTR(byte[] data, io.soft.algorithm.api.Padding padding)
         {
-            global::io.soft.algorithm.util.Checker.check(b == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
-            global::io.soft.algorithm.api.v1.Cipher c = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.CtrInstance, b);
-            c.setIv((byte[]) new byte[]{(byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255)});
-            return c.decrypt(this.keyValue, a);
+            global::io.soft.algorithm.util.Checker.check(padding == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
+            global::io.soft.algorithm.api.v1.Cipher cipher = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.CtrInstance, padding);
+            cipher.setIv((byte[]) new byte[]{(byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255)});
+            return cipher.decrypt(this.keyValue, data);
         }
         
         [IKVM.Attributes.LineNumberTable(new byte[] { 62, 117, 104, 104 })]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override byte[] encryptGCM(byte[] a, byte[] b, byte[] c)
+        public override byte[] encryptGCM(byte[] data, byte[] iv, byte[] aad)
         {
-            global::io.soft.algorithm.api.v1.Cipher d = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.GcmInstance, global::io.soft.algorithm.api.Padding.NoPaddingInstance);
-            d.setIv(b);
-            d.setAad(c);
-            return d.encrypt(this.keyValue, a);
+            global::io.soft.algorithm.api.v1.Cipher cipher = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.GcmInstance, global::io.soft.algorithm.api.Padding.NoPaddingInstance);
+            cipher.setIv(iv);
+            cipher.setAad(aad);
+            return cipher.encrypt(this.keyValue, data);
         }
         
         [IKVM.Attributes.LineNumberTable(new byte[] { 70, 117, 104, 104 })]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override byte[] decryptGCM(byte[] a, byte[] b, byte[] c)
+        public override byte[] decryptGCM(byte[] data, byte[] iv, byte[] aad)
         {
-            global::io.soft.algorithm.api.v1.Cipher d = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.GcmInstance, global::io.soft.algorithm.api.Padding.NoPaddingInstance);
-            d.setIv(b);
-            d.setAad(c);
-            return d.decrypt(this.keyValue, a);
+            global::io.soft.algorithm.api.v1.Cipher cipher = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.GcmInstance, global::io.soft.algorithm.api.Padding.NoPaddingInstance);
+            cipher.setIv(iv);
+            cipher.setAad(aad);
+            return cipher.decrypt(this.keyValue, data);
         }
         
         [IKVM.Attributes.LineNumberTable(new byte[] { 78, 117, 104 })]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override byte[] encryptGCM(byte[] a, byte[] b)
+        public override byte[] encryptGCM(byte[] data, byte[] iv)
         {
-            global::io.soft.algorithm.api.v1.Cipher c = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.GcmInstance, global::io.soft.algorithm.api.Padding.NoPaddingInstance);
-            c.setIv(b);
-            return c.encrypt(this.keyValue, a);
+            global::io.soft.algorithm.api.v1.Cipher cipher = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.GcmInstance, global::io.soft.algorithm.api.Padding.NoPaddingInstance);
+            cipher.setIv(iv);
+            return cipher.encrypt(this.keyValue, data);
         }
         
         [IKVM.Attributes.LineNumberTable(new byte[] { 85, 117, 104 })]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override byte[] decryptGCM(byte[] a, byte[] b)
+        public override byte[] decryptGCM(byte[] data, byte[] iv)
         {
-            global::io.soft.algorithm.api.v1.Cipher c = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.GcmInstance, global::io.soft.algorithm.api.Padding.NoPaddingInstance);
-            c.setIv(b);
-            return c.decrypt(this.keyValue, a);
+            global::io.soft.algorithm.api.v1.Cipher cipher = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.GcmInstance, global::io.soft.algorithm.api.Padding.NoPaddingInstance);
+            cipher.setIv(iv);
+            return cipher.decrypt(this.keyValue, data);
         }
     }
 }
