@@ -11,7 +11,7 @@ namespace io.soft.algorithm.api{
     {
         [IKVM.Attributes.LineNumberTable(new byte[] { 159, 155, 106 })]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public SM4SymmetricKey(io.soft.algorithm.api.SymmetricAlg alg, byte[] value):base((io.soft.algorithm.api.SymmetricAlg) alg, (byte[]) value)
+        public SM4SymmetricKey(io.soft.algorithm.api.SymmetricAlg alg, byte[] value):base(alg, value)
         {
         }
         
@@ -119,7 +119,7 @@ namespace io.soft.algorithm.api{
         {
             global::io.soft.algorithm.util.Checker.check(padding == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
             global::io.soft.algorithm.api.v1.Cipher cipher = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.CtrInstance, padding);
-            cipher.setIv((byte[]) new byte[]{(byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255)});
+            cipher.setIv(new byte[]{(byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255)});
             return cipher.encrypt(this.keyValue, data);
         }
         
@@ -129,7 +129,7 @@ namespace io.soft.algorithm.api{
         {
             global::io.soft.algorithm.util.Checker.check(padding == null?0 != 0 :1 != 0, "Illegal argument `padding`: padding must not be null.", new object[]{});
             global::io.soft.algorithm.api.v1.Cipher cipher = io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance, global::io.soft.algorithm.api.v1.Mode.CtrInstance, padding);
-            cipher.setIv((byte[]) new byte[]{(byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255)});
+            cipher.setIv(new byte[]{(byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255), (byte)(0 & 255)});
             return cipher.decrypt(this.keyValue, data);
         }
         

@@ -123,14 +123,14 @@ namespace io.soft.algorithm.api
 			{
 			case 1: 
 				Checker.check(!(value == null || value.Length != 16)?1 != 0:0 != 0, "Illegal argument: SM4 algorithm key length must be 128 bits.", new object[]{});
-				return new SM4SymmetricKey((SymmetricAlg) alg, (byte[]) value);
+				return new SM4SymmetricKey(alg, value);
 			
 			case 2: 
-				return new AESSymmetricKey((SymmetricAlg) alg, (byte[]) value);
+				return new AESSymmetricKey(alg, value);
 			
 			case 3: 
 				Checker.check(value != null?1 != 0:0 != 0, "Illegal argument: the key for 3DES algorithm can not be null.", new object[]{});
-				return new DESedeSymmetricKey((SymmetricAlg) alg, (byte[]) value);
+				return new DESedeSymmetricKey(alg, value);
 			
 			default: 
 				string message = "Can not support algorithm %s.";
@@ -144,8 +144,8 @@ namespace io.soft.algorithm.api
 		[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		protected internal SymmetricKey(SymmetricAlg alg, byte[] value)
 		{
-			this.symmetricAlg = (global::io.soft.algorithm.api.SymmetricAlg) alg;
-			this.keyValue = (byte[]) value;
+			this.symmetricAlg = alg;
+			this.keyValue = value;
 		}
 		
 		public virtual SymmetricAlg getAlg()
