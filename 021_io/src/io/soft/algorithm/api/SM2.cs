@@ -64,11 +64,11 @@ namespace io.soft.algorithm.api
             // or prefix are stored unchanged.
             if (publicKey != null && publicKey.Length == 65 && publicKey[0] == 4)
             {
-                byte[] array = new byte[64];
+                byte[] point = new byte[64];
                 // This copies bytes 1 to 64 into a new array, so the caller's 65-byte array is not
                 // kept.
-                Array.Copy(publicKey, 1, array, 0, 64);
-                return new SM2(array, privateKey);
+                Array.Copy(publicKey, 1, point, 0, 64);
+                return new SM2(point, privateKey);
             }
             return new SM2(publicKey, privateKey);
         }
@@ -264,15 +264,15 @@ namespace io.soft.algorithm.api
         {
             // The input must be the 64-byte R||S output of sign: R is bytes 0 to 31 and S is bytes
             // 32 to 63.
-            byte[] array = new byte[32];
-            byte[] array2 = new byte[32];
-            Array.Copy(sign, 0, array, 0, 32);
-            Array.Copy(sign, 32, array2, 0, 32);
+            byte[] r = new byte[32];
+            byte[] s = new byte[32];
+            Array.Copy(sign, 0, r, 0, 32);
+            Array.Copy(sign, 32, s, 0, 32);
             ASN1EncodableVector v = new ASN1EncodableVector();
             // Signum 1 makes the 32 bytes read as unsigned. When the top bit is set, the DER
             // integer gains a leading 0x00, so its content is 33 bytes instead of 32.
-            v.add(new ASN1Integer(new BigInteger(1, array)));
-            v.add(new ASN1Integer(new BigInteger(1, array2)));
+            v.add(new ASN1Integer(new BigInteger(1, r)));
+            v.add(new ASN1Integer(new BigInteger(1, s)));
             byte[] result;
             try
             {
@@ -329,16 +329,16 @@ namespace io.soft.algorithm.api
                 // false.
                 ASN1Sequence asn1Sequence = (ASN1Sequence) asn1InputStream.readObject();
                 Enumeration objects = asn1Sequence.getObjects();
-                BigInteger value = ((ASN1Integer) objects.nextElement()).getValue();
-                BigInteger value2 = ((ASN1Integer) objects.nextElement()).getValue();
-                byte[] array = new byte[64];
+                BigInteger r = ((ASN1Integer) objects.nextElement()).getValue();
+                BigInteger s = ((ASN1Integer) objects.nextElement()).getValue();
+                byte[] rs = new byte[64];
                 // toByteArray can return 33 bytes, with a sign byte, or fewer than 32 when leading
                 // bytes are zero. format brings each value to exactly 32 bytes.
-                byte[] src = format(value.toByteArray());
-                byte[] src2 = format(value2.toByteArray());
-                Array.Copy(src, 0, array, 0, 32);
-                Array.Copy(src2, 0, array, 32, 32);
-                return array;
+                byte[] rBytes = format(r.toByteArray());
+                byte[] sBytes = format(s.toByteArray());
+                Array.Copy(rBytes, 0, rs, 0, 32);
+                Array.Copy(sBytes, 0, rs, 32, 32);
+                return rs;
             }
             catch (System.Exception ex)
             {
@@ -368,15 +368,15 @@ namespace io.soft.algorithm.api
                     "Illegal cipherText, the size must be more than 96 bytes.");
             }
 
-            byte[] array = new byte[c.Length];
+            byte[] result = new byte[c.Length];
             // C1, the first 64 bytes, keeps its place in both layouts.
-            Array.Copy(c, 0, array, 0, 64);
+            Array.Copy(c, 0, result, 0, 64);
             // C2 moves up to start right after C1. For a 100-byte input, bytes 96 to 99 land at 64
             // to 67.
-            Array.Copy(c, 96, array, 64, c.Length - 96);
+            Array.Copy(c, 96, result, 64, c.Length - 96);
             // C3 goes to the tail. In the 100-byte case, bytes 64 to 95 land at 68 to 99.
-            Array.Copy(c, 64, array, c.Length - 32, 32);
-            return array;
+            Array.Copy(c, 64, result, c.Length - 32, 32);
+            return result;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -401,15 +401,15 @@ namespace io.soft.algorithm.api
                     "Illegal cipherText, the size must be more than 95 bytes.");
             }
 
-            byte[] array = new byte[c.Length];
+            byte[] result = new byte[c.Length];
             // C1 is unchanged in both layouts.
-            Array.Copy(c, 0, array, 0, 64);
+            Array.Copy(c, 0, result, 0, 64);
             // C3 is the last 32 bytes in this layout. For a 100-byte input, bytes 68 to 99 move to
             // 64 to 95.
-            Array.Copy(c, c.Length - 32, array, 64, 32);
+            Array.Copy(c, c.Length - 32, result, 64, 32);
             // C2 follows C3. In the 100-byte case, bytes 64 to 67 move to 96 to 99.
-            Array.Copy(c, 64, array, 96, c.Length - 96);
-            return array;
+            Array.Copy(c, 64, result, 96, c.Length - 96);
+            return result;
         }
 
         [LineNumberTable(new byte[]
@@ -432,21 +432,21 @@ namespace io.soft.algorithm.api
                 return value;
             }
 
-            byte[] array = new byte[32];
+            byte[] padded = new byte[32];
             if (value.Length > 32)
             {
                 // Longer input keeps its low 32 bytes. For example, a 33-byte value with a leading
                 // 0x00 sign byte loses that byte.
-                Array.Copy(value, value.Length - 32, array, 0, 32);
+                Array.Copy(value, value.Length - 32, padded, 0, 32);
             }
             else
             {
                 // Shorter input is left-padded with zeros. For example, a 31-byte value is copied
                 // to offset 1 behind one 0x00.
-                Array.Copy(value, 0, array, 32 - value.Length, value.Length);
+                Array.Copy(value, 0, padded, 32 - value.Length, value.Length);
             }
 
-            return array;
+            return padded;
         }
 
         /// <summary>
