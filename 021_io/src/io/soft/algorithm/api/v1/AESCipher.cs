@@ -288,14 +288,14 @@ namespace io {
             {
               int @decimal = encryption ? 1 : 0;
               java.io.ByteArrayOutputStream baos = new java.io.ByteArrayOutputStream();
-              byte[] b = new byte[4096];
+              byte[] buffer = new byte[4096];
               try
               {
                   byte[] resultData;
                   int length;
-                  while ((length = inputStream.read(b)) >= 0)
+                  while ((length = inputStream.read(buffer)) >= 0)
                   {
-                    baos.write(b, 0, length);
+                    baos.write(buffer, 0, length);
                   }
                   if (baos.size() > 0)
                   {

@@ -169,13 +169,13 @@ namespace io.soft.algorithm.api.v1
 		{
 			bool flag = isEncrypt ? true : false;
 			java.io.ByteArrayOutputStream byteArrayOutputStream = new java.io.ByteArrayOutputStream();
-			var array = new byte[4096];
+			var buffer = new byte[4096];
 			try
 			{
-				int num;
-				while ((num = input.read(array)) >= 0)
+				int length;
+				while ((length = input.read(buffer)) >= 0)
 				{
-					byteArrayOutputStream.write(array, 0, num);
+					byteArrayOutputStream.write(buffer, 0, length);
 				}
 				if (byteArrayOutputStream.size() > 0)
 				{
@@ -256,8 +256,8 @@ namespace io.soft.algorithm.api.v1
 			{
 				try
 				{
-					bool flag2 = outputFile.createNewFile();
-					io.soft.algorithm.util.Checker.check(flag2, "Failed to create the file.");
+					bool created = outputFile.createNewFile();
+					io.soft.algorithm.util.Checker.check(created, "Failed to create the file.");
 				}
 				catch (java.io.IOException cause)
 				{

@@ -71,9 +71,9 @@ namespace io.soft.algorithm.api.v1
 			SM2KeyExchangePublicParameters pubParam = new SM2KeyExchangePublicParameters(otherPublicKey2, otherTempPublicKey2);
 			ParametersWithID parameter2 = new ParametersWithID(pubParam, otherUserId);
 			// calculateKey takes bits, so keySize 16 requests 128 bits and returns 16 bytes.
-			byte[] array3 = sM2KeyExchange.calculateKey(keySize * 8, parameter2);
-			Checker.check(array3 != null, "sm2 key agreement failed.");
-			return array3;
+			byte[] sharedKey = sM2KeyExchange.calculateKey(keySize * 8, parameter2);
+			Checker.check(sharedKey != null, "sm2 key agreement failed.");
+			return sharedKey;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -102,28 +102,28 @@ namespace io.soft.algorithm.api.v1
 			Checker.check(otherPublicKey.Length != 0, "the other public key for ECC key agreement must be more than 0 byte.");
 			Checker.check(deriveFunction != null, "the deriveFunction  key for ECC key agreement can not be null.");
 			Checker.check(deriveFunction.Length > 0, "the deriveFunction  key for ECC key agreement must be more than 0 byte.");
-			jcajce.provider.asymmetric.ec.KeyAgreementSpi obj;
+			jcajce.provider.asymmetric.ec.KeyAgreementSpi agreementSpi;
 			// Names match case-insensitively; "ECDH" selects the plain agreement with no
 			// hash-based derivation, and any other name throws.
 			if (deriveFunction.Equals("SHA512", StringComparison.OrdinalIgnoreCase))
 			{
-				obj = new jcajce.provider.asymmetric.ec.KeyAgreementSpi.DHwithSHA512KDFAndSharedInfo();
+				agreementSpi = new jcajce.provider.asymmetric.ec.KeyAgreementSpi.DHwithSHA512KDFAndSharedInfo();
 			}
 			else if (deriveFunction.Equals("SHA1", StringComparison.OrdinalIgnoreCase))
 			{
-				obj = new jcajce.provider.asymmetric.ec.KeyAgreementSpi.DHwithSHA1KDFAndSharedInfo();
+				agreementSpi = new jcajce.provider.asymmetric.ec.KeyAgreementSpi.DHwithSHA1KDFAndSharedInfo();
 			}
 			else if (deriveFunction.Equals("SHA224", StringComparison.OrdinalIgnoreCase))
 			{
-				obj = new jcajce.provider.asymmetric.ec.KeyAgreementSpi.DHwithSHA224KDFAndSharedInfo();
+				agreementSpi = new jcajce.provider.asymmetric.ec.KeyAgreementSpi.DHwithSHA224KDFAndSharedInfo();
 			}
 			else if (deriveFunction.Equals("SHA256", StringComparison.OrdinalIgnoreCase))
 			{
-				obj = new jcajce.provider.asymmetric.ec.KeyAgreementSpi.DHwithSHA256KDFAndSharedInfo();
+				agreementSpi = new jcajce.provider.asymmetric.ec.KeyAgreementSpi.DHwithSHA256KDFAndSharedInfo();
 			}
 			else if (deriveFunction.Equals("SHA384", StringComparison.OrdinalIgnoreCase))
 			{
-				obj = new jcajce.provider.asymmetric.ec.KeyAgreementSpi.DHwithSHA384KDFAndSharedInfo();
+				agreementSpi = new jcajce.provider.asymmetric.ec.KeyAgreementSpi.DHwithSHA384KDFAndSharedInfo();
 			}
 			else
 			{
@@ -132,7 +132,7 @@ namespace io.soft.algorithm.api.v1
 					string msg = "ECC key agreement does not support this deriveFunction:" + deriveFunction;
 					throw new AlgorithmCallingException(msg);
 				}
-				obj = new jcajce.provider.asymmetric.ec.KeyAgreementSpi.DH();
+				agreementSpi = new jcajce.provider.asymmetric.ec.KeyAgreementSpi.DH();
 			}
 			ECDomainParameters eCDomainParameters;
 			ECPoint q;
@@ -161,14 +161,14 @@ namespace io.soft.algorithm.api.v1
 			ECPublicKeyParameters otherPublicKey2 = new ECPublicKeyParameters(q, eCDomainParameters);
 			// The random source is required by engineInit but does not affect the agreed secret.
 			java.security.SecureRandom rnd = new java.security.SecureRandom();
-			obj.engineInit(privateKey2, rnd);
-			obj.engineDoPhase(otherPublicKey2);
-			byte[] z = ((jcajce.provider.asymmetric.util.BaseAgreementSpi)obj).engineGenerateSecret();
+			agreementSpi.engineInit(privateKey2, rnd);
+			agreementSpi.engineDoPhase(otherPublicKey2);
+			byte[] z = ((jcajce.provider.asymmetric.util.BaseAgreementSpi)agreementSpi).engineGenerateSecret();
 			// No shared info is passed, so both sides derive the same key from the raw secret z
 			// given equal hash and keySize, which is in bytes and converted to bits.
-			byte[] array = obj.getSharedSecretBytes(z, null, keySize * 8);
-			Checker.check(array != null, "ECC key agreement failed.");
-			return array;
+			byte[] sharedSecret = agreementSpi.getSharedSecretBytes(z, null, keySize * 8);
+			Checker.check(sharedSecret != null, "ECC key agreement failed.");
+			return sharedSecret;
 		}
 	}
 }

@@ -181,8 +181,8 @@ namespace io.soft.algorithm.api.v1
 				// toByteArray, which is minimal two's-complement: it can be shorter than the field
 				// size or carry an extra leading zero byte, so its length varies.
 				byte[] encoded = eCPublicKeyParameters.getQ().getEncoded(false);
-				byte[] array = eCPrivateKeyParameters.getD().toByteArray();
-				return new KeyPair(encoded, array);
+				byte[] privateKey = eCPrivateKeyParameters.getD().toByteArray();
+				return new KeyPair(encoded, privateKey);
 			}
 		}
 
@@ -236,9 +236,9 @@ namespace io.soft.algorithm.api.v1
 				jcajce.provider.asymmetric.rsa.BCRSAPrivateCrtKey bCRSAPrivateCrtKey = new jcajce.provider.asymmetric.rsa.BCRSAPrivateCrtKey(rSAPrivateCrtKeyParameters);
 				// The public key is serialized from modulus and exponent by the helper, while the
 				// private key uses the CRT key's standard encoding.
-				byte[] array = AlgorithmHelper.serializePublicKey(bCRSAPublicKey.getModulus().toByteArray(), publicExponent);
+				byte[] publicKey = AlgorithmHelper.serializePublicKey(bCRSAPublicKey.getModulus().toByteArray(), publicExponent);
 				byte[] encoded = bCRSAPrivateCrtKey.getEncoded();
-				return new KeyPair(array, encoded);
+				return new KeyPair(publicKey, encoded);
 			}
 		}
 

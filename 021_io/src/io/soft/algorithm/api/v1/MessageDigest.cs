@@ -59,14 +59,14 @@ namespace io.soft.algorithm.api.v1
         {
             // Rejects null input; an empty array is allowed and yields the digest of zero bytes.
             Checker.check(((data != null) ? 1 : 0) != 0, "the data for message digest can not be null.", new object[0]);
-            byte[] array = new byte[DIGEST_LENGTH];
+            byte[] hash = new byte[DIGEST_LENGTH];
             Digest.update(data, 0, data.Length);
             // doFinal writes DIGEST_LENGTH bytes, so the array size must match the engine's output
             // length.
-            Digest.doFinal(array, 0);
+            Digest.doFinal(hash, 0);
             // Reset leaves the engine ready for the next call on the same instance.
             Digest.reset();
-            return array;
+            return hash;
         }
 
         /// <summary>
@@ -76,13 +76,13 @@ namespace io.soft.algorithm.api.v1
         public virtual byte[] digest(java.io.InputStream stream)
         {
             java.io.ByteArrayOutputStream byteArrayOutputStream = new java.io.ByteArrayOutputStream();
-            byte[] array = new byte[4096];
+            byte[] buffer = new byte[4096];
             try
             {
-                int num;
-                while ((num = stream.read(array)) >= 0)
+                int length;
+                while ((length = stream.read(buffer)) >= 0)
                 {
-                    byteArrayOutputStream.write(array, 0, num);
+                    byteArrayOutputStream.write(buffer, 0, length);
                 }
                 return digest(byteArrayOutputStream.toByteArray());
             }

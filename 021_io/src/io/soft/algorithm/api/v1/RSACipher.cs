@@ -80,10 +80,10 @@ namespace io.soft.algorithm.api.v1
             Checker.check(data != null, "Illegal Argument: the data for RSA encrypt  cannot be NULL.", new object[0]);
             Checker.check(data.Length != 0, "Illegal Argument: the data for RSA encrypt must be more than 0 byte.", new object[0]);
             List list = AlgorithmHelper.parsePublicKey(key);
-            byte[] obj = (byte[])list.get(0);
-            byte[] obj2 = (byte[])list.get(1);
-            BigInteger modulus = new BigInteger(1, obj);
-            BigInteger publicExponent = new BigInteger(1, obj2);
+            byte[] modulusBytes = (byte[])list.get(0);
+            byte[] exponentBytes = (byte[])list.get(1);
+            BigInteger modulus = new BigInteger(1, modulusBytes);
+            BigInteger publicExponent = new BigInteger(1, exponentBytes);
             RSAKeyParameters rsaKeyParameters = new RSAKeyParameters(false, modulus, publicExponent);
             eng.init(true, new ParametersWithRandom(rsaKeyParameters, new SecureRandom()));
             try

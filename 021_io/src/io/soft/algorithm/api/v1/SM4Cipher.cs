@@ -40,8 +40,8 @@ namespace io.soft.algorithm.api.v1
                     blockCipherPadding = new io.soft.algorithm.crypto.paddings.ISO10126d2Padding();
                     break;
                 default:
-                    string text = new java.lang.StringBuilder().append("SM4 cipher does not support this padding:").append((object)padding).ToString();
-                    throw new io.soft.algorithm.exception.AlgorithmCallingException(text);
+                    string message = new java.lang.StringBuilder().append("SM4 cipher does not support this padding:").append((object)padding).ToString();
+                    throw new io.soft.algorithm.exception.AlgorithmCallingException(message);
             }
         }
         private byte[] doFinal(bool encrypt, byte[] key, byte[] input)
@@ -96,8 +96,8 @@ namespace io.soft.algorithm.api.v1
                     io.soft.algorithm.util.Checker.check(padding == Padding.NoPaddingInstance, "the GCM mode only support NoPadding.", new object[0]);
                     return io.soft.algorithm.crypto.symmetric.SM4.doFinalWithGCM(input, key, IV, aad, encrypt);
                 default:
-                    string text = new java.lang.StringBuilder().append("SM4 cipher does not support this mode:").append((object)mode).ToString();
-                    throw new io.soft.algorithm.exception.AlgorithmCallingException(text);
+                    string message = new java.lang.StringBuilder().append("SM4 cipher does not support this mode:").append((object)mode).ToString();
+                    throw new io.soft.algorithm.exception.AlgorithmCallingException(message);
             }
         }
         public override byte[] encrypt(byte[] key, byte[] data)
