@@ -131,13 +131,13 @@ namespace io.soft.algorithm.crypto.asymmetric
 
 		public static byte[] decrypt(string pvk, byte[] data)
 		{
-			string text = Hex.encode(data);
+			string cipherHex = Hex.encode(data);
 			// Layout is C1.x (32 bytes), C1.y (32 bytes), C3 (32 bytes), then C2; in hex that is
 			// 64, 64 and 64 characters, so input shorter than 96 bytes throws from Substring.
-			string c1X = text.Substring(0, 64);
-			string c1Y = text.Substring(64, 64);
-			byte[] c3 = Hex.decode(text.Substring(128, 64));
-			byte[] c2 = Hex.decode(text.Substring(192));
+			string c1X = cipherHex.Substring(0, 64);
+			string c1Y = cipherHex.Substring(64, 64);
+			byte[] c3 = Hex.decode(cipherHex.Substring(128, 64));
+			byte[] c2 = Hex.decode(cipherHex.Substring(192));
 			BigInteger c1PointX = new BigInteger(c1X, 16);
 			BigInteger c1PointY = new BigInteger(c1Y, 16);
 			// Rejects a C1 that is not on the curve before the private key is applied to it.
@@ -211,13 +211,13 @@ namespace io.soft.algorithm.crypto.asymmetric
 			}
 			BigInteger x = new BigInteger(hexPbkX, 16);
 			BigInteger y = new BigInteger(hexPbkY, 16);
-			string text = Hex.encode(signData);
-			int length = text.Length;
+			string signHex = Hex.encode(signData);
+			int length = signHex.Length;
 			// The split point is the signature's byte length taken as a hex-character offset, so
 			// for a 64-byte signature the first 64 hex digits (32 bytes) become r and the rest s;
 			// an odd-length input gives halves of unequal size.
-			byte[] rBytes = Hex.decode(text.Substring(0, signData.Length));
-			byte[] sBytes = Hex.decode(text.Substring(signData.Length, length - signData.Length));
+			byte[] rBytes = Hex.decode(signHex.Substring(0, signData.Length));
+			byte[] sBytes = Hex.decode(signHex.Substring(signData.Length, length - signData.Length));
 			ECPoint publicKey = SM2Algorithm.curve256.createPoint(x, y);
 			BigInteger r = new BigInteger(1, rBytes);
 			if (!SM2Algorithm.checkValidateK(r))
@@ -618,9 +618,9 @@ namespace io.soft.algorithm.crypto.asymmetric
 		public static byte[] encrypt(SM2PublicKey pbk, byte[] data)
 		{
 			// The encoded key is read as x then y, 32 bytes each in 64 hex characters.
-			string text = Hex.encode(pbk.getEncoded());
-			string pbkX = text.Substring(0, 64);
-			string pbkY = text.Substring(64, 64);
+			string keyHex = Hex.encode(pbk.getEncoded());
+			string pbkX = keyHex.Substring(0, 64);
+			string pbkY = keyHex.Substring(64, 64);
 			return SM2Algorithm.encrypt(pbkX, pbkY, data);
 		}
 

@@ -60,14 +60,14 @@ namespace io.soft.algorithm.crypto.asymmetric
 			// The hash input is the minimal two's-complement encoding of k, not bytt. A k with its
 			// top bit set hashes 33 bytes, and one with a leading zero byte hashes 31 or fewer.
 			// Hashing bytt directly would change every derived key.
-			byte[] array = bigInteger.toByteArray();
+			byte[] kBytes = bigInteger.toByteArray();
 			SM3Digest sm3Digest = new SM3Digest();
-			byte[] array2 = new byte[32];
-			sm3Digest.update(array, 0, array.Length);
-			sm3Digest.doFinal(array2, 0);
-			string str = UnionUtils.bcdhex_to_aschex(array2);
+			byte[] hash = new byte[32];
+			sm3Digest.update(kBytes, 0, kBytes.Length);
+			sm3Digest.doFinal(hash, 0);
+			string hashHex = UnionUtils.bcdhex_to_aschex(hash);
 			// d is the SM3 digest of k, not k itself.
-			return new SM2PrivateKey(new BigInteger(str, 16));
+			return new SM2PrivateKey(new BigInteger(hashHex, 16));
 		}
 
 		[LineNumberTable(new byte[]

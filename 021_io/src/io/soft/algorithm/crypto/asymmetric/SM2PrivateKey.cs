@@ -91,17 +91,17 @@ namespace io.soft.algorithm.crypto.asymmetric
 			// Longer input keeps its rightmost bytes. For example, 33 bytes become bytes 1 to 32.
 			if (key.Length > length)
 			{
-				byte[] array = new byte[length];
-				Array.Copy(key, key.Length - length, array, 0, length);
-				return array;
+				byte[] trimmed = new byte[length];
+				Array.Copy(key, key.Length - length, trimmed, 0, length);
+				return trimmed;
 			}
-			byte[] array2 = new byte[length];
+			byte[] padded = new byte[length];
 			for (int i = 0; i < length - key.Length; i++)
 			{
-				array2[i] = 0;
+				padded[i] = 0;
 			}
-			Array.Copy(key, 0, array2, length - key.Length, key.Length);
-			return array2;
+			Array.Copy(key, 0, padded, length - key.Length, key.Length);
+			return padded;
 		}
 
 		public virtual string getAlgorithm()

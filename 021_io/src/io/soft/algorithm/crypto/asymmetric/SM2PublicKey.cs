@@ -48,17 +48,17 @@ namespace io.soft.algorithm.crypto.asymmetric
 			}
 			if (key.Length > length)
 			{
-				byte[] array = new byte[length];
-				Array.Copy(key, key.Length - length, array, 0, length);
-				return array;
+				byte[] trimmed = new byte[length];
+				Array.Copy(key, key.Length - length, trimmed, 0, length);
+				return trimmed;
 			}
-			byte[] array2 = new byte[length];
+			byte[] padded = new byte[length];
 			for (int i = 0; i < length - key.Length; i++)
 			{
-				array2[i] = 0;
+				padded[i] = 0;
 			}
-			Array.Copy(key, 0, array2, length - key.Length, key.Length);
-			return array2;
+			Array.Copy(key, 0, padded, length - key.Length, key.Length);
+			return padded;
 		}
 
 		[HideFromJava]
@@ -76,12 +76,12 @@ namespace io.soft.algorithm.crypto.asymmetric
 		{
 			// The result is always 64 bytes: x then y, each padded or trimmed to 32 bytes, with no
 			// prefix byte.
-			byte[] key = this.padding(this.x.toByteArray(), 32);
-			byte[] key2 = this.padding(this.y.toByteArray(), 32);
-			byte[] array = new byte[key.Length + key2.Length];
-			Array.Copy(key, 0, array, 0, key.Length);
-			Array.Copy(key2, 0, array, key.Length, key2.Length);
-			return array;
+			byte[] xBytes = this.padding(this.x.toByteArray(), 32);
+			byte[] yBytes = this.padding(this.y.toByteArray(), 32);
+			byte[] encoded = new byte[xBytes.Length + yBytes.Length];
+			Array.Copy(xBytes, 0, encoded, 0, xBytes.Length);
+			Array.Copy(yBytes, 0, encoded, xBytes.Length, yBytes.Length);
+			return encoded;
 		}
 
 		[LineNumberTable(new byte[]
