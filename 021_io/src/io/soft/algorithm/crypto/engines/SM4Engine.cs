@@ -144,10 +144,10 @@ namespace io.soft.algorithm.crypto.engines
             }
         }
 
-        private int leftShift(int a, int b)
+        private int leftShift(int value, int bits)
         {
-            // Rotate left by b; the unsigned cast stops sign bits being shifted in from the left.
-            return a << b | (int)((uint)a >> (32 - b));
+            // Rotate left by bits; the unsigned cast stops sign bits being shifted in from the left.
+            return value << bits | (int)((uint)value >> (32 - bits));
         }
 
         private int transformT(int a)
@@ -181,11 +181,11 @@ namespace io.soft.algorithm.crypto.engines
             return transformLEX(transformT(a));
         }
 
-        private int bytesToInt(byte[] a, int b)
+        private int bytesToInt(byte[] bytes, int offset)
         {
             // Big-endian. A C# byte is unsigned, so no sign masking is needed.
-            return a[b] << 24 | a[b + 1] << 16 | a[b + 2] << 8 |
-                   a[b + 3];
+            return bytes[offset] << 24 | bytes[offset + 1] << 16 | bytes[offset + 2] << 8 |
+                   bytes[offset + 3];
         }
 
         private int roundF(int a, int b, int c, int d, int e)
@@ -193,12 +193,12 @@ namespace io.soft.algorithm.crypto.engines
             return a ^ compSwapT(b ^ c ^ d ^ e, true);
         }
 
-        private void intToBytes(int a, byte[] b, int c)
+        private void intToBytes(int value, byte[] bytes, int offset)
         {
-            b[c] = (byte)(a >> 24);
-            b[c + 1] = (byte)(a >> 16);
-            b[c + 2] = (byte)(a >> 8);
-            b[c + 3] = (byte)a;
+            bytes[offset] = (byte)(value >> 24);
+            bytes[offset + 1] = (byte)(value >> 16);
+            bytes[offset + 2] = (byte)(value >> 8);
+            bytes[offset + 3] = (byte)value;
         }
 
         public virtual void init(bool encrypting, CipherParameters @params)
@@ -209,18 +209,18 @@ namespace io.soft.algorithm.crypto.engines
                 // expanded.
                 if (((KeyParameter)@params).getKey().Length > BLOCK_SIZE)
                 {
-                    var text = "SM4 key too long - should be 16 bytes";
-                    throw new IllegalArgumentException(text);
+                    var keyTooLongMessage = "SM4 key too long - should be 16 bytes";
+                    throw new IllegalArgumentException(keyTooLongMessage);
                 }
 
                 workingKey = generateWorkingKey(encrypting, ((KeyParameter)@params).getKey());
                 return;
             }
 
-            var text2 = new StringBuilder().append("invalid parameter passed to SM4 init - ")
+            var message = new StringBuilder().append("invalid parameter passed to SM4 init - ")
                 .append(java.lang.Object.instancehelper_getClass(@params).getName()).toString();
 
-            throw new IllegalArgumentException(text2);
+            throw new IllegalArgumentException(message);
         }
 
         public virtual string getAlgorithmName()
@@ -237,8 +237,8 @@ namespace io.soft.algorithm.crypto.engines
         {
             if (workingKey == null)
             {
-                var text = "SM4 engine not initialised";
-                throw new IllegalStateException(text);
+                var message = "SM4 engine not initialised";
+                throw new IllegalStateException(message);
             }
 
             // Both buffers must hold a full 16-byte block from their offset; partial blocks are
