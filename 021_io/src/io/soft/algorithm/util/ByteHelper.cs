@@ -38,16 +38,16 @@ namespace io.soft.algorithm.util
 		})]
 		public static byte[] convertLong(long number)
 		{
-			byte[] array = new byte[8];
-			array[0] = (byte)(number >>> 56 & (long)255);
-			array[1] = (byte)(number >>> 48 & (long)255);
-			array[2] = (byte)(number >>> 40 & (long)255);
-			array[3] = (byte)(number >>> 32 & (long)255);
-			array[4] = (byte)(number >>> 24 & (long)255);
-			array[5] = (byte)(number >>> 16 & (long)255);
-			array[6] = (byte)(number >>> 8 & (long)255);
-			array[7] = (byte)(number & (long)255);
-			return array;
+			byte[] bytes = new byte[8];
+			bytes[0] = (byte)(number >>> 56 & (long)255);
+			bytes[1] = (byte)(number >>> 48 & (long)255);
+			bytes[2] = (byte)(number >>> 40 & (long)255);
+			bytes[3] = (byte)(number >>> 32 & (long)255);
+			bytes[4] = (byte)(number >>> 24 & (long)255);
+			bytes[5] = (byte)(number >>> 16 & (long)255);
+			bytes[6] = (byte)(number >>> 8 & (long)255);
+			bytes[7] = (byte)(number & (long)255);
+			return bytes;
 		}
 
 		/// <summary>
@@ -65,12 +65,12 @@ namespace io.soft.algorithm.util
 		})]
 		public static byte[] convertInteger(int number)
 		{
-			byte[] array = new byte[4];
-			array[0] = (byte)((uint)(number >>> 24) & 255);
-			array[1] = (byte)((uint)(number >>> 16) & 255);
-			array[2] = (byte)((uint)(number >>> 8) & 255);
-			array[3] = (byte)(number & 255);
-			return array;
+			byte[] bytes = new byte[4];
+			bytes[0] = (byte)((uint)(number >>> 24) & 255);
+			bytes[1] = (byte)((uint)(number >>> 16) & 255);
+			bytes[2] = (byte)((uint)(number >>> 8) & 255);
+			bytes[3] = (byte)(number & 255);
+			return bytes;
 		}
 	}
 }

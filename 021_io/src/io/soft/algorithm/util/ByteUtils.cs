@@ -35,24 +35,24 @@ namespace io.soft.algorithm.util
 		})]
 		public static byte[] addByteArray(byte[] bytes1, byte[] bytes2)
 		{
-			byte[] array;
+			byte[] result;
 			if (bytes1 == null)
 			{
-				array = new byte[bytes2.Length];
-				ByteCodeHelper.arraycopy_primitive_1(bytes2, 0, array, 0, bytes2.Length);
+				result = new byte[bytes2.Length];
+				ByteCodeHelper.arraycopy_primitive_1(bytes2, 0, result, 0, bytes2.Length);
 			}
 			else if (bytes2 == null)
 			{
-				array = new byte[bytes1.Length];
-				ByteCodeHelper.arraycopy_primitive_1(bytes1, 0, array, 0, bytes1.Length);
+				result = new byte[bytes1.Length];
+				ByteCodeHelper.arraycopy_primitive_1(bytes1, 0, result, 0, bytes1.Length);
 			}
 			else
 			{
-				array = new byte[bytes1.Length + bytes2.Length];
-				ByteCodeHelper.arraycopy_primitive_1(bytes1, 0, array, 0, bytes1.Length);
-				ByteCodeHelper.arraycopy_primitive_1(bytes2, 0, array, bytes1.Length, bytes2.Length);
+				result = new byte[bytes1.Length + bytes2.Length];
+				ByteCodeHelper.arraycopy_primitive_1(bytes1, 0, result, 0, bytes1.Length);
+				ByteCodeHelper.arraycopy_primitive_1(bytes2, 0, result, bytes1.Length, bytes2.Length);
 			}
-			return array;
+			return result;
 		}
 
 		[LineNumberTable(new byte[]
@@ -65,9 +65,9 @@ namespace io.soft.algorithm.util
 		{
 			// Always a new array, so the caller may change it without touching the input. Null
 			// input throws.
-			byte[] array = new byte[bytes.Length];
-			ByteCodeHelper.arraycopy_primitive_1(bytes, 0, array, 0, bytes.Length);
-			return array;
+			byte[] copy = new byte[bytes.Length];
+			ByteCodeHelper.arraycopy_primitive_1(bytes, 0, copy, 0, bytes.Length);
+			return copy;
 		}
 
 		/// <summary>
@@ -90,9 +90,9 @@ namespace io.soft.algorithm.util
 		{
 			// pos + length must lie within bytes, or the copy throws. A length of 0 gives an empty
 			// array.
-			byte[] array = new byte[length];
-			ByteCodeHelper.arraycopy_primitive_1(bytes, pos, array, 0, length);
-			return array;
+			byte[] sub = new byte[length];
+			ByteCodeHelper.arraycopy_primitive_1(bytes, pos, sub, 0, length);
+			return sub;
 		}
 
 		[LineNumberTable(new byte[]
@@ -109,14 +109,14 @@ namespace io.soft.algorithm.util
 		public static byte[] reverse(byte[] bytes)
 		{
 			// The input is left unchanged. Example: {1,2,3} gives {3,2,1}.
-			byte[] array = new byte[bytes.Length];
-			int num = array.Length - 1;
+			byte[] reversed = new byte[bytes.Length];
+			int target = reversed.Length - 1;
 			for (int i = 0; i < bytes.Length; i++)
 			{
-				array[num] = (byte)bytes[i];
-				num--;
+				reversed[target] = (byte)bytes[i];
+				target--;
 			}
-			return array;
+			return reversed;
 		}
 	}
 }

@@ -29,8 +29,8 @@ namespace io.soft.algorithm.util
 		{
 			if (!b)
 			{
-				string text = String.format(format, args);
-				throw new AlgorithmCallingException(text);
+				string message = String.format(format, args);
+				throw new AlgorithmCallingException(message);
 			}
 		}
 
@@ -44,8 +44,8 @@ namespace io.soft.algorithm.util
 		private Checker()
 		{
 			// Throws even under reflective construction, so no instance ever exists.
-			string text = "static class.";
-			throw new AssertionError((object)text);
+			string message = "static class.";
+			throw new AssertionError((object)message);
 		}
 	}
 }

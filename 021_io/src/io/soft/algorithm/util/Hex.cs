@@ -62,18 +62,18 @@ namespace io.soft.algorithm.util
 				// byte is built.
 				if (!isBase16String(str))
 				{
-					string text = String.format("illegal Hex string[%s].", new object[] { str });
-					throw new IllegalArgumentException(text);
+					string message = String.format("illegal Hex string[%s].", new object[] { str });
+					throw new IllegalArgumentException(message);
 				}
 				byte[] bytes = String.instancehelper_getBytes(str);
-				byte[] array = new byte[bytes.Length / 2];
-				for (int i = 0; i < array.Length; i++)
+				byte[] decoded = new byte[bytes.Length / 2];
+				for (int i = 0; i < decoded.Length; i++)
 				{
 					// Bit 6 is set only for letters, which adds 9, so both 'A' and 'a' map to 10.
 					// The low four bits give the rest. Example: "1F" gives 1*16 + 15 = 31.
-					array[i] = (byte)(((bytes[2 * i] >> 6) * 9 + (bytes[2 * i] & 15)) * 16 + (bytes[2 * i + 1] >> 6) * 9 + (bytes[2 * i + 1] & 15));
+					decoded[i] = (byte)(((bytes[2 * i] >> 6) * 9 + (bytes[2 * i] & 15)) * 16 + (bytes[2 * i + 1] >> 6) * 9 + (bytes[2 * i + 1] & 15));
 				}
-				result = array;
+				result = decoded;
 			}
 			return result;
 		}
@@ -95,15 +95,15 @@ namespace io.soft.algorithm.util
 		})]
 		public static string encode(byte[] data)
 		{
-			string @string;
+			string hex;
 			// Null or empty input gives an empty string. Output is upper-case, two characters per
 			// byte.
 			if (data != null)
 			{
 				if (data.Length != 0)
 				{
-					byte[] array = new byte[2 * data.Length];
-					byte[] array2 = new byte[]
+					byte[] hexBytes = new byte[2 * data.Length];
+					byte[] hexDigits = new byte[]
 					{
 						48,
 						49,
@@ -126,15 +126,15 @@ namespace io.soft.algorithm.util
 					{
 						// byte is unsigned here, so the shift yields 0..15 and the table index
 						// never goes negative.
-						array[2 * i] = (byte)array2[(int)data[i] >> 4];
-						array[2 * i + 1] = (byte)array2[(int)data[i] & 15];
+						hexBytes[2 * i] = (byte)hexDigits[(int)data[i] >> 4];
+						hexBytes[2 * i + 1] = (byte)hexDigits[(int)data[i] & 15];
 					}
-					@string = String.newhelper(array);
-					return @string;
+					hex = String.newhelper(hexBytes);
+					return hex;
 				}
 			}
-			@string = "";
-			return @string;
+			hex = "";
+			return hex;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -149,12 +149,12 @@ namespace io.soft.algorithm.util
 		})]
 		private static bool isBase16String(string text)
 		{
-			int num = text.Length;
-			int num2 = num % 2;
+			int length = text.Length;
+			int remainder = length % 2;
 			bool result;
 			// Odd length is rejected up front. The anchored pattern then needs every character to
 			// be a hex digit.
-			if (num2 != 0)
+			if (remainder != 0)
 			{
 				result = false;
 			}
@@ -179,8 +179,8 @@ namespace io.soft.algorithm.util
 		})]
 		private Hex()
 		{
-			string text = "static class.";
-			throw new AssertionError((object)text);
+			string message = "static class.";
+			throw new AssertionError((object)message);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -193,9 +193,9 @@ namespace io.soft.algorithm.util
 		public static string toHexString(byte[] bs, int start, int len)
 		{
 			// start and len must lie within bs, or the copy throws.
-			byte[] array = new byte[len];
-			ByteCodeHelper.arraycopy_primitive_1(bs, start, array, 0, len);
-			return encode(array);
+			byte[] slice = new byte[len];
+			ByteCodeHelper.arraycopy_primitive_1(bs, start, slice, 0, len);
+			return encode(slice);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

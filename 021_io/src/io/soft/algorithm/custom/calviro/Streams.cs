@@ -21,11 +21,11 @@ namespace io.soft.algorithm.custom.calviro
 		public static byte[] readFully(global::java.io.InputStream stream)
 		{
 			global::java.io.ByteArrayOutputStream byteArrayOutputStream = new global::java.io.ByteArrayOutputStream();
-			byte[] array = new byte[2048];
-			int num;
-			while ((num = stream.read(array)) > 0)
+			byte[] buffer = new byte[2048];
+			int length;
+			while ((length = stream.read(buffer)) > 0)
 			{
-				byteArrayOutputStream.write(array, 0, num);
+				byteArrayOutputStream.write(buffer, 0, length);
 			}
 			return byteArrayOutputStream.toByteArray();
 		}
