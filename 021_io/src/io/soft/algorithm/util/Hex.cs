@@ -162,8 +162,7 @@ namespace io.soft.algorithm.util
 			{
 				Pattern pattern = Pattern.compile("^[A-Fa-f0-9]+$");
 				Pattern pattern2 = pattern;
-				object obj = text;
-				CharSequence value = CharSequence.Cast(obj);
+				CharSequence value = CharSequence.Cast(text);
 				Matcher matcher = pattern2.matcher(value);
 				result = matcher.find();
 			}
