@@ -39,14 +39,14 @@ namespace io.soft.algorithm.util
 		public static byte[] convertLong(long number)
 		{
 			byte[] bytes = new byte[8];
-			bytes[0] = (byte)(number >>> 56 & (long)255);
-			bytes[1] = (byte)(number >>> 48 & (long)255);
-			bytes[2] = (byte)(number >>> 40 & (long)255);
-			bytes[3] = (byte)(number >>> 32 & (long)255);
-			bytes[4] = (byte)(number >>> 24 & (long)255);
-			bytes[5] = (byte)(number >>> 16 & (long)255);
-			bytes[6] = (byte)(number >>> 8 & (long)255);
-			bytes[7] = (byte)(number & (long)255);
+			bytes[0] = (byte)(number >>> 56 & 255);
+			bytes[1] = (byte)(number >>> 48 & 255);
+			bytes[2] = (byte)(number >>> 40 & 255);
+			bytes[3] = (byte)(number >>> 32 & 255);
+			bytes[4] = (byte)(number >>> 24 & 255);
+			bytes[5] = (byte)(number >>> 16 & 255);
+			bytes[6] = (byte)(number >>> 8 & 255);
+			bytes[7] = (byte)(number & 255);
 			return bytes;
 		}
 

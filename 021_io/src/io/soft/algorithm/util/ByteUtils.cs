@@ -113,7 +113,7 @@ namespace io.soft.algorithm.util
 			int target = reversed.Length - 1;
 			for (int i = 0; i < bytes.Length; i++)
 			{
-				reversed[target] = (byte)bytes[i];
+				reversed[target] = bytes[i];
 				target--;
 			}
 			return reversed;

@@ -126,8 +126,8 @@ namespace io.soft.algorithm.util
 					{
 						// byte is unsigned here, so the shift yields 0..15 and the table index
 						// never goes negative.
-						hexBytes[2 * i] = (byte)hexDigits[(int)data[i] >> 4];
-						hexBytes[2 * i + 1] = (byte)hexDigits[(int)data[i] & 15];
+						hexBytes[2 * i] = hexDigits[data[i] >> 4];
+						hexBytes[2 * i + 1] = hexDigits[data[i] & 15];
 					}
 					hex = String.newhelper(hexBytes);
 					return hex;
