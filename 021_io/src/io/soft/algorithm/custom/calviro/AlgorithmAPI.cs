@@ -122,12 +122,12 @@ namespace io.soft.algorithm.custom.calviro
 			string value;
 			if (keyMode == 0)
 			{
-				byte[] array = new byte[16];
+				byte[] randomKey = new byte[16];
 				try
 				{
-					global::java.security.SecureRandom instance = global::java.security.SecureRandom.getInstance("SHA1PRNG");
-					instance.nextBytes(array);
-					value = global::io.soft.algorithm.util.Hex.encode(array);
+					global::java.security.SecureRandom random = global::java.security.SecureRandom.getInstance("SHA1PRNG");
+					random.nextBytes(randomKey);
+					value = global::io.soft.algorithm.util.Hex.encode(randomKey);
 				}
 				catch (global::java.security.NoSuchAlgorithmException ex)
 				{
@@ -142,8 +142,8 @@ namespace io.soft.algorithm.custom.calviro
 			if (algFlag == 1)
 			{
 				byte[] cipherKey = global::io.soft.algorithm.util.Hex.decode(pkValue);
-				global::io.soft.algorithm.api.v1.Cipher instance2 = global::io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm2Instance, global::io.soft.algorithm.api.v1.Mode.NoneInstance, global::io.soft.algorithm.api.Padding.NoPaddingInstance);
-				bytes = instance2.encrypt(cipherKey, global::io.soft.algorithm.util.Hex.decode(value));
+				global::io.soft.algorithm.api.v1.Cipher sm2Cipher = global::io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm2Instance, global::io.soft.algorithm.api.v1.Mode.NoneInstance, global::io.soft.algorithm.api.Padding.NoPaddingInstance);
+				bytes = sm2Cipher.encrypt(cipherKey, global::io.soft.algorithm.util.Hex.decode(value));
 			}
 			global::io.soft.algorithm.custom.calviro.EnvelopeContainer envelopeContainer = new global::io.soft.algorithm.custom.calviro.EnvelopeContainer();
 			envelopeContainer.setKeyCipher(global::io.soft.algorithm.util.Hex.encode(bytes));
@@ -174,10 +174,10 @@ namespace io.soft.algorithm.custom.calviro
 			{
 				iv = "00000000000000000000000000000000";
 			}
-			string[] array2 = null;
+			string[] parts = null;
 			if (separator != null && global::java.lang.String.instancehelper_length(separator) != 0)
 			{
-				string str = new global::java.lang.StringBuilder().append("\\").append(separator).toString();
+				string separatorPattern = new global::java.lang.StringBuilder().append("\\").append(separator).toString();
 				if (dataType != 0 && dataType != 1)
 				{
 					global::java.lang.System.@out.println("dataType 必须为0或者1");
@@ -185,48 +185,48 @@ namespace io.soft.algorithm.custom.calviro
 				}
 				if (dataType == 1)
 				{
-					array2 = global::java.lang.String.instancehelper_split(global::java.lang.String.newhelper(data), str);
+					parts = global::java.lang.String.instancehelper_split(global::java.lang.String.newhelper(data), separatorPattern);
 				}
 				else
 				{
-					array2 = global::java.lang.String.instancehelper_split(global::java.lang.String.newhelper(data), str);
+					parts = global::java.lang.String.instancehelper_split(global::java.lang.String.newhelper(data), separatorPattern);
 				}
 			}
-			string text2 = "";
-			global::io.soft.algorithm.api.v1.Cipher instance3 = global::io.soft.algorithm.api.v1.Cipher.getInstance(algorithm, mode, padding);
+			string dataCipher = "";
+			global::io.soft.algorithm.api.v1.Cipher cipher = global::io.soft.algorithm.api.v1.Cipher.getInstance(algorithm, mode, padding);
 			if (mode == global::io.soft.algorithm.api.v1.Mode.CbcInstance)
 			{
-				instance3.setIv(global::io.soft.algorithm.util.Hex.decode(iv));
+				cipher.setIv(global::io.soft.algorithm.util.Hex.decode(iv));
 			}
 			if (separator != null && global::java.lang.String.instancehelper_length(separator) != 0)
 			{
-				int num = 0;
-				while (num < array2.Length)
+				int index = 0;
+				while (index < parts.Length)
 				{
 					if (dataType == 1)
 					{
-						text2 = new global::java.lang.StringBuilder().append(text2).append(global::io.soft.algorithm.util.Hex.encode(instance3.encrypt(global::io.soft.algorithm.util.Hex.decode(value), global::io.soft.algorithm.util.Hex.decode(array2[num])))).toString();
-						if (num < array2.Length - 1)
+						dataCipher = new global::java.lang.StringBuilder().append(dataCipher).append(global::io.soft.algorithm.util.Hex.encode(cipher.encrypt(global::io.soft.algorithm.util.Hex.decode(value), global::io.soft.algorithm.util.Hex.decode(parts[index])))).toString();
+						if (index < parts.Length - 1)
 						{
-							text2 = new global::java.lang.StringBuilder().append(text2).append(separator).toString();
+							dataCipher = new global::java.lang.StringBuilder().append(dataCipher).append(separator).toString();
 						}
 					}
 					else
 					{
-						text2 = new global::java.lang.StringBuilder().append(text2).append(global::io.soft.algorithm.util.Hex.encode(instance3.encrypt(global::io.soft.algorithm.util.Hex.decode(value), global::java.lang.String.instancehelper_getBytes(array2[num])))).toString();
-						if (num < array2.Length - 1)
+						dataCipher = new global::java.lang.StringBuilder().append(dataCipher).append(global::io.soft.algorithm.util.Hex.encode(cipher.encrypt(global::io.soft.algorithm.util.Hex.decode(value), global::java.lang.String.instancehelper_getBytes(parts[index])))).toString();
+						if (index < parts.Length - 1)
 						{
-							text2 = new global::java.lang.StringBuilder().append(text2).append(separator).toString();
+							dataCipher = new global::java.lang.StringBuilder().append(dataCipher).append(separator).toString();
 						}
 					}
-					num++;
+					index++;
 				}
 			}
 			else
 			{
-				text2 = global::io.soft.algorithm.util.Hex.encode(instance3.encrypt(global::io.soft.algorithm.util.Hex.decode(value), data));
+				dataCipher = global::io.soft.algorithm.util.Hex.encode(cipher.encrypt(global::io.soft.algorithm.util.Hex.decode(value), data));
 			}
-			envelopeContainer.setDataCipher(text2);
+			envelopeContainer.setDataCipher(dataCipher);
 			return envelopeContainer;
 		}
 
@@ -261,18 +261,18 @@ namespace io.soft.algorithm.custom.calviro
 			else
 			{
 				global::io.soft.algorithm.api.v1.Algorithm algorithm = null;
-				string a = "";
+				string keyType = "";
 				if (algFlag == 1)
 				{
-					a = "S";
+					keyType = "S";
 					algorithm = global::io.soft.algorithm.api.v1.Algorithm.Sm4Instance;
 				}
 				byte[] cipherKey = null;
 				if (algFlag == 1)
 				{
-					byte[] cipherKey2 = global::io.soft.algorithm.util.Hex.decode(encryptVkValue);
-					global::io.soft.algorithm.api.v1.Cipher instance = global::io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm2Instance, global::io.soft.algorithm.api.v1.Mode.NoneInstance, global::io.soft.algorithm.api.Padding.NoPaddingInstance);
-					cipherKey = instance.decrypt(cipherKey2, global::io.soft.algorithm.util.Hex.decode(keyBy));
+					byte[] privateKey = global::io.soft.algorithm.util.Hex.decode(encryptVkValue);
+					global::io.soft.algorithm.api.v1.Cipher sm2Cipher = global::io.soft.algorithm.api.v1.Cipher.getInstance(global::io.soft.algorithm.api.v1.Algorithm.Sm2Instance, global::io.soft.algorithm.api.v1.Mode.NoneInstance, global::io.soft.algorithm.api.Padding.NoPaddingInstance);
+					cipherKey = sm2Cipher.decrypt(privateKey, global::io.soft.algorithm.util.Hex.decode(keyBy));
 				}
 				global::io.soft.algorithm.api.Padding padding;
 				if (paddingFlag != 0 && paddingFlag != 1)
@@ -299,55 +299,55 @@ namespace io.soft.algorithm.custom.calviro
 					{
 						mode = global::io.soft.algorithm.api.v1.Mode.CbcInstance;
 					}
-					if (algorithmID == 1 && global::java.lang.String.instancehelper_equals(a, "S") && (iv == null || global::java.lang.String.instancehelper_equals("", iv)))
+					if (algorithmID == 1 && global::java.lang.String.instancehelper_equals(keyType, "S") && (iv == null || global::java.lang.String.instancehelper_equals("", iv)))
 					{
 						iv = "00000000000000000000000000000000";
 					}
-					global::io.soft.algorithm.api.v1.Cipher instance2 = global::io.soft.algorithm.api.v1.Cipher.getInstance(algorithm, mode, padding);
+					global::io.soft.algorithm.api.v1.Cipher cipher = global::io.soft.algorithm.api.v1.Cipher.getInstance(algorithm, mode, padding);
 					if (mode == global::io.soft.algorithm.api.v1.Mode.CbcInstance)
 					{
-						instance2.setIv(global::io.soft.algorithm.util.Hex.decode(iv));
+						cipher.setIv(global::io.soft.algorithm.util.Hex.decode(iv));
 					}
-					string[] array = null;
+					string[] parts = null;
 					if (separator != null && global::java.lang.String.instancehelper_length(separator) != 0)
 					{
-						string str = new global::java.lang.StringBuilder().append("\\").append(separator).toString();
-						array = global::java.lang.String.instancehelper_split(encryptData, str);
+						string separatorPattern = new global::java.lang.StringBuilder().append("\\").append(separator).toString();
+						parts = global::java.lang.String.instancehelper_split(encryptData, separatorPattern);
 					}
-					string text2 = "";
+					string plainData = "";
 					if (separator != null && global::java.lang.String.instancehelper_length(separator) != 0)
 					{
-						int num = 0;
-						while (num < array.Length)
+						int index = 0;
+						while (index < parts.Length)
 						{
 							if (exportFlag == 0)
 							{
-								text2 = new global::java.lang.StringBuilder().append(text2).append(global::java.lang.String.newhelper(instance2.decrypt(cipherKey, global::io.soft.algorithm.util.Hex.decode(array[num])))).toString();
-								if (num < array.Length - 1)
+								plainData = new global::java.lang.StringBuilder().append(plainData).append(global::java.lang.String.newhelper(cipher.decrypt(cipherKey, global::io.soft.algorithm.util.Hex.decode(parts[index])))).toString();
+								if (index < parts.Length - 1)
 								{
-									text2 = new global::java.lang.StringBuilder().append(text2).append(separator).toString();
+									plainData = new global::java.lang.StringBuilder().append(plainData).append(separator).toString();
 								}
 							}
 							else if (exportFlag == 1)
 							{
-								text2 = new global::java.lang.StringBuilder().append(text2).append(global::io.soft.algorithm.util.Hex.encode(instance2.decrypt(cipherKey, global::io.soft.algorithm.util.Hex.decode(array[num])))).toString();
-								if (num < array.Length - 1)
+								plainData = new global::java.lang.StringBuilder().append(plainData).append(global::io.soft.algorithm.util.Hex.encode(cipher.decrypt(cipherKey, global::io.soft.algorithm.util.Hex.decode(parts[index])))).toString();
+								if (index < parts.Length - 1)
 								{
-									text2 = new global::java.lang.StringBuilder().append(text2).append(separator).toString();
+									plainData = new global::java.lang.StringBuilder().append(plainData).append(separator).toString();
 								}
 							}
-							num++;
+							index++;
 						}
 					}
 					else if (exportFlag == 0)
 					{
-						text2 = global::java.lang.String.newhelper(instance2.decrypt(cipherKey, global::io.soft.algorithm.util.Hex.decode(encryptData)));
+						plainData = global::java.lang.String.newhelper(cipher.decrypt(cipherKey, global::io.soft.algorithm.util.Hex.decode(encryptData)));
 					}
 					else if (exportFlag == 1)
 					{
-						text2 = global::io.soft.algorithm.util.Hex.encode(instance2.decrypt(cipherKey, global::io.soft.algorithm.util.Hex.decode(encryptData)));
+						plainData = global::io.soft.algorithm.util.Hex.encode(cipher.decrypt(cipherKey, global::io.soft.algorithm.util.Hex.decode(encryptData)));
 					}
-					result = text2;
+					result = plainData;
 				}
 			}
 			return result;
