@@ -48,8 +48,8 @@ namespace io.soft.algorithm.api.v1
                     digest = new io.soft.algorithm.crypto.digests.MD5Digest();
                     break;
                 default:
-                    string str2 = new java.lang.StringBuilder().append("RSA signature does not support this algorithm hash:").append((object)algorithm).toString();
-                    throw new io.soft.algorithm.exception.AlgorithmCallingException(str2);
+                    string message = new java.lang.StringBuilder().append("RSA signature does not support this algorithm hash:").append((object)algorithm).toString();
+                    throw new io.soft.algorithm.exception.AlgorithmCallingException(message);
             }
         }
         

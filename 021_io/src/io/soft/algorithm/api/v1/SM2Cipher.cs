@@ -41,8 +41,8 @@ namespace io.soft.algorithm.api.v1
             }
             catch (AlgorithmCallingException) {
             }
-            string str2 = "Failed to encrypt data using SM2 public key.";
-            throw new AlgorithmCallingException(str2);
+            string message = "Failed to encrypt data using SM2 public key.";
+            throw new AlgorithmCallingException(message);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

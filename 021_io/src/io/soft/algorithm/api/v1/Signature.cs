@@ -23,8 +23,8 @@ namespace io.soft.algorithm.api.v1
                 case 3:
                     return new ECCSignature(hashAlg);
                 default:
-                    string str2 = "Algorithm for signature is not supported.";
-                    throw new AlgorithmCallingException(str2);
+                    string message = "Algorithm for signature is not supported.";
+                    throw new AlgorithmCallingException(message);
             }
         }
         
