@@ -352,28 +352,28 @@ namespace com.welrarex.opensdk
 				io.soft.algorithm.api.SM2 encrSm2 = io.soft.algorithm.api.SM2.newInstance(openEPubK, appDPriK);
 				io.soft.algorithm.api.SM2 signSm2 = io.soft.algorithm.api.SM2.newInstance(openVPubK, appSPriK);
 				string encrSignData = com.welrarex.opensdk.util.WelrarexUtil.encrySign(encrSm2, signSm2, preparedRequest, "1");
-				string result = doPostSSL(url, encrSignData);
-				return com.welrarex.opensdk.util.WelrarexUtil.decrVerity(encrSm2, signSm2, result, "1");
+				string replyJson = doPostSSL(url, encrSignData);
+				return com.welrarex.opensdk.util.WelrarexUtil.decrVerity(encrSm2, signSm2, replyJson, "1");
 			}
 			if (ENCRY_SATE.booleanValue() && !SIGN_SATE.booleanValue())
 			{
 				io.soft.algorithm.api.SM2 encrSm2 = io.soft.algorithm.api.SM2.newInstance(openEPubK, appDPriK);
 				string encrData = com.welrarex.opensdk.util.WelrarexUtil.encry(encrSm2, preparedRequest, "1");
-				string result2 = doPostSSL(url, encrData);
-				return com.welrarex.opensdk.util.WelrarexUtil.decr(encrSm2, result2, "1");
+				string replyJson = doPostSSL(url, encrData);
+				return com.welrarex.opensdk.util.WelrarexUtil.decr(encrSm2, replyJson, "1");
 			}
 			if (!ENCRY_SATE.booleanValue() && SIGN_SATE.booleanValue())
 			{
 				io.soft.algorithm.api.SM2 signSm2 = io.soft.algorithm.api.SM2.newInstance(openVPubK, appSPriK);
 				string signData = com.welrarex.opensdk.util.WelrarexUtil.sign(signSm2, preparedRequest);
-				string result3 = doPostSSL(url, signData);
-				return com.welrarex.opensdk.util.WelrarexUtil.verity(signSm2, result3);
+				string replyJson = doPostSSL(url, signData);
+				return com.welrarex.opensdk.util.WelrarexUtil.verity(signSm2, replyJson);
 			}
-			string result4 = doPostSSL(url, com.alibaba.fastjson.JSON.toJSONString((object)preparedRequest, new com.alibaba.fastjson.serializer.SerializerFeature[1]
+			string plainReplyJson = doPostSSL(url, com.alibaba.fastjson.JSON.toJSONString((object)preparedRequest, new com.alibaba.fastjson.serializer.SerializerFeature[1]
 			{
 				com.alibaba.fastjson.serializer.SerializerFeature.WriteMapNullValue
 			}));
-			return (WelrarexResponse)com.alibaba.fastjson.JSON.parseObject(result4, ikvm.@internal.ClassLiteral<WelrarexResponse>.Value);
+			return (WelrarexResponse)com.alibaba.fastjson.JSON.parseObject(plainReplyJson, ikvm.@internal.ClassLiteral<WelrarexResponse>.Value);
 		}
 
 		public virtual string getCallBackJson(string callBackData)
