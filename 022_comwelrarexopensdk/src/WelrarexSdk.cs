@@ -47,17 +47,17 @@ namespace com.welrarex.opensdk
 				entity.setContentType("application/json");
 				java.util.HashMap map = getAesData(body);
 				post.setHeader((string)map.@get("key"), (string)map.@get("value"));
-				post.setEntity((org.apache.http.HttpEntity)entity);
+				post.setEntity(entity);
 				post.setHeader("apiType", "sdk");
 				post.setHeader("sdkVersion", "1.1.8");
 				post.addHeader("Connection", "Close");
-				response = httpClient.execute((org.apache.http.client.methods.HttpUriRequest)post);
-				int statusCode = ((org.apache.http.HttpResponse)response).getStatusLine().getStatusCode();
+				response = httpClient.execute(post);
+				int statusCode = response.getStatusLine().getStatusCode();
 				if (statusCode != 200)
 				{
 					return null;
 				}
-				org.apache.http.HttpEntity responseEntity = ((org.apache.http.HttpResponse)response).getEntity();
+				org.apache.http.HttpEntity responseEntity = response.getEntity();
 				if (responseEntity == null)
 				{
 					return null;
@@ -78,7 +78,7 @@ namespace com.welrarex.opensdk
 				{
 					try
 					{
-						org.apache.http.util.EntityUtils.consume(((org.apache.http.HttpResponse)response).getEntity());
+						org.apache.http.util.EntityUtils.consume(response.getEntity());
 						httpClient.Dispose();
 					}
 					catch (java.io.IOException e)
@@ -124,7 +124,7 @@ namespace com.welrarex.opensdk
 			try
 			{
 				com.alibaba.fastjson.JSONObject jsonBody = com.alibaba.fastjson.JSON.parseObject(java.lang.String.valueOf(body));
-				com.alibaba.fastjson.JSONObject header = (com.alibaba.fastjson.JSONObject)jsonBody.@get((object)"header");
+				com.alibaba.fastjson.JSONObject header = (com.alibaba.fastjson.JSONObject)jsonBody.@get("header");
 				string appId = header.getString("appId");
 				string requestTime = header.getString("requestTime");
 				string requestId = header.getString("requestId");
@@ -145,8 +145,8 @@ namespace com.welrarex.opensdk
 				string keyvalue = io.soft.algorithm.util.Hex.encode(prik.getValue());
 				string value = new java.lang.StringBuilder().append(java.lang.String.valueOf(java.lang.String.valueOf(cipherHex))).append(keyvalue).toString();
 				java.util.HashMap map = new java.util.HashMap();
-				map.put((object)"key", (object)key);
-				map.put((object)"value", (object)value);
+				map.put("key", key);
+				map.put("value", value);
 				return map;
 			}
 			catch (System.Exception ex)
@@ -186,7 +186,7 @@ namespace com.welrarex.opensdk
 				{
 					if (instance == null)
 					{
-						if (java.lang.String.instancehelper_equals("", (object)appId) || appId == null || appSecret == null || java.lang.String.instancehelper_equals("", (object)appSecret) || java.lang.String.instancehelper_length(appSecret) != 36)
+						if (java.lang.String.instancehelper_equals("", appId) || appId == null || appSecret == null || java.lang.String.instancehelper_equals("", appSecret) || java.lang.String.instancehelper_length(appSecret) != 36)
 						{
 							logger.error("errorCode:OP00011005;errorMsg:SDK初始化失败！请检查传入的参数是否正确！");
 							string errorCode = "OP00011005";
@@ -212,7 +212,7 @@ namespace com.welrarex.opensdk
 					{
 						try
 						{
-							if (java.lang.String.instancehelper_equals("", (object)appId) || appId == null || java.lang.String.instancehelper_equals("", (object)appDPriK) || appDPriK == null || java.lang.String.instancehelper_equals("", (object)openEPubK) || openEPubK == null || appSecret == null || java.lang.String.instancehelper_equals("", (object)appSecret) || java.lang.String.instancehelper_length(appSecret) != 36)
+							if (java.lang.String.instancehelper_equals("", appId) || appId == null || java.lang.String.instancehelper_equals("", appDPriK) || appDPriK == null || java.lang.String.instancehelper_equals("", openEPubK) || openEPubK == null || appSecret == null || java.lang.String.instancehelper_equals("", appSecret) || java.lang.String.instancehelper_length(appSecret) != 36)
 							{
 								logger.error("errorCode:OP00011005;errorMsg:SDK初始化失败！请检查传入的参数是否正确！");
 								string errorCode = "OP00011005";
@@ -249,7 +249,7 @@ namespace com.welrarex.opensdk
 					{
 						try
 						{
-							if (java.lang.String.instancehelper_equals("", (object)appId) || appId == null || java.lang.String.instancehelper_equals("", (object)appSPriK) || appSPriK == null || java.lang.String.instancehelper_equals("", (object)appDPriK) || appDPriK == null || java.lang.String.instancehelper_equals("", (object)openEPubK) || openEPubK == null || appSecret == null || java.lang.String.instancehelper_equals("", (object)appSecret) || java.lang.String.instancehelper_length(appSecret) != 36)
+							if (java.lang.String.instancehelper_equals("", appId) || appId == null || java.lang.String.instancehelper_equals("", appSPriK) || appSPriK == null || java.lang.String.instancehelper_equals("", appDPriK) || appDPriK == null || java.lang.String.instancehelper_equals("", openEPubK) || openEPubK == null || appSecret == null || java.lang.String.instancehelper_equals("", appSecret) || java.lang.String.instancehelper_length(appSecret) != 36)
 							{
 								logger.error("errorCode:OP00011005;errorMsg:SDK初始化失败！请检查传入的参数是否正确！");
 								string errorCode = "OP00011005";
@@ -289,7 +289,7 @@ namespace com.welrarex.opensdk
 					{
 						try
 						{
-							if (java.lang.String.instancehelper_equals("", (object)appId) || appId == null || appSPriK == null || appSPriK.length() == 0 || openVPubK == null || openVPubK.length() == 0 || appSecret == null || java.lang.String.instancehelper_equals("", (object)appSecret) || java.lang.String.instancehelper_length(appSecret) != 36)
+							if (java.lang.String.instancehelper_equals("", appId) || appId == null || appSPriK == null || appSPriK.length() == 0 || openVPubK == null || openVPubK.length() == 0 || appSecret == null || java.lang.String.instancehelper_equals("", appSecret) || java.lang.String.instancehelper_length(appSecret) != 36)
 							{
 								logger.error("errorCode:OP00011005;errorMsg:SDK初始化失败！请检查传入的参数是否正确！");
 								string errorCode = "OP00011005";
@@ -346,7 +346,7 @@ namespace com.welrarex.opensdk
 		{
 			WelrarexRequest preparedRequest = com.welrarex.opensdk.util.WelrarexUtil.createRequest(welrarexRequest, appSecret, appId, version);
 			com.welrarex.opensdk.util.WelrarexUtil.checkUrl(url);
-			url = new java.lang.StringBuilder().append(java.lang.String.valueOf((object)DomainName)).append(url).toString();
+			url = new java.lang.StringBuilder().append(java.lang.String.valueOf(DomainName)).append(url).toString();
 			if (ENCRY_SATE.booleanValue() && SIGN_SATE.booleanValue())
 			{
 				io.soft.algorithm.api.SM2 encrSm2 = io.soft.algorithm.api.SM2.newInstance(openEPubK, appDPriK);
@@ -369,7 +369,7 @@ namespace com.welrarex.opensdk
 				string replyJson = doPostSSL(url, signData);
 				return com.welrarex.opensdk.util.WelrarexUtil.verity(signSm2, replyJson);
 			}
-			string plainReplyJson = doPostSSL(url, com.alibaba.fastjson.JSON.toJSONString((object)preparedRequest, new com.alibaba.fastjson.serializer.SerializerFeature[1]
+			string plainReplyJson = doPostSSL(url, com.alibaba.fastjson.JSON.toJSONString(preparedRequest, new com.alibaba.fastjson.serializer.SerializerFeature[1]
 			{
 				com.alibaba.fastjson.serializer.SerializerFeature.WriteMapNullValue
 			}));
