@@ -283,9 +283,9 @@ namespace com.welrarex.opensdk.util
 			string mask = "";
 			for (int i = 0; i < maskLength; i++)
 			{
-				mask = new java.lang.StringBuilder(java.lang.String.valueOf((object)mask)).append(star).toString();
+				mask = new java.lang.StringBuilder(java.lang.String.valueOf(mask)).append(star).toString();
 			}
-			return java.lang.String.instancehelper_replaceAll(name, new java.lang.StringBuilder("\\D{").append(maskLength).append("}(\\D{1})").toString(), new java.lang.StringBuilder(java.lang.String.valueOf((object)mask)).append("$1").toString());
+			return java.lang.String.instancehelper_replaceAll(name, new java.lang.StringBuilder("\\D{").append(maskLength).append("}(\\D{1})").toString(), new java.lang.StringBuilder(java.lang.String.valueOf(mask)).append("$1").toString());
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -325,7 +325,7 @@ namespace com.welrarex.opensdk.util
 			string mask = "";
 			for (int i = 0; i < maskLength; i++)
 			{
-				mask = new java.lang.StringBuilder(java.lang.String.valueOf((object)mask)).append(star).toString();
+				mask = new java.lang.StringBuilder(java.lang.String.valueOf(mask)).append(star).toString();
 			}
 			return java.lang.String.instancehelper_replaceAll(name, new java.lang.StringBuilder("(\\D{2})\\D{").append(maskLength).append("}(\\D{2})").toString(), new java.lang.StringBuilder("$1").append(mask).append("$2").toString());
 		}
