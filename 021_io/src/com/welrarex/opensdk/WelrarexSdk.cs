@@ -235,9 +235,8 @@ namespace com.welrarex.opensdk
 			url = WelrarexSdk.DomainName + url;
 			// The two flags pick one of four paths: encrypt and sign, encrypt only, sign only, or
 			// plain JSON.
-			bool flag = WelrarexSdk.ENCRY_SATE && WelrarexSdk.SIGN_SATE;
 			WelrarexResponse result;
-			if (flag)
+			if (WelrarexSdk.ENCRY_SATE && WelrarexSdk.SIGN_SATE)
 			{
 				SM2 instance = SM2.newInstance(WelrarexSdk.openEPubK, WelrarexSdk.appDPriK);
 				SM2 instance2 = SM2.newInstance(WelrarexSdk.openVPubK, WelrarexSdk.appSPriK);
@@ -248,8 +247,7 @@ namespace com.welrarex.opensdk
 			}
 			else
 			{
-				bool flag2 = WelrarexSdk.ENCRY_SATE && !WelrarexSdk.SIGN_SATE;
-				if (flag2)
+				if (WelrarexSdk.ENCRY_SATE && !WelrarexSdk.SIGN_SATE)
 				{
 					SM2 instance3 = SM2.newInstance(WelrarexSdk.openEPubK, WelrarexSdk.appDPriK);
 					string json3 = WelrarexUtil.encry(instance3, request, "1");
@@ -259,8 +257,7 @@ namespace com.welrarex.opensdk
 				}
 				else
 				{
-					bool flag3 = !WelrarexSdk.ENCRY_SATE && WelrarexSdk.SIGN_SATE;
-					if (flag3)
+					if (!WelrarexSdk.ENCRY_SATE && WelrarexSdk.SIGN_SATE)
 					{
 						SM2 instance4 = SM2.newInstance(WelrarexSdk.openVPubK, WelrarexSdk.appSPriK);
 						string json5 = WelrarexUtil.sign(instance4, request);
@@ -293,8 +290,7 @@ namespace com.welrarex.opensdk
 		{
 			// Callbacks need both key pairs plus the id and a 36-character secret, whichever mode
 			// the instance was started in.
-			bool flag = WelrarexSdk.appDPriK == null || WelrarexSdk.appId == null || WelrarexSdk.openEPubK == null || WelrarexSdk.openVPubK == null || WelrarexSdk.appSPriK == null || WelrarexSdk.appSecret == null || WelrarexSdk.appSecret.Length != 36;
-			if (flag)
+			if (WelrarexSdk.appDPriK == null || WelrarexSdk.appId == null || WelrarexSdk.openEPubK == null || WelrarexSdk.openVPubK == null || WelrarexSdk.appSPriK == null || WelrarexSdk.appSecret == null || WelrarexSdk.appSecret.Length != 36)
 			{
 				WelrarexSdk.logger.error("errorCode:OP00011006;errorMsg:验证启动回调报文解析失败！请确认密钥,appId,appSecret是否正确！");
 				string errorCode = "OP00011006";
