@@ -98,7 +98,7 @@ namespace io.soft.algorithm.api
 		return (DigestAlg[]) enumValues.Clone();
 	  }
 
-	  private DigestAlg(string s, int i) : base(s, i)
+	  private DigestAlg(string name, int ordinal) : base(name, ordinal)
 	  {
 	  }
 

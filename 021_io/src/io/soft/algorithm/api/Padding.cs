@@ -44,7 +44,7 @@ namespace io.soft.algorithm.api
 
 	  private static Padding[] enumValues = new Padding[]{Pkcs5Instance, Pkcs7Instance, ZeroInstance, Ansix923Instance, IsoIce7816d4Instance, Iso10126Instance, NoPaddingInstance, OptionalZeroInstance};
 
-	  private Padding(string s, int i) : base(s, i)
+	  private Padding(string name, int ordinal) : base(name, ordinal)
 	  {
 	  }
 

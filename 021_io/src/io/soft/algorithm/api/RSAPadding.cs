@@ -41,7 +41,7 @@ namespace io.soft.algorithm.api
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Signature("()V")]
         [LineNumberTable(3)]
-        private RSAPadding(string text, int num) : base(text, num)
+        private RSAPadding(string name, int ordinal) : base(name, ordinal)
         {
             GC.KeepAlive(this);
         }
