@@ -53,7 +53,7 @@ namespace com.welrarex.opensdk.util
 			KeyGenerator keyGenerator = KeyGenerator.getInstance("AES");
 			keyGenerator.init(128);
 			SecretKey secretKey = keyGenerator.generateKey();
-			return ((Key)secretKey).getEncoded();
+			return secretKey.getEncoded();
 		}
 
 		[LineNumberTable(93)]

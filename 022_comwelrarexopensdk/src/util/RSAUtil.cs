@@ -225,7 +225,7 @@ namespace com.welrarex.opensdk.util
 		public virtual string sign(string data, string priKey)
 		{
 			PrivateKey privateKeyP = this.getPrivateKeyP(priKey);
-			byte[] encoded = ((Key)privateKeyP).getEncoded();
+			byte[] encoded = privateKeyP.getEncoded();
 			PKCS8EncodedKeySpec keySpec = new PKCS8EncodedKeySpec(encoded);
 			KeyFactory keyFactory = KeyFactory.getInstance("RSA");
 			PrivateKey privateKey = keyFactory.generatePrivate(keySpec);
@@ -254,7 +254,7 @@ namespace com.welrarex.opensdk.util
 		public virtual bool verify(string srcData, string pubKey, string sign)
 		{
 			PublicKey publicKeyP = this.getPublicKeyP(pubKey);
-			byte[] encoded = ((Key)publicKeyP).getEncoded();
+			byte[] encoded = publicKeyP.getEncoded();
 			X509EncodedKeySpec keySpec = new X509EncodedKeySpec(encoded);
 			KeyFactory keyFactory = KeyFactory.getInstance("RSA");
 			PublicKey publicKey = keyFactory.generatePublic(keySpec);
@@ -267,13 +267,13 @@ namespace com.welrarex.opensdk.util
 		[LineNumberTable(179)]
 		public virtual string getPublicKey(KeyPair keyPair)
 		{
-			return java.lang.String.newhelper(Base64.encodeBase64(((Key)keyPair.getPublic()).getEncoded()));
+			return java.lang.String.newhelper(Base64.encodeBase64(keyPair.getPublic().getEncoded()));
 		}
 
 		[LineNumberTable(187)]
 		public virtual string getPrivateKey(KeyPair keyPair)
 		{
-			return java.lang.String.newhelper(Base64.encodeBase64(((Key)keyPair.getPrivate()).getEncoded()));
+			return java.lang.String.newhelper(Base64.encodeBase64(keyPair.getPrivate().getEncoded()));
 		}
 
 		private const int MAX_ENCRYPT_BLOCK = 117;
