@@ -16,7 +16,7 @@ namespace io.soft.algorithm.crypto.symmetric
 			bool flag = forEncryption;
 			Checker.check(data != null, "the plain text for SM4 cipher cannot be null.", new object[0]);
 			int dataLength = data.Length;
-			int blockSize = 16;
+			int blockSize = SM4Engine.BLOCK_SIZE;
 			int remainder;
 			if (16 == -1)
 			{
@@ -36,7 +36,7 @@ namespace io.soft.algorithm.crypto.symmetric
 			bool flag = forEncryption;
 			Checker.check(data != null, "the plain text for SM4 cipher cannot be null.", new object[0]);
 			int dataLength = data.Length;
-			int blockSize = 16;
+			int blockSize = SM4Engine.BLOCK_SIZE;
 			int remainder;
 			if (16 == -1)
 			{
@@ -72,7 +72,7 @@ namespace io.soft.algorithm.crypto.symmetric
 			bool flag = forEncryption;
 			Checker.check(plaintext != null, "the plain text for SM4 cipher cannot be null.", new object[0]);
 			int dataLength = plaintext.Length;
-			int blockSize = 16;
+			int blockSize = SM4Engine.BLOCK_SIZE;
 			int remainder;
 			if (16 == -1)
 			{
@@ -132,7 +132,7 @@ namespace io.soft.algorithm.crypto.symmetric
 			int result = cipher.doFinal(output, processedLength);
 			if (!flag && padding != null)
 			{
-				byte[] unpadded = new byte[(output.Length / 16 - 1) * 16 + result];
+				byte[] unpadded = new byte[(output.Length / SM4Engine.BLOCK_SIZE - 1) * SM4Engine.BLOCK_SIZE + result];
 				Array.Copy(output, 0, unpadded, 0, unpadded.Length);
 				return unpadded;
 			}
