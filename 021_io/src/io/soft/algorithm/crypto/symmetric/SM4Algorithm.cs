@@ -90,7 +90,7 @@ namespace io.soft.algorithm.crypto.symmetric
 		public void initWithECB(bool encryption, byte[] key)
 		{
 			int i = (encryption ? 1 : 0);
-			if (key == null || (int)key.Length != 16)
+			if (key == null || key.Length != 16)
 			{
 				string s = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
 				throw new global::java.lang.IllegalArgumentException(s);
@@ -106,12 +106,12 @@ namespace io.soft.algorithm.crypto.symmetric
 		public void initWithCBC(bool encryption, byte[] key, byte[] iv)
 		{
 			int i = (encryption ? 1 : 0);
-			if (key == null || (int)key.Length != 16)
+			if (key == null || key.Length != 16)
 			{
 				string s = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
 				throw new global::java.lang.IllegalArgumentException(s);
 			}
-			if (iv == null || (int)iv.Length != 16)
+			if (iv == null || iv.Length != 16)
 			{
 				string s1 = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
 				throw new global::java.lang.IllegalArgumentException(s1);
@@ -129,12 +129,12 @@ namespace io.soft.algorithm.crypto.symmetric
 		public void initWithCFB(bool encryption, byte[] key, byte[] iv)
 		{
 			int i = (encryption ? 1 : 0);
-			if (key == null || (int)key.Length != 16)
+			if (key == null || key.Length != 16)
 			{
 				string s = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
 				throw new global::java.lang.IllegalArgumentException(s);
 			}
-			if (iv == null || (int)iv.Length != 16)
+			if (iv == null || iv.Length != 16)
 			{
 				string s1 = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
 				throw new global::java.lang.IllegalArgumentException(s1);
@@ -153,12 +153,12 @@ namespace io.soft.algorithm.crypto.symmetric
 		public void initWithOFB(bool encryption, byte[] key, byte[] iv)
 		{
 			int i = (encryption ? 1 : 0);
-			if (key == null || (int)key.Length != 16)
+			if (key == null || key.Length != 16)
 			{
 				string s = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
 				throw new global::java.lang.IllegalArgumentException(s);
 			}
-			if (iv == null || (int)iv.Length != 16)
+			if (iv == null || iv.Length != 16)
 			{
 				string s1 = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
 				throw new global::java.lang.IllegalArgumentException(s1);
@@ -177,12 +177,12 @@ namespace io.soft.algorithm.crypto.symmetric
 		public void initWithCTR(bool encryption, byte[] key, byte[] iv)
 		{
 			int i = (encryption ? 1 : 0);
-			if (key == null || (int)key.Length != 16)
+			if (key == null || key.Length != 16)
 			{
 				string s = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
 				throw new global::java.lang.IllegalArgumentException(s);
 			}
-			if (iv == null || (int)iv.Length != 16)
+			if (iv == null || iv.Length != 16)
 			{
 				string s1 = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
 				throw new global::java.lang.IllegalArgumentException(s1);
@@ -202,7 +202,7 @@ namespace io.soft.algorithm.crypto.symmetric
 			// Blocks are processed independently. Identical 16-byte input blocks give identical
 			// output blocks.
 			byte[] output = new byte[input.Length];
-			for (int i = 0; i < (int)input.Length; i += 16)
+			for (int i = 0; i < input.Length; i += 16)
 			{
 				sm4Func(workingKey, input, i, output, i);
 			}
@@ -215,7 +215,7 @@ namespace io.soft.algorithm.crypto.symmetric
 		{
 			byte[] output = new byte[input.Length];
 			byte[] previous = iv;
-			for (int i = 0; i < (int)input.Length; i += 16)
+			for (int i = 0; i < input.Length; i += 16)
 			{
 				byte[] block = new byte[16];
 				Array.Copy(input, i, block, 0, 16);
@@ -248,7 +248,7 @@ namespace io.soft.algorithm.crypto.symmetric
 		{
 			byte[] output = new byte[input.Length];
 			byte[] feedback = iv;
-			for (int i = 0; i < (int)input.Length; i += 16)
+			for (int i = 0; i < input.Length; i += 16)
 			{
 				byte[] block = new byte[16];
 				Array.Copy(input, i, block, 0, 16);
@@ -280,7 +280,7 @@ namespace io.soft.algorithm.crypto.symmetric
 		{
 			byte[] output = new byte[input.Length];
 			byte[] initialVector = iv;
-			for (int i = 0; i < (int)input.Length; i += 16)
+			for (int i = 0; i < input.Length; i += 16)
 			{
 				byte[] block = new byte[16];
 				Array.Copy(input, i, block, 0, 16);
@@ -301,7 +301,7 @@ namespace io.soft.algorithm.crypto.symmetric
 		{
 			byte[] output = new byte[input.Length];
 			byte[] initialVector = iv;
-			for (int i = 0; i < (int)input.Length; i += 16)
+			for (int i = 0; i < input.Length; i += 16)
 			{
 				byte[] block = new byte[16];
 				Array.Copy(input, i, block, 0, 16);
@@ -358,12 +358,12 @@ namespace io.soft.algorithm.crypto.symmetric
 		internal byte[] xorBytes(byte[] p1, byte[] p2)
 		{
 			// Both arrays must be the same length. Every caller here passes two 16-byte blocks.
-			if (p1 == null || p2 == null || (int)p1.Length != (int)p2.Length)
+			if (p1 == null || p2 == null || p1.Length != p2.Length)
 			{
 				throw new global::java.lang.IllegalArgumentException();
 			}
 			byte[] result = new byte[p1.Length];
-			for (int i = 0; i < (int)p1.Length; i++)
+			for (int i = 0; i < p1.Length; i++)
 			{
 				result[i] = (byte)(p1[i] ^ p2[i]);
 			}
@@ -382,7 +382,7 @@ namespace io.soft.algorithm.crypto.symmetric
 		{
 			// Each byte of the word is replaced independently through the S-box. The mask & 255
 			// keeps the sign-extended shifts of negative ints inside 0..255.
-			return ((int)Sbox[(int)(value >> 24) & 255] << 24) | ((int)Sbox[(int)(value >> 16) & 255] << 16) | ((int)Sbox[(int)(value >> 8) & 255] << 8) | (int)Sbox[value & 255];
+			return (Sbox[(value >> 24) & 255] << 24) | (Sbox[(value >> 16) & 255] << 16) | (Sbox[(value >> 8) & 255] << 8) | Sbox[value & 255];
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -417,7 +417,7 @@ namespace io.soft.algorithm.crypto.symmetric
 			// This is a big-endian pack. In C#, byte widens without sign extension, so no masking
 			// is needed. It reads four bytes from offset, and the caller must keep offset + 3
 			// inside the array.
-			return ((int)input[offset] << 24) | ((int)input[offset + 1] << 16) | ((int)input[offset + 2] << 8) | (int)input[offset + 3];
+			return (input[offset] << 24) | (input[offset + 1] << 16) | (input[offset + 2] << 8) | input[offset + 3];
 		}
 		
 		[LineNumberTable(362)]
