@@ -90,7 +90,7 @@ namespace io.soft.algorithm.crypto.symmetric
 		public void initWithECB(bool encryption, byte[] key)
 		{
 			int i = (encryption ? 1 : 0);
-			if (key == null || key.Length != 16)
+			if (key == null || key.Length != SM4_KEY_SIZE)
 			{
 				string s = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
 				throw new global::java.lang.IllegalArgumentException(s);
@@ -106,7 +106,7 @@ namespace io.soft.algorithm.crypto.symmetric
 		public void initWithCBC(bool encryption, byte[] key, byte[] iv)
 		{
 			int i = (encryption ? 1 : 0);
-			if (key == null || key.Length != 16)
+			if (key == null || key.Length != SM4_KEY_SIZE)
 			{
 				string s = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
 				throw new global::java.lang.IllegalArgumentException(s);
@@ -129,7 +129,7 @@ namespace io.soft.algorithm.crypto.symmetric
 		public void initWithCFB(bool encryption, byte[] key, byte[] iv)
 		{
 			int i = (encryption ? 1 : 0);
-			if (key == null || key.Length != 16)
+			if (key == null || key.Length != SM4_KEY_SIZE)
 			{
 				string s = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
 				throw new global::java.lang.IllegalArgumentException(s);
@@ -153,7 +153,7 @@ namespace io.soft.algorithm.crypto.symmetric
 		public void initWithOFB(bool encryption, byte[] key, byte[] iv)
 		{
 			int i = (encryption ? 1 : 0);
-			if (key == null || key.Length != 16)
+			if (key == null || key.Length != SM4_KEY_SIZE)
 			{
 				string s = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
 				throw new global::java.lang.IllegalArgumentException(s);
@@ -177,7 +177,7 @@ namespace io.soft.algorithm.crypto.symmetric
 		public void initWithCTR(bool encryption, byte[] key, byte[] iv)
 		{
 			int i = (encryption ? 1 : 0);
-			if (key == null || key.Length != 16)
+			if (key == null || key.Length != SM4_KEY_SIZE)
 			{
 				string s = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
 				throw new global::java.lang.IllegalArgumentException(s);
