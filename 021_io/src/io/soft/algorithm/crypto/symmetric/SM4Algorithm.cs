@@ -92,8 +92,8 @@ namespace io.soft.algorithm.crypto.symmetric
 			int i = (encryption ? 1 : 0);
 			if (key == null || key.Length != SM4_KEY_SIZE)
 			{
-				string s = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
-				throw new global::java.lang.IllegalArgumentException(s);
+				string message = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
+				throw new global::java.lang.IllegalArgumentException(message);
 			}
 			// ECB does not touch iv or encryption, so values left over from an earlier CBC, CFB,
 			// OFB or CTR init stay in place but are not read.
@@ -108,13 +108,13 @@ namespace io.soft.algorithm.crypto.symmetric
 			int i = (encryption ? 1 : 0);
 			if (key == null || key.Length != SM4_KEY_SIZE)
 			{
-				string s = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
-				throw new global::java.lang.IllegalArgumentException(s);
+				string message = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
+				throw new global::java.lang.IllegalArgumentException(message);
 			}
 			if (iv == null || iv.Length != 16)
 			{
-				string s1 = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
-				throw new global::java.lang.IllegalArgumentException(s1);
+				string message = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
+				throw new global::java.lang.IllegalArgumentException(message);
 			}
 			// The caller's array is kept by reference, not copied. CTR increments it during
 			// doFinal.
@@ -131,13 +131,13 @@ namespace io.soft.algorithm.crypto.symmetric
 			int i = (encryption ? 1 : 0);
 			if (key == null || key.Length != SM4_KEY_SIZE)
 			{
-				string s = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
-				throw new global::java.lang.IllegalArgumentException(s);
+				string message = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
+				throw new global::java.lang.IllegalArgumentException(message);
 			}
 			if (iv == null || iv.Length != 16)
 			{
-				string s1 = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
-				throw new global::java.lang.IllegalArgumentException(s1);
+				string message = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
+				throw new global::java.lang.IllegalArgumentException(message);
 			}
 			this.iv = iv;
 			// CFB always expands the key for encryption, even when decrypting, because the block
@@ -155,13 +155,13 @@ namespace io.soft.algorithm.crypto.symmetric
 			int i = (encryption ? 1 : 0);
 			if (key == null || key.Length != SM4_KEY_SIZE)
 			{
-				string s = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
-				throw new global::java.lang.IllegalArgumentException(s);
+				string message = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
+				throw new global::java.lang.IllegalArgumentException(message);
 			}
 			if (iv == null || iv.Length != 16)
 			{
-				string s1 = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
-				throw new global::java.lang.IllegalArgumentException(s1);
+				string message = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
+				throw new global::java.lang.IllegalArgumentException(message);
 			}
 			this.iv = iv;
 			// OFB uses the encrypt-order key in both directions for the same reason as CFB. The
@@ -179,13 +179,13 @@ namespace io.soft.algorithm.crypto.symmetric
 			int i = (encryption ? 1 : 0);
 			if (key == null || key.Length != SM4_KEY_SIZE)
 			{
-				string s = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
-				throw new global::java.lang.IllegalArgumentException(s);
+				string message = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
+				throw new global::java.lang.IllegalArgumentException(message);
 			}
 			if (iv == null || iv.Length != 16)
 			{
-				string s1 = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
-				throw new global::java.lang.IllegalArgumentException(s1);
+				string message = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
+				throw new global::java.lang.IllegalArgumentException(message);
 			}
 			this.iv = iv;
 			// CTR also uses the encrypt-order key in both directions, since only the counter block
