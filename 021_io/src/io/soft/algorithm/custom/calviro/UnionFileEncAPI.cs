@@ -982,18 +982,18 @@ namespace io.soft.algorithm.custom.calviro
 			}
 			if (msg == null)
 			{
-				string message2 = "Illegal Argument: cannot be NULL.";
-				throw new AlgorithmCallingException(message2);
+				string message = "Illegal Argument: cannot be NULL.";
+				throw new AlgorithmCallingException(message);
 			}
 			if (msg.Length == 0)
 			{
-				string message3 = "Illegal Argument: The size of msg too small.";
-				throw new AlgorithmCallingException(message3);
+				string message = "Illegal Argument: The size of msg too small.";
+				throw new AlgorithmCallingException(message);
 			}
 			if (privkey.Length != 32)
 			{
-				string message4 = "Illegal Argument: SM2 private key error, must be 32 bytes.";
-				throw new AlgorithmCallingException(message4);
+				string message = "Illegal Argument: SM2 private key error, must be 32 bytes.";
+				throw new AlgorithmCallingException(message);
 			}
 			io.soft.algorithm.api.v1.Signature instance = io.soft.algorithm.api.v1.Signature.getInstance(Algorithm.Sm2Instance, Algorithm.NoneInstance);
 			instance.setUserID(userID);
