@@ -55,23 +55,23 @@ namespace io.soft.algorithm.api.v1
 			// The signum argument 1 makes the bytes an unsigned big-endian integer, so a leading
 			// byte of 0x80 or more never yields a negative scalar.
 			ECPrivateKeyParameters privatePara = new ECPrivateKeyParameters(new BigInteger(1, privateKey), eCDomainParameters);
-			ECPrivateKeyParameters privatePara2 = new ECPrivateKeyParameters(new BigInteger(1, tempPrivateKey), eCDomainParameters);
+			ECPrivateKeyParameters tempPrivatePara = new ECPrivateKeyParameters(new BigInteger(1, tempPrivateKey), eCDomainParameters);
 			// The 64-byte key is raw X||Y; prefixing 04 makes it an uncompressed SEC point
 			// encoding, 65 bytes, which decodePoint expects.
 			ECPoint q = parameterSpec.getCurve().decodePoint(Hex.decode("04" + Hex.encode(otherPublicKey)));
-			ECPublicKeyParameters otherPublicKey2 = new ECPublicKeyParameters(q, eCDomainParameters);
-			ECPoint q2 = parameterSpec.getCurve().decodePoint(Hex.decode("04" + Hex.encode(otherTempPublicKey)));
-			ECPublicKeyParameters otherTempPublicKey2 = new ECPublicKeyParameters(q2, eCDomainParameters);
+			ECPublicKeyParameters otherPublicKeyParams = new ECPublicKeyParameters(q, eCDomainParameters);
+			ECPoint tempQ = parameterSpec.getCurve().decodePoint(Hex.decode("04" + Hex.encode(otherTempPublicKey)));
+			ECPublicKeyParameters otherTempPublicKeyParams = new ECPublicKeyParameters(tempQ, eCDomainParameters);
 			SM2KeyExchange sM2KeyExchange = new SM2KeyExchange();
-			SM2KeyExchangePrivateParameters privParam = new SM2KeyExchangePrivateParameters(num != 0, privatePara, privatePara2);
+			SM2KeyExchangePrivateParameters privParam = new SM2KeyExchangePrivateParameters(num != 0, privatePara, tempPrivatePara);
 			// Own identity goes with the private parameters and the peer's identity with the
 			// public ones; swapping them changes the Z values hashed into the key.
 			ParametersWithID parameter = new ParametersWithID(privParam, userId);
 			sM2KeyExchange.init(parameter);
-			SM2KeyExchangePublicParameters pubParam = new SM2KeyExchangePublicParameters(otherPublicKey2, otherTempPublicKey2);
-			ParametersWithID parameter2 = new ParametersWithID(pubParam, otherUserId);
+			SM2KeyExchangePublicParameters pubParam = new SM2KeyExchangePublicParameters(otherPublicKeyParams, otherTempPublicKeyParams);
+			ParametersWithID publicParameter = new ParametersWithID(pubParam, otherUserId);
 			// calculateKey takes bits, so keySize 16 requests 128 bits and returns 16 bytes.
-			byte[] sharedKey = sM2KeyExchange.calculateKey(keySize * 8, parameter2);
+			byte[] sharedKey = sM2KeyExchange.calculateKey(keySize * 8, publicParameter);
 			Checker.check(sharedKey != null, "sm2 key agreement failed.");
 			return sharedKey;
 		}
@@ -157,12 +157,12 @@ namespace io.soft.algorithm.api.v1
 				eCDomainParameters = new ECDomainParameters(parameterSpec.getCurve(), parameterSpec.getG(), parameterSpec.getN(), parameterSpec.getH(), parameterSpec.getSeed());
 				q = parameterSpec.getCurve().decodePoint(otherPublicKey);
 			}
-			ECPrivateKeyParameters privateKey2 = new ECPrivateKeyParameters(new BigInteger(1, privateKey), eCDomainParameters);
-			ECPublicKeyParameters otherPublicKey2 = new ECPublicKeyParameters(q, eCDomainParameters);
+			ECPrivateKeyParameters privateKeyParams = new ECPrivateKeyParameters(new BigInteger(1, privateKey), eCDomainParameters);
+			ECPublicKeyParameters otherPublicKeyParams = new ECPublicKeyParameters(q, eCDomainParameters);
 			// The random source is required by engineInit but does not affect the agreed secret.
 			java.security.SecureRandom rnd = new java.security.SecureRandom();
-			agreementSpi.engineInit(privateKey2, rnd);
-			agreementSpi.engineDoPhase(otherPublicKey2);
+			agreementSpi.engineInit(privateKeyParams, rnd);
+			agreementSpi.engineDoPhase(otherPublicKeyParams);
 			byte[] z = ((jcajce.provider.asymmetric.util.BaseAgreementSpi)agreementSpi).engineGenerateSecret();
 			// No shared info is passed, so both sides derive the same key from the raw secret z
 			// given equal hash and keySize, which is in bytes and converted to bits.
