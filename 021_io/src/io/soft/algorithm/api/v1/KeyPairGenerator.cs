@@ -265,8 +265,8 @@ namespace io.soft.algorithm.api.v1
 				SM2PrivateKey sM2PrivateKey = (SM2PrivateKey)keyPair.getPrivate();
 				SM2PublicKey sM2PublicKey = (SM2PublicKey)keyPair.getPublic();
 				byte[] encoded = sM2PublicKey.getEncoded();
-				byte[] encoded2 = sM2PrivateKey.getEncoded();
-				return new KeyPair(encoded, encoded2);
+				byte[] privateKey = sM2PrivateKey.getEncoded();
+				return new KeyPair(encoded, privateKey);
 			}
 		}
 	}

@@ -251,8 +251,8 @@ namespace io.soft.algorithm.crypto.engines
 
             if (outOff + BLOCK_SIZE > @out.Length)
             {
-                string message2 = "output buffer too short";
-                throw new OutputLengthException(message2);
+                string message = "output buffer too short";
+                throw new OutputLengthException(message);
             }
 
             sm4Func(workingKey, @in, inOff, @out, outOff);

@@ -489,8 +489,8 @@ namespace io.soft.algorithm.crypto.symmetric
 			// an empty result.
 			if (data == null || data.Length % SM4_KEY_SIZE != 0)
 			{
-				string s1 = global::java.lang.String.valueOf("the length of the data must be a multiple of 16.");
-				throw new global::java.lang.IllegalArgumentException(s1);
+				string message = global::java.lang.String.valueOf("the length of the data must be a multiple of 16.");
+				throw new global::java.lang.IllegalArgumentException(message);
 			}
 			// Mode is null until one of the init methods succeeds, so calling doFinal first falls
 			// through to the IllegalStateException.
