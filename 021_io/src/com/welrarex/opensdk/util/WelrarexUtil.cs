@@ -436,11 +436,11 @@ namespace com.welrarex.opensdk.util
 				if (signSm2.verify(signature, signedBytes))
 				{
 					ResponseHeader responseHeader = (ResponseHeader)JSON.parseObject(headerJson, ClassLiteral<ResponseHeader>.Value);
-					WelrarexResponse welrarexResponse2 = new WelrarexResponse();
-					welrarexResponse2.setHeader(responseHeader);
-					welrarexResponse2.getHeader().setSignData("");
-					welrarexResponse2.setBody(value);
-					return welrarexResponse2;
+					WelrarexResponse verifiedResponse = new WelrarexResponse();
+					verifiedResponse.setHeader(responseHeader);
+					verifiedResponse.getHeader().setSignData("");
+					verifiedResponse.setBody(value);
+					return verifiedResponse;
 				}
 				WelrarexUtil.logger.error("验证返回报文出错！errorCode:{},errorMsg: {}", responseErrorCode, header.getString("errorMsg"));
 				string message = "errorCode:" + responseErrorCode + ";errorMsg:" + header.getString("errorMsg");
