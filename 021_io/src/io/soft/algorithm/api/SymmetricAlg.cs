@@ -47,7 +47,7 @@ namespace io.soft.algorithm.api{
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static SymmetricAlg valueOf(string name)
         {
-            return (SymmetricAlg) (object) global::java.lang.Enum.valueOf(ClassLiteral<SymmetricAlg>.Value, name);
+            return (SymmetricAlg) global::java.lang.Enum.valueOf(ClassLiteral<SymmetricAlg>.Value, name);
         }
         
         static SymmetricAlg()

@@ -131,7 +131,7 @@ namespace io.soft.algorithm.api.v1
 			// Only names in this list are accepted. Any name not in the list fails the check below
 			// even if a curve table would resolve it.
 			List list = Arrays.asList(new string[]{"c2pnb163v1", "c2pnb163v2", "c2pnb163v3", "c2pnb176w1", "c2tnb191v1", "c2tnb191v2", "c2tnb191v3", "c2onb191v4", "c2onb191v5", "c2pnb208w1", "c2tnb239v1", "c2tnb239v2", "c2tnb239v3", "c2onb239v4", "c2onb239v5", "c2pnb272w1", "c2pnb304w1", "c2tnb359v1", "c2pnb368w1", "c2tnb431r1", "sm2p256v1", "prime192v1", "prime192v2", "prime192v3", "prime239v1", "prime239v2", "prime239v3", "prime256v1", "sect163k1", "sect163r1", "sect163r2", "sect193r1", "sect193r2", "sect233k1", "sect233r1", "sect239k1", "sect283k1", "sect283r1", "sect409k1", "sect409r1", "sect571k1", "sect571r1", "secp160k1", "secp160r1", "secp160r2", "secp192k1", "secp192r1", "secp224k1", "secp224r1", "secp256k1", "secp256r1", "secp384r1", "secp521r1", "P-192", "P-224", "P-256", "P-384", "P-521"});
-			Checker.check(list.contains((object) curveName), new StringBuilder().append("The curve named ").append(curveName).append(" is not supported for ECC signature.").toString());
+			Checker.check(list.contains(curveName), new StringBuilder().append("The curve named ").append(curveName).append(" is not supported for ECC signature.").toString());
 			// The curve is stored here before the base call, so sign and verify see it even if the
 			// base class keeps its own copy.
 			this.curve = curveName;
@@ -141,9 +141,9 @@ namespace io.soft.algorithm.api.v1
 		public override byte[] sign(byte[] privkey, File file)
 		{
 			Checker.check(this.alg != Algorithm.NoneInstance, "Elliptic Curve signature does not support digest streaming data when the algorithm is NONE.");
-			Checker.check(file.exists(), "Path: %s is not exists.", (object) file);
-			Checker.check(file.isFile(), "Not Found file.Excepted file,actual directory. Path: %s", (object) file);
-			Checker.check(file.canRead(), "Path: %s can not be read.", (object) file);
+			Checker.check(file.exists(), "Path: %s is not exists.", file);
+			Checker.check(file.isFile(), "Not Found file.Excepted file,actual directory. Path: %s", file);
+			Checker.check(file.canRead(), "Path: %s can not be read.", file);
 			FileInputStream fileInputStream = (FileInputStream) null;
 			try
 			{
@@ -178,9 +178,9 @@ namespace io.soft.algorithm.api.v1
 		public override bool verify(byte[] pubkey, File file, byte[] signature)
 		{
 			Checker.check(this.alg != Algorithm.NoneInstance, "Elliptic Curve signature does not support digest streaming data when the algorithm is NONE.");
-			Checker.check(file.exists(), "Path: %s is not exists.", (object) file);
-			Checker.check(file.isFile(), "Not Found file.Excepted file,actual directory. Path: %s", (object) file);
-			Checker.check(file.canRead(), "Path: %s can not be read.", (object) file);
+			Checker.check(file.exists(), "Path: %s is not exists.", file);
+			Checker.check(file.isFile(), "Not Found file.Excepted file,actual directory. Path: %s", file);
+			Checker.check(file.canRead(), "Path: %s can not be read.", file);
 			FileInputStream fileInputStream = (FileInputStream) null;
 			try
 			{

@@ -122,9 +122,9 @@ namespace io.soft.algorithm.api.v1
 
 		public override byte[] mac(byte[] key, File file)
 		{
-			Checker.check(file.exists(), "Path: %s is not exists.", (object) file);
-			Checker.check(file.isFile(), "Not Found file.Excepted file,actual directory. Path: %s", (object) file);
-			Checker.check(file.canRead(), "Path: %s can not be read.", (object) file);
+			Checker.check(file.exists(), "Path: %s is not exists.", file);
+			Checker.check(file.isFile(), "Not Found file.Excepted file,actual directory. Path: %s", file);
+			Checker.check(file.canRead(), "Path: %s can not be read.", file);
 			FileInputStream fileInputStream = (FileInputStream) null;
 			try
 			{

@@ -44,7 +44,7 @@ namespace io.soft.algorithm.api.v1
         /// </summary>
         public static Mode valueOf(string name)
         {
-            return (Mode)(object)java.lang.Enum.valueOf(ikvm.@internal.ClassLiteral<Mode>.Value, name);
+            return (Mode)java.lang.Enum.valueOf(ikvm.@internal.ClassLiteral<Mode>.Value, name);
         }
 
         /// <summary>

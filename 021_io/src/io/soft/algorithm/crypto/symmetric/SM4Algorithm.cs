@@ -563,7 +563,7 @@ namespace io.soft.algorithm.crypto.symmetric
 			[LineNumberTable(12)]
 			public static SM4Algorithm.Mode valueOf(string name)
 			{
-				return (SM4Algorithm.Mode)(object)global::java.lang.Enum.valueOf(global::ikvm.@internal.ClassLiteral<global::io.soft.algorithm.crypto.symmetric.SM4Algorithm.Mode>.Value, name);
+				return (SM4Algorithm.Mode)global::java.lang.Enum.valueOf(global::ikvm.@internal.ClassLiteral<global::io.soft.algorithm.crypto.symmetric.SM4Algorithm.Mode>.Value, name);
 			}
 			
 			static Mode()
