@@ -87,7 +87,7 @@ namespace Km_CalculateWeightScale
         /// <returns></returns>
         public static CalulateWeight GetInstance(string weightScaleType = "", string[] comParams = null)
         {
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // After the first successful creation, later calls return the cached instance and
@@ -106,24 +106,24 @@ namespace Km_CalculateWeightScale
                         // the port fields ScaleInit sets; the first failure stops the chain but
                         // keeps the instance cached.
                         scales.ScaleInit(comParams);
-                        if (scales.Returns == -1)
+                        if (scales.Returns == ScaleFunctionReturnValue.FAILED)
                         {
-                            Returns = -1;
+                            Returns = ScaleFunctionReturnValue.FAILED;
                             Messages = scales.Messages;
                             return scales;
                         }
 
                         scales.Open();
-                        if (scales.Returns == -1)
+                        if (scales.Returns == ScaleFunctionReturnValue.FAILED)
                         {
-                            Returns = -1;
+                            Returns = ScaleFunctionReturnValue.FAILED;
                             Messages = scales.Messages;
                             return scales;
                         }
                         scales.OpenPrinterInit();
-                        if (scales.Returns == -1)
+                        if (scales.Returns == ScaleFunctionReturnValue.FAILED)
                         {
-                            Returns = -1;
+                            Returns = ScaleFunctionReturnValue.FAILED;
                             Messages = scales.Messages;
                             return scales;
                         }
@@ -132,7 +132,7 @@ namespace Km_CalculateWeightScale
             }
             catch (Exception ex)
             {
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
                 Messages = "GetInstance 获取称对象异常";
 
                 Km_ScaleLog.WriteLog("GetInstance 获取称对象异常:", ex.Message.ToString());
@@ -233,9 +233,9 @@ namespace Km_CalculateWeightScale
             if (scales != null)
             {
                 scales.Close();
-                if (scales.Returns == -1)
+                if (scales.Returns == ScaleFunctionReturnValue.FAILED)
                 {
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                     Messages = scales.Messages;
                 }
                 // The instance is dropped even when Close fails, so the next GetInstance builds a
@@ -348,9 +348,9 @@ namespace Km_CalculateWeightScale
             {
                 scales.SendZero();
 
-                if (scales.Returns == -1)
+                if (scales.Returns == ScaleFunctionReturnValue.FAILED)
                 {
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                     Messages = scales.Messages;
                 }
             }
@@ -366,9 +366,9 @@ namespace Km_CalculateWeightScale
             if (scales != null)
             {
                 scales.SendTare(weight);
-                if (scales.Returns == -1)
+                if (scales.Returns == ScaleFunctionReturnValue.FAILED)
                 {
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                     Messages = scales.Messages;
                 }
             }
@@ -385,9 +385,9 @@ namespace Km_CalculateWeightScale
             if (scales != null)
             {
                 scales.CleanTare(weight);
-                if (scales.Returns == -1)
+                if (scales.Returns == ScaleFunctionReturnValue.FAILED)
                 {
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                     Messages = scales.Messages;
                 }
             }
@@ -453,9 +453,9 @@ namespace Km_CalculateWeightScale
             {
                 scales.SendPreTare(weight);
 
-                if (scales.Returns == -1)
+                if (scales.Returns == ScaleFunctionReturnValue.FAILED)
                 {
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                     Messages = scales.Messages;
                 }
             }

@@ -58,12 +58,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("ACLASTSX3的ScaleInit：", "初始参数为空");
                 this.Messages = "ACLASTSX3的ScaleInit：初始参数为空";
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
             try
             {
@@ -71,20 +71,20 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 this.DataBits = Convert.ToInt32(comParams[1].ToString());
                 this.PortName = Convert.ToString(comParams[2].ToString());
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("ACLASTSX3", "ScaleInit: " + ex.ToString());
                 this.Messages = "ACLASTSX3的ScaleInit：" + ex.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
         public override void Open()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (isOpen == false)
@@ -128,12 +128,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     if (isOpen == false)
                     {
                         this.Messages = "ACLASTSX3请求打开端口失败：" + PortName + BaudRate;
-                        this.Returns = -1;
+                        this.Returns = ScaleFunctionReturnValue.FAILED;
                     }
                     else
                     {
                         this.Messages = "ACLASTSX3请求打开端口成功：" + PortName + BaudRate;
-                        this.Returns = 1;
+                        this.Returns = ScaleFunctionReturnValue.SUCCESS;
                     }
                 }
             }
@@ -141,7 +141,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("ACLASTSX3", "请求打开端口状态异常：" + isOpen + ex.Message);
                 this.Messages = "ACLASTSX3请求打开端口状态异常：" + isOpen + ex.Message;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -151,7 +151,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             Km_ScaleLog.WriteLog("ACLASTSX3", "CloseBegin");
             try
             {
@@ -164,7 +164,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     isOpen = false;
                     Km_ScaleLog.WriteLog("ACLASTSX3", "Close关闭成功");
                     this.Messages = "ACLASTSX3请求关闭端口成功";
-                    this.Returns = 1;
+                    this.Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch (Exception ex)
@@ -172,7 +172,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 MessageOut = MessageOut + "\n请求关闭端口过程出错。\n错误原因：" + ex.Message;
                 Km_ScaleLog.WriteLog("ACLASTSX3", "请求打开端口异常" + ex.Message);
                 this.Messages = "ACLASTSX3请求打开端口异常：" + ex.Message;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
             Km_ScaleLog.WriteLog("ACLASTSX3", "CloseEnd");
         }
@@ -183,7 +183,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<string, string> dictParams)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             //商品数据初始化
             decimal tareWeight = 0;
             decimal weightOut = -1;
@@ -232,7 +232,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 errorString = "\n请求获取称重商品重量过程出错，请检查串口连接是否正确或电子秤类型选择正确。";
                 MessageOut += errorString;
                 this.Messages = "ACLASTSX3请求获取称重商品重量过程出错，请检查串口连接是否正确或电子秤类型选择正确。";
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             dictParams.Add("IsStable", IsStable.ToString());
@@ -255,7 +255,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         {
             int iStatus = 0;
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 s.ReadWeight(out iStatus, 50);
@@ -270,46 +270,46 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // Reads again so the device reflects the new tare before returning.
                 s.ReadWeight(out iStatus, 50);
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (System.Exception ex)
             {
                 this.Messages = "ACLASTSX3去皮异常:" + ex.Message.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
         public override void SendZero()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 s.ZeroScale();
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 this.Messages = "ACLASTSX3清零异常:" + ex.Message.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
         public override void CleanTare(string rbuf)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 s.TareWeight = 0;
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 this.Messages = "ACLASTSX3清皮异常:" + ex.Message.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 

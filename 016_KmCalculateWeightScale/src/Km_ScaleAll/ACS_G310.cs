@@ -58,12 +58,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // Unlike the DLL-based models, this model also reads stop bits from [3] and parity
             // from [4]. The port therefore needs at least five parameters.
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("ACS_G310的ScaleInit：", "初始参数为空");
                 this.Messages = "ACS_G310的ScaleInit：初始参数为空";
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
             try
             {
@@ -117,13 +117,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         break;
                 }
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("ACS_G310", "ScaleInit: " + ex.ToString());
                 this.Messages = "ACS_G310ScaleInit:" + ex.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -134,7 +134,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
          public override void SendDataToScale(string buffer)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (this.IsOpened)
@@ -142,13 +142,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     SerialPortCurrentInstance.Write(buffer);
                 }
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch
             {
                 Km_ScaleLog.WriteLog("ACS_G310的发送命令状态：", "命令发送失败" + buffer);
                 this.Messages = "ACS_G310的发送命令状态：命令发送失败" + buffer;
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
         }
 
@@ -156,7 +156,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {                
                 // The port is built from the settings stored by ScaleInit, so ScaleInit has to run
@@ -171,12 +171,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (!this.IsOpened)
                 {
                     this.Messages = "ACS_G310请求打开端口失败：" + this.PortName + this.BaudRate.ToString();
-                    this.Returns = -1;
+                    this.Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     this.Messages = "ACS_G310请求打开端口成功：" + this.PortName + this.BaudRate.ToString();
-                    this.Returns = 1;
+                    this.Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
                 Km_ScaleLog.WriteLog("ACS_G310", "请求打开端口状态：" + this.IsOpened.ToString()+" "+this.PortName+" "+this.BaudRate.ToString()+" "+this.MyParity.ToString()+" "+this.DataBits.ToString()+" "+this.StopBits.ToString());
             }
@@ -184,7 +184,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("ACS_G310", "Open打开异常：" + ex.Message);
                 this.Messages = "ACS_G310Open打开异常：" + this.IsOpened.ToString()+ex.Message;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -192,7 +192,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (this.IsOpened)
@@ -202,14 +202,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     // Close actually took effect.
                     this.IsOpened = this.SerialPortCurrentInstance.IsOpen;
                     this.Messages = "";
-                    this.Returns = 1;
+                    this.Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch 
             {
                 Km_ScaleLog.WriteLog("ACS_G310的关闭串口：", this.IsOpened.ToString());
                 this.Messages = "ACS_G310的关闭串口：" + this.IsOpened.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -236,13 +236,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                    IsStable = true;
                 }   
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("ACS_G310", "GetScaleReturnParams: " + ex.ToString());
                 this.Messages = "ACS_G310GetScaleReturnParams:" + ex.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
             // The status flags come from base-class state. This method only ever sets IsStable to
             // true and never clears it.

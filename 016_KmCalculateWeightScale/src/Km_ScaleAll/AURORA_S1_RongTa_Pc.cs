@@ -31,7 +31,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // The port is created and the handler attached only once. Repeated Open calls
@@ -50,14 +50,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     this.IsCheck = true;
                 }
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
                 Km_ScaleLog.WriteLog("打开端口,端口状态：" + SerialPortCurrentInstance.IsOpen, "");
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("端口打开异常：" + ex.Message, "");
                 this.Messages = "端口打开异常：" + ex.Message;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }      
         }
 
@@ -66,7 +66,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // The port is closed so that it is free again; a later Open reopens the same
             // instance without attaching the handler again.
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (SerialPortCurrentInstance != null && SerialPortCurrentInstance.IsOpen)
@@ -79,7 +79,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("端口关闭异常：" + ex.Message, "", null);
                 this.Messages = "AURORA_S1_RongTa_Pc端口关闭异常:" + ex.Message;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -90,7 +90,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private void SerialPortCurrentInstance_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             j = 0;
             // The received text is turned into hex, two characters per byte, and all later checks
             // work on hex positions.
@@ -124,7 +124,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     this.IsZero = (buffer1.Substring(15, 2) == "1B" || buffer1.Substring(15, 2) == "3B" ? true : false);
                 }
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception se)
             {
@@ -132,7 +132,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 System.Threading.Thread.Sleep(100);
                 Km_ScaleLog.WriteLog("获取值："+buffer1+"错误："+ se.Message, "");
                 this.Messages = "获取值：" + buffer1 + "错误：" + se.Message;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
            
         }
@@ -140,7 +140,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
 
             //清零命令
             byte[] cZero = new byte[]{2,90,3,13};
@@ -154,7 +154,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     SerialPortCurrentInstance.Write(cZero, 0, cZero.Length);
                 }
                 this.Messages = "AURORA_S1_RongTa_Pc清零成功";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
                 Km_ScaleLog.WriteLog("AURORA_S1_RongTa_Pc：", "清零");
             }
             catch
@@ -162,14 +162,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                  string sTemp = CharTranslateUtil.BytesToString(cZero);
                 Km_ScaleLog.WriteLog("AURORA_S1_RongTa_Pc的发送清零命令状态：", "命令发送失败" + sTemp);
                 this.Messages = "AURORA_S1_RongTa_Pc的发送清零命令状态：命令发送失败" + sTemp;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
         public override void SendTare(string rbuf)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             //清皮命令
             byte[] cTare = new byte[] { 2, 84, 3, 13 };
             try
@@ -180,14 +180,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 }
                 Km_ScaleLog.WriteLog("AURORA_S1_RongTa_Pc：", "去皮");
                 this.Messages = "AURORA_S1_RongTa_Pc去皮成功";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch
             {
                 string sTemp = CharTranslateUtil.BytesToString(cTare);
                 Km_ScaleLog.WriteLog("AURORA_S1_RongTa_Pc的发送去皮命令状态：", "命令发送失败" + sTemp);
                 this.Messages = "AURORA_S1_RongTa_Pc的发送去皮命令状态：命令发送失败" + sTemp;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 

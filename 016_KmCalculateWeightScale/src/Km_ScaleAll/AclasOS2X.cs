@@ -83,14 +83,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             // Execution continues into the try after this, so a null array ends in the catch below
             // and the message there replaces this one.
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("AclasOs2x的ScaleInit：", "初始参数为空");
                 this.Messages = "AclasOs2x的ScaleInit：初始参数为空" ;
-                this.Returns = -1 ;
+                this.Returns = ScaleFunctionReturnValue.FAILED ;
             }
             try
             {
@@ -98,20 +98,20 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 this.DataBits = Convert.ToInt32(comParams[1].ToString());
                 this.PortName = Convert.ToString(comParams[2].ToString());
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("AclasOs2x", "ScaleInit: " + ex.ToString());
                 this.Messages = "AclasOs2x的ScaleInit：" + ex.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
         public override void Open()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // A second Open while already open does nothing and keeps Returns = 1.
@@ -122,12 +122,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     if (isOpen == true)
                     {
                         this.Messages = "";
-                        this.Returns = 1;
+                        this.Returns = ScaleFunctionReturnValue.SUCCESS;
                     }
                     else
                     {
                         this.Messages = "AclasOs2x 请求打开端口失败,状态：" + isOpen + PortName + BaudRate;
-                        this.Returns = -1;
+                        this.Returns = ScaleFunctionReturnValue.FAILED;
                     }
                 }
             }
@@ -135,14 +135,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("AclasOs2x", "请求打开端口状态问题：" + isOpen + ex.Message);
                 this.Messages = "AclasPBX请求打开端口状态问题:" + isOpen + ex.Message;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
         public override void Close()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // isOpen is cleared only when __Close reports success, so a failed close can be
@@ -154,12 +154,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         isOpen = false;
                         Km_ScaleLog.WriteLog("AclasOs2x", "Close关闭成功");
                         this.Messages = "";
-                        this.Returns = 1;
+                        this.Returns = ScaleFunctionReturnValue.SUCCESS;
                     }
                     else
                     {
                         this.Messages = "AclasOs2x关闭端口失败!";
-                        this.Returns = -1;
+                        this.Returns = ScaleFunctionReturnValue.FAILED;
                     }
                 }
             }
@@ -167,7 +167,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("AclasOs2x", "请求关闭端口状态问题：" + isOpen + ex.Message);
                 this.Messages = "AclasOs2x请求关闭端口状态问题：" + isOpen + ex.Message;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -178,7 +178,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<string, string> dictParams)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             //商品数据初始化
             decimal tareWeight = 0;
             decimal weightOut = 0;
@@ -235,7 +235,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 string logTEXT = "GetWeightFromScale 返回取重完整数据：" + retString + exCEPTION;
                 Km_ScaleLog.WriteLog("AclasOs2x", logTEXT);
                 this.Messages = logTEXT;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             // The dictionary is always filled, even after a parse failure, so the caller always
@@ -254,14 +254,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // Returns is set back to 1 here, so a caller cannot see a parse failure through
             // Returns; only the log keeps it.
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
 
         public override void SendZero()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // The native clear call signals success with 1; any other value is treated as
@@ -269,38 +269,38 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (__uCleart() == 1)
                 {
                     this.Messages = "清零成功";
-                    this.Returns = 1;
+                    this.Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
                 else
                 {
                     this.Messages = "调用SendZero失败!";
-                    this.Returns = -1;
+                    this.Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("AclasOs2x 调用SendZero异常：", ex.Message.ToString());
                 this.Messages = "AclasOs2x 调用SendZero异常：" + ex.Message.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         public override void SendTare(string rbuf)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // The result of __udeTare is not checked, so success is reported whenever no
                 // exception is thrown.
                 __udeTare();
                 this.Messages = "去皮成功";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("AclasOs2x 调用SendZero异常：", ex.Message.ToString());
                 this.Messages = "AclasOs2x 调用SendZero异常：" + ex.Message.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 

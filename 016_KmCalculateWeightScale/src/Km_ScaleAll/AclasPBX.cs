@@ -118,14 +118,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             // The null check only records the error. The conversion below still runs, and its
             // exception is what sets the final failure.
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("AclasPBX的ScaleInit：", "初始参数为空");
                 Messages = "AclasPBX的ScaleInit：初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             try
             {
@@ -135,13 +135,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 DataBits = Convert.ToInt32(comParams[1].ToString());
                 PortName = Convert.ToString(comParams[2].ToString());
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("AclasPBX", "ScaleInit: " + ex.ToString());
                 Messages = "AclasPBX的ScaleInit：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         #endregion
@@ -152,7 +152,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (!isOpen)
@@ -164,12 +164,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     if (this.isOpen)
                     {
                         Messages = "";
-                        Returns = 1;
+                        Returns = ScaleFunctionReturnValue.SUCCESS;
                     }
                     else
                     {
                         Messages = "AclasPBX 请求打开端口失败,状态：" + isOpen.ToString() + PortName + BaudRate.ToString();
-                        Returns = -1;
+                        Returns = ScaleFunctionReturnValue.FAILED;
                     }
                 }
             }
@@ -177,7 +177,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("AclasPBX", "请求打开端口状态问题：" + isOpen.ToString() + ex.Message);
                 Messages = "AclasPBX请求打开端口状态问题:" + isOpen.ToString() + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         #endregion
@@ -185,7 +185,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (isOpen)
@@ -196,12 +196,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         isOpen = false;
                         Km_ScaleLog.WriteLog("AclasPBX", "Close关闭成功");
                         Messages = "";
-                        Returns = 1;
+                        Returns = ScaleFunctionReturnValue.SUCCESS;
                     }
                     else
                     {
                         Messages = "AclasPBX关闭端口失败!";
-                        Returns = -1;
+                        Returns = ScaleFunctionReturnValue.FAILED;
                     }
                 }
             }
@@ -209,7 +209,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("AclasPBX", "请求关闭端口状态问题：" + isOpen.ToString() + ex.Message);
                 Messages = "AclasPBX请求关闭端口状态问题：" + isOpen.ToString() + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         #endregion
@@ -221,7 +221,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<string, string> dictParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             decimal decimalTareWeight = 0;        //皮重
             decimal decimalWeight = 0;            //重量
             bool IsStable = false;                //检测称状态——正常
@@ -280,7 +280,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 string exception = "GetWeightFromScale 返回取重完整数据：" + resultBytes + Ex;
                 Km_ScaleLog.WriteLog("AclasPBX", exception);
                 Messages = exception;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             // Written even after an exception, with whatever weight had parsed by then.
@@ -294,10 +294,10 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             dictParams.Add("Weight", decimalWeight.ToString("f3"));
             dictParams.Add("TareWeight", decimalTareWeight.ToString("f3"));
             dictParams.Add("ErrorMessage", this.MessageOut);
-            if (Returns != -1)
+            if (Returns != ScaleFunctionReturnValue.FAILED)
             {
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
         }
         #endregion
@@ -305,25 +305,25 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (__uCleart())
                 {
                     Messages = "清零成功";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
                 else
                 {
                     Messages = "调用SendZero失败!";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("AclasPBX 调用SendZero异常：", ex.Message.ToString());
                 Messages = "AclasPBX 调用SendZero异常：" + ex.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         #endregion
@@ -331,20 +331,20 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string rbuf)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // The return value of __udeTare is not checked, so success is reported unless the
                 // call throws.
                 __udeTare();
                 Messages = "去皮成功";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("AclasPBX 调用SendZero异常：", ex.Message.ToString());
                 Messages = "AclasPBX 调用SendZero异常：" + ex.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         #endregion

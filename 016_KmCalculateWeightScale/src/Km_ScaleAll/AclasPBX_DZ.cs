@@ -55,7 +55,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // A repeat call while already open does nothing.
@@ -65,7 +65,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     if (this.IsOpened == false)
                     {
                         this.Messages = "维拓Vtop_15t请求打开端口失败：" + this.IsOpened + PortName + BaudRate;
-                        this.Returns = -1;
+                        this.Returns = ScaleFunctionReturnValue.FAILED;
                     }
                     Km_ScaleLog.WriteLog("维拓Vtop_15t", "请求打开端口状态：" + this.IsOpened + PortName + BaudRate);
                 }
@@ -74,14 +74,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("维拓Vtop_15t", "请求打开端口状态问题：" + this.IsOpened + ex.Message);
                 this.Messages = "维拓Vtop_15t请求打开端口状态问题：" + this.IsOpened + ex.Message;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
         public override void Close()
         {
             this.Messages = "";
-            this.Returns = 1 ;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS ;
             try
             {
                 if (this.IsOpened == true)
@@ -97,7 +97,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("维拓Vtop_15t", "请求关闭端口状态问题：" + this.IsOpened + ex.Message);
                 this.Messages = "维拓Vtop_15t请求关闭端口状态问题：" + this.IsOpened + ex.Message;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -108,7 +108,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<string, string> dictParams)
         {
             this.Messages = "";
-            this.Returns = 1 ;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS ;
             dictParams = new Dictionary<string, string>();
             string retString = "";
             try
@@ -149,7 +149,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 else
                 {
                     this.Messages = "维拓Vtop_15t" + "GetWeightFromScale 返回取重数据为空";
-                    this.Returns = -1;
+                    this.Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception ex)
@@ -158,7 +158,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 string logTEXT = "GetWeightFromScale 返回取重完整数据：" + retString + exCEPTION;
                 Km_ScaleLog.WriteLog("维拓Vtop_15t", logTEXT);
                 this.Messages = "维拓Vtop_15t" + logTEXT;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             // The raw reply is logged on every call, including empty ones.
@@ -177,7 +177,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // The bool from __uCleart is ignored; only an exception marks failure.
@@ -186,14 +186,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             catch (Exception ex)
             {
                 this.Messages = "顶尖-AclasPBX_DZ清零异常:" + ex.Message.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
         public override void SendTare(string rbuf)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 __udeTare();
@@ -201,7 +201,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             catch (Exception ex)
             {
                 this.Messages = "顶尖-AclasPBX_DZ去皮异常:" + ex.Message.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 

@@ -102,14 +102,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // The result starts as success. Each failure path sets Returns to -1 together with a
             // message.
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             // Execution continues into the try block after this check. Indexing the null array
             // there throws, and the catch sets the same -1 result with the exception text.
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("AclasPS1X的ScaleInit：", "初始参数为空");
                 this.Messages = "AclasPS1X的ScaleInit：初始参数为空";
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
             try
             {
@@ -118,13 +118,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 this.DataBits = Convert.ToInt32(comParams[1].ToString());
                 this.PortName = Convert.ToString(comParams[2].ToString());                
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("AclasPS1X", "ScaleInit: " + ex.ToString());
                 this.Messages = "AclasPS1X的ScaleInit：" + ex.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -132,7 +132,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (!isOpen)
@@ -145,12 +145,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     if (!isOpen)
                     {
                         this.Messages = "AclasPS1X请求打开端口失败：" + this.PortName + this.BaudRate.ToString();
-                        this.Returns = -1;
+                        this.Returns = ScaleFunctionReturnValue.FAILED;
                     }
                     else
                     {
                         this.Messages = "AclasPS1X请求打开端口成功：" + this.PortName + this.BaudRate.ToString();
-                        this.Returns = 1;
+                        this.Returns = ScaleFunctionReturnValue.SUCCESS;
                     }
                 }
             }
@@ -158,7 +158,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("AclasPS1X", "请求打开端口状态异常：" + isOpen.ToString()+ex.Message);
                 this.Messages = "AclasPS1X请求打开端口状态异常：" + isOpen.ToString()+ex.Message;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }        
         }
 
@@ -166,7 +166,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             Km_ScaleLog.WriteLog("AclasPS1X", "CloseBegin");            
             try
             {
@@ -179,7 +179,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     isOpen = false;
                     Km_ScaleLog.WriteLog("AclasPS1X", "Close关闭成功");
                     this.Messages = "AclasPS1X请求关闭端口成功";
-                    this.Returns = 1;
+                    this.Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch (Exception ex)
@@ -189,7 +189,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 this.MessageOut += "\n请求关闭端口过程出错。\n错误原因：" + ex.Message;
                 Km_ScaleLog.WriteLog("AclasPS1X", "请求打开端口异常"+ex.Message);
                 this.Messages = "AclasPS1X请求打开端口异常：" + ex.Message;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
             Km_ScaleLog.WriteLog("AclasPS1X", "CloseEnd");
         }
@@ -198,7 +198,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<string, string> dictParams)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             decimal tareWeight;
             tareWeight = 0;
             // -1 means no reading was parsed. The check after the try block relies on this value.
@@ -254,7 +254,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("AclasPS1X", "GetScaleReturnParams方法，电子秤称重：" + weight+exception.Message);
                 this.Messages = "AclasPS1XGetScaleReturnParams方法，电子秤称重：" + weight + exception.Message;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
             if (scaleWeight != -1)
             {
@@ -266,7 +266,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 errorStr = "\n请求获取称重商品重量过程出错，请检查串口连接是否正确或电子秤类型选择正确。";
                 this.MessageOut += errorStr;
                 this.Messages = "AclasPS1X请求获取称重商品重量过程出错，请检查串口连接是否正确或电子秤类型选择正确。";
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
             // Keys are added to a new dictionary on every call, so each key appears exactly once.
             dictParams.Add("IsStable", isScaleStable.ToString());
@@ -283,19 +283,19 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string rbuf)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // The Boolean result of Peelskin is not checked. Returns stays 1 unless the call
                 // throws.
                 Peelskin();
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch(Exception ex)
             {
                 this.Messages = "AclasPS1X去皮异常:" + ex.Message.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -303,19 +303,19 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // The Boolean result of ClearZero is not checked. Returns stays 1 unless the call
                 // throws.
                 ClearZero();
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 this.Messages = "AclasPS1X清零异常:" + ex.Message.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         #endregion

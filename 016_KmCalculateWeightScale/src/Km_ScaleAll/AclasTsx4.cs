@@ -140,14 +140,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             // Execution continues into the try block after this check. Indexing the null array
             // there throws, and the catch reports -1.
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("AclasTsx4的ScaleInit：", "初始参数为空");
                 this.Messages = "AclasTsx4的ScaleInit：初始参数为空";
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
             try
             {
@@ -156,13 +156,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 this.DataBits = Convert.ToInt32(comParams[1].ToString());
                 this.PortName = Convert.ToString(comParams[2].ToString());                
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("AclasTsx4", "ScaleInit: " + ex.ToString());
                 this.Messages = "AclasTsx4的ScaleInit：" + ex.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -170,7 +170,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (!isOpen)
@@ -181,12 +181,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     if (!isOpen)
                     {
                         this.Messages = "AclasTsx4请求打开端口失败：" + this.PortName + this.BaudRate.ToString();
-                        this.Returns = -1;
+                        this.Returns = ScaleFunctionReturnValue.FAILED;
                     }
                     else
                     {
                         this.Messages = "AclasTsx4请求打开端口成功：" + this.PortName + this.BaudRate.ToString();
-                        this.Returns = 1;
+                        this.Returns = ScaleFunctionReturnValue.SUCCESS;
                     }                    
                     Km_ScaleLog.WriteLog("AclasTsx4:", "请求打开端口状态：" + isOpen.ToString()+this.PortName + this.BaudRate.ToString());
                 }
@@ -195,7 +195,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("AclasTsx4", "请求打开端口状态问题：" + isOpen.ToString()+ex.Message);
                 this.Messages = "AclasTsx4请求打开端口状态异常：" + isOpen.ToString()+ex.Message;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }        
         }
 
@@ -203,7 +203,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (isOpen)
@@ -214,14 +214,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     isOpen = false;
                     Km_ScaleLog.WriteLog("AclasTsx4", "Close关闭成功");
                     this.Messages = "AclasTsx4请求关闭端口成功";
-                    this.Returns = 1;
+                    this.Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("AclasTsx4", "请求关闭端口状态问题：" + isOpen.ToString()+ex.Message);
                 this.Messages = "AclasTsx4请求打开端口异常：" + isOpen.ToString() + ex.Message;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             } 
         }
 
@@ -229,7 +229,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<string, string> dictParams)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             decimal tareWeight;
             tareWeight = 0;
             Decimal scaleWeight;
@@ -291,7 +291,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         isSuttle = false;
                     }
                     this.Messages = "";
-                    this.Returns = 1;
+                    this.Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch (Exception exception)
@@ -300,7 +300,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 string strError = string.Concat("GetWeightFromScale 返回取重完整数据：", str, exMessage);
                 Km_ScaleLog.WriteLog("AclasTsx4", strError);
                 this.Messages = "AclasTsx4 GetWeightFromScale 返回取重完整数据：" + str + exMessage;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
             // WeightOut is set even after a failure. In that case it holds 0, or whatever weight
             // was parsed before the exception.
@@ -320,19 +320,19 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // The Boolean result of __uCleart is not checked. Only an exception sets Returns
                 // to -1.
                 __uCleart();
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 this.Messages = "AclasTsx4清零异常:" + ex.Message.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -340,19 +340,19 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string rbuf)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // The int result of __udeTare is not checked. Only an exception sets Returns to
                 // -1.
                 __udeTare();
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 this.Messages = "AclasTsx4去皮异常:" + ex.Message.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 

@@ -111,12 +111,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("AclasTsx4_CS的ScaleInit：", "初始参数为空", null);
                 this.Messages = "AclasTsx4_CS的ScaleInit：初始参数为空";
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
             try
             {
@@ -126,20 +126,20 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 this.DataBits = Convert.ToInt32(comParams[1].ToString());
                 this.PortName = Convert.ToString(comParams[2].ToString());
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("AclasTsx4_CS", "ScaleInit: " + ex.ToString(), null);
                 this.Messages = "AclasTsx4_CS的ScaleInit：" + ex.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
         public override void Open()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (!this.isOpen)
@@ -151,12 +151,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     if (!this.isOpen)
                     {
                         this.Messages = "AclasTsx4_CS请求打开端口失败：" + this.PortName + this.BaudRate.ToString();
-                        this.Returns = -1;
+                        this.Returns = ScaleFunctionReturnValue.FAILED;
                     }
                     else
                     {
                         this.Messages = "AclasTsx4_CS请求打开端口成功：" + this.PortName + this.BaudRate.ToString();
-                        this.Returns = 1;
+                        this.Returns = ScaleFunctionReturnValue.SUCCESS;
                     }
                 }
             }
@@ -164,14 +164,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("AclasTsx4_CS", "请求打开端口状态异常：" + this.isOpen.ToString() + ex.Message, null);
                 this.Messages = "AclasTsx4_CS请求打开端口状态异常：" + this.isOpen.ToString() + ex.Message;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
         public override void Close()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             Km_ScaleLog.WriteLog("AclasTsx4_CS", "CloseBegin", null);
             try
             {
@@ -180,7 +180,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     this.isOpen = !close_tsx4();
                     Km_ScaleLog.WriteLog("AclasTsx4_CS", "Close关闭成功", null);
                     this.Messages = "AclasTsx4_CS请求关闭端口成功";
-                    this.Returns = 1;
+                    this.Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch (Exception ex)
@@ -188,7 +188,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 this.MessageOut = this.MessageOut + "\n请求关闭端口过程出错。\n错误原因：" + ex.Message;
                 Km_ScaleLog.WriteLog("AclasTsx4_CS", "请求关闭端口异常" + ex.Message, null);
                 this.Messages = "AclasTsx4_CS请求关闭端口异常：" + ex.Message;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
             Km_ScaleLog.WriteLog("AclasTsx4_CS", "CloseEnd", null);
         }
@@ -201,7 +201,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<string, string> dictParams)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             decimal TareWeight = 0M;
             // -1 is the marker for "no reading". It stays at -1 when the read throws, the string
             // is blank, or a field is missing.
@@ -238,7 +238,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 str = "\n请求获取称重商品重量过程出错，请检查串口连接是否正确或电子秤类型选择正确。";
                 this.MessageOut += str;
                 this.Messages = "AclasTsx4_CS请求获取称重商品重量过程出错，请检查串口连接是否正确或电子秤类型选择正确。";
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
             // This model reports only the weight and the stable state. The zero, net, overload and
             // underload flags are always false, and TareWeight is always 0.
@@ -253,43 +253,43 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             if (weight != -1M)
             {
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
         }
 
         public override void SendTare(string rbuf)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // The driver's return code is discarded here, so Returns becomes -1 only when the
                 // call throws.
                 AclasTsx4_CS.tare_tsx4("1234");
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 this.Messages = "AclasTsx4_CS去皮异常:" + ex.Message.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
         public override void SendZero()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 AclasTsx4_CS.zero_tsx4("1234");
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 this.Messages = "AclasTsx4_CS清零异常:" + ex.Message.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
     }

@@ -50,7 +50,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         public bool isOpen = false;
@@ -62,7 +62,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (!isOpen)
@@ -90,7 +90,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     {
                         Km_ScaleLog.WriteLog(string.Format("内容 {0}", sbError), "", null);
                         Messages = string.Format("佰伦斯 RSA1560WN 1560-PC秤 设备初始化失败 返回码 {0}", state);
-                        this.Returns = -1;
+                        this.Returns = ScaleFunctionReturnValue.FAILED;
                         Directory.SetCurrentDirectory(realpath);
                         return;
                     }
@@ -113,7 +113,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 Directory.SetCurrentDirectory(realpath);
                 Messages = "佰伦斯 RSA1560WN 1560-PC秤 设备初始化异常: " + ex.Message;
                 Km_ScaleLog.WriteLog(Messages, "", null);
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -123,7 +123,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (isOpen)
@@ -135,14 +135,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 
                     isOpen = false;
                     Messages = string.Format("佰伦斯 RSA1560WN 1560-PC秤 设备关闭 : {0}", state);
-                    this.Returns = 1;
+                    this.Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch (Exception ex)
             {
                 Messages = "佰伦斯 RSA1560WN 1560-PC秤 设备关闭异常: " + ex.Message;
                 Km_ScaleLog.WriteLog(Messages, "", null);
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -153,7 +153,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<string, string> dictParams)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             decimal TareWeight = 0;
             decimal Weight = -1;
             bool IsStable = false;
@@ -232,7 +232,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Messages = "佰伦斯 RSA1560WN 1560-PC秤 称重结果解析异常: " + ex.Message;
                 Km_ScaleLog.WriteLog(Messages, "", null);
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             dictParams.Add("IsStable", IsStable.ToString());
@@ -252,7 +252,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string rbuf)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 var sb = new StringBuilder(1024);
@@ -266,7 +266,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (state != 0)
                 {
                     Messages = "佰伦斯 RSA1560WN 1560-PC秤 去皮 操作失败";
-                    this.Returns = -1;
+                    this.Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception ex)
@@ -274,7 +274,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 Directory.SetCurrentDirectory(realpath);
                 Messages = "佰伦斯 RSA1560WN 1560-PC秤 去皮 操作异常: " + ex.Message;
                 Km_ScaleLog.WriteLog(Messages, "", null);
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -284,7 +284,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 var sb = new StringBuilder(1024);
@@ -298,7 +298,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (state != 0)
                 {
                     Messages = "佰伦斯 RSA1560WN 1560-PC秤 置零 操作失败";
-                    this.Returns = -1;
+                    this.Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception ex)
@@ -306,7 +306,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 Directory.SetCurrentDirectory(realpath);
                 Messages = "佰伦斯 RSA1560WN 1560-PC秤 置零 操作异常: " + ex.Message;
                 Km_ScaleLog.WriteLog(Messages, "", null);
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 

@@ -287,7 +287,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private void GetWeight(byte[] arrTemp)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // 把取得的数据传入列队
@@ -341,7 +341,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception es)
             {

@@ -60,7 +60,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // InitScale is called only when the scale is not already marked open, and a return
@@ -73,17 +73,17 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (!this.IsOpened)
                 {
                     this.Messages = "碧彩-XC-800打开端口失败！";
-                    this.Returns = -1;
+                    this.Returns = ScaleFunctionReturnValue.FAILED;
                     return;
                 }
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception es)
             {
                 Km_ScaleLog.WriteLog("碧彩-XC-800", "请求打开端口过程出错。错误原因：" + es.Message, null);
                 this.Messages = "碧彩-XC-800请求打开端口过程出错。错误原因：" + es.Message;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -92,7 +92,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (this.IsOpened)
@@ -101,14 +101,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     // The scale is marked closed whatever CloseScale returns.
                     this.IsOpened = false;
                     this.Messages = "";
-                    this.Returns = 1;
+                    this.Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch (Exception es)
             {
                 Km_ScaleLog.WriteLog("碧彩-XC-800", "请求关闭端口过程出错。错误原因：" + es.Message, null);
                 this.Messages = "碧彩-XC-800请求关闭端口过程出错。错误原因：" + es.Message;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -118,7 +118,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<string, string> dictParams)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 double weight = 0.0;
@@ -144,14 +144,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("碧彩-XC-800", "取重错误。错误原因：\n错误原因：" + es.Message, null);
                 this.Messages = "碧彩-XC-800取重错误。错误原因：" + es.Message;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             // The base class builds the dictionary from the fields set above. Returns is then set
             // back to 1, so the caller sees success even after a read error.
             base.GetScaleReturnParams(out dictParams);
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
         }
         /// <summary>
         /// 称重清0
@@ -159,18 +159,18 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // The native return code is not checked, so only an exception counts as a failure.
                 ZeroScale();
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception es)
             {
                 this.Messages = "碧彩-XC-800清零失败:" + es.Message.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -180,17 +180,17 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string str)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 SetTare();
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception es)
             {
                 this.Messages = "碧彩-XC-800去皮失败:" + es.Message.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -246,7 +246,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void OpenPrinterInit()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             int returnFlag = -1;
             try
             {
@@ -257,17 +257,17 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("碧彩", "OpenPrinterInit 返回打印状态：失败" + returnFlag.ToString(), null);
                     this.Messages = "碧彩-XC-800OpenPrinterInit 返回打印状态：失败" + returnFlag.ToString();
-                    this.Returns = -1;
+                    this.Returns = ScaleFunctionReturnValue.FAILED;
                     return;
                 }
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("碧彩", "OpenPrinterInit ：" + ex.ToString(), null);
                 this.Messages = "碧彩-XC-800OpenPrinterInit:" + ex.Message.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -276,7 +276,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ClosePrinter()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             int returnFlag = -1;
             try
             {
@@ -287,16 +287,16 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("碧彩", "ClosePrinter 返回打印状态：失败" + returnFlag.ToString(), null);
                     this.Messages = "碧彩-XC-800ClosePrinter返回打印状态：失败" + returnFlag.ToString();
-                    this.Returns = -1;
+                    this.Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("碧彩", "ClosePrinter ：" + ex.ToString(), null);
                 this.Messages = "碧彩-XC-800ClosePrinter ：" + ex.Message.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
     }

@@ -43,7 +43,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 Km_ScaleLog.WriteLog("Open()", "", null);
@@ -54,12 +54,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (!this.IsOpened)
                 {
                     this.Messages = "BizScale打开端口失败！";
-                    this.Returns = -1;
+                    this.Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     this.Messages = "";
-                    this.Returns = 1;
+                    this.Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
                 Km_ScaleLog.WriteLog("Open() END", "", null);
             }
@@ -67,14 +67,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("BizScale", "请求打开端口过程出错。错误原因：" + ex.Message, null);
                 this.Messages = "BizScale请求打开端口过程出错。错误原因：" + ex.Message;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
         public override void Close()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (this.IsOpened)
@@ -82,14 +82,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     Bizerba_Scale.CloseScale(1);
                     this.IsOpened = false;
                     this.Messages = "";
-                    this.Returns = 1;
+                    this.Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("BizScale", "请求关闭端口过程出错。错误原因：" + ex.Message, null);
                 this.Messages = "BizScale请求关闭端口过程出错。错误原因：" + ex.Message;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -100,7 +100,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<string, string> dictParams)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 double weight = 0.0;
@@ -133,59 +133,59 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("BizScale", "取重错误。错误原因：\n错误原因：" + ex.Message, null);
                 this.Messages = "BizScale取重错误。错误原因：" + ex.Message;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
             // This call sits outside the try, so dictParams is assigned even after an exception.
             base.GetScaleReturnParams(out dictParams);
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         public override void SendZero()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (Bizerba_Scale.Zero(1) == 0)
                 {
                     this.Messages = "";
-                    this.Returns = 1;
+                    this.Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
                 else
                 {
                     this.Messages = "置零失败！";
-                    this.Returns = -1;
+                    this.Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception ex)
             {
                 this.Messages = "BizScale清零失败:" + ex.Message.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
         public override void SendTare(string str)
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (Bizerba_Scale.Tare(1) == 0)
                 {
                     this.Messages = "";
-                    this.Returns = 1;
+                    this.Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
                 else
                 {
                     this.Messages = "去皮失败！";
-                    this.Returns = 1;
+                    this.Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch (Exception ex)
             {
                 this.Messages = "BizScale去皮失败:" + ex.Message.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -223,7 +223,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void OpenPrinterInit()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             int result = -1;
             try
             {
@@ -232,24 +232,24 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("BizScale", "OpenPrinterInit 返回打印状态：失败" + result.ToString(), null);
                     this.Messages = "BizScaleOpenPrinterInit 返回打印状态：失败" + result.ToString();
-                    this.Returns = -1;
+                    this.Returns = ScaleFunctionReturnValue.FAILED;
                     return;
                 }
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("BizScale", "OpenPrinterInit ：" + ex.ToString(), null);
                 this.Messages = "BizScaleOpenPrinterInit:" + ex.Message.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
         public override void ClosePrinter()
         {
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             int result = -1;
             try
             {
@@ -258,16 +258,16 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("BizScale", "ClosePrinter 返回打印状态：失败" + result.ToString(), null);
                     this.Messages = "BizScaleClosePrinter返回打印状态：失败" + result.ToString();
-                    this.Returns = -1;
+                    this.Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 this.Messages = "";
-                this.Returns = 1;
+                this.Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("BizScale", "ClosePrinter ：" + ex.ToString(), null);
                 this.Messages = "BizScaleClosePrinter ：" + ex.Message.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
     }

@@ -229,7 +229,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // The default reports -1, so a model that does not override Open is seen as failing to
             // open.
             this.Messages = "打开端口接口未实现！";
-            this.Returns = -1;
+            this.Returns = ScaleFunctionReturnValue.FAILED;
         }
 
         /// <summary>
@@ -254,9 +254,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("关闭串口异常：", ex.Message.ToString());
                 this.Messages = "关闭串口异常：" + ex.Message.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         /// <summary>
@@ -271,7 +271,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("ScaleInit：", "初始化参数不能为空！");
                 this.Messages = "初始化参数不能为空！";
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             try
@@ -350,12 +350,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("", "初始化ScaleInit异常: " + Exp.ToString());
                 this.Messages = "初始化ScaleInit异常:" + Exp.ToString();
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
                 return;
             }
 
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         /// <summary>
@@ -364,7 +364,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public virtual void SendFirstCommandToScale()
         {
             this.Messages = "第一次执行命令接口未实现！";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         /// <summary>
@@ -373,7 +373,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public virtual void OpenPrinterInit()
         {
             this.Messages = "初始化PC打印机接口未实现！";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         /// <summary>
@@ -382,7 +382,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public virtual void ClosePrinter()
         {
             this.Messages = "关闭PC打印机接口未实现！";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         /// <summary>
@@ -391,7 +391,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public virtual void OpenCashDrawer()
         {
             this.Messages = "打开钱箱接口未实现！";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         /// <summary>
@@ -402,7 +402,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // Zero, tare and clear-tare defaults report -1, while the printer, cash drawer, send
             // and read defaults report 1.
             this.Messages = "清零接口未实现！";
-            this.Returns = -1;
+            this.Returns = ScaleFunctionReturnValue.FAILED;
         }
 
         /// <summary>
@@ -411,7 +411,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public virtual void SendTare(String rbuf)
         {
             this.Messages = "去皮接口未实现！";
-            this.Returns = -1;
+            this.Returns = ScaleFunctionReturnValue.FAILED;
         }
 
         /// <summary>
@@ -420,7 +420,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public virtual void CleanTare(String rbuf)
         {
             this.Messages = "清皮接口未实现！";
-            this.Returns = -1;
+            this.Returns = ScaleFunctionReturnValue.FAILED;
         }
 
         /// <summary>
@@ -430,7 +430,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public virtual void SendDataToScale(String text)
         {
             this.Messages = "发送文本数据到电子秤接口未实现！";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         /// <summary>
@@ -440,7 +440,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public virtual void SendDataToScale(byte[] buffer)
         {
             this.Messages = "发送Byte数据到电子秤接口未实现！";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
 
@@ -451,7 +451,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public virtual void SendTareWeightCommandToScale()
         {
             this.Messages = "取重命令（含皮重）接口未实现！";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         /// <summary>
@@ -460,7 +460,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public virtual void SendPriceCommandToScale(string priceParams)
         {
             this.Messages = "传单价取重命令接口未实现！";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
 
@@ -471,7 +471,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public virtual String GetDataFromScale()
         {
             this.Messages = "获取电子秤返回信息接口未实现！";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
 
             return "";
         }
@@ -488,7 +488,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             messageOut = null;
 
             this.Messages = "返回电子秤称重接口未实现！";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         /// <summary>
@@ -503,7 +503,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             messageOut = null;
 
             this.Messages = "电子秤打印文本接口未实现！";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         /// <summary>
@@ -518,7 +518,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             messageOut = null;
 
             this.Messages = "预置去皮接口未实现！";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         /// <summary>
@@ -536,7 +536,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             messageOut = null;
 
             this.Messages = "清皮接口未实现！";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         /// <summary>
@@ -551,7 +551,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         {
             messageOut = null;
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         /// <summary>
@@ -585,7 +585,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             dictParams.Add("ErrorMessage", MessageOut);
 
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         public void Dispose()

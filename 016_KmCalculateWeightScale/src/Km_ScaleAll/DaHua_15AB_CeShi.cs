@@ -83,13 +83,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             this.Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("大华-ASC-15AB-试用版的ScaleInit：", "初始参数为空");
                 this.Messages = "大华-ASC-15AB-试用版的ScaleInit：初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             try
@@ -149,13 +149,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 }
 
                 this.Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception Exp)
             {
                 Km_ScaleLog.WriteLog("大华-ASC-15AB-试用版", "ScaleInit: " + Exp.ToString());
                 this.Messages = "大华-ASC-15AB-试用版 ScaleInit：" + Exp.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -176,7 +176,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendDataToScale(byte[] buffer)
         {
             this.Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -186,13 +186,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 }
 
                 this.Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch
             {
                 Km_ScaleLog.WriteLog("大华-ASC-15AB-试用版的发送命令状态：", "命令发送失败" + (buffer == null ? null : buffer.ToString()));
                 this.Messages = "大华-ASC-15AB-试用版的发送命令状态：" + "命令发送失败" + (buffer == null ? null : buffer.ToString());
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -204,7 +204,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             this.Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -219,12 +219,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (this.IsOpened == false)
                 {
                     this.Messages = "大华-ASC-15AB-试用版打开端口失败！" + this.IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     this.Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
 
                 Km_ScaleLog.WriteLog("大华-ASC-15AB-试用版", "请求打开端口状态：" + this.IsOpened.ToString() + " " + this.PortName + " " + this.BaudRate.ToString() + " " + this.MyParity.ToString() + " " + this.DataBits.ToString() + " " + this.StopBits.ToString());
@@ -233,7 +233,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("大华-ASC-15AB-试用版", "Open打开异常：" + Exp.Message);
                 this.Messages = "大华-ASC-15AB-试用版Open打开异常：" + Exp.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -244,7 +244,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             this.Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -257,19 +257,19 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (this.IsOpened == true)
                 {
                     this.Messages = "大华-ASC-15AB-试用版关闭端口失败！" + this.IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     this.Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch
             {
                 Km_ScaleLog.WriteLog("大华-ASC-15AB-试用版的关闭串口：", this.IsOpened.ToString());
                 this.Messages = "大华-ASC-15AB-试用版的关闭串口：" + this.IsOpened.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -282,7 +282,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private decimal GetWeight(String resultByte)
         {
             this.Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             decimal weight = 0.0M;
 
@@ -313,13 +313,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 Km_ScaleLog.WriteLog("DaHua_30AB", "重量: " + weight);
 
                 this.Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception Exp)
             {
                 Km_ScaleLog.WriteLog("大华-ASC-15AB-试用版", "1111: " + Exp.ToString());
                 this.Messages = "大华-ASC-15AB-试用版GetWeight取重异常:" + Exp.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             return weight;
@@ -332,7 +332,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<string, string> dictParams)
         {
             this.Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
  
             dictParams = new Dictionary<string, string>();
 
@@ -353,7 +353,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (!string.IsNullOrEmpty(messageOut) && messageOut.Length >= 5)
                 {
                     decimal weight = this.GetWeight(messageOut);
-                    weightParsed = (Returns == 1);
+                    weightParsed = (Returns == ScaleFunctionReturnValue.SUCCESS);
                     // IsStable is set true on a reply that parses, and false when it does not;
                     // WeightOut keeps its previous value on failure.
                     if (weightParsed)
@@ -372,14 +372,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (weightParsed)
                 {
                     this.Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch (Exception Exp)
             {
                 Km_ScaleLog.WriteLog("大华-ASC-15AB-试用版", "GetScaleReturnParams: " + Exp.ToString());
                 this.Messages = "大华-ASC-15AB-试用版GetScaleReturnParams异常：" + Exp.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             // The dictionary is filled after the try block, so the caller always gets all eight
             // keys, even after an exception. ErrorMessage carries MessageOut, not the Messages set

@@ -84,7 +84,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             // The null check does not return, so a null array still reaches the try block and
             // fails there, and the catch sets Returns to -1 again.
@@ -92,7 +92,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("DaHua_30AB的ScaleInit：", "初始参数为空", null);
                 Messages = "DaHua_30AB的ScaleInit:初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             try
@@ -149,13 +149,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         break;
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("DaHua_30AB", "ScaleInit: " + ex.ToString(), null);
                 Messages = "DaHua_30ABScaleInit:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -173,7 +173,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendDataToScale(byte[] buffer)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -185,21 +185,21 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 }
 
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch
             {
                 // buffer?.ToString() logs the array type name, not the byte values.
                 Km_ScaleLog.WriteLog("DaHua_30AB的发送命令状态：", "命令发送失败" + buffer?.ToString(), null);
                 Messages = "DaHua_30AB的发送命令状态：命令发送失败" + buffer?.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -215,12 +215,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (!IsOpened)
                 {
                     Messages = "DaHua_30AB打开端口失败！" + IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
                 // Logs the actual port settings on both success and failure, which helps match
                 // them against the scale's own settings.
@@ -230,13 +230,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("DaHua_30AB", "Open打开异常：" + ex.Message, null);
                 Messages = "DaHua_30ABOpen打开异常：" + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -248,26 +248,26 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (IsOpened)
                 {
                     Messages = "DaHua_30AB的关闭串口失败！" + IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch
             {
                 Km_ScaleLog.WriteLog("DaHua_30AB的关闭串口：", IsOpened.ToString(), null);
                 Messages = "DaHua_30AB的关闭串口异常：" + IsOpened.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         //获取重量
         private decimal GetWeight(string resultByte)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             Km_ScaleLog.WriteLog("DaHua_30AB", "获取数据: " + resultByte, null);
 
             decimal weight = 0;
@@ -303,13 +303,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 
                 Km_ScaleLog.WriteLog("DaHua_30AB", "重量:" + weight.ToString(), null);
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("DaHua_30AB", "1111: " + ex.ToString(), null);
                 Messages = "DaHua_30ABGetWeight取重异常:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             return weight;
@@ -341,7 +341,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
       
                 Km_ScaleLog.WriteLog("DaHua_30AB", "GetScaleReturnParams: " + ex.ToString(), null);
                 Messages = "DaHua_30ABGetScaleReturnParams:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             // The dictionary is filled even after an exception, so callers always get every key,

@@ -65,13 +65,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("大华-ASC-15AB的ScaleInit：", "初始参数为空", null);
                 Messages = "大华-ASC-15AB的ScaleInit：初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             try
@@ -123,13 +123,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         break;
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("大华-ASC-15AB", "ScaleInit: " + ex.ToString(), null);
                 Messages = "大华-ASC-15AB的ScaleInit：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         public override void SendFirstCommandToScale()
@@ -144,7 +144,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendDataToScale(byte[] buffer)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -154,19 +154,19 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 }
 
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch
             {
                 Km_ScaleLog.WriteLog("大华-ASC-15AB的发送命令状态：", "命令发送失败" + buffer?.ToString(), null);
                 Messages = "大华-ASC-15AB的发送命令状态：命令发送失败" + buffer?.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -180,12 +180,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (!IsOpened)
                 {
                     Messages = "大华-ASC-15AB打开端口失败！" + IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
                 Km_ScaleLog.WriteLog("大华-ASC-15AB", "请求打开端口状态：" + IsOpened.ToString() + " " + PortName + " " + BaudRate.ToString() + " " + MyParity.ToString() + " " + DataBits.ToString() + " " + StopBits.ToString(), null);
             }
@@ -193,13 +193,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("大华-ASC-15AB", "Open打开异常：" + ex.Message, null);
                 Messages = "大华-ASC-15ABOpen打开异常：" + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -211,26 +211,26 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (IsOpened)
                 {
                     Messages = "大华-ASC-15AB的关闭串口失败！" + IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch
             {
                 Km_ScaleLog.WriteLog("大华-ASC-15AB的关闭串口：", IsOpened.ToString(), null);
                 Messages = "大华-ASC-15AB的关闭串口！" + IsOpened.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         //获取重量
         private decimal GetWeight(string resultByte)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             decimal weight = 0;
             try
             {
@@ -246,7 +246,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     MessageOut = "\n电子秤不稳定，获得称重商品的重量无效。";
                     Messages = "电子秤不稳定，获得称重商品的重量无效。";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 // An empty reply only sets the messages and WeightOut; the StartsWith check below
                 // does not need guarding because an empty string is neither null nor throwing.
@@ -255,7 +255,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     WeightOut = -1;
                     MessageOut = "\n电子秤称重为0，请检查电子秤是否已放商品。";
                     Messages = "电子秤称重为0，请检查电子秤是否已放商品。";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 // Drops any bytes before the first "22020" so parsing starts at the weight field;
                 // when that marker is absent, IndexOf gives -1 and Substring throws, which the
@@ -272,7 +272,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     WeightOut = -1;
                     MessageOut = "\n电子秤称重为0，请检查电子秤是否已放商品。";
                     Messages = "电子秤称重为0，请检查电子秤是否已放商品。";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 if (!string.IsNullOrEmpty(hexByte))
                 {
@@ -298,14 +298,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 }
 
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
                 Km_ScaleLog.WriteLog("大华-ASC-15AB", "重量: " + weight.ToString(), null);
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("大华-ASC-15AB", "1111: " + ex.ToString(), null);
                 Messages = "大华-ASC-15AB取重异常: " + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             return weight;
@@ -346,7 +346,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("大华-ASC-15AB", "GetScaleReturnParams: " + ex.ToString(), null);
                 Messages = "大华-ASC-15ABGetScaleReturnParams异常: " + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             dictParams.Add("IsStable", IsStable.ToString());        //稳定状态

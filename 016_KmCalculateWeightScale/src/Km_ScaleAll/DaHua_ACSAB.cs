@@ -29,7 +29,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             Km_ScaleLog.WriteLog(this.GetType().Name, "OpenBegin", null);
             try
             {
@@ -51,19 +51,19 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (IsOpened == false)
                 {
                     Messages = "DaHua_ACSAB打开端口失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch (System.Exception e)
             {
                 Km_ScaleLog.WriteLog(this.GetType().Name, "DaHua_ACSAB打开端口异常:" + e.Message.ToString(), null);
                 Messages = "DaHua_ACSAB打开端口异常:" + e.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             Km_ScaleLog.WriteLog(this.GetType().Name, "OpenEnd", null);
@@ -75,7 +75,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             Km_ScaleLog.WriteLog(this.GetType().Name, "CloseBegin", null);
             try
             {
@@ -84,13 +84,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     SerialPortCurrentInstance.Close();
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (System.Exception e)
             {
                 Km_ScaleLog.WriteLog(this.GetType().Name, "DaHua_ACSAB关闭端口异常:" + e.Message.ToString(), null);
                 Messages = "DaHua_ACSAB关闭端口异常:" + e.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             Km_ScaleLog.WriteLog(this.GetType().Name, "CloseEnd", null);
         }
@@ -135,7 +135,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // so a -1 result, more likely.
             Thread.Sleep(500);
             //执行取值操作
-            string resultData = this.Returns == -1 ? string.Empty : this.SerialPortCurrentInstance.ReadExisting();
+            string resultData = this.Returns == ScaleFunctionReturnValue.FAILED ? string.Empty : this.SerialPortCurrentInstance.ReadExisting();
             if (string.IsNullOrEmpty(resultData))
             {
                 weightOut = -1;
@@ -171,7 +171,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     weightOut = -1;
                     this.MessageOut = "电子秤称重为0，请检查电子秤是否已放商品。";
                     this.Messages = "电子秤称重为0，请检查电子秤是否已放商品。";
-                    this.Returns = -1;
+                    this.Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             this.Close();
@@ -190,7 +190,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     MessageOut = strMess + " 或" + MessageOut;
                 }
                 this.Messages = MessageOut;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
             else
             {
@@ -203,7 +203,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             messageOut = this.MessageOut;
             this.MessageOut = string.Empty;
             this.Messages = "";
-            this.Returns = 1;
+            this.Returns = ScaleFunctionReturnValue.SUCCESS;
             Km_ScaleLog.WriteLog(this.GetType().Name, "GetWeightFromScaleEnd", null);
         }
 

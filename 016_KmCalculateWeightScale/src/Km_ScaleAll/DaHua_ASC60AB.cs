@@ -68,13 +68,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("大华-ASC-60AB的ScaleInit：", "初始参数为空", null);
                 Messages = "大华-ASC-60AB的ScaleInit:初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             try
@@ -126,13 +126,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         break;
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("大华-ASC-60AB", "ScaleInit: " + ex.ToString(), null);
                 Messages = "大华-ASC-60AB的ScaleInit异常：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -151,7 +151,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendDataToScale(byte[] buffer)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -161,19 +161,19 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 }
 
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch
             {
                 Km_ScaleLog.WriteLog("大华-ASC-60AB的发送命令状态：", "命令发送失败" + buffer?.ToString(), null);
                 Messages = "大华-ASC-60AB的发送命令状态：命令发送失败" + buffer?.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -189,12 +189,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (!IsOpened)
                 {
                     Messages = "大华-ASC-60AB打开端口失败！" + IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
                 Km_ScaleLog.WriteLog("大华-ASC-60AB", "请求打开端口状态：" + IsOpened.ToString() + " " + PortName + " " + BaudRate.ToString() + " " + MyParity.ToString() + " " + DataBits.ToString() + " " + StopBits.ToString(), null);
             }
@@ -202,13 +202,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("大华-ASC-60AB", "Open打开异常：" + ex.Message, null);
                 Messages = "大华-ASC-60ABOpen打开异常：" + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -220,26 +220,26 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (IsOpened)
                 {
                     Messages = "大华-ASC-60AB的关闭串口失败！" + IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch
             {
                 Km_ScaleLog.WriteLog("大华-ASC-60AB的关闭串口：", IsOpened.ToString(), null);
                 Messages = "大华-ASC-60AB的关闭串口：" + IsOpened.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         //获取重量
         private decimal GetWeight(string resultByte)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             decimal weight = 0;
             string whole = string.Empty;
@@ -272,13 +272,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 
                 Km_ScaleLog.WriteLog("大华-ASC-60AB", "重量: " + weight.ToString(), null);
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("大华-ASC-60AB", "1111: " + ex.ToString(), null);
                 Messages = "大华-ASC-60AB取重异常:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             return weight;
@@ -310,7 +310,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("大华-ASC-60AB", "GetScaleReturnParams: " + ex.ToString(), null);
                 Messages = "大华-ASC-60ABGetScaleReturnParams异常: " + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             // The dictionary is filled even after an exception, so callers always get every key

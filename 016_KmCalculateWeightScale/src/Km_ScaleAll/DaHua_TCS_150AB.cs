@@ -80,12 +80,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("DaHua_TCS_150AB的ScaleInit：", "初始参数为空");
                 Messages = "DaHua_TCS_150AB的ScaleInit:初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
                 return;
             }
 
@@ -147,13 +147,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 }
 
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("DaHua_TCS_150AB", "ScaleInit: " + ex.ToString());
                 Messages = "DaHua_TCS_150ABScaleInit:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -174,7 +174,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendDataToScale(byte[] buffer)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -185,13 +185,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 }
 
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch
             {
                 Km_ScaleLog.WriteLog("DaHua_TCS_150AB的发送命令状态：", "命令发送失败" + buffer);
                 Messages = "DaHua_TCS_150AB的发送命令状态：命令发送失败" + buffer;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -201,7 +201,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // A new SerialPort object is created only while IsOpened is false. When the port is
@@ -216,12 +216,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (!IsOpened)
                 {
                     Messages = "DaHua_TCS_150AB打开端口失败！" + IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
 
                 Km_ScaleLog.WriteLog("DaHua_TCS_150AB", "请求打开端口状态：" + IsOpened.ToString() + " " + PortName + " " +
@@ -231,7 +231,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("DaHua_TCS_150AB", "Open打开异常：" + ex.Message);
                 Messages = "DaHua_TCS_150ABOpen打开异常：" + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -241,7 +241,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // Closing depends on the IsOpened flag, not on the port object itself. A port
@@ -255,19 +255,19 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (IsOpened)
                 {
                     Messages = "DaHua_TCS_150AB的关闭串口失败！" + IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch
             {
                 Km_ScaleLog.WriteLog("DaHua_TCS_150AB的关闭串口：", IsOpened.ToString());
                 Messages = "DaHua_TCS_150AB的关闭串口异常：" + IsOpened.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -277,7 +277,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private decimal GetWeight(string resultByte)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             Km_ScaleLog.WriteLog("DaHua_TCS_150AB", "获取数据: " + resultByte);
             decimal result = 0.0m;
@@ -311,13 +311,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 
                 Km_ScaleLog.WriteLog("DaHua_TCS_150AB", "重量:" + result);
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("DaHua_TCS_150AB", "1111: " + ex.ToString());
                 Messages = "DaHua_TCS_150ABGetWeight取重异常:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             return result;
@@ -358,7 +358,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("DaHua_TCS_150AB", "GetScaleReturnParams: " + ex.ToString());
                 Messages = "DaHua_TCS_150ABGetScaleReturnParams:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             dictParams.Add("IsStable", IsStable.ToString());
@@ -447,12 +447,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("DaHua_ACS_15AA_1_B：", "初始参数为空");
                 Messages = "DaHua_ACS_15AA_1_B的ScaleInit:初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
                 return;
             }
 
@@ -512,13 +512,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 }
 
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("DaHua_ACS_15AA_1_B", "ScaleInit: " + ex.ToString());
                 Messages = "DaHua_ACS_15AA_1_B的ScaleInit异常:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -538,7 +538,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendDataToScale(byte[] buffer)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -549,13 +549,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 }
 
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch
             {
                 Km_ScaleLog.WriteLog("DaHua_ACS_15AA_1_B的发送命令状态：", "命令发送失败" + buffer);
                 Messages = "DaHua_ACS_15AA_1_B的发送命令状态：命令发送失败" + buffer;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -565,7 +565,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // A new SerialPort object is created only while IsOpened is false. When the port is
@@ -580,12 +580,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (!IsOpened)
                 {
                     Messages = "DaHua_ACS_15AA_1_B打开端口失败！" + IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
 
                 Km_ScaleLog.WriteLog("DaHua_ACS_15AA_1_B", "请求打开端口状态：" + IsOpened.ToString() + " " + PortName + " " +
@@ -595,7 +595,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("DaHua_ACS_15Aa_1_b", "Open打开异常：" + ex.Message);
                 Messages = "DaHua_ACS_15AA_1_B中Open打开异常！" + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -605,7 +605,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (IsOpened)
@@ -617,19 +617,19 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (IsOpened)
                 {
                     Messages = "DaHua_ACS_15AA_1_B的关闭串口失败！" + IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch
             {
                 Km_ScaleLog.WriteLog("DaHua_ACS_15AA_1_B的关闭串口：", IsOpened.ToString());
                 Messages = "DaHua_ACS_15AA_1_B的关闭串口：" + IsOpened.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -639,7 +639,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private decimal GetWeight(string resultByte)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             decimal result = 0.0m;
             try
@@ -653,7 +653,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     MessageOut = "\n电子秤不稳定，获得称重商品的重量无效。";
                     Messages = "电子秤不稳定，获得称重商品的重量无效。";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
 
                 if (stringHex == "22020302E303030204B47" || stringHex == "22020302E303030" ||
@@ -665,7 +665,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     // the returned value, not WeightOut.
                     MessageOut = "\n电子秤称重为0，请检查电子秤是否已放商品。";
                     Messages = "电子秤称重为0，请检查电子秤是否已放商品。";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
 
                 if (!string.IsNullOrEmpty(stringHex))
@@ -700,13 +700,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // Reaching this line resets Messages and Returns to success, so the -1 set by the
                 // two checks above does not survive. Only MessageOut keeps the warning text.
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("DaHua_ACS_15AA_1_B", "异常: " + ex.ToString());
                 Messages = "DaHua_ACS_15AA_1_B中GetWeight异常:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             return result;
@@ -749,7 +749,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("DaHua_ACS_15AA_1_B", "GetScaleReturnParams: " + ex.ToString());
                 Messages = "DaHua_ACS_15AA_1_B中GetScaleReturnParams异常:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             Km_ScaleLog.WriteLog("DaHua_ACS_15AA_1_B", "重量: " + weight.ToString());
@@ -837,12 +837,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("DaHua_ACSA：", "初始参数为空");
                 Messages = "DaHua_ACSA的ScaleInit:初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
                 return;
             }
 
@@ -902,13 +902,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 }
 
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("DaHua_ACSA", "ScaleInit: " + ex.ToString());
                 Messages = "DaHua_ACSA的ScaleInit异常:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -928,7 +928,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendDataToScale(byte[] buffer)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -939,13 +939,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 }
 
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch
             {
                 Km_ScaleLog.WriteLog("DaHua_ACSA的发送命令状态：", "命令发送失败" + buffer);
                 Messages = "DaHua_ACSA的发送命令状态：命令发送失败" + buffer;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -955,7 +955,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // A new SerialPort object is created only while IsOpened is false. When the port is
@@ -970,12 +970,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (!IsOpened)
                 {
                     Messages = "DaHua_ACSA打开端口失败！" + IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
 
                 Km_ScaleLog.WriteLog("DaHua_ACSA", "请求打开端口状态：" + IsOpened.ToString() + " " + PortName + " " +
@@ -985,7 +985,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("DaHua_ACSA", "Open打开异常：" + ex.Message);
                 Messages = "DaHua_ACSA中Open打开异常！" + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -995,7 +995,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (IsOpened)
@@ -1007,19 +1007,19 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (IsOpened)
                 {
                     Messages = "DaHua_ACSA的关闭串口失败！" + IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch
             {
                 Km_ScaleLog.WriteLog("DaHua_ACSA的关闭串口：", IsOpened.ToString());
                 Messages = "DaHua_ACSA的关闭串口：" + IsOpened.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -1029,7 +1029,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private decimal GetWeight(string resultByte)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             decimal result = 0.0m;
             try
@@ -1043,7 +1043,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     MessageOut = "\n电子秤不稳定，获得称重商品的重量无效。";
                     Messages = "电子秤不稳定，获得称重商品的重量无效。";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
 
                 if (stringHex == "22020302E303030204B47" || stringHex == "22020302E303030" ||
@@ -1055,7 +1055,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     // returned value, not WeightOut.
                     MessageOut = "\n电子秤称重为0，请检查电子秤是否已放商品。";
                     Messages = "电子秤称重为0，请检查电子秤是否已放商品。";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
 
                 if (!string.IsNullOrEmpty(stringHex))
@@ -1087,13 +1087,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // Reaching this line resets Messages and Returns to success, so the -1 set by the
                 // two checks above does not survive. Only MessageOut keeps the warning text.
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("DaHua_ACSA", "异常: " + ex.ToString());
                 Messages = "DaHua_ACSA中GetWeight异常:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             return result;
@@ -1135,7 +1135,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("DaHua_ACSA", "GetScaleReturnParams: " + ex.ToString());
                 Messages = "DaHua_ACSA中GetScaleReturnParams异常:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             Km_ScaleLog.WriteLog("DaHua_ACSA", "重量: " + weight.ToString());

@@ -79,21 +79,21 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             string DiBalAppPath = "C:\\ScaleConnector\\ScaleConnector.exe";
             if (File.Exists(DiBalAppPath))
             {
                 System.Diagnostics.Process.Start(DiBalAppPath);
             }
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
         }
 
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             string Responsestring = string.Empty;
             try
             {
@@ -108,14 +108,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     Responsestring = this.SendMessage("#I#");
 
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
                 else
                 {
                     SocketConneted = false;
                     Km_ScaleLog.WriteLog("DiBalCS1105的OpenSocket打开失败！", null, null);
                     Messages = "DiBalCS1105的OpenSocket打开失败！";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception ex)
@@ -125,7 +125,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 Km_ScaleLog.WriteLog("DiBalCS1105的OpenSocket错误情况：", ex.ToString(), null);
                 Km_ScaleLog.WriteLog("DiBalCS1105的OpenDevices状态：", Responsestring, null);
                 Messages = "DiBalCS1105的Open打开异常！" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -149,7 +149,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public string SendMessage(string Message)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             Km_ScaleLog.WriteLog("DiBalCS1105", "SendMessage的SendMessage: " + Message + DateTime.Now.ToString(), null);
             string Responsestring = string.Empty;
             try
@@ -169,7 +169,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     WorkingSocket.Receive(data);
                     Responsestring = Encoding.Default.GetString(data);
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
                 else
                 {
@@ -177,7 +177,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     // called. The Connected access then throws, and the outer catch handles it.
                     Km_ScaleLog.WriteLog("DiBalCS1105的SendMessage连接Socket状态：", WorkingSocket.Connected.ToString(), null);
                     Messages = "DiBalCS1105的SendMessage连接Socket状态失败：" + WorkingSocket.Connected.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception ex)
@@ -186,7 +186,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 Km_ScaleLog.WriteLog("DiBalCS1105的SendMessage返回值：", Responsestring, null);
                 Km_ScaleLog.WriteLog("DiBalCS1105的SendMessage错误情况：", ex.ToString(), null);
                 Messages = "DiBalCS1105的SendMessage错误异常！" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             return Responsestring;
@@ -257,7 +257,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     Km_ScaleLog.WriteLog("DiBalCS1105的tareWeight：", tareWeight.ToString("0.000"), null);
                     Km_ScaleLog.WriteLog("DiBalCS1105的GetScaleReturnParams错误情况：", ex.ToString(), null);
                     Messages = "DiBalCS1105的GetScaleReturnParams错误情况：" + ex.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
 
@@ -310,7 +310,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 Km_ScaleLog.WriteLog("DiBalCS1105", "ScalePrintInfo的PrintInfo: " + printInfo, null);
                 Km_ScaleLog.WriteLog("DiBalCS1105", "ScalePrintInfo错误情况：" + ex.ToString(), null);
                 Messages = "DiBalCS1105ScalePrintInfo错误情况：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             Thread.Sleep(150);
             this.STOPTimer = false;
@@ -331,7 +331,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("DiBalCS1105", "SendZero 返回清零状态：失败", null);
                     Messages = "DiBalCS1105SendZero返回清零状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 
             }
@@ -339,7 +339,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("DiBalCS1105", "SendZero ：" + ex.ToString(), null);
                 Messages = "DiBalCS1105SendZero:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -366,14 +366,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("DiBalCS1105", "SendTare 返回去皮状态：失败", null);
                     Messages = "DiBalCS1105SendTare返回去皮状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("DiBalCS1105", "SendTare ：" + ex.ToString(), null);
                 Messages = "DiBalCS1105SendTare:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -389,14 +389,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("DiBalCS1105", "CleanTare 返回清皮状态：失败", null);
                     Messages = "DiBalCS1105CleanTare 返回清皮状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("DiBalCS1105", "CleanTare ：" + ex.ToString(), null);
                 Messages = "DiBalCS1105CleanTare ：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -412,14 +412,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("DiBalCS1105", "OpenCashDrawer 返回钱箱状态：失败", null);
                     Messages = "DiBalCS1105OpenCashDrawer 返回钱箱状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("DiBalCS1105", "OpenCashDrawer ：" + ex.ToString(), null);
                 Messages = "DiBalCS1105OpenCashDrawer ：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         public override  void Close()
@@ -437,7 +437,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 Km_ScaleLog.WriteLog("DiBalCS1105的CloseSocket状态：", WorkingSocket.Connected.ToString(), null);
                 Km_ScaleLog.WriteLog("DiBalCS1105的CloseSocket错误情况：", ex.ToString(), null);
                 Messages = "DiBalCS1105的CloseSocket错误情况：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -485,7 +485,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 Km_ScaleLog.WriteLog("DiBalCS1105", "ScalePrintInfo的PrintXmlName: " + PrintXmlName, null);
                 Km_ScaleLog.WriteLog("DiBalCS1105", "ScalePrintInfo错误情况：" + ex.ToString(), null);
                 Messages = "DiBalCS1105的ScalePrintInfo错误情况：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             Thread.Sleep(150);
             this.STOPTimer = false;

@@ -47,7 +47,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (IsOpened && SerialPortCurrentInstance != null)
@@ -68,7 +68,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (IsOpened == false)//没有打开端口
                 {
                     Messages = "DiBao_G100打开端口失败！" + this.IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 Km_ScaleLog.WriteLog("DiBao_G100", "请求打开端口状态：" + this.IsOpened.ToString() + " " + this.PortName + " " + this.BaudRate.ToString() + " " + this.MyParity.ToString() + " " + this.DataBits.ToString() + " " + this.StopBits.ToString());
             }
@@ -76,7 +76,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("DiBao_G100", "Open打开异常：" + ex.Message);
                 Messages = "DiBao_G100Open打开异常:" + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -86,7 +86,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (IsOpened)
@@ -99,7 +99,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("DiBao_G100的关闭串口：", this.IsOpened.ToString());
                 Messages = "DiBao_G100的关闭串口：" + this.IsOpened.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -112,12 +112,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // code. A null array is reported here, and the indexing below then throws and is
             // caught, so Returns ends at -1.
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("DiBao_G100的ScaleInit：", "初始参数为空");
                 Messages = "DiBao_G100的ScaleInit：初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             try
             {
@@ -172,13 +172,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         break;
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (System.Exception ex)
             {
                 Km_ScaleLog.WriteLog("DiBao_G100", "ScaleInit: " + ex.ToString());
                 Messages = "DiBao_G100的ScaleInit异常：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -190,7 +190,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendDataToScale(byte[] buffer)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // When the port is not open nothing is written and Returns stays 1, so a skipped
@@ -207,7 +207,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 string strToSend = CharTranslateUtil.BytesToString(buffer);
                 Km_ScaleLog.WriteLog("DiBao_G100的发送命令状态：", "命令发送失败" + strToSend);
                 Messages = "DiBao_G100的发送命令状态：命令发送失败" + strToSend;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -240,7 +240,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         {
             decimal resultValue = 0;
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             dictParams = new Dictionary<string, string>();
             try
             {
@@ -264,7 +264,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 Km_ScaleLog.WriteLog("DiBao_G100", "GetScaleReturnParams方法异常：" + resultValue.ToString() + ex.Message);
                 Messages = "DiBao_G100GetScaleReturnParams方法异常，电子秤称重：" + resultValue.ToString() + ex.Message;
 
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             // The dictionary is filled even after an exception, with Weight 0 and the flags left

@@ -65,13 +65,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         public override void UIControl(Dictionary<string, string> ControlParams)
@@ -107,7 +107,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<string, string> dictParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             decimal tareWeight = 0;
             decimal weight = 0;
             Boolean boolStable = false;
@@ -155,12 +155,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         tareWeight = Convert.ToDecimal(Encoding.Default.GetString(Buff, 9, 7), System.Globalization.CultureInfo.InvariantCulture);
 
                         Messages = "";
-                        Returns = 1;
+                        Returns = ScaleFunctionReturnValue.SUCCESS;
                     }
                     else
                     {
                         Messages = "寺岗RM-5800-PC秤取重返回失败！";
-                        Returns = -1;                    
+                        Returns = ScaleFunctionReturnValue.FAILED;                    
                     }
                 }
             }
@@ -172,7 +172,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 string Remark = "GetWeightFromScale 返回取重完整数据：" + message + System.Text.Encoding.Default.GetString(Buff, 0, Buff.Length - 1);
                 Km_ScaleLog.WriteLog("DiGiRM5800", Remark, null);
                 Messages = "寺岗RM-5800-PC秤取重异常：" + Remark;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             // WeightOut is updated even on failure, when it is set to 0.
             this.WeightOut = weight;        
@@ -190,31 +190,31 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (send_zero() != 240)
                 {
                     Km_ScaleLog.WriteLog("DiGiRM5800", "SendZero 返回清零状态：失败", null);
                     Messages = "DiGiRM5800SendZero返回清零状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                     return;
                 }
                 Messages = "清零成功！";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("DiGiRM5800", "SendZero ：" + ex.ToString(), null);
                 Messages = "DiGiRM5800SendZero清零异常：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
         public override void SendTare(string rbuf)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {                
                 // Passes the tare string to the library unchanged. Its format is whatever
@@ -223,24 +223,24 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("DiGiRM5800", "SendTare 返回去皮状态：失败", null);
                     Messages = "DiGiRM5800SendTare返回去皮状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                     return;
                 }
                 Messages = "去皮成功！";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("DiGiRM5800", "SendTare ：" + ex.ToString(), null);
                 Messages = "DiGiRM5800SendTare去皮异常:" +ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
         public override  void CleanTare(string rbuf)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {                
                 // Clearing the tare reuses send_tare with the caller's value, so the caller must
@@ -249,18 +249,18 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("DiGiRM5800", "CleanTare 返回清皮状态：失败", null);
                     Messages = "DiGiRM5800CleanTare返回清皮状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                     return;
                 }
 
                 Messages = "清皮成功!";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("DiGiRM5800", "CleanTare ：" + ex.ToString(), null);
                 Messages = "DiGiRM5800CleanTare清皮异常："+ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -268,47 +268,47 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void OpenPrinterInit()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (OpenPrinter() != 240)
                 {
                     Km_ScaleLog.WriteLog("DiGiRM5800", "OpenPrinterInit 返回打印状态：失败", null);
                     Messages = "DiGiRM5800OpenPrinterInit返回打印状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                     return;
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("DiGiRM5800", "OpenPrinterInit ：" + ex.ToString(), null);
                 Messages = "DiGiRM5800OpenPrinterInit异常："+ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         public override void ClosePrinter()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (ClosePrinterEx() != 240)
                 {
                     Km_ScaleLog.WriteLog("DiGiRM5800", "ClosePrinter 返回打印状态：失败", null);
                     Messages = "DiGiRM5800ClosePrinter返回打印状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                     return;
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("DiGiRM5800", "ClosePrinter ：" + ex.ToString(), null);
                 Messages = "DiGiRM5800ClosePrinter异常："+ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -363,24 +363,24 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void OpenCashDrawer()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (OpenCashDrawerEx() != 240)
                 {
                     Km_ScaleLog.WriteLog("DiGiRM5800", "OpenCashDrawer 返回钱箱状态：失败", null);
                     Messages = "DiGiRM5800OpenCashDrawer返回钱箱状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                     return;
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("DiGiRM5800", "OpenCashDrawer ：" + ex.ToString(), null);
                 Messages = "DiGiRM5800OpenCashDrawer异常:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 

@@ -84,7 +84,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // A new port instance is created on each open so that the latest ScaleInit
@@ -103,7 +103,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (IsOpened == false)//没有打开端口
                 {
                     Messages = "ECO_ASIA请求打开端口失败：" + this.PortName + this.BaudRate.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 Km_ScaleLog.WriteLog("ECO_ASIA", "请求打开端口状态：" + this.PortName + " " + this.BaudRate.ToString() + " " + this.MyParity.ToString() + " " + this.DataBits.ToString() + " " + this.StopBits.ToString());
             }
@@ -111,14 +111,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("ECO_ASIA的打开串口：", this.IsOpened.ToString() + " 错误:" + ex.ToString());
                 Messages = "ECO_ASIA的打开串口：" + this.IsOpened.ToString() + "错误:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (IsOpened)
@@ -131,7 +131,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("ECO_ASIA的关闭串口：", this.IsOpened.ToString());
                 Messages = "ECO_ASIA的关闭串口：" + this.IsOpened.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -143,12 +143,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("ECO_ASIA的ScaleInit：", "初始参数为空");
                 Messages = "ECO_ASIA的ScaleInit：初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             try
             {
@@ -204,7 +204,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("ECO_ASIA", "ScaleInit: " + ex.ToString());
                 Messages = "ECO_ASIA的ScaleInit：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -228,7 +228,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendDataToScale(String buffer)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // When the port is not open nothing is written, and Returns stays 1.
@@ -242,7 +242,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 
                 Km_ScaleLog.WriteLog("ECO_ASIA的发送命令状态：", "命令发送失败" + buffer);
                 Messages = "ECO_ASIA的发送命令状态：命令发送失败" + buffer;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         #endregion
@@ -251,7 +251,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private decimal GetWeight(string resultByte)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             Km_ScaleLog.WriteLog("获取值：" + resultByte.ToString(), "");
             // Readings are comma-separated, with the status in field 1 and the weight in field 2.
@@ -291,7 +291,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 Thread.Sleep(100);
                 Km_ScaleLog.WriteLog("获取值：" + (data == null ? null : data.ToString()) + "错误：" + ex.Message.ToString(), "");
                 Messages = "获取值：" + (data == null ? null : data.ToString()) + "错误：" + ex.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             // The method always returns WeightOut, including the previous value after a failure,
             // never a separate error value.
@@ -313,7 +313,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("ECO_ASIA", "GetScaleReturnParams的GetWeight方法，电子秤称重：" + resultValue.ToString() + ex.Message);
                 Messages = "ECO_ASIAGetScaleReturnParams的GetWeight方法，电子秤称重：" + resultValue.ToString() + ex.Message;
-                this.Returns = -1;
+                this.Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             // All keys are always added, so the UI can read them without checking whether they

@@ -60,7 +60,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         /// <summary>
@@ -78,11 +78,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             if (!File.Exists(Application.StartupPath + "\\" + "HBF.exe"))
             {
                 Messages = "鸿宝丰PC秤初始化失败，目录下缺少文件HBF.exe";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
                 return;
             }
             try
@@ -98,7 +98,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("HBF", "ScaleInit: " + ex.ToString());
                 Messages = "HBFScaleInit:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -133,7 +133,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("HBF", "GetScaleReturnParams: " + ex.ToString());
                 Messages = "HBFGetScaleReturnParams:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             dictParams.Add("IsStable", IsStable.ToString());

@@ -53,7 +53,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // A new port instance is created each time a closed port is opened so the current
@@ -67,7 +67,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (IsOpened == false)//没有打开端口
                 {
                     Messages = "HOST_1515S打开端口失败！" + this.IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 Km_ScaleLog.WriteLog("HOST_1515S", "请求打开端口状态：" + this.IsOpened.ToString() + " " + this.PortName + " " + this.BaudRate.ToString() + " " + this.MyParity.ToString() + " " + this.DataBits.ToString() + " " + this.StopBits.ToString());
             }
@@ -75,7 +75,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("HOST_1515S", "Open打开异常：" + ex.Message);
                 Messages = "HOST_1515SOpen打开异常:" + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -85,12 +85,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("HOST_1515S的ScaleInit：", "初始参数为空");
                 Messages = "HOST_1515S的ScaleInit：初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             try
             {
@@ -141,13 +141,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         break;
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (System.Exception ex)
             {
                 Km_ScaleLog.WriteLog("HOST_1515S", "ScaleInit: " + ex.ToString());
                 Messages = "HOST_1515S的ScaleInit异常：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         #endregion
@@ -174,7 +174,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("HOST_1515S", "GetScaleReturnParams: " + ex.ToString());
                 Messages = "HOST_1515SGetScaleReturnParams:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             dictParams.Add("IsStable", IsStable.ToString());
@@ -191,7 +191,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private decimal GetWeight(string resultValue)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             // Stability is cleared at the start so that a frame that fails to parse is never shown
             // as stable.
             IsStable = false;
@@ -252,14 +252,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     }
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
                 return retResult;
             }
             catch (System.Exception ex)
             {
                 Km_ScaleLog.WriteLog("HOST_1515S", "GetWeight: " + ex.ToString());
                 Messages = "HOST_1515SGetWeight异常:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
                 return 0;
             }
         }
@@ -268,7 +268,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (IsOpened)
@@ -280,14 +280,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (IsOpened == true)//没有关闭端口
                 {
                     Messages = "HOST_1515S的关闭串口失败！" + this.IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch
             {
                 Km_ScaleLog.WriteLog("HOST_1515S的关闭串口：", this.IsOpened.ToString());
                 Messages = "HOST_1515S的关闭串口异常：" + this.IsOpened.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
     }

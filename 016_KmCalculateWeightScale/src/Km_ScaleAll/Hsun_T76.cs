@@ -47,7 +47,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (this.SerialPortCurrentInstance == null)
@@ -71,12 +71,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (!this.SerialPortCurrentInstance.IsOpen)
                 {
                     Messages = "浩顺-T76打开端口失败：" + this.SerialPortCurrentInstance.IsOpen.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
                 Km_ScaleLog.WriteLog("打开端口,端口状态：" + this.SerialPortCurrentInstance.IsOpen.ToString(), "", null);
             }
@@ -84,7 +84,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("端口打开异常：" + ex.Message.ToString(), "", null);
                 Messages = "浩顺-T76端口打开异常：" + ex.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -95,7 +95,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // The port is closed so that it is free again; a later Open reopens the same
             // instance without attaching the handler again.
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (SerialPortCurrentInstance != null && SerialPortCurrentInstance.IsOpen)
@@ -108,7 +108,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("端口关闭异常：" + ex.Message, "", null);
                 Messages = "浩顺-T76端口关闭异常:" + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -120,7 +120,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private void SerialPortCurrentInstance_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             string result = "test";
             try
             {
@@ -137,7 +137,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     IsStable = false;
                     Km_ScaleLog.WriteLog("获取值异常-----------  readString：" + WeightOut.ToString() + "  稳定位：" + IsStable.ToString() + " 是否归零" + IsZero.ToString(), "", null);
                     Messages = "浩顺-T76获取值异常：readString：" + WeightOut.ToString() + "稳定位：" + IsStable.ToString() + "是否归零" + IsZero.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
@@ -167,7 +167,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     Arry.Add(WeightOut);//添加本次称重结果
                     Km_ScaleLog.WriteLog("结束：获取值结束  重量：" + WeightOut.ToString() + "  稳定位：" + IsStable.ToString() + " 是否归零：" + IsZero.ToString(), "", null);
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch (Exception ex)
@@ -177,7 +177,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 System.Threading.Thread.Sleep(100);
                 Km_ScaleLog.WriteLog("获取值：" + result + "错误：" + ex.Message.ToString(), "", null);
                 Messages = "浩顺-T76获取值：" + result + "错误：" + ex.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>

@@ -77,13 +77,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             if (comParams == null)
             {
                 //写日志
                 Km_ScaleLog.WriteLog("KaiShiAcsAB的ScaleInit：", "初始参数为空", null);
                 Messages = "KaiShiAcsAB的ScaleInit：初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
                 return;
             }
             try
@@ -114,14 +114,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     default: base.MyParity = Parity.None; break;
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 //写日志
                 Km_ScaleLog.WriteLog("KaiShiAcsAB", "ScaleInit: " + ex.ToString(), null);
                 Messages = "KaiShiAcsAB的ScaleInit异常：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -140,7 +140,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendDataToScale(byte[] buffer)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // When the port is not open, the write is skipped and success is still reported.
@@ -149,7 +149,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     this.SerialPortCurrentInstance.Write(buffer, 0, buffer.Length);
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch
             {
@@ -163,7 +163,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 byte[] bufferT = buffer;
                 string str4 = ((bufferT == null) ? null : bufferT.ToString());
                 Messages = c + str4;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -172,7 +172,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // A new SerialPort is created only while IsOpened is false, so a port that is
@@ -186,12 +186,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (!this.IsOpened)
                 {
                     Messages = "KaiShiAcsAB打开端口失败！" + IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
                 Km_ScaleLog.WriteLog("KaiShiAcsAB", "请求打开端口状态：" + IsOpened.ToString() + " " + PortName + " " + BaudRate.ToString() +
                     " " + MyParity.ToString() + " " + DataBits.ToString() + " " + StopBits.ToString(), null);
@@ -200,7 +200,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("KaiShiAcsAB", "Open打开异常：" + ex.Message, null);
                 Messages = "KaiShiAcsAB的Open打开异常：" + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -209,7 +209,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (this.IsOpened)
@@ -220,19 +220,19 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (this.IsOpened)
                 {
                     Messages = "KaiShiAcsAB的关闭串口失败！" + IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch
             {
                 Km_ScaleLog.WriteLog("KaiShiAcsAB的关闭串口：", IsOpened.ToString(), null);
                 Messages = "KaiShiAcsAB的关闭串口异常:" + IsOpened.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -243,7 +243,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private decimal GetWeight(string resultByte)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             Km_ScaleLog.WriteLog("KaiShiAcsAB", "获取数据: " + resultByte, null);
             decimal weight = 0;
             string tempStr1 = string.Empty;
@@ -286,13 +286,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 Arry.Add(weight);//添加本次称重结果
                 Km_ScaleLog.WriteLog("KaiShiAcsAB", "重量: " + weight.ToString(), null);
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("KaiShiAcsAB", "1111: " + ex.ToString(), null);
                 Messages = "KaiShiAcsAB取重异常:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             return weight;
         }
@@ -322,7 +322,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("KaiShiAcsAB", "GetScaleReturnParams: " + ex.ToString(), null);
                 Messages = "KaiShiAcsAB的GetScaleReturnParams异常:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             //解析返回值并返回
             dictParams.Add("IsStable", this.IsStable.ToString());

@@ -75,7 +75,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             // A null array is rejected here. A shorter array, with fewer than five entries, throws
             // on indexing and is reported by the catch.
             if (comParams == null)
@@ -83,7 +83,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 //写日志
                 Km_ScaleLog.WriteLog("KaiShi_CAS_PLUS_U215CN：", "初始参数为空", null);
                 Messages = "KaiShi_CAS_PLUS_U215CN的ScaleInit:初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
                 return;
             }
             try
@@ -139,14 +139,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         break;
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 //写日志
                 Km_ScaleLog.WriteLog("KaiShi_CAS_PLUS_U215CN", "ScaleInit: " + ex.ToString(), null);
                 Messages = "KaiShi_CAS_PLUS_U215CN的ScaleInit异常:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -165,7 +165,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendDataToScale(byte[] buffer)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // When the port is not open, the write is skipped silently and the call still
@@ -175,7 +175,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     this.SerialPortCurrentInstance.Write(buffer, 0, buffer.Length);
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch
             {
@@ -191,7 +191,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 byte[] bufferT = buffer;
                 string str4 = ((bufferT == null) ? null : bufferT.ToString());
                 Messages = c + str4;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -200,7 +200,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // A new SerialPort is created only while IsOpened is false, so a port that is
@@ -214,12 +214,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (!this.IsOpened)
                 {
                     Messages = "KaiShi_CAS_PLUS_U215CN打开端口失败！" + IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
                 Km_ScaleLog.WriteLog("KaiShi_CAS_PLUS_U215CN", "请求打开端口状态：" + IsOpened.ToString() + " " + PortName + " " + BaudRate.ToString() +
                     " " + MyParity.ToString() + " " + DataBits.ToString() + " " + StopBits.ToString(), null);
@@ -228,7 +228,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("KaiShi_CAS_PLUS_U215CN", "Open打开异常：" + ex.Message, null);
                 Messages = "KaiShi_CAS_PLUS_U215CN中Open打开异常！" + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -237,7 +237,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // Only the instance created by the last Open is closed.
@@ -249,19 +249,19 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (this.IsOpened)
                 {
                     Messages = "KaiShi_CAS_PLUS_U215CN的关闭串口失败！" + IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch
             {
                 Km_ScaleLog.WriteLog("KaiShi_CAS_PLUS_U215CN的关闭串口：", IsOpened.ToString(), null);
                 Messages = "KaiShi_CAS_PLUS_U215CN的关闭串口：" + IsOpened.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -272,7 +272,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private decimal GetWeight(string resultByte)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             decimal weight = 0;
             try
             {
@@ -290,7 +290,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     MessageOut = "\n"+"电子秤不稳定，获得称重商品的重量无效。";
                     Messages = "电子秤不稳定，获得称重商品的重量无效。";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 // These fixed replies stand for a zero weight. WeightOut is set to -1, but parsing
                 // below still runs and may return a value.
@@ -299,7 +299,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     WeightOut = -1;
                     MessageOut = "\n" + "电子秤称重为0，请检查电子秤是否已放商品。";
                     Messages = "电子秤称重为0，请检查电子秤是否已放商品。";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
 
                 if (!string.IsNullOrEmpty(strdata))
@@ -328,13 +328,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // Messages and Returns are reset to success at this point, which overwrites the
                 // unstable and zero warnings set above. Only MessageOut keeps them.
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("KaiShi_CAS_PLUS_U215CN", "异常: " + ex.ToString(), null);
                 Messages = "KaiShi_CAS_PLUS_U215CN中GetWeight异常:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             return weight;
         }
@@ -371,7 +371,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("KaiShi_CAS_PLUS_U215CN", "GetScaleReturnParams: " + ex.ToString(), null);
                 Messages = "KaiShi_CAS_PLUS_U215CN中GetScaleReturnParams异常:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             Km_ScaleLog.WriteLog("KaiShi_CAS_PLUS_U215CN", "重量: " + weight.ToString(), null);

@@ -48,7 +48,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (this.SerialPortCurrentInstance == null)
@@ -66,12 +66,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (!this.SerialPortCurrentInstance.IsOpen)
                 {
                     Messages = "KaiShi_CAS_PRPLUS打开端口失败" + this.SerialPortCurrentInstance.IsOpen.ToString();
-                    Returns = -1; //端口没有打开的情况
+                    Returns = ScaleFunctionReturnValue.FAILED; //端口没有打开的情况
                 }
                 else
                 {
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
                 Km_ScaleLog.WriteLog("打开端口,端口状态：" + this.SerialPortCurrentInstance.IsOpen.ToString(), "", null);
             }
@@ -79,7 +79,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("端口打开异常：" + ex.Message.ToString(), "", null);
                 Messages = "KaiShi_CAS_PRPLUS端口打开异常:" + ex.Message.ToString();
-                Returns = -1; //端口打开失败
+                Returns = ScaleFunctionReturnValue.FAILED; //端口打开失败
             }
         }
         /// <summary>
@@ -90,7 +90,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // The port is closed so that it is free again; a later Open reopens the same
             // instance without attaching the handler again.
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (SerialPortCurrentInstance != null && SerialPortCurrentInstance.IsOpen)
@@ -103,7 +103,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("端口关闭异常：" + ex.Message, "", null);
                 Messages = "KaiShi_CAS_PRPLUS端口关闭异常:" + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -115,7 +115,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private void SerialPortCurrentInstance_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             decimal weight = 0;
             string data;
             data = this.SerialPortCurrentInstance.ReadExisting();

@@ -79,14 +79,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             // A null array is logged here, but execution still falls into the try block. There,
             // comParams[0] throws and the catch sets Returns to -1 again.
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("LinLuoAcs_15的ScaleInit：", "初始参数为空", null);
                 Messages = "LinLuoAcs_15的ScaleInit：初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             try
             {
@@ -134,13 +134,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         break;
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception error)
             {
                 Km_ScaleLog.WriteLog("LinLuoAcs_15", "ScaleInit: " + error.ToString(), null);
                 Messages = "LinLuoAcs_15的ScaleInit异常：" + error.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -149,7 +149,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // A new SerialPort is created only while IsOpened is false, so a port that is
@@ -163,12 +163,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (!IsOpened)
                 {
                     Messages = "LinLuoAcs_15打开端口失败！" + IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
                 Km_ScaleLog.WriteLog("LinLuoAcs_15", "请求打开端口状态：" + IsOpened.ToString() + " " + PortName + " " + BaudRate.ToString() + " " + MyParity.ToString() + " " + DataBits.ToString() + " " + StopBits.ToString(), null);
             }
@@ -176,7 +176,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("LinLuoAcs_15", "Open打开异常：" + e.Message, null);
                 Messages = "LinLuoAcs_15Open打开异常:" + e.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -185,7 +185,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (IsOpened)
@@ -196,19 +196,19 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (IsOpened)
                 {
                     Messages = "LinLuoAcs_15的关闭串口失败！" + IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch
             {
                 Km_ScaleLog.WriteLog("LinLuoAcs_15的关闭串口：", IsOpened.ToString(), null);
                 Messages = "LinLuoAcs_15的关闭串口异常：" + IsOpened.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -230,7 +230,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("LinLuoAcs_15", "GetScaleReturnParams: " + error.ToString(), null);
                 Messages = "LinLuoAcs_15GetScaleReturnParams:" + error.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             // These flags are added even after an exception, so they keep the values from the last
             // successful parse.
@@ -251,7 +251,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private decimal GetWeight(string resultValue)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             IsStable = false;
             decimal weight = 0;
             // Empty input is only logged. Parsing still goes on with SaveData, so the previous
@@ -311,14 +311,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 }
                 Km_ScaleLog.WriteLog("GetWeight", " SaveData保存: " + SaveData, null);
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
                 return weight;
             }
             catch (Exception error)
             {
                 Km_ScaleLog.WriteLog("LinLuoAcs_15", "GetWeight: " + error.ToString(), null);
                 Messages = "LinLuoAcs_15GetWeight异常:" + error.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
                 return decimal.Zero;
             }
         }

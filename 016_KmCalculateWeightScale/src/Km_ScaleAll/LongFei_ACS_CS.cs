@@ -89,7 +89,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         { 
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (!IsOpened)
@@ -97,13 +97,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     IsOpened = true;
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception error)
             {
                 Km_ScaleLog.WriteLog("LongFei_ACS_CS打开Open：" + error.Message,"",null);
                 Messages = "LongFei_ACS_CS打开Open：" + error.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -112,7 +112,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (IsOpened)
@@ -120,13 +120,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     IsOpened = false;
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception error)
             {
                 Km_ScaleLog.WriteLog("LongFei_ACS_CS关闭Close：" + error.Message, "",null);
                 Messages = "LongFei_ACS_CS关闭Close：" + error.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -140,7 +140,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         {
             dictParams = new Dictionary<string, string>();
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             decimal tareWeightDec = 0;
             decimal weightDec = 0;
             bool isStable = false;
@@ -209,13 +209,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         weightDec = Convert.ToDecimal(System.Text.Encoding.Default.GetString(strBytes, 1,7), CultureInfo.InvariantCulture);
                         tareWeightDec = Convert.ToDecimal( System.Text.Encoding.Default.GetString(strBytes, 9, 7), CultureInfo.InvariantCulture);
                         Messages = "";
-                        Returns = 1;
+                        Returns = ScaleFunctionReturnValue.SUCCESS;
                     }
                     else
                     {
                         str = "失败";
                         Messages = "LongFei取重返回失败！";
-                        Returns = -1;
+                        Returns = ScaleFunctionReturnValue.FAILED;
                     }
                 }
             }
@@ -225,7 +225,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // Logs every byte except the last one in the buffer.
                 Km_ScaleLog.WriteLog("LongFei", "GetWeightFromScale 返回取重完整数据：" + str + Encoding.Default.GetString(strBytes, 0, strBytes.Length - 1), null);
                 Messages = "LongFei" + "GetWeightFromScale 返回取重完整数据：" + str + Encoding.Default.GetString(strBytes, 0, strBytes.Length - 1);
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
                 // The dictionary is always filled in, with weights formatted to three decimals, so
                 // callers get every key even when the read fails.
@@ -247,7 +247,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override  void SendZero()
         {
              Messages = "";
-             Returns = 1;
+             Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // 0xf0 means success, as it does for every library call in this class.
@@ -255,19 +255,19 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 { 
                     Km_ScaleLog.WriteLog("LongFei_ACS_CS清零SendZero：返回清零状态：失败", "",null);
                     Messages = "LongFei_ACS_CS清零SendZero：返回清零状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "清零成功！";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch (Exception error)
             {
                  Km_ScaleLog.WriteLog("LongFei_ACS_CS清零SendZero：" + error.ToString(), "",null);
                 Messages = "LongFei_ACS_CS清零SendZero：" + error.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -278,26 +278,26 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string rbuf)
         { 
              Messages = "";
-             Returns = 1;
+             Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if(send_tare(rbuf)!=0xf0)
                 {
                     Km_ScaleLog.WriteLog("LongFei_ACS_CS去皮SendTare：返回去皮状态：失败", "",null);
                     Messages = "LongFei_ACS_CS去皮SendTare：返回去皮状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "去皮成功";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch (Exception error)
             {
                  Km_ScaleLog.WriteLog("LongFei_ACS_CS去皮SendTare：" + error.ToString(), "",null);
                 Messages = "LongFei_ACS_CS去皮SendTare：" + error.ToString();
-                Returns =-1;
+                Returns =ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -307,26 +307,26 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override  void CleanTare(string rbuf)
         {
              Messages = "";
-             Returns = 1;
+             Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if(clear_tare(rbuf)!=0xf0)
                 {
                     Km_ScaleLog.WriteLog("LongFei_ACS_CS清皮CleanTare：返回清皮状态：失败", "",null);
                     Messages = "LongFei_ACS_CS清皮CleanTare：返回清皮状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "清皮成功";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch (Exception error)
             {
                 Km_ScaleLog.WriteLog("LongFei_ACS_CS清皮CleanTare：" + error.ToString(), "",null);
                 Messages = "LongFei_ACS_CS清皮CleanTare：" + error.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         #endregion
@@ -382,19 +382,19 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void OpenCashDrawer()
         {
              Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if(OpenCashDrawerEx()!=0xF0)
                 {
                      Km_ScaleLog.WriteLog("LongFei_ACS_CS打开钱箱OpenCashDrawer:返回钱箱状态：失败","",null);
                      Messages = "LongFei_ACS_CS打开钱箱OpenCashDrawer:返回钱箱状态：失败";
-                     Returns = -1;
+                     Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
 
             }
@@ -402,7 +402,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             { 
                  Km_ScaleLog.WriteLog("LongFei_ACS_CS打开钱箱OpenCashDrawer:" + error.ToString(), "",null);
                  Messages = "LongFei_ACS_CS打开钱箱OpenCashDrawer:" + error.ToString();
-                 Returns = -1;
+                 Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         #endregion

@@ -48,7 +48,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (IsOpened==false)
@@ -79,7 +79,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     if(IsOpened==false)
                     {
                         Messages = "MStar请求打开端口过程失败！";
-                        Returns = -1;
+                        Returns = ScaleFunctionReturnValue.FAILED;
                     }
                 }
             }
@@ -87,7 +87,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("MStar", "请求打开端口过程出错。错误原因：" + error.Message,null);
                 Messages = "MStar请求打开端口过程出错。错误原因：" + error.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -97,7 +97,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (IsOpened == true)
@@ -110,7 +110,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("MStar", "关闭串口失败，错误原因：" + error.Message,null);
                 Messages = "MStar关闭串口失败，错误原因：" + error.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -120,7 +120,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<string, string> dictParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 double dWeight = 0.0;
@@ -145,7 +145,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("MStar", "取重错误。错误原因：\n错误原因：" + error.Message,null);
                 Messages = "MStar取重错误。错误原因：" + error.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             // The base method builds the dictionary from the fields set above.
             base.GetScaleReturnParams(out dictParams);
@@ -156,19 +156,19 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // The return code is ignored, so this always reports success unless an exception
                 // is thrown.
                 PutZero();
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception error)
             {
                 Messages = "MStar清零异常:" + error.Message.ToString();
-                Returns = -1;  
+                Returns = ScaleFunctionReturnValue.FAILED;  
             }
         }
 
@@ -179,7 +179,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string rbuf)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // The current reading is passed by reference as the tare value. The library may
@@ -189,13 +189,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 PeelOff(ref dw);
 
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception error)
             {
 
                 Messages = "MStar去皮异常:" + error.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
     }

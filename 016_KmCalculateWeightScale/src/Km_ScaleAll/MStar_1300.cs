@@ -88,7 +88,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -133,7 +133,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     if (!IsOpened)
                     {
                         Messages = "MStar_1300请求打开端口过程失败！";
-                        Returns = -1;
+                        Returns = ScaleFunctionReturnValue.FAILED;
                     }
                 }
             }
@@ -141,7 +141,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("\n请求打开端口过程出错。\n错误原因：" + ex.Message, "", null);
                 Messages = "MStar_1300请求打开端口过程出错。错误原因：" + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -151,7 +151,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {             
@@ -166,7 +166,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("\n请求关闭端口过程出错。\n错误原因：" + ex.Message, "", null);
                 Messages = "MStar_1300关闭串口失败，错误原因：" + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -184,7 +184,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // Status is reset on every poll, so a failed read only shows the error from that same
             // call.
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             decimal tare = 0;
             decimal weight = 0;
@@ -207,13 +207,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 else
                 {
                     Messages = "MStar_1300取重错误。返回值：" + readResult;
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
 
                 // Stability means two consecutive polls returned equal values. For example 1.250
                 // followed by 1.250 is stable, and 1.250 followed by 1.255 is not. A stale value
                 // kept after a failed read never counts as stable.
-                if (oldWeight == WeightOut && Returns == 1) isStable = true;
+                if (oldWeight == WeightOut && Returns == ScaleFunctionReturnValue.SUCCESS) isStable = true;
                 else isStable = false;
 
                 oldWeight = WeightOut;
@@ -225,7 +225,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("MStar_1300", "取重错误。错误原因：\n错误原因：" + ex.Message, null);
                 Messages = "MStar_1300取重错误。错误原因：" + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             // The dictionary is filled even after an exception, so callers always get every key.
             // Tare, net, overload and underload are always reported as their default values here.
@@ -245,7 +245,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -253,12 +253,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // reports success.
                 PutZero();
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Messages = "MStar_1300清零异常:" + ex.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -269,7 +269,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string rbuf)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -278,12 +278,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 double d = Convert.ToDouble(this.WeightOut);
                 PeelOff(ref d);
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Messages = "MStar_1300去皮异常:" + ex.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
     }

@@ -33,7 +33,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // A new SdlSP is created on every Open, so the IsOpen check on the next line looks
@@ -60,7 +60,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     Prinslp.Open();
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception error)
             {
@@ -68,7 +68,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // would throw again.
                 Km_ScaleLog.WriteLog("\n请求打开端口过程出错。\n错误原因：" + error.Message+ "sdlinft.isopen:"+sdlinft.IsOpen, "",null);
                 Messages = "MaiKeSi_ADS_30P请求打开端口过程出错。错误原因：" + error.Message+ "sdlinft.isopen:"+sdlinft.IsOpen;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -77,7 +77,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // Close assumes Open has run. If it has not, sdlinft or Prinslp is null and the
@@ -89,13 +89,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     Prinslp.Close();
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception error)
             {
                 Km_ScaleLog.WriteLog("\n请求关闭端口过程出错。\n错误原因：" + error.Message, "",null);
                 Messages = "MaiKeSi_ADS_30Pn请求关闭端口过程出错。错误原因：" + error.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -120,7 +120,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<string, string> dictParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             dictParams = new Dictionary<string, string>();
             try
             {
@@ -155,7 +155,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // already had.
                 this.weightOut = sdlinft.Weight;
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
                 #endregion
             }
             #region  故障原因
@@ -163,7 +163,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("耐克斯", "取重错误。错误原因：\n错误原因：" + error.Message, null);
                 Messages = "耐克斯取重错误。错误原因：错误原因：" + error.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             #endregion
             dictParams.Add("IsStable", IsStable.ToString());
@@ -182,7 +182,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void OpenCashDrawer()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (sdlinft.IsOpen)
@@ -190,13 +190,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     sdlinft.SetOpenBox();
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception error)
             {
                 Km_ScaleLog.WriteLog("耐克斯", "OpenCashDrawer ：" + error.ToString(),null);
                 Messages = "耐克斯OpenCashDrawer:" + error.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -205,7 +205,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             // Does nothing when the port is closed and still reports success. StartRead is called
             // again after the command, presumably to resume reading.
             if (sdlinft.IsOpen)
@@ -222,7 +222,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string rbuf)
         { 
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             if (sdlinft.IsOpen)
             {
                 sdlinft.SetTare();
@@ -269,13 +269,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     Prinslp.Write("\r\n" + "\r\n");
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception error)
             {
                 Km_ScaleLog.WriteLog("耐克斯", "print 打印错误 ：" + error.ToString(), null);
                 Messages = "耐克斯print 打印错误：" + error.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
     }

@@ -41,7 +41,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -70,7 +70,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (IsOpened == false)
                 {
                     Messages = "OHAUS_R2000请求打开端口失败：" + SerialPortCurrentInstance.IsOpen.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
 
                 Km_ScaleLog.WriteLog("打开端口,端口状态：" + SerialPortCurrentInstance.IsOpen.ToString(), "", null);
@@ -79,7 +79,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("端口打开异常：" + ex.Message.ToString(), "", null);
                 Messages = "OHAUS_R2000端口打开异常:" + ex.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -90,7 +90,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         {
             // The status is reset and the port is released, so Open creates it again.
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (SerialPortCurrentInstance != null)
@@ -109,7 +109,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("端口关闭异常：" + ex.Message.ToString(), "", null);
                 Messages = "OHAUS_R2000端口关闭异常:" + ex.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -119,7 +119,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private void SerialPortCurrentInstance_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             // Reset here on every received frame.
             j = 0;
             string comdata = SerialPortCurrentInstance.ReadExisting();
@@ -158,7 +158,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 Thread.Sleep(100);
                 Km_ScaleLog.WriteLog("获取值：" + comdata + "错误：" + ex.Message.ToString(), "", null);
                 Messages = "获取值：" + comdata + "异常错误：" + ex.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -168,7 +168,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             string cmd = "Z\r\n";
             try
             {
@@ -183,7 +183,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog(" OHAUS_R2000", "SendZero 清零：" + ex.ToString(), null);
                 Messages = " OHAUS_R2000SendZero清零：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -194,7 +194,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string buffer)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             string cmd = "T\r\n";
             try
             {
@@ -207,7 +207,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("OHAUS_R2000", "SendTare 去皮：" + ex.ToString(), null);
                 Messages = " OHAUS_R2000SendTare去皮：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
     }

@@ -157,14 +157,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(String[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             // A null array is only logged here. The indexing below throws, and the catch turns the
             // result into -1.
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("OnePlusOne_CP1的ScaleInit：", "初始参数为空");
                 Messages = "OnePlusOne_CP1的ScaleInit：初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             try
             {
@@ -174,14 +174,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 DataBits = Convert.ToInt32(comParams[1].ToString());
                 PortName = Convert.ToString(comParams[2].ToString());
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }//try
 
             catch (Exception e)
             {
                 Km_ScaleLog.WriteLog("OnePlusOne_CP1", "ScaleInit: " + e.ToString());
                 Messages = "OnePlusOne_CP1的ScaleInit：" + e.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         } // ScaleInit()
 
@@ -192,7 +192,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // A second Open while connected does nothing and keeps Returns at 1.
@@ -212,12 +212,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     if (!isOpen)
                     {
                         Messages = "OnePlusOne_CP1请求打开端口失败：" + PortName + BaudRate.ToString();
-                        Returns = -1;
+                        Returns = ScaleFunctionReturnValue.FAILED;
                     }
                     else
                     {
                         Messages = "OnePlusOne_CP1请求打开端口成功：" + PortName + BaudRate.ToString();
-                        Returns = 1;
+                        Returns = ScaleFunctionReturnValue.SUCCESS;
                     }
 
                 }
@@ -226,7 +226,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("OnePlusOne_CP1", "请求打开端口状态异常：" + isOpen.ToString() + ex.Message);
                 Messages = "OnePlusOne_CP1请求打开端口状态异常：" + isOpen.ToString() + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }// Open()
 
@@ -236,7 +236,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             Km_ScaleLog.WriteLog("OnePlusOne_CP1", "CloseBegin");
             try
             {
@@ -248,7 +248,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     isOpen = false;
                     Km_ScaleLog.WriteLog("OnePlusOne_CP1", "Close关闭成功");
                     Messages = "OnePlusOne_CP1请求关闭端口成功";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch (Exception ex)
@@ -258,7 +258,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 MessageOut = MessageOut + "\n请求关闭端口过程出错。\n错误原因：" + ex.Message;
                 Km_ScaleLog.WriteLog("OnePlusOne_CP1", "请求打开端口异常" + ex.Message);
                 Messages = "OnePlusOne_CP1请求打开端口异常：" + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             Km_ScaleLog.WriteLog("OnePlusOne_CP1", "CloseEnd");
         } // Close()
@@ -269,7 +269,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<String, String> dictParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             decimal taraweight = 0;
             // Weight starts at -1, so a failed or empty read reports -1 rather than 0.
             decimal weight = -1;
@@ -324,7 +324,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("OnePlusOne_CP1", "GetScaleReturnParams方法电子秤称重：" + szChar + ex.Message);
                 Messages = "OnePlusOne_CP1GetScaleReturnParams方法，电子秤称重：" + szChar + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             //返回参数包装
@@ -345,17 +345,17 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         {
             // No tare command is sent. The method always reports success.
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("OnePlusOne_CP1", "OnePlusOne_CP1去皮异常：" + ex.Message);//写入日志
                 Messages = "OnePlusOne_CP1去皮异常:" + ex.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -365,17 +365,17 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         {
             // No zero command is sent. The method always reports success.
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("OnePlusOne_CP1", "OnePlusOne_CP1清零异常：" + ex.Message);//写入日志
                 Messages = "OnePlusOne_CP1清零异常:" + ex.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
     }

@@ -67,12 +67,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("POS_L的ScaleInit：", "初始参数为空", null);
                 Messages = "POS_L的ScaleInit：初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             try
             {
@@ -80,13 +80,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 DataBits = Convert.ToInt32(comParams[1].ToString());
                 PortName = Convert.ToString(comParams[2].ToString());
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception E)
             {
                 Km_ScaleLog.WriteLog("POS_L", "ScaleInit: " + E.ToString(), null);
                 Messages = "POS_L的ScaleInit：" + E.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
         }
@@ -99,13 +99,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         {
             isOpen = true;
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             Km_ScaleLog.WriteLog("POS_L", "CloseBegin", null);
             try
             {
@@ -115,7 +115,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     isOpen = false;
                     Km_ScaleLog.WriteLog("POS_L", "Close关闭成功", null);
                     Messages = "POS_L请求关闭端口成功";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch (Exception E)
@@ -123,7 +123,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 MessageOut = MessageOut + "\n请求关闭端口过程出错。\n错误原因：" + E.Message;
                 Km_ScaleLog.WriteLog("POS_L", "请求关闭端口异常" + E.Message, null);
                 Messages = "POS_L请求关闭端口异常：" + E.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             Km_ScaleLog.WriteLog("POS_L", "CloseEnd", null);
         }
@@ -136,7 +136,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<string, string> dictParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             decimal tare = 0;
             decimal weightValue = -1;
 
@@ -193,7 +193,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 errorInfo = "\n请求获取称重商品重量过程出错，请检查串口连接是否正确或电子秤类型选择正确。";
                 MessageOut += errorInfo;
                 Messages = "POS_L请求获取称重商品重量过程出错，请检查串口连接是否正确或电子秤类型选择正确。";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             dictParams.Add("IsStable", isStable.ToString());
@@ -208,7 +208,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // Messages and Returns end as success either way. Failure is carried in Weight = -1
             // and ErrorMessage.
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
 
@@ -218,18 +218,18 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string rbuf)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
 
                 th_sendtare();
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception E)
             {
                 Messages = "POS_L去皮异常:" + E.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -239,17 +239,17 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 th_sendzero();
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception E)
             {
                 Messages = "POS_L清零异常:" + E.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
     }

@@ -83,12 +83,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("POS_L15的ScaleInit：", "初始参数为空", null);
                 Messages = "POS_L15的ScaleInit：初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             try
             {
@@ -96,13 +96,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 DataBits = Convert.ToInt32(comParams[1].ToString());
                 PortName = Convert.ToString(comParams[2].ToString());
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception E)
             {
                 Km_ScaleLog.WriteLog("POS_L15", "ScaleInit: " + E.ToString(), null);
                 Messages = "POS_L15的ScaleInit：" + E.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -111,7 +111,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (isOpen == false)
@@ -132,12 +132,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     if (resultPort ==0)
                     {
                         Messages = "POS_L15请求打开端口失败：" + PortName + BaudRate.ToString();
-                        Returns = -1;
+                        Returns = ScaleFunctionReturnValue.FAILED;
                     }
                     else 
                     {
                         Messages = "POS_L15请求打开端口成功：" + PortName + BaudRate.ToString();
-                        Returns = 1;
+                        Returns = ScaleFunctionReturnValue.SUCCESS;
                     }
                     // The mode is set to 1 after the port. A failure here overwrites Messages and
                     // Returns; a success keeps an earlier port failure.
@@ -147,12 +147,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     if (resultPort == 0)
                     {
                         Messages = "POS_L15请求设置称重模式失败：" + resultPort.ToString();
-                        Returns = -1;
+                        Returns = ScaleFunctionReturnValue.FAILED;
                     }
-                    else if (Returns == 1)
+                    else if (Returns == ScaleFunctionReturnValue.SUCCESS)
                     {
                         Messages = "POS_L15请求设置称重模式口成功：" + resultPort.ToString();
-                        Returns = 1;
+                        Returns = ScaleFunctionReturnValue.SUCCESS;
                     }
                 }
             }
@@ -160,7 +160,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("POS_L15", "请求打开端口状态异常：" + isOpen.ToString() + E.Message, null);
                 Messages = "POS_L15请求打开端口状态异常：" + isOpen.ToString() + E.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -169,7 +169,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             Km_ScaleLog.WriteLog("POS_L15", "CloseBegin", null);
             try
             {
@@ -179,7 +179,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     isOpen = false;
                     Km_ScaleLog.WriteLog("POS_L15", "Close关闭成功", null);
                     Messages = "POS_L15请求关闭端口成功";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch (Exception E)
@@ -187,7 +187,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 MessageOut = MessageOut + "\n请求关闭端口过程出错。\n错误原因：" + E.Message;
                 Km_ScaleLog.WriteLog("POS_L15", "请求关闭端口异常" + E.Message, null);
                 Messages = "POS_L15请求关闭端口异常：" + E.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             Km_ScaleLog.WriteLog("POS_L15", "CloseEnd", null);
         }
@@ -198,7 +198,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override  void GetScaleReturnParams(out Dictionary<string, string> dictParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             decimal tare = 0;
             decimal weightValue = -1;
 
@@ -249,7 +249,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 errorInfo = "\n请求获取称重商品重量过程出错，请检查串口连接是否正确或电子秤类型选择正确。";
                 MessageOut += errorInfo;
                 Messages = "POS_L15请求获取称重商品重量过程出错，请检查串口连接是否正确或电子秤类型选择正确。";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
           
             dictParams.Add("IsStable", isStable.ToString());
@@ -264,7 +264,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // Messages and Returns end as success either way. Failure shows only in Weight and
             // ErrorMessage.
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         /// <summary>
@@ -273,18 +273,18 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string rbuf)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 
                 th_sendtare_15();
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception E)
             {
                 Messages = "POS_L15去皮异常:" + E.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -294,17 +294,17 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 th_sendzero_15();
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception E)
             {
                 Messages = "POS_L15清零异常:" + E.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 

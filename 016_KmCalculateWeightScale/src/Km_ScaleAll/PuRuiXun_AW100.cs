@@ -73,12 +73,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(String[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("普瑞逊-AW100-PC秤的ScaleInit：", "初始参数为空", null);
                 Messages = "普瑞逊-AW100-PC秤的ScaleInit：初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
                 return;
             }
 
@@ -140,7 +140,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("普瑞逊-AW100-PC秤", "ScaleInit: " + ex.ToString(), null);
                 Messages = "普瑞逊-AW100-PC秤的ScaleInit：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -151,7 +151,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendDataToScale(byte[] buffer)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -164,7 +164,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("普瑞逊-AW100-PC秤的发送命令状态：", "命令发送失败" + buffer, null);
                 Messages = "普瑞逊-AW100-PC秤的发送命令状态：命令发送失败" + buffer;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -174,7 +174,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -189,7 +189,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (IsOpened == false)
                 {
                     Messages = "普瑞逊-AW100-PC秤请求打开端口失败：" + PortName + BaudRate;
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 Km_ScaleLog.WriteLog("普瑞逊-AW100-PC秤", "请求打开端口状态：" + this.IsOpened.ToString() + " " + PortName + " " + BaudRate + " " +
                                                          MyParity.ToString() + " " + DataBits + " " + StopBits, null);
@@ -198,7 +198,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("普瑞逊-AW100-PC秤", "Open打开异常：" + ex.Message, null);
                 Messages = "普瑞逊-AW100-PC秤Open打开异常：" + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -208,7 +208,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -223,21 +223,21 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (this.IsOpened)
                 {
                     Messages = "普瑞逊-AW100-PC秤的关闭串口失败！";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch
             {
                 Km_ScaleLog.WriteLog("普瑞逊-AW100-PC秤的关闭串口：", this.IsOpened.ToString(), null);
                 Messages = "普瑞逊-AW100-PC秤的关闭串口：" + this.IsOpened.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
         private decimal GetWeight(String resultByte)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             decimal resultWeight = 0;
             string[] resultArr = null;
             try
@@ -347,7 +347,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 Km_ScaleLog.WriteLog("普瑞逊-AW100-PC秤", "1111: " + ex.ToString(), null);
                 resultWeight = WeightOut;
                 Messages = "普瑞逊-AW100-PC秤取重异常:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             return resultWeight;
@@ -384,7 +384,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("普瑞逊-AW100-PC秤", "GetScaleReturnParams: " + ex.ToString(), null);
                 Messages = "普瑞逊-AW100-PC秤GetScaleReturnParams异常:" + ex.ToString(); ;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             dictParams.Add("IsStable", this.IsStable.ToString());
             dictParams.Add("IsZero", this.IsZero.ToString());
@@ -402,7 +402,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             // Fixed command frame for zeroing. SendDataToScale does nothing when the port is not
             // open, and still reports success.
             Byte[] command = { 0x0A, 0x44, 0x5A, 0x31, 0x3E, 0x0D, 0x03 };
@@ -415,7 +415,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("普瑞逊-AW100-PC秤", "SendZero 清零：" + ex.ToString(), null);
                 Messages = "普瑞逊-AW100-PC秤SendZero清零：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -426,7 +426,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string rbuf)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             // Fixed command frame for taring. The rbuf parameter is not used.
             Byte[] command = { 0x0A, 0x44, 0x54, 0x31, 0x30, 0x0D, 0x03 };
 
@@ -438,7 +438,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("普瑞逊-AW100-PC秤", "SendTare 去皮：" + ex.ToString(), null);
                 Messages = "普瑞逊-AW100-PC秤SendTare去皮：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
     }

@@ -94,7 +94,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // openport is only called while IsOpened is false, so a repeated Open does not
@@ -109,14 +109,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (!IsOpened)
                 {
                     Messages = "SHITiao_i_PS请求打开端口失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("SHITiao_i_PS打开端口异常：" + ex.Message, "", null);
                 Messages = "SHITiao_i_PS打开端口异常：" + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             finally { }
         }
@@ -126,7 +126,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (IsOpened)
@@ -141,7 +141,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("SHITiao_i_PS关闭端口异常：" + ex.Message, "", null);
                 Messages = "SHITiao_i_PS关闭端口异常：" + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             finally { }
         }
@@ -153,7 +153,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<string, string> dictParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             decimal TareWeight = 0;
             decimal Weight = 0;
             bool isStable = false;
@@ -238,7 +238,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 errorMsg = "异常:" + ex.Message.ToString();
                 Km_ScaleLog.WriteLog("SHITiao_i_PS", weight + "zhong:" + Weight + "isOpen:" + IsOpened + errorMsg, null);
                 Messages = "SHITiao_i_PS取重" + errorMsg;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             finally
             {
@@ -263,7 +263,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // Unlike openport, the zero and tare calls treat 0 as success.
@@ -271,14 +271,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("SHITiao_i_PS", "SendZero 返回清零状态：失败", null);
                     Messages = "SHITiao_i_PSSendZero返回清零状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("SHITiao_i_PS", "SendZero ：" + ex.ToString(), null);
                 Messages = "SHITiao_i_PSSendZero：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             finally
             {
@@ -292,21 +292,21 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string rbuf)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (settare() != 0)
                 {
                     Km_ScaleLog.WriteLog("SHITiao_i_PS", "SendTare 返回去皮状态：失败", null);
                     Messages = "SHITiao_i_PSSendTare 返回去皮状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("SHITiao_i_PS", "SendTare ：" + ex.ToString(), null);
                 Messages = "SHITiao_i_PSSendTare：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             finally { }
         }
@@ -319,21 +319,21 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // Clearing the tare sends the same settare call as SendTare, so on this scale both
             // buttons issue an identical command.
             Messages = "";//最近一次错误信息
-            Returns = 1;//成功失败
+            Returns = ScaleFunctionReturnValue.SUCCESS;//成功失败
             try
             {
                 if (settare() != 0)
                 {
                     Km_ScaleLog.WriteLog("SHITiao_i_PS", "CleanTare 返回清皮状态：失败", null);
                     Messages = "SHITiao_i_PSCleanTare返回清皮状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("SHITiao_i_PS", "CleanTare ：" + ex.ToString(), null);
                 Messages = "SHITiao_i_PSCleanTare：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             finally { }
         }
@@ -343,7 +343,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             try
             {
                 Messages = "";//最近一次错误信息
-                Returns = 1;//成功失败
+                Returns = ScaleFunctionReturnValue.SUCCESS;//成功失败
                 // A new port object is made on every call, and COM4 at 115200 8N1 is fixed here
                 // rather than read from settings.
                 SerialPortCurrentInstance = new SerialPort("COM4", 115200, Parity.None, 8, StopBits.One);
@@ -355,14 +355,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("SHITiao_i_PS", "OpenPrinterInit 返回打印状态：失败", null);
                     Messages = "SHITiao_i_PSOpenPrinterInit返回打印状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("SHITiao_i_PS", "OpenPrinterInit ：" + ex.ToString(), null);
                 Messages = "SHITiao_i_PSOpenPrinterInit：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             finally { }
         }
@@ -370,7 +370,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ClosePrinter()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // This throws if OpenPrinterInit was never called, because the port object would
@@ -384,7 +384,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("SHITiao_i_PS", "ClosePrinter ：" + ex.ToString(), null);
                 Messages = "SHITiao_i_PSClosePrinter：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             finally { }
         }

@@ -35,7 +35,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";//最近一次错误信息
-            Returns = 1;//成功失败
+            Returns = ScaleFunctionReturnValue.SUCCESS;//成功失败
             {
                 try
                 {
@@ -57,14 +57,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     if (!IsOpened)
                     {
                         Messages = "TCS_15请求打开端口失败：" + PortName + BaudRate.ToString();
-                        Returns = -1;
+                        Returns = ScaleFunctionReturnValue.FAILED;
                     }
                 }
                 catch (Exception ex)
                 {
                     Km_ScaleLog.WriteLog("TCS_15的打开串口：" + IsOpened.ToString(), ex.Message.ToString(), null);
                     Messages = "TCS_15请求打开端口异常：" + ex.Message.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 finally { }
             }
@@ -72,7 +72,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private void SerialPortCurrentInstance_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
             Messages = "";//最近一次错误信息
-            Returns = 1;//成功失败
+            Returns = ScaleFunctionReturnValue.SUCCESS;//成功失败
             try
             {
                 // j is a member whose use is not shown here; it is reset on every frame.
@@ -165,7 +165,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 System.Threading.Thread.Sleep(100);
                 Km_ScaleLog.WriteLog("TCS：", "取重异常" + ex.ToString(), null);
                 Messages = "TCS：取重异常：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -174,7 +174,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             Messages = "";//最近一次错误信息
-            Returns = 1;//成功失败
+            Returns = ScaleFunctionReturnValue.SUCCESS;//成功失败
             try
             {
                 if (IsOpened)
@@ -188,7 +188,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("TCS_15的发送命令状态：清零失败" + IsOpened.ToString(), ex.Message.ToString(), null);
                 Messages = "TCS_15的发送命令状态：清零失败" + ex.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             finally { }
         }
@@ -199,7 +199,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string rbuf)
         {
             Messages = "";//最近一次错误信息
-            Returns = 1;//成功失败
+            Returns = ScaleFunctionReturnValue.SUCCESS;//成功失败
             try
             {
                 if (IsOpened)
@@ -211,14 +211,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("TCS_15的发送命令状态：去皮失败" + IsOpened.ToString(), ex.Message.ToString(), null);
                 Messages = "TCS_15的发送命令状态：去皮失败" + ex.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             finally { }
         }
         public override void Close()
         {
             Messages = "";//最近一次错误信息
-            Returns = 1;//成功失败
+            Returns = ScaleFunctionReturnValue.SUCCESS;//成功失败
             try
             {
                 if (IsOpened)
@@ -231,7 +231,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("TCS_15的关闭串口：", IsOpened.ToString() + "错误" + ex.Message.ToString(), null);
                 Messages = "TCS_15的关闭串口：" + IsOpened.ToString() + "错误" + ex.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             finally { }
         }

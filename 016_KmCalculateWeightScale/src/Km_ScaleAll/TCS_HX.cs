@@ -90,7 +90,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(String[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             // A null array is only logged here and does not return. The indexing below then
             // throws, and the catch sets Returns to -1 with the exception text in place of this
             // message.
@@ -98,7 +98,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("衡新TCS的ScaleInit：", "初始参数为空");
                 Messages = "衡新TCS的ScaleInit：初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             try
             {
@@ -156,13 +156,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         break;
                 } //switch (sparity)
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }//try
             catch (Exception e)
             {
                 Km_ScaleLog.WriteLog("衡新TCS", "ScaleInit: " + e.ToString());
                 Messages = "衡新TCS ScaleInit：" + e.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         } // ScaleInit()
 
@@ -184,7 +184,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendDataToScale(byte[] buffer)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (IsOpened)
@@ -194,14 +194,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     SerialPortCurrentInstance.Write(buffer, 0, buffer.Length);
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch
             {
                 // Concatenating a byte[] logs its type name, not its contents.
                 Km_ScaleLog.WriteLog("衡新TCS的发送命令状态：", "命令发送失败" + buffer);
                 Messages = "衡新TCS的发送命令状态：命令发送失败" + buffer;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -211,7 +211,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // A new SerialPort is created only while IsOpened is false, so a port that is
@@ -225,12 +225,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (!IsOpened)
                 {
                     Messages = "衡新TCS打开端口失败！" + IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
                 // Logs every setting actually used, so a wrong stop-bit or parity mapping shows up
                 // here.
@@ -240,7 +240,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("衡新TCS", "Open打开异常：" + ex.Message);
                 Messages = "衡新TCSOpen打开异常：" + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         } // Open()
 
@@ -250,7 +250,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // Close only acts when IsOpened is true. A port that was never opened reports
@@ -263,19 +263,19 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (IsOpened)
                 {
                     Messages = "衡新TCS关闭端口失败！" + IsOpened.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch
             {
                 Km_ScaleLog.WriteLog("衡新TCS的关闭串口：", IsOpened.ToString());
                 Messages = "大衡新TCS的关闭串口：" + IsOpened.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         } // Close()
 
@@ -286,7 +286,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         {
 
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             decimal d = 0;
 
             Km_ScaleLog.WriteLog("衡新TCS", "获取数据:" + resultByte);
@@ -300,14 +300,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // This logs d before it is converted, so it always shows 0.
                 Km_ScaleLog.WriteLog("衡新TCS", "重量: " + d.ToString());
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
                 d = Convert.ToDecimal(weight, CultureInfo.InvariantCulture);
             }
             catch (Exception e)
             {
                 Km_ScaleLog.WriteLog("衡新TCS", "1111: " + e.ToString());
                 Messages = "衡新TCSGetWeight取重异常:" + e.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             return d;
         }
@@ -318,7 +318,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<String, String> dictParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             dictParams = new Dictionary<String, String>();
             try
@@ -342,13 +342,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     System.Threading.Thread.Sleep(50);
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception e)
             {
                 Km_ScaleLog.WriteLog("衡新TCS", "GetScaleReturnParams: " + e.ToString());
                 Messages = "衡新TCSGetScaleReturnParams异常：" + e.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             // These keys are always added, even after an exception, so the host always gets a

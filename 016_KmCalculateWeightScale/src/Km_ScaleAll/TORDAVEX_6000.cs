@@ -52,7 +52,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // The port and handler are created only once, so reopening after Close does not
@@ -76,14 +76,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (IsOpened == false)
                 {
                     Messages = "TORDAVEX-6000请求打开端口失败：" + PortName + BaudRate.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception E)
             {
                 Km_ScaleLog.WriteLog("TORDAVEX-6000的打开串口：" + IsOpened.ToString(), E.Message.ToString(), null);
                 Messages = "TORDAVEX-6000请求打开端口异常：" + E.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -93,7 +93,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private void SerialPortCurrentInstance_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 j = 0;
@@ -188,7 +188,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 Thread.Sleep(100);
                 Km_ScaleLog.WriteLog("TORDAVEX-6000：", "取重异常" + E.ToString(), null);
                 Messages = "TORDAVEX-6000：取重异常：" + E.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -198,7 +198,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (IsOpened == true)
@@ -212,7 +212,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("TORDAVEX-6000的发送命令状态：清零失败" + IsOpened.ToString(), E.Message.ToString(), null);
                 Messages = "TORDAVEX-6000的发送命令状态：清零失败" + E.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -222,7 +222,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string rbuf)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (IsOpened == true)
@@ -234,7 +234,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("TORDAVEX-6000的发送命令状态：去皮失败" + IsOpened.ToString(), E.Message.ToString(), null);
                 Messages = "TORDAVEX-6000的发送命令状态：去皮失败" + E.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -244,7 +244,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns =1;
+            Returns =ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (IsOpened == true)
@@ -258,7 +258,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("TORDAVEX-6000的关闭串口：", IsOpened.ToString() + "错误" + E.Message.ToString(), null);
                 Messages = "TORDAVEX-6000的关闭串口：" + IsOpened.ToString() + "错误" + E.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 

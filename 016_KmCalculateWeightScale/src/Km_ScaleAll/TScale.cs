@@ -75,14 +75,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             // A null array is logged but execution continues; the indexing below then throws and
             // the catch reports the error a second time.
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("TScale的ScaleInit：", "初始参数为空");
                 Messages = "TScale的ScaleInit：初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             try
             {
@@ -139,7 +139,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("TScale", "ScaleInit: " + ex.ToString());
                 Messages = "TScale的ScaleInit：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -149,7 +149,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // A new SerialPort is created only while IsOpened is false, so a port that is
@@ -164,7 +164,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (!IsOpened)
                 {
                     Messages = "TScale请求打开端口失败：" + this.PortName + this.BaudRate.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 Km_ScaleLog.WriteLog("TScale", "请求打开端口状态：" + PortName + " " + BaudRate + " " + MyParity + " " + DataBits + " " + StopBits);
             }
@@ -172,7 +172,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("TScale", "Open打开异常：" + ex.Message);
                 Messages = "TScaleOpen打开异常：" + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -182,7 +182,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (IsOpened)
@@ -196,7 +196,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("TScale的关闭串口：", this.IsOpened.ToString());
                 Messages = "TScale的关闭串口：" + this.IsOpened.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -225,7 +225,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("TScale", "GetScaleReturnParams: " + ex.ToString());
                 Messages = "TScaleGetScaleReturnParams:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             // The flags are fields set by GetWeight, so after an exception they keep their values
             // from the previous poll.
@@ -249,7 +249,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // IsStable is cleared up front, so a poll without a usable line reports the reading as
             // unstable.
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             IsStable = false;
             decimal result = 0;
             #region
@@ -265,7 +265,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("TScale的GetWeight.resultValue", "电子秤返回数据有问题" + resultValue);
                 Messages = "TScale的GetWeight.resultValue电子秤返回数据有问题" + resultValue;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             try
             {
@@ -309,7 +309,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("TScale", "GetWeight: " + ex.ToString());
                 Messages = "TScaleGetWeight:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
                 return 0;
             }
         }

@@ -55,7 +55,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(String[] comParams)
         {
             Messages = "";//最近一次错误信息
-            Returns = 1;//成功失败
+            Returns = ScaleFunctionReturnValue.SUCCESS;//成功失败
             Process[] _WeightService = Process.GetProcessesByName("WeightService");
             if (_WeightService.Length != 1)
             {
@@ -73,7 +73,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendPriceCommandToScale(String priceParams)
         {
             Messages = "";//最近一次错误信息
-            Returns = 1;//成功失败
+            Returns = ScaleFunctionReturnValue.SUCCESS;//成功失败
             // The price text becomes hex of its character codes, so "12.5" gives "31322E35".
             string HexHexValue = Floatt(priceParams);
             // The payload is framed as 02 (STX), command "15", the price, then 03 (ETX) and CR LF.
@@ -84,7 +84,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public string SendMessage(string Message)
         {
             Messages = "";//最近一次错误信息
-            Returns = 1;//成功失败
+            Returns = ScaleFunctionReturnValue.SUCCESS;//成功失败
             // Message must be an even-length hex string; an odd final character is dropped and a
             // non-hex pair throws.
             byte[] dataOriginalFinal = new byte[Message.Length / 2];
@@ -121,7 +121,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("太航ASC-L-Pos的SendMessage连接Socket状态：", WorkingSocket.Connected.ToString(), null);
                     Messages = "太航ASC-L-Pos的SendMessage连接Socket状态：" + WorkingSocket.Connected.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception Ex)
@@ -130,7 +130,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 Km_ScaleLog.WriteLog("太航ASC-L-Pos的SendMessage111返回值：", oranges, null);
                 Km_ScaleLog.WriteLog("太航ASC-L-Pos的SendMessag222错误情况：", Ex.ToString(), null);
                 Messages = "太航ASC-L-Pos的SendMessage错误情况：" + Ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             finally
             {
@@ -213,7 +213,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     Km_ScaleLog.WriteLog("太航ASC-L-Pos的GetScaleReturnParams错误情况：", Ex.ToString(), null);
                     Km_ScaleLog.WriteLog("太航ASC-L-Pos的vvv错误情况：", Nats, null);
                     Messages = "太航ASC-L-Pos的GetScaleReturnParams错误情况：" + Ex.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             dictParams.Add("IsStable", this.IsStable.ToString());
@@ -233,7 +233,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             Messages = "";//最近一次错误信息
-            Returns = 1;//成功失败
+            Returns = ScaleFunctionReturnValue.SUCCESS;//成功失败
             string Retstr = string.Empty;
             try
             {
@@ -244,7 +244,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("太航ASC-L-Pos", "SendZero ：" + ex.ToString(), null);
                 Messages = "太航ASC-L-Pos的SendZero异常：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             finally { }
         }
@@ -255,7 +255,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string rbuf)
         {
             Messages = "";//最近一次错误信息
-            Returns = 1;//成功失败
+            Returns = ScaleFunctionReturnValue.SUCCESS;//成功失败
             string Retstr = string.Empty;
             try
             {
@@ -274,7 +274,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("太航ASC-L-Pos", "SendTare 异常：" + ex.ToString(), null);
                 Messages = "太航ASC-L-PosSendTare异常:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             finally { }
         }
@@ -285,7 +285,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void CleanTare(string rbuf)
         {
             Messages = "";//最近一次错误信息
-            Returns = 1;//成功失败
+            Returns = ScaleFunctionReturnValue.SUCCESS;//成功失败
             string Retstr = string.Empty;
             try
             {
@@ -297,7 +297,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("太航ASC-L-Pos", "CleanTare ：" + ex.ToString(), null);
                 Messages = "太航ASC-L-PosCleanTare：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             finally { }
         }
@@ -305,12 +305,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";//最近一次错误信息
-            Returns = 1;//成功失败
+            Returns = ScaleFunctionReturnValue.SUCCESS;//成功失败
         }
         public override void Close()
         {
             Messages = "";//最近一次错误信息
-            Returns = 1;//成功失败
+            Returns = ScaleFunctionReturnValue.SUCCESS;//成功失败
             try
             {
                 // SocketConneted is never set to true in this class, so this close branch does not
@@ -325,7 +325,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 Km_ScaleLog.WriteLog("DiBalCS1105的CloseSocket状态：", WorkingSocket.Connected.ToString(), null);
                 Km_ScaleLog.WriteLog("DiBalCS1105的CloseSocket错误情况：", ex.ToString(), null);
                 Messages = "DiBalCS1105的CloseSocket错误情况：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             finally { }
         }

@@ -63,7 +63,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // Reset status first so a stale error from an earlier call is not reported for this
             // read.
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             // 稳定状态
             decimal tareWeight = 0; //皮重
@@ -160,7 +160,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     {
                         structStr = "失败";
                         Messages = "失败";
-                        Returns = -1;
+                        Returns = ScaleFunctionReturnValue.FAILED;
                     }
 
                 }
@@ -172,7 +172,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 string exResult = "GetWeightFromScale 返回取重完整数据：" + structStr + System.Text.Encoding.Default.GetString(buf, 0, buf.Length - 1);
                 Km_ScaleLog.WriteLog("ToledoISmartEvo", exResult);
                 Messages = "ToledoISmartEvo:" + exResult;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
                 //最后一位是结束符,需要去掉
             }
             // Reached on every path, including after an exception, so callers always receive a
@@ -202,7 +202,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void OpenPrinterInit()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 //调用接口
@@ -213,14 +213,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("ToledoISmartEvo", "OpenPrinterInit 返回打印状态：失败");
                     Messages = "ToledoISmartEvoOpenPrinterInit返回打印状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception e)
             {
                 Km_ScaleLog.WriteLog("ToledoISmartEvo", "OpenPrinterInit ：" + e.ToString());
                 Messages = "ToledoISmartEvoOpenPrinterInit:" + e.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -234,7 +234,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ClosePrinter()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 //调用接口
@@ -243,14 +243,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("ToledoISmartEvo", "ClosePrinter 返回打印状态：失败");
                     Messages = "ToledoISmartEvoClosePrinter返回打印状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception e)
             {
                 Km_ScaleLog.WriteLog("ToledoISmartEvo", "ClosePrinter ：" + e.ToString());
                 Messages = "ToledoISmartEvoClosePrinter:" + e.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
         }
@@ -265,7 +265,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendPreTare(string rbuf)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 byte[] buf = new byte[32];
@@ -275,7 +275,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("ToledoISmartEvo", "SendPreTare 返回去皮状态：失败");
                     Messages = "ToledoISmartEvoSendPreTare返回去皮状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
 
             }
@@ -283,7 +283,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("ToledoISmartEvo", "SendPreTare ：" + e.ToString());
                 Messages = "ToledoISmartEvoSendPreTare:" + e.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -297,7 +297,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string rbuf)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 byte[] buf = new byte[32];
@@ -307,7 +307,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("ToledoISmartEvo", "SendTare 返回去皮状态：失败");
                     Messages = "ToledoISmartEvoSendTare返回去皮状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
 
             }
@@ -315,7 +315,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("ToledoISmartEvo", "SendTare ：" + e.ToString());
                 Messages = "ToledoISmartEvoSendTare:" + e.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -329,7 +329,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void CleanTare(string rbuf)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 byte[] buf = new byte[32];
@@ -339,14 +339,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("ToledoISmartEvo", "CleanTare 返回清皮状态：失败");
                     Messages = "ToledoISmartEvoCleanTare返回清皮状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception e)
             {
                 Km_ScaleLog.WriteLog("ToledoISmartEvo", "CleanTare ：" + e.ToString());
                 Messages = "ToledoISmartEvoCleanTare：" + e.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -358,7 +358,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 //调用接口
@@ -367,7 +367,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("ToledoISmartEvo", "SendZero 返回清零状态：失败");
                     Messages = "ToledoISmartEvoSendZero返回清零状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
 
             }
@@ -375,7 +375,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("ToledoISmartEvo", "SendZero ：" + e.ToString());
                 Messages = "ToledoISmartEvoSendZero:" + e.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -388,7 +388,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void OpenCashDrawer()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             // The drawer call runs on a background thread, so this method returns with Returns = 1
             // before the result is known; a later failure changes Messages and Returns only after
             // the caller may already have read them.
@@ -403,14 +403,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     {
                         Km_ScaleLog.WriteLog("ToledoISmartEvo", "OpenCashDrawer 返回钱箱状态：失败");
                         Messages = "ToledoISmartEvoOpenCashDrawer返回钱箱状态：失败";
-                        Returns = -1;
+                        Returns = ScaleFunctionReturnValue.FAILED;
                     }
                 }
                 catch (Exception e)
                 {
                     Km_ScaleLog.WriteLog("ToledoISmartEvo", "OpenCashDrawer ：" + e.ToString());
                     Messages = "ToledoISmartEvoOpenCashDrawer:" + e.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             );
@@ -498,7 +498,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // No port to open, since the library handles the connection; this only resets the
             // status.
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         /// <summary>
@@ -507,7 +507,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         /// <summary>

@@ -74,7 +74,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // A new SerialPort is built from the settings stored by ScaleInit, so ScaleInit
@@ -90,7 +90,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (!this.IsOpened)
                 {
                     Messages = "VivaScale请求打开端口失败：" + this.PortName + this.BaudRate.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 // This is logged whether the open succeeded or not, so the log shows the exact
                 // port settings tried.
@@ -100,7 +100,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("VivaScale的打开串口：", this.IsOpened.ToString() + " 错误:" + ex.ToString(), null);
                 Messages = "VivaScale的打开串口：" + this.IsOpened.ToString() + "错误:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -110,7 +110,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // Close only acts when IsOpened is true. IsOpened is then reread from the port so
@@ -125,7 +125,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("VivaScale的关闭串口：", this.IsOpened.ToString(), null);
                 Messages = "VivaScale的关闭串口：" + this.IsOpened.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -136,12 +136,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("VivaScale的ScaleInit：", "初始参数为空", null);
                 Messages = "VivaScale的ScaleInit：初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             try
@@ -201,7 +201,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("VivaScale", "ScaleInit: " + ex.ToString(), null);
                 Messages = "VivaScale的ScaleInit：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
  
         }
@@ -282,7 +282,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendDataToScale(byte[] buffer)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // While the port is not open, the command is silently dropped and Returns stays 1.
@@ -297,7 +297,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 string SendParams = CharTranslateUtil.BytesToString(buffer);
                 Km_ScaleLog.WriteLog("VivaScale的发送命令状态：", "命令发送失败" + SendParams, null);
                 Messages = "VivaScale的发送命令状态：命令发送失败" + SendParams;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -309,7 +309,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private decimal GetWeight(byte[] resultByte)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             // Keeps the last reported weight when no complete frame is found, so a read with only
             // partial data does not report zero.
             decimal Weight = WeightOut;
@@ -324,7 +324,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 IsZero = false;
                 IsSuttle = false;
                 Messages = "VivaScale的GetWeight.resultByte.ToString电子秤返回数据有问题" + strResult;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
 
             }
             try
@@ -460,7 +460,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("VivaScale的GetWeight:", "电子秤返回数据有问题" + ex.ToString(), null);
                 Messages = "VivaScale的GetWeight:电子秤返回数据有问题" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
                 return 0;
             }
         }
@@ -488,7 +488,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("VivaScale", "GetScaleReturnParams的GetWeight方法，电子秤称重：" + weight.ToString()+ex.Message, null);
                 Messages = "VivaScaleGetScaleReturnParams的GetWeight方法，电子秤称重：" + weight.ToString() +ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             dictParams.Add("IsStable", IsStable.ToString());
             dictParams.Add("IsZero", IsZero.ToString());

@@ -72,7 +72,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (!IsOpened)
@@ -94,12 +94,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     // The failure message includes every port setting and the live IsOpen state so
                     // a wrong port or parity can be seen from the message alone.
                     Messages = "VIVA3111请求打开端口失败：" + this.PortName + " " + this.BaudRate.ToString() + " " + this.MyParity.ToString() + " " + this.DataBits.ToString() + " " + this.StopBits.ToString() + "状态：" + SerialPortCurrentInstance.IsOpen.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 else
                 {
                     Messages = "VIVA3111请求打开端口成功";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
                 Km_ScaleLog.WriteLog("VIVA3111", "请求打开端口状态：" + this.PortName + " " + this.BaudRate.ToString() + " " + this.MyParity.ToString() + " " + this.DataBits.ToString() + " " + this.StopBits.ToString() + "状态：" + SerialPortCurrentInstance.IsOpen.ToString(), null);
             }
@@ -107,7 +107,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("VivaScale", "VIVA3111的打开串口：" + this.IsOpened.ToString() + " 错误:" + ex.ToString(), null);
                 Messages = "VIVA3111的打开串口：" + this.IsOpened.ToString() + " 错误:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -117,7 +117,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (this.IsOpened)
@@ -130,7 +130,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("VIVA3111的关闭串口：", this.IsOpened.ToString(), null);
                 Messages = "VIVA3111的关闭串口：" + this.IsOpened.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -140,12 +140,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("VIVA3111的ScaleInit：", "初始参数为空", null);
                 Messages = "VIVA3111的ScaleInit：初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             try
@@ -205,7 +205,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("VIVA3111", "ScaleInit: " + ex.ToString(), null);
                 Messages = "VIVA3111的ScaleInit：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
         }
@@ -234,7 +234,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendDataToScale(byte[] buffer)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // Commands are dropped without error while the port is closed.
@@ -248,7 +248,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 string SendParams = CharTranslateUtil.BytesToString(buffer);
                 Km_ScaleLog.WriteLog("VIVA3111的发送命令状态：", "命令发送失败" + SendParams, null);
                 Messages = "VIVA3111的发送命令状态：命令发送失败" + SendParams;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -260,7 +260,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private void SerialPortCurrentInstance_DataReceived(object sender, System.IO.Ports.SerialDataReceivedEventArgs e)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // The short wait lets the rest of a frame arrive before ReadExisting, which
@@ -334,7 +334,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("VIVA3111：", "取重异常" + ex.ToString(), null);
                 Messages = "VIVA3111：取重异常" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>

@@ -84,7 +84,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -105,7 +105,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (!IsOpened)
                 {
                     Messages = "VivaScale请求打开端口失败：" + PortName + BaudRate.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
 
                 Km_ScaleLog.WriteLog("VivaScale", "请求打开端口状态：" + PortName + " " + BaudRate.ToString() + " " + MyParity.ToString() + " " + DataBits.ToString() + " " + StopBits.ToString() + "状态：" + SerialPortCurrentInstance.IsOpen.ToString());
@@ -114,7 +114,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("VivaScale的打开串口：", IsOpened.ToString() + " 错误:" + ex.ToString());
                 Messages = "VivaScale的打开串口：" + IsOpened.ToString() + " 错误:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -124,7 +124,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -138,7 +138,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("VivaScale的关闭串口：", IsOpened.ToString());
                 Messages = "VivaScale的关闭串口：" + IsOpened.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -148,7 +148,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             // A null array is reported here but execution continues, so indexing comParams throws
             // and the catch overwrites Messages.
@@ -156,7 +156,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("VivaScale的ScaleInit：", "初始参数为空");
                 Messages = "VivaScale的ScaleInit：初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             try
@@ -208,7 +208,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("VivaScale", "ScaleInit: " + ex.ToString());
                 Messages = "VivaScale的ScaleInit：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary> 
@@ -239,7 +239,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendDataToScale(byte[] buffer)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // Writes are skipped silently while the port is closed, leaving Returns at 1.
@@ -254,7 +254,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 string result = CharTranslateUtil.BytesToString(buffer);
                 Km_ScaleLog.WriteLog("VivaScale的发送命令状态：", "命令发送失败" + result);
                 Messages = "VivaScale的发送命令状态：命令发送失败" + result;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -266,7 +266,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private void SerialPortCurrentInstance_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -358,7 +358,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("VivaScale：", "取重异常" + ex.ToString());
                 Messages = "VivaScale：取重异常" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 

@@ -85,7 +85,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (!IsOpened)
@@ -103,7 +103,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (!IsOpened)
                 {
                     Messages = "VivaScale_ACS_SY_DingZhi请求打开端口失败：" + PortName + " " + BaudRate + " " + MyParity + " " + DataBits + " " + StopBits + "状态：" + SerialPortCurrentInstance.IsOpen;
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
 
                 Km_ScaleLog.WriteLog("VivaScale_ACS_SY_DingZhi", "请求打开端口状态：" + PortName + " " + BaudRate + " " + MyParity + " " + DataBits + " " + StopBits + "状态：" + SerialPortCurrentInstance.IsOpen);
@@ -112,7 +112,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("VivaScale_ACS_SY_DingZhi", "打开串口：" + IsOpened + " 错误:" + ex.ToString());
                 Messages = "VivaScale_ACS_SY_DingZhi的打开串口：" + IsOpened + " 错误:" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -120,7 +120,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (IsOpened)
@@ -134,7 +134,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("VivaScale_ACS_SY_DingZhi的关闭串口：", IsOpened.ToString());
                 Messages = "VivaScale_ACS_SY_DingZhi的关闭串口：" + IsOpened;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -142,12 +142,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("VivaScale_ACS_SY_DingZhi的ScaleInit：", "初始参数为空");
                 Messages = "VivaScale_ACS_SY_DingZhi的ScaleInit：初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             try
@@ -187,7 +187,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("VivaScale_ACS_SY_DingZhi", "ScaleInit: " + ex.ToString());
                 Messages = "VivaScale_ACS_SY_DingZhi的ScaleInit：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
 
@@ -215,7 +215,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendDataToScale(byte[] buffer)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // When the port is not open nothing is written, yet Returns stays 1, so callers
@@ -230,7 +230,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 String str = CharTranslateUtil.BytesToString(buffer);
                 Km_ScaleLog.WriteLog("VivaScale_ACS_SY_DingZhi的发送命令状态：", "命令发送失败" + str);
                 Messages = "VivaScale_ACS_SY_DingZhi的发送命令状态：命令发送失败" + str;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -242,7 +242,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         void SerialPortCurrentInstance_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -322,7 +322,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("VivaScale_ACS_SY_DingZhi：", "取重异常" + ex.ToString());
                 Messages = "VivaScale_ACS_SY_DingZhi：取重异常" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>

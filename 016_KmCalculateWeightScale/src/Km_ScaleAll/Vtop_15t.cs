@@ -92,7 +92,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -104,7 +104,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     if (!IsOpened)
                     {
                             Messages = "维拓Vtop_15t请求打开端口失败：" + IsOpened.ToString() + PortName + BaudRate.ToString();
-                            Returns = -1;
+                            Returns = ScaleFunctionReturnValue.FAILED;
                     }
                         
                     Km_ScaleLog.WriteLog("维拓Vtop_15t", "请求打开端口状态：" + IsOpened.ToString() + PortName + BaudRate.ToString());
@@ -114,7 +114,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("维拓Vtop_15t", "请求打开端口状态问题：" + IsOpened.ToString() + ex.Message);
                 Messages = "维拓Vtop_15t请求打开端口状态问题：" + IsOpened.ToString() + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -125,7 +125,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -143,7 +143,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("维拓Vtop_15t", "请求关闭端口状态问题：" + IsOpened.ToString() + ex.Message);
                 Messages = "维拓Vtop_15t请求关闭端口状态问题：" + IsOpened.ToString() + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -154,7 +154,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<string, string> dictParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             dictParams = new Dictionary<string, string>();
             string errorString = "";
@@ -204,7 +204,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 else
                 {
                     Messages = "维拓Vtop_15t" + "GetWeightFromScale 返回取重数据为空";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception ex)
@@ -214,7 +214,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 Km_ScaleLog.WriteLog("维拓Vtop_15t", str);
                 
                 Messages = "维拓Vtop_15t" + str;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             // On a parse failure the last good weight is still reported.
@@ -240,7 +240,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -249,7 +249,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             catch (Exception e)
             {
                 Messages = "唯拓-Vtop-15t清零异常:" + e.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
         }
@@ -261,7 +261,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string rbuf)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 __udeTare();
@@ -269,7 +269,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             catch (Exception e)
             {
                 Messages = "唯拓-Vtop-15t去皮异常:" + e.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         #endregion

@@ -100,12 +100,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("沃立青松柏智能电子秤初始化：", "初始参数为空");
                 Messages = "沃立青松柏智能电子秤初始化：初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             try
             {
@@ -115,13 +115,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 DataBits = Convert.ToInt32(comParams[1].ToString());
                 PortName = Convert.ToString(comParams[2].ToString());
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("WL_QSB", "ScaleInit: " + ex.ToString());
                 Messages = "沃立青松柏智能电子秤初始化错误：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -158,7 +158,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (!IsOpen)
@@ -170,12 +170,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     if (this.IsOpen)
                     {
                         Messages = "";
-                        Returns = 1;
+                        Returns = ScaleFunctionReturnValue.SUCCESS;
                     }
                     else
                     {
                         Messages = "WL_QSB 请求打开端口失败,状态：" + IsOpen.ToString() + PortName + BaudRate.ToString();
-                        Returns = -1;
+                        Returns = ScaleFunctionReturnValue.FAILED;
                     }
                 }
             }
@@ -183,7 +183,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("WL_QSB", "打开端口失败：" + IsOpen.ToString() + ex.Message);
                 Messages = "WL_QSB打开端口失败:" + IsOpen.ToString() + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -193,7 +193,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (IsOpen)
@@ -205,12 +205,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         IsOpen = false;
                         Km_ScaleLog.WriteLog("WL_QSB", "Close关闭成功");
                         Messages = "";
-                        Returns = 1;
+                        Returns = ScaleFunctionReturnValue.SUCCESS;
                     }
                     else
                     {
                         Messages = "WL_QSB关闭端口失败!";
-                        Returns = -1;
+                        Returns = ScaleFunctionReturnValue.FAILED;
                     }
                 }
             }
@@ -218,7 +218,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("WL_QSB", "关闭端口失败：" + IsOpen.ToString() + ex.Message);
                 Messages = "WL_QSB关闭端口失败：" + IsOpen.ToString() + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -229,7 +229,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<string, string> dictParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             decimal decimalTareWeight = 0;
             decimal decimalWeight = 0;
             bool IsStable = false;
@@ -248,14 +248,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("WL_QSB", "__GetWeightEx取重返回结果失败！");
                     Messages = "沃立青松柏智能电子秤取重失败！";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 string[] strResults = resultBytes.Split(',');
                 if (strResults.Length != 5)
                 {
                     Km_ScaleLog.WriteLog("WL_QSB", "__GetWeightEx取重返回结果不正确:" + resultBytes.ToString());
                     Messages = "沃立青松柏智能电子秤返回结果不正确！";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 // strResults[3] is never read.
                 string OptCode1 = strResults[0];//操作码1
@@ -300,7 +300,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 string ExceptionString = "GetWeightFromScale 返回取重完整数据异常：" + ex.Message.ToString();
                 Km_ScaleLog.WriteLog("WL_QSB", ExceptionString);
                 Messages = ExceptionString;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             // The weight and the dictionary are filled even after an exception, carrying whatever
             // was parsed before it (0 if the weight never parsed).
@@ -323,7 +323,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // Zeroing goes through __uCleart. Any return other than 1 is reported as a
@@ -331,19 +331,19 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if(__uCleart()==1)
                 {
                     Messages = "清零成功";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
                 else
                 {
                     Messages = "调用SendZero失败!";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("WL_QSB 调用SendZero异常：", ex.Message.ToString());
                 Messages = "WL_QSB 调用SendZero异常：" + ex.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -354,26 +354,26 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string rbuf)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // Any __udeTare return other than 1 is reported as a failure.
                 if(__udeTare() == 1)
                 {
                     Messages = "去皮成功";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
                 else
                 {
                     Messages = "调用SendTare失败!";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("WL_QSB 调用SendZero异常：", ex.Message.ToString());
                 Messages = "WL_QSB 调用SendZero异常：" + ex.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 

@@ -103,7 +103,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<string, string> dictParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             decimal VTareWeight = 0;//皮重
             decimal VWeight = 0;//毛重
             bool IsStable = false;
@@ -184,7 +184,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                             returnValues = 0;
                             WeightInfo = "失败";
                             this.Messages = "WintecAnyPos取重返回失败！";
-                            Returns = -1;
+                            Returns = ScaleFunctionReturnValue.FAILED;
                         }
                     }
                 }
@@ -197,7 +197,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 string logInfo = "GetWeightFromScale 返回取重完整数据：" + WeightInfo + Encoding.Default.GetString(str, 0, str.Length - 1);
                 Km_ScaleLog.WriteLog("WintecAnyPos", logInfo, null);
                 this.Messages = "WintecAnyPos" + logInfo;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             // WeightOut is always set, even after a failure, in which case it is 0.
             this.WeightOut = VWeight;//返回计算好值
@@ -220,21 +220,21 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             this.Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (send_zero() != 240)
                 {
                     Km_ScaleLog.WriteLog("WintecAnyPos", "SendZero 返回清零状态：失败", null);
                     this.Messages = "WintecAnyPosSendZero返回清零状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception e)
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos", "SendZero ：" + e.ToString(), null);
                 this.Messages = "WintecAnyPosSendZero:" + e.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
         }
@@ -245,21 +245,21 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string rbuf)
         {
             this.Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (send_tare(rbuf) != 240)
                 {
                     Km_ScaleLog.WriteLog("WintecAnyPos", "SendTare 返回去皮状态：失败", null);
                     this.Messages = "WintecAnyPosSendTare返回去皮状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception e)
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos", "SendTare ：" + e.ToString(), null);
                 this.Messages = "WintecAnyPosSendTare:" + e.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -269,7 +269,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void CleanTare(string rbuf)
         {
             this.Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // This calls send_tare with the caller's rbuf, the same native call SendTare
@@ -278,14 +278,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("WintecAnyPos", "CleanTare 返回清皮状态：失败", null);
                     this.Messages = "WintecAnyPosCleanTare 返回清皮状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception e)
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos", "CleanTare ：" + e.ToString(), null);
                 this.Messages = "WintecAnyPosCleanTare:" + e.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -295,7 +295,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void OpenPrinterInit()
         {
             this.Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -303,14 +303,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("WintecAnyPos", "OpenPrinterInit 返回打印状态：失败", null);
                     this.Messages = "WintecAnyPosOpenPrinterInit 返回打印状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception e)
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos", "OpenPrinterInit ：" + e.ToString(), null);
                 this.Messages = "WintecAnyPosOpenPrinterInit:" + e.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -320,21 +320,21 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ClosePrinter()
         {
             this.Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (ClosePrinterEx() != 240)
                 {
                     Km_ScaleLog.WriteLog("WintecAnyPos", "ClosePrinter 返回打印状态：失败", null);
                     this.Messages = "WintecAnyPosClosePrinter 返回打印状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception e)
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos", "ClosePrinter ：" + e.ToString(), null);
                 this.Messages = "WintecAnyPosClosePrinter:" + e.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -410,7 +410,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         {
             // This model needs no port handling, so Open and Close only reset the status fields.
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         /// <summary>
@@ -419,7 +419,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
         }
     }
 }

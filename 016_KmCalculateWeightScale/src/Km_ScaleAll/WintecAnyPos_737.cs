@@ -80,7 +80,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // Open does nothing once IsOpened is set, so calling it twice does not reopen the
@@ -130,7 +130,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     if (!state)
                     {
                         Messages = "中科英泰-PC秤-S373请求打开端口失败：" + p.ToString() + this.BaudRate;
-                        Returns = -1;
+                        Returns = ScaleFunctionReturnValue.FAILED;
                     }
                     Km_ScaleLog.WriteLog(String.Format("\n请求打开端口：{0}", state), "", null);
                 }
@@ -139,7 +139,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("\n请求打开端口过程出错。\n错误原因：" + j.Message, "", null);
                 Messages = "中科英泰-PC秤-S373请求打开端口过程出错：" + j.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -150,7 +150,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (IsOpened)
@@ -164,7 +164,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("\n请求关闭端口过程出错。\n错误原因：" + f.Message, "", null);
                 Messages = "中科英泰-PC秤-S373请求关闭端口过程出错：" + f.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -176,7 +176,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<string, string> dictParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             decimal VTareWeight = 0;//皮重
             decimal VWeight = 0;//毛重
             bool IsStable = false;
@@ -206,7 +206,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         // the outer catch takes over.
                         Km_ScaleLog.WriteLog("取重异常，返回结果长度与预期不符:  " + weightText.Length, "", null);
                         this.Messages = "取重异常，返回结果与预期不符:" + weightText;
-                        Returns = -1;
+                        Returns = ScaleFunctionReturnValue.FAILED;
                     }
                     else if (weightText.Contains("OL"))
                     {
@@ -270,7 +270,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     {
                         Km_ScaleLog.WriteLog("取重异常，返回结果长度与预期不符:  " + weightText.Length, "", null);
                         this.Messages = "取重异常，返回结果与预期不符:" + weightText;
-                        Returns = -1;
+                        Returns = ScaleFunctionReturnValue.FAILED;
                     }
                     else if (weightText.Contains("OL"))
                     {
@@ -319,7 +319,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 logStr = "异常:" + ex.Message.ToString();
                 Km_ScaleLog.WriteLog("WintecAnyPos_737", logStr, null);
                 this.Messages = "WintecAnyPos_737" + logStr;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             this.WeightOut = VWeight;//返回计算好值
 
@@ -343,21 +343,21 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             this.Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (send_zero() != 240)
                 {
                     Km_ScaleLog.WriteLog("WintecAnyPos_737", "SendZero 返回清零状态：失败", null);
                     this.Messages = "WintecAnyPos_737SendZero返回清零状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception e)
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos_737", "SendZero ：" + e.ToString(), null);
                 this.Messages = "WintecAnyPos_737SendZero：" + e.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
         }
@@ -368,21 +368,21 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string rbuf)
         {
             this.Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (send_tare(rbuf) != 240)
                 {
                     Km_ScaleLog.WriteLog("WintecAnyPos_737", "SendTare 返回去皮状态：失败", null);
                     this.Messages = "WintecAnyPos_737SendTare返回去皮状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception e)
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos_737", "SendTare ：" + e.ToString(), null);
                 this.Messages = "WintecAnyPos_737SendTare：" + e.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -392,7 +392,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void CleanTare(string rbuf)
         {
             this.Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // The caller's rbuf is ignored. clear_tare is always sent "0.000".
@@ -400,14 +400,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("WintecAnyPos_737", "CleanTare 返回清皮状态：失败", null);
                     this.Messages = "WintecAnyPos_737CleanTare返回清皮状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception e)
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos_737", "CleanTare ：" + e.ToString(), null);
                 this.Messages = "WintecAnyPos_737CleanTare：" + e.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -476,7 +476,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void OpenCashDrawer()
         {
             this.Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -484,14 +484,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("WintecAnyPos_737", "OpenCashDrawer 返回钱箱状态：失败", null);
                     this.Messages = "WintecAnyPos_737OpenCashDrawer返回钱箱状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception e)
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos_737", "OpenCashDrawer ：" + e.ToString(), null);
                 this.Messages = "WintecAnyPos_737OpenCashDrawer：" + e.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
     }

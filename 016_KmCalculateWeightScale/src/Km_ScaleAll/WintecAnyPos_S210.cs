@@ -133,14 +133,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(String[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             // A null array is only logged here. The indexing that follows throws, and the catch
             // reports -1.
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos_S210的ScaleInit：", "初始参数为空");
                 Messages = "WintecAnyPos_S210的ScaleInit：初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             try
             {
@@ -150,13 +150,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 DataBits = Convert.ToInt32(comParams[1].ToString());
                 PortName = Convert.ToString(comParams[2].ToString());
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }//try
             catch (Exception e)
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos_S210", "ScaleInit: " + e.ToString());
                 Messages = "WintecAnyPos_S210的ScaleInit：" + e.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         } // ScaleInit()
 
@@ -166,7 +166,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (!isOpen)
@@ -187,7 +187,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     if (!isOpen)
                     {
                         Messages = "WintecAnyPos_S210请求打开端口失败：" + PortName + BaudRate.ToString();
-                        Returns = -1;
+                        Returns = ScaleFunctionReturnValue.FAILED;
                     }
                 }
             }
@@ -195,7 +195,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos_S210", "请求打开端口状态异常：" + isOpen.ToString() + ex.Message);
                 Messages = "WintecAnyPos_S210请求打开端口状态异常：" + isOpen.ToString() + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }// Open()
 
@@ -205,7 +205,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             Km_ScaleLog.WriteLog("WintecAnyPos_S210", "CloseBegin");
             try
             {
@@ -216,7 +216,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     isOpen = false;
                     Km_ScaleLog.WriteLog("WintecAnyPos_S210", "Close关闭成功");
                     Messages = "WintecAnyPos_S210请求关闭端口成功";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch (Exception ex)
@@ -224,7 +224,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 MessageOut = MessageOut + "\n请求关闭端口过程出错。\n错误原因：" + ex.Message;
                 Km_ScaleLog.WriteLog("WintecAnyPos_S210", "请求关闭端口异常" + ex.Message);
                 Messages = "WintecAnyPos_S210请求关闭端口异常：" + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             Km_ScaleLog.WriteLog("WintecAnyPos_S210", "CloseEnd");
         } // Close()
@@ -235,7 +235,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<String, String> dictParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             // MessageOut is cleared on each poll, so a close error stored earlier is not reported
             // as ErrorMessage.
             MessageOut = "";
@@ -313,7 +313,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     else
                     {
                         Messages = "WintecAnyPos_S210称重错误:未读取到数据";
-                        Returns = -1;
+                        Returns = ScaleFunctionReturnValue.FAILED;
                         isFunctLoop = false;
                     }
                 }
@@ -322,7 +322,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Messages = "WintecAnyPos_S210称重错误:" + ex.Message;
                 Km_ScaleLog.WriteLog("WintecAnyPos_S210", "GetWeightFromScale的GetWeight方法，电子秤称重：" + weightStr + ex.Message);
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             //返回参数包装
@@ -344,7 +344,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string rbuf)//电子秤去皮操作，传入命令（通用命令：TC(无调试)，RT(有调试)）
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // An empty string is passed on each call, and the library's return code is
@@ -352,12 +352,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // holds for pre-tare and zero below.
                 send_tare_zk("");
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Messages = "WintecAnyPos_S210去皮异常:" + ex.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -367,17 +367,17 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendPreTare(string rbuf)//电子秤预去皮操作，传入命令（通用命令：TC(无调试)，RT(有调试)）
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 send_tare_prezk("");
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Messages = "WintecAnyPos_S210去皮异常:" + ex.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -386,17 +386,17 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 send_zero_zk();
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Messages = "WintecAnyPos_S210清零异常:" + ex.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
         }

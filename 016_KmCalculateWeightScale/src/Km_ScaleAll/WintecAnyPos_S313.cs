@@ -42,12 +42,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ScaleInit(string[] comParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             if (comParams == null)
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos_S313的ScaleInit：", "初始参数为空");
                 Messages = "WintecAnyPos_S313的ScaleInit：初始参数为空";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             try
             {
@@ -101,13 +101,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         break;
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos_S313", "ScaleInit: " + ex.ToString());
                 Messages = "WintecAnyPos_S313的ScaleInit异常：" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -133,7 +133,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos_S313", "GetScaleReturnParams的GetWeight方法，电子秤称重：" + weight + ex.Message);
                 Messages = "WintecAnyPos_S313GetScaleReturnParams的GetWeight方法，电子秤称重：" + weight + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             dictParams.Add("IsStable", this.IsStable.ToString());
@@ -163,7 +163,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendDataToScale(byte[] buffer)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (IsOpened)
@@ -171,7 +171,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     SerialPortCurrentInstance.Write(buffer, 0, buffer.Length);
                 }
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch
             {
@@ -179,7 +179,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // show the command bytes.
                 Km_ScaleLog.WriteLog("WintecAnyPos_S313的发送命令状态：", "命令发送失败" + buffer?.ToString());
                 Messages = "WintecAnyPos_S313的发送命令状态：命令发送失败" + buffer?.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -189,7 +189,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             string sBuffer = "ZERO\r\n";
             try
             {
@@ -201,7 +201,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos_S313调用SendZero异常：", ex.Message.ToString());
                 Messages = "WintecAnyPos_S313调用SendZero异常：" + ex.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -214,7 +214,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string rbuf)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             string sBuffer = "TARE\r\n";
             try
             {
@@ -224,7 +224,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos_S313调用SendTare异常：", ex.Message.ToString());
                 Messages = "WintecAnyPos_S313调用SendTare异常：" + ex.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -237,7 +237,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (!IsOpened)
@@ -250,7 +250,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (!IsOpened)
                 {
                     Messages = "WintecAnyPos_S313打开端口失败！" + IsOpened;
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
                 Km_ScaleLog.WriteLog("WintecAnyPos_S313", "请求打开端口状态：" + IsOpened + " " + PortName + " " + BaudRate + " " + MyParity + " " + DataBits + " " + StopBits);
             }
@@ -258,7 +258,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos_S313", "Open打开异常：" + ex.Message);
                 Messages = "WintecAnyPos_S313Open打开异常:" + ex.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -268,7 +268,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (IsOpened)
@@ -280,14 +280,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (IsOpened)
                 {
                     Messages = "WintecAnyPos_S313的关闭串口失败！" + IsOpened;
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos_S313的关闭串口：", IsOpened.ToString());
                 Messages = "WintecAnyPos_S313的关闭串口异常：" + IsOpened;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -299,7 +299,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private decimal GetWeight(byte[] resultByte)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             decimal resultReturn = 0;
             decimal weight;
             string weightStr;
@@ -313,7 +313,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 IsZero = false;
                 IsSuttle = false;
                 Messages = "WintecAnyPos_S313的GetWeight.resultByte.ToString电子秤返回数据有问题" + r_buffer;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             try
@@ -386,7 +386,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos_S313的GetWeight:", "电子秤返回数据有问题" + ex.ToString());
                 Messages = "WintecAnyPos_S313的GetWeight:电子秤返回数据有问题" + ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
                 return 0;
             }
         }

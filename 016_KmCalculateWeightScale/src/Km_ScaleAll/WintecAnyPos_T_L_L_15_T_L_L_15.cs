@@ -148,7 +148,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // Reset first, so a read that ends without an exception reports success even if the
             // reply did not parse.
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             // Tare is never read from this scale, so TareWeight is always reported as 0.000.
             decimal outTareWeight = 0.0000M, outWeight = 0.0000M;
             bool IsStable = false, IsZero = false, IsSuttle = false, IsOverLoad = false, IsBelowLoad = false;
@@ -249,7 +249,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 Km_ScaleLog.WriteLog("WintecAnyPos_T_L_L_15", Str);
 
                 Messages = "WintecAnyPos_T_L_L_15" + Str;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
             // WeightOut is set on every path, so a failed read publishes 0.
@@ -280,7 +280,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // The DLL call returns 240 (0xF0) on success; any other value is a failure.
@@ -288,14 +288,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("WintecAnyPos_T_L_L_15_T_L_L_15", "SendZero 返回清零状态：失败");
                     Messages = "WintecAnyPos_T_L_L_15_T_L_L_15SendZero返回清零状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception Ex)
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos_T_L_L_15_T_L_L_15", "SendZero ：" + Ex.ToString());
                 Messages = "WintecAnyPos_T_L_L_15_T_L_L_15" + "SendZero：" + Ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -308,7 +308,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(String rbuf)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // rbuf is ignored. The tare command takes no value, and it is always a tare at the
@@ -317,14 +317,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("WintecAnyPos_T_L_L_15_T_L_L_15", "SendTare 返回去皮状态：失败");
                     Messages = "WintecAnyPos_T_L_L_15_T_L_L_15SendTare返回去皮状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception Ex)
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos_T_L_L_15_T_L_L_15", "SendTare ：" + Ex.ToString());
                 Messages = "WintecAnyPos_T_L_L_15_T_L_L_15" + "SendTare：" + Ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -337,7 +337,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void CleanTare(String rbuf)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // CleanTare calls the same Send_Tare as SendTare, so clearing depends on the scale
@@ -346,14 +346,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("WintecAnyPos_T_L_L_15_T_L_L_15", "CleanTare 返回清皮状态：失败");
                     Messages = "WintecAnyPos_T_L_L_15_T_L_L_15CleanTare返回清皮状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception Ex)
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos_T_L_L_15_T_L_L_15", "CleanTare ：" + Ex.ToString());
                 Messages = "WintecAnyPos_T_L_L_15_T_L_L_15" + "CleanTare：" + Ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         #region 国双打印机相关功能
@@ -365,7 +365,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void OpenPrinterInit()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // The port and settings are fixed at COM4, 115200 baud, 8N1, as the ScaleTip says.
@@ -383,14 +383,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("WintecAnyPos_T_L_L_15_T_L_L_15", "OpenPrinterInit 返回打印状态：失败");
                     Messages = "WintecAnyPos_T_L_L_15_T_L_L_15OpenPrinterInit 返回打印状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception Ex)
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos_T_L_L_15_T_L_L_15", "OpenPrinterInit ：" + Ex.ToString());
                 Messages = "WintecAnyPos_T_L_L_15_T_L_L_15" + "OpenPrinterInit：" + Ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -402,7 +402,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ClosePrinter()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // This throws NullReferenceException, which is caught, if OpenPrinterInit was
@@ -416,7 +416,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos_T_L_L_15_T_L_L_15", "ClosePrinter ：" + Ex.ToString());
                 Messages = "WintecAnyPos_T_L_L_15_T_L_L_15" + "ClosePrinter：" + Ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -431,7 +431,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // A missing "PrintXmlName" key, an unreadable file or a closed port is caught and
             // reported through Messages and Returns.
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
             byte[] WriteBuffer;
@@ -481,7 +481,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos_T_L_L_15_T_L_L_15", "Print ：" + Ex.ToString());
                 Messages = "WintecAnyPos_T_L_L_15_T_L_L_15" + "Print：" + Ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -494,7 +494,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void OpenCashDrawer()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // This DLL's cash-drawer call counts 1 as success, unlike 240 for zero and tare.
@@ -502,14 +502,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("WintecAnyPos_T_L_L_15_T_L_L_15", "OpenCashDrawer 返回钱箱状态：失败");
                     Messages = "WintecAnyPos_T_L_L_15_T_L_L_15OpenCashDrawer 返回钱箱状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception Ex)
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos_T_L_L_15_T_L_L_15", "OpenCashDrawer ：" + Ex.ToString());
                 Messages = "WintecAnyPos_T_L_L_15_T_L_L_15" + "OpenCashDrawer：" + Ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         #endregion
@@ -524,7 +524,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // Open and Close only reset the status. The DLL needs no session, and the printer port
             // is opened and closed by OpenPrinterInit and ClosePrinter.
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
 
@@ -534,7 +534,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
         }
     }
 }

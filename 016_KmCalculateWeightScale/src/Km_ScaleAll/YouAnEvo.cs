@@ -212,7 +212,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void GetScaleReturnParams(out Dictionary<string, string> dictParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             // Weight and tare stay 0 unless the DLL returns 240, so on overload or level faults
             // the host sees 0 with the matching flag set.
             decimal outTareWeight = 0.0000M, outWeight = 0.0000M;
@@ -302,7 +302,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                             {
                                 outmsg = "失败";
                                 Messages = "YouAnEvo取重失败";
-                                Returns = -1;
+                                Returns = ScaleFunctionReturnValue.FAILED;
                                 break;
                             }
 
@@ -319,7 +319,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 Km_ScaleLog.WriteLog("YouAnEvo", Str);
 
                 Messages = "YouAnEvo" + Str;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             Km_ScaleLog.WriteLog("YouAnEvo解析成功返回数据：" + outWeight.ToString(), "");
 
@@ -344,7 +344,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         /// <summary>
@@ -353,7 +353,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         /// <summary>
@@ -364,7 +364,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void OpenPrinterInit()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // The DLL opens the printer port itself: 0xF0 means success and 0x90 means
@@ -373,14 +373,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("YouAnEvo", "OpenPrinterInit 返回打印状态：失败");
                     Messages = "YouAnEvoOpenPrinterInit 返回打印状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception Ex)
             {
                 Km_ScaleLog.WriteLog("YouAnEvo", "OpenPrinterInit ：" + Ex.ToString());
                 Messages = "YouAnEvoOpenPrinterInit:" + Ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -392,21 +392,21 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void ClosePrinter()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (ClosePrinterEx() != 240)
                 {
                     Km_ScaleLog.WriteLog("YouAnEvo", "ClosePrinter 返回打印状态：失败");
                     Messages = "YouAnEvoClosePrinter 返回打印状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception Ex)
             {
                 Km_ScaleLog.WriteLog("YouAnEvo", "ClosePrinter ：" + Ex.ToString());
                 Messages = "YouAnEvoClosePrinter:" + Ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -419,7 +419,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendPreTare(String rbuf)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -429,14 +429,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("YouAnEvo", "SendPreTare 返回去皮状态：失败");
                     Messages = "YouAnEvoSendPreTare 返回去皮状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception Ex)
             {
                 Km_ScaleLog.WriteLog("YouAnEvo", "SendPreTare ：" + Ex.ToString());
                 Messages = "YouAnEvoSendPreTare:" + Ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -449,7 +449,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(String rbuf)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // This takes the same 9-byte ASCII argument as SendPreTare and sets the tare shown
@@ -458,14 +458,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("YouAnEvo", "SendTare 返回去皮状态：失败");
                     Messages = "YouAnEvoSendTare返回去皮状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception Ex)
             {
                 Km_ScaleLog.WriteLog("YouAnEvo", "SendTare ：" + Ex.ToString());
                 Messages = "YouAnEvoSendTare:" + Ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -478,7 +478,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void CleanTare(String rbuf)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // This clears the tare. rbuf must again be 9 ASCII bytes.
@@ -486,14 +486,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("YouAnEvo", "CleanTare 返回清皮状态：失败");
                     Messages = "YouAnEvoCleanTare返回清皮状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception Ex)
             {
                 Km_ScaleLog.WriteLog("YouAnEvo", "CleanTare ：" + Ex.ToString());
                 Messages = "YouAnEvoCleanTare:" + Ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -506,21 +506,21 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (send_zero() != 240)
                 {
                     Km_ScaleLog.WriteLog("YouAnEvo", "SendZero 返回清零状态：失败");
                     Messages = "YouAnEvoSendZero返回清零状态：失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception Ex)
             {
                 Km_ScaleLog.WriteLog("YouAnEvo", "SendZero ：" + Ex.ToString());
                 Messages = "YouAnEvoSendZero:" + Ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -533,7 +533,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void OpenCashDrawer()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             // The drawer is opened on a new thread, so this method returns with Returns = 1 at
             // once. A failure sets Messages and Returns later on that thread, possibly after the
             // host has already read them.
@@ -545,14 +545,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     {
                         Km_ScaleLog.WriteLog("YouAnEvo", "OpenCashDrawer 返回钱箱状态：失败");
                         Messages = "YouAnEvoOpenCashDrawer返回钱箱状态：失败";
-                        Returns = -1;
+                        Returns = ScaleFunctionReturnValue.FAILED;
                     }
                 }
                 catch (Exception Ex)
                 {
                     Km_ScaleLog.WriteLog("YouAnEvo", "OpenCashDrawer ：" + Ex.ToString());
                     Messages = "YouAnEvoOpenCashDrawer:" + Ex.ToString();
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }).Start();
         }
@@ -569,7 +569,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // throws; that, an unreadable file or a failing print call is caught and reported
             // through Messages and Returns.
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
             int iWidth = int.Parse(printParams["charWidth"].ToString());
@@ -627,7 +627,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("YouAnEvo", "Print ：" + Ex.ToString());
                 Messages = "YouAnEvoPrint:" + Ex.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
     }

@@ -90,7 +90,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // Every command starts by resetting Messages to empty and Returns to 1, so callers see
             // only the outcome of the latest call; -1 marks failure.
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -106,7 +106,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("智崎发送命令状态：", "命令发送失败" + buffer?.ToString(), null);
                 Messages = "智崎发送命令状态：命令发送失败" + buffer?.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
         }
@@ -120,7 +120,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
 
             try
             {
@@ -136,14 +136,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 {
                     Km_ScaleLog.WriteLog("端口打开失败", "", null);
                     Messages = "端口打开失败";
-                    Returns = -1;
+                    Returns = ScaleFunctionReturnValue.FAILED;
                 }
             }
             catch (Exception ex)
             {
                 Km_ScaleLog.WriteLog("端口打开异常：" + ex.Message.ToString(), "", null);
                 Messages = "端口打开异常：" + ex.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
 
         }
@@ -156,7 +156,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (IsOpened)
@@ -170,7 +170,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("智崎关闭端口", IsOpened.ToString(), null);
                 Messages = "智崎关闭端口：" + IsOpened.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         #endregion
@@ -181,7 +181,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (IsOpened)
@@ -192,7 +192,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     {
                         Km_ScaleLog.WriteLog("置零失败", "", null);
                         Messages = "置零失败";
-                        Returns = -1;
+                        Returns = ScaleFunctionReturnValue.FAILED;
                     }
                     else { }
                 }
@@ -203,7 +203,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("置零失败", "", null);
                 Messages = "置零失败";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         #endregion
@@ -215,7 +215,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string rbuf)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (IsOpened)
@@ -225,7 +225,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     if (EB_SetNetWeight())
                     {
                         Messages = "去皮失败！";
-                        Returns = -1;
+                        Returns = ScaleFunctionReturnValue.FAILED;
                     }
                     else { }
                 }
@@ -235,7 +235,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("ZhiQi_PC失败：" + ex.Message, "去皮", null);
                 Messages = "ZhiQi_PC的去皮失败";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -249,7 +249,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         private decimal GetWeight(string resultByte)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             decimal tmp = 0;
             try
             {
@@ -280,7 +280,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 System.Threading.Thread.Sleep(100);
                 Km_ScaleLog.WriteLog("获取值：" + tmp.ToString() + "错误：" + ex.Message.ToString(), "", null);
                 Messages = "获取值：" + tmp.ToString() + "错误：" + ex.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
                 return WeightOut;
             }
             return tmp;

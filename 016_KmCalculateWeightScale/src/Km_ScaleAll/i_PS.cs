@@ -98,12 +98,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         {
             // Status is reset on entry so an error from an earlier call is not reported again.
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             if (comParams == null)
             {
               Km_ScaleLog.WriteLog("i_PS的ScaleInit：","初始参数为空",null);
               Messages = "i_PS的ScaleInit：初始参数为空";
-              Returns = -1;
+              Returns = ScaleFunctionReturnValue.FAILED;
             }
             try
             {
@@ -113,13 +113,13 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 DataBits = Convert.ToInt32(comParams[1].ToString());
                 PortName = Convert.ToString(comParams[2].ToString());
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception E)
             {
                 Km_ScaleLog.WriteLog("i_PS", "ScaleInit: " + E.ToString(),null);
                 Messages = "i_PS的ScaleInit：" + E.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -129,7 +129,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Open()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 if (isOpen == false)
@@ -144,12 +144,12 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                        if (isOpen ==false)
                        {
                            Messages = "i_PS请求打开端口失败：" + PortName + BaudRate.ToString();
-                           Returns = -1;
+                           Returns = ScaleFunctionReturnValue.FAILED;
                        }
                        else
                        {
                            Messages = "i_PS请求打开端口成功：" + PortName + BaudRate.ToString();
-                           Returns = 1;
+                           Returns = ScaleFunctionReturnValue.SUCCESS;
                        }
                     
                 }
@@ -158,7 +158,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Km_ScaleLog.WriteLog("i_PS", "请求打开端口状态异常：" + isOpen.ToString() + E.Message,null);
                 Messages = "i_PS请求打开端口状态异常：" + isOpen.ToString() + E.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -168,7 +168,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void Close()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             Km_ScaleLog.WriteLog("i_PS", "CloseBegin", null);
             try
             {
@@ -182,7 +182,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     isOpen = false;
                     Km_ScaleLog.WriteLog("i_PS", "Close关闭成功", null);
                     Messages = "i_PS请求关闭端口成功";
-                    Returns = 1;
+                    Returns = ScaleFunctionReturnValue.SUCCESS;
                 }
             }
             catch (Exception E)
@@ -190,7 +190,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 MessageOut = MessageOut + "\n请求关闭端口过程出错。\n错误原因：" + E.Message;
                 Km_ScaleLog.WriteLog("i_PS", "请求关闭端口异常" + E.Message, null);
                 Messages = "i_PS请求关闭端口异常：" + E.Message;
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
             Km_ScaleLog.WriteLog("i_PS", "CloseEnd", null);
         }
@@ -202,7 +202,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override  void GetScaleReturnParams(out Dictionary<string, string> dictParams)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             // weightValue starts at -1 as the "no reading" marker. If the native read throws, -1
             // is kept and the error branch below runs.
             decimal tare = 0;
@@ -253,7 +253,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 errorInfo = "\n请求获取称重商品重量过程出错，请检查串口连接是否正确或电子秤类型选择正确。";
                 MessageOut += errorInfo;
                 Messages = "i_PS请求获取称重商品重量过程出错，请检查串口连接是否正确或电子秤类型选择正确。";
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
           
             dictParams.Add("IsStable", isStable.ToString());
@@ -268,7 +268,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             // Messages and Returns end as success either way. A failed read shows only through
             // Weight = -1 and ErrorMessage.
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
         }
 
         /// <summary>
@@ -277,18 +277,18 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendTare(string rbuf)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 
                 st_settare();
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception E)
             {
                 Messages = "i_PS去皮异常:" + E.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
 
@@ -299,19 +299,19 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendPreTare(string rbuf)
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 // rbuf must parse as an Int32 tare value. A parse failure is caught like a library
                 // error.
                 st_setdigittare(Convert.ToInt32(rbuf));
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception E)
             {
                 Messages = "ACS_S210去皮异常:" + E.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
         /// <summary>
@@ -320,17 +320,17 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         public override void SendZero()
         {
             Messages = "";
-            Returns = 1;
+            Returns = ScaleFunctionReturnValue.SUCCESS;
             try
             {
                 st_setzero();
                 Messages = "";
-                Returns = 1;
+                Returns = ScaleFunctionReturnValue.SUCCESS;
             }
             catch (Exception E)
             {
                 Messages = "i_PS清零异常:" + E.Message.ToString();
-                Returns = -1;
+                Returns = ScaleFunctionReturnValue.FAILED;
             }
         }
     }
