@@ -37,7 +37,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             };
         }
         //保存最近的称重数据
-        private List<decimal> Arry =new List<decimal>();
+        private List<decimal> weightHistory =new List<decimal>();
         public Hsun_T76()
         {
         }
@@ -147,24 +147,24 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     WeightOut = Convert.ToDecimal(result.Substring(0, 5)) / 1000;
                     IsZero = WeightOut == 0;
                     //获取稳定位
-                    if (Arry.Count > 1024)//开始结束之间的添加值超过1024时清除
+                    if (weightHistory.Count > 1024)//开始结束之间的添加值超过1024时清除
                     {
                         // The list is cleared after 1024 readings to keep it small. For the next
                         // four readings after a clear, IsStable keeps its old value.
-                        Arry.Clear();
+                        weightHistory.Clear();
                     }
-                    if (Arry.Count >= 4)
+                    if (weightHistory.Count >= 4)
                     {
                         // The newest stored value is compared with the one three entries earlier.
                         // For example, 1.250 and 1.252 differ by 0.002, which still counts as
                         // stable.
-                        decimal WeighF = Math.Abs(Arry[Arry.Count - 4] - Arry[Arry.Count - 1]);//计算四次和本次的值
+                        decimal WeighF = Math.Abs(weightHistory[weightHistory.Count - 4] - weightHistory[weightHistory.Count - 1]);//计算四次和本次的值
                         //如果前后称重相差很小说明稳定
                         IsStable = WeighF <= (decimal)0.002 ? true : false;
                     }
                     // The reading is added only after the comparison, so the current reading is
                     // never part of its own stability check.
-                    Arry.Add(WeightOut);//添加本次称重结果
+                    weightHistory.Add(WeightOut);//添加本次称重结果
                     Km_ScaleLog.WriteLog("结束：获取值结束  重量：" + WeightOut.ToString() + "  稳定位：" + IsStable.ToString() + " 是否归零：" + IsZero.ToString(), "", null);
                     Messages = "";
                     Returns = ScaleFunctionReturnValue.SUCCESS;

@@ -27,7 +27,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         /// <summary>
         /// This holds recent weights for the four-back stability check in GetWeight.
         /// </summary>
-        private List<decimal> Arry = new List<decimal>();
+        private List<decimal> weightHistory = new List<decimal>();
         /// <summary>
         /// 默认值
         /// </summary>
@@ -269,21 +269,21 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 }
                 // The history is cleared past 1024 entries. For the next four readings after a
                 // clear, IsStable is not updated.
-                if (Arry.Count > 1024)//开始结束之间的添加值超过1024时清除
+                if (weightHistory.Count > 1024)//开始结束之间的添加值超过1024时清除
                 {
-                    Arry.Clear();
+                    weightHistory.Clear();
                 }
-                if (Arry.Count >= 4)
+                if (weightHistory.Count >= 4)
                 {
                     // The newest stored weight is compared with the one three entries earlier. A
                     // difference of 0.002 or less counts as stable.
-                    decimal WeighF = Math.Abs(Arry[Arry.Count - 4] - Arry[Arry.Count - 1]);//计算四次和本次的值
+                    decimal WeighF = Math.Abs(weightHistory[weightHistory.Count - 4] - weightHistory[weightHistory.Count - 1]);//计算四次和本次的值
                     //如果前后称重相差很小说明稳定
                     IsStable = WeighF <= (decimal)0.002 ? true : false;
                 }
                 // A failed parse of the length still stores 0 here, and that 0 can make the next
                 // checks show a false change.
-                Arry.Add(weight);//添加本次称重结果
+                weightHistory.Add(weight);//添加本次称重结果
                 Km_ScaleLog.WriteLog("KaiShiAcsAB", "重量: " + weight.ToString(), null);
                 Messages = "";
                 Returns = ScaleFunctionReturnValue.SUCCESS;

@@ -12,7 +12,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
     {
         public static string ScaleNameType = "建宇-TCS-15-PC秤*TCS_15";
         public static string ScaleTip = "如果该PC秤出现取值不正确的现象，  \r\n可尝试修改该秤在PC秤的内部设置：\r\n  1.往右拨动开关[CAL]，按住[去皮]上电，进入内部设定。\r\n   (屏幕显示CAL。松开去皮键，CAL闪烁三次，显示F0)\r\n  2.将设置调到F5-1将波特率修改为“19200” \r\n  3.将设置调到F5-2将RS232奇偶校验位修改为“none”(无校验位) \r\n  4.将设置调到F5-3将通讯协议修改为“STE-1”(通讯格式) \r\n注意：[↑] 用于选择选项，[去皮]用于进去设置项目以及确定，[置零]用于返回";
-        private List<string> Arry = new List<string>();
+        private List<string> weightHistory = new List<string>();
         public TCS_15() { }
         /// <summary>
         /// These match the settings the ScaleTip asks for on the scale: 19200 baud, 8 data bits, 1
@@ -134,16 +134,16 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     }
                     // The history is cleared once it passes 1024 entries, so stability is not
                     // judged again until 4 new readings have arrived.
-                    if (Arry.Count > 1024)
+                    if (weightHistory.Count > 1024)
                     {
-                        Arry.Clear();
+                        weightHistory.Clear();
                     }
                     // Stable means the newest reading and the one three readings earlier differ by
                     // 0.005 or less; e.g. 1.250 and 1.254 count as stable.
-                    if (Arry.Count >= 4)
+                    if (weightHistory.Count >= 4)
                     {
-                        decimal one = Convert.ToDecimal(Arry[Arry.Count - 4]);
-                        decimal Noun = Convert.ToDecimal(Arry[Arry.Count - 1]);
+                        decimal one = Convert.ToDecimal(weightHistory[weightHistory.Count - 4]);
+                        decimal Noun = Convert.ToDecimal(weightHistory[weightHistory.Count - 1]);
                         if (Math.Abs(one - Noun) <= 0.005M)
                         {
                             IsStable = true;
@@ -155,7 +155,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     }
                     // WeightOut is added even when this chunk had no weight, so a repeated stale
                     // value can make the scale look stable.
-                    Arry.Add(WeightOut.ToString());
+                    weightHistory.Add(WeightOut.ToString());
                     IsZero = WeightOut == 0 ? true : false;
                 }
                 Km_ScaleLog.WriteLog("取重:", WeightOut.ToString(), null);

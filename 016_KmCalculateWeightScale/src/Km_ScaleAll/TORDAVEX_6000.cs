@@ -26,7 +26,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         /// <summary>
         /// 存储串口读取的重量值
         /// </summary>
-        List<string> Arry = new List<string>();
+        List<string> weightHistory = new List<string>();
 
         public TORDAVEX_6000() { }
 
@@ -158,14 +158,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         }
                     }
 
-                    if (Arry.Count > 1024) { Arry.Clear(); }
+                    if (weightHistory.Count > 1024) { weightHistory.Clear(); }
                     // The reading three samples back is compared with the newest stored one. A
                     // difference of 0.005 or less counts as stable. The current WeightOut is added
                     // only after this test.
-                    if (Arry.Count >= 4)
+                    if (weightHistory.Count >= 4)
                     {
-                        decimal weightfirst = Convert.ToDecimal(Arry[Arry.Count - 4]);
-                        decimal weightsecond = Convert.ToDecimal(Arry[Arry.Count - 1]);
+                        decimal weightfirst = Convert.ToDecimal(weightHistory[weightHistory.Count - 4]);
+                        decimal weightsecond = Convert.ToDecimal(weightHistory[weightHistory.Count - 1]);
                         decimal IsOff = 0.005M;
                         if (Math.Abs(weightfirst - weightsecond) <= IsOff)
                         {
@@ -176,7 +176,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                             IsStable = false;
                         }
                     }
-                    Arry.Add(WeightOut.ToString());
+                    weightHistory.Add(WeightOut.ToString());
                     // Only an exact 0 counts as zero.
                     IsZero = WeightOut == 0 ? true : false;
 
