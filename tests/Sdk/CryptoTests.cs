@@ -59,5 +59,23 @@ namespace KPos.Tests.Sdk
             }
             finally { Directory.Delete(dir, true); }
         }
+
+        [Fact]
+        public void An_aes_encrypted_file_decrypts_from_its_first_file_into_its_second()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "kpos-aesfile-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            try
+            {
+                byte[] plain = Enumerable.Range(0, 1000).Select(i => (byte)i).ToArray(), key = Hex.decode("000102030405060708090a0b0c0d0e0f");
+                string plainFile = Path.Combine(dir, "plain.bin"), cipherFile = Path.Combine(dir, "cipher.bin"), backFile = Path.Combine(dir, "back.bin");
+                File.WriteAllBytes(plainFile, plain);
+                var aes = io.soft.algorithm.api.v1.Cipher.getInstance(io.soft.algorithm.api.v1.Algorithm.AES, io.soft.algorithm.api.v1.Mode.CBC, Padding.PKCS7Padding).setIv(new byte[16]);
+                aes.encrypt(key, new java.io.File(plainFile), new java.io.File(cipherFile));
+                aes.decrypt(key, new java.io.File(cipherFile), new java.io.File(backFile));
+                Assert.Equal(plain, File.ReadAllBytes(backFile));
+            }
+            finally { Directory.Delete(dir, true); }
+        }
     }
 }

@@ -432,7 +432,7 @@ namespace io {
               doFinalWithFile(true, key, inputPath, outputPath);
             }
 
-            public override void decrypt(byte[] key, java.io.File outputPath, java.io.File inputPath)
+            public override void decrypt(byte[] key, java.io.File inputPath, java.io.File outputPath)
             {
               doFinalWithFile(false, key, inputPath, outputPath);
             }
