@@ -42,6 +42,17 @@ namespace KPos.Tests.Sdk
         }
 
         [Fact]
+        public void A_reply_that_is_only_signed_is_verified_and_keeps_its_own_body()
+        {
+            var sm2 = SM2.newInstance(Hex.decode("04" + Pub), Hex.decode(Priv));
+            const string body = "{\"respCode\":\"0000\"}";
+            string sig = Hex.encode(sm2.sign(Encoding.UTF8.GetBytes("APP0001" + "R1" + "0000000000" + "token-1" + "" + body)));
+            string reply = "{\"header\":{\"appId\":\"APP0001\",\"responseId\":\"R1\",\"errorCode\":\"0000000000\",\"accessToken\":\"token-1\",\"callbackUrl\":\"\",\"signData\":\""
+                + sig + "\"},\"body\":\"" + body.Replace("\"", "\\\"") + "\"}";
+            Assert.Equal("0000", com.welrarex.opensdk.util.WelrarexUtil.verity(sm2, reply).getBody().get("respCode"));
+        }
+
+        [Fact]
         public void A_binary_file_encrypted_with_union_file_enc_decrypts_to_the_same_bytes_and_both_report_success()
         {
             string dir = Path.Combine(Path.GetTempPath(), "kpos-unionfile-" + Path.GetRandomFileName());

@@ -280,7 +280,7 @@ public class WelrarexUtil : global::java.lang.Object
             string errorCode = global::java.lang.String.valueOf(headerObject.@get("errorCode"));
             string accessToken = global::java.lang.String.valueOf(headerObject.@get("accessToken"));
             string callbackUrl = global::java.lang.String.valueOf(headerObject.@get("callbackUrl"));
-            body = new global::java.lang.StringBuilder(appId).append(responseId).append(errorCode).append(accessToken).append(callbackUrl).append(body).ToString();
+            string signedText = new global::java.lang.StringBuilder(appId).append(responseId).append(errorCode).append(accessToken).append(callbackUrl).append(body).ToString();
             if (!errorCode.Equals("0000000000"))
             {
                 logger.error("验证返回报文出错！errorCode:{},errorMsg: {}", errorCode, headerObject.getString("errorMsg"));
@@ -297,7 +297,7 @@ public class WelrarexUtil : global::java.lang.Object
                 return result;
             }
             byte[] signedData = Hex.decode(signData);
-            byte[] bytes = Encoding.UTF8.GetBytes(body);
+            byte[] bytes = Encoding.UTF8.GetBytes(signedText);
             if (signSm2.verify(signedData, bytes))
             {
                 ResponseHeader responseHeader = (ResponseHeader)JSON.parseObject(headerJson, ikvm.@internal.ClassLiteral<ResponseHeader>.Value);

@@ -416,7 +416,7 @@ namespace com.welrarex.opensdk.util
 				string responseErrorCode = java.lang.String.valueOf(header.get("errorCode"));
 				string accessToken = java.lang.String.valueOf(header.get("accessToken"));
 				string callbackUrl = java.lang.String.valueOf(header.get("callbackUrl"));
-				value = new java.lang.StringBuilder(java.lang.String.valueOf(appId)).append(responseId).append(responseErrorCode).append(accessToken).append(callbackUrl).append(value).toString();
+				string signedText = new java.lang.StringBuilder(java.lang.String.valueOf(appId)).append(responseId).append(responseErrorCode).append(accessToken).append(callbackUrl).append(value).toString();
 				if (!java.lang.String.instancehelper_equals(responseErrorCode, "0000000000"))
 				{
 					WelrarexUtil.logger.error("验证返回报文出错！errorCode:{},errorMsg: {}", responseErrorCode, header.getString("errorMsg"));
@@ -432,7 +432,7 @@ namespace com.welrarex.opensdk.util
 					return welrarexResponse;
 				}
 				byte[] signature = Hex.decode(signData);
-				byte[] signedBytes = java.lang.String.instancehelper_getBytes(value);
+				byte[] signedBytes = java.lang.String.instancehelper_getBytes(signedText);
 				if (signSm2.verify(signature, signedBytes))
 				{
 					ResponseHeader responseHeader = (ResponseHeader)JSON.parseObject(headerJson, ClassLiteral<ResponseHeader>.Value);
