@@ -14,14 +14,13 @@ namespace K.WeighService
         protected SerialPort SerialPortCurrentInstance { get; set; }
         public override void Open()
         {
-            // A new SerialPort is created even when the port is already open, which replaces the
-            // reference to the open instance. Close then acts on the new instance.
-            this.SerialPortCurrentInstance = new System.IO.Ports.SerialPort(this.PortName, this.BaudRate,
-            this.MyParity, this.DataBits, this.StopBits);
+            // An open port is kept; a new SerialPort is created only when the port is not open.
             if (this.IsOpened) //已打开
             {
                 return;
             }
+            this.SerialPortCurrentInstance = new System.IO.Ports.SerialPort(this.PortName, this.BaudRate,
+            this.MyParity, this.DataBits, this.StopBits);
             // Open can throw, for example when the port is missing or busy. It is not caught here.
             this.SerialPortCurrentInstance.Open();
             this.IsOpened = SerialPortCurrentInstance.IsOpen;
