@@ -15,12 +15,11 @@ namespace K.WeighService {
         }
 
         public override void Open() {
-            // A new port object is built on every call, even when the scale is already open,
-            // before the early return is taken.
-            SerialPortCurrentInstance = new SerialPort(portName: PortName, baudRate: BaudRate);
+            // An open scale keeps its port; a new port object is built only when it is not open.
             if (IsOpened) {
                 return;
             }
+            SerialPortCurrentInstance = new SerialPort(portName: PortName, baudRate: BaudRate);
             SerialPortCurrentInstance.Open();
             // IsOpened follows the port's real state, so OpenAfter runs only when Open succeeded.
             IsOpened = SerialPortCurrentInstance.IsOpen;

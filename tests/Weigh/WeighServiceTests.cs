@@ -94,6 +94,25 @@ namespace KPos.Tests.Weigh
         }
 
         [Fact]
+        public void A_second_open_of_an_open_serial_scale_keeps_reading_its_port()
+        {
+            var dir = Scale.TempDir();
+            using (var device = new Pty().LinkAs(dir, "COM2"))
+            {
+                foreach (var scale in new K.WeighService.CalculateWeight[] { new K.WeighService.AclasOs2X(), new K.WeighService.AclasTsx615() })
+                {
+                    scale.ScaleInit(Scale.Port(Path.Combine(dir, "COM2")));
+                    scale.Open();
+                    scale.Open();
+                    device.Write(Scale.Aclas("1.250", true));
+                    Thread.Sleep(150);
+                    Assert.Equal(1.25m, scale.ReadWeight().Weight);
+                    scale.Close();
+                }
+            }
+        }
+
+        [Fact]
         public void GL_A622_sends_its_packets_with_the_checksum_and_reads_any_status_byte()
         {
             var dir = Scale.TempDir();
