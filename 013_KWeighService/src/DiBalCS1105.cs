@@ -141,12 +141,12 @@ namespace K.WeighService
             this.STOPTimer = true;
             Thread.Sleep(150);
             messageOut = string.Empty;
-            // These parsed values are not used, and an array shorter than 3 throws before
-            // printing.
-            if (printParams != null && printParams.Length > 0)
+            // These parsed values are not used; a short array or non-numeric text is passed over,
+            // so polling is always resumed below.
+            if (printParams != null && printParams.Length > 2)
             {
-                int fontsize = System.Convert.ToInt32(printParams[0]);
-                int disable = System.Convert.ToInt32(printParams[1]);
+                int.TryParse(printParams[0], out int fontsize);
+                int.TryParse(printParams[1], out int disable);
                 string blackMark = printParams[2];
             }
             try

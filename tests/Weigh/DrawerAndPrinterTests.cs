@@ -41,6 +41,18 @@ namespace KPos.Tests.Weigh
         }
 
         [Fact]
+        public void The_DiBal_scale_keeps_reading_weight_after_a_print_with_one_print_parameter()
+        {
+            using (new DiBalConnector { Gross = 1250 })
+            {
+                var scale = new K.WeighService.DiBalCS1105();
+                scale.Open();
+                scale.ScalePrintInfo(null, null, "合计 12.50", new[] { "24" }, out _);
+                Assert.Equal(1.25m, scale.ReadWeight().Weight);
+            }
+        }
+
+        [Fact]
         public void A_pos_ad_scale_reads_weight_prints_receipt_lines_and_opens_its_drawer()
         {
             var dir = Scale.TempDir();
