@@ -1091,10 +1091,9 @@ namespace K.WeighService
                 if (readResult == 0)
                 {
                     this.WeightOut = Convert.ToDecimal(weight);
-                    // Stability is decided by checking whether the status code, as text, is a
-                    // substring of "1256", so status 1, 2, 5, 6, 12, 25, 56 and 125 all count as
-                    // stable.
-                    this.IsStable = "1256".Contains(status.ToString());
+                    // Status 0 (stable data) and 4 (LSM active, weight stable) count as stable;
+                    // 1256 (dynamic data) and the other codes do not.
+                    this.IsStable = status == 0 || status == 4;
                 }
             }
             catch (System.Exception ex)
