@@ -820,13 +820,13 @@ namespace K.WeighService
         {
             try
             {
-                // A new library object is created on every Open, so state from an earlier
-                // connection is not reused.
-                sdlinft = new SdlSerialPort.SdlSP();
-                if (sdlinft.IsOpen)
+                // An object still open from an earlier Open is closed, then a new library object
+                // is created, so state from an earlier connection is not reused.
+                if (sdlinft != null && sdlinft.IsOpen)
                 {
                     sdlinft.Close();
                 }
+                sdlinft = new SdlSerialPort.SdlSP();
                 sdlinft.Open(this.PortName, this.BaudRate);
                 if (sdlinft.IsOpen)
                 {
