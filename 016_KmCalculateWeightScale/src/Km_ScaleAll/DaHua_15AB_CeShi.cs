@@ -208,10 +208,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 
             try
             {
-                this.SerialPortCurrentInstance = new System.IO.Ports.SerialPort(this.PortName, this.BaudRate, this.MyParity, this.DataBits, this.StopBits);
-
                 if (this.IsOpened == false)
                 {
+                    this.SerialPortCurrentInstance = new System.IO.Ports.SerialPort(this.PortName, this.BaudRate, this.MyParity, this.DataBits, this.StopBits);
                     this.SerialPortCurrentInstance.Open();
                     this.IsOpened = this.SerialPortCurrentInstance.IsOpen;
                 }
