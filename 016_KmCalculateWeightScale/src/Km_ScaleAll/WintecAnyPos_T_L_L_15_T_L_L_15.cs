@@ -369,12 +369,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             try
             {
                 // The port and settings are fixed at COM4, 115200 baud, 8N1, as the ScaleTip says.
-                // A new SerialPort is created on every call, so calling this twice without
-                // ClosePrinter leaves the earlier instance open, and Open then throws because the
-                // port is busy.
-                SerialPortCurrentInstance = new SerialPort("COM4", 115200, Parity.None, 8, StopBits.One);
-                if (!SerialPortCurrentInstance.IsOpen)
+                // A new SerialPort is created only while none is open, so a port that is already
+                // open is kept.
+                if (SerialPortCurrentInstance == null || !SerialPortCurrentInstance.IsOpen)
                 {
+                    SerialPortCurrentInstance = new SerialPort("COM4", 115200, Parity.None, 8, StopBits.One);
                     SerialPortCurrentInstance.Open();
                 }
                 // Open throws on failure rather than returning, so this second check only catches
