@@ -344,11 +344,11 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             {
                 Messages = "";//最近一次错误信息
                 Returns = ScaleFunctionReturnValue.SUCCESS;//成功失败
-                // A new port object is made on every call, and COM4 at 115200 8N1 is fixed here
-                // rather than read from settings.
-                SerialPortCurrentInstance = new SerialPort("COM4", 115200, Parity.None, 8, StopBits.One);
-                if (!SerialPortCurrentInstance.IsOpen)
+                // A new port object is made only while none is open, and COM4 at 115200 8N1 is
+                // fixed here rather than read from settings.
+                if (SerialPortCurrentInstance == null || !SerialPortCurrentInstance.IsOpen)
                 {
+                    SerialPortCurrentInstance = new SerialPort("COM4", 115200, Parity.None, 8, StopBits.One);
                     SerialPortCurrentInstance.Open();
                 }
                 if (!SerialPortCurrentInstance.IsOpen)
