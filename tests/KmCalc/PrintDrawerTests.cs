@@ -1,5 +1,8 @@
 using System.IO;
 using System.Text;
+using Km_CalculateWeightScale.AIScale20;
+using Km_CalculateWeightScale.AIScale20.UcEditItem;
+using Km_CalculateWeightScale.BarcodePrint;
 using KPos.Tests.Helpers;
 using Xunit;
 
@@ -36,6 +39,23 @@ namespace KPos.Tests.KmCalc
                 }
             }
             finally { System.Environment.SetEnvironmentVariable("POS_AD_DIR", before); }
+        }
+
+        [Fact]
+        public void AmountTooLongForTheLabelCodeGivesTheItemNumber()
+        {
+            string[] rule = { BarPrintJob.FleshNo, BarPrintJob.BarType, BarPrintJob.PointCount };
+            try
+            {
+                using (new KmHost("[Scale]\nScaleType=NoSuchScale\n[AIScale]\nproductcode=NONE\n"))
+                {
+                    // An amount code with two decimals holds at most 999.99.
+                    BarPrintJob.FleshNo = "21"; BarPrintJob.BarType = "0"; BarPrintJob.PointCount = "2";
+                    var item = new LocalItemInfo { ItemNo = "1001", ItemSubno = "1001", ItemName = "Salmon", UnitName = "kg" };
+                    Assert.Equal("1001", BarPrintJob.CreatePrint(new OperInfo { OperType = "1", Price = 1234.56, Qnty = 1, WeightConvert = 1 }, item));
+                }
+            }
+            finally { BarPrintJob.FleshNo = rule[0]; BarPrintJob.BarType = rule[1]; BarPrintJob.PointCount = rule[2]; }
         }
     }
 }

@@ -410,8 +410,8 @@ namespace Km_CalculateWeightScale.BarcodePrint
         /// <returns></returns>
         public static string CreatePrint(AIScale20.UcEditItem.OperInfo oi,LocalItemInfo it)
         {
-            // When no rule is loaded, or the unit cannot be converted, the plain item sub-number
-            // is returned and no label is written.
+            // When no rule is loaded, the unit cannot be converted, or the value does not fit the
+            // code, the plain item sub-number is returned and no label is written.
             if (string.IsNullOrEmpty(FleshNo) || string.IsNullOrEmpty(BarType))
             {
                 LoggerAI.LogError("未获取到制码规则信息，无法进行标签打印");
@@ -427,6 +427,11 @@ namespace Km_CalculateWeightScale.BarcodePrint
 
             // This must run before print.Money is filled, because it updates oi.Money.
             string sxcode = CreateSXCode(it.ItemSubno, it.UnitName,it.ItemType, oi);
+            if (sxcode == null)
+            {
+                LoggerAI.LogError("商品"+it.ItemName+"金额或重量超出条码位数，不支持打印");
+                return it.ItemSubno;
+            }
 
             //生成打印品
             var print = new PrintInfo();
@@ -476,8 +481,8 @@ namespace Km_CalculateWeightScale.BarcodePrint
             {
                 //0金额码, 5位金额
                 int moneyval = Convert.ToInt32(money * Math.Pow(10, int.Parse(PointCount)));
-                // PadLeft then Substring(0, 5) keeps the leading five digits, so a value longer
-                // than five digits loses its low-order digits: 123456 becomes "12345".
+                // An amount that needs more than five digits cannot be held, so no code is made.
+                if (moneyval > 99999) return null;
                 string in_money = moneyval.ToString().PadLeft(5, '0').Substring(0, 5);
                 data = data + in_money;
             }
@@ -493,7 +498,10 @@ namespace Km_CalculateWeightScale.BarcodePrint
                 else
                 {
                     // A weight of 2.15 with PointCount "3" gives 2150, which is padded to "02150".
-                    innerq = Convert.ToInt32(qnty * Math.Pow(10, int.Parse(PointCount))).ToString().PadLeft(5, '0').Substring(0, 5);
+                    // A weight that needs more than five digits cannot be held, so no code is made.
+                    int qntyval = Convert.ToInt32(qnty * Math.Pow(10, int.Parse(PointCount)));
+                    if (qntyval > 99999) return null;
+                    innerq = qntyval.ToString().PadLeft(5, '0').Substring(0, 5);
                 }
                 //1数量码，5位数量
                 data = data +  innerq;
