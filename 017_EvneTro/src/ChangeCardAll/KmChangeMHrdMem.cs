@@ -359,12 +359,17 @@ namespace EvneTro.ChangeCardAll
                 CardParm.OutValule = sb.ToString();
                 int nLen = 0;
                 // The card number is the text before the first NUL character, with trailing spaces
-                // trimmed. If the data has no NUL, the card number stays empty.
+                // trimmed. If the data has no NUL, as after WriteCard's space padding, it is the
+                // whole text, trimmed.
                 nLen = sb.ToString().IndexOf("\0");
                 string tmp = "";
                 if (nLen >= 0)
                 {
                     tmp = sb.ToString().Substring(0, nLen).TrimEnd();
+                }
+                else
+                {
+                    tmp = sb.ToString().TrimEnd();
                 }
 
                 CardParm.ChangeCardNo = tmp;
