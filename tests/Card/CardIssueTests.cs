@@ -69,5 +69,19 @@ namespace KPos.Tests.Card
                 GlobalClass.User = null;
             }
         }
+
+        [Fact]
+        public void A_4428_read_without_the_reader_library_says_the_library_is_missing()
+        {
+            using (new CardReaderRun(IcReader.Replace("明华M1-U010&", "明华奥汉(4428)&")))
+            {
+                GlobalClass.User = null;
+                GlobalClass.Config = new ConfigModel { Pos_Card_Pwd = "135790" };
+                Assert.True(Util.CheckService(true));
+                CardResultDataModel read = Util.GetICCardData("ReadCard");
+                Assert.Equal("-1", read.RetCode);
+                Assert.StartsWith("请检查您的目录下", read.Message);
+            }
+        }
     }
 }

@@ -645,9 +645,15 @@ namespace EvneTro.ZenvaRel
             Int16 nStatus = 0;
             // ic_exit is called only when the handle still answers a status query. The handle and
             // status are reset in any case, so later calls see no open device.
-            if (get_status(IcDev, ref nStatus) == 0)
+            try
             {
-                ic_exit(IcDev);///退出
+                if (get_status(IcDev, ref nStatus) == 0)
+                {
+                    ic_exit(IcDev);///退出
+                }
+            }
+            catch
+            {
             }
             DevStatus = 0;
             IcDev = -1;
@@ -664,7 +670,13 @@ namespace EvneTro.ZenvaRel
         {
             // The beep result is ignored and the method always returns true, even with no open
             // device.
-            dv_beep(IcDev, 10);
+            try
+            {
+                dv_beep(IcDev, 10);
+            }
+            catch
+            {
+            }
             return true;
         }
         #endregion
