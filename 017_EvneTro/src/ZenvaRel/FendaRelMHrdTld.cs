@@ -584,9 +584,15 @@ namespace EvneTro.ZenvaRel
             // ic_exit is called only if the reader still answers a status query; the handle and
             // status are reset either way, so this always returns true.
             short counter = 0;
-            if (get_status(IcDev, ref counter) == 0)
+            try
             {
-                ic_exit(IcDev);
+                if (get_status(IcDev, ref counter) == 0)
+                {
+                    ic_exit(IcDev);
+                }
+            }
+            catch
+            {
             }
             DevStatus = 0;
             IcDev = -1;
@@ -601,7 +607,13 @@ namespace EvneTro.ZenvaRel
         public override bool BeepCard(FendaRelParm CardParm)
         {
             // The beep goes to the current handle even if no reader is open.
-            dv_beep(IcDev, 10);
+            try
+            {
+                dv_beep(IcDev, 10);
+            }
+            catch
+            {
+            }
             return true;
         }
 
