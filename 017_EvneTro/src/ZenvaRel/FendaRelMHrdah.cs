@@ -655,9 +655,15 @@ namespace EvneTro.ZenvaRel
             Int16 status = 0;
             // ic_exit is called only when the device still answers a status query. Either way the
             // handle and status are reset, so this method always returns true.
-            if (get_status(IcDev, ref status) == 0)
+            try
             {
-                ic_exit(IcDev);
+                if (get_status(IcDev, ref status) == 0)
+                {
+                    ic_exit(IcDev);
+                }
+            }
+            catch
+            {
             }
             DevStatus = 0;
             IcDev = -1;
@@ -674,7 +680,13 @@ namespace EvneTro.ZenvaRel
         {
             // This beeps on the current IcDev even when it is -1 after ExitCard. The result is
             // ignored.
-            dv_beep(IcDev, 10);
+            try
+            {
+                dv_beep(IcDev, 10);
+            }
+            catch
+            {
+            }
             return true;
         }
 
