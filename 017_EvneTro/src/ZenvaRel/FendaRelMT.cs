@@ -588,8 +588,14 @@ namespace EvneTro.ZenvaRel
             short sWoringSatus = 0;
             // ic_exit is called only when the handle still answers a status query; the fields are
             // reset either way, so this method always returns true.
-            if (get_status(IcDev, ref sWoringSatus) == 0)
-                ic_exit(IcDev);
+            try
+            {
+                if (get_status(IcDev, ref sWoringSatus) == 0)
+                    ic_exit(IcDev);
+            }
+            catch
+            {
+            }
             DevStatus = 0;
             IcDev = -1;
             return true;
@@ -603,7 +609,13 @@ namespace EvneTro.ZenvaRel
         {
             // The return code is ignored, so a beep on a closed handle (IcDev -1) fails without
             // any sign.
-            dv_beep(IcDev, 10);
+            try
+            {
+                dv_beep(IcDev, 10);
+            }
+            catch
+            {
+            }
             return true;
         }
 
