@@ -562,8 +562,14 @@ namespace EvneTro.ZenvaRel
             short sWoringSatus = 0;
             // ic_exit runs only if the handle still answers a status query; state is cleared
             // either way.
-            if (get_status(IcDev, ref sWoringSatus) == 0)
-                ic_exit(IcDev);
+            try
+            {
+                if (get_status(IcDev, ref sWoringSatus) == 0)
+                    ic_exit(IcDev);
+            }
+            catch
+            {
+            }
             DevStatus = 0;
             IcDev = -1;
             return true;
@@ -577,7 +583,13 @@ namespace EvneTro.ZenvaRel
         {
             // The return code is ignored, so beeping after ExitCard has set IcDev to -1 goes
             // unreported.
-            dv_beep(IcDev, 10);
+            try
+            {
+                dv_beep(IcDev, 10);
+            }
+            catch
+            {
+            }
             return true;
         }
 
