@@ -556,9 +556,15 @@ namespace EvneTro.ChangeCardAll
             Int16 nState = 0;
             // ic_exit is called only when the device still answers a status query; local state is
             // reset in every case, so the method always returns true.
-            if (get_status(this.IcDev, ref nState) == 0)
+            try
             {
-                ic_exit(this.IcDev);
+                if (get_status(this.IcDev, ref nState) == 0)
+                {
+                    ic_exit(this.IcDev);
+                }
+            }
+            catch
+            {
             }
             this.DevStatus = 0;
             this.IcDev = -1;
@@ -576,7 +582,13 @@ namespace EvneTro.ChangeCardAll
         {
             // The time is given in units of 10 ms, so 10 means about 100 ms; the result of the
             // call is ignored.
-            dv_beep(this.IcDev, 10);
+            try
+            {
+                dv_beep(this.IcDev, 10);
+            }
+            catch
+            {
+            }
             return true;
         }
         #endregion
