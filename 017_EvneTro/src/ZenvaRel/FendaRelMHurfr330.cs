@@ -667,7 +667,13 @@ namespace EvneTro.ZenvaRel
         public override bool BeepCard(FendaRelParm CardParm)
         {
             // The beep is sent without checking IcDev, so after ExitCard it goes to handle -1.
-            rf_beep(IcDev, 10);
+            try
+            {
+                rf_beep(IcDev, 10);
+            }
+            catch
+            {
+            }
             return true;
         }
 
