@@ -635,8 +635,14 @@ namespace EvneTro.ZenvaRel
             // calls.
             if (CardParm.OperType == "WriteCard")
             {
-                EvneTro.ZenvaRel.FendaRelM1Yle280.YLE280_HaltCard();
-                ExitCard(CardParm);
+                try
+                {
+                    EvneTro.ZenvaRel.FendaRelM1Yle280.YLE280_HaltCard();
+                    ExitCard(CardParm);
+                }
+                catch
+                {
+                }
             }
 
 
