@@ -83,5 +83,17 @@ namespace KPos.Tests.Card
                 Assert.StartsWith("请检查您的目录下", read.Message);
             }
         }
+
+        [Fact]
+        public void A_mingtai_write_of_a_letter_outside_a_to_e_is_refused()
+        {
+            using (new CardReaderRun(IcReader.Replace("明华M1-U010&", "明泰接触式&")))
+            {
+                GlobalClass.User = null;
+                GlobalClass.Config = new ConfigModel { Pos_Card_Pwd = "135790" };
+                Assert.True(Util.CheckService(true));
+                Assert.Equal("写卡失败,卡号数据不符合写入规则，规则为(1-9或a-e)！", Util.GetICCardData("WriteCard", "12F3").Message);
+            }
+        }
     }
 }

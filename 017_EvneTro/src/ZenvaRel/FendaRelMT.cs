@@ -427,9 +427,10 @@ namespace EvneTro.ZenvaRel
                 CardParm.Message = "写卡失败,写入内容长度超出48字符！";
                 return false;
             }
+            // Spaces pass as well: ClearCard writes 48 of them.
             for (int i = 0; i < CardParm.InputValule.Length; i++)
             {
-                if ((CardParm.InputValule[i] < '0' || CardParm.InputValule[i] > '9') && (CardParm.InputValule[i] > 'a' || CardParm.InputValule[i] > 'e') && (CardParm.InputValule[i] > 'A' || CardParm.InputValule[i] > 'E'))
+                if ((CardParm.InputValule[i] < '0' || CardParm.InputValule[i] > '9') && (CardParm.InputValule[i] < 'a' || CardParm.InputValule[i] > 'e') && (CardParm.InputValule[i] < 'A' || CardParm.InputValule[i] > 'E') && CardParm.InputValule[i] != ' ')
                 {
                     Operstatus++;
                     break;
