@@ -109,6 +109,23 @@ namespace KPos.Tests.Ai
             Assert.False(File.Exists(Path.Combine(_e.WorkDir, "slip.json")));
         }
 
+        [Fact]
+        public void Unzipping_keeps_the_files_written_before_an_entry_that_fails()
+        {
+            var ym = _e.Connect("1");
+            var zip = Path.Combine(_e.WorkDir, "locked.zip");
+            using (var zs = new ZipOutputStream(File.Create(zip)))
+            {
+                zs.PutNextEntry(new ZipEntry("plain.json"));
+                zs.Write(new byte[] { 1 }, 0, 1);
+                zs.Password = "secret";
+                zs.PutNextEntry(new ZipEntry("locked.json"));
+                zs.Write(new byte[] { 2 }, 0, 1);
+            }
+            var target = Path.Combine(_e.WorkDir, "unzip-locked");
+            Assert.Equal("plain.json", Path.GetFileName(ym.DownLoadCopyAndZip(zip, target).Replace('\\', '/')));
+        }
+
         private string Zip(string name, params object[] entries)
         {
             var zip = Path.Combine(_e.WorkDir, name);

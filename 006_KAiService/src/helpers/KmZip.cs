@@ -74,10 +74,6 @@ namespace K.AiService.helpers
                                 continue;
                             }
 
-                            // The path is added before the file is written, so if the write fails
-                            // the catch below discards the whole list anyway.
-                            rst.Add(fileName);
-
                             //如果当前文件的目录不存在则创建
                             string dirPath = fileName.Substring(0, fileName.LastIndexOf("\\"));
                             // Parent folders are created here because an archive may list a file
@@ -101,14 +97,14 @@ namespace K.AiService.helpers
                                         break;
                                 }
                             }
+                            // The path is added only once the file is fully written.
+                            rst.Add(fileName);
                         }
                     }
                     catch (Exception ex)
                     {
-                        // One failed entry clears every path collected so far, but the loop goes
-                        // on and later entries can still be added, so the result may list only the
-                        // files after the last failure.
-                        rst = new List<string>();
+                        // A failed entry is logged and left out of the result; the paths already
+                        // written stay listed and the loop goes on with the next entry.
                         Log.WriteLog("解压错误2", ex.Message, null);
                     }
                 }
@@ -116,8 +112,7 @@ namespace K.AiService.helpers
             catch (Exception ex)
             {
                 // A failure outside an entry, such as opening the archive or reading an entry
-                // header, ends the loop and returns an empty list.
-                rst = new List<string>();
+                // header, ends the loop; the paths already written stay listed.
                 Log.WriteLog("解压错误1", ex.Message, null);
             }
             finally
