@@ -25,5 +25,13 @@ namespace KPos.Tests.Midevel
                 Assert.Empty(ui.Messages);
             }
         }
+
+        [Fact]
+        public void An_unknown_interface_name_gives_no_object_and_a_failed_status()
+        {
+            midevel.GalreBex.MideVel_Factory.finance = null;
+            Assert.Null(midevel.GalreBex.MideVel_Factory.GetInstance("不存在的接口"));
+            Assert.Equal(-1, midevel.GalreBex.MideVel_Factory.Returns);
+        }
     }
 }

@@ -113,8 +113,8 @@ namespace midevel.GalreBex
                 Messages = "GetInstance 获取财务对象异常";
                 MideVelLog.WriteLog("GetInstance 获取财务对象异常:", ex.Message.ToString(), null);
             }
-            // This overwrites any -1 set above, so callers must check whether the result is null.
-            Returns = 1;
+            // Success only when an interface object is returned; a null result keeps -1.
+            Returns = finance == null ? -1 : 1;
             return finance;
         }
 
