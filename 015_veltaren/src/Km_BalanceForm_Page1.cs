@@ -1891,8 +1891,6 @@ namespace veltaren
         /// <param name="txtName"></param>
         public void WriteTxt(DataGridView dgv, string txtName)
         {
-            Km_BalanceParm.DefalutSetValue = new List<DataDisplayValue>();
-
             StringBuilder sb = new StringBuilder();
             foreach (DataGridViewRow rows in dgv.Rows)
             {
