@@ -164,8 +164,8 @@ namespace midevel
                 if (dgv == dgv_project && dt.Columns.Count >= 1)
                 {
                     // The grid is bound to this projected copy, not to dtShow, so grid edits never
-                    // reach dtShow; SaveData pairs grid row j with dtShow row j and copies the
-                    // edited values across itself.
+                    // reach dtShow; SaveData pairs each dtShow row with the grid row of the same ID
+                    // and copies the edited values across itself.
                     dt = dt.DefaultView.ToTable(false, strColumns);
                 }
               
@@ -280,8 +280,8 @@ namespace midevel
             RequestDataModel<object> uploadData_add = new RequestDataModel<object>();
 
             DataTable dtChanges = dtShow.GetChanges();
-            // Grid and dtShow rows are paired by index, so the grid's row order must still match
-            // dtShow's when this runs.
+            // Each dtShow row is paired with the grid row of the same ID, so a grid sorted by a
+            // column header still saves its edits.
             for (int j = 0; j < dtShow.Rows.Count; j++)
             {
                 strsave = "";
@@ -289,6 +289,7 @@ namespace midevel
                 ProjectInfo departInfo = new ProjectInfo();
 
                 string ID = dtShow.Rows[j]["ID"].ToString();
+                DataGridViewRow gridRow = dgv_project.Rows.Cast<DataGridViewRow>().First(r => r.Cells["ID"].Value.ToString() == ID);
                 string project_id = dtShow.Rows[j]["project_id"].ToString();
                 string jxc_name = dtShow.Rows[j]["jxc_name"].ToString();
                 string branch_code = "";
@@ -296,15 +297,15 @@ namespace midevel
                 if (MideVelParm.BranchSysFlag == "1")
                 {
                     branch_code = dtShow.Rows[j]["branch_code"].ToString();
-                    branch_code_show = dgv_project.Rows[j].Cells["branch_code"].Value.ToString();
+                    branch_code_show = gridRow.Cells["branch_code"].Value.ToString();
                 }
 
-                string ID_show = dgv_project.Rows[j].Cells["ID"].Value.ToString();
-                string project_id_show = dgv_project.Rows[j].Cells["project_id"].Value.ToString();
-                string jxc_name_show = dgv_project.Rows[j].Cells["jxc_name"].Value.ToString();
+                string ID_show = gridRow.Cells["ID"].Value.ToString();
+                string project_id_show = gridRow.Cells["project_id"].Value.ToString();
+                string jxc_name_show = gridRow.Cells["jxc_name"].Value.ToString();
                 if (ID == ID_show)
                 {
-                    // Values are copied back only when both sides hold the same ID at this index.
+                    // Values are copied back only when the grid row differs from the dtShow row.
                     // Writing into dtShow is what marks the row Modified, which the update branch
                     // below depends on.
                     if (project_id != project_id_show || jxc_name != jxc_name_show || branch_code != branch_code_show)

@@ -34,5 +34,21 @@ namespace KPos.Tests.Midevel
                 Assert.Equal("SO/收/销售", rule["sheet_id"] + "/" + rule["voucher_word"] + "/" + rule["summary"]);
             }
         }
+
+        [Fact]
+        public void An_item_mapping_edited_in_a_sorted_grid_is_saved()
+        {
+            using (var cloud = MidevelSetup.Cloud())
+            {
+                cloud.Add(MidevelSetup.Cust, "finance_t_project", new { jxc_id = "A02", jxc_name = "另一客户", project_type = "01", project_id = "1122.02", other1 = "", other2 = "" });
+                using (var ui = new MidevelUi(dir => MidevelSetup.Ini(cloud, dir)))
+                {
+                    Assert.True(ui.WaitFor(() => ui.Main.Page1.IsOpened));
+                    var grid = ui.On(() => Find<DataGridView>(ui.Main.Page1, "dgv_project"));
+                    ui.On(() => { grid.Sort(grid.Columns["jxc_id"], System.ComponentModel.ListSortDirection.Ascending); grid.Rows[0].Cells["project_id"].Value = "1122.77"; Find<Button>(ui.Main.Page1, "btnSave").PerformClick(); return 0; });
+                    Assert.Equal("1122.77", (string)cloud.Rows(MidevelSetup.Cust, "finance_t_project").Single(r => (string)r["jxc_id"] == "A02")["project_id"]);
+                }
+            }
+        }
     }
 }
