@@ -135,9 +135,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (ReadWeightCode == 0)
                 {
                     WeightOut = Convert.ToDecimal(dWeight);
-                    // nState counts as stable when its decimal digits appear inside "1256". This
-                    // is true for 1, 2, 5, 6, and also for 12, 25, 56, 125, 256 and 1256.
-                    IsStable = "1256".Contains(nState.ToString());
+                    // Status 0 (stable data) and 4 (LSM active, weight stable) count as stable;
+                    // 1256 (dynamic data) and the other codes do not.
+                    IsStable = nState == 0 || nState == 4;
                     IsZero = WeightOut == decimal.Zero;
                 }             
             }
