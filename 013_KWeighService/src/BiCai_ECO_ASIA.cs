@@ -83,8 +83,8 @@ namespace K.WeighService
                 if (this.IsOpened)
                 {
                     SerialPortCurrentInstance.Write(differ);
-                    // ReadExisting returns only what has arrived so far, which may be a partial or
-                    // empty reply.
+                    // Gives the scale 100 ms to answer before the port buffer is read.
+                    System.Threading.Thread.Sleep(100);
                     resultValue = SerialPortCurrentInstance.ReadExisting();
                 }
             }

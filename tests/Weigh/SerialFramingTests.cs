@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using KPos.Tests.Helpers;
 using Xunit;
 
@@ -74,6 +75,24 @@ namespace KPos.Tests.Weigh
                 Assert.Equal((1.25m, true, 0.1m), (r.Weight, r.IsStable, r.TareWeight));
                 r = Scale.Read(weigh, device, Reply("0,1,0,0.000,01.000,00kg").Concat(Reply("0,0,0,0.000,01.500,00kg")).ToArray());
                 Assert.Equal((1.5m, false), (r.Weight, r.IsStable));
+                weigh.Close();
+            }
+        }
+
+        [Fact]
+        public void BiCai_ECO_ASIA_reads_the_reply_its_scale_sends_shortly_after_the_poll()
+        {
+            var dir = Scale.TempDir();
+            using (var device = new Pty().LinkAs(dir, "COM2"))
+            {
+                var weigh = Scale.Service();
+                weigh.Open("BiCai_ECO_ASIA", Scale.Port(Path.Combine(dir, "COM2")));
+                Assert.Equal(new byte[] { 0x50 }, device.ReadAll(3000, 300));
+                // The scale answers the poll 30 ms after it is sent.
+                new Thread(() => { Thread.Sleep(30); device.Write(Encoding.ASCII.GetBytes("ST,GS,  1.250kg\r\n")); }).Start();
+                var r = weigh.ReadWeight();
+                Assert.Equal((1.25m, true), (r.Weight, r.IsStable));
+                Assert.Equal("eco00000", Encoding.ASCII.GetString(device.ReadAll(3000, 300)));
                 weigh.Close();
             }
         }
