@@ -66,15 +66,16 @@ namespace K.WeighService
                 if (WorkingSocket != null && WorkingSocket.Connected == true)
                 {
                     WorkingSocket.Send(Encoding.Default.GetBytes(Message));
-                    // This waits with no timeout for the first reply byte, then reads only what is
-                    // already available. A reply split across packets is truncated.
-                    while (WorkingSocket.Available == 0)
+                    // Waits up to one second for the reply, then 50 ms more so the rest of a reply
+                    // split across packets can arrive. With no reply, the result stays empty.
+                    WorkingSocket.Poll(1000000, SelectMode.SelectRead);
+                    Thread.Sleep(50);
+                    if (WorkingSocket.Available != 0)
                     {
-                        Thread.Sleep(1);
+                        byte[] recvData = new byte[WorkingSocket.Available];
+                        WorkingSocket.Receive(recvData);
+                        cmdReturn = Encoding.Default.GetString(recvData);
                     }
-                    byte[] recvData = new byte[WorkingSocket.Available];
-                    WorkingSocket.Receive(recvData);
-                    cmdReturn = Encoding.Default.GetString(recvData);
                 }
                 else
                 {

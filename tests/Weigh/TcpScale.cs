@@ -10,7 +10,8 @@ namespace KPos.Tests.Weigh
     /// <summary>
     /// A scale behind a local TCP service (the vendor's connector program): it listens on the
     /// port the driver dials, keeps a load on the pan with zero and tare, and answers every
-    /// request it is sent at once, in one segment. What it was sent is kept in Received.
+    /// request it is sent at once, in one segment (unless SplitPause or Silent is set). What it was
+    /// sent is kept in Received.
     /// </summary>
     public abstract class TcpScale : IDisposable
     {
@@ -20,6 +21,8 @@ namespace KPos.Tests.Weigh
         public int Gross;          // grams on the pan
         public bool Stable = true;
         public int Zero, Tare, DrawerOpened;
+        public int SplitPause;     // > 0: each reply goes in two segments this many ms apart
+        public bool Silent;        // true: requests are taken but not answered
         protected int Net => Gross - Zero - Tare;
 
         protected TcpScale(int port)
@@ -60,7 +63,14 @@ namespace KPos.Tests.Weigh
                     Array.Copy(buf, request, n);
                     byte[] reply;
                     lock (Received) reply = Answer(request);
-                    s.Send(reply);
+                    if (Silent) continue;
+                    if (SplitPause > 0)
+                    {
+                        s.Send(reply, reply.Length / 2, SocketFlags.None);
+                        Thread.Sleep(SplitPause);
+                        s.Send(reply, reply.Length / 2, reply.Length - reply.Length / 2, SocketFlags.None);
+                    }
+                    else s.Send(reply);
                 }
             }
             catch (Exception) { } // closed

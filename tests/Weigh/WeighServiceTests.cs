@@ -78,6 +78,23 @@ namespace KPos.Tests.Weigh
         }
 
         [Fact]
+        public void DiBal_joins_a_reply_sent_in_two_segments_and_gives_up_on_a_connector_that_does_not_answer()
+        {
+            using (var dibal = new DiBalConnector { Gross = 1350, Tare = 100, SplitPause = 10 })
+            {
+                var weigh = Scale.Service();
+                weigh.Open("DiBalCS1105", null);
+                var r = weigh.ReadWeight();
+                Assert.Equal((1.25m, true, 0.1m), (r.Weight, r.IsStable, r.TareWeight));
+                dibal.Silent = true;
+                var read = new Thread(() => r = weigh.ReadWeight()) { IsBackground = true };
+                read.Start();
+                Assert.True(read.Join(5000));
+                Assert.Equal((1.25m, true, 0.1m), (r.Weight, r.IsStable, r.TareWeight));
+            }
+        }
+
+        [Fact]
         public void Opening_on_a_missing_port_reports_no_scale_and_a_later_open_can_succeed()
         {
             var dir = Scale.TempDir();
