@@ -57,6 +57,7 @@ namespace K.WeighService
 					{
 						weightHistory.Clear();
 					}
+					weightHistory.Add(WeightOut);
 
 					// Stable when the newest reading is within 0.002 kg of the one three events
 					// earlier, so at least four readings are needed.
@@ -65,8 +66,6 @@ namespace K.WeighService
 						decimal drift = Math.Abs(weightHistory[weightHistory.Count - 4] - weightHistory[weightHistory.Count - 1]);
 						IsStable = drift <= 0.002M ? true : false;
 					}
-
-					weightHistory.Add(WeightOut);
 				}
 
 			}
