@@ -85,6 +85,8 @@ namespace K.WeighService
                 {
                     weightHistory.Clear();
                 }
+                // The weight parsed from this frame is stored before stability is judged.
+                weightHistory.Add(weight);
                 if (weightHistory.Count >= 4)
                 {
                     // Stability compares the 4th-last and last stored readings: a drift of at most
@@ -94,9 +96,6 @@ namespace K.WeighService
                     decimal drift = Math.Abs(weightHistory[weightHistory.Count - 4] - weightHistory[weightHistory.Count - 1]);
                     IsStable = drift <= 0.002m ? true : false;
                 }
-                // The value stored is WeightOut, the weight already published before this frame,
-                // not the weight parsed from this frame, so the history lags one reading behind.
-                weightHistory.Add(WeightOut);
 
                 Log.WriteLog("KaiShiAcsAB", "重量: " + weight.ToString());
             }

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using KPos.Tests.Helpers;
 using Xunit;
@@ -50,6 +51,24 @@ namespace KPos.Tests.Weigh
                 r = Scale.Read(w2, viva, Scale.Viva("01250", true));
                 Assert.Equal((1.25m, true), (r.Weight, r.IsStable));
                 w2.Close();
+            }
+        }
+
+        [Fact]
+        public void KaiShi_reports_a_weight_that_changes_after_equal_readings_as_not_stable()
+        {
+            byte[] Frame(string grams) => Encoding.ASCII.GetBytes(grams.PadLeft(7) + new string(' ', 10) + "\r\n");
+            var dir = Scale.TempDir();
+            using (var device = new Pty().LinkAs(dir, "COM2"))
+            {
+                var weigh = Scale.Service();
+                weigh.Open("KaiShiAcsAB", Scale.Port(Path.Combine(dir, "COM2")));
+                var r = Scale.Read(weigh, device, Frame("1000"));
+                for (int i = 0; i < 5; i++) r = Scale.Read(weigh, device, Frame("1000"));
+                Assert.Equal((1.0m, true), (r.Weight, r.IsStable));
+                r = Scale.Read(weigh, device, Frame("1500"));
+                Assert.Equal((1.5m, false), (r.Weight, r.IsStable));
+                weigh.Close();
             }
         }
 
