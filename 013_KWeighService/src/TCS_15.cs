@@ -104,6 +104,10 @@ namespace K.WeighService
                         weightHistory.Clear();
                     }
 
+                    // The current WeightOut is added even when this frame did not parse, so a
+                    // stale value can repeat and count as stable.
+                    weightHistory.Add(WeightOut.ToString());
+
                     if (weightHistory.Count >= 4)
                     {
 
@@ -111,11 +115,6 @@ namespace K.WeighService
                         // sample in between is not compared.
                         IsStable = (weightHistory[weightHistory.Count - 4] == weightHistory[weightHistory.Count - 1]) ? true : false;
                     }
-
-
-                    // The current WeightOut is added even when this frame did not parse, so a
-                    // stale value can repeat and count as stable.
-                    weightHistory.Add(WeightOut.ToString());
                 }
 
             }
