@@ -41,9 +41,10 @@ namespace K.WeighService
         {
             try
             {
-                // "$" requests a reading. The reply is read at once, so it may be missing or
-                // partial.
+                // "$" requests a reading; the scale is given 100 ms to answer before the port
+                // buffer is read.
                 SendDataToScale("$");
+                System.Threading.Thread.Sleep(100);
                 var result = SerialPortCurrentInstance.ReadExisting();
                 if (string.IsNullOrEmpty(result)) {
                     return;
