@@ -68,10 +68,11 @@ namespace K.WeighService
             {
                 return;
             }
-            // Each poll sends 'P' and then reads at once, so the reply may arrive only on a later
-            // poll.
+            // Each poll sends 'P' and gives the scale 100 ms to answer before the port buffer is
+            // read.
             byte[] buffer = { (byte)'P' };
             this.SendDataToScale(buffer);
+            System.Threading.Thread.Sleep(100);
             string readValue = this.SerialPortCurrentInstance.ReadExisting();
             // Cleared first, so an empty read or the unstable reply "?????" (which the parse
             // below throws on) is reported as not stable.
