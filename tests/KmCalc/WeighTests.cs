@@ -171,6 +171,42 @@ namespace KPos.Tests.KmCalc
         }
 
         [Fact]
+        public void DiBalScaleWhoseConnectorStopsAnsweringLeavesTheTillRunning()
+        {
+            // The DiBal connector on 127.0.0.1:9090 answers "#I#" and "#WD#" until it goes silent.
+            bool silent = false;
+            Socket conn = null;
+            var listener = new TcpListener(IPAddress.Loopback, 9090);
+            listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+            listener.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    conn = listener.AcceptSocket();
+                    var buf = new byte[256];
+                    while (conn.Receive(buf) > 0)
+                        if (!silent) conn.Send(Encoding.ASCII.GetBytes(buf[1] == 'W' ? "#1#1250#1#0#" : "#1#"));
+                }
+                catch (Exception) { }
+            }) { IsBackground = true }.Start();
+            try
+            {
+                using (var host = new KmHost("[Scale]\nScaleType=DiBalCS1105\n[AIScale]\nproductcode=NONE\n"))
+                {
+                    Assert.True(ServiceRun.WaitFor(() => Parm(host) == "1.25/True", 10000), Parm(host));
+                    silent = true;
+                    var window = System.Threading.Tasks.Task.Run(() => ServiceRun.WaitFor(() => Parm(host).StartsWith("0/"), 10000));
+                    bool answered = window.Wait(15000) && window.Result;
+                    silent = false;
+                    conn.Send(Encoding.ASCII.GetBytes("#1#")); // frees a command still waiting
+                    Assert.True(answered, "the till's window stopped while the connector was silent");
+                }
+            }
+            finally { listener.Stop(); conn?.Close(); }
+        }
+
+        [Fact]
         public void UnknownScaleTypeIsReportedAndNotPolled()
         {
             using (var host = new KmHost("[Scale]\nScaleType=NoSuchScale\n[AIScale]\nproductcode=NONE\n"))

@@ -157,10 +157,15 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (WorkingSocket != null && WorkingSocket.Connected)
                 {
                     WorkingSocket.Send(Encoding.Default.GetBytes(Message));
-                    // Busy-waits until at least one reply byte arrives, with no timeout. If the
-                    // connector never answers, the calling thread blocks for good.
+                    // Busy-waits until at least one reply byte arrives, for up to one second. If
+                    // the connector does not answer in that time, the command fails.
+                    DateTime deadline = DateTime.Now.AddSeconds(1);
                     while (WorkingSocket.Available == 0)
                     {
+                        if (DateTime.Now > deadline)
+                        {
+                            throw new TimeoutException("DiBalCS1105的SendMessage等待应答超时");
+                        }
                         Thread.Sleep(1);
                     }
                     // Reads only the bytes available at that moment. A reply split across TCP
