@@ -171,6 +171,24 @@ namespace KPos.Tests.KmCalc
         }
 
         [Fact]
+        public void WintecS313ReadsTheLastWholeFrameOfARead()
+        {
+            // Frames of 18 bytes: header, status digit at 4 (bit 0 stable), weight at 5-10, 'P' and
+            // the tare. Each read holds the tail of one frame, a whole frame and the head of the next;
+            // an overloaded pan comes first.
+            Func<string, byte[]> chunk = w => Encoding.ASCII.GetBytes(" 0.000" + "WGT:1" + w + "P 0.000" + "WGT:1 1.2");
+            Func<KmHost, string> over = h => h.Ui(() => Km_ScaleCommon.km_scalefun.ScaleParm.OverLoad);
+            using (var pty = new Pty())
+            using (var host = new KmHost("[Scale]\nScaleType=WintecAnyPos_S313\nWeighPort=COM5\nBaudRate=19200\nDataLength=8\nStopLength=1\nOddEven=0\n[AIScale]\nproductcode=NONE\n", dir => pty.LinkAs(dir, "COM5")))
+            using (var scale = new Streaming(pty, chunk("--OL--")))
+            {
+                Assert.True(ServiceRun.WaitFor(() => over(host) == "True", 10000), Parm(host));
+                scale.Current = chunk(" 1.250");
+                Assert.True(ServiceRun.WaitFor(() => Parm(host) == "1.250/True" && over(host) == "False", 10000), Parm(host) + " " + over(host));
+            }
+        }
+
+        [Fact]
         public void DiBalScaleWhoseConnectorStopsAnsweringLeavesTheTillRunning()
         {
             // The DiBal connector on 127.0.0.1:9090 answers "#I#" and "#WD#" until it goes silent.

@@ -121,8 +121,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             dictParams = new Dictionary<string, string>();
             try
             {
-                // The port is polled here instead of through an event, so each call decodes
-                // whatever bytes have arrived since the previous call. A split frame is ignored.
+                // The port is polled here instead of through an event, so each call decodes the
+                // last whole frame among the bytes that have arrived since the previous call. A
+                // frame split across two calls is not decoded.
                 byte[] resultByte = CharTranslateUtil.StrToAsciiByte(SerialPortCurrentInstance.ReadExisting());            //转为Ascii             
                 // Parse failures return 0 from GetWeight, so the reported Weight becomes 0 rather
                 // than keeping the last reading.
@@ -300,12 +301,14 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
         {
             Messages = "";
             Returns = ScaleFunctionReturnValue.SUCCESS;
-            decimal resultReturn = 0;
+            // Keeps the last reported weight when no whole frame is found, so a read with only
+            // partial data does not report zero.
+            decimal resultReturn = WeightOut;
             decimal weight;
             string weightStr;
-            string r_buffer = CharTranslateUtil.BytesToString(resultByte);
-            // Empty input is flagged here but execution continues. The length check below then
-            // returns 0 without touching IsOverLoad or IsBelowLoad.
+            string r_buffer = CharTranslateUtil.AsciiByteToStr(resultByte);
+            // Empty input is flagged here but execution continues. The frame search below then
+            // returns the last weight without touching IsOverLoad or IsBelowLoad.
             if (string.IsNullOrEmpty(r_buffer))
             {
                 Km_ScaleLog.WriteLog("WintecAnyPos_S313的GetWeight.resultByte.ToString", "电子秤返回数据有问题" + r_buffer);
@@ -319,12 +322,16 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             try
             {
 
-                // Only 18-byte reads are decoded. Any other length returns 0 and keeps the
-                // previous status flags.
-                if (resultByte.Length == 18)
+                // The last whole 18-byte frame of the read is decoded: its 'P' at index 11 is
+                // followed by the 6 tare characters. A read without one keeps the previous weight
+                // and status flags.
+                int frameEnd = r_buffer.LastIndexOf('P', Math.Max(r_buffer.Length - 7, 0)) + 7;
+                if (frameEnd >= 18)
                 {
-                    // IsOverLoad and IsBelowLoad are set but never cleared in this method, so once
-                    // set they stay true for later normal frames.
+                    r_buffer = r_buffer.Substring(frameEnd - 18, 18);
+                    // Each frame sets IsOverLoad and IsBelowLoad anew.
+                    IsOverLoad = false;
+                    IsBelowLoad = false;
                     if (r_buffer.Contains("--OL--"))
                     {
                         IsOverLoad = true;
@@ -341,10 +348,10 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         // re-parsing normalises it, for example "1.2" becomes 1.200.
                         weight = Convert.ToDecimal(r_buffer.Substring(5, 6).Trim());
                         weightStr = weight.ToString("0.000");
-                        // Reads seven characters from the first 'P'. The parsed tare is not stored
-                        // anywhere, but a missing 'P' or a short tail throws, and the whole frame
-                        // then returns 0.
-                        weight = Convert.ToDecimal(r_buffer.Substring(r_buffer.IndexOf('P'), 7).Trim());
+                        // Reads the six characters after the first 'P'. The parsed tare is not
+                        // stored anywhere, but a tare that is not a number throws, and the whole
+                        // frame then returns 0.
+                        weight = Convert.ToDecimal(r_buffer.Substring(r_buffer.IndexOf('P') + 1, 6).Trim());
                         string tare = weight.ToString("0.000");
 
                         // The hex status digit at index 4 is turned into binary padded to four
