@@ -189,6 +189,24 @@ namespace KPos.Tests.KmCalc
         }
 
         [Fact]
+        public void WintecS313ReadsItsDottedWeightOnACommaDecimalMachine()
+        {
+            using (var pty = new Pty())
+            using (var host = new KmHost("[Scale]\nScaleType=WintecAnyPos_S313\nWeighPort=COM5\nBaudRate=19200\nDataLength=8\nStopLength=1\nOddEven=0\n[AIScale]\nproductcode=NONE\n", dir => pty.LinkAs(dir, "COM5")))
+            {
+                // The till's window thread runs with German settings (decimal comma), as above.
+                host.Ui(() =>
+                {
+                    var once = new System.Windows.Forms.Timer { Interval = 1 };
+                    once.Tick += (s, e) => { once.Dispose(); Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE"); };
+                    once.Start();
+                });
+                using (new Streaming(pty, Encoding.ASCII.GetBytes("WGT:1 1.250P 0.000")))
+                    Assert.True(ServiceRun.WaitFor(() => Parm(host) == "1,250/True", 10000), Parm(host));
+            }
+        }
+
+        [Fact]
         public void DiBalScaleWhoseConnectorStopsAnsweringLeavesTheTillRunning()
         {
             // The DiBal connector on 127.0.0.1:9090 answers "#I#" and "#WD#" until it goes silent.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO.Ports;
 
 namespace Km_CalculateWeightScale.Km_ScaleAll
@@ -346,7 +347,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                     {
                         // Characters 5 to 10 hold the weight text. Rounding to three places and
                         // re-parsing normalises it, for example "1.2" becomes 1.200.
-                        weight = Convert.ToDecimal(r_buffer.Substring(5, 6).Trim());
+                        weight = Convert.ToDecimal(r_buffer.Substring(5, 6).Trim(), CultureInfo.InvariantCulture);
                         weightStr = weight.ToString("0.000");
                         // Reads the six characters after the first 'P'. The parsed tare is not
                         // stored anywhere, but a tare that is not a number throws, and the whole
