@@ -50,6 +50,19 @@ namespace KPos.Tests.Veltaren
         }
 
         [Fact]
+        public void BcomCopiesEachScalesOwnPluFile()
+        {
+            using (var run = new VeltRun(Ini.Replace("{types}", "0103:托利多Acs-JJ(bCom)") + "0103=plu0103.txt\n"))
+            {
+                File.WriteAllText(Path.Combine(run.Dir, "ScaleAddress0103.ini"), "[CONFIG]\r\nTHREADNUM=1\r\n[1]\r\nIP=127.0.0.1\r\nPORT=3001\r\nChoose=1\r\n");
+                File.WriteAllText(Path.Combine(run.Dir, "plu0103.txt"), "old");
+                Directory.CreateDirectory(Path.Combine(run.Dir, "c:")); // the per-scale file is c:\output{n}.txt
+                run.Run(ScanAndTransfer);
+                Assert.Contains("苹果", run.File_("Acs-JJ-PLU1.txt"));
+            }
+        }
+
+        [Fact]
         public void BplusNewItemFileStaysWellFormedWithAnAmpersandInAName()
         {
             string data = VeltRun.Items.Replace("\"苹果\"", "\"鱼&虾\"");

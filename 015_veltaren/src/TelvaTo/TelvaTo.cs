@@ -685,10 +685,10 @@ namespace veltaren.TelvaTo
                     {
                         Transscale += ipindex.ToString() + ":" + Km_BalanceParm.PLUFileName + "\r\n";
                     }
-                    // PLUFileName is also copied to Acs-JJ-PLU{n}.txt, and it must exist for this
-                    // copy to succeed. An exception from the copy lands in the catch and ends the
-                    // whole run.
-                    File.Copy(Km_BalanceParm.PLUFileName, dstfilename, true);
+                    // The file just written for this scale (the one named in Transscale.ini) is also
+                    // copied to Acs-JJ-PLU{n}.txt. An exception from the copy lands in the catch and
+                    // ends the whole run.
+                    File.Copy(plufile != "" ? plufile : Km_BalanceParm.PLUFileName, dstfilename, true);
                     ipindex++;
                 }
                 //写入分线程传秤控制
