@@ -462,7 +462,8 @@ namespace veltaren.TelvaTo
                                 if (!string.IsNullOrWhiteSpace(itemComponent))
                                 {
                                     Km_Log.WriteLog(ipList[j]?.ToString() + "传成分" + dr["item_no"].ToString() + ";" + itemComponent + ";");
-                                    long i = PBusTransferMessage(tempint, record, record.Length);
+                                    id = id + 1;
+                                    long i = PBusTransferMessage(id, record, record.Length);
                                     Km_Log.WriteLog(ipList[j]?.ToString() + "传成分" + dr["item_no"].ToString() + "完成");
                                     if (i < 0)
                                     {
