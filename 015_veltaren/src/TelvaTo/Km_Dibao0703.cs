@@ -187,7 +187,7 @@ namespace veltaren.TelvaTo
             {
                 Messages = "传输完成！";
                 ErrCollention(Messages);
-                return -1;
+                return 1;
             }
 
             if (result == "No commL.dll")
