@@ -237,9 +237,10 @@ namespace veltaren.TelvaTo
                         nwPlu.Append(Convert.ToChar(0x0A));
                     }
 
-                    // The port is always 7061 here; the configured Port is only recorded in the
-                    // result.
-                    if (scTestConnectAstra(IpAddress, 7061) < 0)
+                    // The configured Port is used; a blank or non-numeric one falls back to 7061.
+                    Double port = Km_ConverHelper.ToDouble(Km_BalanceParm.ListIPAddress[Num_Nyals].Port);
+                    if (port == 0) port = 7061;
+                    if (scTestConnectAstra(IpAddress, port) < 0)
                     {
                         Messages = "号秤[IP=" + IpAddress + "连接错误！";
                         ErrCollention(Messages);
@@ -247,7 +248,7 @@ namespace veltaren.TelvaTo
                         BalanceResult.Status = -1;
                         ListBalanceResult(BalanceResult);
                     }
-                    else if (scSendPluAstra(nwPlu.ToString(), IpAddress, 7061, false) < 0)
+                    else if (scSendPluAstra(nwPlu.ToString(), IpAddress, port, false) < 0)
                     {
                         Messages = "号秤[IP=" + IpAddress + "传秤错误！";
                         ErrCollention(Messages);
