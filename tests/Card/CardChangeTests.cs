@@ -37,5 +37,23 @@ namespace KPos.Tests.Card
                 Assert.Equal(new[] { "-1", "校验客户密码KeyA失败！", "" }, new[] { read.RetCode, read.Message, read.ChangeCardNo });
             }
         }
+
+        [Fact]
+        public void A_taige_card_balance_is_read_from_its_third_block()
+        {
+            byte[] card = CardReaderRun.BlankCard(7);
+            Encoding.ASCII.GetBytes("8800001234").CopyTo(card, 64);          // block 4: card number
+            Encoding.ASCII.GetBytes("123.45").CopyTo(card, 96);              // block 6: balance as text
+            byte[] key = { 0xff, 0xee, 0xdd, 0xff, 0xee, 0xdd };            // 泰格's own key, no ChangePassWordSet
+            key.CopyTo(card, 112);
+            key.CopyTo(card, 122);
+            using (new CardReaderRun(CardIssueTests.IcReader + "ChangeCscSup=明华M1-U010&\r\nChangeCscCom=USB\r\nChangeCscM1sector=1\r\nChangePosName=泰格\r\n", card))
+            {
+                GlobalClass.User = null;
+                Assert.True(Util.CheckService(true));
+                ChangeCardResultDataModel read = Util.GetChangeICCardData("ChangeReadCard");
+                Assert.Equal(new[] { "0", "8800001234", "123.45" }, new[] { read.RetCode, read.ChangeCardNo, read.ChangeCardAmt });
+            }
+        }
     }
 }

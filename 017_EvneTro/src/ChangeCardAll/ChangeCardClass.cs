@@ -467,7 +467,7 @@ namespace EvneTro.ChangeCardAll
             }
             else if (CardParm.ChangePosName == "泰格")
             {
-                ReadCardAb(CardParm, strBuff);
+                ReadCardTg(CardParm, strBuff);
             }
         }
     }
