@@ -746,14 +746,14 @@ namespace EvneTro
             {
                 if ((FendaRelCommon.KCFun.KCParm.CscSupClass == "深圳诚希&" || FendaRelCommon.KCFun.KCParm.CscSupClass == "明华诚希&" || FendaRelCommon.KCFun.KCParm.CscSupClass == "明华奥汉(4GPOS)&") && FendaRelCommon.KCFun.KCParm.ErpVersion == "ZYV10")
                 {
-                    // Convert.ToInt64 parses decimal, so any non-numeric password throws and falls
+                    // The password is parsed as hex, so one that is not hex digits throws and falls
                     // into the catch.
-                    if (pwd.Length == 6 && Convert.ToInt64(pwd) >= Convert.ToInt64("000000") && Convert.ToInt64(pwd) <= Convert.ToInt64("ffffff"))
+                    if (pwd.Length == 6 && Convert.ToInt64(pwd, 16) >= Convert.ToInt64("000000", 16) && Convert.ToInt64(pwd, 16) <= Convert.ToInt64("ffffff", 16))
                     {
                         // 将ASCII数据转为16进制
                         byte[] hex = new byte[3];
                         asc_hex(Encoding.UTF8.GetBytes(pwd), hex, 3);
-                        Rt = hex.ToString();
+                        Rt = ((char)hex[0]).ToString() + ((char)hex[1]).ToString() + ((char)hex[2]).ToString();
 
                     }
                     else
