@@ -33,5 +33,20 @@ namespace KPos.Tests.Card
                 Assert.Equal("-1", Util.GetICCardData("CheckPwd").RetCode);
             }
         }
+
+        [Fact]
+        public void A_mingtai_4428_restore_gets_past_the_clear_to_the_reader()
+        {
+            using (new CardReaderRun(CardIssueTests.IcReader.Replace("明华M1-U010&", "明泰接触式(4428)&")))
+            {
+                GlobalClass.User = null;
+                GlobalClass.Config = new ConfigModel { Pos_Card_Pwd = "135790" };
+                Assert.True(Util.CheckService(true));
+                // No reader library here: the clear's write must reach the reader, not stop at its own length check.
+                CardResultDataModel restored = Util.GetICCardData("RestCard");
+                Assert.Equal("-1", restored.RetCode);
+                Assert.StartsWith("请检查您的目录下", restored.Message);
+            }
+        }
     }
 }

@@ -416,9 +416,10 @@ namespace EvneTro.ZenvaRel
                 CardParm.Message = "写卡失败,写入内容长度超出48字符！";
                 return false;
             }
+            // Spaces pass as well: ClearCard writes 48 of them.
             for (int i = 0; i < CardParm.InputValule.Length; i++)
             {
-                if ((CardParm.InputValule[i] < '0' || CardParm.InputValule[i] > '9') && (CardParm.InputValule[i] < 'a' || CardParm.InputValule[i] > 'e') && (CardParm.InputValule[i] < 'A' || CardParm.InputValule[i] > 'E'))
+                if ((CardParm.InputValule[i] < '0' || CardParm.InputValule[i] > '9') && (CardParm.InputValule[i] < 'a' || CardParm.InputValule[i] > 'e') && (CardParm.InputValule[i] < 'A' || CardParm.InputValule[i] > 'E') && CardParm.InputValule[i] != ' ')
                 {
                     Operstatus++;
                     break;
@@ -440,8 +441,9 @@ namespace EvneTro.ZenvaRel
                 {
                     Byte[] TempstrReco = new Byte[48];
                     // Unlike FendaRelMT, the characters are packed as hex before swr_4442 writes 48
-                    // bytes at offset 32.
-                    asc_hex(Encoding.ASCII.GetBytes(CardParm.InputValule), TempstrReco, 48);
+                    // bytes at offset 32. Spaces are packed as the 'F' filler that ReadCard shows
+                    // as spaces.
+                    asc_hex(Encoding.ASCII.GetBytes(CardParm.InputValule.Replace(' ', 'F')), TempstrReco, 48);
                     if (swr_4442(IcDev, 32, 48, TempstrReco) != 0)
                     {
                         CardParm.Message = "写卡失败！";
@@ -517,8 +519,8 @@ namespace EvneTro.ZenvaRel
         /// <returns></returns>
         public override bool ClearCard(FendaRelParm CardParm)
         {
-            // Sixty-four spaces are more than the 48 characters WriteCard accepts.
-            CardParm.InputValule = "".PadRight(64);
+            // Forty-eight spaces fill the whole data area that WriteCard writes.
+            CardParm.InputValule = "".PadRight(48);
             return WriteCard(CardParm);
         }
 
