@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Xml;
 using System.Xml.Linq;
 using Newtonsoft.Json.Linq;
@@ -70,6 +72,51 @@ namespace KPos.Tests.Midevel
                 Assert.True(ui.On(() => ui.Main.DoExport()));
                 Assert.Equal(2, nc.Requests.Count);
                 Assert.Equal("烟酒&饮料销售", (string)XDocument.Parse(nc.Requests[0].Body).Descendants("abstract").First());
+            }
+        }
+
+        /// <summary>Sends the Grasp gateway's fixed address (no setting names it) to the stand-in of this run.</summary>
+        sealed class ToGrasp : IWebRequestCreate
+        {
+            public static string Url;
+            public WebRequest Create(Uri uri) => WebRequest.CreateDefault(new Uri(Url + uri.PathAndQuery));
+        }
+
+        /// <summary>Stand-in of the Grasp gateway (sign key, then the customer's API address) and of that API.</summary>
+        static string Grasp(string path, string body)
+        {
+            string method = (string)JObject.Parse(body)["MethodName"];
+            if (method == "graspcm.cmapi.getsignstr") return "{\"RetCode\":\"0\",\"RetMsg\":{\"SignKey\":\"k1\"}}";
+            if (method == "graspcm.cmapi.getcustomerapiurl") return "{\"RetCode\":\"0\",\"RetMsg\":{\"ApiServerAddress\":\"" + ToGrasp.Url + "/api\",\"ApiParam\":\"p\",\"GraspCloudMobile\":\"\",\"GraspCloudServerid\":\"\"}}";
+            return path == "/api" ? "{\"RetCode\":\"0\",\"RetMsg\":\"ok\"}" : "{\"RetCode\":\"1\",\"RetMsg\":\"unknown\"}";
+        }
+
+        [Fact]
+        public void A_grasp_voucher_line_with_a_project_and_a_department_is_uploaded()
+        {
+            using (var cloud = MidevelSetup.Cloud())
+            using (var grasp = new LocalHttp(Grasp))
+            using (var ui = new MidevelUi(dir => MidevelSetup.Ini(cloud, dir) + "AppKey=ak\nSercretKey=sk\nUserId=u1\nDbName=db1\n"))
+            {
+                ToGrasp.Url = grasp.Url;
+                WebRequest.RegisterPrefix("http://api.cmgrasp.com/", new ToGrasp());
+                cloud.Add(MidevelSetup.Cust, "finance_t_project_type", new { protype_id = "04", protype_name = "项目", protype_voucher = "XM" });
+                Assert.True(ui.WaitFor(() => ui.Main.Page1.IsOpened));
+                ui.On(() => ui.Main.Tabs.SelectedIndex = 2);
+                midevel.GalreBex.Butler_CaiMao.iniFileStr = Path.Combine(ui.Dir, "MideVel.ini");
+                ui.On(() =>
+                {
+                    VoucherGrid.Fill(ui.Main, "管家婆财贸系列");
+                    var cells = ui.Main.Vouchers.Rows[0].Cells;
+                    cells["fclsname1"].Value = "XM"; cells["fobjid1"].Value = "P01"; cells["fobjname1"].Value = "门店项目";
+                    cells["fclsname2"].Value = "ZY"; cells["fobjid2"].Value = "D01"; cells["fobjname2"].Value = "销售部";
+                    return 0;
+                });
+                Assert.True(ui.On(() => ui.Main.DoExport()));
+                Assert.Contains(ui.Messages, m => m.Contains("上传[管家婆财贸系列]服务器成功"));
+                var sent = grasp.Requests.Where(r => r.Path == "/api").Select(r => JObject.Parse(r.Body)).ToList();
+                Assert.Equal(new[] { "1", "2" }, sent.Select(v => (string)v["billdata"]["voucherno"]));
+                Assert.Equal("D01/销售部", (string)sent[0]["billdata"]["detail"][0]["dusercode"] + "/" + sent[0]["billdata"]["detail"][0]["dfullname"]);
             }
         }
 

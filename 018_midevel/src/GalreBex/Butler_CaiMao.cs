@@ -151,23 +151,23 @@ namespace midevel.GalreBex
                     {
                         if (hterm == sPid_VoucherCustomer)
                         {
-                            dicDetail.Add("busercode", dusercode);
-                            dicDetail.Add("bfullname", dfullname);
+                            dicDetail["busercode"] = dusercode;
+                            dicDetail["bfullname"] = dfullname;
                         }
                         else if (hterm == sPid_VoucherSupplier)
                         {
-                            dicDetail.Add("busercode", dusercode);
-                            dicDetail.Add("bfullname", dfullname);
+                            dicDetail["busercode"] = dusercode;
+                            dicDetail["bfullname"] = dfullname;
                         }
                         else if (hterm == sPid_VoucherProject)
                         {
-                            dicDetail.Add("dusercode", dusercode);
-                            dicDetail.Add("dfullname", dfullname);
+                            dicDetail["dusercode"] = dusercode;
+                            dicDetail["dfullname"] = dfullname;
                         }
                         else if (hterm == sPid_VoucherDepartment)
                         {
-                            dicDetail.Add("dusercode", dusercode);
-                            dicDetail.Add("dfullname", dfullname);
+                            dicDetail["dusercode"] = dusercode;
+                            dicDetail["dfullname"] = dfullname;
                         }
                     }
                 }
