@@ -88,5 +88,17 @@ namespace KPos.Tests.Sdk
             }
             finally { Directory.Delete(dir, true); }
         }
+
+        [Fact]
+        public void Sm4_ctr_decrypts_with_the_same_iv_array_the_encryption_was_given()
+        {
+            byte[] key = Hex.decode("0123456789abcdeffedcba9876543210"), iv = new byte[16], plain = Enumerable.Range(0, 32).Select(i => (byte)i).ToArray();
+            var sm4 = new io.soft.algorithm.crypto.symmetric.SM4Algorithm();
+            sm4.initWithCTR(true, key, iv);
+            byte[] cipher = sm4.doFinal(plain);
+            sm4.initWithCTR(false, key, iv);
+            Assert.Equal(plain, sm4.doFinal(cipher));
+        }
+
     }
 }

@@ -116,8 +116,8 @@ namespace io.soft.algorithm.crypto.symmetric
 				string message = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
 				throw new global::java.lang.IllegalArgumentException(message);
 			}
-			// The caller's array is kept by reference, not copied. CTR increments it during
-			// doFinal.
+			// The caller's array is kept by reference, not copied. CTR keeps a copy instead, since
+			// it increments its counter during doFinal.
 			this.iv = iv;
 			workingKey = generateWorkingKey(i != 0, key);
 			mode = SM4Algorithm.Mode.CBC;
@@ -187,7 +187,7 @@ namespace io.soft.algorithm.crypto.symmetric
 				string message = global::java.lang.String.valueOf("the length of the key must be 16 bytes.");
 				throw new global::java.lang.IllegalArgumentException(message);
 			}
-			this.iv = iv;
+			this.iv = (byte[])iv.Clone();
 			// CTR also uses the encrypt-order key in both directions, since only the counter block
 			// goes through the cipher.
 			workingKey = generateWorkingKey(true, key);
@@ -315,7 +315,7 @@ namespace io.soft.algorithm.crypto.symmetric
 				{
 					// The counter is the whole 16-byte IV read as one big-endian number,
 					// incremented from the last byte with carry. For example, ...00 FF becomes
-					// ...01 00. This changes the caller's iv array in place, so a second doFinal
+					// ...01 00. This changes the copy of the iv in place, so a second doFinal
 					// with this object continues from the advanced counter rather than restarting.
 					initialVector[j]++;
 					if (initialVector[j] != 0)
