@@ -100,5 +100,13 @@ namespace KPos.Tests.Sdk
             Assert.Equal(plain, sm4.doFinal(cipher));
         }
 
+        [Fact]
+        public void A_3des_cmac_is_the_8_byte_standard_tag()
+        {
+            // SP 800-38B, three-key TDEA, example with one 64-bit block.
+            var cmac = io.soft.algorithm.api.v1.MAC.getInstance(io.soft.algorithm.api.v1.Algorithm.DESede);
+            byte[] tag = cmac.mac(Hex.decode("8aa83bf8cbda10620bc1bf19fbb6cd58bc313d4a371ca8b5"), Hex.decode("6bc1bee22e409f96"));
+            Assert.Equal("8e8f293136283797", Hex.encode(tag).ToLowerInvariant());
+        }
     }
 }

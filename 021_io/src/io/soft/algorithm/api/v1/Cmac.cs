@@ -63,9 +63,8 @@ namespace io.soft.algorithm.api.v1
 			KeyParameter keyParam = new KeyParameter(key);
 			mac.init(keyParam);
 			mac.update(data, 0, data.Length);
-			// The buffer is always 16 bytes. For DESede only the first 8 bytes hold the tag and
-			// the rest stay zero.
-			byte[] result = new byte[16];
+			// The buffer is the tag size: 16 bytes for AES and SM4, 8 for DESede.
+			byte[] result = new byte[mac.getMacSize()];
 			mac.doFinal(result, 0);
 			return result;
 		}
