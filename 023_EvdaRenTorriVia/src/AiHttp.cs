@@ -222,11 +222,11 @@ namespace EvdaRen.TorriVia
                 // UnInit runs while the service is still alive so it can save its data before the
                 // kill below.
                 var reply = AiClient.UnInit();
-                // A null reply throws here and is reported through the catch, and then the process
-                // is not killed.
-                if (reply.Code != ReplyCodeType.Success)
+                // A null reply (an empty answer) is logged as a failure, and the process is still
+                // killed.
+                if (reply?.Code != ReplyCodeType.Success)
                 {
-                    log.Error(reply.Msg);
+                    log.Error(reply?.Msg ?? "退出服务，保存数据失败");
                 }
 
                 aiProcess?.Exit();

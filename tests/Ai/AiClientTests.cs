@@ -182,5 +182,24 @@ namespace KPos.Tests.Ai
             Assert.True(run.Wait(20000));
             Assert.Equal(global::EvdaRen.TorriVia.Model.ReplyCodeType.ErrUnknown, run.Result.Code);
         }
+
+        [Fact]
+        public void EvdaRen_exit_stops_the_engine_process_when_uninit_gets_an_empty_answer()
+        {
+            var exe = Path.Combine(_e.WorkDir, "torrivia");
+            File.Copy("/bin/sleep", exe, true);
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("chmod", "+x " + exe) { UseShellExecute = false }).WaitForExit();
+            var engine = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(exe, "60") { UseShellExecute = false });
+            try
+            {
+                using (var empty = new Engines.LoopbackHttp(0, (method, path, body) => (200, "application/json", new byte[0])))
+                {
+                    var ai = new global::EvdaRen.TorriVia.AiHttp { AiClient = new global::EvdaRen.TorriVia.Client.HttpClient("127.0.0.1", empty.Port.ToString()) };
+                    ai.Exit();
+                    Assert.True(engine.WaitForExit(5000));
+                }
+            }
+            finally { if (!engine.HasExited) engine.Kill(); }
+        }
     }
 }
