@@ -22,6 +22,7 @@ namespace KPos.Tests.Midevel
         public string Dir { get; }
         public MideVelMainForm Main { get; private set; }
         public readonly List<string> Messages = new List<string>();
+        readonly HashSet<Form> answered = new HashSet<Form>(); // a box closed while ShowDialog is still showing it comes back: closed again, kept once
         readonly Thread ui;
         readonly string oldDir = Environment.CurrentDirectory;
 
@@ -60,7 +61,7 @@ namespace KPos.Tests.Midevel
                     f.Invoke(new Action(() =>
                     {
                         if (!f.Visible) return;
-                        lock (Messages) Messages.Add(f.Text + ": " + string.Join(" ", Texts(f)));
+                        if (answered.Add(f)) lock (Messages) Messages.Add(f.Text + ": " + string.Join(" ", Texts(f)));
                         f.Close();
                     }));
                 }
