@@ -744,7 +744,7 @@ namespace EvneTro
             string pwd = FendaRelCommon.KCFun.KCParm.PassWord;
             try
             {
-                if ((FendaRelCommon.KCFun.KCParm.CscSupClass == "深圳诚希&" || FendaRelCommon.KCFun.KCParm.CscSupClass == "明华诚希&" || FendaRelCommon.KCFun.KCParm.CscSupClass == "明华奥汉(4GPOS)&") && FendaRelCommon.KCFun.KCParm.ErpVersion == "ZYV10")
+                if ((FendaRelCommon.KCFun.KCParm.CscSupClass == "深圳诚希&" || FendaRelCommon.KCFun.KCParm.CscSupClass == "明华诚希&" || FendaRelCommon.KCFun.KCParm.CscSupClass == "明华奥汉(4GPOS)&") && FendaRelCommon.KCFun.KCParm.ErpVersion == "ZY10")
                 {
                     // The password is parsed as hex, so one that is not hex digits throws and falls
                     // into the catch.
