@@ -692,11 +692,12 @@ namespace EvneTro.ZenvaRel
             bool Success = true;
             CardParm.CheckPwd = true;
             string pwd = CardParm.PassWord;
-            // For CscPwd the check uses "ffff" instead of the caller's password. The original
+            // For CscPwd the check uses the factory code instead of the caller's password: "ffff"
+            // for ReadPlan "1" and "ffffff" otherwise, as FirstInitCard tries it. The original
             // password is put back afterwards, even when InitCard fails.
             if (CardParm.OperType == "CscPwd")
             {
-                CardParm.PassWord = "ffff";
+                CardParm.PassWord = CardParm.ReadPlan == "1" ? "ffff" : "ffffff";
             }
             if (!InitCard(CardParm))
             {
