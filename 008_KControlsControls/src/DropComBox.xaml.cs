@@ -89,7 +89,7 @@ namespace K.Controls.Controls
         {
             get
             {
-                // Returns the Name, not the Value, of the first checked DropInfo. The stored
+                // Returns the Value of the first checked DropInfo. The stored
                 // ComValue is used only when nothing is checked or the items are not DropInfo.
                 // Bindings read the stored value and never this getter.
                 if (list as IEnumerable<DropInfo> != null)
@@ -97,7 +97,7 @@ namespace K.Controls.Controls
                     var item =( list as IEnumerable<DropInfo>).Where(x => x.Check == true).FirstOrDefault();
                     if (item != null)
                     {
-                        return item.Name;
+                        return item.Value;
                     }
                     return (string)GetValue(ComValueProperty);
                 }
