@@ -70,7 +70,7 @@ namespace K.Core.Tools
                     UseTlsProtocols();//强制使用Tls协议 
                 }
                 var content = new StringContent(GetParameter(sendData));
-                content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
+                content.Headers.ContentType = new MediaTypeHeaderValue("application/x-www-form-urlencoded");
                 HttpClient httpClient = new HttpClient();
                 var message = httpClient.PostAsync(url, content).Result;//将body放入请求体中
                 return message.IsSuccessStatusCode;
