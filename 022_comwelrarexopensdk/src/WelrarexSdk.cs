@@ -262,9 +262,9 @@ namespace com.welrarex.opensdk
 							WelrarexSdk.appDPriK = io.soft.algorithm.util.Hex.decode(appDPriK);
 							WelrarexSdk.openVPubK = io.soft.algorithm.util.Hex.decode(openVPubK);
 							WelrarexSdk.appSPriK = io.soft.algorithm.util.Hex.decode(appSPriK);
-							instance = new WelrarexSdk();
 							ENCRY_SATE = java.lang.Boolean.valueOf(true);
 							SIGN_SATE = java.lang.Boolean.valueOf(true);
+							instance = new WelrarexSdk();
 						}
 						catch (System.Exception)
 						{
