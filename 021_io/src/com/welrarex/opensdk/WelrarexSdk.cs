@@ -140,9 +140,9 @@ namespace com.welrarex.opensdk
 							WelrarexSdk.appDPriK = Hex.decode(appDPriK);
 							WelrarexSdk.openVPubK = Hex.decode(openVPubK);
 							WelrarexSdk.appSPriK = Hex.decode(appSPriK);
-							WelrarexSdk.instance = new WelrarexSdk();
 							WelrarexSdk.ENCRY_SATE = Convert.ToBoolean(true);
 							WelrarexSdk.SIGN_SATE = Convert.ToBoolean(true);
+							WelrarexSdk.instance = new WelrarexSdk();
 						}
 						catch (Exception)
 						{
