@@ -1533,8 +1533,8 @@ namespace veltaren
                         if (Km_BalanceParm.VsersionSet == "BALANCETOOLDIR:XLS")
                         {
                             TransferFlag = XMLDeserialize(ReturnInfo, "ArrayOfSendScaleEntity/SendScaleEntity/auto_flag");
-                            Lastinter = Convert.ToInt32(XMLDeserialize(ReturnInfo, "ArrayOfSendScaleEntity/SendScaleEntity/run_time"));
-                            int LastInter1 = Convert.ToInt32(XMLDeserialize(ReturnInfo, "ArrayOfSendScaleEntity/SendScaleEntity/said_time"));
+                            Lastinter = XMLDeserialize(ReturnInfo, "ArrayOfSendScaleEntity/SendScaleEntity/run_time") == "" ? 0 : Convert.ToInt32(XMLDeserialize(ReturnInfo, "ArrayOfSendScaleEntity/SendScaleEntity/run_time"));
+                            int LastInter1 = XMLDeserialize(ReturnInfo, "ArrayOfSendScaleEntity/SendScaleEntity/said_time") == "" ? 0 : Convert.ToInt32(XMLDeserialize(ReturnInfo, "ArrayOfSendScaleEntity/SendScaleEntity/said_time"));
                         }
                         else{
                             TransferFlag = GetXMLNode(ReturnInfo, "ls_TransferFlag");
@@ -1678,8 +1678,8 @@ namespace veltaren
                 if (ReturnInfo.Length > 0)
                 {
                     TransferFlag = XMLDeserialize(ReturnInfo, "ArrayOfSendScaleEntity/SendScaleEntity/auto_flag");
-                    Lastinter = Convert.ToInt32(XMLDeserialize(ReturnInfo, "ArrayOfSendScaleEntity/SendScaleEntity/run_time"));
-                    int LastInter1 = Convert.ToInt32(XMLDeserialize(ReturnInfo, "ArrayOfSendScaleEntity/SendScaleEntity/said_time"));
+                    Lastinter = XMLDeserialize(ReturnInfo, "ArrayOfSendScaleEntity/SendScaleEntity/run_time") == "" ? 0 : Convert.ToInt32(XMLDeserialize(ReturnInfo, "ArrayOfSendScaleEntity/SendScaleEntity/run_time"));
+                    int LastInter1 = XMLDeserialize(ReturnInfo, "ArrayOfSendScaleEntity/SendScaleEntity/said_time") == "" ? 0 : Convert.ToInt32(XMLDeserialize(ReturnInfo, "ArrayOfSendScaleEntity/SendScaleEntity/said_time"));
                 }
                 if (string.IsNullOrEmpty(TransferFlag))
                 {

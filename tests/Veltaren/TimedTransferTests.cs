@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Net;
 using System.Text;
 using System.Threading;
@@ -29,6 +31,29 @@ namespace KPos.Tests.Veltaren
                 Assert.Equal("True", r["timer"]);
                 Assert.Equal("3", r["rows"]);
                 Assert.Contains("\"plu_code\": \"1002\", \"name\": \"香蕉\", \"price\": 680", run.Get("/_test/sync"));
+            }
+        }
+
+        public static void XlsFlagReplyWithoutARecord(Ui ui)
+        {
+            using (var server = new KPos.Tests.Midevel.LocalHttp((path, body) => path.Contains("getWeighDataByMerchanIdAndBranchId") ? "<?xml version=\"1.0\" encoding=\"utf-8\"?><ArrayOfSendScaleEntity></ArrayOfSendScaleEntity>" : "ok"))
+            {
+                Km_BalanceParm.VsersionSet = "BALANCETOOLDIR:XLS"; Km_BalanceParm.WebUrl = server.Url; Km_BalanceParm.merchanId = "m1"; Km_BalanceParm.DWT_Trans = "1"; Km_BalanceParm.GD_Trans = "1";
+                foreach (var timer in new[] { "Timer_dwt", "Timer_gd" })
+                    ui.Put(timer, ui.Get(() => typeof(Km_BalanceForm_Page1).GetMethod(timer, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(ui.Form.page1, new object[] { 2000 })));
+                ui.Put("created", server.Requests.Count(r => r.Path.Contains("editWeihtLastRunTime")));
+            }
+        }
+
+        [Fact]
+        public void XlsTimerCreatesTheFlagRecordWhenTheReplyHasNone()
+        {
+            using (var run = new VeltRun("[app_env]\nkey=BLD\nwcf_addr={url}\nbs_branchno=01\n"))
+            {
+                var r = run.Run(XlsFlagReplyWithoutARecord);
+                Assert.Equal("0", r["Timer_dwt"]);
+                Assert.Equal("0", r["Timer_gd"]);
+                Assert.Equal("2", r["created"]);
             }
         }
     }
