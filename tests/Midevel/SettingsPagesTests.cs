@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -48,6 +49,23 @@ namespace KPos.Tests.Midevel
                     ui.On(() => { grid.Sort(grid.Columns["jxc_id"], System.ComponentModel.ListSortDirection.Ascending); grid.Rows[0].Cells["project_id"].Value = "1122.77"; Find<Button>(ui.Main.Page1, "btnSave").PerformClick(); return 0; });
                     Assert.Equal("1122.77", (string)cloud.Rows(MidevelSetup.Cust, "finance_t_project").Single(r => (string)r["jxc_id"] == "A02")["project_id"]);
                 }
+            }
+        }
+
+        [Fact]
+        public void A_post_the_cloud_answers_with_an_error_body_is_reported_as_failed()
+        {
+            using (var cloud = new LocalHttp((path, body) => path.EndsWith("/query") ? "[]" : "{\"code\":500,\"msg\":\"保存失败\"}"))
+            {
+                string baseIni = Path.Combine(Path.GetTempPath(), "bsadd-" + System.Guid.NewGuid().ToString("N") + ".ini");
+                File.WriteAllText(baseIni, "[sql_env]\nAdd_Count=1\nAdd_01=insert into finance_t_voucher_word(voucher_word) values('记');\nCheck_01=SELECT * FROM finance_t_voucher_word\n");
+                midevel.MideVelParm.VsersionSet = "XLS"; midevel.MideVelParm.XLSUrl = cloud.Url; midevel.MideVelParm.XLSCustNo = MidevelSetup.Cust;
+                midevel.MideVelParm.BranchNo = ""; midevel.MideVelParm.BranchSysFlag = "0"; midevel.MideVelParm.BSBaseIni = baseIni;
+                Assert.Contains("保存失败", midevel.MideVelService.MideVelServiceDao.BaseInsertData());
+                Assert.Contains(cloud.Requests, r => r.Path.EndsWith("/save"));
+                var update = new midevel.MideVelModel.RequestDataModel<object> { cust_id = MidevelSetup.Cust, table_name = "finance_t_project", oper_type = "update", param_list = new System.Collections.Generic.List<object>() };
+                Assert.Contains("保存失败", midevel.MideVelService.MideVelServiceDao.BaseUpdateData(new System.Collections.Generic.List<midevel.MideVelModel.RequestDataModel<object>> { update }));
+                File.Delete(baseIni);
             }
         }
     }

@@ -178,6 +178,9 @@ namespace midevel.MideVelService
                         RequestHelper req = new RequestHelper();
                         string returnstr = req.SendDataByPost(Url, prejson, "Post", "application/json", "application/json", 20000);
                         MideVelLog.WriteLog("添加数据[Add_" + i.ToString("00") + "]返回:" + returnstr.ToString(), "", null);
+                        // A reply carrying a "code" field is an error body, as in BaseQueryData:
+                        // it is returned whole and stops the run.
+                        if (returnstr.Replace("\\", "").Contains("\"code\":")) { errormsg = returnstr; return errormsg; }
                         // Clears errormsg after every successful post, so the final return is
                         // empty unless the last step failed.
                         errormsg = "";
@@ -282,10 +285,12 @@ namespace midevel.MideVelService
                 //写日志记录输入
                 MideVelLog.WriteLog("请求地址:" + url, "", null);
                 MideVelLog.WriteLog("请求参数:" + json, "", null);
-                // Failure is reported through oterror rather than the return value, so an empty
-                // oterror counts as success.
+                // Failure is reported through oterror rather than the return value; a reply
+                // carrying a "code" field is an error body, as in BaseQueryData, and becomes
+                // oterror. An empty oterror counts as success.
                 string rets = RequestHelper.HttpByC_Other("POST", url, "application/json", 90000, json, ref oterror);
                 MideVelLog.WriteLog("请求结果:" + rets, "", null);
+                if (oterror == "" && rets.Replace("\\", "").Contains("\"code\":")) { oterror = rets; }
                 if (oterror != "")
                 {
                     errormsg = "操作失败：" + oterror;
