@@ -116,5 +116,24 @@ namespace KPos.Tests.Midevel
                 Assert.Equal(2, ui.On(() => { ui.Main.Refresh(); return ui.Main.Tabs.SelectedIndex; })); // still running, 凭证 still shown and drawn
             }
         }
+
+        [Fact]
+        public void A_line_whose_summary_begins_with_the_approval_marker_is_left_out_of_t3_and_2005_files()
+        {
+            using (var cloud = MidevelSetup.Cloud())
+            using (var ui = new MidevelUi(dir => MidevelSetup.Ini(cloud, dir) + "FilePath=" + dir + "/\nFileName=pz\n"))
+            {
+                Assert.True(ui.WaitFor(() => ui.Main.Page1.IsOpened));
+                ui.On(() => ui.Main.Tabs.SelectedIndex = 2);
+                foreach (var finance in new[] { "用友T3" })
+                {
+                    ui.On(() => { VoucherGrid.Fill(ui.Main, finance); ui.Main.Vouchers.Rows[2].Cells["fexp"].Value = "批准后付款"; ui.Main.FileType.SelectedItem = ".TXT"; return 0; });
+                    Assert.True(ui.On(() => ui.Main.DoExport()));
+                    string[] lines = File.ReadAllLines(Path.Combine(ui.Dir, "pz.TXT"), Encoding.Default);
+                    Assert.Equal(4, lines.Length); // header, three lines
+                    Assert.DoesNotContain(lines, l => l.Contains("批准后"));
+                }
+            }
+        }
     }
 }

@@ -161,9 +161,9 @@ namespace midevel.GalreBex
                     }
                     msg = msg + strs + ",";
                     strs = "";
-                    // Keeps the row when the marker is absent (-1) or at index 0. Only a marker
-                    // further inside the summary drops the row.
-                    if (strMxzd.IndexOf("批准后") <= 0)
+                    // Keeps the row only when the marker is absent (-1); a summary holding it
+                    // anywhere, at the start too, drops the row.
+                    if (strMxzd.IndexOf("批准后") < 0)
                     {
                         sb.Append("\r\n");
                         sb.Append(msg);
