@@ -125,7 +125,7 @@ namespace KPos.Tests.Midevel
             {
                 Assert.True(ui.WaitFor(() => ui.Main.Page1.IsOpened));
                 ui.On(() => ui.Main.Tabs.SelectedIndex = 2);
-                foreach (var finance in new[] { "用友T3" })
+                foreach (var finance in new[] { "用友T3", "用友2005" })
                 {
                     ui.On(() => { VoucherGrid.Fill(ui.Main, finance); ui.Main.Vouchers.Rows[2].Cells["fexp"].Value = "批准后付款"; ui.Main.FileType.SelectedItem = ".TXT"; return 0; });
                     Assert.True(ui.On(() => ui.Main.DoExport()));

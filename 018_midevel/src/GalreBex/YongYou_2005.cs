@@ -151,10 +151,9 @@ namespace midevel.GalreBex
                     }
                     msg = msg + strs + ",";
 
-                    // IndexOf returns -1 when the marker is absent and 0 when it begins the
-                    // summary; both keep the row. Only a marker found further inside the summary
-                    // drops it.
-                    if (strMxzd.IndexOf("批准后") <= 0)
+                    // IndexOf returns -1 when the marker is absent, which keeps the row; a
+                    // summary holding the marker anywhere, at the start too, drops it.
+                    if (strMxzd.IndexOf("批准后") < 0)
                     {
                         sb.Append("\r\n");
                         sb.Append(msg);
