@@ -382,9 +382,10 @@ namespace K.WeighService
                         //返回结果为 "- 0000.000"
                         if (returnWeight.Contains("-") || returnWeight.Contains("+"))
                         {
-                            // Signed values come as "+ 0000.000" or "- 0000.000"; removing spaces
-                            // lets the sign join the digits before conversion.
-                            returnWeight = returnWeight.Replace(" ", "");
+                            // Signed values come as "+ 0000.000" or "- 0000.000", longer than 8
+                            // characters, so the whole field is taken without its unit; removing
+                            // spaces lets the sign join the digits before conversion.
+                            returnWeight = strTok[2].ToLower().Replace(" ", "").Replace("kg", "");
                         }
                         if (!string.IsNullOrEmpty(returnWeight))
                             weight = Convert.ToDecimal(returnWeight, CultureInfo.InvariantCulture);

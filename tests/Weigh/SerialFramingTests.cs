@@ -32,6 +32,20 @@ namespace KPos.Tests.Weigh
         }
 
         [Fact]
+        public void LinLuo_keeps_every_decimal_of_a_signed_weight_sent_as_sign_space_digits()
+        {
+            var dir = Scale.TempDir();
+            using (var device = new Pty().LinkAs(dir, "COM2"))
+            {
+                var weigh = Scale.Service();
+                weigh.Open("LinLuoAcs_15", Scale.Port(Path.Combine(dir, "COM2")));
+                Assert.Equal(1.234m, Scale.Read(weigh, device, Line("ST,GS,+ 0001.234kg,    0.00")).Weight);
+                Assert.Equal(-0.125m, Scale.Read(weigh, device, Line("ST,GS,- 0000.125kg,    0.00")).Weight);
+                weigh.Close();
+            }
+        }
+
+        [Fact]
         public void PinShuaShua_keeps_the_last_weight_while_a_frame_is_split_across_polls()
         {
             byte[] Frame(string weight) => Encoding.ASCII.GetBytes("\u00010S+" + weight + "kg  \u0004");
