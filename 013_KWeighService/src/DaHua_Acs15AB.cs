@@ -29,12 +29,12 @@ namespace K.WeighService
         /// </summary>
         private decimal GetWeight(string resultByte)
         {
-            decimal finalResult = new decimal();
+            decimal finalResult = this.WeightOut;
             string strTemp = CharTranslateUtil.StringToHex(resultByte);
             if (strTemp == "22020302E303030204B47" || strTemp == "22020302E303030" || string.IsNullOrEmpty(strTemp))
             {
                 // The -1 set here is overwritten by the return value assigned in GetWeight. An
-                // empty string returns 0.
+                // empty string returns the weight held before.
                 this.WeightOut = -1M;
             }
             if (!string.IsNullOrEmpty(strTemp))

@@ -46,6 +46,23 @@ namespace KPos.Tests.Weigh
         }
 
         [Fact]
+        public void DaHua_Acs15AB_keeps_its_weight_when_a_poll_is_answered_late()
+        {
+            var dir = Scale.TempDir();
+            using (var device = new Pty().LinkAs(dir, "COM2"))
+            {
+                var weigh = Scale.Service();
+                weigh.Open("DaHua_Acs15AB", Scale.Port(Path.Combine(dir, "COM2")));
+                var reply = Encoding.ASCII.GetBytes("\u0002  1.250 KG");
+                Assert.Equal(1.25m, Scale.Read(weigh, device, reply).Weight);
+                // The scale answers this poll only after the driver's 100 ms wait, so the read is empty.
+                new Thread(() => { Thread.Sleep(300); device.Write(reply); }).Start();
+                Assert.Equal(1.25m, weigh.ReadWeight().Weight);
+                weigh.Close();
+            }
+        }
+
+        [Fact]
         public void PinShuaShua_keeps_the_last_weight_while_a_frame_is_split_across_polls()
         {
             byte[] Frame(string weight) => Encoding.ASCII.GetBytes("\u00010S+" + weight + "kg  \u0004");
