@@ -40,5 +40,17 @@ namespace KPos.Tests.Print
                 Assert.True(ServiceRun.WaitFor(() => run.IniValue("time") != time, 3000));
             }
         }
+
+        [Fact]
+        public void A_drawer_on_the_DLL_route_whose_driver_fails_is_not_reported_open()
+        {
+            using (var run = new ServiceRun("CashBoxService.exe", "cashbox.ini", "cashbox"))
+            {
+                Assert.True(ServiceRun.WaitFor(() => run.IniValue("answer") == "0", 30000));
+                // SvApiLib.dll is not installed here, so the driver call throws: the file stays.
+                Assert.True(run.Send(0, Request("\"moneyBoxPort\":\"DLL\",\"moneyDictate\":\"27,112,0,60,255\"")));
+                Assert.True(File.Exists(run.RequestFile(0)));
+            }
+        }
     }
 }

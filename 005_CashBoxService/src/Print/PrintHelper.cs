@@ -150,9 +150,9 @@ namespace CashBoxService.Print
                     else if(moneyBoxPort.Contains("DLL"))
                     {
                         Share.WriteLog("SanDa_OpenCashBox", "进入桑达秤:", null);
-                        SanDa_OpenCashBox();
-                        // Reports success whatever the GPIO writes did.
-                        return true;
+                        // Success only when the driver initialised and the GPIO writes ran without
+                        // throwing; their return values are not checked.
+                        return SanDa_OpenCashBox() == 0;
                     }
                     else
                     {
@@ -199,6 +199,7 @@ namespace CashBoxService.Print
         /// <returns></returns>
         public int SanDa_OpenCashBox()
         {
+            int result = -1;
             try
             {
                 Share.WriteLog("SanDa_OpenCashBox", "进入方法SanDa_Open", null);
@@ -215,6 +216,7 @@ namespace CashBoxService.Print
                     SvWritePhysicalMemory(gpioAddr, BitConverter.GetBytes(0x44000200), 1, 4);//申明写入的数据不超过4BYTE
                     System.Threading.Thread.Sleep(100);//这里sleep100毫秒 延长方向电平持续时间，确保钱柜能通过电平持续检测
                     SvWritePhysicalMemory(gpioAddr, BitConverter.GetBytes(0x44000201), 1, 4);//申明写入的数据不超过4BYTE
+                    result = 0;
                 }
                 Share.WriteLog("SanDa_OpenCashBox", "调用打开钱箱方法完成", null);
             }
@@ -222,8 +224,8 @@ namespace CashBoxService.Print
             {
                 Share.WriteLog("SanDa_OpenCashBox", "调用打开钱箱方法发生错误：" + ex.Message, null);
             }
-            // Always returns 0.
-            return 0;
+            // Returns 0 once the GPIO writes ran, -1 when initialisation failed or a call threw.
+            return result;
         }
         /// <summary>
         /// com口打印机开钱箱
