@@ -77,6 +77,15 @@ namespace KPos.Tests.KmCalc
         }
 
         [Fact]
+        public void LinLuoScaleKeepsEveryDecimalOfASignedWeightSentAsSignSpaceDigits()
+        {
+            using (var pty = new Pty())
+            using (var host = new KmHost("[Scale]\nScaleType=LinLuoAcs_15\nWeighPort=COM5\nBaudRate=9600\nDataLength=8\nStopLength=1\nOddEven=0\n[AIScale]\nproductcode=NONE\n", dir => pty.LinkAs(dir, "COM5")))
+            using (new Streaming(pty, Encoding.ASCII.GetBytes("ST,NT,- 0001.234KG\r\n")))
+                Assert.True(ServiceRun.WaitFor(() => Parm(host) == "-1.234/True", 10000), Parm(host));
+        }
+
+        [Fact]
         public void VivaScaleReadsItsDottedWeightOnACommaDecimalMachine()
         {
             // A VIVA frame: STX, status '0' (stable) at 4, weight "01234" (01.234 kg) at 6-10, ETX at 25.

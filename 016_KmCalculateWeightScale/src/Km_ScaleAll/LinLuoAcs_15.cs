@@ -283,9 +283,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                         string[] strsArray1 = (strsArray[i]).ToString().Split(',');
                         string isWeight = strsArray1[0].Trim();
                         string suttle = strsArray1[1].Trim();
-                        // Substring throws if the third field is shorter than 8 characters. The
-                        // catch then returns zero.
-                        string weightString = strsArray1[2].Substring(0, 8).Trim();
+                        // The whole third field is the weight, "+ 0001.250" or "- 0001.250"
+                        // too; its spaces are removed so the sign joins the digits.
+                        string weightString = strsArray1[2].Replace(" ", "");
                         IsStable = isWeight == "ST" ? true : false;
                         // This conversion runs before the empty check below, so an empty weight
                         // field reaches the catch instead of the break.
