@@ -140,6 +140,27 @@ namespace KPos.Tests.KmCalc
             }
         }
 
+        [Theory]
+        [InlineData("ACS_G310", "1.250\r\n", "1.250")]
+        public void PolledScaleReadsTheReplyToItsPollThatComesShortlyAfter(string type, string reply, string weight)
+        {
+            using (var pty = new Pty())
+            {
+                bool stop = false;
+                // The scale answers each poll once it has read it, some tens of ms after it is sent.
+                var answer = new Thread(() => { while (!stop) if (pty.ReadAll(200, 1).Length > 0) pty.Write(Encoding.ASCII.GetBytes(reply)); }) { IsBackground = true };
+                try
+                {
+                    weightCalculateFactory.ScaleInit(type, new[] { "9600", "8", pty.SlavePath, "1", "0" });
+                    pty.ReadAll(300, 50); // what the driver sent on opening
+                    answer.Start();
+                    weightCalculateFactory.GetScaleReturnParams(type, out var d);
+                    Assert.Equal(weight, d["Weight"]);
+                }
+                finally { stop = true; answer.Join(2000); weightCalculateFactory.Close(type); }
+            }
+        }
+
         [Fact]
         public void TScaleReadsTheWeightBeforeItsUnit()
         {

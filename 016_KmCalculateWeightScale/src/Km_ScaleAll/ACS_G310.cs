@@ -224,9 +224,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 // Sends "$" as the request for a weight reading.
                 string sendStr = "$";
                 SendDataToScale(sendStr);
-                // ReadExisting returns only what is already buffered and does not wait. A reply
-                // that arrives later is read on the next poll, which runs every 300 ms per
-                // UIControl.
+                // The scale is given 100 ms to answer before ReadExisting takes what is buffered.
+                System.Threading.Thread.Sleep(100);
                 string weight = this.SerialPortCurrentInstance.ReadExisting();
                 if (!string.IsNullOrEmpty(weight))
                 {
