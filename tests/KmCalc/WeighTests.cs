@@ -142,6 +142,7 @@ namespace KPos.Tests.KmCalc
 
         [Theory]
         [InlineData("ACS_G310", "1.250\r\n", "1.250")]
+        [InlineData("ACS_ECO_ASIA", "ST,GS,  NET:     1.250kg\r\n", "1.250")]
         public void PolledScaleReadsTheReplyToItsPollThatComesShortlyAfter(string type, string reply, string weight)
         {
             using (var pty = new Pty())

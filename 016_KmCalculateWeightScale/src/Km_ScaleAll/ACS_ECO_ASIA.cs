@@ -269,9 +269,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 //下发指令 只返回总重量
                 string sendstr = "eco000000";
                 SendDataToScale(sendstr);
-                // ReadExisting returns only what has already arrived and does not wait. The reply
-                // to this request may therefore be read on a later poll, since the UI interval is
-                // 300 ms.
+                // The scale is given 100 ms to answer before ReadExisting takes what is buffered.
+                System.Threading.Thread.Sleep(100);
                 string rbuf = SerialPortCurrentInstance.ReadExisting();
 
                 Km_ScaleLog.WriteLog("ACS_ECO_ASIA", "读取返回值: " + rbuf, null);
