@@ -352,8 +352,8 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 byte[] buffer = new byte[] { 0x50 };
                 this.SendDataToScale(buffer);
 
-                // This reads straight after writing the request. An answer that has not arrived
-                // yet comes back empty and gives weight 0.
+                // The scale is given 100 ms to answer the request before the buffer is read.
+                Thread.Sleep(100);
                 string data = this.SerialPortCurrentInstance.ReadExisting();
                 weight = GetWeight(data);
                 if (!string.IsNullOrEmpty(data) && CharTranslateUtil.StringToHex(data) != "3F3F3F3F3F")
