@@ -144,6 +144,7 @@ namespace KPos.Tests.KmCalc
         [InlineData("ACS_G310", "1.250\r\n", "1.250")]
         [InlineData("ACS_ECO_ASIA", "ST,GS,  NET:     1.250kg\r\n", "1.250")]
         [InlineData("KaiShi_CAS_PLUS_U215CN", "\x02  1.250 KG", "1.250")]
+        [InlineData("ZhongQi_SMART", "WSS  1.250 kg\r\n", "1.250")]
         public void PolledScaleReadsTheReplyToItsPollThatComesShortlyAfter(string type, string reply, string weight)
         {
             using (var pty = new Pty())

@@ -121,9 +121,10 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 
 		public override void GetScaleReturnParams(out Dictionary<string, string> dictParams)
 		{
-			// Byte 17 is sent before each read. ReadExisting does not wait, so the reply may
-			// arrive on a later call.
+			// Byte 17 is sent before each read, and the scale is given 100 ms to answer before
+			// ReadExisting takes what is buffered.
 			SendDataToScale(new byte[] { 17 });
+			Thread.Sleep(100);
 			string resultByte = (SerialPortCurrentInstance != null && SerialPortCurrentInstance.IsOpen) ? SerialPortCurrentInstance.ReadExisting() : string.Empty;
 			if (!string.IsNullOrWhiteSpace(resultByte))
 			{
