@@ -250,9 +250,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                             IsZero = true;
                         }
 
-                        // IsSuttle here is derived by comparing the net weight with the tare, not
-                        // read from a flag.
-                        if (VWeight > VTareWeight)
+                        // IsSuttle here is derived from the tare, not read from a flag: a tare that
+                        // is set means a net weight.
+                        if (VTareWeight > 0)
                         {
                             IsSuttle = true;
                         }
@@ -305,7 +305,7 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                             IsZero = true;
                         }
 
-                        if (VWeight > VTareWeight)
+                        if (VTareWeight > 0)
                         {
                             IsSuttle = true;
                         }
