@@ -135,11 +135,9 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 if (isOpen == false)
                 {
 
-                       // The return code of openport is not examined. isOpen becomes true once the
-                       // call returns without throwing, so a later Open does not call openport
-                       // again.
-                       st_openport();
-                       isOpen = true;
+                       // Only a return of 1 from openport counts as opened; otherwise isOpen stays
+                       // false, so a later Open calls openport again.
+                       isOpen = (st_openport() == 1);
                        Km_ScaleLog.WriteLog("i_PS", "请求打开端口状态：" + PortName + BaudRate.ToString(),null);
                        if (isOpen ==false)
                        {
