@@ -145,6 +145,7 @@ namespace KPos.Tests.KmCalc
         [InlineData("ACS_ECO_ASIA", "ST,GS,  NET:     1.250kg\r\n", "1.250")]
         [InlineData("KaiShi_CAS_PLUS_U215CN", "\x02  1.250 KG", "1.250")]
         [InlineData("ZhongQi_SMART", "WSS  1.250 kg\r\n", "1.250")]
+        [InlineData("ZhiQi_SMART", "WSS  1.250 kg\r\n", "1.250")]
         public void PolledScaleReadsTheReplyToItsPollThatComesShortlyAfter(string type, string reply, string weight)
         {
             using (var pty = new Pty())

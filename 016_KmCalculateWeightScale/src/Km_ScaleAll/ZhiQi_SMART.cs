@@ -125,9 +125,10 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
 
 		public override void GetScaleReturnParams(out Dictionary<string, string> dictParams)
 		{
-				// Sends byte 17 as a request first. ReadExisting returns only what is already
-				// buffered, so the text read may answer an earlier request.
+				// Sends byte 17 as a request first, and gives the scale 100 ms to answer before
+				// ReadExisting takes what is buffered.
 				SendDataToScale(new byte[] { 17 });
+				Thread.Sleep(100);
 				string resultByte = (SerialPortCurrentInstance != null && SerialPortCurrentInstance.IsOpen) ? SerialPortCurrentInstance.ReadExisting() : string.Empty;
 				if (!string.IsNullOrWhiteSpace(resultByte))
 				{
