@@ -34,6 +34,14 @@ namespace KPos.Tests.KmCalc
             public void Dispose() { stop = true; thread.Join(2000); }
         }
 
+        /// <summary>Sets the till's window thread to German settings (decimal comma), from its own message loop so that it stays set.</summary>
+        static void UseDecimalComma(KmHost host) => host.Ui(() =>
+        {
+            var once = new System.Windows.Forms.Timer { Interval = 1 };
+            once.Tick += (s, e) => { once.Dispose(); Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE"); };
+            once.Start();
+        });
+
         static string Parm(KmHost host) => host.Ui(() => Km_ScaleCommon.km_scalefun.ScaleParm.Weight + "/" + Km_ScaleCommon.km_scalefun.ScaleParm.Stable);
 
         [Fact]
@@ -93,14 +101,7 @@ namespace KPos.Tests.KmCalc
             using (var pty = new Pty())
             using (var host = new KmHost("[Scale]\nScaleType=VivaScale\nWeighPort=COM5\nBaudRate=9600\nDataLength=8\nStopLength=1\nOddEven=0\n[AIScale]\nproductcode=NONE\n", dir => pty.LinkAs(dir, "COM5")))
             {
-                // The till's window thread runs with German settings (decimal comma), set from its
-                // own message loop so that it stays set.
-                host.Ui(() =>
-                {
-                    var once = new System.Windows.Forms.Timer { Interval = 1 };
-                    once.Tick += (s, e) => { once.Dispose(); Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE"); };
-                    once.Start();
-                });
+                UseDecimalComma(host);
                 using (new Streaming(pty, frame))
                     Assert.True(ServiceRun.WaitFor(() => Parm(host) == "1,234/True", 10000), Parm(host));
             }
@@ -228,13 +229,7 @@ namespace KPos.Tests.KmCalc
             using (var pty = new Pty())
             using (var host = new KmHost("[Scale]\nScaleType=WintecAnyPos_S313\nWeighPort=COM5\nBaudRate=19200\nDataLength=8\nStopLength=1\nOddEven=0\n[AIScale]\nproductcode=NONE\n", dir => pty.LinkAs(dir, "COM5")))
             {
-                // The till's window thread runs with German settings (decimal comma), as above.
-                host.Ui(() =>
-                {
-                    var once = new System.Windows.Forms.Timer { Interval = 1 };
-                    once.Tick += (s, e) => { once.Dispose(); Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE"); };
-                    once.Start();
-                });
+                UseDecimalComma(host);
                 using (new Streaming(pty, Encoding.ASCII.GetBytes("WGT:1 1.250P 0.000")))
                     Assert.True(ServiceRun.WaitFor(() => Parm(host) == "1,250/True", 10000), Parm(host));
             }
