@@ -14,6 +14,14 @@ namespace KPos.Tests.Card
     {
         public const string IcReader = "CardType=IC卡[IC]\r\nCscSup=明华M1-U010&\r\nCscCom=USB\r\nCscM1sector=2\r\nCscSupCK=无\r\n";
 
+        /// <summary>The shell's card service with no user and the till's card password, checked to reach km_readcard.</summary>
+        public static void ConnectShell()
+        {
+            GlobalClass.User = null;
+            GlobalClass.Config = new ConfigModel { Pos_Card_Pwd = "135790" };
+            Assert.True(Util.CheckService(true));
+        }
+
         public static Dictionary<string, string> ReadThroughShell()
         {
             var done = new TaskCompletionSource<Dictionary<string, string>>();
@@ -27,9 +35,7 @@ namespace KPos.Tests.Card
         {
             using (var run = new CardReaderRun(IcReader, CardReaderRun.BlankCard(1)))
             {
-                GlobalClass.User = null;
-                GlobalClass.Config = new ConfigModel { Pos_Card_Pwd = "135790" };
-                Assert.True(Util.CheckService(true));
+                ConnectShell();
 
                 CardResultDataModel issued = Util.GetICCardData("SendCard", "1000000001**********0000001ABCDEFGH");
                 Assert.Equal(new[] { "0", "发卡成功！" }, new[] { issued.RetCode, issued.Message });
@@ -75,9 +81,7 @@ namespace KPos.Tests.Card
         {
             using (new CardReaderRun(IcReader.Replace("明华M1-U010&", "明华奥汉(4428)&")))
             {
-                GlobalClass.User = null;
-                GlobalClass.Config = new ConfigModel { Pos_Card_Pwd = "135790" };
-                Assert.True(Util.CheckService(true));
+                ConnectShell();
                 CardResultDataModel read = Util.GetICCardData("ReadCard");
                 Assert.Equal("-1", read.RetCode);
                 Assert.StartsWith("请检查您的目录下", read.Message);
@@ -89,9 +93,7 @@ namespace KPos.Tests.Card
         {
             using (new CardReaderRun(IcReader.Replace("明华M1-U010&", "明泰接触式&")))
             {
-                GlobalClass.User = null;
-                GlobalClass.Config = new ConfigModel { Pos_Card_Pwd = "135790" };
-                Assert.True(Util.CheckService(true));
+                ConnectShell();
                 Assert.Equal("写卡失败,卡号数据不符合写入规则，规则为(1-9或a-e)！", Util.GetICCardData("WriteCard", "12F3").Message);
             }
         }

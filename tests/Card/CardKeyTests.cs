@@ -13,9 +13,7 @@ namespace KPos.Tests.Card
         {
             using (new CardReaderRun(CardIssueTests.IcReader, CardReaderRun.BlankCard(3)))
             {
-                GlobalClass.User = null;
-                GlobalClass.Config = new ConfigModel { Pos_Card_Pwd = "135790" };
-                Assert.True(Util.CheckService(true));
+                CardIssueTests.ConnectShell();
 
                 Assert.Equal("0", Util.GetICCardData("CscPwd").RetCode);          // blank key
                 Assert.Equal("0", Util.GetICCardData("PasswordCard").RetCode);
@@ -39,9 +37,7 @@ namespace KPos.Tests.Card
         {
             using (new CardReaderRun(CardIssueTests.IcReader.Replace("明华M1-U010&", "明泰接触式(4428)&")))
             {
-                GlobalClass.User = null;
-                GlobalClass.Config = new ConfigModel { Pos_Card_Pwd = "135790" };
-                Assert.True(Util.CheckService(true));
+                CardIssueTests.ConnectShell();
                 // No reader library here: the clear's write must reach the reader, not stop at its own length check.
                 CardResultDataModel restored = Util.GetICCardData("RestCard");
                 Assert.Equal("-1", restored.RetCode);
