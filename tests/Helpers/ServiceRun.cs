@@ -22,6 +22,10 @@ namespace KPos.Tests.Helpers
             string from = AppDomain.CurrentDomain.BaseDirectory;
             foreach (var f in Directory.GetFiles(from)) File.Copy(f, Path.Combine(Dir, Path.GetFileName(f)));
             ini = Path.Combine(Dir, iniName);
+            // The ini is there before the service starts, as in its installed folder: without it the
+            // service's heartbeat and request loop both create it, and a late File.Create empties the
+            // answer the other one has just written.
+            File.WriteAllText(ini, "");
             prefix = requestPrefix;
             var psi = new ProcessStartInfo("mono", exeName)
             {
