@@ -147,6 +147,7 @@ namespace veltaren.TelvaTo
                 return -1;
             }
             System.Text.StringBuilder pludata = new System.Text.StringBuilder();
+            string linked = ""; // "-d" lines of the scales that passed the link test, whose records go into pludata
             for (int j = 0; j < Km_BalanceParm.ListIPAddress.Count; j++)
             {
                 if (Km_BalanceParm.ListIPAddress[j].IsChoose != "1" || Km_BalanceParm.ListIPAddress[j].BalanceType != "0702:迪宝L系列电子秤") continue; //跳过未选秤
@@ -156,7 +157,7 @@ namespace veltaren.TelvaTo
                 DataRow[] rows = GetFilterRows(dt, Km_BalanceParm.ListIPAddress[j]);
 
                 string fs_blanceid = rw.ReadString((j + 1).ToString(), "秤号", "00");
-                SetCtrl(path + @"DIBCTRL.TXT", "", fs_blanceid, Km_BalanceParm.ListIPAddress[j].IPAddress.ToString());
+                SetCtrl(path + @"DIBCTRL.TXT", "", fs_blanceid, Km_BalanceParm.ListIPAddress[j].IPAddress.ToString(), linked);
                 Open_Wait_window(new StringBuilder(""), new StringBuilder("正在写入数据......."));
                 // A scale that fails the handshake is reported and skipped. The remaining scales
                 // are still processed.
@@ -166,6 +167,7 @@ namespace veltaren.TelvaTo
                     ErrCollention(Messages);                    
                     continue;
                 }
+                linked += "-d " + fs_blanceid + "#" + Km_BalanceParm.ListIPAddress[j].IPAddress.ToString() + ":3000\r\n";
                 CtrlDibalcom(path, "S");
                 Writefile(path + @"tx.txt", "", null);         
                 foreach (DataRow row in rows)
@@ -362,11 +364,11 @@ namespace veltaren.TelvaTo
         /// <param name="port"></param>
         /// <param name="DBscalecode"></param>
         /// <param name="ip"></param>
-        public void SetCtrl(string filename, string port, string DBscalecode, string ip)
+        public void SetCtrl(string filename, string port, string DBscalecode, string ip, string linked = "")
         {
             System.Text.StringBuilder str = new System.Text.StringBuilder();
-            // The command lines are options for dibalcom.exe. The last one binds the scale id to
-            // the IP address and port 3000.
+            // The command lines are options for dibalcom.exe. The last ones bind each scale id
+            // (the linked ones before, then this one) to its IP address and port 3000.
             str.Append("-t TX.TXT\r\n");
             str.Append("-r RX.TXT\r\n");
             str.Append("-b 8\r\n");
@@ -391,6 +393,7 @@ namespace veltaren.TelvaTo
             str.Append("-k 3000,30001\r\n");
             str.Append("-B COM1\r\n");
             str.Append("-U 2\r\n");
+            str.Append(linked);
             str.Append("-d " + DBscalecode + "#" + ip + ":3000\r\n");//秤的Dibalcom组号，IP，端口号
             Writefile(filename, str.ToString(), null);
         }
