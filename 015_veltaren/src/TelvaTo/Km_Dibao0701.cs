@@ -131,9 +131,9 @@ namespace veltaren.TelvaTo
         }
 
         /// <summary>
-        /// Each selected scale gets its control file, a link test and a cleared tx.txt, and its
-        /// records are added to one shared buffer. After the loop the buffer is written once and
-        /// sent in a single SendData call.
+        /// Each selected scale gets its control file (which also names the scales linked before
+        /// it), a link test and a cleared tx.txt, and its records are added to one shared buffer.
+        /// After the loop the buffer is written once and sent in a single SendData call.
         /// </summary>
         public override int Balance_Trans(DataTable dt)
         {
@@ -168,6 +168,7 @@ namespace veltaren.TelvaTo
             }
 
             StringBuilder spludata = new StringBuilder();
+            string linked = ""; // "-d" lines of the scales that passed the link test, whose records go into spludata
             NumberLine = 0;
 
             // Only selected scales whose type key matches this driver exactly are processed. Other
@@ -186,7 +187,7 @@ namespace veltaren.TelvaTo
                 // that SetIpToIniFile writes.
                 string blanceNo = oIniFile.ReadString((i + 1).ToString(), "秤号", "00");
 
-                SetCtrl(path + @"DIBCTRL.TXT", "", blanceNo, Km_BalanceParm.ListIPAddress[i].IPAddress.ToString());
+                SetCtrl(path + @"DIBCTRL.TXT", "", blanceNo, Km_BalanceParm.ListIPAddress[i].IPAddress.ToString(), linked);
                 // When a scale fails the link test, the loop continues without calling
                 // Close_Wait_window. Only the send-failure path and SendData close it.
                 Open_Wait_window("", "正在写入数据.......");
@@ -197,6 +198,7 @@ namespace veltaren.TelvaTo
                     ErrCollention(Messages);
                     continue;
                 }
+                linked += @"-d " + blanceNo + "#" + Km_BalanceParm.ListIPAddress[i].IPAddress.ToString() + ":3000" + "\r\n";
 
                 CtrlDibalcom(path, "S");
                 VeltaRenlass.Writefile(path + @"tx.txt", "", null);
@@ -407,10 +409,10 @@ namespace veltaren.TelvaTo
 
         /// <summary>
         /// Writes the dibalcom settings file. The last line addresses the target scale as
-        /// "number#ip:3000". The port argument is always passed empty here, which leaves "-p " with
-        /// no value.
+        /// "number#ip:3000", after the lines of the scales linked before it. The port argument is
+        /// always passed empty here, which leaves "-p " with no value.
         /// </summary>
-        public void SetCtrl(string filename, string port, string DBscalecode, string ip)
+        public void SetCtrl(string filename, string port, string DBscalecode, string ip, string linked = "")
         {
             StringBuilder sb = new StringBuilder();
             sb.Append(@"-t TX.TXT" + "\r\n");
@@ -437,6 +439,7 @@ namespace veltaren.TelvaTo
             sb.Append(@"-k 3000,30001" + "\r\n");
             sb.Append(@"-B COM1" + "\r\n");
             sb.Append(@"-U 2" + "\r\n");
+            sb.Append(linked);
             sb.Append(@"-d " + DBscalecode + "#" + ip + ":3000" + "\r\n");
             VeltaRenlass.Writefile(filename, sb.ToString(), null);
         }
