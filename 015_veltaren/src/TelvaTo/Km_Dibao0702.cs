@@ -215,7 +215,7 @@ namespace veltaren.TelvaTo
                         price = ((Math.Round(Km_ConverHelper.ToDecimal(row["spec_price"]), 2)) * 100).ToString("#######0");
                     }
                     // The comparison is against the value in hundredths, so any price over 999999
-                    // hundredths (above 9999.99) is sent as "0".
+                    // hundredths (above 9999.99) is sent as zero.
                     if (Convert.ToDouble(price) > 999999)
                     {
                         price = "0";
@@ -241,7 +241,7 @@ namespace veltaren.TelvaTo
                         item_name = ChinaString(item_name).PadRight(24, ' ');
                     }
                     // Record L2 holds the scale id, group, PLU, flow code, a 24-character name,
-                    // blank and zero filler, and the price.
+                    // blank and zero filler, and the price in six digits.
                     pludata.Append(fs_blanceid);
                     pludata.Append("L2" + groupno + "A");
                     pludata.Append(PLU);
@@ -249,7 +249,7 @@ namespace veltaren.TelvaTo
                     pludata.Append(item_name);
                     pludata.Append("".PadLeft(24, ' '));
                     pludata.Append("000000000000000000000000");
-                    pludata.Append(price);
+                    pludata.Append(price.PadLeft(6, '0'));
                     pludata.Append("000000");
                     pludata.Append("".PadLeft(34, '0'));                      
                     pludata.Append("\r\n");
