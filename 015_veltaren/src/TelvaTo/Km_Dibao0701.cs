@@ -241,9 +241,9 @@ namespace veltaren.TelvaTo
 
                         if (row["spec_price"] == null || Km_ConverHelper.ToDecimal(row["spec_price"]) == 0 || Km_BalanceParm.SpecPrice != "1")
                         {
-                            // Price in cents with no fixed width: 12.5 becomes "1250". The check
+                            // Price in cents: 12.5 becomes "1250", sent as "001250". The check
                             // that follows compares that cent value with 999999 (9999.99 in yuan)
-                            // and sends "0" for anything above it.
+                            // and sends zero for anything above it.
                             tmp_pric = (Math.Round(Km_ConverHelper.ToDecimal(row["sale_price"]), 2) * 100).ToString("#######0");
                         }
                         else
@@ -286,7 +286,7 @@ namespace veltaren.TelvaTo
                         spludata.Append(pluname);
                         spludata.Append("000000");      //固定
                         spludata.Append("000000000000000000000000"); // 图片
-                        spludata.Append(tmp_pric);    //Price
+                        spludata.Append(tmp_pric.PadLeft(6, '0'));    //Price
                         spludata.Append("000000");      // 折扣
                         spludata.Append("000000");      // 溯源ID
 
