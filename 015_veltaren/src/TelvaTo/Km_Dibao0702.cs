@@ -238,7 +238,7 @@ namespace veltaren.TelvaTo
                     }
                     else
                     {
-                        item_name = ChinaString(item_name).PadRight(24, ' ');
+                        item_name = item_name.PadRight(24, ' ');
                     }
                     // Record L2 holds the scale id, group, PLU, flow code, a 24-character name,
                     // blank and zero filler, and the price in six digits.
