@@ -256,6 +256,7 @@ namespace veltaren.TelvaTo
 
                     // Record L3 holds the PLU settings. The weighing flag is inverted ("1" in the
                     // row gives "0"), valid days take six digits and the label mode is fixed at 1.
+                    pludata.Append(fs_blanceid);
                     pludata.Append("L3" + groupno);
                     pludata.Append(PLU);
                     pludata.Append(row["weighing"].ToString() == "1" ? "0" : "1");
