@@ -189,7 +189,8 @@ namespace veltaren.TelvaTo
 
                 SetCtrl(path + @"DIBCTRL.TXT", "", blanceNo, Km_BalanceParm.ListIPAddress[i].IPAddress.ToString(), linked);
                 // When a scale fails the link test, the loop continues without calling
-                // Close_Wait_window. Only the send-failure path and SendData close it.
+                // Close_Wait_window. Only the empty-data path, the send-failure path and SendData
+                // close it.
                 Open_Wait_window("", "正在写入数据.......");
 
                 if (TestCommunication(path, blanceNo) != "0")
@@ -384,6 +385,7 @@ namespace veltaren.TelvaTo
             // "1". Nothing is sent in that case.
             if (spludata.ToString().Trim() == "")
             {
+                Close_Wait_window();
                 Messages = "Pludata为空，请检查!!";
                 ErrCollention(Messages);
                 return -1;
