@@ -1033,7 +1033,7 @@ namespace EvneTro
                                 SbChangePassWord.Append((char)KmConverHelper.StrToInt(strAraay[ai]));
                             }
                         }
-                        CardParm.ChangePassWordByte = Encoding.ASCII.GetBytes(SbChangePassWord.ToString());
+                        CardParm.ChangePassWordByte = Encoding.GetEncoding("ISO-8859-1").GetBytes(SbChangePassWord.ToString());
                     }
                 }
 

@@ -1,4 +1,5 @@
 using System.Text;
+using EvneTro;
 using K.CardDeviceService.Tools;
 using K.Core.Common;
 using K.Model.Responses;
@@ -54,6 +55,14 @@ namespace KPos.Tests.Card
                 ChangeCardResultDataModel read = Util.GetChangeICCardData("ChangeReadCard");
                 Assert.Equal(new[] { "0", "8800001234", "123.45" }, new[] { read.RetCode, read.ChangeCardNo, read.ChangeCardAmt });
             }
+        }
+
+        [Fact]
+        public void A_comma_separated_key_keeps_its_bytes_above_127()
+        {
+            var parm = new FendaRelParm { ChangePosName = "佳为", ChangePassWordSet = "255,238,221,255,238,221" };
+            new FendaRelFun().DealChangePW(parm);
+            Assert.Equal(new byte[] { 0xff, 0xee, 0xdd, 0xff, 0xee, 0xdd }, parm.ChangePassWordByte);
         }
     }
 }
