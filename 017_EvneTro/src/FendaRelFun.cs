@@ -493,12 +493,17 @@ namespace EvneTro
                         break;
                     case "CompatibleCard":          // 读卡器配置兼容升级
                         // CompatibleCard only rewrites the settings for ADV10 and returns true for
-                        // every other version. Rt stays false in both outcomes.
+                        // every other version.
                         if (!CompatibleCard(CardParm))
                         {
                             CardParm.RetCode = -1;
                             CardParm.Message = "读卡器配置兼容升级失败！";
                             CardParm.OutValule = "";
+                        }
+                        else
+                        {
+                            Rt = true;
+                            CardParm.RetCode = 0;
                         }
                         break;
                     case "BreakCard":          // 断电

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using EvneTro;
 using K.CardDeviceService.Tools;
 using K.Core.Common;
 using K.Core.Tools;
@@ -76,6 +78,18 @@ namespace KPos.Tests.Card
                 Assert.Equal("1", Util.GetICCardData("SetupCard").RetCode);
                 Assert.False(run.Process.HasExited);
             }
+        }
+
+        [Fact]
+        public void Compatible_card_reports_its_success_to_the_caller()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "kpos-compatible");
+            var parm = new FendaRelParm { OperType = "CompatibleCard", ErpVersion = "ZHJ", RetCode = 1, SysDir = dir, CscSupList = FendaRelFactory.GetCardTypeTable(),
+                PDChek = Util.GetEncString3("ZHJ2022@" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")) };
+            FendaRelCommon.KCFun = new FendaRelFun { KCParm = parm };
+            Assert.True(FendaRelCommon.KCFun.CallFunc(parm));
+            Assert.Equal(0, parm.RetCode);
+            Directory.Delete(dir, true);
         }
     }
 }
