@@ -739,7 +739,7 @@ namespace EvneTro
 
         #region 获取客户安全密钥,将6位字符串转为对应的16进制，6位转为3位
         /// <summary>
-        /// The result depends on the cached CscSupClass. Readers not in these lists get the plain
+        /// The result depends on the IC reader name CscSup. Readers not in these lists get the plain
         /// password back unchanged. Any conversion error is logged, and the plain password is
         /// returned.
         /// </summary>
@@ -749,7 +749,7 @@ namespace EvneTro
             string pwd = FendaRelCommon.KCFun.KCParm.PassWord;
             try
             {
-                if ((FendaRelCommon.KCFun.KCParm.CscSupClass == "深圳诚希&" || FendaRelCommon.KCFun.KCParm.CscSupClass == "明华诚希&" || FendaRelCommon.KCFun.KCParm.CscSupClass == "明华奥汉(4GPOS)&") && FendaRelCommon.KCFun.KCParm.ErpVersion == "ZY10")
+                if ((FendaRelCommon.KCFun.KCParm.CscSup == "深圳诚希&" || FendaRelCommon.KCFun.KCParm.CscSup == "明华诚希&" || FendaRelCommon.KCFun.KCParm.CscSup == "明华奥汉(4GPOS)&") && FendaRelCommon.KCFun.KCParm.ErpVersion == "ZY10")
                 {
                     // The password is parsed as hex, so one that is not hex digits throws and falls
                     // into the catch.
@@ -767,7 +767,7 @@ namespace EvneTro
                     }
                 }
                 // 6位数字时每2位转为一个字符后拼接,否则为空
-                else if ((FendaRelCommon.KCFun.KCParm.CscSupClass == "明华奥汉&" || FendaRelCommon.KCFun.KCParm.CscSupClass == "明华奥汉(托力多)&") || FendaRelCommon.KCFun.KCParm.CscSupClass == "明华奥汉(4428)&" || FendaRelCommon.KCFun.KCParm.CscSupClass == "深圳诚希&" || FendaRelCommon.KCFun.KCParm.CscSupClass == "赛格麦柯&" || FendaRelCommon.KCFun.KCParm.CscSupClass == "德生科技&" || FendaRelCommon.KCFun.KCParm.CscSupClass == "DIY-POS KB-P95&" || FendaRelCommon.KCFun.KCParm.CscSupClass == "高立开元&" || FendaRelCommon.KCFun.KCParm.CscSupClass == "明华KRD-EB-MEM&"  )
+                else if ((FendaRelCommon.KCFun.KCParm.CscSup == "明华奥汉&" || FendaRelCommon.KCFun.KCParm.CscSup == "明华奥汉(托力多)&") || FendaRelCommon.KCFun.KCParm.CscSup == "明华奥汉(4428)&" || FendaRelCommon.KCFun.KCParm.CscSup == "深圳诚希&" || FendaRelCommon.KCFun.KCParm.CscSup == "赛格麦柯&" || FendaRelCommon.KCFun.KCParm.CscSup == "德生科技&" || FendaRelCommon.KCFun.KCParm.CscSup == "DIY-POS KB-P95&" || FendaRelCommon.KCFun.KCParm.CscSup == "高立开元&" || FendaRelCommon.KCFun.KCParm.CscSup == "明华KRD-EB-MEM&"  )
                 {
 
                     // The password must be 6 decimal digits. Each pair becomes one character code,

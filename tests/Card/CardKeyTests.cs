@@ -1,3 +1,4 @@
+using EvneTro;
 using K.CardDeviceService.Tools;
 using K.Core.Common;
 using K.Model.Responses;
@@ -43,6 +44,14 @@ namespace KPos.Tests.Card
                 Assert.Equal("-1", restored.RetCode);
                 Assert.StartsWith("请检查您的目录下", restored.Message);
             }
+        }
+
+        [Fact]
+        public void The_customer_key_is_converted_for_the_configured_reader()
+        {
+            var parm = new FendaRelParm { CscSup = "明华奥汉&", ErpVersion = "ADV10", PassWord = "656667" };
+            FendaRelCommon.KCFun = new FendaRelFun { KCParm = parm };
+            Assert.Equal("ABC", FendaRelCommon.KCFun.GetEnPassWord(parm));
         }
     }
 }
