@@ -1,6 +1,7 @@
 /*
  * Stand-in for the pos_ad-style vendor library of PC scales with a built-in printer and cash
- * drawer (lf_pos_dll, RM5800PC, pos_ad_dll_uan, WintecAnyPos, WintecAnyPos_373, WintecScale).
+ * drawer (lf_pos_dll, RM5800PC, pos_ad_dll_uan, WintecAnyPos, WintecAnyPos_373, WintecScale), and
+ * of the HUI receipt printer and drawer (Pos_ad_dll).
  * The device is a folder ($POS_AD_DIR, else the working directory):
  *   pan     written by whoever plays the scale: "<gross kg> <stable 0/1>"; no file = no scale
  *   paper   what the printer printed: text queued by PrintText and printed by BeginPrint

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using KPos.Tests.Helpers;
 using Xunit;
 
@@ -26,6 +27,18 @@ namespace KPos.Tests.Print
                 Assert.Equal("2", run.IniValue("answer"));
                 Assert.False(File.Exists(run.RequestFile(0)));
                 Assert.False(File.Exists(run.RequestFile(1)));
+            }
+        }
+
+        [Fact]
+        public void A_receipt_the_HUI_printer_fails_to_print_is_logged()
+        {
+            System.Environment.SetEnvironmentVariable("POS_AD_DIR", Path.Combine(Path.GetTempPath(), "kpos-no-printer")); // a printer that can't be reached
+            using (var run = new ServiceRun("PrintService.exe", "print.ini", "print"))
+            {
+                Assert.True(ServiceRun.WaitFor(() => run.IniValue("answer") == "0", 30000));
+                Assert.True(run.Send(0, "{\"Key\":\"print\",\"Data\":{\"printtype\":\"HUI\",\"printname\":\"receipt\",\"buffer\":[72,105,10,0]}}"));
+                Assert.Contains("打印失败", string.Concat(Directory.GetFiles(run.Dir, "*.log", SearchOption.AllDirectories).Select(File.ReadAllText)));
             }
         }
     }

@@ -67,16 +67,19 @@ namespace PrintService.Print
 
         public void WriteRaw(byte[] data)
         {
-            // Sends the bytes as text at font size 24, then BeginPrint(0) starts the output.
+            // Sends the bytes as text at font size 24, then BeginPrint(0) starts the output. A
+            // failure of either call is thrown after the disconnect, so the job is not lost unseen.
             PrinterStatus = PrintText(data, 24);
             string uResult = (PrinterStatus.ToString() == "240") ? "成功" : "失败";
 
             PrinterStatus = BeginPrint(0);
-            uResult = (PrinterStatus.ToString() == "240") ? "成功" : "失败";
+            uResult = (PrinterStatus.ToString() == "240") ? uResult : "失败";
 
             // Each job ends with a disconnect attempt, so Connect is expected to run before every
             // write.
             Disconnect();
+            if (uResult == "失败")
+                throw new System.InvalidOperationException("打印失败");
         }
     }
 }
