@@ -240,9 +240,10 @@ namespace midevel.GalreBex
                     //========基础数据获取==========
                     iRow = iRow + 1;
                     strFirstAcctID = dt.Rows[i]["facctid"].ToString().Trim();
-                    // Indexing [0] throws when the account is missing from the mapping table.
-                    // Nothing catches it, so the workbook is never saved.
-                    strAcctName = dtFinSub.Select("Subject_ID='" + strFirstAcctID + "'")[0]["Subject_Name"].ToString().Trim();  // 后台财务科目对照表；
+                    // An account missing from the mapping table still exports, with an empty
+                    // account name.
+                    rows = dtFinSub.Select("Subject_ID='" + strFirstAcctID + "'");
+                    strAcctName = rows.Length > 0 ? rows[0]["Subject_Name"].ToString().Trim() : "";  // 后台财务科目对照表；
                     strNewNum = dt.Rows[i]["fnum"].ToString().Trim();//凭证号
                     // Entry numbering restarts at 1 on every change of voucher number and counts
                     // up within a run. For the numbers 5,5,6 the entries are 1,2,1.
