@@ -80,8 +80,8 @@ namespace midevel.GalreBex
                 }
                 //取出会计科目表
                 DataTable ldt_subject;
-                // The subject table must hold every account code used in the grid; a lookup with
-                // no match throws out of the row loop below.
+                // An account code of the grid missing from the subject table is written with an
+                // empty name.
                 ldt_subject = MideVelDao.GetSheetBaseConfig("%", "05", ref ls_dao_msg);
 
                string  ls_text_dept = ""; //部门
@@ -170,7 +170,8 @@ namespace midevel.GalreBex
                     ls_code = dt.Rows[li]["facctid"].ToString().Trim();
                     // The account code is put straight into the filter expression, so a code
                     // holding a single quote changes the expression.
-                    ls_name = ldt_subject.Select("Subject_ID='" + ls_code + "'")[0]["Subject_Name"].ToString().Trim();
+                    DataRow[] ldr_subject = ldt_subject.Select("Subject_ID='" + ls_code + "'");
+                    ls_name = ldr_subject.Length > 0 ? ldr_subject[0]["Subject_Name"].ToString().Trim() : "";
                     // Direction and both amounts are only set for "D" or "C"; for any other flag
                     // they keep the values from the previous row.
                     if (dt.Rows[li]["fdc"].ToString().Trim() == "D")
@@ -379,8 +380,8 @@ namespace midevel.GalreBex
             //取出会计科目表
             DataTable ldt_subject;
             string as_msg = "";
-            // Same subject and category lookups as the template path; the same rule holds that
-            // every account code must be present.
+            // Same subject and category lookups as the template path; a missing account code
+            // gets an empty name here too.
             ldt_subject = MideVelDao.GetSheetBaseConfig("%", "05", ref as_msg);
 
 
@@ -419,7 +420,8 @@ namespace midevel.GalreBex
             {
                 ls_num = "0000" + dt.Rows[li]["fnum"].ToString().Trim();
                 ls_code = dt.Rows[li]["facctid"].ToString().Trim();
-                ls_name = ldt_subject.Select("Subject_ID='" + ls_code + "'")[0]["Subject_Name"].ToString().Trim();
+                DataRow[] ldr_subject = ldt_subject.Select("Subject_ID='" + ls_code + "'");
+                ls_name = ldr_subject.Length > 0 ? ldr_subject[0]["Subject_Name"].ToString().Trim() : "";
                 // Unlike the template path, the direction flag is compared without trimming, so "
                 // D" matches neither branch.
                 if (dt.Rows[li]["fdc"].ToString() == "D")
