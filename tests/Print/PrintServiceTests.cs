@@ -33,13 +33,18 @@ namespace KPos.Tests.Print
         [Fact]
         public void A_receipt_the_HUI_printer_fails_to_print_is_logged()
         {
+            string before = System.Environment.GetEnvironmentVariable("POS_AD_DIR");
             System.Environment.SetEnvironmentVariable("POS_AD_DIR", Path.Combine(Path.GetTempPath(), "kpos-no-printer")); // a printer that can't be reached
-            using (var run = new ServiceRun("PrintService.exe", "print.ini", "print"))
+            try
             {
-                Assert.True(ServiceRun.WaitFor(() => run.IniValue("answer") == "0", 30000));
-                Assert.True(run.Send(0, "{\"Key\":\"print\",\"Data\":{\"printtype\":\"HUI\",\"printname\":\"receipt\",\"buffer\":[72,105,10,0]}}"));
-                Assert.Contains("打印失败", string.Concat(Directory.GetFiles(run.Dir, "*.log", SearchOption.AllDirectories).Select(File.ReadAllText)));
+                using (var run = new ServiceRun("PrintService.exe", "print.ini", "print"))
+                {
+                    Assert.True(ServiceRun.WaitFor(() => run.IniValue("answer") == "0", 30000));
+                    Assert.True(run.Send(0, "{\"Key\":\"print\",\"Data\":{\"printtype\":\"HUI\",\"printname\":\"receipt\",\"buffer\":[72,105,10,0]}}"));
+                    Assert.Contains("打印失败", string.Concat(Directory.GetFiles(run.Dir, "*.log", SearchOption.AllDirectories).Select(File.ReadAllText)));
+                }
             }
+            finally { System.Environment.SetEnvironmentVariable("POS_AD_DIR", before); }
         }
     }
 }
