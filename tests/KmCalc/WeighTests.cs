@@ -166,6 +166,27 @@ namespace KPos.Tests.KmCalc
             }
         }
 
+        [Theory]
+        [InlineData("DaHua_TCS_150AB", "   1250 kg       \r\n   2", "500 kg       \r\n", "2.500")]
+        public void StreamingScaleReadsTheNewestWholeFrameOfWhatHasArrived(string type, string first, string then, string weight)
+        {
+            // The scale sends on its own; a poll comes after each of the two parts.
+            using (var pty = new Pty())
+                try
+                {
+                    weightCalculateFactory.ScaleInit(type, new[] { "9600", "8", pty.SlavePath, "1", "0" });
+                    var d = new System.Collections.Generic.Dictionary<string, string>();
+                    foreach (string part in new[] { first, then })
+                    {
+                        pty.Write(Encoding.ASCII.GetBytes(part));
+                        Thread.Sleep(300);
+                        weightCalculateFactory.GetScaleReturnParams(type, out d);
+                    }
+                    Assert.Equal(weight, d["Weight"]);
+                }
+                finally { weightCalculateFactory.Close(type); }
+        }
+
         [Fact]
         public void TScaleReadsTheWeightBeforeItsUnit()
         {

@@ -335,20 +335,23 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
             try
             {
                 // No query is sent before this read. This model depends on data already arriving
-                // on the port, so shorter or empty reads are skipped.
-                ResultByte = SerialPortCurrentInstance.ReadExisting();
+                // on the port; the part of a frame kept from the last read leads it.
+                ResultByte = SaveData + SerialPortCurrentInstance.ReadExisting();
 
-                // Reads shorter than 19 characters are treated as incomplete and ignored.
-                // WeightOut then keeps its previous value, which is reported again below.
+                // Frames are 19 characters. The last whole one is read, and what follows it is kept
+                // in SaveData for the next read. With no whole frame, WeightOut keeps its previous
+                // value, which is reported again below.
                 if (!string.IsNullOrEmpty(ResultByte) && ResultByte.Length >= 19)
                 {
-                    WeightOut = GetWeight(ResultByte);
+                    SaveData = ResultByte.Substring(ResultByte.Length - ResultByte.Length % 19);
+                    WeightOut = GetWeight(ResultByte.Substring(ResultByte.Length - SaveData.Length - 19, 19));
                     // IsStable is only ever set to true and is never cleared. After the first full
                     // reply, it stays true.
                     IsStable = true; //20181117
                 }
                 else
                 {
+                    SaveData = ResultByte;
                     // Waiting here adds 100 ms to a poll that returns no full frame. Otherwise the
                     // next call would read again immediately.
                     System.Threading.Thread.Sleep(100);
