@@ -168,6 +168,7 @@ namespace KPos.Tests.KmCalc
 
         [Theory]
         [InlineData("DaHua_TCS_150AB", "   1250 kg       \r\n   2", "500 kg       \r\n", "2.500")]
+        [InlineData("DiBao_G100", "000.980kg\r\n", "001.250kg\r\n002.500kg\r\n002.5", "2.500")]
         public void StreamingScaleReadsTheNewestWholeFrameOfWhatHasArrived(string type, string first, string then, string weight)
         {
             // The scale sends on its own; a poll comes after each of the two parts.

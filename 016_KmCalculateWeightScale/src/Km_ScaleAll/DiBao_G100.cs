@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
+using System.Linq;
 
 namespace Km_CalculateWeightScale.Km_ScaleAll
 {
@@ -249,10 +250,15 @@ namespace Km_CalculateWeightScale.Km_ScaleAll
                 string data = SerialPortCurrentInstance.ReadExisting();
                 Km_ScaleLog.WriteLog("DiBao_G100", "读取返回数据：" + data);
 
+                // The read can hold several readings, one a line; the newest whole one is the last
+                // line that a line break ends (the whole read when it has no line break).
+                string[] readings = data.Split('\r', '\n');
+                string reading = readings.Take(readings.Length - 1).LastOrDefault(r => r.Trim().Length > 0) ?? data;
+
                 // The first seven characters after trimming are taken as the weight. For example
                 // "001.250kg" gives "001.250", which is 1.250. Fewer than seven characters, or
                 // text that is not numeric, throws and is reported with resultValue still 0.
-                resultValue = WeightOut = Convert.ToDecimal(data.Trim().Substring(0, 7), CultureInfo.InvariantCulture);
+                resultValue = WeightOut = Convert.ToDecimal(reading.Trim().Substring(0, 7), CultureInfo.InvariantCulture);
                 // Every reading that parses is marked stable; the frame is not checked for a
                 // stability flag.
                 IsStable = true;
