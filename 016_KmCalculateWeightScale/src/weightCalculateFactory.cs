@@ -332,8 +332,13 @@ namespace Km_CalculateWeightScale
         {
             messageOut = string.Empty;
 
-            // When no scale can be created, scale is null and the next call throws.
+            // When no scale can be created, scale is null and nothing is printed.
             var scale = GetInstance(weightScaleType, _ScaleSettingParams);
+            if (scale == null)
+            {
+                messageOut = "选择的称重设备无效,请检查设置项。";
+                return;
+            }
             
             scale.ScalePrintInfo(comParams, scaleParams, printInfo, printParams, out messageOut);
         }

@@ -42,6 +42,14 @@ namespace KPos.Tests.KmCalc
         }
 
         [Fact]
+        public void LabelPrintWithNoScaleChosenIsReportedAsNotDone()
+        {
+            Assert.Null(Km_CalculateWeightScale.weightCalculateFactory.scales);
+            Km_CalculateWeightScale.weightCalculateFactory.ScalePrintInfo("", null, null, "0.640 kg", null, out string message);
+            Assert.NotEmpty(message);
+        }
+
+        [Fact]
         public void AmountTooLongForTheLabelCodeGivesTheItemNumber()
         {
             string[] rule = { BarPrintJob.FleshNo, BarPrintJob.BarType, BarPrintJob.PointCount };
