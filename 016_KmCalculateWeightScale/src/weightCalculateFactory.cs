@@ -474,9 +474,9 @@ namespace Km_CalculateWeightScale
         public static void GetScaleReturnParams(string weightScaleType, out Dictionary<string, string> dictParams)
         {
             dictParams = new Dictionary<string, string>();
-            // Can create and open the scale on first use; a null result throws on the next line.
+            // Can create and open the scale on first use; with no scale, dictParams stays empty.
             var a = GetInstance(weightScaleType, _ScaleSettingParams);
-            a.GetScaleReturnParams(out dictParams);
+            a?.GetScaleReturnParams(out dictParams);
         }
 
         /// <summary>

@@ -300,7 +300,8 @@ namespace KPos.Tests.KmCalc
             {
                 Assert.StartsWith("秤打开失败: NoSuchScale", host.Ui(() => host.Host.Status));
                 Assert.Null(weightCalculateFactory.scales);
-                Assert.Throws<NullReferenceException>(() => weightCalculateFactory.GetScaleReturnParams("NoSuchScale", out _));
+                weightCalculateFactory.GetScaleReturnParams("NoSuchScale", out var d);
+                Assert.Empty(d);
             }
         }
     }
