@@ -1953,7 +1953,7 @@ namespace veltaren
                             dr[0] = dtItem.Rows.Count;
                             for (int i = 0; i < strArray.Length; i++)
                             {
-                                dr[i + 1] = strArray[i];
+                                dr[i + 1] = strArray[i] == "" ? (object)DBNull.Value : strArray[i];
                             }
                         }
 

@@ -98,5 +98,23 @@ namespace KPos.Tests.Veltaren
                 Assert.Contains("page=3", log);
             }
         }
+
+        // A row whose price was cleared is saved with an empty price; it and the rows after it load again.
+        public static void SaveWithoutPrice(Ui ui)
+        {
+            ui.Click(ui.Form.page1, "btnScan");
+            ui.Do(() => ui.Form.page1.dtItem.Rows[1]["sale_price"] = System.DBNull.Value);
+            ui.Click(ui.Form.page1, "btnSave");
+        }
+
+        [Fact]
+        public void RowWithoutAPriceAndTheRowsAfterItAreRestored()
+        {
+            using (var run = new VeltRun("[app_env]\nkey=BLD\nwcf_addr={url}\nbs_branchno=01\n"))
+            {
+                run.Run(SaveWithoutPrice);
+                Assert.Equal("1001:苹果,1002:香蕉,2001:面包", run.Run(Restore)["restored"]);
+            }
+        }
     }
 }
