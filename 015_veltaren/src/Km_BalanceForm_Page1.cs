@@ -1056,6 +1056,8 @@ namespace veltaren
         private void btnTranfer_Click(object sender, EventArgs e)
         {
             string rMsg_other = "";
+            if (btrans == true)
+                return;
             // 删除空行
             this.DeleteEmptyRow();
             if (this.dtItem.Rows.Count <= 0)
@@ -1104,6 +1106,7 @@ namespace veltaren
                     this.Invoke(new Action(() =>
                     {
                         HideWait();
+                        dgv_item.ReadOnly = false;
                         if (result.Length > 0 || rMsg_other.Length > 0)
                         {
                             if (Km_BalanceParm.AutoTrans == "0" && Km_BalanceParm.DWT_Trans == "0" && Km_BalanceParm.GD_Trans == "0")
@@ -1116,7 +1119,6 @@ namespace veltaren
                 });
                 t.Start();
             }
-            dgv_item.ReadOnly = false;
         }
 
         /// <summary>

@@ -75,5 +75,30 @@ namespace KPos.Tests.Veltaren
                 Assert.Contains("鱼&虾", item.Root.Value);
             }
         }
+
+        // A second click on Transfer while a transfer runs starts no second one; the grid stays read-only meanwhile.
+        public static void TransferTwice(Ui ui)
+        {
+            var p1 = ui.Form.page1;
+            ui.Click(p1, "btnScan");
+            ui.OnDialog = f => { if (f is Km_ChooseIPForm) { f.DialogResult = DialogResult.Yes; return true; } return false; };
+            ui.Click(p1, "btnTranfer");
+            ui.Put("readonly", ui.Get(() => Ui.F<DataGridView>(p1, "dgv_item").ReadOnly));
+            ui.Click(p1, "btnTranfer");
+            ui.WaitFor(() => !Ui.F<bool>(p1, "btrans"), 30000);
+            Thread.Sleep(3000);
+        }
+
+        [Fact]
+        public void SecondClickDuringATransferStartsNoSecondOne()
+        {
+            using (var scale = new KPos.Tests.Midevel.LocalHttp((path, body) => { Thread.Sleep(2000); return ""; }))
+            using (var run = new VeltRun(Ini.Replace("{types}", "1880:智能识别秤")))
+            {
+                File.WriteAllText(Path.Combine(run.Dir, "intelligence.ini"), "[CONFIG]\r\nurl=" + scale.Url + "\r\n");
+                Assert.Equal("True", run.Run(TransferTwice)["readonly"]);
+                Assert.Single(scale.Requests);
+            }
+        }
     }
 }
