@@ -1379,7 +1379,7 @@ namespace veltaren
                 for (int j = 0; j < Km_BalanceParm.ListBalanceType.Count; j++)
                 {
                     string bt = Km_BalanceParm.ListBalanceType[j].strKey;
-                    if (bt == "1801:壹佳一C-L1")
+                    if (bt == "1801:壹佳一C-L1" || bt == "1901:辉宏-HR0015")
                     {
                         //需要单独处理那两种秤类型，都是调用第三方的。
                         this.BalanceTrans_Other();

@@ -56,5 +56,21 @@ namespace KPos.Tests.Veltaren
                 Assert.Equal("2", r["created"]);
             }
         }
+
+        public static void WaitForPluFile(Ui ui)
+        {
+            for (int i = 0; i < 60 && !File.Exists("1901plu.txt"); i++) Thread.Sleep(500);
+            ui.Put("plu", File.Exists("1901plu.txt"));
+        }
+
+        [Fact]
+        public void TimerTransfersTheSecondThirdPartyScaleType()
+        {
+            using (var run = new VeltRun("[app_env]\nkey=BLD\nwcf_addr={url}\nbs_branchno=01\nAutoTrans=1\nTransInterval=2\nBalanceTypeList=1901:辉宏-HR0015\nhuihscalelist=1\n"))
+            {
+                File.WriteAllText(Path.Combine(run.Dir, "ScaleAddress1901.ini"), "[1]\r\nNAME=1号秤\r\nIP=127.0.0.1\r\nPORT=3001\r\n");
+                Assert.Equal("True", run.Run(WaitForPluFile)["plu"]);
+            }
+        }
     }
 }
