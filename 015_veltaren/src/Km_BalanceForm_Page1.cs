@@ -2657,7 +2657,7 @@ namespace veltaren
                 {
                     if (dr["unit_no"].ToString() == "KG" || dr["unit_no"].ToString() == "千克" || dr["unit_no"].ToString() == "公斤")
                     {
-                        this.SetDefaultValue(ref dr, dtItem.Rows.Count);
+                        this.SetDefaultValue(ref dr, i);
                     }
                 }
             }

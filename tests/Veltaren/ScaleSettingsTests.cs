@@ -89,5 +89,21 @@ namespace KPos.Tests.Veltaren
                 Assert.Equal("[  ]", r["fill"]);
             }
         }
+
+        // Saving the settings with the half-kilo option keeps each kilogram row's own numbers.
+        public static void HalfKiloSave(Ui ui)
+        {
+            var p1 = ui.Form.page1;
+            ui.Click(p1, "btnScan");
+            ui.Do(() => { foreach (DataRow r in p1.dtItem.Rows) r["unit_no"] = "KG"; p1.btnSave_Click_page2(p1.dtItem, "1"); });
+            ui.Put("ids", ui.Get(() => string.Join(",", p1.dtItem.Rows.Cast<DataRow>().Select(r => r["rownumber"] + "/" + r["flow_id"] + "/" + r["id"]))));
+        }
+
+        [Fact]
+        public void HalfKiloSaveKeepsEachKilogramRowsOwnNumbers()
+        {
+            using (var run = new VeltRun("[app_env]\nkey=BLD\nwcf_addr={url}\nbs_branchno=01\n"))
+                Assert.Equal("1/1/1001,2/2/1002,3/3/2001", run.Run(HalfKiloSave)["ids"]);
+        }
     }
 }
