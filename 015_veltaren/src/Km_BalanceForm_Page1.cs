@@ -2779,7 +2779,7 @@ namespace veltaren
             {
                 dr["weighing"] = "0";
             }
-            if ("公斤,斤,千克,500g,克,kg,g,市斤".IndexOf(unit_no, 0) >= 0)
+            if (",公斤,斤,千克,500g,克,kg,g,市斤,".IndexOf("," + unit_no + ",", 0) >= 0)
             {
                 //顶尖的LS系列
                 if (balancetype == "0203:顶尖LS-6X" || balancetype == "0202:顶尖PS-15E" || balancetype == "0205:顶尖LS系列" || balancetype == "0206:顶尖TSX5触控秤" || balancetype == "1301:容大条码秤(RLS1000)" || balancetype == "0104:托利多bPlus" || balancetype == "0105:托利多bPlus(新)" || balancetype == "2003:佰伦斯AI智能秤")

@@ -116,5 +116,20 @@ namespace KPos.Tests.Veltaren
                 Assert.Equal("1001:苹果,1002:香蕉,2001:面包", run.Run(Restore)["restored"]);
             }
         }
+
+        // An item without a unit gets the piece unit code, not a weight unit code.
+        public static void UnitOfAnItemWithoutUnit(Ui ui)
+        {
+            var p1 = ui.Form.page1;
+            ui.Click(p1, "btnScan");
+            ui.Put("unit", ui.Get(() => { p1.Weighting(0, "0104:托利多bPlus"); return p1.dtItem.Rows[0]["unit"]; }));
+        }
+
+        [Fact]
+        public void ItemWithoutAUnitGetsThePieceUnitCode()
+        {
+            using (var run = new VeltRun("[app_env]\nkey=BLD\nwcf_addr={url}\nbs_branchno=01\n"))
+                Assert.Equal("9", run.Run(UnitOfAnItemWithoutUnit)["unit"]);
+        }
     }
 }
