@@ -610,7 +610,7 @@ namespace veltaren
 
             //判断计量单位，用到单位有500g 斤
             //（市斤 克 g 屯 吨 盎司 磅 两 公分 寸 米 千米 肉斤 升 个 包 袋 箱 份 只 头 把 条 道 组）
-            if ("公斤,斤,千克,500g,克,kg,g,市斤".IndexOf(unit_no, 0) >= 0)
+            if (",公斤,斤,千克,500g,克,kg,g,市斤,".IndexOf("," + unit_no + ",", 0) >= 0)
             {
                 // Only these scale types get unit codes "7" or "4". Weight units on other types
                 // keep the unit already set on the row.

@@ -106,5 +106,19 @@ namespace KPos.Tests.Veltaren
                 Assert.True(System.IO.File.Exists(System.IO.Path.Combine(run.Dir, "apibalance_result.txt")));
             }
         }
+
+        // An item without a unit gets the piece unit code.
+        public static void ApiUnit(Ui ui)
+        {
+            Send(ui, Items);
+            ui.Put("unit", Km_ApiBalanceDao.dtItem.Rows[0]["unit"]);
+        }
+
+        [Fact]
+        public void ItemWithoutAUnitGetsThePieceUnitCode()
+        {
+            using (var run = Start(out int port))
+                Assert.Equal("9", run.Run(ApiUnit)["unit"]);
+        }
     }
 }
