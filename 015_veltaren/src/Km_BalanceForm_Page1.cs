@@ -425,7 +425,7 @@ namespace veltaren
                             }
                             else
                             {
-                                drR = dtProm.Select("item_no='" + sup_no + "' and special_type='G'");
+                                drR = dtProm.Select("item_no='" + vendor_id + "' and special_type='G'");
                                 if (drR.Where(o => o != null).ToList().Count > 0)
                                 {
                                     drRow["spec_price"] = (sale_price * Convert.ToDouble(drR[0]["discount"])).ToString();
