@@ -2682,7 +2682,7 @@ namespace veltaren
             //全品类
             if (clsno.Substring(clsno.Length - 1, 1) == ",")
             {
-                filter = "left(item_clsno ,len( " + arrItemClsno[0] + "))= " + arrItemClsno[0];
+                filter = "item_clsno like '" + arrItemClsno[0] + "%'";
             }
             else if (Km_BalanceParm.AutoCls == "1")
             {
@@ -2691,7 +2691,7 @@ namespace veltaren
                 foreach (string a in arrItemClsno)
                 {
                     j++;
-                    clsnomix = clsnomix + "~" + a + "~,";
+                    clsnomix = clsnomix + "'" + a + "',";
                 }
                 filter = clsnomix.Substring(0, clsnomix.Length - 1);
                 filter = "item_clsno in (" + filter + ")";
@@ -2702,12 +2702,15 @@ namespace veltaren
                 int j = 0;
                 foreach (string a in arrItemClsno)
                 {
-                    filter = filter + "left(item_clsno,len(" + a + ")) = '" + a + "' or";
+                    filter = filter + " item_clsno like '" + a + "%' or";
                     j++;
                 }
                 filter = filter.Substring(0, filter.Length - 2);
             }
-            this.dtItem.Select(filter);
+            foreach (DataRow dr in this.dtItem.Select().Except(this.dtItem.Select(filter)))
+            {
+                this.dtItem.Rows.Remove(dr);
+            }
         }
 
         /// <summary>

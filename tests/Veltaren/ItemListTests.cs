@@ -131,5 +131,19 @@ namespace KPos.Tests.Veltaren
             using (var run = new VeltRun("[app_env]\nkey=BLD\nwcf_addr={url}\nbs_branchno=01\n"))
                 Assert.Equal("9", run.Run(UnitOfAnItemWithoutUnit)["unit"]);
         }
+
+        public static void FilterByClass(Ui ui)
+        {
+            ui.Click(ui.Form.page1, "btnScan");
+            ui.Do(() => ui.Form.page1.Filter_clsno("01"));
+            ui.Put("left", Codes(ui));
+        }
+
+        [Fact]
+        public void ClassFilterKeepsTheItemsOfThatClass()
+        {
+            using (var run = new VeltRun("[app_env]\nkey=BLD\nwcf_addr={url}\nbs_branchno=01\n"))
+                Assert.Equal("1001:苹果,1002:香蕉", run.Run(FilterByClass)["left"]);
+        }
     }
 }
