@@ -2735,11 +2735,14 @@ namespace veltaren
             {
                 ','
             });
-            for (int i = 0; i < arrItemClsno.Rank; i++)
+            for (int i = 0; i < arrItemClsno.Length - 1; i++)
             {
-                filter = filter + "~" + arrItemClsno.GetLength(i).ToString() + "~,";
+                filter = filter + "'" + arrItemClsno[i] + "',";
             }
-            this.dtItem.Select("sup_no in (" + filter.Substring(0, filter.Length - 1) + ")");
+            foreach (DataRow dr in this.dtItem.Select().Except(this.dtItem.Select("sup_no in (" + filter.Substring(0, filter.Length - 1) + ")")))
+            {
+                this.dtItem.Rows.Remove(dr);
+            }
         }
 
 

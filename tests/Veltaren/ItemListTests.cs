@@ -145,5 +145,19 @@ namespace KPos.Tests.Veltaren
             using (var run = new VeltRun("[app_env]\nkey=BLD\nwcf_addr={url}\nbs_branchno=01\n"))
                 Assert.Equal("1001:苹果,1002:香蕉", run.Run(FilterByClass)["left"]);
         }
+
+        public static void FilterBySupplier(Ui ui)
+        {
+            ui.Click(ui.Form.page1, "btnScan");
+            ui.Do(() => ui.Form.page1.Filter_supno("S01"));
+            ui.Put("left", Codes(ui));
+        }
+
+        [Fact]
+        public void SupplierFilterKeepsTheItemsOfThatSupplier()
+        {
+            using (var run = new VeltRun("[app_env]\nkey=BLD\nwcf_addr={url}\nbs_branchno=01\n"))
+                Assert.Equal("1001:苹果,2001:面包", run.Run(FilterBySupplier)["left"]);
+        }
     }
 }
